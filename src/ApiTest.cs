@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ApiTest : MonoBehaviour
+{
+    /// <summary>
+    /// Set in the Inspector.
+    /// </summary>
+    public string BaseURL;
+
+    void Start()
+    {
+
+    }
+}

@@ -1,0 +1,14 @@
+using Core;
+using SyleRex;
+using SharedCore;
+using SharedCore.Purchase;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Events;
+
+/// <summary>
+/// Adds nothing to ButtonToogleGroup. It only gives the bottom bar a type of its own.
+/// </summary>
+public class BottomBarToogleGroup : ButtonToogleGroup
+{
+}

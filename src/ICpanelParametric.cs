@@ -1,0 +1,7 @@
+/// <summary>
+/// Arguments are untyped; each implementer decides how many it expects and of which types.
+/// </summary>
+internal interface ICpanelParametric
+{
+	void ShowScreen(params object[] input);
+}

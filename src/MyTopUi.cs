@@ -1,0 +1,75 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns MyTopUiPrefab under a named scene object on enable and destroys that instance on disable.
+/// </summary>
+public class MyTopUi : MonoBehaviour
+{
+    [Tooltip("event skin top bar prefab, will be created and moved into folder named below..")]
+    public GameObject MyTopUiPrefab;
+
+    private GameObject created;
+
+    [Tooltip("name of folder in Game scene, in which to put this top bar prefab.")]
+    public string TargetUiContainerName = "UI-BottomTopBar";
+
+    public bool AlsoShowUsualTopBar = true;
+
+    private void OnEnable()
+    {
+        // OnDisable clears created, so every re-enable builds a fresh instance.
+        if (MyTopUiPrefab != null && created == null)
+        {
+            Transform parent = null;
+            if (!string.IsNullOrEmpty(TargetUiContainerName))
+            {
+                GameObject gameObject = GameObject.Find(TargetUiContainerName);
+                if ((bool)gameObject)
+                {
+                    parent = gameObject.transform;
+                }
+            }
+            created = Object.Instantiate(MyTopUiPrefab);
+            if ((bool)created)
+            {
+                // If the container is not found, parent stays null and the bar sits at the scene
+                // root.
+                created.transform.SetParent(parent);
+                created.transform.localPosition = Vector3.zero;
+                created.transform.localScale = Vector3.one;
+                created.SetActive(true);
+                RectTransform component = created.GetComponent<RectTransform>();
+                if ((bool)component)
+                {
+                    // With stretched anchors, zero offsets make the bar fill its container.
+                    component.offsetMax = Vector2.zero;
+                    component.offsetMin = Vector2.zero;
+                }
+                if (AlsoShowUsualTopBar)
+                {
+                    UIAssistant.Instance.ShowDialog("MainMenuTopBar");
+                }
+            }
+        }
+        // Registered on every enable, even when no prefab is set.
+        SharedCore.Messenger.AddListener("MessengerEvents.SkinnableEventsHideMapCanvas", DestroyUI);
+    }
+
+    private void OnDisable()
+    {
+        SharedCore.Messenger.RemoveListener("MessengerEvents.SkinnableEventsHideMapCanvas", DestroyUI);
+        if ((bool)created)
+        {
+            Object.Destroy(created);
+            created = null;
+        }
+    }
+
+    private void DestroyUI()
+    {
+        // Destroying this object runs OnDisable, which removes the listener and destroys the
+        // spawned bar.
+        Object.Destroy(base.gameObject);
+        Debug.LogError((object)"DestroyUI() message received");
+    }
+}

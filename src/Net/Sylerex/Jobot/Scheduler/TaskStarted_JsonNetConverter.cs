@@ -1,0 +1,33 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using IRT.Marshaller;
+
+namespace Net.Sylerex.Jobot.Scheduler
+{
+/// <summary>
+/// Interface-level converter. The JSON is an object with one key, the implementation's full class
+/// name, whose value holds its fields.
+/// </summary>
+public class TaskStarted_JsonNetConverter : JsonNetConverter<TaskStarted>
+{
+    public override void WriteJson(Newtonsoft.Json.JsonWriter writer, TaskStarted value, Newtonsoft.Json.JsonSerializer serializer)
+    {
+        writer.WriteStartObject();
+        writer.WritePropertyName(value.GetFullClassName());
+        serializer.Serialize(writer, value);
+        writer.WriteEndObject();
+    }
+
+    public override TaskStarted ReadJson(Newtonsoft.Json.JsonReader reader, Type objectType, TaskStarted existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer serializer)
+    {
+        var jobject = JObject.Load(reader);
+        // Only the first property is used and any others are ignored. An empty object makes
+        // First() throw.
+        var prop     = jobject.Properties().First();
+        var instance = TaskStartedStruct.CreateInstance(prop.Name);
+        serializer.Populate(prop.Value.CreateReader(), instance);
+        return (TaskStarted)instance;
+    }
+}
+}

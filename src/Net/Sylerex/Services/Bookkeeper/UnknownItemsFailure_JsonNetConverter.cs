@@ -1,0 +1,36 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using IRT.Transport;
+using IRT.Marshaller;
+using Net.Sylerex.Invest.Bookkeeper;
+using Net.Sylerex.Tender.Package;
+
+namespace Net.Sylerex.Services.Bookkeeper
+{
+    /// <summary>
+    /// Converter for UnknownItemsFailure. It always writes an empty object and discards any content
+    /// it reads.
+    /// </summary>
+    public class UnknownItemsFailure_JsonNetConverter : JsonNetConverter<UnknownItemsFailure>
+    {
+        public UnknownItemsFailure_JsonNetConverter()
+        {
+        }
+
+        override public void WriteJson(JsonWriter writer, UnknownItemsFailure v, JsonSerializer serializer)
+        {
+            // Writes {} regardless of v.
+            writer.WriteStartObject();
+            writer.WriteEndObject();
+        }
+
+        override public UnknownItemsFailure ReadJson(JsonReader reader, Type objectType, UnknownItemsFailure existingValue, bool hasExistingValue, JsonSerializer serializer)
+        {
+            // Skip consumes the entire token, nested content included, so the caller's reader ends
+            // past it.
+            reader.Skip();
+            return new UnknownItemsFailure();
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class RewardCollectionDisplay : MonoBehaviour
+{
+	public GameObject GenericRewardDisplayPrefab;
+
+	public GameObject GoldRewardDisplayPrefab;
+
+	public GameObject NonGoldRewardDisplayPrefab;
+
+	public GameObject GenericRewardDisplayParent;
+
+	public GameObject GoldOnlyRewardDisplayParent;
+
+	public GameObject NonGoldOnlyRewardDisplayParent;
+
+	private List<GenericRewardItem> _currentRewardItems = new List<GenericRewardItem>();
+
+	public void SetRewards(IEnumerable<RewardData> rewards)
+	{
+		foreach (RewardData data in rewards)
+		{
+			this.CreateRewardItem(data);
+		}
+	}
+
+	/// <summary>
+	/// Uses the gold-only or non-gold-only prefab when one is assigned, otherwise the generic
+	/// prefab.
+	/// </summary>
+	private void CreateRewardItem(RewardData reward)
+	{
+		bool flag = reward.Type == RewardType.gold;
+		GameObject original;
+		if (flag && this.GoldRewardDisplayPrefab)
+		{
+			original = this.GoldRewardDisplayPrefab;
+		}
+		else if (!flag && this.NonGoldRewardDisplayPrefab)
+		{
+			original = this.NonGoldRewardDisplayPrefab;
+		}
+		else
+		{
+			original = this.GenericRewardDisplayPrefab;
+		}
+		// Gold goes under the gold parent if one is set, non-gold under the non-gold parent if one
+		// is set, and anything else under the generic parent.
+		Transform transform = ((!this.GoldOnlyRewardDisplayParent || !flag) ? ((!this.NonGoldOnlyRewardDisplayParent || flag) ? this.GenericRewardDisplayParent : this.NonGoldOnlyRewardDisplayParent) : this.GoldOnlyRewardDisplayParent).transform;
+		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(original, transform);
+		GenericRewardItem component = gameObject.GetComponent<GenericRewardItem>();
+		this._currentRewardItems.Add(component);
+		component.SetItem(reward);
+		// Activated explicitly, so the prefab may be kept inactive as a template.
+		gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// SetRewards appends without clearing, so items must be destroyed here for the next fill to
+	/// start empty.
+	/// </summary>
+	private void OnDisable()
+	{
+		for (int i = 0; i < this._currentRewardItems.Count; i++)
+		{
+			UnityEngine.Object.Destroy(this._currentRewardItems[i].gameObject);
+		}
+		this._currentRewardItems.Clear();
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace SyleRex.TG.Bundles
+{
+    public class FileStorageException: Exception
+    {
+        public FileStorageException(string message) : base(message)
+        {
+        }
+    }
+}

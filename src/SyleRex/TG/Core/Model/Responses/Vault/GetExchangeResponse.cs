@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using SyleRex.TG.Extentions;
+using SyleRex.TG.Tools.KeyValuePairTools;
+using SyleRex.TG.Tools.MafiaSerializer;
+
+namespace SyleRex.TG.Core.Model.Responses.Vault
+{
+    /// <summary>
+    /// Deserializes a JSON array of exchange entries directly as a list.
+    /// </summary>
+    public class GetExchangeResponse : List<ExchangeData>
+    {
+    }
+}

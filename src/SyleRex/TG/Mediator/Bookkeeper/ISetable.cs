@@ -1,0 +1,10 @@
+namespace SyleRex.TG.Mediator.Bookkeeper
+{
+    public interface ISetable<T>
+    {
+        /// <summary>
+        /// A single setter with no matching getter on this interface.
+        /// </summary>
+        void SetValue(T value);
+    }
+}

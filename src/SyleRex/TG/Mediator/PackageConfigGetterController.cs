@@ -1,0 +1,54 @@
+using Net.Sylerex.Bookkeeper;
+using Net.Sylerex.Octopus.Client.Client;
+using Net.Sylerex.Octopus.Client.Lib;
+using Net.Sylerex.Octopus.Clustering;
+using Net.Sylerex.Octopus.DomainQueue;
+using Net.Sylerex.Services.Bookkeeper;
+using Net.Sylerex.Services.Onboarding;
+using Net.Sylerex.Services.Random;
+using Octopus.Node.Common.Getter;
+using SyleRex.TG.Bundles;
+using SyleRex.TG.Bundles.Config;
+using SyleRex.TG.DebugAssertion;
+using SyleRex.TG.Mediator.Bookkeeper;
+using SyleRex.TG.Mediator.Bookkeeper.Payments;
+using SyleRex.TG.Mediator.Controller;
+using SyleRex.TG.Mediator.Onboarding;
+using SyleRex.TG.Mediator.OnlineRandom;
+using SyleRex.TG.Tools;
+using UnityEngine;
+
+namespace SyleRex.TG.Mediator
+{
+    public class PackageConfigGetterController : BaseConfigEntityGetter<TGPackage>
+    {
+        private readonly IPackageGetter packageGetter;
+
+        public PackageConfigGetterController(IPackageGetter packageGetter) : base(
+            new ClassDependency("packageConfigGetter", typeof(TGConfig)),
+            new ClassDependency("packageConfigGetter", typeof(TGConfigNode)),
+            new ClassDependency("packageConfigGetter", typeof(TGBaseGameEvent)))
+        {
+            this.packageGetter = packageGetter;
+        }
+
+        /// <summary>
+        /// Throws TGNotFoundValueException when the path is missing or when no package matches the
+        /// id.
+        /// </summary>
+        public override TGPackage GetEntity(string path, IVariableStorage storage)
+        {
+            var id = storage.GetPackageId(path);
+            var packageContainer = packageGetter.GetPackageById(id);
+
+            if (packageContainer == null)
+            {
+                throw new TGNotFoundValueException(StringUtils.Format(
+                    "Package with id \"{0}\"doesn't exists (config path: \"{1}\").", id.ToString(), path));
+            }
+
+            // Each call builds a new TGPackage wrapper around the container.
+            return new TGPackage(packageContainer);
+        }
+    }
+}
