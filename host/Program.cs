@@ -1,0 +1,14 @@
+using System;
+
+namespace Host
+{
+    /// <summary>The start: does Unity's part for the game's first scene. See README.</summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Console.WriteLine("host: the Preloader scene's objects are not in the build yet (see README, files left out)");
+            return 0;
+        }
+    }
+}
