@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GamblerAndMessengerTypes;
 using Sirenix.OdinInspector;
 
 // fixes animator who appear in middle of transition to main state

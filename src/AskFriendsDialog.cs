@@ -2,10 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
-using UniRx;
-using UniRx.Async;
-using ZenbeVik.Utility;
-using MoreLinq;
 
 public class AskFriendsDialog : FriendSelectionDialog {
 	public TMP_InputField searchInputField;

@@ -1,9 +1,7 @@
 using Core;
 using SyleRex;
 using SharedCore;
-using SharedCore.Purchase;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.Events;
 
 /// <summary>

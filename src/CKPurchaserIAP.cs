@@ -1,5 +1,3 @@
-using SyleRex.FB;
-using SyleRex.SpecialSales;
 using SyleRex.TG;
 using SharedCore;
 using I2.Loc;

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using GarraVex.Radar2.Client;
 
 public class CameraShake : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FullInspector;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SharedCore;
 using TMPro;
-using Tweaker.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

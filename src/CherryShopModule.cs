@@ -1,4 +1,3 @@
-using Analytics;
 using JALDATIX;
 using Rewards;
 using SharedCore;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using TMPro;
 using Sirenix.OdinInspector;
 
-using Dorterix;
 using ChallengeSystem;
 using I2.Loc;
 

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Linq;
 using ChallengeSystem;
-using CommandTerminal;
 using Sirenix.OdinInspector;
-using Town;
-using UI;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using System.IO;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
 
 public class ClaudeRenderAssistant : MonoSingleton<ClaudeRenderAssistant>
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using ChallengeSystem;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using Town;
 
 /// <summary>
 /// Service that drives the cloud mascot's Animator triggers, on the map and on an optional UI copy,

@@ -1,6 +1,4 @@
 using UnityEngine;
-using CK.SeasonalEvent;
-using DG.Tweening;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using OutOfSchool;
 using SharedCore.FiniteStateMachine;
 using UnityEngine;
 

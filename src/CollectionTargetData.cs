@@ -1,6 +1,4 @@
 using UnityEngine;
-using TouchScript.Utils;
-using SyleRex.CompatNewtonsoftJson;
 
 /// <summary>
 /// One collection goal. Serializable lets Unity store it in level data.

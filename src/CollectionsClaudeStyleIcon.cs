@@ -1,5 +1,4 @@
 using I2.Loc;
-using SharedCore.Visual;
 using UnityEngine;
 using UnityEngine.UI;
 

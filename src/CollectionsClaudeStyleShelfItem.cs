@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Gameplay.UI;
 using UnityEngine;
 
 /// <summary>

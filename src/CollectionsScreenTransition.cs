@@ -1,5 +1,3 @@
-using DarkTonic.MasterAudio;
-using OutOfSchool;
 using SharedCore.FiniteStateMachine;
 
 public class CollectionsScreenTransition : TransitionScreenName

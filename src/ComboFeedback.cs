@@ -7,7 +7,6 @@ using UnityEngine.UI;
 
 using Berry.Utils;
 
-using SimpleJSON;
 
 /// <summary>
 /// Shows a random feedback text and sound when a swap yields three or more matches, then waits for

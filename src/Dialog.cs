@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BestHTTP;
-using Berry.UI.Navigation;
 using JetBrains.Annotations;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Debug = UnityEngine.Debug;

@@ -1,5 +1,3 @@
-using BestHTTP;
-using Berry.UI.Navigation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

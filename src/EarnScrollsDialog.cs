@@ -1,6 +1,5 @@
 using I2.Loc;
 using SharedCore;
-using SharedCore.Ssq;
 using UnityEngine;
 
 public class EarnScrollsDialog : DialogPanel

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 
 public class FlowTargetsLinearComparer : IComparer<IPostLevelFlowStarTarget>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;
 using Facebook.Unity;
-using Facebook;
 
 public class Game3Utility
 {

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 
 using SharedCore;
 using SyleRex.TG;
-using SyleRex.ReviverTime.Infrastructure;
 
 //monitors the level end event for eligibility for display offers
 //pools eligible lpos, sorts, prunes them

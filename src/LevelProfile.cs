@@ -1,9 +1,6 @@
 using System;
 using JALDATIX;
-using FullInspector;
-using LevelEditor;
 using SyleRex;
-using SyleRex.CompatNewtonsoftJson;
 using Sirenix.OdinInspector;
 using SharedCore;
 using UnityEngine;

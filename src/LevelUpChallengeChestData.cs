@@ -2,14 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using FullSerializer;
-using MilkShake;
 using SyleRex;
 using SyleRex.TG;
-using SyleRex.ObjectModel;
 using SharedCore;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Random = UnityEngine.Random;
 
 /// <summary>

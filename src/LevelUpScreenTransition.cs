@@ -1,5 +1,4 @@
 using System.Collections;
-using OutOfSchool;
 using SharedCore.FiniteStateMachine;
 using UnityEngine;
 

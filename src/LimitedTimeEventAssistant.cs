@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using JsonFx.Json;
 using SyleRex.TG;
 using UnityEngine;
 using UnityEngine.Events;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Berry.Utils; // int2
-using DG.Tweening;
 using System;
 
 /// <summary>

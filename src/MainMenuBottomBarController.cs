@@ -1,4 +1,3 @@
-using DataCore;
 using SharedCore;
 using SharedCore.FiniteStateMachine;
 using System;

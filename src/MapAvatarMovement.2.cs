@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SharedCore;
 using JetBrains.Annotations;
-using SharedCore.MovementSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

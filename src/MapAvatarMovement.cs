@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SocialPlatforms;
 using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
 using SharedCore;

@@ -1,4 +1,3 @@
-using SharedCore.CodeEditor;
 using UnityEngine;
 
 /// <summary>

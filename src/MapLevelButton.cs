@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
-using SyleRex.SharedUI;
-using DG.Tweening;
-using LevelEditor.Live;
 
 using I2.Loc;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using SharedCore;
 using UnityEngine;
 using UnityEngine.UI;
-using Vexe.Runtime.Extensions;
 
 /// <summary>
 /// Map screen UI. It hosts one spawned region UI and one region button under _regionUiContainer,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BaseScripts.LimitedTimeContracts;
 using SharedCore;
 using LimitedTimeEventAssistant;
 using UnityEngine;

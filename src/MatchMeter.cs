@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using MeowingCheshire;
-using ObjectModel;
 
 /// <summary>
 /// Singleton bar widget. targetPercentage is the fill goal in slider units. The fill routine treats

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CKThirdParty.Log;
 using EnhancedUI.EnhancedScroller;
 using SharedCore;
 using TMPro;

@@ -1,5 +1,4 @@
 using System;
-using CKThirdParty.Log;
 using EnhancedUI.EnhancedScroller;
 using SharedCore;
 using TMPro;

@@ -1,6 +1,4 @@
 using Berry.Utils; // int2
-using DG.Tweening;
-using JsonFx.Json;
 using SharedCore;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Match3.Presentation.View.Dialogs;
 using Sirenix.OdinInspector;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using CKThirdParty.Log;
-using UI_Notifications;
 using UnityEngine;
 using UTNotifications;
 

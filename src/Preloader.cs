@@ -3,16 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
-using Match3.Example.Contexts;
-using Match3.Presentation;
-using Match3.Presentation.View;
-using Match3.Presentation.View.Utility;
-using Match3.Presentation.View.Dialogs;
 using Match3.Example.Objects.Unity;
-using Match3.Presentation.Control.Reelet.Settings;
-using Match3.Example.Contexts.Settings;
-using Match3.Presentation.Control.Reelet;
-using Match3.Example.Objects.Factory;
 using SyleRex.TG;
 using UnityEngine.UI;
 

@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using FlowQueue;
 using I2.Loc;
 using JetBrains.Annotations;
 using Sirenix.OdinInspector;
 using SharedCore;
 using UnityEngine;
-using SyleRex.SharedCore;
 using SyleRex.TG;
 
 /// <summary>

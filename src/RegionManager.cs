@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 using SyleRex.TG;
 using SharedCore;
 using SharedCore.Core;

@@ -1,4 +1,3 @@
-using BansheeGz.BGSpline.Components;
 using UnityEngine;
 
 public class RegionNodeAnimator : MonoBehaviour

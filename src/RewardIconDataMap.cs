@@ -1,4 +1,3 @@
-using Serialization;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using I2.Loc;
 using JetBrains.Annotations;
 using SharedCore;
-using SharedCore.CharmKingEvents;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

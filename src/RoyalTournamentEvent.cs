@@ -5,22 +5,15 @@ using SharedCore;
 using System.Collections;
 using System.Collections.Generic;
 using SyleRex;
-using SyleRex.Logging;
-using SyleRex.LimitedTimeEvents;
-using SyleRex.RTLCharm;
 using SyleRex.TG;
-using SyleRex.TG.Api.GeneratedScripts;
 using SyleRex.TG.Mediator;
 using SyleRex.TG.Mediator.Leaderboard;
 using SyleRex.TG.Mediator.Leaderboards;
-using SharedCore.Console.GS;
 using UnityEngine;
 using UnityEngine.UI;
-using GameEvent = Module.LimitedTimeEvents.GameEvent;
 using Math = System.Math;
 using Random = System.Random;
 using Facebook.Unity;
-using Module.LimitedTimeEvents;
 
 /// <summary>
 /// A tournament event that grants crowns for wins on a shuffled set of levels and submits the crown

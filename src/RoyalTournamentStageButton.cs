@@ -1,4 +1,3 @@
-using Evaluator;
 using JetBrains.Annotations;
 using SyleRex.TG.Tools;
 using SharedCore;

@@ -1,12 +1,9 @@
 #region Header
 
-using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using SimpleUI = SharedUI.SpriteImage;
-using FullSerializer;
 using I2.Loc;
-using Sirenix.Serialization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

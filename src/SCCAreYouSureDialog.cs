@@ -1,25 +1,14 @@
 #region Header
 
-using DG.Tweening;
-using SharedCore.Animation;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using SimpleUI = SharedUI.SpriteImage;
 using System.Linq;
 using System.Security.Policy;
-using SharedUI.Tween;
-using SharedCore.LocalNotifications;
-using SharedCore.UI;
-using Spine.Unity;
 using SharedCore;
-using Holoville.HOTween;
-using Spine.Unity.Modules;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Serialization;
-using UnityEngine.SocialPlatforms.Impl;
 using UE = UnityEngine;
 using SharedUI;
 

@@ -1,5 +1,3 @@
-using ArabicSupport;
-using SharedCore.UI;
 using TMPro;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 #region Header
 
 using System.Collections.Generic;
-using UnityEngine.Serialization;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine;

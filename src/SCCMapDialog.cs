@@ -1,11 +1,5 @@
-using DG.Tweening;
-using SharedCore.Animation;
-using SharedCore.UI;
 using SharedUI;
 using I2.Loc;
-using JsonFx.Serialization;
-using Spine.Unity;
-using TinyMessenger;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,7 @@
 using System;
-using PathologicalGames;
 using UnityEngine;
 using I2.Loc;
 using TMPro;
-using UnityEngine.Serialization;
 
 public class SCCProgressResetDialog : SkinnableDialogParams
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using I2.Loc;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Serialization;
 /// <summary>
 /// ' Announcement ' dialog screen.
 /// Show this screen when event has start and  wait until player click on the 'Let's go!' button

@@ -1,7 +1,5 @@
 using Sirenix.OdinInspector;
 using UnityEngine;
-using UnityEngine.Audio;
-using UnityStandardAssets.Effects;
 
 using Messenger = SharedCore.Messenger;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GamePlay;
 using I2.Loc;
 using SharedCore;
 using TMPro;

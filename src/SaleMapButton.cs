@@ -1,11 +1,9 @@
 using I2.Loc;
 using SharedCore;
-using SharedCore.MessagingSerialization;
 using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using World.Data;
 
 public class SaleMapButton : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using I2.Loc;
-using JelliTween;
 using SharedCore;
-using SharedCore.MessagingSerialization;
 using System;
 using System.Collections;
 using System.Globalization;
@@ -9,7 +7,6 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using World.Data;
 
 public class SalePurchasableComponent : MonoBehaviour
 {

@@ -7,11 +7,9 @@ using UnityEngine;
 using SyleRex.TG;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
-using UnityEngine.Assertions;
 using AssetBundles;
 using SharedCore;
 using I2.Loc;
-using ICSharpCode.SharpZipLib;
 using Sirenix.OdinInspector;
 #endregion
 

@@ -4,14 +4,12 @@ using System.Collections.Generic;
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using UnityEngine.Assertions;
 using System.Linq;
 using SyleRex.TG;
 using AssetBundles;
 using SharedCore;
 using I2.Loc;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Core;
 #endregion
 
 public partial class SkinnableSaleAssistant : MonoBehaviour

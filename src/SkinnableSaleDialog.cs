@@ -1,9 +1,5 @@
 using I2.Loc;
-using JelliTween;
-using Loop;
-using Passes;
 using SharedCore;
-using SharedCore.MessagingSerialization;
 using SRF;
 using System;
 using System.Collections;
@@ -11,7 +7,6 @@ using System.Globalization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using World.Data;
 
 public class SkinnableSaleDialog : SkinableSaleBaseDialog
 {

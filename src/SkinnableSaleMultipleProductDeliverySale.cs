@@ -1,10 +1,8 @@
 using SharedCore;
-using SharedCore.MessagingSerialization;
 using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using World.Data;
 
 public class SkinnableSaleMultipleProductDeliverySale : SkinnableSaleMultipleProductsCarousel
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Berry.Common;
 using Berry.Utils;
 
 using SharedCore;

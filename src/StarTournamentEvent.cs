@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FullSerializer;
 using I2.Loc;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using SyleRex.ABTesting;
 using UnityEngine.Events;
 using TMPro;
 using SyleRex.TG.Core;

@@ -1,7 +1,6 @@
 using System.Collections;
 using I2.Loc;
 using SharedCore;
-using SharedCore.Ssq;
 using UnityEngine;
 
 public class StayTunedDialog : DialogPanel

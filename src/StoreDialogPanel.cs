@@ -1,6 +1,5 @@
 using SharedCore;
 using JALDATIX;
-using Lean.Common;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

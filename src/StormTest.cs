@@ -1,5 +1,4 @@
 using UnityEngine;
-using GarraVex.Radar2.Client;
 
 public class StormTest : MonoBehaviour
 {

@@ -3,8 +3,6 @@ using System.Collections;
 using I2.Loc;
 using SyleRex.TG;
 using SyleRex.TG.Bundles;
-using SyleRex.TG.Controllers;
-using SharedCore.Ssq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

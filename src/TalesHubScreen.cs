@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RalroVik.Cannons;
-using RalroVik.HeartJuice;
 using SharedCore;
 using SharedCore.Environment.Display;
 using Sirenix.OdinInspector;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using I2.Loc;
 using SyleRex.TG.Bundles;
-using SyleRex.TG.Controllers;
 using SharedCore;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using EnhancedUI.EnhancedScroller;
 using SyleRex.TG.Core;
-using SyleRex.TG.Data;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 #region Header
 
-using Doozy.Engine.UI;
 using UnityEngine;
 using SharedCore;
 

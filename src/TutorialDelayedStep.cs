@@ -2,8 +2,6 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using SharedCore;
-using SharedCore.UI;
-using Dummies;
 using Resources = SharedCore.Resources;
 
 public class TutorialDelayedStep : TutorialStepBase

@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using Dummies;
 using SharedCore;
-using SharedCore.UI;
 using Resources = SharedCore.Resources;
 
 public abstract class TutorialStepBase : MonoBehaviour, ITutorialBehaviour

@@ -1,15 +1,9 @@
-using DG.Tweening;
-using SharedCore.Animation;
-using SharedCore.UI;
 using SharedUI;
-using TinyMessenger;
 using UnityEngine;
 using Facebook.Unity;
-using FullSerializer.Internal;
 using Sirenix.OdinInspector;
 using SharedCore;
 using UnityEngine.UI;
-using UnityEngine.Serialization;
 using TMPro;
 using I2.Loc;
 

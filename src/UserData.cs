@@ -1,4 +1,3 @@
-using EasyMobile;
 using UnityEngine;
 using System.Collections.Generic;
 using SharedCore;

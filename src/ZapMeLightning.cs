@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using GarraVex.Radar2.Client;
 using UnityEngine;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IO;
 using SyleRex.TG;
 using UnityEngine;
 using Event = SyleRex.TG.Event;

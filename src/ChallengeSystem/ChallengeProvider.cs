@@ -1,9 +1,7 @@
 using SyleRex.TG;
 using System.Collections.Generic;
 using System.Linq;
-using AlveDex;
 using UnityEngine;
-using UnityEngine.Assertions;
 using AssetBundles;
 
 namespace ChallengeSystem

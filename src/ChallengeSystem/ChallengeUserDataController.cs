@@ -1,4 +1,3 @@
-using AlveDex;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using SyleRex.TG;
-using SyleRex.TG.Flows;
 using SharedCore;
 using UnityEngine;
 using UnityEngine.UI;

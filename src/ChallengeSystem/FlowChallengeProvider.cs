@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using SharedCore;
 using SyleRex.TG;
-using AlveDex;
 
 namespace ChallengeSystem
 {

@@ -1,4 +1,3 @@
-using FullInspector;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sirenix.OdinInspector;
 using UnityEngine.UI;
-using PelvaroEditor;
 
 namespace Match3Editor
 {

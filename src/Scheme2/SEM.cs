@@ -1,5 +1,4 @@
 using System;
-using SyleRex.TG.Manna.Runtime.Calendar;
 using UnityEngine;
 
 namespace Scheme2

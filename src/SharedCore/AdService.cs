@@ -5,7 +5,6 @@ using UnityEngine;
 using SyleRex.TG;
 using System.Linq;
 using SharedCore;
-using SyleRex.TG.Analytics;
 using Newtonsoft.Json.Linq;
 
 namespace SharedCore

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using SyleRex.UITestTools;
-using SyleRex.UITestTools.CCBTestTools.Obsolete;
 using UnityEngine;
 
 namespace GallaRia.AllFeatures

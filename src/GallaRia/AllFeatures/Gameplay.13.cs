@@ -1,20 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using SyleRex.UITestTools;
-using SyleRex.HideAndSeek.GameBoard;
-using SyleRex.HideAndSeek.GameBoard.Models;
-using SyleRex.HideAndSeek.GameMode.LevelProgress.Models;
-using SyleRex.HideAndSeek.Infrastructure.Field;
-using SyleRex.HideAndSeek.Levels;
-using SyleRex.HideAndSeek.Services;
-using SyleRex.HideAndSeek.Services.Stuff.Analytics;
-using SyleRex.HideAndSeek.UI;
-using SyleRex.HideAndSeek.UI.LevelMenu.Level;
-using SyleRex.HideAndSeek.UI.LevelMenu.World;
-using SyleRex.UITestTools.ReferencedGameSpecific;
 using UnityEngine;
 using UnityEngine.UI;
-using MagicSquareGame;
 
 namespace GallaRia.AllFeatures
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using SyleRex.UITestTools;
-using SyleRex.UITestTools.Attributes;
 using UnityEngine;
 using Random = System.Random;
 

@@ -3,14 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 using SyleRex.UITestTools;
-using SyleRex.ProjectLair;
-using SyleRex.PropertyModel.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using GallaRia.AllFeatures;
-using GallaRia.AllFeatures.Objectives;
-using GallaRia.AllFeatures.Regression;
-using SyleRex.ProjectLair.Bubbles;
 
 namespace GallaRia.AllFeatures
 {

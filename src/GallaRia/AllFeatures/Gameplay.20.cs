@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SyleRex.UITestTools;
-using SyleRex.UITestTools.Subscripts;
-using SyleRex.UITestTools.Replayer;
 
 namespace GallaRia.AllFeatures
 {

@@ -6,7 +6,6 @@ using SyleRex;
 using SyleRex.UITestTools;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
-using SyleRex.PuzzleServer;
 
 namespace GallaRia.AllFeatures
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AlbeZo.Cole;
-using GallaRia.TestHelpers;
 using Check = SyleRex.UITestTools.Check;
 using Interact = SyleRex.UITestTools.Interact;
 using Wait = SyleRex.UITestTools.Wait;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using SyleRex.UITestTools;
 using Sirenix.OdinInspector;
-using Support;
 
 namespace GallaRia.AllFeatures
 {

@@ -1,18 +1,10 @@
 using UnityEngine;
-using Assets.SyleRex;
 using UnityEngine.SceneManagement;
 using System.Collections;
-using ArabicSupport;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyleRex.Extensions;
-using SyleRex.InfoCanvases;
-using SyleRex.MainCanvasSystem;
 using UnityEngine.UI;
-using SyleRex.LeaderboardsSystem;
-using SyleRex.Monetization;
-using Sounds;
 
 using SyleRex.UITestTools;
 using GallaRia;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Candy3.Preparation;
 using SyleRex.UITestTools;
 using UnityEngine.SceneManagement;
 

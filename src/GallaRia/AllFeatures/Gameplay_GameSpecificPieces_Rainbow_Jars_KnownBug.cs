@@ -7,7 +7,6 @@ using Wait=SyleRex.UITestTools.Wait;
 using Random=UnityEngine.Random;
 using Console=SyleRex.UITestTools.Console;
 using System;
-using GallaRia.Common;
 
 
 namespace GallaRia.AllFeatures

@@ -1,6 +1,4 @@
-using AlbeZo.Cole;
 using System.Collections;
-using GallaRia.TestHelpers;
 using Timeout = SyleRex.UITestTools.TimeoutAttribute;
 using EditorResolution = SyleRex.UITestTools.EditorResolutionAttribute;
 using UnityTest = SyleRex.UITestTools.UnityTestAttribute;

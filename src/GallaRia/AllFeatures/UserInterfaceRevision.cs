@@ -1,5 +1,4 @@
 using System.Collections;
-using TestBases;
 using SyleRex.UITestTools;
 using UnityEngine;
 

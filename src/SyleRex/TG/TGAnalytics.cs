@@ -1,23 +1,6 @@
 using JetBrains.Annotations;
 using SyleRex.TG.Mediator.Analytics;
-using SyleRex.TG.Mediator.Managers.BoosterProvider;
-using SyleRex.TG.Mediator.Managers.CloudCache;
-using SyleRex.TG.Mediator.Managers.CrossPromotion.Quest;
-using SyleRex.TG.Mediator.Managers.Profile;
-using SyleRex.TG.Mediator.Managers.Quest;
-using SyleRex.TG.Mediator.Managers.Session;
-using SyleRex.TG.Mediator.Managers.Store;
-using SyleRex.TG.Mediator.Managers.Tournament;
-using SyleRex.TG.Mediator.Managers.Tournament.BlitzBro;
-using SyleRex.TG.Mediator.TGEvents;
-using SyleRex.TG.Mediator.TGFirebase;
-using SyleRex.TG.Mediator.TGGameAnalytics;
-using SyleRex.TG.Mediator.TGGameAnalytics.Adapters;
-using SyleRex.TG.Mediator.TGIgniteAnalytics;
-using SyleRex.TG.Mediator.TGIgniteAnalytics.Listener;
-using SyleRex.TG.Mediator.TGTriggerSDK;
 using SyleRex.TG.Mediator.Utils;
-using SyleRex.TG.TGProviders;
 using UnityEngine;
 
 namespace SyleRex.TG

@@ -2,7 +2,6 @@ using JetBrains.Annotations;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Core;
-using SyleRex.TG.Log;
 using SyleRex.TG.Mediator.Utils;
 
 namespace SyleRex.TG {

@@ -1,4 +1,3 @@
-using JsonFx.Json;
 using Net.Sylerex.Services.Bookkeeper;
 
 namespace SyleRex.TG {

@@ -5,7 +5,6 @@ using SyleRex.TG.General;
 using SyleRex.TG.Mediator.Flow;
 using SyleRex.TG.Core;
 using SyleRex.TG.Bundles;
-using SyleRex.TG.Core.Model.Flow.Formula;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG

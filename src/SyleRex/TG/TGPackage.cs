@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using JsonFx.Json;
 using Net.Sylerex.Services.Bookkeeper;
 using SyleRex.TG.Mediator.Bookkeeper.Payments;
 

@@ -7,7 +7,6 @@ using SyleRex.TG.Bundles.Experiments;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Utils;
 using SyleRex.TG.Tools;
-using SyleRex.TG.Utils;
 
 namespace SyleRex.TG.Bundles
 {

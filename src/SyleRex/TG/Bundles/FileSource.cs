@@ -2,9 +2,6 @@ using Newtonsoft.Json;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Bundles.Flow;
-using SyleRex.TG.Common.Disposable;
-using SyleRex.TG.Core.Async;
-using SyleRex.TG.Core.Loging;
 using SyleRex.TG.Core.Model;
 using SyleRex.TG.Core.Net;
 

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Bundles.Evaluator;
-using SyleRex.TG.Mediator.ConfigHolder;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.Bundles

@@ -1,7 +1,6 @@
 using SyleRex.TG.General;
 using System;
 using System.Collections.Generic;
-using UnityEngine.Assertions;
 
 namespace SyleRex.TG.Bundles
 {

@@ -1,10 +1,6 @@
 using System;
 using System.Security.Policy;
-using SyleRex.TG.Core.Async;
-using SyleRex.TG.Core.Loging;
 using SyleRex.TG.General.Traits;
-using SyleRex.TG.Mediator.Vault;
-using SyleRex.TG.Mediator.Vault.Requests;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

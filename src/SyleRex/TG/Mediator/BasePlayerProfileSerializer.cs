@@ -9,7 +9,6 @@ namespace SyleRex.TG.Mediator
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Linq;
 	using Tools;
-	using UserProfile;
     using Core;
 
 	public abstract class BasePlayerProfileSerializer

@@ -11,7 +11,6 @@ using SyleRex.TG.Extentions;
 using SyleRex.TG.Json;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Tools;
-using UnityEngine.Assertions;
 using LeaderboardCapacity = SyleRex.TG.Mediator.Leaderboard.LeaderboardCapacity;
 using LeaderboardSegmentation = SyleRex.TG.Mediator.Leaderboard.LeaderboardSegmentation;
 using Newtonsoft.Json;

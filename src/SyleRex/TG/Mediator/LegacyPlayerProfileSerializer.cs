@@ -9,7 +9,6 @@ namespace SyleRex.TG.Mediator
     using System.Collections.Generic;
     using System.Reflection;
     using Tools;
-    using UserProfile;
     using Core;
 
     /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using _Scripts.General.Config;
-using _Scripts.General.Events;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Bundles.Experiments;

@@ -6,15 +6,11 @@ using Net.Sylerex.Octopus.DomainQueue;
 using Net.Sylerex.Services.Bookkeeper;
 using Net.Sylerex.Services.Onboarding;
 using Net.Sylerex.Services.Random;
-using Octopus.Node.Common.Getter;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Config;
-using SyleRex.TG.DebugAssertion;
 using SyleRex.TG.Mediator.Bookkeeper;
 using SyleRex.TG.Mediator.Bookkeeper.Payments;
 using SyleRex.TG.Mediator.Controller;
-using SyleRex.TG.Mediator.Onboarding;
-using SyleRex.TG.Mediator.OnlineRandom;
 using SyleRex.TG.Tools;
 using UnityEngine;
 

@@ -8,8 +8,6 @@ using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Bundles.Experiments;
 using SyleRex.TG.Bundles.GameEvents;
 using SyleRex.TG.General.Context;
-using SyleRex.TG.General.Interfaces;
-using SyleRex.TG.General.Messages;
 using SyleRex.TG.Mediator;
 using SyleRex.TG.Mediator.Config;
 using SyleRex.TG.Tools;

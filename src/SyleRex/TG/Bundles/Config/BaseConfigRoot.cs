@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Bundles.Experiments;
-using SyleRex.TG.Serialization;
 using SyleRex.TG.Tools;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

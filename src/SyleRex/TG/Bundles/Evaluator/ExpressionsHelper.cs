@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Json;
-using UnityEngine.Assertions;
 using SyleRex.TG.General;
 using System;
 

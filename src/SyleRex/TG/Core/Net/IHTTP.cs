@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SyleRex.TG.Core.Async;
 
 namespace SyleRex.TG.Core.Net
 {

@@ -5,9 +5,7 @@ using SyleRex.TG.Core;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Json;
 using SyleRex.TG.Mediator;
-using SyleRex.TG.Mediator.Controller.Configs;
 using SyleRex.TG.Mediator.Controller;
-using SyleRex.TG.Tools.Locale;
 using SyleRex.TG.Mediator.Native;
 
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using SyleRex.TG.Mediator.Controller.Configs;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.General.Context

@@ -3,7 +3,6 @@ using SyleRex.TG.Core;
 using SyleRex.TG.Core.Model.Responses;
 using SyleRex.TG.Core.Model.Responses.Clerk;
 using SyleRex.TG.General;
-using SyleRex.TG.Json.Data.Clerk;
 using SyleRex.TG.Mediator.Analytics;
 
 namespace SyleRex.TG.Mediator.LocalEvents

@@ -1,23 +1,11 @@
 using System;
-using SyleRex.TG.Battle.Model.Data;
-using SyleRex.TG.Battle.Model.Data.Managers;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Model.Requests.Clerk;
 using SyleRex.TG.Core.Model.Responses.Clerk;
 using SyleRex.TG.Core.Utils;
-using SyleRex.TG.Json.Data.Clerk;
 using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Controller;
-using SyleRex.TG.Mediator.Models.Assets.Common;
-using SyleRex.TG.Mediator.Notifications;
-using SyleRex.TG.Mediator.Server;
-using SyleRex.TG.Mediator.VFX.Messages;
-using SyleRex.TG.Mediator.VFX.Messages.Battle;
-using SyleRex.TG.Mediator.VFX.Messages.ShardsBonus;
-using SyleRex.TG.ServerCommunication.ServerCommands;
-using SyleRex.TG.TopScene;
 using SyleRex.TG.Tools;
-using SyleRex.TG.UI.Containers.Controller;
 using ChannelName = SyleRex.TG.Core.Tutorials.TutorialModel.Request.TutorialSource.ChannelName;
 
 namespace SyleRex.TG.Mediator.LocalEvents

@@ -1,4 +1,3 @@
-using SyleRex.TG.Core.Logon.Requests;
 
 namespace SyleRex.TG.Mediator.LogonStrategy
 {

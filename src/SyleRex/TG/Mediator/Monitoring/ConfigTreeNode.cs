@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.General;
-using SyleRex.TG.Gui.Gameobjects;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

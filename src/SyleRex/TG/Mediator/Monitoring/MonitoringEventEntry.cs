@@ -2,7 +2,6 @@ using System;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Bundles.Events;
-using SyleRex.TG.Gui.Gameobjects;
 using UnityEngine;
 using UnityEngine.UI;
 

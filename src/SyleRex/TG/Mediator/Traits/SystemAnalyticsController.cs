@@ -8,7 +8,6 @@ using SyleRex.TG.Core.Net;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Tools;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using VariableType = SyleRex.TG.General.VariableType;
 
 namespace SyleRex.TG.Mediator.Traits

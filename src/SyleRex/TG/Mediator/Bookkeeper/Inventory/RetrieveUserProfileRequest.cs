@@ -1,6 +1,4 @@
 using System;
-using SyleRex.TG.Mediator.Bookkeeper.Account;
-using SyleRex.TG.Mediator.Bookkeeper.Queue;
 
 namespace SyleRex.TG.Mediator.Bookkeeper.Inventory
 {

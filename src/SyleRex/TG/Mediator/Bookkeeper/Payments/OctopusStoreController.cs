@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Net.Sylerex.Services.Bookkeeper;
 using SyleRex.TG.Core;
-using SyleRex.TG.Mediator.Bookkeeper.Currencies;
 using SyleRex.TG.Mediator.Controller;
 
 using UnityEngine.Purchasing;

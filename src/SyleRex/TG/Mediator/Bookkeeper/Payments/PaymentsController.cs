@@ -8,7 +8,6 @@ namespace SyleRex.TG.Mediator.Bookkeeper.Payments
 	using Net.Sylerex.Services.Shared;
 
 	using SyleRex.TG.Core;
-	using SyleRex.TG.Core.Actions;
 	using SyleRex.TG.Core.Persistence;
 	using SyleRex.TG.Core.Utils;
 	using SyleRex.TG.Core.Model.Responses.Vault;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Net.Sylerex.Services.Bookkeeper;
 using Newtonsoft.Json;
-using SyleRex.TG.Purchaser;
 using static Net.Sylerex.Services.Bookkeeper.PaymentService;
 
 namespace SyleRex.TG.Mediator.Bookkeeper.Payments

@@ -2,7 +2,6 @@ using System;
 using Net.Sylerex.Services.Bookkeeper;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using SyleRex.TG.Purchaser;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 using static Net.Sylerex.Services.Bookkeeper.PaymentService;

@@ -1,5 +1,4 @@
 using System;
-using SyleRex.TG.Mediator.Bookkeeper.Subscriptions;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.Mediator.Bookkeeper.Payments

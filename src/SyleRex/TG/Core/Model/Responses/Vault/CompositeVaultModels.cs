@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG.Extentions;
-using SyleRex.TG.Levels.Data.Core.Serializer;
 using SyleRex.TG.Mediator.Utils;
 
 namespace SyleRex.TG.Core.Model.Responses.Vault

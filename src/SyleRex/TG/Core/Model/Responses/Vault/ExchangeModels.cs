@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG.Extentions;
-using SyleRex.TG.Levels.Data.Core.Serializer;
 
 namespace SyleRex.TG.Core.Model.Responses.Vault
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using SyleRex.TG.Extentions;
-using SyleRex.TG.Tools.KeyValuePairTools;
-using SyleRex.TG.Tools.MafiaSerializer;
 
 namespace SyleRex.TG.Core.Model.Responses.Vault
 {

@@ -1,5 +1,4 @@
 using SyleRex.TG.Tools;
-using SyleRex.TG.Tools.MafiaSerializer;
 using UnityEngine;
 
 namespace SyleRex.TG.Core.Model.Responses.Vault

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using SyleRex.TG.Extentions;
-using SyleRex.TG.Levels.Data.Core.Serializer;
 
 namespace SyleRex.TG.Core.Model.Responses.Vortex
 {

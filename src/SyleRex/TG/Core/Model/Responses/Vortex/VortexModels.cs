@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SyleRex.TG.Base;
 using SyleRex.TG.Extentions;
-using SyleRex.TG.Levels.Data.Core.Serializer;
 
 namespace SyleRex.TG.Core.Model.Responses.Vortex
 {
