@@ -4,7 +4,7 @@ using System.Text;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG;
 using SyleRex.TG.Core.Model.Responses.Clerk;
-using SyleRex.TG.Mediator.Leaderboard;
+using static SyleRex.TG.Mediator.Leaderboard;
 using SyleRex.TG.Mediator.Leaderboards;
 using SyleRex.TG.Schedule.Procedurals.Components;
 using SharedCore;

@@ -1,5 +1,5 @@
 using System;
-using SyleRex.TG.TGTraits;
+using static SyleRex.TG.TGTraits;
 using UnityEngine;
 using Facebook.Unity;
 

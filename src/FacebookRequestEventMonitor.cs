@@ -1,6 +1,6 @@
 using System;
 using Eos.Logging;
-using SyleRex.TG.TGTraits;
+using static SyleRex.TG.TGTraits;
 using UnityEngine;
 
 public class FacebookRequestEventMonitor : CharmKingEventMonitor<FacebookRequestEventMonitor.FacebookEventArgs>

@@ -7,7 +7,7 @@ using SyleRex.TG.Core;
 using SyleRex.TG.Core.Model.Responses;
 using SyleRex.TG.Core.Model.Responses.Clerk;
 using SyleRex.TG.Mediator;
-using SyleRex.TG.Mediator.Leaderboard;
+using static SyleRex.TG.Mediator.Leaderboard;
 using SyleRex.TG.Mediator.Leaderboards;
 using SharedCore;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SharedCore;
-using LimitedTimeEventAssistant;
+using static LimitedTimeEventAssistant;
 using UnityEngine;
 using EventBase = LimitedTimeEventAssistant.EventBase;
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using SyleRex;
 using SyleRex.TG;
 using SyleRex.TG.Mediator;
-using SyleRex.TG.Mediator.Leaderboard;
+using static SyleRex.TG.Mediator.Leaderboard;
 using SyleRex.TG.Mediator.Leaderboards;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 using Messenger = SharedCore.Messenger;
-using LTLE;
+using static LTLE;
 using UnityEngine;
 
 /// <summary>

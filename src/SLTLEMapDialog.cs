@@ -1,6 +1,6 @@
 using UnityEngine;
 using SharedCore;
-using LTLE;
+using static LTLE;
 
 using Messenger = SharedCore.Messenger;
 /// <summary>

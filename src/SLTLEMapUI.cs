@@ -4,7 +4,7 @@ using UnityEngine;
 
 using Messenger = SharedCore.Messenger;
 using UnityEngine.UI;
-using LTLE;
+using static LTLE;
 using System;
 using System.Linq;
 using Sirenix.OdinInspector;

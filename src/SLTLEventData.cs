@@ -3,7 +3,7 @@ using UnityEngine;
 
 using Messenger = SharedCore.Messenger;
 
-using LTLE;
+using static LTLE;
 using I2.Loc;
 
 /// <summary>

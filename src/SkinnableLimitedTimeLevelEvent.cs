@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TGLegacy;
+using static TGLegacy;
 using SyleRex.TG;
 using SharedCore;
 using UnityEngine;

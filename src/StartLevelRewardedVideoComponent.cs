@@ -1,5 +1,5 @@
 using System.Linq;
-using SyleRex.TG.TGTraits;
+using static SyleRex.TG.TGTraits;
 using SyleRex.TG.Core;
 using SharedCore;
 using UnityEngine;

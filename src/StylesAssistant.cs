@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using I2.Loc;
 using JetBrains.Annotations;
-using LevelPassOfferDisplayClient;
+using static LevelPassOfferDisplayClient;
 using SyleRex.CharmKing.UpdateGame;
 using SyleRex.TG;
 using SharedCore;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using FacebookAssistant;
+using static FacebookAssistant;
 using EnhancedUI.EnhancedScroller;
 using TMPro;
 

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using SyleRex.TG;
 using SyleRex.TG.LeaderboardConnectionHelpers;
-using SyleRex.TG.Mediator.Leaderboard;
+using static SyleRex.TG.Mediator.Leaderboard;
 using SyleRex.TG.Mediator.Leaderboards;
 using SyleRex.TG.Robotics.Notifications;
 using System;

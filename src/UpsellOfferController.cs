@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SkinnableSaleAssistant;
+using static SkinnableSaleAssistant;
 using SyleRex.TG;
 using SyleRex.TG.Bundles.Flow;
 using SharedCore;

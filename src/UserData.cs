@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using SharedCore;
 using SyleRex.TG;
 using System;
-using FacebookAssistant;
+using static FacebookAssistant;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using TalesManager;
+using static TalesManager;
 using System.Linq;
 using ChallengeSystem;
 using System.Diagnostics.CodeAnalysis;
-using LimitedTimeEventAssistant;
+using static LimitedTimeEventAssistant;
 using JsonConverter = Newtonsoft.Json.JsonConverter;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using SyleRex.UITestTools;
 using FileUtility = SyleRex.UITestTools.FileUtility;
-using Level;
+using static Level;
 using static SyleRex.UITestTools.Interact.SwipeCellClass;
 
 namespace GallaRia.AllFeatures {

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SyleRex.UITestTools;
-using SyleRex.UITestTools.TestFB;
+using static SyleRex.UITestTools.TestFB;
 
 
 namespace GallaRia.AllFeatures {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SyleRex.TG.Mediator.Leaderboard;
+using static SyleRex.TG.Mediator.Leaderboard;
 
 namespace SyleRex.TG.Bundles.Config
 {

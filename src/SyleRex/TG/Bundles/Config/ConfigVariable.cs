@@ -2,7 +2,7 @@ using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG.Bundles.Evaluator;
-using SyleRex.TG.Mediator.Leaderboard;
+using static SyleRex.TG.Mediator.Leaderboard;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.Bundles.Config

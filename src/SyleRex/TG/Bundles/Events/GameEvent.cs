@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Bundles.Evaluator;
 using SyleRex.TG.Mediator.Controller;
-using SyleRex.TG.Mediator.Leaderboard;
+using static SyleRex.TG.Mediator.Leaderboard;
 
 namespace SyleRex.TG.Bundles.Events
 {
