@@ -1,4 +1,4 @@
-using AudioAssistant;
+using static AudioAssistant;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -66,9 +66,9 @@ public class BadgeCollection : ScriptableObject
 	{
 		// Registration happens only here, so if no AudioAssistant exists when the asset loads,
 		// this bank is never added.
-		if(SoundBank != null && MonoService<AudioAssistant.AudioAssistant>.HasInstance())
+		if(SoundBank != null && MonoService<AudioAssistant>.HasInstance())
 		{
-			MonoService<AudioAssistant.AudioAssistant>.Instance.AddSoundBank(SoundBank);
+			MonoService<AudioAssistant>.Instance.AddSoundBank(SoundBank);
 		}
 	}
 	#endregion // MonoBehaviour
