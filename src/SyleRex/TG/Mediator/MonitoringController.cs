@@ -10,6 +10,7 @@ using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Utils;
 using SyleRex.TG.Extentions;
 using SyleRex.TG.General.Context;
+using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Config;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Mediator.Utils;

@@ -1,6 +1,6 @@
 using System;
 
-namespace TGClient.Core.Utils
+namespace SyleRex.TG.Core.Utils
 {
     /// <summary>
     /// Clock synced with server time that flags device time tampering

@@ -15,7 +15,7 @@ using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
 using UnityEngine;
 
-namespace SyleRex.TG.Mediator.Traits
+namespace SyleRex.TG.Mediator.Analytics
 {
     /// <summary>
     /// Sends queued events one at a time, oldest first. Only one request is in flight at once; the

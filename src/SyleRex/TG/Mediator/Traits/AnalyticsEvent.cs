@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using SyleRex.TG.Core.Model.Responses.Vortex;
 using SyleRex.TG.General;
 
-namespace SyleRex.TG.Mediator.Traits
+namespace SyleRex.TG.Mediator.Analytics
 {
     /// <summary>
     /// An event is a set of named column values sent as one record; each setter skips null so an

@@ -1,4 +1,4 @@
-namespace SyleRex.TG.Mediator.Traits
+namespace SyleRex.TG.Mediator.Analytics
 {
     /// <summary>
     /// Maps a trait name to the column that receives its value in an event.

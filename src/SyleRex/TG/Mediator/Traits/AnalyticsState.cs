@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using SyleRex.TG.Mediator.Controller;
 
-namespace SyleRex.TG.Mediator.Traits
+namespace SyleRex.TG.Mediator.Analytics
 {
 	public class AnalyticsState : BaseControllerState
 	{

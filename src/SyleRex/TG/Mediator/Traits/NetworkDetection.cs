@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-namespace SyleRex.TG.Mediator.Traits
+namespace SyleRex.TG.Mediator.Analytics
 {
 	/// <summary>
 	/// Returns "NONE", "WIFI", a carrier technology name, a raw numeric code or "UNKNOWN".

@@ -10,7 +10,7 @@ using SyleRex.TG.Tools;
 using UnityEngine;
 using VariableType = SyleRex.TG.General.VariableType;
 
-namespace SyleRex.TG.Mediator.Traits
+namespace SyleRex.TG.Mediator.Analytics
 {
     /// <summary>
     /// Builds the built-in system events and attaches the device and profile trait columns set for
