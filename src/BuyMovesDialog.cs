@@ -13,15 +13,15 @@ public class BuyMovesDialog : MonoBehaviour
 
     private void OnEnable()
     {
-        this.priceLabel.text = JALDATIX.MonoSingleton<JALDATIX.Config>.Instance.itemPrices.end_game_extra_moves.ToString();
+        this.priceLabel.text = MonoSingleton<JALDATIX.Config>.Instance.itemPrices.end_game_extra_moves.ToString();
     }
 
     public void OnBuy()
     {
-        int endGameExtraMoves = JALDATIX.MonoSingleton<JALDATIX.Config>.Instance.itemPrices.end_game_extra_moves;
+        int endGameExtraMoves = MonoSingleton<JALDATIX.Config>.Instance.itemPrices.end_game_extra_moves;
         // When the balance is short, nothing is charged and no moves are granted. Only the
         // purchase surface is recorded before the gold dialog opens.
-        if (JALDATIX.MonoSingleton<ApiManager>.Instance.CurrencyBalance < endGameExtraMoves)
+        if (MonoSingleton<ApiManager>.Instance.CurrencyBalance < endGameExtraMoves)
         {
             SharedCore.Messenger.Broadcast<int>(InAppPurchaseEventMonitor.SetPurchaseSurfacePoint, 3);
             UIAssistant.main.ShowDialog("GetGoldDialog", new object[]
@@ -41,9 +41,9 @@ public class BuyMovesDialog : MonoBehaviour
             long? movesCurrencyUse = SyleRex.TG.TGTraits.Economy.MovesCurrencyUse;
             // Stays null if it was never set. Otherwise the price is added, e.g. 300 + 50 = 350.
             SyleRex.TG.TGTraits.Economy.MovesCurrencyUse = ((movesCurrencyUse == null) ? null : new long?(movesCurrencyUse.GetValueOrDefault() + (long)endGameExtraMoves));
-            JALDATIX.MonoSingleton<ApiManager>.Instance.CurrencyBalance -= endGameExtraMoves;
+            MonoSingleton<ApiManager>.Instance.CurrencyBalance -= endGameExtraMoves;
             // The balance is deducted and saved before play resumes.
-            JALDATIX.MonoSingleton<ApiManager>.Instance.SaveLocal(false, 0f);
+            MonoSingleton<ApiManager>.Instance.SaveLocal(false, 0f);
             SessionAssistant.main.Continue();
         }
     }

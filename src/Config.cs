@@ -5,6 +5,7 @@ using SyleRex.TG;
 using SyleRex.TG.Core;
 using System.Collections.Generic;
 
+namespace JALDATIX {
 /// <summary>
 /// Inspector values act as defaults until CacheTgConfigValues overwrites them from remote config.
 /// </summary>
@@ -622,4 +623,5 @@ public class Config : MonoSingleton<Config> {
         public bool enabled;
         public List<RewardData> rewards = new List<RewardData>();
     }
+}
 }

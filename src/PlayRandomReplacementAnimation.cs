@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using Logger = SharedCore.Core.Logger;
 using Random = UnityEngine.Random;
 
 /// <summary>

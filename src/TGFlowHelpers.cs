@@ -1,4 +1,5 @@
 using SyleRex.TG.Bundles.Flow;
+using SyleRex.TG;
 using System;
 
 public static class TGFlowHelpers

@@ -3,6 +3,7 @@ using System.Collections;
 using I2.Loc;
 using SyleRex.TG;
 using SyleRex.TG.Bundles;
+using Downloader = SyleRex.TG.Bundles.Downloader;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections;
 using SharedCore;
 using UnityEngine;
-using Logger = SharedCore.Logger;
 using Log = SharedCore.Log;
 
 public class UIUtils : MonoBehaviour

@@ -66,19 +66,19 @@ namespace Match3Editor {
 
 		// copy selected objects to clipboard
 		public void Copy() {
-			Match3Editor.MonoSingleton<CopyPasteAssistant>.Instance.Copy();
+			MonoSingleton<CopyPasteAssistant>.Instance.Copy();
 			HideContextMenu();
 		}
 
 		// paste copied object to current location
 		public void Paste() {
-			Match3Editor.MonoSingleton<CopyPasteAssistant>.Instance.Paste();
+			MonoSingleton<CopyPasteAssistant>.Instance.Paste();
 			HideContextMenu();
 		}
 
 		// open inspect panel to look at tile details
 		public void InspectTile() {
-			Match3Editor.MonoSingleton<EditorAssistant>.Instance.OpenInspectPanel();
+			MonoSingleton<EditorAssistant>.Instance.OpenInspectPanel();
 			HideContextMenu();
 		}
 
@@ -92,7 +92,7 @@ namespace Match3Editor {
 			// Each enable creates a new blocker, and HideContextMenu destroys it.
 			CreateBlocker();
 
-			if (Match3Editor.MonoSingleton<CopyPasteAssistant>.Instance._clipBoard.Count > 0) {
+			if (MonoSingleton<CopyPasteAssistant>.Instance._clipBoard.Count > 0) {
 				pasteButton.interactable = true;
 				pasteButton.GetComponentInChildren<Text>().color = new Color(normalTextColor.r, normalTextColor.g, normalTextColor.b, 1);
 			} else {

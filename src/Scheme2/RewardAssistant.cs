@@ -9,8 +9,6 @@ using Sirenix.OdinInspector;
 using UnityEngine;
 using static LevelPassOfferDisplayClient.OfferData;
 
-namespace Scheme2
-{
     /// <summary>
     /// Service that grants reward data into the player's balances, inventory and buffs, shows
     /// reward and chest screens, and keeps rewards scheduled under string keys that are granted
@@ -521,4 +519,3 @@ namespace Scheme2
             }
         }
     }
-}

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 
-namespace Scheme2
-{
     public class SEM : MonoSingleton<SEM>
     {
        /// <summary>
@@ -207,4 +205,3 @@ namespace Scheme2
             throw new Exception("Seasonal Event undefined id " + currentEvent);
         }
     }
-}

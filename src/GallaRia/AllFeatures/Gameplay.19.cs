@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SyleRex.UITestTools;
-using Config = SyleRex.UITestTools.Config;
 using System;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

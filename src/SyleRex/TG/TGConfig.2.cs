@@ -1,6 +1,7 @@
 using JetBrains.Annotations;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Config;
+using Downloader = SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Core;
 using SyleRex.TG.Mediator.Utils;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
+using SyleRex.TG.Core.Model.Responses.Fingerprint;
 using SyleRex.TG.Json;
 using SyleRex.TG.Mediator;
 using SyleRex.TG.Mediator.Utils;

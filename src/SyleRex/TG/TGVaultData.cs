@@ -1,4 +1,5 @@
 using System;
+using SyleRex.TG.Core.Model.Responses.Fingerprint;
 using SyleRex.TG.Json;
 
 namespace SyleRex.TG

@@ -1,5 +1,6 @@
 using System;
 using SyleRex.TG.Bundles.Evaluator;
+using SyleRex.TG.Core;
 using SyleRex.TG.General;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Mediator.Flow;
