@@ -11,7 +11,7 @@ namespace GallaRia.AllFeatures
 	/// and save frame-rate data. Each test starts with ResetState rather than relying on state left
 	/// by another test.
 	/// </summary>
-	public class Gameplay : TestBase
+	public partial class Gameplay : TestBase
 	{
         /// <summary>
         /// C26274 check Nets tutorial on level 146

@@ -10,7 +10,7 @@ namespace GallaRia.AllFeatures
 	/// UI tests that start specific levels, swipe pieces and wait on chip animations and labels,
 	/// recording FPS for each case.
 	/// </summary>
-	public class Gameplay : TestBase
+	public partial class Gameplay : TestBase
 	{
 		#region Bomb
 

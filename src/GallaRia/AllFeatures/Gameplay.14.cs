@@ -5,7 +5,7 @@ using UnityEngine;
 using Random = System.Random;
 
 namespace GallaRia.AllFeatures {
-    public class Gameplay : TestBase {
+    public partial class Gameplay : TestBase {
 
         /// <summary>
         /// Plays a series of levels in turn. Each block moves to a level, swipes, checks an

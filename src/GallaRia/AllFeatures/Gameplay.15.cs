@@ -17,7 +17,7 @@ namespace GallaRia.AllFeatures
     /// Scripted play-throughs of set levels. Each cell coordinate and slot path is tied to the seed
     /// set before the level starts, so changing a seed or a level invalidates the expected slots.
     /// </summary>
-    public class Gameplay : TestBase
+    public partial class Gameplay : TestBase
     {
         [Timeout(2000000), EditorResolution(750, 1334), UnityTest]
         public IEnumerator Gameplay_GameSpecificPieces_BarrelsFruit_Barrels_C24388()

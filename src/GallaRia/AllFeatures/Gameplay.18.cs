@@ -3,7 +3,7 @@ namespace GallaRia.AllFeatures
     using System.Collections;
     using SyleRex.UITestTools;
 
-    public class Gameplay : TestBase
+    public partial class Gameplay : TestBase
     {
         /// <summary>
         /// Ignore keeps the runner from executing this test. Timeout is 2,000,000 ms, about 33

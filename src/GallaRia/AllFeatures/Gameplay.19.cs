@@ -16,7 +16,7 @@ namespace GallaRia.AllFeatures
     /// Plays scripted swipes on seven levels and checks that enchantment effects appear, clear
     /// after the next swipe, and update goal counters or linked board objects.
     /// </summary>
-    public class Gameplay : TestBase
+    public partial class Gameplay : TestBase
     {
 		/// <summary>
 		/// 2,000,000 ms is roughly 33 minutes, enough for all seven levels in one run. The Ignore

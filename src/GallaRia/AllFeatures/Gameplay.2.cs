@@ -10,7 +10,7 @@ namespace GallaRia.AllFeatures
     /// next level start or test begins from the map. Cell coordinates and slot paths are only valid
     /// for the random seed set before each level.
     /// </summary>
-    public class Gameplay : TestBase
+    public partial class Gameplay : TestBase
     {
         /// <summary>
         /// NUnit reads Timeout in milliseconds: 2000000 ms is 2000 s, about 33 minutes per test.

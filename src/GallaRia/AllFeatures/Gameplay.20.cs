@@ -10,7 +10,7 @@ namespace GallaRia.AllFeatures
 	/// whatever state the previous ones left, so reordering, adding or removing a level can change
 	/// the boards of the levels after it.
 	/// </summary>
-	public class Gameplay : TestBase
+	public partial class Gameplay : TestBase
 	{
 		/// <summary>
 		/// The Timeout value is in milliseconds: 2000000 ms is about 33 minutes for the whole

@@ -8,7 +8,7 @@ namespace GallaRia.AllFeatures
 	/// These are play-through checks of game-specific pieces. Each test starts from a reset state
 	/// with fixed seeds, so the tests do not depend on their run order.
 	/// </summary>
-	public class Gameplay : TestBase
+	public partial class Gameplay : TestBase
 	{
 		/// <summary>
 		/// NUnit Timeout is in milliseconds, so 2000000 allows about 33 minutes. The test runs many

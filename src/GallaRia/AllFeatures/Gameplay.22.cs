@@ -9,7 +9,7 @@ using Random = UnityEngine.Random;
 
 namespace GallaRia.AllFeatures
 {
-	public class Gameplay : TestBase
+	public partial class Gameplay : TestBase
 	{
 		
 		[UnityTest]

@@ -17,7 +17,7 @@ namespace GallaRia.AllFeatures
     /// UI tests for special level pieces, the end-of-level bonus sequence and the shuffle sound.
     /// Each test begins with ResetState so it does not depend on what an earlier test left behind.
     /// </summary>
-    public class Gameplay : TestBase
+    public partial class Gameplay : TestBase
     {
 
         [UnityTest, Timeout(2000000), EditorResolution(750, 1334)]

@@ -5,7 +5,7 @@ using UITestTools = SyleRex.UITestTools;
 
 namespace GallaRia.AllFeatures
 {
-	public class Gameplay : TestBase
+	public partial class Gameplay : TestBase
     {
         [UITestTools.Timeout(2000000)]
         [UITestTools.EditorResolution(750, 1334)]

@@ -14,7 +14,7 @@ namespace GallaRia.AllFeatures
     /// waited path names the tutorial by level and step, as in "19_1", so a test's level number and
     /// its paths must change together.
     /// </summary>
-    public class Gameplay : TestBase
+    public partial class Gameplay : TestBase
     {
         /// <summary>
         /// This is the obstacles tutorial on level 19: one swipe step, then one info step dismissed
