@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public abstract class FlowQueueOperatorBase
 {
-    protected PriorityQueue<int, FlowOperationBase> _operationsQueue = new PriorityQueue<int, FlowOperationBase>();
+    protected SharedCore.PriorityQueue<int, FlowOperationBase> _operationsQueue = new SharedCore.PriorityQueue<int, FlowOperationBase>();
     
     public FlowOperationBase CurrentOperation { get; protected set; }
     
@@ -21,7 +21,7 @@ public abstract class FlowQueueOperatorBase
     // Callback on queue start
     public Action OnStartQueue;
 
-    public PriorityQueue<int, FlowOperationBase> GetQueue()
+    public SharedCore.PriorityQueue<int, FlowOperationBase> GetQueue()
     {
         return _operationsQueue;
     }

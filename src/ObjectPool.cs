@@ -5,6 +5,7 @@ using System.Diagnostics;
 using SharedCore;
 using Sirenix.OdinInspector;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 
 /// <summary>

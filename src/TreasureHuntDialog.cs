@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Net.Client;
 using SharedCore;
 using UnityEngine;
 

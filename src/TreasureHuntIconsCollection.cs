@@ -1,4 +1,3 @@
-using Net.Client;
 using SharedCore;
 using System.Collections;
 using System.Collections.Generic;

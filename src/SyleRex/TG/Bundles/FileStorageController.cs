@@ -15,6 +15,7 @@ using SyleRex.TG.Mediator.Controller.API;
 using SyleRex.TG.Mediator.Hash;
 using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
+using FileInfo = SyleRex.TG.Bundles.FileInfo;
 
 #endregion
 

@@ -1,11 +1,4 @@
-using Net.Sylerex.Bookkeeper;
-using Net.Sylerex.Octopus.Client.Client;
-using Net.Sylerex.Octopus.Client.Lib;
-using Net.Sylerex.Octopus.Clustering;
-using Net.Sylerex.Octopus.DomainQueue;
 using Net.Sylerex.Services.Bookkeeper;
-using Net.Sylerex.Services.Onboarding;
-using Net.Sylerex.Services.Random;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Mediator.Bookkeeper;

@@ -402,9 +402,9 @@ namespace SyleRex.TG.Bundles.Downloader
 
                         if (dir.Exists)
                         {
-                            FileInfo[] info = dir.GetFiles();
+                            System.IO.FileInfo[] info = dir.GetFiles();
 
-                            foreach (FileInfo fileInfo in info)
+                            foreach (System.IO.FileInfo fileInfo in info)
                             {
                                 if (unreusableFileNames.Contains(fileInfo.Name))
                                 {

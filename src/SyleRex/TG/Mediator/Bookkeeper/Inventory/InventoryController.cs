@@ -1,5 +1,5 @@
 using Net.Sylerex.Services.Bookkeeper;
-using Net.Sylerex.Services.Bookkeeper.InventoryService;
+using static Net.Sylerex.Services.Bookkeeper.InventoryService;
 using SyleRex.TG.Core;
 using SyleRex.TG.Mediator.Bookkeeper.Inventory.Extensions;
 using SyleRex.TG.Mediator.Bookkeeper.Payments;
