@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using SharedCore;
 
 /// <summary>
 /// Uses Scrollbar.size, from 0 to 1, as the fill of the bar.

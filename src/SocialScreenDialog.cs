@@ -1,6 +1,7 @@
 using System.Collections;
 using TMPro;
 using UnityEngine;
+using SharedCore;
 
 /// <summary> Wraps the SocialScreenDialog to add features in the future +add a dialog type in our dialog system to not have to explicitly use the Ui dialog panel type with this type </summary>
 public class SocialScreenDialog : DialogPanelTweenAnimation

@@ -3,6 +3,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
+using SharedCore;
 
 /// <summary>
 /// A single shared message box. Its text and callbacks are static, so a second show before the

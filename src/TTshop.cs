@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using TMPro;
 using System;
+using SharedCore;
 
 /// <summary>
 /// Shop dialog. Normal mode shows the current and next chest with a progress bar and buys the

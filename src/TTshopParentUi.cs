@@ -1,4 +1,5 @@
 using UnityEngine;
+using SharedCore;
 
 /// <summary>
 /// Finds the shop component inside the loaded shop UI, on enable and whenever a new child UI is

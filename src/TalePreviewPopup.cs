@@ -7,6 +7,7 @@ using Downloader = SyleRex.TG.Bundles.Downloader;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using SharedCore;
 
 /// <summary>
 /// Preview for one tale. UpdatePopupState picks exactly one state: Start/Update, Play/Resume,
