@@ -16,14 +16,14 @@ namespace SyleRex.TG.Core
         /// The flags are read once here, so later changes to settings or env do not affect this
         /// instance.
         /// </summary>
-        public Logger(ILogger logger, LogSettings settings, Net.Sylerex.Octopus.Common.Environment env)
+        public Logger(ILogger logger, LogSettings settings, global::Net.Sylerex.Octopus.Common.Environment env)
         {
             this.logger = logger;
             // Only Sandbox uses the sandbox settings; every other environment value falls back to
             // the live ones.
             switch (env)
             {
-                case Net.Sylerex.Octopus.Common.Environment.Sandbox:
+                case global::Net.Sylerex.Octopus.Common.Environment.Sandbox:
                     logEnable = settings.SandboxLogs;
                     warningEnable = settings.SandboxWarnings;
                     errorEnable = settings.SandboxErrors;

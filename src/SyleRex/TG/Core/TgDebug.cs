@@ -85,11 +85,11 @@ namespace SyleRex.TG.Core
 		/// every flag is false, so all area logging is off. Any other environment value throws
 		/// before any flag is changed.
 		/// </summary>
-		public static void Init(Net.Sylerex.Octopus.Common.Environment settingsEnvironment, GlobalLogSettings settings)
+		public static void Init(global::Net.Sylerex.Octopus.Common.Environment settingsEnvironment, GlobalLogSettings settings)
 		{
 			switch (settingsEnvironment)
 			{
-				case Net.Sylerex.Octopus.Common.Environment.Sandbox:
+				case global::Net.Sylerex.Octopus.Common.Environment.Sandbox:
 					RushDebug.Debug.LogEnable = settings.Rush.SandboxLogs;
 					RushDebug.Debug.WarningEnable = settings.Rush.SandboxWarnings;
 					RushDebug.Debug.ErrorEnable = settings.Rush.SandboxErrors;
@@ -130,7 +130,7 @@ namespace SyleRex.TG.Core
 					break;
 				// This case must list the same areas as the Sandbox case. An area left out would
 				// keep whatever flags it already had.
-				case Net.Sylerex.Octopus.Common.Environment.Live:
+				case global::Net.Sylerex.Octopus.Common.Environment.Live:
 					RushDebug.Debug.LogEnable = settings.Rush.LiveLogs;
 					RushDebug.Debug.WarningEnable = settings.Rush.LiveWarnings;
 					RushDebug.Debug.ErrorEnable = settings.Rush.LiveErrors;
