@@ -2,6 +2,7 @@ using System;
 using JetBrains.Annotations;
 using SyleRex.TG.Mediator;
 using SyleRex.TG.Mediator.Utils;
+using TGClient.Mediator;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG {

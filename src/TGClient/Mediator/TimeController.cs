@@ -2,11 +2,11 @@ using System;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Stateful;
 using SyleRex.TG.Mediator.Controller;
-using SyleRex.TG.Core.Utils;
+using TGClient.Core.Utils;
 using SyleRex.TG;
 using SyleRex.TG.Extentions;
 
-namespace SyleRex.TG.Mediator
+namespace TGClient.Mediator
 {
 	public class TimeController : BaseController
 	{

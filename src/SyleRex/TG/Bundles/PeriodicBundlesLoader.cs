@@ -1,6 +1,7 @@
 using System;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Utils;
+using TGClient.Core.Utils;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.Bundles

@@ -1,6 +1,6 @@
 using System;
 
-namespace SyleRex.TG.Core.Utils
+namespace TGClient.Core.Utils
 {
     /// <summary>
     /// Clock synced with server time that flags device time tampering

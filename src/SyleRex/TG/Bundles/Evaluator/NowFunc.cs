@@ -1,4 +1,5 @@
 using SyleRex.TG.Core.Utils;
+using TGClient.Core.Utils;
 using SyleRex.TG.General;
 
 namespace SyleRex.TG.Bundles.Evaluator
