@@ -13,6 +13,7 @@ namespace UnityEngine.UI
 
         public bool interactable { get; set; } = true;
         public Transition transition { get; set; } = Transition.ColorTint;
+        public Graphic targetGraphic { get; set; }
         public Animator animator => GetComponent<Animator>();
 
         public virtual bool IsInteractable() => interactable;
@@ -208,7 +209,12 @@ namespace UnityEngine.UI
 
         public void AddOptions(List<string> texts)
         {
-            options.AddRange(texts.Select(t => new OptionData(t)));
+            AddOptions(texts.Select(t => new OptionData(t)).ToList());
+        }
+
+        public void AddOptions(List<OptionData> added)
+        {
+            options.AddRange(added);
             RefreshShownValue();
         }
 

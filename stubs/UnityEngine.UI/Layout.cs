@@ -7,6 +7,8 @@ namespace UnityEngine.UI
     public class LayoutElement : UIBehaviour
     {
         public bool ignoreLayout { get; set; }
+        public float minWidth { get; set; } = -1f;
+        public float minHeight { get; set; } = -1f;
         public float preferredWidth { get; set; } = -1f;
         public float preferredHeight { get; set; } = -1f;
     }
@@ -55,11 +57,12 @@ namespace UnityEngine.UI
         public static float GetPreferredWidth(RectTransform rect) => GetPreferredSize(rect, 0);
         public static float GetPreferredHeight(RectTransform rect) => GetPreferredSize(rect, 1);
 
-        /// <summary>A LayoutElement's preferred size wins; a layout group asks for its padded children; anything else asks for nothing.</summary>
+        /// <summary>A LayoutElement's preferred (at least its minimum) size wins; a layout group asks for its padded children; anything else asks for nothing.</summary>
         internal static float GetPreferredSize(RectTransform rect, int axis)
         {
             var element = rect.GetComponent<LayoutElement>();
-            var size = element != null && element.isActiveAndEnabled && !element.ignoreLayout ? (axis == 0 ? element.preferredWidth : element.preferredHeight) : -1f;
+            var size = element != null && element.isActiveAndEnabled && !element.ignoreLayout
+                ? Mathf.Max(axis == 0 ? element.minWidth : element.minHeight, axis == 0 ? element.preferredWidth : element.preferredHeight) : -1f;
             if (size >= 0f)
             {
                 return size;
@@ -122,7 +125,7 @@ namespace UnityEngine.UI
         private static void Arrange(HorizontalOrVerticalLayoutGroup group, RectTransform rect)
         {
             var along = group.Axis;
-            var offset = along == 0 ? group.padding.left : group.padding.top;
+            float offset = along == 0 ? group.padding.left : group.padding.top;
             var inset = along == 0 ? group.padding.top : group.padding.left;
             var controlAcross = along == 0 ? group.childControlHeight : group.childControlWidth;
             var across = rect.rect.size[1 - along] - (along == 0 ? group.padding.vertical : group.padding.horizontal);
