@@ -108,7 +108,9 @@ namespace UnityEngine.Networking
             {
                 error = e.InnerException?.Message ?? e.Message;
             }
+            // Every result is in place before the request and its operation read as done.
             done = true;
+            operation.Complete();
         }
 
         public void Dispose()

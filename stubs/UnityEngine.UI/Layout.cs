@@ -2,6 +2,21 @@
 using System.Linq;
 using UnityEngine.EventSystems;
 
+namespace UnityEngine
+{
+    /// <summary>Unity's padding type; here because only LayoutGroup.padding uses it.</summary>
+    [System.Serializable]
+    public class RectOffset
+    {
+        public int left { get; set; }
+        public int right { get; set; }
+        public int top { get; set; }
+        public int bottom { get; set; }
+        public int horizontal => left + right;
+        public int vertical => top + bottom;
+    }
+}
+
 namespace UnityEngine.UI
 {
     public class LayoutElement : UIBehaviour
