@@ -9,15 +9,14 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
 
-        private static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
+        private static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
         private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private Dictionary<string, string> responseHeaders;
-        private CancellationTokenSource cancellation;
         private volatile bool done;
         private UnityWebRequestAsyncOperation operation;
 
@@ -61,20 +60,17 @@ namespace UnityEngine.Networking
             {
                 throw new InvalidOperationException("UnityWebRequest has already been sent; create a new one.");
             }
-            operation = new UnityWebRequestAsyncOperation(this);
-            cancellation = new CancellationTokenSource();
-            if (timeout > 0)
-            {
-                cancellation.CancelAfter(TimeSpan.FromSeconds(timeout));
-            }
-            Task.Run(() => Run(cancellation.Token));
+            operation = new UnityWebRequestAsyncOperation();
+            Task.Run(Run);
             return operation;
         }
 
-        private async Task Run(CancellationToken token)
+        private async Task Run()
         {
             try
             {
+                using var cancellation = new CancellationTokenSource(timeout > 0 ? TimeSpan.FromSeconds(timeout) : Timeout.InfiniteTimeSpan);
+                var token = cancellation.Token;
                 using var message = new HttpRequestMessage(new HttpMethod(method), url);
                 var body = uploadHandler?.data;
                 if (body != null)
@@ -112,22 +108,9 @@ namespace UnityEngine.Networking
             done = true;
             operation.Complete();
         }
-
-        public void Dispose()
-        {
-            cancellation?.Dispose();
-        }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequestAsyncOperation(UnityWebRequest webRequest)
-        {
-            this.webRequest = webRequest;
-        }
-
-        public UnityWebRequest webRequest { get; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public abstract class UploadHandler
     {
@@ -145,7 +128,8 @@ namespace UnityEngine.Networking
 
     public abstract class DownloadHandler
     {
-        public byte[] data { get; private set; }
+        private byte[] data;
+
         public string text => data == null ? string.Empty : Encoding.UTF8.GetString(data);
 
         internal void Receive(byte[] received)
