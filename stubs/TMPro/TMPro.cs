@@ -1,0 +1,32 @@
+// Stand-in for TextMesh Pro: text components that keep their text, font and colour (nothing is drawn).
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_FontAsset : ScriptableObject { }
+
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        string content = string.Empty;
+
+        public virtual string text
+        {
+            get { return content; }
+            set { content = value ?? string.Empty; }
+        }
+
+        public TMP_FontAsset font { get; set; }
+
+        public float fontSize { get; set; } = 36;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TextMeshPro : TMP_Text { }
+
+    public class TMP_InputField : Selectable
+    {
+        public string text { get; set; } = string.Empty;
+    }
+}
