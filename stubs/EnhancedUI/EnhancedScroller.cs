@@ -1,4 +1,5 @@
 // Stand-in for EnhancedUI's EnhancedScroller: a list whose cells the delegate counts, sizes and fills, with cell views recycled on reload.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,10 +32,9 @@ namespace EnhancedUI.EnhancedScroller
     {
         public enum TweenType { immediate, linear }
 
-        IEnhancedScrollerDelegate scrollerDelegate;
-        bool reloadData;
-        readonly List<EnhancedScrollerCellView> activeCellViews = new List<EnhancedScrollerCellView>();
-        readonly List<EnhancedScrollerCellView> recycledCellViews = new List<EnhancedScrollerCellView>();
+        [NonSerialized] IEnhancedScrollerDelegate scrollerDelegate;
+        [NonSerialized] bool reloadData;
+        [NonSerialized] List<EnhancedScrollerCellView> activeCellViews = new List<EnhancedScrollerCellView>(), recycledCellViews = new List<EnhancedScrollerCellView>();
 
         /// <summary>Setting the delegate reloads the list on the next update.</summary>
         public IEnhancedScrollerDelegate Delegate

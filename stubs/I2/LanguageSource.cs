@@ -27,7 +27,7 @@ namespace I2.Loc
         public List<LanguageData> mLanguages = new List<LanguageData>();
         public List<TermData> mTerms = new List<TermData>();
 
-        Dictionary<string, TermData> index;
+        [NonSerialized] Dictionary<string, TermData> index;
 
         void Awake() { LocalizationManager.AddSource(this); }
 
