@@ -18,10 +18,17 @@ namespace TMPro
 
         public TMP_FontAsset font { get; set; }
 
-        public float fontSize { get; set; } = 36;
+        /// <summary>Asks for the mesh to be rebuilt; nothing is drawn here, so there is nothing to rebuild.</summary>
+        public void SetAllDirty() { }
     }
 
-    public class TextMeshProUGUI : TMP_Text { }
+    public class TextMeshProUGUI : TMP_Text
+    {
+        /// <summary>Re-find the shader and material of a font that came from an asset bundle; nothing is drawn here.</summary>
+        public void FixBundleShader() { }
+
+        public void UpdateMaterialBundle() { }
+    }
 
     public class TextMeshPro : TMP_Text { }
 
