@@ -23,8 +23,6 @@ namespace AudienceNetwork
             return false;
         }
 
-        public bool IsValid() { return false; }
-
         public bool Show()
         {
             RewardedVideoAdDidFail?.Invoke();

@@ -10,10 +10,7 @@ public class SRDebug
 
 namespace SRDebugger.Internal
 {
-    public class OptionDefinition
-    {
-        public string Name, Category;
-    }
+    public class OptionDefinition { }
 }
 
 namespace SRF

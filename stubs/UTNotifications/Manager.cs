@@ -24,7 +24,7 @@ namespace UTNotifications
 
         public int Badge { get; private set; }
 
-        public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
+        public bool Initialize(bool willHandleReceivedNotifications)
         {
             Initialized = true;
             return true;
