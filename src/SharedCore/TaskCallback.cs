@@ -1,0 +1,4 @@
+namespace SharedCore
+{
+    public delegate void TaskCallback(Task self);
+}
