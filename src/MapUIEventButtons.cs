@@ -1,9 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BaseScripts.LimitedTimeContracts;
 using SharedCore;
-using LimitedTimeEventAssistant;
+using static LimitedTimeEventAssistant;
 using UnityEngine;
 using EventBase = LimitedTimeEventAssistant.EventBase;
 
