@@ -50,7 +50,7 @@ public partial class ControlAssistant
         bool held = touching ? Input.GetTouch(0).phase != TouchPhase.Ended && Input.GetTouch(0).phase != TouchPhase.Canceled : Input.GetMouseButton(0);
         if (pressed)
         {
-            bool overUI = EventSystem.current != null && (touching ? EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) : EventSystem.current.IsPointerOverGameObject());
+            bool overUI = EventSystem.current != null && (touching ? EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) : EventSystem.current.IsPointerOverGameObject(-1));
             _pressedSlot = overUI ? null : GetSlotFromTouch();
             if (_pressedSlot != null && !_pressedSlot.chip)
                 _pressedSlot = null;

@@ -30,6 +30,7 @@ public partial class ControlAssistant : MonoBehaviour
     private bool _uiInputEnabled = true;
     private bool _gameInputEnabled = true;
     private Coroutine _reenableUIInput;
+    private EventSystem _disabledEventSystem;
 
     /// <summary>
     /// The locks are counted for the whole game, whichever instance is main.
@@ -61,8 +62,12 @@ public partial class ControlAssistant : MonoBehaviour
             _reenableUIInput = null;
         }
         _uiInputEnabled = inputEnabled;
-        if (EventSystem.current != null)
-            EventSystem.current.enabled = inputEnabled;
+        EventSystem eventSystem = EventSystem.current != null ? EventSystem.current : _disabledEventSystem;
+        if (eventSystem != null)
+        {
+            eventSystem.enabled = inputEnabled;
+            _disabledEventSystem = inputEnabled ? null : eventSystem;
+        }
     }
 
     public void DisableUIInput()
