@@ -3,9 +3,11 @@ using System.Collections;
 using I2.Loc;
 using SyleRex.TG;
 using SyleRex.TG.Bundles;
+using Downloader = SyleRex.TG.Bundles.Downloader;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using SharedCore;
 
 /// <summary>
 /// Preview for one tale. UpdatePopupState picks exactly one state: Start/Update, Play/Resume,
