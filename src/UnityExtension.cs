@@ -9,7 +9,7 @@ public static class UnityExtension
     /// <summary>
     /// Instantiates the prefab at path in Resources under parent; name, when given, names it.
     /// </summary>
-    public static GameObject LoadFromResources(GameObject parent, string path, string name)
+    public static GameObject LoadFromResources(this GameObject parent, string path, string name = null)
     {
         GameObject prefab = Resources.Load<GameObject>(path);
         if (prefab == null)
@@ -20,13 +20,21 @@ public static class UnityExtension
         return LoadFromPrefab(parent, prefab, name);
     }
 
-    public static GameObject LoadFromPrefab(GameObject parent, GameObject prefab, string name)
+    /// <summary>
+    /// Instantiates the prefab under parent; name, when given, names it.
+    /// </summary>
+    public static GameObject LoadFromPrefab(this GameObject parent, GameObject prefab, string name = null)
     {
         if (prefab == null)
             return null;
         GameObject instance = InstantiateChild(parent, prefab);
         instance.name = string.IsNullOrEmpty(name) ? prefab.name : name;
         return instance;
+    }
+
+    public static GameObject LoadFromPrefab(this Transform parent, GameObject prefab, string name = null)
+    {
+        return parent.gameObject.LoadFromPrefab(prefab, name);
     }
 
     public static GameObject InstantiateChild(GameObject parent, GameObject prefab, bool worldPositionStays = false, bool active = true)
@@ -36,7 +44,7 @@ public static class UnityExtension
         return instance;
     }
 
-    public static void KillChildren(Transform parent)
+    public static void KillChildren(this Transform parent)
     {
         for (int i = parent.childCount - 1; i >= 0; i--)
             Object.Destroy(parent.GetChild(i).gameObject);
@@ -74,6 +82,27 @@ public static class UnityExtension
     {
         animator.enabled = true;
         animator.Play(stateName);
+    }
+
+    /// <summary>
+    /// True while the animator's current state has not played through, or it is changing state.
+    /// </summary>
+    public static bool isPlaying(this Animator animator)
+    {
+        return animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f || animator.IsInTransition(0);
+    }
+
+    public static void OnClickInvoke(this UnityEngine.UI.Button button)
+    {
+        button.onClick.Invoke();
+    }
+
+    /// <summary>
+    /// Component-wise a / b.
+    /// </summary>
+    public static Vector3 Divide(this Vector3 a, Vector3 b)
+    {
+        return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
     }
 
     /// <summary>
