@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 using UnityEngine;
 
 public abstract class CharmKingEventMonitor : EventMonitor

@@ -94,7 +94,7 @@ public class LeaguesAssistant : MonoService<LeaguesAssistant> {
     }
 
     private void ParseConfig() {
-        string platformName = Utility.GetPlatformName().ToLower();
+        string platformName = AssetBundles.Utility.GetPlatformName().ToLower();
         TGConfigNode assetBundleNode;
 
         if (TGConfig.TryGetNode(featureBundlePath + "." + platformName, out assetBundleNode)) {

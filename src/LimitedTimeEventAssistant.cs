@@ -412,7 +412,7 @@ public class LimitedTimeEventAssistant : MonoService<LimitedTimeEventAssistant>
             }
 
             // Lets determine the platform
-            var platformName = Utility.GetPlatformName().ToLower();
+            var platformName = AssetBundles.Utility.GetPlatformName().ToLower();
             TGConfigNode nodeSpecificPlatform;
             if (GameEvent.TryGetNode(AssetBundleRootPath + "." + platformName, out nodeSpecificPlatform))
             {

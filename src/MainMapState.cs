@@ -16,6 +16,7 @@ public class MainMapState : CoroutineConcreteState,IFlowQueueOperator
     /// start of entry until dependencies are ready.
     /// </summary>
     private static bool _isLoadingMap;	
+    public static bool isLoadingMap { get { return _isLoadingMap; } }
 
 	bool _isTransitioningRegion;
 	

@@ -132,9 +132,9 @@ public class Map : MonoBehaviour
 		// The response listener is attached only around this request, so the current state can be
 		// picked up once at startup. Later changes arrive through OnStateChanged_State, registered
 		// in AddLifetimeListeners.
-		Messenger.AddListener<GameStateMachine.State>(MessengerEvents.FiniteStateMachine.CurrentStateResponce_State, OnStateChanged);
-		Messenger.Broadcast(MessengerEvents.FiniteStateMachine.CurrentStateRequested);
-		Messenger.RemoveListener<GameStateMachine.State>(MessengerEvents.FiniteStateMachine.CurrentStateResponce_State, OnStateChanged);
+		Messenger.AddListener<GameStateMachine.State>(MessengerEvents.GameFlowAssistant.CurrentStateResponce_State, OnStateChanged);
+		Messenger.Broadcast(MessengerEvents.GameFlowAssistant.CurrentStateRequested);
+		Messenger.RemoveListener<GameStateMachine.State>(MessengerEvents.GameFlowAssistant.CurrentStateResponce_State, OnStateChanged);
 		// This listener is removed in OnDestroy, not in RemoveLifetimeListeners, so any change to
 		// one of those two places must be mirrored in the other.
 		Messenger.AddListener(MessengerEvents.MapOnMapStateRequest, ReguestMapStateChange);
@@ -156,7 +156,7 @@ public class Map : MonoBehaviour
 		Messenger.AddListener(MessengerEvents.MapHideMapCommand, HideMap);
 		Messenger.AddListener(MessengerEvents.MapOnMapShown, OnMapShown);
 		Messenger.AddListener(SessionAssistantEvents.OnGoToLTLEMap, StopOpeningDialogRoutine);
-		Messenger.AddListener<GameStateMachine.State>(MessengerEvents.FiniteStateMachine.OnStateChanged_State, OnStateChanged);
+		Messenger.AddListener<GameStateMachine.State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, OnStateChanged);
 		Messenger.AddListener(MessengerEvents.MapRefreshMapCommand, RefreshMap);
 		Messenger.AddListener(MessengerEvents.MapRefresh, Refresh);
 		Messenger.AddListener(MessengerEvents.MapIsAllRegionsLoadedRequest, IsAllRegionsLoadedRequest);
@@ -176,7 +176,7 @@ public class Map : MonoBehaviour
 		Messenger.RemoveListener(MessengerEvents.MapHideMapCommand, HideMap);
 		Messenger.RemoveListener(MessengerEvents.MapOnMapShown, OnMapShown);
 		Messenger.RemoveListener(SessionAssistantEvents.OnGoToLTLEMap, StopOpeningDialogRoutine);
-		Messenger.RemoveListener<GameStateMachine.State>(MessengerEvents.FiniteStateMachine.OnStateChanged_State, OnStateChanged);
+		Messenger.RemoveListener<GameStateMachine.State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, OnStateChanged);
 		Messenger.RemoveListener(MessengerEvents.MapRefreshMapCommand, RefreshMap);
 		Messenger.RemoveListener(MessengerEvents.MapRefresh, Refresh);
 		Messenger.RemoveListener(MessengerEvents.MapIsAllRegionsLoadedRequest, IsAllRegionsLoadedRequest);

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Log = SharedCore.Log;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -1359,7 +1359,7 @@ public class TalesManager : MonoService<TalesManager>, IBuffable
         // Walks features.tales. For each tale node it takes the child named after the lowercased
         // platform and, inside it, the tale_data_bundle binary. Only the first match per tale is
         // loaded.
-        string platformName = Utility.GetPlatformName().ToLower();
+        string platformName = AssetBundles.Utility.GetPlatformName().ToLower();
         TGConfigNode talesNode;
         if (TGConfig.TryGetNode(_configRootNoDot, out talesNode))
         {
@@ -1588,7 +1588,7 @@ public class TalesManager : MonoService<TalesManager>, IBuffable
 
     public string GetTaleAssetConfigPath(int taleId)
     {
-        string platformName = Utility.GetPlatformName().ToLower();
+        string platformName = AssetBundles.Utility.GetPlatformName().ToLower();
         // Example: tale 3 gives features.tales.tale_3.<platform>, with the platform name
         // lowercased.
         string taleConfigPath = _configRoot + _configTalePath + taleId + "." + platformName;

@@ -1,7 +1,6 @@
 using System.Collections;
 using SharedCore;
 using UnityEngine;
-using Log = SharedCore.Log;
 
 public class UIUtils : MonoBehaviour
 {

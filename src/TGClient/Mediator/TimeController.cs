@@ -5,6 +5,7 @@ using SyleRex.TG.Mediator.Controller;
 using TGClient.Core.Utils;
 using SyleRex.TG;
 using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 
 namespace TGClient.Mediator
 {

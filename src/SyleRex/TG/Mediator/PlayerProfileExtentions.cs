@@ -5,6 +5,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using SyleRex.TG.Core;
 using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 using SyleRex.TG.Tools;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
