@@ -4,7 +4,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using IRT.Marshaller;
-using Net.Sylerex.Services.Common.Adhawk;
 // Do not change the generated file. It will automatically be reformatted upon recompiling your IRT file.
 
 namespace Net.Sylerex.Adhawk.Creds

@@ -13,7 +13,7 @@ namespace Net.Sylerex.Octopus.Analytics
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Summary shape without Content. Json.NET cannot instantiate an interface, so this converter
-	/// reads and writes it through ExperimentBriefData_DefaultImpl.
+	/// reads it through ExperimentBriefDataStruct.
 	/// </summary>
 	[JsonConverter(typeof(ExperimentBriefData_JsonNetConverter))]
 	public interface ExperimentBriefData : IRTTI
@@ -24,6 +24,4 @@ namespace Net.Sylerex.Octopus.Analytics
 		UserID CreatedBy { get; set; }
 		List<Tag> Tags { get; set; }
 	}
-
-	public class ExperimentBriefData_JsonNetConverter : IRT.JsonSerializationHelper.JsonNetConverter<ExperimentBriefData, ExperimentBriefData_DefaultImpl> {}
 }

@@ -6,13 +6,11 @@ namespace Net.Sylerex.Octopus.Analytics
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Full experiment: the brief fields plus Content, deserialized through
-	/// ExperimentData_DefaultImpl.
+	/// ExperimentDataStruct.
 	/// </summary>
 	[JsonConverter(typeof(ExperimentData_JsonNetConverter))]
 	public interface ExperimentData : ExperimentBriefData, IRTTI
 	{
 		string Content { get; set; }
 	}
-
-	public class ExperimentData_JsonNetConverter : IRT.JsonSerializationHelper.JsonNetConverter<ExperimentData, ExperimentData_DefaultImpl> {}
 }

@@ -5,7 +5,6 @@ namespace Net.Sylerex.Octopus.Analytics
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using IRT.Marshaller;
-    using IRT.Transport.Server;
     
     
     /// <summary>

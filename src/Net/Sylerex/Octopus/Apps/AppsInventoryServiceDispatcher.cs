@@ -2,7 +2,6 @@ using System;
 using IRT;
 using IRT.Marshaller;
 using IRT.Transport;
-using IRT.Transport.Dispatcher;
 using Net.Sylerex.Octopus.Common;
 using Net.Sylerex.Services.Bookkeeper;
 using Environment = Net.Sylerex.Octopus.Common.Environment;

@@ -13,6 +13,4 @@ namespace Net.Sylerex.Octopus.Apps
 		ushort Id { get; set; }
 		string Name { get; set; }
 	}
-
-	public class FlowNodeBase_JsonNetConverter : IRT.JsonSerializationHelper.JsonNetConverter<FlowNodeBase, FlowNodeBase_DefaultImpl> {}
 }

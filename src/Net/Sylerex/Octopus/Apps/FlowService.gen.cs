@@ -1,5 +1,5 @@
 using System;
-using IRT = IRT.Marshaller;
+using IRTMarshaller = IRT.Marshaller;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Converters;
@@ -40,7 +40,7 @@ namespace Net.Sylerex.Octopus.Apps
 
             public FlowData Data { get; set; }
         }
-        public partial class InCreate_JsonNetConverter : IRT.JsonNetConverter<InCreate>
+        public partial class InCreate_JsonNetConverter : IRTMarshaller.JsonNetConverter<InCreate>
         {
             public override void WriteJson(JsonWriter writer, InCreate v, JsonSerializer serializer)
             {
@@ -150,7 +150,7 @@ namespace Net.Sylerex.Octopus.Apps
                     }
                 }
                 }
-        public partial class OutCreate_JsonNetConverter : IRT.JsonNetConverter<OutCreate>
+        public partial class OutCreate_JsonNetConverter : IRTMarshaller.JsonNetConverter<OutCreate>
         {
             public override void WriteJson(JsonWriter writer, OutCreate al, JsonSerializer serializer)
             {
@@ -231,7 +231,7 @@ namespace Net.Sylerex.Octopus.Apps
 
             public AppFlow Flow { get; set; }
         }
-        public partial class InUpdate_JsonNetConverter : IRT.JsonNetConverter<InUpdate>
+        public partial class InUpdate_JsonNetConverter : IRTMarshaller.JsonNetConverter<InUpdate>
         {
             public override void WriteJson(JsonWriter writer, InUpdate v, JsonSerializer serializer)
             {
@@ -317,7 +317,7 @@ namespace Net.Sylerex.Octopus.Apps
                     }
                 }
                 }
-        public partial class OutUpdate_JsonNetConverter : IRT.JsonNetConverter<OutUpdate>
+        public partial class OutUpdate_JsonNetConverter : IRTMarshaller.JsonNetConverter<OutUpdate>
         {
             public override void WriteJson(JsonWriter writer, OutUpdate al, JsonSerializer serializer)
             {
@@ -388,7 +388,7 @@ namespace Net.Sylerex.Octopus.Apps
 
             public FlowID Id { get; set; }
         }
-        public partial class InDelete_JsonNetConverter : IRT.JsonNetConverter<InDelete>
+        public partial class InDelete_JsonNetConverter : IRTMarshaller.JsonNetConverter<InDelete>
         {
             public override void WriteJson(JsonWriter writer, InDelete v, JsonSerializer serializer)
             {
@@ -474,7 +474,7 @@ namespace Net.Sylerex.Octopus.Apps
                     }
                 }
                 }
-        public partial class OutDelete_JsonNetConverter : IRT.JsonNetConverter<OutDelete>
+        public partial class OutDelete_JsonNetConverter : IRTMarshaller.JsonNetConverter<OutDelete>
         {
             public override void WriteJson(JsonWriter writer, OutDelete al, JsonSerializer serializer)
             {
@@ -545,7 +545,7 @@ namespace Net.Sylerex.Octopus.Apps
 
             public FlowID Id { get; set; }
         }
-        public partial class InGet_JsonNetConverter : IRT.JsonNetConverter<InGet>
+        public partial class InGet_JsonNetConverter : IRTMarshaller.JsonNetConverter<InGet>
         {
             public override void WriteJson(JsonWriter writer, InGet v, JsonSerializer serializer)
             {
@@ -630,7 +630,7 @@ namespace Net.Sylerex.Octopus.Apps
                     }
                 }
                 }
-        public partial class OutGet_JsonNetConverter : IRT.JsonNetConverter<OutGet>
+        public partial class OutGet_JsonNetConverter : IRTMarshaller.JsonNetConverter<OutGet>
         {
             public override void WriteJson(JsonWriter writer, OutGet al, JsonSerializer serializer)
             {
@@ -724,7 +724,7 @@ namespace Net.Sylerex.Octopus.Apps
 
             public string Filter { get; set; }
         }
-        public partial class InGetAll_JsonNetConverter : IRT.JsonNetConverter<InGetAll>
+        public partial class InGetAll_JsonNetConverter : IRTMarshaller.JsonNetConverter<InGetAll>
         {
             public override void WriteJson(JsonWriter writer, InGetAll v, JsonSerializer serializer)
             {
@@ -871,7 +871,7 @@ namespace Net.Sylerex.Octopus.Apps
                     }
                 }
                 }
-        public partial class OutGetAll_JsonNetConverter : IRT.JsonNetConverter<OutGetAll>
+        public partial class OutGetAll_JsonNetConverter : IRTMarshaller.JsonNetConverter<OutGetAll>
         {
             public override void WriteJson(JsonWriter writer, OutGetAll al, JsonSerializer serializer)
             {
@@ -956,7 +956,7 @@ namespace Net.Sylerex.Octopus.Apps
 
             public string Filter { get; set; }
         }
-        public partial class InGetPromotions_JsonNetConverter : IRT.JsonNetConverter<InGetPromotions>
+        public partial class InGetPromotions_JsonNetConverter : IRTMarshaller.JsonNetConverter<InGetPromotions>
         {
             public override void WriteJson(JsonWriter writer, InGetPromotions v, JsonSerializer serializer)
             {
@@ -1092,7 +1092,7 @@ namespace Net.Sylerex.Octopus.Apps
                     }
                 }
                 }
-        public partial class OutGetPromotions_JsonNetConverter : IRT.JsonNetConverter<OutGetPromotions>
+        public partial class OutGetPromotions_JsonNetConverter : IRTMarshaller.JsonNetConverter<OutGetPromotions>
         {
             public override void WriteJson(JsonWriter writer, OutGetPromotions al, JsonSerializer serializer)
             {
@@ -1173,7 +1173,7 @@ namespace Net.Sylerex.Octopus.Apps
 
             public SpaceID ToSpace { get; set; }
         }
-        public partial class InPromote_JsonNetConverter : IRT.JsonNetConverter<InPromote>
+        public partial class InPromote_JsonNetConverter : IRTMarshaller.JsonNetConverter<InPromote>
         {
             public override void WriteJson(JsonWriter writer, InPromote v, JsonSerializer serializer)
             {
@@ -1290,7 +1290,7 @@ namespace Net.Sylerex.Octopus.Apps
                     }
                 }
                 }
-        public partial class OutPromote_JsonNetConverter : IRT.JsonNetConverter<OutPromote>
+        public partial class OutPromote_JsonNetConverter : IRTMarshaller.JsonNetConverter<OutPromote>
         {
             public override void WriteJson(JsonWriter writer, OutPromote al, JsonSerializer serializer)
             {
@@ -1366,7 +1366,7 @@ namespace Net.Sylerex.Octopus.Apps
 
             public SpaceID FromSpace { get; set; }
         }
-        public partial class InDemote_JsonNetConverter : IRT.JsonNetConverter<InDemote>
+        public partial class InDemote_JsonNetConverter : IRTMarshaller.JsonNetConverter<InDemote>
         {
             public override void WriteJson(JsonWriter writer, InDemote v, JsonSerializer serializer)
             {
@@ -1469,7 +1469,7 @@ namespace Net.Sylerex.Octopus.Apps
                     }
                 }
                 }
-        public partial class OutDemote_JsonNetConverter : IRT.JsonNetConverter<OutDemote>
+        public partial class OutDemote_JsonNetConverter : IRTMarshaller.JsonNetConverter<OutDemote>
         {
             public override void WriteJson(JsonWriter writer, OutDemote al, JsonSerializer serializer)
             {

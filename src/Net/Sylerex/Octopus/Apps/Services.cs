@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Net.Sylerex.Octopus.Common;
 
 namespace Net.Sylerex.Octopus.Apps {
-	using SIO;
 	
 	/*
 	 * 	namespace Apps

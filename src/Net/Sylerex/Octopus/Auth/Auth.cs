@@ -6,7 +6,6 @@ using Net.Sylerex.Octopus.Common;
 using Net.Sylerex.Octopus.Apps;
 
 namespace Net.Sylerex.Octopus.Auth {
-	using SIO;
 	
 	/*
 	 * 	namespace Auth

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Net.Sylerex.Octopus.Common;
 
 namespace Net.Sylerex.Octopus.Files {
-	using SIO;
 	
 	/*
 	 * 	namespace Files

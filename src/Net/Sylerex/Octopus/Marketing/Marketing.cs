@@ -9,7 +9,6 @@ using Net.Sylerex.Octopus.Auth;
 using Net.Sylerex.Services.Bookkeeper;
 
 namespace Net.Sylerex.Octopus.Marketing {
-	using SIO;
 	
 	/*
 	 * 	namespace Marketing

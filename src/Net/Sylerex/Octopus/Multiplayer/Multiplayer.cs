@@ -7,7 +7,6 @@ using Net.Sylerex.Services.Rush;
 using Net.Sylerex.Octopus.Common;
 
 namespace Net.Sylerex.Octopus.Multiplayer {
-	using SIO;
 	
 	/*
 	 * 	namespace Multiplayer

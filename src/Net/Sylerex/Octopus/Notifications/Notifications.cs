@@ -4,7 +4,6 @@ using IRT.Transport.Client;
 using Net.Sylerex.Octopus.Common;
 
 namespace Net.Sylerex.Octopus.Notifications {
-	using SIO;
 	
 	
 	/// <summary>

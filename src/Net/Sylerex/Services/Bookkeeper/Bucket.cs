@@ -1,5 +1,4 @@
 using System;
-using BitStream;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using IRT.Marshaller;

@@ -1,5 +1,4 @@
 using System;
-using BitStream;
 using Newtonsoft.Json;
 using IRT.Marshaller;
 

@@ -8,7 +8,6 @@ using IRT.Transport.Client;
 using IRT.Marshaller;
 using Net.Sylerex.Services.Bookkeeper;
 using Net.Sylerex.Services.Shared;
-using Net.Sylerex.Services.Assets;
 
 namespace Net.Sylerex.Services.Bookkeeper
 {

@@ -39,7 +39,6 @@ namespace Net.Sylerex.Services.Bookkeeper
     using System.Linq;
     using System.Collections.Generic;
     using System.Reflection;
-    using JsonFx.Serialization;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using IRT.Marshaller;

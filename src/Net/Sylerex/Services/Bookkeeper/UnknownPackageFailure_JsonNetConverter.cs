@@ -3,8 +3,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using IRT.Transport;
 using IRT.Marshaller;
-using Net.Sylerex.Invest.Bookkeeper;
-using Net.Sylerex.Tender.Package;
 
 namespace Net.Sylerex.Services.Bookkeeper
 {

@@ -1,6 +1,4 @@
 using IRT.Marshaller;
-using Net.Sylerex.Invest.Bookkeeper;
-using Net.Sylerex.Tender.Package;
 using Newtonsoft.Json;
 
 namespace Net.Sylerex.Services.Bookkeeper

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using IRT.Marshaller;
-using Net.Sylerex.Invest.Bookkeeper;
-using Net.Sylerex.Tender.Package;
 using Newtonsoft.Json;
 
 namespace Net.Sylerex.Services.Bookkeeper

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using IRT.Transport;
 using IRT.Marshaller;
-using Net.Sylerex.Invest.Bookkeeper;
-using Net.Sylerex.Tender.Package;
 
 namespace Net.Sylerex.Services.Bookkeeper
 {

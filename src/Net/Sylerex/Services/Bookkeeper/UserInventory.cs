@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using IRT.Marshaller;
-using Net.Sylerex.Invest.Bookkeeper;
-using Net.Sylerex.Tender.Package;
 using Newtonsoft.Json;
 
 namespace Net.Sylerex.Services.Bookkeeper

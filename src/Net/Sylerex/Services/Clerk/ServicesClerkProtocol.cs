@@ -76,7 +76,6 @@ namespace Net.Sylerex.Services.Clerk
     using System.Linq;
     using System.Collections.Generic;
     using System.Reflection;
-    using JsonFx.Serialization;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using IRT.Marshaller;

@@ -5,8 +5,6 @@ using System;
 using System.Linq;
 
 
-using ICSharpCode.SharpZipLib.GZip;
-using JsonFx.Json;
 
 using IRT;
 using IRT.Marshaller;

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 
 
-using ICSharpCode.SharpZipLib.GZip;
-using JsonFx.Json;
 
 using IRT;
 using IRT.Marshaller;

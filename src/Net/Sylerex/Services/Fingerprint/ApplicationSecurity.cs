@@ -4,8 +4,6 @@ using Newtonsoft.Json;
 using System;
 
 
-using ICSharpCode.SharpZipLib.GZip;
-using JsonFx.Json;
 
 using IRT;
 using IRT.Marshaller;

@@ -1,4 +1,3 @@
-using JsonFx.Json;
 using IRT;
 using IRT.Marshaller;
 using Newtonsoft.Json;

@@ -2,13 +2,10 @@ using System;
 
 using IRT;
 using IRT.Marshaller;
-using IRT.Unmarshaller;
 using IRT.Transport;
 using IRT.Transport.Client;
-using IRT.Transport.Server;
 
 using Net.Sylerex.Services.Shared;
-using Net.Sylerex.Services.Configuration;
 
 namespace Net.Sylerex.Services.Postbacks
 {

@@ -1,5 +1,4 @@
 using System;
-using JsonFx.Json;
 using IRT;
 using IRT.Marshaller;
 using Newtonsoft.Json;

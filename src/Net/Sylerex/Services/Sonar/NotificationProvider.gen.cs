@@ -1,6 +1,5 @@
 using IRT;
 using Net.Sylerex.Services.Shared;
-using MessagePack;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using IRT;
 using Net.Sylerex.Services.Shared;
-using MessagePack;
-using MessagePack.Formatters;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using IRT;
 using Net.Sylerex.Services.Shared;
-using MessagePack;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;

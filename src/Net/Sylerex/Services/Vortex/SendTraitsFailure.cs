@@ -2,15 +2,12 @@ using System;
 
 using IRT;
 using IRT.Marshaller;
-using IRT.Unmarshaller;
 using IRT.Transport;
 using IRT.Transport.Client;
-using IRT.Transport.Server;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using ICSharpCode.SharpZipLib.GZip;
 
 namespace Net.Sylerex.Services.Vortex
 {

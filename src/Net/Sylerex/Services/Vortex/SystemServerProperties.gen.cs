@@ -1,8 +1,6 @@
 using System;
 using IRT;
 using Net.Sylerex.Services.Shared;
-using MessagePack;
-using MessagePack.Formatters;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

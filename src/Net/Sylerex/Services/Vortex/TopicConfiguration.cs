@@ -3,15 +3,12 @@ using System.Linq;
 
 using IRT;
 using IRT.Marshaller;
-using IRT.Unmarshaller;
 using IRT.Transport;
 using IRT.Transport.Client;
-using IRT.Transport.Server;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using ICSharpCode.SharpZipLib.GZip;
 
 namespace Net.Sylerex.Services.Vortex
 {

@@ -2,18 +2,14 @@ using System;
 
 using IRT;
 using IRT.Marshaller;
-using IRT.Unmarshaller;
 using IRT.Transport;
 using IRT.Transport.Client;
-using IRT.Transport.Server;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using ICSharpCode.SharpZipLib.GZip;
 
 using Net.Sylerex.Services.Shared;
-using Net.Sylerex.Services.Configuration;
 
 namespace Net.Sylerex.Services.Vortex
 {
