@@ -18,7 +18,7 @@ namespace Net.Sylerex.Services.Bookkeeper
         public string GetClassName() { return RTTI_CLASSNAME; }
         public string GetFullClassName() { return RTTI_FULLCLASSNAME; }
 
-        public PurchaseSubsAndDeliveries() {}
+        public PurchaseSubsAndDeliveries() { Subs = new List<Subscription>(); Deliveries = new List<PackageDelivery>(); }
         public PurchaseSubsAndDeliveries(List<Subscription> subs, List<PackageDelivery> deliveries) { Subs = subs; Deliveries = deliveries; }
 
         public List<Subscription> Subs { get; set; }

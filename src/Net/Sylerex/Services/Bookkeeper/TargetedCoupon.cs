@@ -18,7 +18,7 @@ namespace Net.Sylerex.Services.Bookkeeper
         public string GetClassName() { return RTTI_CLASSNAME; }
         public string GetFullClassName() { return RTTI_FULLCLASSNAME; }
 
-        public TargetedCoupon() {}
+        public TargetedCoupon() { Goods = new List<ItemUnit>(); }
         public TargetedCoupon(string name, DateTime? validTill, DateTime? validFrom, string code, CouponID id, List<ItemUnit> goods, long claims, string message, bool disabled) { Name = name; ValidTill = validTill; ValidFrom = validFrom; Code = code; Id = id; Goods = goods; Claims = claims; Message = message; Disabled = disabled; }
 
         public string Name { get; set; }

@@ -16,6 +16,13 @@ using IRT.Marshaller;
 
 namespace Net.Sylerex.Services.Fingerprint
 {
+  [Newtonsoft.Json.JsonConverterAttribute(typeof(AppMeta_JsonNetConverter))]
+  public interface AppMeta : IRTTI
+  {
+    Net.Sylerex.Services.Shared.AppId CreatedByApp { get; set; }
+    DateTime CreatedAt { get; set; }
+  }
+
   /// <summary>
   /// The concrete AppMeta holding the creating app and the creation time. Its RTTI_FULLCLASSNAME is
   /// the key under which the AppMeta converter wraps and looks it up.

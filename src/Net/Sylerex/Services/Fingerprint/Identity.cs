@@ -6,6 +6,14 @@ namespace Net.Sylerex.Services.Fingerprint {
     using IRT.Marshaller;
 	using System.Reflection;
 	
+	[JsonConverter(typeof(Identity_JsonNetConverter))]
+    public interface Identity : IRT.IRTTI {
+        List<Alias> Aliases { get; set; }
+        Dictionary<Net.Sylerex.Services.Shared.AppId, ApplicationBinding> Applications { get; set; }
+        Dictionary<ContextId, Context> Contexts { get; set; }
+        IdentityMetadata Meta { get; set; }
+        IdentityId Identity { get; set; }
+    }
 
 	/// <summary>
 	/// Identity record: linked aliases, app bindings keyed by AppId, contexts keyed by ContextId,

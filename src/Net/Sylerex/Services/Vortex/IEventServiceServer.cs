@@ -4,8 +4,8 @@ namespace Net.Sylerex.Services.Vortex
     public interface IEventServiceServer<C>
     {
         /// <summary>
-        /// Returns EventSendingSuccess, whereas trait sending returns CommonSuccess.
+        /// Returns SendEventSuccess, whereas trait sending returns CommonSuccess.
         /// </summary>
-        IRT.Either<GenericFailure, EventSendingSuccess> SendEvent(C ctx, ClientEvent @event);
+        IRT.Either<GenericFailure, SendEventSuccess> SendEvent(C ctx, ClientEvent @event);
     }
 }

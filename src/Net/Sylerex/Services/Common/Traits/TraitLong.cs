@@ -8,6 +8,13 @@ using IRT;
 using IRT.Marshaller;
 
 namespace Net.Sylerex.Services.Common.Traits {
+    [JsonConverter(typeof(TraitLong_JsonNetConverter))]
+    public interface TraitLong : TraitBase
+    {
+        long Value { get; set; }
+        new string Name { get; set; }
+    }
+
     /// <summary>
     /// Writes a TraitLong as a one-property wrapper keyed by its full class name, e.g.
     /// {"net.sylerex.services.common.traits.TraitLong.Struct": {"value": 5, "name": "x"}}. ReadJson

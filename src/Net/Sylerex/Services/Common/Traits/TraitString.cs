@@ -8,6 +8,13 @@ using IRT;
 using IRT.Marshaller;
 
 namespace Net.Sylerex.Services.Common.Traits {
+    [JsonConverter(typeof(TraitString_JsonNetConverter))]
+    public interface TraitString : TraitBase
+    {
+        string Value { get; set; }
+        new string Name { get; set; }
+    }
+
     /// <summary>
     /// Uses the same wrapper as the other traits: one property named by the full class name that
     /// holds the inner object, e.g. {"net.sylerex.services.common.traits.TraitString.Struct":
