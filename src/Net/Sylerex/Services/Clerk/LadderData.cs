@@ -9,6 +9,20 @@ using IRT.Marshaller;
 namespace Net.Sylerex.Services.Clerk
 {
 
+[JsonConverter(typeof(LadderData_JsonNetConverter))]
+public interface LadderData : IRTTI
+{
+    Duration Duration { get; set; }
+    string Desc { get; set; }
+    string Name { get; set; }
+    Segmentation Segmentation { get; set; }
+    bool CustomFetch { get; set; }
+    Reset ResetPeriod { get; set; }
+    bool AutoBind { get; set; }
+    GracePeriod GracePeriod { get; set; }
+    Capacity Capacity { get; set; }
+}
+
 /// <summary>
 /// Polymorphic form of LadderData: a single-key object whose key picks the concrete class. For
 /// example, a Ladder is written as {"net.sylerex.services.clerk.Ladder": {...}} and a
