@@ -8,7 +8,6 @@ namespace Net.Sylerex.Octopus.Admin
 	using System;
 	using IRT.Serialize;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Auth.Serialize;
 	/// <summary>
 	/// Client side of the admin user calls: each returns void and answers through onSuccess or
 	/// onFailure. The class constraint on C is what lets ctx default to null.

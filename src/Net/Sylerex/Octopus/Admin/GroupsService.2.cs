@@ -6,7 +6,6 @@ namespace Net.Sylerex.Octopus.Admin
 	using static IRT.Monadic;
 	using System;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Auth.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Client side of group management. Results come only through the callbacks; onAny and ctx may

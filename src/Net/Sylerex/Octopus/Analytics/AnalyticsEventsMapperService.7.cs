@@ -7,7 +7,6 @@ namespace Net.Sylerex.Octopus.Analytics
 	using static IRT.Monadic;
 	using System;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// The mapping is addressed per app. GetContent selects content by a long version number, while

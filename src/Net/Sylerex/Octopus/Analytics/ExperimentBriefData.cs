@@ -8,8 +8,6 @@ namespace Net.Sylerex.Octopus.Analytics
 	using System.Collections.Generic;
 	using Net.Sylerex.Octopus.Common;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Auth.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Summary shape without Content. Json.NET cannot instantiate an interface, so this converter

@@ -7,8 +7,6 @@ namespace Net.Sylerex.Octopus.Analytics
 	using static IRT.Monadic;
 	using System;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Common.Iterator and Common.Environment resolve to Net.Sylerex.Octopus.Common through the

@@ -6,8 +6,6 @@ namespace Net.Sylerex.Octopus.Analytics
 	using IRT.Transport.Client;
 	using static IRT.Monadic;
 	using System;
-	using static Net.Sylerex.Services.Crawler.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	/// <summary>
 	/// Query is the Crawler type sharing its name with the parameter; each query runs against one
 	/// Common.Environment.

@@ -6,8 +6,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using IRT.Transport.Client;
 	using static IRT.Monadic;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// This file does not import System, so Action and Exception are written as System.Action and

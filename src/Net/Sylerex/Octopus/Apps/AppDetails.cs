@@ -6,7 +6,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using System;
 	using System.Collections.Generic;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// App description passed to AppsManagementService.Create; Json.NET handles the interface

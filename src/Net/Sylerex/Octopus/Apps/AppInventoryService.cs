@@ -6,9 +6,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using IRT.Transport.Client;
 	using static IRT.Monadic;
 	using System;
-	using static Net.Sylerex.Services.Bookkeeper.Serialize;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Client side of per-app inventory items. Environment carries a namespace prefix because

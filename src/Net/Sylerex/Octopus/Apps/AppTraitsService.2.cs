@@ -4,7 +4,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using IRT;
 	using IRT.Transport.Client;
 	using static IRT.Monadic;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Same Get, Put and GetContent shape as the event mapper, with no Promote or GetPromotions.

@@ -5,7 +5,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using IRT.Transport.Client;
 	using static IRT.Monadic;
 	using System;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
 	/// <summary>
 	/// Client side of app records: Create takes AppDetails without an AppID, Update takes the whole
 	/// App, and Retrieve and Delete take only the AppID.

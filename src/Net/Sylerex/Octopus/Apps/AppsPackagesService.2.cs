@@ -8,9 +8,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using System.Collections.Generic;
 	using System;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Services.Bookkeeper.Serialize;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Client side of per-app packages. Both Environment spellings name

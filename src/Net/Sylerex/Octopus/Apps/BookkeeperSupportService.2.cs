@@ -9,9 +9,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using System.Collections.Generic;
 	using System;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Services.Bookkeeper.Serialize;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Support calls on player wallets. The player here is a raw Guid, not the auth UserID type,

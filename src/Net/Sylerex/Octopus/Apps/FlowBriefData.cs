@@ -7,8 +7,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using System.Collections.Generic;
 	using Net.Sylerex.Octopus.Common;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Auth.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Summary shape of a flow; FlowData adds Content and Design. Read and written through

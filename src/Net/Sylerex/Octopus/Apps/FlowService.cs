@@ -7,8 +7,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using static IRT.Monadic;
 	using System;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Client side of player flows. GetAll and GetPromotions share the iterator, sort, direction

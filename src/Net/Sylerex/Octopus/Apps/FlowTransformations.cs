@@ -5,7 +5,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using IRT;
 	using System.Collections.Generic;
 	using static IRT.Serialize.List;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// An ordered list of FlowVariableAction; Json.NET reaches it through

@@ -8,11 +8,6 @@ namespace Net.Sylerex.Octopus.Apps
 	using IRT;
 	using IRT.Transport.Client;
 	using static IRT.Monadic;
-	using static Net.Sylerex.Services.Fingerprint.Serialize;
-	using static Net.Sylerex.Services.Bookkeeper.Serialize;
-	using static Net.Sylerex.Services.Sonar.Serialize;
-	using static Net.Sylerex.Octopus.Apps.Serialize;
-	using static Net.Sylerex.Octopus.Common.Serialize;
 	using static IRT.Serialize.Primitive;
 	/// <summary>
 	/// Per-app, per-environment settings for three services, each with a Get and a Set. System is
