@@ -7,7 +7,6 @@ using System.Linq;
 using IRT;
 using IRT.Marshaller;
 using IRT.Transport;
-using IRT.Registry;
 
 using Newtonsoft.Json.Linq;
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using IRT;
+using IRT.Marshaller;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Net.Sylerex.Octopus.Auth;
 using Net.Sylerex.Octopus.Common;
 
@@ -48,6 +50,26 @@ namespace Net.Sylerex.Octopus.Apps
             Func<object> ctor;
             if (!__ctors.TryGetValue(id, out ctor)) throw new Exception("Unknown class name: " + id + " for interface FlowData.");
             return ctor();
+        }
+    }
+
+    public class FlowDataStruct_JsonNetConverter : JsonNetConverter<FlowDataStruct>
+    {
+        public override void WriteJson(JsonWriter writer, FlowDataStruct v, JsonSerializer serializer)
+        {
+            writer.WriteStartObject();
+            writer.WritePropertyName("name"); writer.WriteValue(v.Name);
+            writer.WritePropertyName("createdBy"); serializer.Serialize(writer, v.CreatedBy);
+            writer.WritePropertyName("tags"); serializer.Serialize(writer, v.Tags);
+            writer.WritePropertyName("content"); writer.WriteValue(v.Content);
+            writer.WritePropertyName("design"); writer.WriteValue(v.Design);
+            writer.WriteEndObject();
+        }
+
+        public override FlowDataStruct ReadJson(JsonReader reader, Type objectType, FlowDataStruct existingValue, bool hasExistingValue, JsonSerializer serializer)
+        {
+            var jo = JObject.Load(reader);
+            return new FlowDataStruct(jo["name"].Value<string>(), jo["createdBy"].ToObject<UserID>(serializer), jo["tags"].ToObject<List<Tag>>(serializer), jo["content"].Value<string>(), jo["design"].Value<string>());
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using IRT;
+using IRT.Marshaller;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Net.Sylerex.Octopus.Apps
 {
@@ -43,6 +45,23 @@ namespace Net.Sylerex.Octopus.Apps
             Func<object> ctor;
             if (!__ctors.TryGetValue(id, out ctor)) throw new Exception("Unknown class name: " + id + " for interface FlowNodeBase.");
             return ctor();
+        }
+    }
+
+    public class FlowNodeBaseStruct_JsonNetConverter : JsonNetConverter<FlowNodeBaseStruct>
+    {
+        public override void WriteJson(JsonWriter writer, FlowNodeBaseStruct v, JsonSerializer serializer)
+        {
+            writer.WriteStartObject();
+            writer.WritePropertyName("id"); writer.WriteValue(v.Id);
+            writer.WritePropertyName("name"); writer.WriteValue(v.Name);
+            writer.WriteEndObject();
+        }
+
+        public override FlowNodeBaseStruct ReadJson(JsonReader reader, Type objectType, FlowNodeBaseStruct existingValue, bool hasExistingValue, JsonSerializer serializer)
+        {
+            var jo = JObject.Load(reader);
+            return new FlowNodeBaseStruct(jo["id"].Value<ushort>(), jo["name"].Value<string>());
         }
     }
 }

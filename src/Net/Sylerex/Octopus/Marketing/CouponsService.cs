@@ -1729,26 +1729,26 @@ namespace Net.Sylerex.Octopus.Marketing {
             public abstract void Visit(IOutGetCouponTemplatesVisitor visitor);
 
             /// <summary>
-            /// The nested name hides Net.Sylerex.Octopus.Marketing.CouponTemplatesListResponse
+            /// The nested name hides Net.Sylerex.Services.Bookkeeper.CouponTemplatesListResponse
             /// inside this class.
             /// </summary>
             public sealed class CouponTemplatesListResponse : OutGetCouponTemplates {
 
-                public CouponTemplatesListResponse(Net.Sylerex.Octopus.Marketing.CouponTemplatesListResponse value) {
+                public CouponTemplatesListResponse(Net.Sylerex.Services.Bookkeeper.CouponTemplatesListResponse value) {
                     Value = value;
                 }
 
-                public Net.Sylerex.Octopus.Marketing.CouponTemplatesListResponse Value { get; private set; }
+                public Net.Sylerex.Services.Bookkeeper.CouponTemplatesListResponse Value { get; private set; }
 
                 public override void Visit(IOutGetCouponTemplatesVisitor visitor) {
                     visitor.Visit(this);
                 }
 
-                public static explicit operator Net.Sylerex.Octopus.Marketing.CouponTemplatesListResponse(CouponTemplatesListResponse m) {
+                public static explicit operator Net.Sylerex.Services.Bookkeeper.CouponTemplatesListResponse(CouponTemplatesListResponse m) {
                     return m.Value;
                 }
 
-                public static explicit operator CouponTemplatesListResponse(Net.Sylerex.Octopus.Marketing.CouponTemplatesListResponse m) {
+                public static explicit operator CouponTemplatesListResponse(Net.Sylerex.Services.Bookkeeper.CouponTemplatesListResponse m) {
                     return new CouponTemplatesListResponse(m);
                 }
 
@@ -1821,7 +1821,7 @@ namespace Net.Sylerex.Octopus.Marketing {
 
                 switch (prop.Name) {
                     case "CouponTemplatesListResponse":
-                        var response = serializer.Deserialize<Net.Sylerex.Octopus.Marketing.CouponTemplatesListResponse>(prop.Value.CreateReader());
+                        var response = serializer.Deserialize<Net.Sylerex.Services.Bookkeeper.CouponTemplatesListResponse>(prop.Value.CreateReader());
                         return new OutGetCouponTemplates.CouponTemplatesListResponse(response);
 
                     case "BasicFailure":

@@ -10,6 +10,7 @@ using System.Linq;
 using IRT;
 using IRT.Marshaller;
 using Net.Sylerex.Octopus.Auth;
+using Net.Sylerex.Services.Fingerprint;
 using Net.Sylerex.Octopus.Common;
 
 namespace Net.Sylerex.Octopus.Marketing {

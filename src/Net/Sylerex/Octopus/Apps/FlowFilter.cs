@@ -1,0 +1,11 @@
+using System;
+using IRT;
+using Newtonsoft.Json;
+
+namespace Net.Sylerex.Octopus.Apps
+{
+    [JsonConverter(typeof(FlowFilter_JsonNetConverter))]
+    public interface FlowFilter : IRTTI
+    {
+    }
+}
