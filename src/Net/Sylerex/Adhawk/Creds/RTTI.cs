@@ -470,6 +470,7 @@ namespace Net.Sylerex.Adhawk.Creds
 
 namespace Net.Sylerex.Services.Common.Digger
 {
+    using Net.Sylerex.Adhawk.Creds;
     // Describes a job to be performed by Digger
     
     [JsonConverter(typeof(DiggerJob_JsonNetConverter))]
@@ -739,7 +740,7 @@ namespace Net.Sylerex.Services.Common.Digger
             }
             // The files list is read before adProvider, but the constructor takes the provider
             // first.
-            return new ProcessAdHawkJob (Net.Sylerex.Services.Common.Adhawk.CredsProviderHelpers.From((string)obj["adProvider"].Value<string>()), arr);
+            return new ProcessAdHawkJob (Net.Sylerex.Adhawk.Creds.CredsProviderHelpers.From((string)obj["adProvider"].Value<string>()), arr);
         }
     }
     

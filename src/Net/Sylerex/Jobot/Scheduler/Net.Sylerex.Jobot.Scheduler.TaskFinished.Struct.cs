@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Newtonsoft.Json.Linq;
 using IRT.Marshaller;
-using Net.Sylerex.Jobot.Scheduler;
+using Net.Sylerex.Jobot.Scheduler.Api;
 
 namespace Net.Sylerex.Jobot.Scheduler
 {

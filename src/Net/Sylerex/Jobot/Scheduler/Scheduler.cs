@@ -1,5 +1,6 @@
 namespace Net.Sylerex.Jobot.Scheduler {
 	using System;
+	using Net.Sylerex.Jobot.Scheduler.Api;
 	using System.Reflection;
 	using System.Collections.Generic;
 
@@ -265,6 +266,7 @@ namespace Net.Sylerex.Jobot.Scheduler {
 }
 namespace Net.Sylerex.Jobot.Scheduler {
 	using System;
+	using Net.Sylerex.Jobot.Scheduler.Api;
 	using System.Collections.Generic;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Linq;
@@ -579,6 +581,7 @@ namespace Net.Sylerex.Jobot.Scheduler {
 }
 namespace Net.Sylerex.Jobot.Scheduler {
 	using System;
+	using Net.Sylerex.Jobot.Scheduler.Api;
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Reflection;
@@ -711,6 +714,7 @@ namespace Net.Sylerex.Jobot.Scheduler {
 }
 namespace Net.Sylerex.Jobot.Scheduler {
 	using System;
+	using Net.Sylerex.Jobot.Scheduler.Api;
 	using System.Linq;
 	using IRT;
 	using IRT.Marshaller;

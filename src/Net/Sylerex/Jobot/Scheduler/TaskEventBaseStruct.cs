@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using IRT;
-using Net.Sylerex.Jobot.Scheduler;
+using Net.Sylerex.Jobot.Scheduler.Api;
 
 namespace Net.Sylerex.Jobot.Scheduler {
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using IRT;
 using System.Linq;
-using Net.Sylerex.Jobot.Scheduler;
+using Net.Sylerex.Jobot.Scheduler.Api;
 
 namespace Net.Sylerex.Jobot.Scheduler {
     /// <summary>

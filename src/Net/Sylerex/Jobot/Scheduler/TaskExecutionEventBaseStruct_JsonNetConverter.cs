@@ -22,7 +22,7 @@ namespace Net.Sylerex.Jobot.Scheduler {
             var jO = Newtonsoft.Json.Linq.JObject.Load(reader);
             // The whole class-name wrapper under "executionId" is handed to the serializer as
             // ExecutionId. A missing key throws.
-            return new TaskExecutionEventBaseStruct(serializer.Deserialize<Net.Sylerex.Jobot.Scheduler.ExecutionId>(jO["executionId"].CreateReader()));
+            return new TaskExecutionEventBaseStruct(serializer.Deserialize<Net.Sylerex.Jobot.Scheduler.Api.ExecutionId>(jO["executionId"].CreateReader()));
         }
     }
 }

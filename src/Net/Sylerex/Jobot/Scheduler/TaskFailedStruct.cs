@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using IRT;
-using Net.Sylerex.Jobot.Scheduler;
+using Net.Sylerex.Jobot.Scheduler.Api;
 
 namespace Net.Sylerex.Jobot.Scheduler {
     /// <summary>
@@ -38,7 +38,7 @@ namespace Net.Sylerex.Jobot.Scheduler {
             return RTTI_FULLCLASSNAME;
         }
 
-        public Net.Sylerex.Jobot.Scheduler.ExecutionId ExecutionId { get ; set; }
+        public Net.Sylerex.Jobot.Scheduler.Api.ExecutionId ExecutionId { get ; set; }
 
         public System.DateTime Timestamp { get ; set; }
 

@@ -31,7 +31,7 @@ namespace Net.Sylerex.Jobot.Scheduler {
             var jO = Newtonsoft.Json.Linq.JObject.Load(reader);
             // A missing key or non-matching timestamp text throws. ParseExact uses invariant
             // culture.
-            return new TaskFailedStruct(serializer.Deserialize<Net.Sylerex.Jobot.Scheduler.ExecutionId>(jO["executionId"].CreateReader()), DateTime.ParseExact(jO["timestamp"].Value<string>(),
+            return new TaskFailedStruct(serializer.Deserialize<Net.Sylerex.Jobot.Scheduler.Api.ExecutionId>(jO["executionId"].CreateReader()), DateTime.ParseExact(jO["timestamp"].Value<string>(),
                 IRT.Marshaller.JsonNetTimeFormats.Tsz,
                 System.Globalization.CultureInfo.InvariantCulture));
         }

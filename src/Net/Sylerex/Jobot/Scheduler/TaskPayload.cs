@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json.Linq;
 using IRT.Marshaller;
+using Net.Sylerex.Jobot.Scheduler.Api;
 using System.Collections.Generic;
 
 namespace Net.Sylerex.Jobot.Scheduler

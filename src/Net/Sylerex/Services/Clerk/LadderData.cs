@@ -10,7 +10,7 @@ namespace Net.Sylerex.Services.Clerk
 {
 
 [JsonConverter(typeof(LadderData_JsonNetConverter))]
-public interface LadderData : IRTTI
+public interface LadderData : ClientData, IRTTI
 {
     Duration Duration { get; set; }
     string Desc { get; set; }

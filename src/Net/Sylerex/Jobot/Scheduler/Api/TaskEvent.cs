@@ -28,7 +28,7 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
             /// TaskScheduled would resolve to this nested case class, not to the namespace-level
             /// type.
             /// </summary>
-            public TaskScheduled (Net.Sylerex.Jobot.Scheduler.Api.TaskScheduled  value) {
+            public TaskScheduled (Net.Sylerex.Jobot.Scheduler.TaskScheduled  value) {
                 this.Value = value;
             }
 
@@ -36,7 +36,7 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
             /// Set only by the constructor. WriteJson calls GetFullClassName on it, so a null value
             /// makes serialization throw.
             /// </summary>
-            public Net.Sylerex.Jobot.Scheduler.Api.TaskScheduled  Value { get; private set; }
+            public Net.Sylerex.Jobot.Scheduler.TaskScheduled  Value { get; private set; }
                     public override void Visit(ITaskEventVisitor visitor) {
                         visitor.Visit(this);
                     }
@@ -44,11 +44,11 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
 
         ///Marker of a task unscheduled.
         public sealed class TaskUnscheduled : TaskEvent {
-            public TaskUnscheduled (Net.Sylerex.Jobot.Scheduler.Api.TaskUnscheduled  value) {
+            public TaskUnscheduled (Net.Sylerex.Jobot.Scheduler.TaskUnscheduled  value) {
                 this.Value = value;
             }
 
-            public Net.Sylerex.Jobot.Scheduler.Api.TaskUnscheduled  Value { get; private set; }
+            public Net.Sylerex.Jobot.Scheduler.TaskUnscheduled  Value { get; private set; }
                     public override void Visit(ITaskEventVisitor visitor) {
                         visitor.Visit(this);
                     }
@@ -56,11 +56,11 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
 
         ///Marker of a task which is added in Scheduler queue.
         public sealed class TaskAdded : TaskEvent {
-            public TaskAdded (Net.Sylerex.Jobot.Scheduler.Api.TaskAdded  value) {
+            public TaskAdded (Net.Sylerex.Jobot.Scheduler.TaskAdded  value) {
                 this.Value = value;
             }
 
-            public Net.Sylerex.Jobot.Scheduler.Api.TaskAdded  Value { get; private set; }
+            public Net.Sylerex.Jobot.Scheduler.TaskAdded  Value { get; private set; }
                     public override void Visit(ITaskEventVisitor visitor) {
                         visitor.Visit(this);
                     }
@@ -68,11 +68,11 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
 
         ///Marker of a task which is cancelled.
         public sealed class TaskCancelled : TaskEvent {
-            public TaskCancelled (Net.Sylerex.Jobot.Scheduler.Api.TaskCancelled  value) {
+            public TaskCancelled (Net.Sylerex.Jobot.Scheduler.TaskCancelled  value) {
                 this.Value = value;
             }
 
-            public Net.Sylerex.Jobot.Scheduler.Api.TaskCancelled  Value { get; private set; }
+            public Net.Sylerex.Jobot.Scheduler.TaskCancelled  Value { get; private set; }
                     public override void Visit(ITaskEventVisitor visitor) {
                         visitor.Visit(this);
                     }
@@ -80,11 +80,11 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
 
         ///Marker of a task which is started within some runner.
         public sealed class TaskStarted : TaskEvent {
-            public TaskStarted (Net.Sylerex.Jobot.Scheduler.Api.TaskStarted  value) {
+            public TaskStarted (Net.Sylerex.Jobot.Scheduler.TaskStarted  value) {
                 this.Value = value;
             }
 
-            public Net.Sylerex.Jobot.Scheduler.Api.TaskStarted  Value { get; private set; }
+            public Net.Sylerex.Jobot.Scheduler.TaskStarted  Value { get; private set; }
                     public override void Visit(ITaskEventVisitor visitor) {
                         visitor.Visit(this);
                     }
@@ -92,11 +92,11 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
 
         ///Notification from runner that the execution of a Task is finished.
         public sealed class TaskFinished : TaskEvent {
-            public TaskFinished (Net.Sylerex.Jobot.Scheduler.Api.TaskFinished  value) {
+            public TaskFinished (Net.Sylerex.Jobot.Scheduler.TaskFinished  value) {
                 this.Value = value;
             }
 
-            public Net.Sylerex.Jobot.Scheduler.Api.TaskFinished  Value { get; private set; }
+            public Net.Sylerex.Jobot.Scheduler.TaskFinished  Value { get; private set; }
                     public override void Visit(ITaskEventVisitor visitor) {
                         visitor.Visit(this);
                     }
@@ -104,11 +104,11 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
 
         ///Notification from Scheduler that Runner failed to start or finish task.
         public sealed class TaskFailed : TaskEvent {
-            public TaskFailed (Net.Sylerex.Jobot.Scheduler.Api.TaskFailed  value) {
+            public TaskFailed (Net.Sylerex.Jobot.Scheduler.TaskFailed  value) {
                 this.Value = value;
             }
 
-            public Net.Sylerex.Jobot.Scheduler.Api.TaskFailed  Value { get; private set; }
+            public Net.Sylerex.Jobot.Scheduler.TaskFailed  Value { get; private set; }
                     public override void Visit(ITaskEventVisitor visitor) {
                         visitor.Visit(this);
                     }
@@ -116,11 +116,11 @@ namespace Net.Sylerex.Jobot.Scheduler.Api {
 
         ///Notification from Scheduler that Task has not be finished by runner.
         public sealed class TaskLost : TaskEvent {
-            public TaskLost (Net.Sylerex.Jobot.Scheduler.Api.TaskLost  value) {
+            public TaskLost (Net.Sylerex.Jobot.Scheduler.TaskLost  value) {
                 this.Value = value;
             }
 
-            public Net.Sylerex.Jobot.Scheduler.Api.TaskLost  Value { get; private set; }
+            public Net.Sylerex.Jobot.Scheduler.TaskLost  Value { get; private set; }
                     public override void Visit(ITaskEventVisitor visitor) {
                         visitor.Visit(this);
                     }

@@ -1,0 +1,9 @@
+using System;
+
+namespace Net.Sylerex.Appstatus
+{
+    public interface IAppStatusServiceServer<C>
+    {
+        StatusResponse Status(C ctx);
+    }
+}

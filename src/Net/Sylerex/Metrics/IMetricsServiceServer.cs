@@ -1,0 +1,7 @@
+namespace Net.Sylerex.Metrics
+{
+    public interface IMetricsServiceServer<C>
+    {
+        Metrics ListMetrics(C ctx);
+    }
+}
