@@ -1,11 +1,9 @@
 using Sirenix.OdinInspector;
 using UnityEngine;
-using UnityEngine.Audio;
-using UnityStandardAssets.Effects;
 
 using Messenger = SharedCore.Messenger;
 
-using LTLE;
+using static LTLE;
 using I2.Loc;
 
 /// <summary>

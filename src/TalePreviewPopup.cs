@@ -3,11 +3,11 @@ using System.Collections;
 using I2.Loc;
 using SyleRex.TG;
 using SyleRex.TG.Bundles;
-using SyleRex.TG.Controllers;
-using SharedCore.Ssq;
+using Downloader = SyleRex.TG.Bundles.Downloader;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using SharedCore;
 
 /// <summary>
 /// Preview for one tale. UpdatePopupState picks exactly one state: Start/Update, Play/Resume,

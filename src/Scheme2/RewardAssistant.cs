@@ -2,17 +2,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using CandyCoded.env;
 using I2.Loc;
 using SyleRex.TG.Core;
-using SyleRex.TG.Core.LuckyDrawTable;
 using SharedCore;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using static LevelPassOfferDisplayClient.OfferData;
 
-namespace Scheme2
-{
     /// <summary>
     /// Service that grants reward data into the player's balances, inventory and buffs, shows
     /// reward and chest screens, and keeps rewards scheduled under string keys that are granted
@@ -523,4 +519,3 @@ namespace Scheme2
             }
         }
     }
-}

@@ -1,9 +1,6 @@
 using System;
-using SyleRex.TG.Manna.Runtime.Calendar;
 using UnityEngine;
 
-namespace Scheme2
-{
     public class SEM : MonoSingleton<SEM>
     {
        /// <summary>
@@ -208,4 +205,3 @@ namespace Scheme2
             throw new Exception("Seasonal Event undefined id " + currentEvent);
         }
     }
-}

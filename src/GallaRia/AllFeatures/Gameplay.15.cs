@@ -1,31 +1,12 @@
-using BoardEntities.Matching;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Event_Signals;
 using SyleRex.UITestTools;
-using SyleRex.UITestTools.Attributes;
 using UnityEngine;
 using FullscreenState = FullscreenState;
-using DG.Tweening;
 using Facebook.Unity;
 using SyleRex;
-using SyleRex.ContentDataBase;
-using SyleRex.ContentGroup;
-using SyleRex.InstantGameBonuses;
-using SyleRex.LevelSystem;
-using SyleRex.MainGame;
-using SyleRex.MainGame.LayoutElements;
-using SyleRex.MainGame.Poolers;
-using SyleRex.PuzzleGame;
-using SyleRex.PuzzleGame.Boosters;
-using SyleRex.PuzzleGame.Pieces;
-using SyleRex.PuzzleGame.Pieces.Boosters;
-using SyleRex.Services.Info;
-using SyleRex.UITools;
-using SyleRex.UITools.Animations;
-using SyleRex.UITools.UIWindows;
 using Sirenix.OdinInspector;
 using GallaRia;
 
@@ -36,7 +17,7 @@ namespace GallaRia.AllFeatures
     /// Scripted play-throughs of set levels. Each cell coordinate and slot path is tied to the seed
     /// set before the level starts, so changing a seed or a level invalidates the expected slots.
     /// </summary>
-    public class Gameplay : TestBase
+    public partial class Gameplay : TestBase
     {
         [Timeout(2000000), EditorResolution(750, 1334), UnityTest]
         public IEnumerator Gameplay_GameSpecificPieces_BarrelsFruit_Barrels_C24388()

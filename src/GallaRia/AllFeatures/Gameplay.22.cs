@@ -6,11 +6,10 @@ using SyleRex;
 using SyleRex.UITestTools;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
-using SyleRex.PuzzleServer;
 
 namespace GallaRia.AllFeatures
 {
-	public class Gameplay : TestBase
+	public partial class Gameplay : TestBase
 	{
 		
 		[UnityTest]

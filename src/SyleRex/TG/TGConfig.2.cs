@@ -1,8 +1,8 @@
 using JetBrains.Annotations;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Config;
+using Downloader = SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Core;
-using SyleRex.TG.Log;
 using SyleRex.TG.Mediator.Utils;
 
 namespace SyleRex.TG {

@@ -6,8 +6,8 @@ using SyleRex.TG.Bundles.Evaluator;
 using SyleRex.TG.Bundles.Experiments;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Utils;
+using TGClient.Core.Utils;
 using SyleRex.TG.Tools;
-using SyleRex.TG.Utils;
 
 namespace SyleRex.TG.Bundles
 {

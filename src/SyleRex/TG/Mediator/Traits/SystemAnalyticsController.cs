@@ -8,10 +8,9 @@ using SyleRex.TG.Core.Net;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Tools;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using VariableType = SyleRex.TG.General.VariableType;
 
-namespace SyleRex.TG.Mediator.Traits
+namespace SyleRex.TG.Mediator.Analytics
 {
     /// <summary>
     /// Builds the built-in system events and attaches the device and profile trait columns set for
