@@ -635,7 +635,6 @@ namespace Net.Sylerex.Services.Clerk
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using UnityEngine;
-    using Sirenix.OdinInspector;
     
     [JsonConverter(typeof(FetchRankResponse_JsonNetConverter))]
     public class FetchRankResponse {

@@ -1,4 +1,3 @@
-using Sirenix.OdinInspector;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Sirenix.OdinInspector;
 using System;
 using Newtonsoft.Json.Linq;
 namespace Net.Sylerex.Services.Sonar
