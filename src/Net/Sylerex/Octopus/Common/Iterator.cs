@@ -17,10 +17,10 @@ namespace Net.Sylerex.Octopus.Common
         public string GetFullClassName() { return RTTI_FULLCLASSNAME; }
 
         public Iterator() {}
-        public Iterator(int offset, int limit) { Offset = offset; Limit = limit; }
+        public Iterator(short limit, int offset) { Limit = limit; Offset = offset; }
 
+        public short Limit { get; set; }
         public int Offset { get; set; }
-        public int Limit { get; set; }
     }
 
     public class Iterator_JsonNetConverter : JsonNetConverter<Iterator>
@@ -28,15 +28,15 @@ namespace Net.Sylerex.Octopus.Common
         public override void WriteJson(JsonWriter writer, Iterator v, JsonSerializer serializer)
         {
             writer.WriteStartObject();
-            writer.WritePropertyName("offset"); writer.WriteValue(v.Offset);
             writer.WritePropertyName("limit"); writer.WriteValue(v.Limit);
+            writer.WritePropertyName("offset"); writer.WriteValue(v.Offset);
             writer.WriteEndObject();
         }
 
         public override Iterator ReadJson(JsonReader reader, Type objectType, Iterator existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
             var jo = JObject.Load(reader);
-            return new Iterator(jo["offset"].Value<int>(), jo["limit"].Value<int>());
+            return new Iterator(jo["limit"].Value<short>(), jo["offset"].Value<int>());
         }
     }
 }

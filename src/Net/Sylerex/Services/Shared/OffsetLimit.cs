@@ -17,10 +17,10 @@ namespace Net.Sylerex.Services.Shared
         public string GetFullClassName() { return RTTI_FULLCLASSNAME; }
 
         public OffsetLimit() {}
-        public OffsetLimit(int offset, int limit) { Offset = offset; Limit = limit; }
+        public OffsetLimit(short limit, int offset) { Limit = limit; Offset = offset; }
 
+        public short Limit { get; set; }
         public int Offset { get; set; }
-        public int Limit { get; set; }
     }
 
     public class OffsetLimit_JsonNetConverter : JsonNetConverter<OffsetLimit>
@@ -28,15 +28,15 @@ namespace Net.Sylerex.Services.Shared
         public override void WriteJson(JsonWriter writer, OffsetLimit v, JsonSerializer serializer)
         {
             writer.WriteStartObject();
-            writer.WritePropertyName("offset"); writer.WriteValue(v.Offset);
             writer.WritePropertyName("limit"); writer.WriteValue(v.Limit);
+            writer.WritePropertyName("offset"); writer.WriteValue(v.Offset);
             writer.WriteEndObject();
         }
 
         public override OffsetLimit ReadJson(JsonReader reader, Type objectType, OffsetLimit existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
             var jo = JObject.Load(reader);
-            return new OffsetLimit(jo["offset"].Value<int>(), jo["limit"].Value<int>());
+            return new OffsetLimit(jo["limit"].Value<short>(), jo["offset"].Value<int>());
         }
     }
 }
