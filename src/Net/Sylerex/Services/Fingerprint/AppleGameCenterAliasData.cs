@@ -1,12 +1,9 @@
-using Sirenix.OdinInspector;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
 
 
-using ICSharpCode.SharpZipLib.GZip;
-using JsonFx.Json;
 
 using IRT;
 using IRT.Marshaller;
