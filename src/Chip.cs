@@ -192,19 +192,45 @@ public class Chip : MonoBehaviour
 			}
 
 			ChipPhysicsDebugPosition = BreakLocation.ManualPhysicsUpdate_2;
-			if (!falling)
-			{
-				falling = true;
-				busy = true;
-				velocity = 0f;
-				SessionAssistant.busyCount++;
-			}
-
+			BeginFall();
 			velocity = Mathf.Min(velocity + acceleration * Time.deltaTime, ProjectParameters.main.chip_max_velocity);
 			float step = velocity * Time.deltaTime;
 			float distance = offset.magnitude;
 			offset = distance <= step ? Vector2.zero : offset - offset / distance * step;
 			transform.localPosition = new Vector3(offset.x, offset.y, localPos.z);
+		}
+	}
+
+	/// <summary>
+	/// Marks the chip falling (busy, counted in busyCount) when it is off its slot's centre. Called
+	/// as soon as gravity or a generator puts it in a slot, so the turn sees it busy at once.
+	/// </summary>
+	internal void BeginFall()
+	{
+		if (falling || busy || !slot)
+		{
+			return;
+		}
+		var localPos = transform.localPosition;
+		if (localPos.x * localPos.x + localPos.y * localPos.y < 0.000001f)
+		{
+			return;
+		}
+		falling = true;
+		busy = true;
+		velocity = 0f;
+		SessionAssistant.busyCount++;
+	}
+
+	/// <summary>
+	/// Ends the fall of a chip that has reached its slot's centre, whoever moved it there.
+	/// </summary>
+	internal void LandIfCentred()
+	{
+		var localPos = transform.localPosition;
+		if (falling && localPos.x * localPos.x + localPos.y * localPos.y < 0.000001f)
+		{
+			Land();
 		}
 	}
 

@@ -78,18 +78,15 @@ public class Slot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Setting a chip makes it this slot's child and points chip.slot here. The chip this slot held
-	/// before loses its slot, and the slot the new chip came from lets it go.
+	/// Setting a chip makes it this slot's child and points chip.slot here; the slot the chip came
+	/// from lets it go. A chip put on the board from nowhere (a new one) starts falling at once if
+	/// it is off the slot's centre.
 	/// </summary>
 	public Chip chip
 	{
 		get { return _chip; }
 		set
 		{
-			if (_chip && _chip != value && _chip.slot == this)
-			{
-				_chip.slot = null;
-			}
 			_chip = value;
 			if (!value)
 			{
@@ -104,6 +101,10 @@ public class Slot : MonoBehaviour
 			if (value.transform.parent != transform)
 			{
 				value.transform.SetParent(transform, true);
+			}
+			if (!previous)
+			{
+				value.BeginFall();
 			}
 		}
 	}

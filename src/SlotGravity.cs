@@ -99,6 +99,10 @@ public class SlotGravity : MonoBehaviour
 	{
 		GravityReactionDebugPosition = BreakLocation.GravityReaction_1;
 		var chip = slot.chip;
+		if (chip)
+		{
+			chip.LandIfCentred();
+		}
 		if (!CanLeave(chip))
 		{
 			return false;
@@ -110,6 +114,7 @@ public class SlotGravity : MonoBehaviour
 		}
 		fallingDirection = gravityDirection;
 		target.chip = chip;
+		chip.BeginFall();
 		return true;
 	}
 
@@ -140,6 +145,7 @@ public class SlotGravity : MonoBehaviour
 			GravityReactionDebugPosition = BreakLocation.GravityReaction_3;
 			fallingDirection = side;
 			target.chip = chip;
+			chip.BeginFall();
 			return true;
 		}
 		return false;
