@@ -4,8 +4,8 @@
 [System.Serializable]
 public class BoostData
 {
-	public int unlock_level;
-	public int initial_quantity;
-	public int purchase_price;
-	public int purchase_quantity;
+    public int unlock_level;
+    public int initial_quantity;
+    public int purchase_price;
+    public int purchase_quantity;
 }

@@ -3,8 +3,8 @@
 /// </summary>
 public static class EasingFunctions
 {
-	public static float easeInOutQuad(float t)
-	{
-		return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-	}
+    public static float easeInOutQuad(float t)
+    {
+        return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
+    }
 }

@@ -3,5 +3,5 @@
 /// </summary>
 public interface IAnimateChip
 {
-	string[] GetClipNames();
+    string[] GetClipNames();
 }

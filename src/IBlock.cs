@@ -9,52 +9,52 @@ using UnityEngine;
 /// </summary>
 public abstract class IBlock : MonoBehaviour
 {
-	public const string IBlockDamagedEvent = "IBlock.IBlockDamagedEvent";
+    public const string IBlockDamagedEvent = "IBlock.IBlockDamagedEvent";
 
-	public Slot slot;
-	public bool IsCrushedThisTurn;
+    public Slot slot;
+    public bool IsCrushedThisTurn;
 
-	public string BlockName { get; set; }
-	public int Level { get; set; }
+    public string BlockName { get; set; }
+    public int Level { get; set; }
 
-	public void BlockCrush(List<Chip> chips, bool force = false)
-	{
-		if (IsCrushedThisTurn && !force && !CanBeCrushedMoreThanOnceSameTurn())
-		{
-			return;
-		}
-		IsCrushedThisTurn = true;
-		StartCoroutine(BlockCrushRoutine(chips, force));
-	}
+    public void BlockCrush(List<Chip> chips, bool force = false)
+    {
+        if (IsCrushedThisTurn && !force && !CanBeCrushedMoreThanOnceSameTurn())
+        {
+            return;
+        }
+        IsCrushedThisTurn = true;
+        StartCoroutine(BlockCrushRoutine(chips, force));
+    }
 
-	/// <summary>
-	/// Called by a crush routine that did nothing, so the block can still be crushed this turn.
-	/// </summary>
-	protected void DidntCrushThisTurn()
-	{
-		IsCrushedThisTurn = false;
-	}
+    /// <summary>
+    /// Called by a crush routine that did nothing, so the block can still be crushed this turn.
+    /// </summary>
+    protected void DidntCrushThisTurn()
+    {
+        IsCrushedThisTurn = false;
+    }
 
-	void Update()
-	{
-		if (IsCrushedThisTurn && SessionAssistant.busyCount == 0)
-		{
-			IsCrushedThisTurn = false;
-		}
-	}
+    void Update()
+    {
+        if (IsCrushedThisTurn && SessionAssistant.busyCount == 0)
+        {
+            IsCrushedThisTurn = false;
+        }
+    }
 
-	protected abstract IEnumerator BlockCrushRoutine(List<Chip> chips, bool force);
+    protected abstract IEnumerator BlockCrushRoutine(List<Chip> chips, bool force);
 
-	public abstract void Initialize();
-	public abstract int GetPriority();
-	public abstract int GetLevels();
-	public abstract int GetCharmStarTargetPriority();
-	public abstract bool ShouldContinueChipDestroy();
-	public abstract bool ShouldBlockSwap();
-	public abstract bool CanItContainChip();
-	public abstract bool CanBeTargetOfBoost(Boost.Type boost);
-	public abstract bool CanBeCrushedMoreThanOnceSameTurn();
-	public abstract bool CanBeCrushedByNearSlot(bool isArrowShot);
-	public abstract bool CanBeCrushedByEnchant();
-	public abstract bool CanBeCrushedByCaptureBombBlast();
+    public abstract void Initialize();
+    public abstract int GetPriority();
+    public abstract int GetLevels();
+    public abstract int GetCharmStarTargetPriority();
+    public abstract bool ShouldContinueChipDestroy();
+    public abstract bool ShouldBlockSwap();
+    public abstract bool CanItContainChip();
+    public abstract bool CanBeTargetOfBoost(Boost.Type boost);
+    public abstract bool CanBeCrushedMoreThanOnceSameTurn();
+    public abstract bool CanBeCrushedByNearSlot(bool isArrowShot);
+    public abstract bool CanBeCrushedByEnchant();
+    public abstract bool CanBeCrushedByCaptureBombBlast();
 }

@@ -3,6 +3,6 @@
 /// </summary>
 public enum Limitation
 {
-	Moves,
-	Time
+    Moves,
+    Time
 }

@@ -8,44 +8,44 @@ using UnityEngine.UI;
 /// </summary>
 public class PreGameBoostButton : MonoBehaviour
 {
-	public static List<string> bag = new List<string>();
+    public static List<string> bag = new List<string>();
 
-	public Boost.Type boostType;
-	public GameObject checkmark;
+    public Boost.Type boostType;
+    public GameObject checkmark;
 
-	void Awake()
-	{
-		var button = GetComponent<Button>();
-		if (button)
-		{
-			button.onClick.AddListener(Toggle);
-		}
-	}
+    void Awake()
+    {
+        var button = GetComponent<Button>();
+        if (button)
+        {
+            button.onClick.AddListener(Toggle);
+        }
+    }
 
-	void OnEnable()
-	{
-		Refresh();
-	}
+    void OnEnable()
+    {
+        Refresh();
+    }
 
-	public void Toggle()
-	{
-		var id = Boost.GetID(boostType);
-		if (bag.Contains(id))
-		{
-			bag.Remove(id);
-		}
-		else if (Boost.GetQuantity(boostType) > 0)
-		{
-			bag.Add(id);
-		}
-		Refresh();
-	}
+    public void Toggle()
+    {
+        var id = Boost.GetID(boostType);
+        if (bag.Contains(id))
+        {
+            bag.Remove(id);
+        }
+        else if (Boost.GetQuantity(boostType) > 0)
+        {
+            bag.Add(id);
+        }
+        Refresh();
+    }
 
-	void Refresh()
-	{
-		if (checkmark)
-		{
-			checkmark.SetActive(bag.Contains(Boost.GetID(boostType)));
-		}
-	}
+    void Refresh()
+    {
+        if (checkmark)
+        {
+            checkmark.SetActive(bag.Contains(Boost.GetID(boostType)));
+        }
+    }
 }

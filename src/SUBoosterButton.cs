@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class SUBoosterButton : MonoBehaviour
 {
-	public static void Generate(Transform parent)
-	{
-		foreach (var button in FindObjectsOfType<BoosterButton>())
-		{
-			button.Deactivate(true);
-		}
-		BoosterButton.boosterActiveLogic = null;
-		BoosterButton.boosterSelectedId = null;
-	}
+    public static void Generate(Transform parent)
+    {
+        foreach (var button in FindObjectsOfType<BoosterButton>())
+        {
+            button.Deactivate(true);
+        }
+        BoosterButton.boosterActiveLogic = null;
+        BoosterButton.boosterSelectedId = null;
+    }
 }

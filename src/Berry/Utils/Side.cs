@@ -1,14 +1,14 @@
 namespace Berry.Utils
 {
-	public enum Side
-	{
-		Top,
-		Bottom,
-		Left,
-		Right,
-		TopLeft,
-		TopRight,
-		BottomLeft,
-		BottomRight
-	}
+    public enum Side
+    {
+        Top,
+        Bottom,
+        Left,
+        Right,
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
 }
