@@ -173,9 +173,11 @@ public static class LevelLayoutParser
             case 28:
                 settings.block_type = "FlowerBed";
                 settings.bee = cell == 28;
+                settings.chip = string.Empty;
                 return true;
             case 29:
                 settings.block_type = "SEGF";
+                settings.chip = string.Empty;
                 return true;
         }
         if (cell >= 30 && cell < 50)
