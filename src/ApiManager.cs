@@ -1620,7 +1620,7 @@ public class ApiManager : MonoSingleton<ApiManager>
         }
     }
 
-    public void DecreaseItemQuantity(string itemName, int value)
+    public void DecreaseItemQuantity(string itemName, int value = 1)
     {
         var itemData = GetItemData(itemName);
         if (itemData == null)

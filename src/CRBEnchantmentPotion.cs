@@ -25,7 +25,7 @@ public class CRBEnchantmentPotion : CRBChip
     {
         chip.busy = true;
 
-        MonoService<AudioAssistant>.Instance.ShotDelay("RainbowJarClose");
+        MonoService<AudioAssistant>.Instance.ShotDelay("RainbowJarClose", 0f);
         _animator.Play("Explode");
 
         // One frame plus half a second passes before the enchanter appears, partway through the

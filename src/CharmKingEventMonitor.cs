@@ -352,7 +352,7 @@ public abstract class CharmKingEventMonitor : EventMonitor
         LastLevelPlayedVersion = ApiManager.Instance.UserData.LastLevelPlayedVersion;
 
         LastLevelGamesPlayedCount = ApiManager.Instance.GetGamesPlayedCount(ApiManager.Instance.UserData.LastLevelPlayedId,
-            (LevelType)ApiManager.Instance.UserData.LastLevelPlayedEventType);
+            ApiManager.Instance.UserData.LastLevelPlayedEventType);
         
         // The first active, eligible event for the main level profile is taken, in the order the
         // Events collection enumerates. This happens only when the last tapped level was not on
@@ -375,7 +375,7 @@ public abstract class CharmKingEventMonitor : EventMonitor
         
         // The level counts as passed when it has been won at least once, on any attempt.
         LastLevelPassed = ApiManager.Instance.GetLevelWinCount(ApiManager.Instance.UserData.LastLevelPlayedId,
-            (LevelType) ApiManager.Instance.UserData.LastLevelPlayedEventType) > 0;
+            ApiManager.Instance.UserData.LastLevelPlayedEventType) > 0;
 
         if (ApiManager.Instance != null) // zastita ovde zbog eventa postavljenih za ovu tacku u igri
         {

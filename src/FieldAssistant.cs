@@ -965,7 +965,7 @@ public class FieldAssistant : MonoBehaviour
         Chip rollbackChip = null;
         if (chip)
         {
-            chip.gameObject.SetSortingLayerRecursive("Boost", 15);
+            Game3Utility.SetSortingLayerRecursive(chip.gameObject, "Boost", 15);
             if (sendExistingChipToPowerup)
             {
                 rollbackChip = chip;
@@ -1006,7 +1006,7 @@ public class FieldAssistant : MonoBehaviour
 
         if (chip)
         {
-            chip.gameObject.SetSortingLayerRecursive("Boost", 15);
+            Game3Utility.SetSortingLayerRecursive(chip.gameObject, "Boost", 15);
             if (sendExistingChipToPowerup)
             {
                 chip.busy = true;

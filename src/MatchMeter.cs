@@ -288,7 +288,7 @@ public class MatchMeter : MonoBehaviour
 
         Animator streakAnimator = streak.GetComponent<Animator>();
         streakAnimator.Play(AnimKey_Hit);
-        GameObject streakParticle = streakParticleObject.Retrieve();
+        GameObject streakParticle = ObjectPoolManagerExtension.Retrieve(streakParticleObject);
         streakParticle.transform.position = s.transform.position;
 
         AudioAssistant.Shot(hitSound, 1, 0, index);

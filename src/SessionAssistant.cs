@@ -5,11 +5,9 @@ using System.Linq;
 using System.Text;
 using Berry.Utils;
 using SyleRex;
-using SyleRex.iconDownloader;
 using SyleRex.TG;
 using Sirenix.OdinInspector;
 using SharedCore.FiniteStateMachine;
-using GeneralSettings;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -206,7 +204,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 		var tmp = effect.GetComponentInChildren<TMPro.TextMeshProUGUI>();
 		tmp.text = "+" + buffedAmount;
 
-		yield return StartCoroutine(PGB3Moves.FlyPlusMoves(effect, buffedAmount, useTransformMove: false));
+		yield return StartCoroutine(PGB3Moves.FlyPlusMoves(effect, buffedAmount));
 	}
 
 
@@ -247,7 +245,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 			_movesCount = value;
 			if (MovesArea.main != null)
 			{
-				MovesArea.main.Refresh();
+				MovesArea.main.Refresh(true);
 			}
 		}
 	}
@@ -471,7 +469,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 		{
 			GameplayData.Instance.AlreadyEarnedStarCount = UserData.GetStarCount(LevelProfile.Main.level);
 			GameplayData.Instance.LevelCompletionState = ApiManager.Instance.CurrentLevel > LevelProfile.Main.level ? 
-				LevelCompletionState.Completed : 
+				LevelCompletionState.CompletedPriorToCurrentGame : 
 				LevelCompletionState.NotCompleted;
 		}
 		else
@@ -495,7 +493,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 				GameplayData.Instance.AlreadyEarnedStarCount = UserData.GetStarsForEventLevel(eventForProgression.Id, LevelProfile.Main.level);
 				int currentLevel = ApiManager.Instance.GetLTLECurrentLevel(eventForProgression.Id);
 				GameplayData.Instance.LevelCompletionState = currentLevel > LevelProfile.Main.level ?
-					LevelCompletionState.Completed :
+					LevelCompletionState.CompletedPriorToCurrentGame :
 					LevelCompletionState.NotCompleted;
 			}
 		}
@@ -802,7 +800,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 
 			CurrentCloudyClimbLevel = ApiManager.Instance.GetLTLECurrentLevel(e.Id);
 			ApiManager.Instance.SetLTLECurrentLevel(e.Id, 1);//Start a new LTLE with this and Reset it back to CurrentCloudyClimbLevel val once LTLE has ended.
-			ApiManager.Instance.SaveLocal(fast: true);
+			ApiManager.Instance.SaveLocal();
 		}
 	}
 
@@ -2156,7 +2154,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 		{
 			ApiManager.Instance.NotificationDialogueCounter = 0;
 			ApiManager.Instance.NotificationDialogueShownCount++;
-			ApiManager.Instance.SaveLocal(fast: true);
+			ApiManager.Instance.SaveLocal();
 
 			dialogName = "NotificationPermissionDialog";
 			isDialogShow = true;
@@ -3678,7 +3676,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 		GameplayData.Instance.IncrementalEarnedStarCount = Mathf.Clamp(GameplayData.Instance.EarnedStarCount - GameplayData.Instance.AlreadyEarnedStarCount, 0, int.MaxValue);
 
 		GameplayData.Instance.LevelPassed = isSessionSucceeded ? 1 : 0;
-		GameplayData.Instance.LevelCompletionState = isSessionSucceeded ? LevelCompletionState.JustCompleted : LevelCompletionState.NotCompleted;
+		GameplayData.Instance.LevelCompletionState = isSessionSucceeded ? LevelCompletionState.CompletedOnCurrentGame : LevelCompletionState.NotCompleted;
 		GameplayData.Instance.MatchThreeCount = Match3Count;
 		GameplayData.Instance.MatchFourCount = Match4Count;
 		GameplayData.Instance.MatchTLCount = MatchTlCount;

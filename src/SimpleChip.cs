@@ -10,6 +10,7 @@ using System.Linq;
 [RequireComponent(typeof(Chip))]
 public class SimpleChip : IChipLogic, IAnimateChip
 {
+	public static readonly string key = "SimpleChip";
 	public bool canBeBubble = true;
 	public bool hasBubble = false;
 	public bool isPopBubblePlaying = false;

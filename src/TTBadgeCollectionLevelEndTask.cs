@@ -8,7 +8,7 @@ public class TTBadgeCollectionLevelEndTask : ILevelEndTask {
 	private GameObject _BadgeCollectionToast;
 
 	public override bool IsNeedToRunTask() {
-		if (Level.CurrentProgressionType == LevelType.Normal) {
+		if (Level.CurrentProgressionType == ProgressionType.MainMap) {
 			var ttEvent = TravelingTraderEvent.GetEvent();
 			if (ttEvent != null) {
 				return ttEvent.CurrentPointsCached > 0;
