@@ -159,7 +159,7 @@ namespace IRT.Transport
             catch (Exception e)
             {
                 var message = $"Unexpected exception occured while unmarshalling response ({url}) {e.Message}\n{e.StackTrace}";
-                logger.Logf(LogLevel.Error, "ClientTransport:: " + message);
+                logger.LogError("ClientTransport:: " + message);
 
                 callback.Failure(new TransportMarshallingException(message, e));
                 return;

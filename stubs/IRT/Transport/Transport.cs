@@ -68,11 +68,4 @@ namespace IRT.Transport
 
         public bool IsTransportError => TransportException != null;
     }
-
-    public enum LogLevel
-    {
-        Info,
-        Warning,
-        Error
-    }
 }

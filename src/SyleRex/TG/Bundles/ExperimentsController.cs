@@ -18,8 +18,6 @@ using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
-using IRT.Debugging;
-using IRT.Extensions;
 using SyleRex.TG.Bundles.Evaluator;
 
 
