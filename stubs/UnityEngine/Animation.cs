@@ -11,20 +11,6 @@ namespace UnityEngine
     public class AnimationClip : Motion
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
-        public bool legacy { get; set; }
-        public WrapMode wrapMode { get; set; }
-        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
-        public void AddEvent(AnimationEvent evt) => events = events.Append(evt).ToArray();
-    }
-
-    public sealed class AnimationEvent
-    {
-        public float time { get; set; }
-        public string functionName { get; set; }
-        public string stringParameter { get; set; }
-        public int intParameter { get; set; }
-        public float floatParameter { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -35,7 +21,6 @@ namespace UnityEngine
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
         readonly Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
-        public AnimatorOverrideController() { }
         public AnimatorOverrideController(RuntimeAnimatorController controller) => runtimeAnimatorController = controller;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimationClip this[string name]
@@ -43,23 +28,16 @@ namespace UnityEngine
             get => overrides.TryGetValue(name, out var clip) ? clip : runtimeAnimatorController?.animationClips.FirstOrDefault(c => c.name == name);
             set => overrides[name] = value;
         }
-        public AnimationClip this[AnimationClip clip] { get => this[clip.name]; set => this[clip.name] = value; }
     }
 
     public struct AnimatorStateInfo
     {
         internal int hash;
         internal float time, clipLength;
-        internal bool looping;
         public int shortNameHash => hash;
-        public int fullPathHash => hash;
-        public int nameHash => hash;
         public float normalizedTime => clipLength > 0f ? time / clipLength : 1f;
         public float length => clipLength;
-        public float speed => 1f;
-        public bool loop => looping;
         public bool IsName(string name) => Animator.StringToHash(name) == hash;
-        public bool IsTag(string tag) => false;
     }
 
     public struct AnimatorClipInfo
@@ -68,9 +46,7 @@ namespace UnityEngine
         public float weight { get; internal set; }
     }
 
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-
+    /// <summary>Keeps parameters and the state last played; a state's clip (by name in the controller) gives its length.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
@@ -79,14 +55,9 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
         public bool isInitialized => runtimeAnimatorController != null;
-        public bool hasBoundPlayables => runtimeAnimatorController != null;
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public int layerCount => 1;
 
+        // FNV-1a over the name: a stable id per name, as Unity's hash is.
         public static int StringToHash(string name)
         {
             unchecked
@@ -123,25 +94,15 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
             stateHash = stateNameHash;
-            stateStart = Time.time;
+            stateStart = Time.time - normalizedTime * (StateClip()?.length ?? 0f) / speed;
         }
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration) => Play(stateHashName);
         public void Rebind() => parameters.Clear();
-        public void Update(float deltaTime) { }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            var clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => StringToHash(c.name) == stateHash);
-            return new AnimatorStateInfo { hash = stateHash, time = (Time.time - stateStart) * speed, clipLength = clip?.length ?? 0f };
-        }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
+        public void Update(float deltaTime) => stateStart -= deltaTime;
+        AnimationClip StateClip() => runtimeAnimatorController?.animationClips.FirstOrDefault(c => StringToHash(c.name) == stateHash);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
+            new AnimatorStateInfo { hash = stateHash, time = (Time.time - stateStart) * speed, clipLength = StateClip()?.length ?? 0f };
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
-            runtimeAnimatorController?.animationClips.Where(c => StringToHash(c.name) == stateHash).Select(c => new AnimatorClipInfo { clip = c, weight = 1f }).ToArray() ?? new AnimatorClipInfo[0];
-        public bool IsInTransition(int layerIndex) => false;
-        public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController?.animationClips.Any(c => StringToHash(c.name) == stateID) ?? false;
-        public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public float GetLayerWeight(int layerIndex) => 1f;
+            StateClip() is AnimationClip clip ? new[] { new AnimatorClipInfo { clip = clip, weight = 1f } } : new AnimatorClipInfo[0];
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -149,29 +110,20 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
-
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     public sealed class AnimationState
     {
         public AnimationClip clip { get; internal set; }
-        public string name { get; internal set; }
         public float time { get; set; }
-        public float normalizedTime { get => clip != null && clip.length > 0f ? time / clip.length : 0f; set => time = value * (clip?.length ?? 0f); }
         public float speed { get; set; } = 1f;
         public float length => clip?.length ?? 0f;
-        public WrapMode wrapMode { get; set; }
-        public bool enabled { get; set; }
-        public float weight { get; set; } = 1f;
     }
 
-    public sealed class Animation : Behaviour, IEnumerable
+    /// <summary>Legacy animation: clips by name; a clip plays for its length (scaled by its state's speed).</summary>
+    public sealed class Animation : Behaviour
     {
-        readonly List<AnimationState> states = new List<AnimationState>();
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         string playing;
         float playStart;
         AnimationClip defaultClip;
@@ -182,147 +134,58 @@ namespace UnityEngine
             set
             {
                 defaultClip = value;
-                if (value != null && this[value.name] == null) AddClip(value, value.name);
+                if (value != null && !states.ContainsKey(value.name)) states[value.name] = new AnimationState { clip = value };
             }
         }
-        public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
-        public bool isPlaying => playing != null && (this[playing]?.clip is AnimationClip c && (c.wrapMode == WrapMode.Loop || wrapMode == WrapMode.Loop || Time.time - playStart < c.length));
-        public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
-        public int GetClipCount() => states.Count;
-        public void AddClip(AnimationClip clip, string newName) => states.Add(new AnimationState { clip = clip, name = newName });
-        public void RemoveClip(string clipName) => states.RemoveAll(s => s.name == clipName);
+        public AnimationState this[string name] => states.TryGetValue(name, out var state) ? state : null;
+        public bool isPlaying => playing != null && this[playing] is AnimationState state && (Time.time - playStart) * state.speed + state.time < state.length;
         public AnimationClip GetClip(string name) => this[name]?.clip;
         public bool Play() => defaultClip != null && Play(defaultClip.name);
-        public bool Play(PlayMode mode) => Play();
-        public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
-        public bool Play(string animation, PlayMode mode)
+        public bool Play(string animation)
         {
             if (this[animation] == null) return false;
             playing = animation;
             playStart = Time.time;
             return true;
         }
-        public void CrossFade(string animation) => Play(animation);
         public void CrossFade(string animation, float fadeLength) => Play(animation);
-        public AnimationState PlayQueued(string animation) => Play(animation) ? this[animation] : null;
         public void Stop() => playing = null;
-        public void Stop(string name)
-        {
-            if (playing == name) playing = null;
-        }
         public bool IsPlaying(string name) => playing == name && isPlaying;
+        public void Rewind()
+        {
+            foreach (var state in states.Values) state.time = 0f;
+            playStart = Time.time;
+        }
+        public void Rewind(string name)
+        {
+            if (this[name] != null) this[name].time = 0f;
+            if (playing == name) playStart = Time.time;
+        }
         public void Sample() { }
-        public IEnumerator GetEnumerator() => states.ToList().GetEnumerator();
     }
 
-    public struct ParticleCollisionEvent
-    {
-        public Vector3 intersection { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Vector3 velocity { get; internal set; }
-        public Component colliderComponent { get; internal set; }
-    }
-
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
-    public enum ParticleSystemSimulationSpace { Local, World, Custom }
-
-    public struct MinMaxCurve
-    {
-        public float constant { get; set; }
-        public float constantMin { get; set; }
-        public float constantMax { get; set; }
-        public MinMaxCurve(float constant) : this() => this.constant = constantMin = constantMax = constant;
-        public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
-    }
+    public struct ParticleCollisionEvent { }
 
     public struct MinMaxGradient
     {
         public Color color { get; set; }
-        public MinMaxGradient(Color color) : this() => this.color = color;
+        public MinMaxGradient(Color color) => this.color = color;
         public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
     }
 
     public class ParticleSystem : Component
     {
-        internal readonly Settings settings = new Settings();
-        bool playing;
-        public bool isPlaying => playing;
-        public bool isStopped => !playing;
-        public bool isPaused { get; private set; }
-        public bool isEmitting => playing;
-        public int particleCount { get; private set; }
-        public float time { get; set; }
-
-        internal sealed class Settings
-        {
-            public float duration = 5f, simulationSpeed = 1f;
-            public bool loop = true, playOnAwake = true, emissionEnabled = true;
-            public MinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, startDelay = 0f, rateOverTime = 10f;
-            public MinMaxGradient startColor = Color.white;
-            public int maxParticles = 1000;
-            public ParticleSystemSimulationSpace simulationSpace;
-        }
+        internal MinMaxGradient startColor = Color.white;
+        public bool isPlaying { get; private set; } = true;
 
         public struct MainModule
         {
-            internal Settings s;
-            public float duration { get => s.duration; set => s.duration = value; }
-            public bool loop { get => s.loop; set => s.loop = value; }
-            public bool playOnAwake { get => s.playOnAwake; set => s.playOnAwake = value; }
-            public float simulationSpeed { get => s.simulationSpeed; set => s.simulationSpeed = value; }
-            public MinMaxCurve startLifetime { get => s.startLifetime; set => s.startLifetime = value; }
-            public MinMaxCurve startSpeed { get => s.startSpeed; set => s.startSpeed = value; }
-            public MinMaxCurve startSize { get => s.startSize; set => s.startSize = value; }
-            public MinMaxCurve startDelay { get => s.startDelay; set => s.startDelay = value; }
-            public MinMaxGradient startColor { get => s.startColor; set => s.startColor = value; }
-            public int maxParticles { get => s.maxParticles; set => s.maxParticles = value; }
-            public ParticleSystemSimulationSpace simulationSpace { get => s.simulationSpace; set => s.simulationSpace = value; }
+            internal ParticleSystem system;
+            public MinMaxGradient startColor { get => system.startColor; set => system.startColor = value; }
         }
 
-        public struct EmissionModule
-        {
-            internal Settings s;
-            public bool enabled { get => s.emissionEnabled; set => s.emissionEnabled = value; }
-            public MinMaxCurve rateOverTime { get => s.rateOverTime; set => s.rateOverTime = value; }
-        }
-
-        public MainModule main => new MainModule { s = settings };
-        public EmissionModule emission => new EmissionModule { s = settings };
-
-        IEnumerable<ParticleSystem> Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        public void Play() => Play(true);
-        public void Play(bool withChildren)
-        {
-            foreach (var system in Family(withChildren))
-            {
-                system.playing = true;
-                system.isPaused = false;
-            }
-        }
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
-        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
-        {
-            foreach (var system in Family(withChildren))
-            {
-                system.playing = false;
-                if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) system.particleCount = 0;
-            }
-        }
-        public void Pause() => Pause(true);
-        public void Pause(bool withChildren)
-        {
-            foreach (var system in Family(withChildren)) system.isPaused = true;
-        }
-        public void Clear() => Clear(true);
-        public void Clear(bool withChildren)
-        {
-            foreach (var system in Family(withChildren)) system.particleCount = 0;
-        }
-        public void Simulate(float t) => time += t;
-        public void Emit(int count) => particleCount = Math.Min(particleCount + count, settings.maxParticles);
-        public bool IsAlive() => IsAlive(true);
-        public bool IsAlive(bool withChildren) => Family(withChildren).Any(s => s.playing || s.particleCount > 0);
+        public MainModule main => new MainModule { system = this };
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
     }
 }

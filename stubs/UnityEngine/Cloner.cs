@@ -82,7 +82,7 @@ namespace UnityEngine.StandIn
 
         static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
         {
-            var copy = new GameObject(source.name, source.transform.GetType()) { tag = source.tag, layer = source.layer, isStatic = source.isStatic };
+            var copy = new GameObject(source.name, source.transform.GetType()) { tag = source.tag, layer = source.layer };
             if (!source.activeSelf) copy.SetActive(false);
             map[source] = copy;
             var from = source.transform;

@@ -11,19 +11,13 @@ namespace UnityEngine
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
     public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Shadowmap, RGB565, ARGB4444, ARGB1555, Default }
     public enum SpriteMeshType { FullRect, Tight }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Camera : Behaviour
     {
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
         public static Camera current => main;
-        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>();
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; }
@@ -44,10 +38,6 @@ namespace UnityEngine
         }
         public Vector3 ScreenToWorldPoint(Vector3 position) =>
             transform.TransformPoint(new Vector3((position.x - pixelRect.x - pixelWidth / 2f) * UnitsPerPixel, (position.y - pixelRect.y - pixelHeight / 2f) * UnitsPerPixel, position.z));
-        public Vector3 WorldToViewportPoint(Vector3 position) => ScreenToViewportPoint(WorldToScreenPoint(position));
-        public Vector3 ViewportToWorldPoint(Vector3 position) => ScreenToWorldPoint(ViewportToScreenPoint(position));
-        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3((position.x - pixelRect.x) / pixelWidth, (position.y - pixelRect.y) / pixelHeight, position.z);
-        public Vector3 ViewportToScreenPoint(Vector3 position) => new Vector3(position.x * pixelWidth + pixelRect.x, position.y * pixelHeight + pixelRect.y, position.z);
         public void Render() { }
     }
 
@@ -58,7 +48,6 @@ namespace UnityEngine
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public Bounds bounds => new Bounds(transform.position, Vector3.Scale(LocalSize, transform.lossyScale));
         internal virtual Vector3 LocalSize => Vector3.one;
         public Material sharedMaterial
@@ -79,8 +68,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
         internal override Vector3 LocalSize => sprite == null ? Vector3.zero : (Vector3)sprite.bounds.size;
     }
@@ -93,9 +80,6 @@ namespace UnityEngine
         public float time { get; set; } = 5f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public bool emitting { get; set; } = true;
         public void Clear() { }
     }
 
@@ -105,28 +89,18 @@ namespace UnityEngine
         public Color endColor { get; set; } = Color.white;
     }
 
-    public enum LightType { Spot, Directional, Point, Area }
-
     public class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
-        public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
+        public int cullingMask { get; set; } = -1;
     }
 
     public class Shader : Object
     {
-        static readonly Dictionary<string, int> propertyIds = new Dictionary<string, int>();
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name)
-        {
-            if (!propertyIds.TryGetValue(name, out var id)) propertyIds[name] = id = propertyIds.Count + 1;
-            return id;
-        }
-        internal static string NameOf(int id) => propertyIds.FirstOrDefault(p => p.Value == id).Key;
     }
 
+    /// <summary>Keeps the properties set on it (color and mainTexture are _Color and _MainTex).</summary>
     public class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
@@ -140,38 +114,18 @@ namespace UnityEngine
         {
             foreach (var p in source.properties) properties[p.Key] = p.Value;
             keywords.UnionWith(source.keywords);
-            renderQueue = source.renderQueue;
         }
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         T Get<T>(string name, T fallback) => properties.TryGetValue(name, out var v) && v is T t ? t : fallback;
-        public bool HasProperty(string name) => properties.ContainsKey(name);
-        public bool HasProperty(int nameID) => HasProperty(Shader.NameOf(nameID) ?? "");
-        public Color GetColor(string name) => Get(name, Color.white);
-        public Color GetColor(int nameID) => GetColor(Shader.NameOf(nameID) ?? "");
+        public Color color { get => Get("_Color", Color.white); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => Get<Texture>("_MainTex", null); set => SetTexture("_MainTex", value); }
         public void SetColor(string name, Color value) => properties[name] = value;
-        public void SetColor(int nameID, Color value) => SetColor(Shader.NameOf(nameID) ?? "", value);
         public float GetFloat(string name) => Get(name, 0f);
-        public float GetFloat(int nameID) => GetFloat(Shader.NameOf(nameID) ?? "");
         public void SetFloat(string name, float value) => properties[name] = value;
-        public void SetFloat(int nameID, float value) => SetFloat(Shader.NameOf(nameID) ?? "", value);
         public int GetInt(string name) => (int)GetFloat(name);
         public void SetInt(string name, int value) => SetFloat(name, value);
-        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
-        public void SetVector(string name, Vector4 value) => properties[name] = value;
-        public void SetVector(int nameID, Vector4 value) => SetVector(Shader.NameOf(nameID) ?? "", value);
-        public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTexture(string name, Texture value) => properties[name] = value;
-        public void SetTexture(int nameID, Texture value) => SetTexture(Shader.NameOf(nameID) ?? "", value);
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            foreach (var p in mat.properties) properties[p.Key] = p.Value;
-        }
     }
 
     public class Texture : Object
@@ -180,9 +134,11 @@ namespace UnityEngine
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
+        public float mipMapBias { get; set; }
         public int anisoLevel { get; set; } = 1;
     }
 
+    /// <summary>Keeps its pixels. LoadImage takes the size from a PNG or JPEG header and leaves the pixels blank (images are not decoded).</summary>
     public class Texture2D : Texture
     {
         Color[] pixels;
@@ -195,36 +151,87 @@ namespace UnityEngine
             format = textureFormat;
             pixels = new Color[width * height];
         }
-        public static Texture2D whiteTexture => Filled(Color.white);
-        public static Texture2D blackTexture => Filled(Color.black);
-        static Texture2D Filled(Color color)
-        {
-            var texture = new Texture2D(4, 4);
-            texture.SetPixels(Enumerable.Repeat(color, 16).ToArray());
-            return texture;
-        }
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
-        }
         public Color[] GetPixels() => (Color[])pixels.Clone();
+        public Color[] GetPixels(int miplevel) => GetPixels();
         public Color32[] GetPixels32() => pixels.Select(p => (Color32)p).ToArray();
+        public Color GetPixelBilinear(float u, float v)
+        {
+            float x = Mathf.Repeat(u, 1f) * width - 0.5f, y = Mathf.Repeat(v, 1f) * height - 0.5f;
+            int x0 = Mathf.FloorToInt(x), y0 = Mathf.FloorToInt(y);
+            Color At(int px, int py) => pixels[Mathf.Clamp(py, 0, height - 1) * width + Mathf.Clamp(px, 0, width - 1)];
+            float fx = x - x0, fy = y - y0;
+            return Color.LerpUnclamped(Color.LerpUnclamped(At(x0, y0), At(x0 + 1, y0), fx), Color.LerpUnclamped(At(x0, y0 + 1), At(x0 + 1, y0 + 1), fx), fy);
+        }
         public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
+        public void SetPixels(Color[] colors, int miplevel) => SetPixels(colors);
         public void SetPixels32(Color32[] colors) => pixels = colors.Select(c => (Color)c).ToArray();
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int width, int height)
+        public void ReadPixels(Rect source, int destX, int destY) { }
+
+        public bool LoadImage(byte[] data)
         {
-            this.width = width;
-            this.height = height;
-            pixels = new Color[width * height];
+            int w = 0, h = 0;
+            if (data != null && data.Length > 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            {
+                w = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+                h = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+            }
+            else if (data != null && data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
+            {
+                for (int i = 2; i + 9 < data.Length && data[i] == 0xFF; i += 2 + (data[i + 2] << 8 | data[i + 3]))
+                {
+                    if (data[i + 1] >= 0xC0 && data[i + 1] <= 0xCF && data[i + 1] != 0xC4 && data[i + 1] != 0xC8 && data[i + 1] != 0xCC)
+                    {
+                        h = data[i + 5] << 8 | data[i + 6];
+                        w = data[i + 7] << 8 | data[i + 8];
+                        break;
+                    }
+                }
+            }
+            if (w <= 0 || h <= 0) return false;
+            width = w;
+            height = h;
+            pixels = new Color[w * h];
             return true;
         }
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public byte[] EncodeToPNG() => GetPixels32().SelectMany(c => new[] { c.r, c.g, c.b, c.a }).ToArray();
-        public bool LoadImage(byte[] data) => false;
+
+        public byte[] EncodeToPNG()
+        {
+            var raw = new System.IO.MemoryStream();
+            var rows = GetPixels32();
+            for (int y = height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < width; x++)
+                {
+                    var c = rows[y * width + x];
+                    raw.Write(new[] { c.r, c.g, c.b, c.a });
+                }
+            }
+            var packed = new System.IO.MemoryStream();
+            using (var zlib = new System.IO.Compression.ZLibStream(packed, System.IO.Compression.CompressionLevel.Optimal, true)) raw.WriteTo(zlib);
+            var png = new System.IO.MemoryStream();
+            png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
+            void Chunk(string type, byte[] body)
+            {
+                var content = System.Text.Encoding.ASCII.GetBytes(type).Concat(body).ToArray();
+                png.Write(BigEndian((uint)body.Length));
+                png.Write(content);
+                uint crc = 0xFFFFFFFF;
+                foreach (var b in content)
+                {
+                    crc ^= b;
+                    for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ crc >> 1 : crc >> 1;
+                }
+                png.Write(BigEndian(~crc));
+            }
+            Chunk("IHDR", BigEndian((uint)width).Concat(BigEndian((uint)height)).Concat(new byte[] { 8, 6, 0, 0, 0 }).ToArray());
+            Chunk("IDAT", packed.ToArray());
+            Chunk("IEND", new byte[0]);
+            return png.ToArray();
+        }
+        static byte[] BigEndian(uint v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
     }
 
     public class RenderTexture : Texture
@@ -241,58 +248,41 @@ namespace UnityEngine
         public RenderTextureFormat format { get; set; }
         public static RenderTexture active { get; set; }
         public bool Create() => true;
-        public void Release() { }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height, depthBuffer);
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public class Sprite : Object
     {
+        float pixelsPerUnit = 100f;
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public Vector4 border { get; private set; }
         public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) => Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border) =>
-            new Sprite { texture = texture, rect = rect, pivot = Vector2.Scale(pivot, rect.size), pixelsPerUnit = pixelsPerUnit, border = border, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
+            new Sprite { texture = texture, rect = rect, pivot = Vector2.Scale(pivot, rect.size), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) => Create(texture, rect, pivot, pixelsPerUnit);
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
         public TextAsset(string text) => data = System.Text.Encoding.UTF8.GetBytes(text);
-        internal TextAsset(byte[] bytes) => data = bytes;
+        /// <summary>Not Unity's API: how the host makes a binary asset.</summary>
+        public TextAsset(byte[] bytes) => data = bytes;
         public string text => System.Text.Encoding.UTF8.GetString(data);
         public byte[] bytes => data;
         public override string ToString() => text;
     }
 
-    public class Font : Object
-    {
-        public Font() { }
-        public Font(string name) => this.name = name;
-    }
-
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
         public float scaleFactor { get; set; } = 1f;
         public float planeDistance { get; set; } = 100f;
-        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-        public Canvas rootCanvas => isRootCanvas ? this : transform.parent.GetComponentInParent<Canvas>().rootCanvas;
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -300,17 +290,17 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public sealed class CanvasRenderer : Component
     {
-        Color color = Color.white;
-        public bool cull { get; set; }
-        public Color GetColor() => color;
-        public void SetColor(Color value) => color = value;
-        public float GetAlpha() => color.a;
-        public void SetAlpha(float alpha) => color.a = alpha;
+        readonly List<Material> materials = new List<Material>();
+        public int materialCount => materials.Count;
+        public void SetMaterial(Material material, int index)
+        {
+            while (materials.Count <= index) materials.Add(null);
+            materials[index] = material;
+        }
     }
 
     public static class RectTransformUtility
@@ -321,15 +311,9 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(ScreenToWorld(cam, screenPoint));
             return true;
         }
-        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-        {
-            worldPoint = ScreenToWorld(cam, screenPoint);
-            return true;
-        }
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
             rect.rect.Contains(rect.InverseTransformPoint(ScreenToWorld(cam, screenPoint)));
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
     }
 
     public static class Gizmos
@@ -338,8 +322,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
     public static class RenderSettings
@@ -347,14 +329,10 @@ namespace UnityEngine
         public static Color ambientSkyColor { get; set; }
         public static Color ambientEquatorColor { get; set; }
         public static Color ambientGroundColor { get; set; }
-        public static Color ambientLight { get; set; }
     }
 
     public static class QualitySettings
     {
         public static int vSyncCount { get; set; } = 1;
-        public static int antiAliasing { get; set; }
-        public static int GetQualityLevel() => 0;
-        public static void SetQualityLevel(int index) { }
     }
 }

@@ -17,9 +17,7 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
@@ -41,7 +39,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    internal enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -53,16 +51,11 @@ namespace UnityEngine
             else Console.Error.WriteLine(type + ": " + text);
         }
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
         public static void Assert(bool condition)
         {
             if (!condition) Write(LogType.Assert, "Assertion failed");
@@ -71,8 +64,6 @@ namespace UnityEngine
         {
             if (!condition) Write(LogType.Assert, message);
         }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void Break() { }
     }
 
     public enum RuntimePlatform
@@ -96,8 +87,6 @@ namespace UnityEngine
             internal set => dataFolder = value;
         }
         public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
         public static bool isPlaying => true;
@@ -105,22 +94,15 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.standin.game";
         public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "";
         public static string unityVersion => "2019.4.0f1";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         internal static bool quitRequested;
         internal static readonly List<string> openedUrls = new List<string>();
         public static event LowMemoryCallback lowMemory;
-        public static event Action quitting;
 
-        public static void Quit()
-        {
-            quitRequested = true;
-            quitting?.Invoke();
-        }
+        public static void Quit() => quitRequested = true;
         public static void CancelQuit() => quitRequested = false;
         public static void OpenURL(string url) => openedUrls.Add(url);
         public static void CaptureScreenshot(string filename) { }
@@ -131,7 +113,6 @@ namespace UnityEngine
             quitRequested = false;
             openedUrls.Clear();
             lowMemory = null;
-            quitting = null;
             targetFrameRate = -1;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
@@ -207,7 +188,7 @@ namespace UnityEngine
             return Player.resources.Where(r => (r.Key == path || r.Key.StartsWith(prefix)) && r.Value && type.IsInstanceOfType(r.Value)).Select(r => r.Value).ToArray();
         }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object =>
-            Object.FindObjectsOfType<T>(true).Concat(Player.resources.Values.OfType<T>()).Distinct().ToArray();
+            World.FindObjects(typeof(T), true).OfType<T>().Concat(Player.resources.Values.OfType<T>()).Distinct().ToArray();
         public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets()
         {
@@ -343,11 +324,6 @@ namespace UnityEngine
             (result as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             return result;
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            JsonConvert.PopulateObject(json, objectToOverwrite, settings);
-            (objectToOverwrite as ISerializationCallbackReceiver)?.OnAfterDeserialize();
-        }
     }
 }
 
@@ -357,71 +333,47 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene : IEquatable<Scene>
     {
-        readonly int sceneHandle;
-        internal Scene(int handle) => sceneHandle = handle;
-        World.SceneData Data => World.SceneByHandle(sceneHandle);
-        public int handle => sceneHandle;
+        internal readonly int handle;
+        internal Scene(int handle) => this.handle = handle;
+        World.SceneData Data => World.SceneByHandle(handle);
         public string name => Data?.name;
-        public string path => Data == null ? null : "Assets/Scenes/" + Data.name + ".unity";
-        public int buildIndex => Data?.buildIndex ?? -1;
         public bool isLoaded => Data?.loaded ?? false;
-        public int rootCount => World.SceneRoots(sceneHandle).Count;
         public bool IsValid() => Data != null;
-        public GameObject[] GetRootGameObjects() => World.SceneRoots(sceneHandle).ToArray();
-        public bool Equals(Scene other) => sceneHandle == other.sceneHandle;
+        public bool Equals(Scene other) => handle == other.handle;
         public override bool Equals(object obj) => obj is Scene other && Equals(other);
-        public override int GetHashCode() => sceneHandle;
-        public static bool operator ==(Scene a, Scene b) => a.sceneHandle == b.sceneHandle;
-        public static bool operator !=(Scene a, Scene b) => a.sceneHandle != b.sceneHandle;
+        public override int GetHashCode() => handle;
+        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
+        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
     }
 
+    /// <summary>Scenes are the host's: Player.RegisterScene names each one with the action that creates its root objects.</summary>
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
-
-        internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode) => sceneLoaded?.Invoke(scene, mode);
-        internal static void RaiseSceneUnloaded(Scene scene) => sceneUnloaded?.Invoke(scene);
-
         static IEnumerable<World.SceneData> Loaded => World.scenes.Where(s => s.handle != World.DontDestroyScene);
-        public static int sceneCount => Loaded.Count();
-        public static int sceneCountInBuildSettings => World.sceneBuilders.Count;
         public static Scene GetActiveScene() => new Scene(World.ActiveSceneHandle);
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded) return false;
-            var previous = GetActiveScene();
             World.ActiveSceneHandle = scene.handle;
-            activeSceneChanged?.Invoke(previous, scene);
             return true;
         }
-        public static Scene GetSceneAt(int index) => new Scene(Loaded.ElementAt(index).handle);
         public static Scene GetSceneByName(string name) => new Scene(Loaded.FirstOrDefault(s => s.name == name)?.handle ?? 0);
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(Loaded.FirstOrDefault(s => s.buildIndex == buildIndex)?.handle ?? 0);
 
-        static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < World.sceneBuilders.Count ? World.sceneBuilders[buildIndex].name : null;
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => World.QueueSceneLoad(sceneName, mode);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => World.QueueSceneLoad(sceneName, mode);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             var data = World.SceneByHandle(scene.handle);
-            if (data == null || sceneCount <= 1) return null;
+            if (data == null || data.handle == World.DontDestroyScene || Loaded.Count() <= 1) return null;
             World.UnloadScene(data);
             var operation = new AsyncOperation();
             operation.Complete();
             return operation;
         }
         public static bool UnloadScene(string sceneName) => UnloadSceneAsync(sceneName) != null;
-        public static bool UnloadScene(Scene scene) => UnloadSceneAsync(scene) != null;
     }
 }

@@ -7,8 +7,6 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTransform;
@@ -46,9 +44,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
         {
@@ -60,7 +55,6 @@ namespace UnityEngine
             var local = localRot * Vector3.Scale(localScl, point) + localPos;
             return parentTransform == null ? local : parentTransform.TransformPoint(local);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             var inParent = parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
@@ -68,37 +62,14 @@ namespace UnityEngine
             return new Vector3(Divide(unrotated.x, localScl.x), Divide(unrotated.y, localScl.y), Divide(unrotated.z, localScl.z));
         }
         static float Divide(float a, float b) => b == 0f ? 0f : a / b;
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-        public Vector3 TransformVector(Vector3 vector) => TransformPoint(vector) - TransformPoint(Vector3.zero);
-        public Vector3 InverseTransformVector(Vector3 vector) => InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            var turn = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = localRotation * turn;
-            else rotation = turn * rotation;
-        }
+        public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers);
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            var turn = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRotation = localRotation * turn;
-            else rotation = turn * rotation;
-        }
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
+        public void Rotate(Vector3 axis, float angle) => localRotation *= Quaternion.AngleAxis(angle, axis);
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
-        public int hierarchyCount => 1 + children.Sum(c => c.hierarchyCount);
-        public bool hasChanged { get; set; }
 
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -132,19 +103,6 @@ namespace UnityEngine
             }
             return current;
         }
-        public Transform FindChild(string n) => Find(n);
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t.parentTransform)
-            {
-                if (t == parent) return true;
-            }
-            return false;
-        }
-        public void DetachChildren()
-        {
-            foreach (var child in children.ToArray()) child.SetParent(null);
-        }
         public int GetSiblingIndex() => parentTransform == null ? World.SceneRoots(gameObject.sceneHandle).IndexOf(gameObject) : parentTransform.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
@@ -172,16 +130,6 @@ namespace UnityEngine
             get => localPosition - (Vector3)AnchorReference();
             set => localPosition = new Vector3(value.x, value.y, localPosition.z) + (Vector3)AnchorReference();
         }
-        public Vector3 anchoredPosition3D
-        {
-            get => new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z);
-            set
-            {
-                anchoredPosition = value;
-                localPosition = new Vector3(localPosition.x, localPosition.y, value.z);
-            }
-        }
-
         Rect ParentRect => parentTransform is RectTransform p ? p.rect : new Rect(0, 0, Screen.width, Screen.height);
         // The point of the parent's rect (in the parent's local space) that anchoredPosition is measured from.
         Vector2 AnchorReference()
@@ -244,19 +192,13 @@ namespace UnityEngine
             pos[axis] = end ? -inset - size * (1f - pivot[axis]) : inset + size * pivot[axis];
             anchoredPosition = pos;
         }
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            var r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin);
-        }
         public void GetWorldCorners(Vector3[] fourCornersArray)
         {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
+            var r = rect;
+            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
+            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
+            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
+            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
         }
-        public void ForceUpdateRectTransforms() { }
     }
 }

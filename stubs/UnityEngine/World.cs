@@ -414,7 +414,6 @@ namespace UnityEngine.StandIn
             {
                 if (root.activeInHierarchy) ActivationChanged(root, true);
             }
-            SceneManager.RaiseSceneLoaded(new Scene(scene.handle), mode);
         }
 
         internal static void UnloadScene(SceneData scene)
@@ -423,7 +422,6 @@ namespace UnityEngine.StandIn
             scene.loaded = false;
             scenes.Remove(scene);
             if (ActiveSceneHandle == scene.handle) ActiveSceneHandle = scenes.FirstOrDefault(s => s.handle != DontDestroyScene)?.handle ?? 0;
-            SceneManager.RaiseSceneUnloaded(new Scene(scene.handle));
         }
     }
 
@@ -455,11 +453,12 @@ namespace UnityEngine.StandIn
             World.Reset();
             resources.Clear();
             bundles.Clear();
-            AssetBundle.Reset();
+            AssetBundle.loaded.Clear();
             Time.Reset();
             PlayerPrefs.Reset();
             Random.InitState(0);
             Application.Reset();
+            Screen.SetResolution(1080, 1920, true);
         }
 
         public static string PersistentDataPath
