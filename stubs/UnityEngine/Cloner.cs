@@ -21,7 +21,7 @@ namespace UnityEngine.StandIn
             {
                 foreach (var field in t.GetFields(Fields))
                 {
-                    if (field.IsNotSerialized) continue;
+                    if (field.IsDefined(typeof(NonSerializedAttribute))) continue;
                     if (t.Assembly == stubs || (!field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField))) && Serializable(field.FieldType))) yield return field;
                 }
             }
@@ -33,7 +33,7 @@ namespace UnityEngine.StandIn
             if (type.IsArray) return type.GetArrayRank() == 1 && Serializable(type.GetElementType());
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(type.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(type) || type.IsAbstract || type.IsGenericType) return false;
-            return type.Assembly == stubs || (type.IsSerializable && type.Assembly != typeof(object).Assembly);
+            return type.Assembly == stubs || (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly);
         }
 
         internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)

@@ -263,6 +263,8 @@ namespace UnityEngine.StandIn
                 if (coroutine.stack.Count == 0)
                 {
                     Finish(coroutine);
+                    // A coroutine waiting on this one goes on in the same frame.
+                    foreach (var waiting in coroutines.Where(c => c.waitFor == coroutine).ToArray()) Step(waiting);
                     return;
                 }
                 var top = coroutine.stack.Peek();
