@@ -13,9 +13,19 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+    public class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+        public AnimatorControllerParameterType type { get; set; }
+    }
+
+    /// <summary>The host's stand-in for a controller asset: its clips (a state plays the clip of its name) and its parameters.</summary>
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        public virtual AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        public virtual AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -23,6 +33,8 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
         public AnimatorOverrideController(RuntimeAnimatorController controller) => runtimeAnimatorController = controller;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public override AnimationClip[] animationClips => runtimeAnimatorController?.animationClips.Select(c => this[c.name]).ToArray() ?? new AnimationClip[0];
+        public override AnimatorControllerParameter[] parameters => runtimeAnimatorController?.parameters ?? new AnimatorControllerParameter[0];
         public AnimationClip this[string name]
         {
             get => overrides.TryGetValue(name, out var clip) ? clip : runtimeAnimatorController?.animationClips.FirstOrDefault(c => c.name == name);
@@ -49,13 +61,15 @@ namespace UnityEngine
     /// <summary>Keeps parameters and the state last played; a state's clip (by name in the controller) gives its length.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        readonly Dictionary<int, object> values = new Dictionary<int, object>();
         int stateHash;
         float stateStart;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
         public bool isInitialized => runtimeAnimatorController != null;
+        public AnimatorControllerParameter[] parameters => runtimeAnimatorController?.parameters ?? new AnimatorControllerParameter[0];
+        public bool IsInTransition(int layerIndex) => false;
 
         // FNV-1a over the name: a stable id per name, as Unity's hash is.
         public static int StringToHash(string name)
@@ -68,23 +82,23 @@ namespace UnityEngine
             }
         }
 
-        T Get<T>(int id) => parameters.TryGetValue(id, out var v) && v is T t ? t : default;
+        T Get<T>(int id) => values.TryGetValue(id, out var v) && v is T t ? t : default;
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public bool GetBool(int id) => Get<bool>(id);
-        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => parameters[id] = value;
+        public void SetBool(string name, bool value) => values[StringToHash(name)] = value;
+        public void SetBool(int id, bool value) => values[id] = value;
         public int GetInteger(string name) => Get<int>(StringToHash(name));
         public int GetInteger(int id) => Get<int>(id);
-        public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => parameters[id] = value;
+        public void SetInteger(string name, int value) => values[StringToHash(name)] = value;
+        public void SetInteger(int id, int value) => values[id] = value;
         public float GetFloat(string name) => Get<float>(StringToHash(name));
         public float GetFloat(int id) => Get<float>(id);
-        public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => parameters[id] = value;
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
-        public void SetTrigger(int id) => parameters[id] = true;
-        public void ResetTrigger(string name) => parameters.Remove(StringToHash(name));
-        public void ResetTrigger(int id) => parameters.Remove(id);
+        public void SetFloat(string name, float value) => values[StringToHash(name)] = value;
+        public void SetFloat(int id, float value) => values[id] = value;
+        public void SetTrigger(string name) => values[StringToHash(name)] = true;
+        public void SetTrigger(int id) => values[id] = true;
+        public void ResetTrigger(string name) => values.Remove(StringToHash(name));
+        public void ResetTrigger(int id) => values.Remove(id);
 
         public void Play(string stateName) => Play(StringToHash(stateName), -1, 0f);
         public void Play(string stateName, int layer) => Play(StringToHash(stateName), layer, 0f);
@@ -96,7 +110,7 @@ namespace UnityEngine
             stateHash = stateNameHash;
             stateStart = Time.time - normalizedTime * (StateClip()?.length ?? 0f) / speed;
         }
-        public void Rebind() => parameters.Clear();
+        public void Rebind() => values.Clear();
         public void Update(float deltaTime) => stateStart -= deltaTime;
         AnimationClip StateClip() => runtimeAnimatorController?.animationClips.FirstOrDefault(c => StringToHash(c.name) == stateHash);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>

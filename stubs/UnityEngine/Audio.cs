@@ -10,15 +10,32 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
-        float startedAt = -1f;
+        float startedAt = -1f, pausedAt = -1f;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public float panStereo { get; set; }
         public int priority { get; set; } = 128;
         public bool loop { get; set; }
-        public bool isPlaying => startedAt >= 0f && enabled && gameObject.activeInHierarchy && (loop || clip != null && Time.time - startedAt < clip.length / Mathf.Abs(pitch));
-        public void Play() => startedAt = Time.time;
-        public void Stop() => startedAt = -1f;
+        public bool mute { get; set; }
+        public bool isPlaying => startedAt >= 0f && pausedAt < 0f && Time.time >= startedAt && enabled && gameObject.activeInHierarchy
+            && (loop || clip != null && Time.time - startedAt < clip.length / Mathf.Abs(pitch));
+        public void Play() => PlayDelayed(0f);
+        public void PlayDelayed(float delay)
+        {
+            startedAt = Time.time + delay;
+            pausedAt = -1f;
+        }
+        public void Stop() => startedAt = pausedAt = -1f;
+        public void Pause()
+        {
+            if (pausedAt < 0f) pausedAt = Time.time;
+        }
+        public void UnPause()
+        {
+            if (pausedAt < 0f) return;
+            startedAt += Time.time - pausedAt;
+            pausedAt = -1f;
+        }
     }
 }

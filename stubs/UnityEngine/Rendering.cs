@@ -275,8 +275,11 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
     public sealed class Canvas : Behaviour
     {
+        public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
