@@ -47,11 +47,7 @@ namespace UnityEngine.StandIn
                 map[original] = copy;
                 CopyFields(original, copy, map);
                 copy.name = original.name + "(Clone)";
-                if (copy is ScriptableObject asset)
-                {
-                    World.scriptableObjects.Add(asset);
-                    World.AwakenAsset(asset);
-                }
+                if (copy is ScriptableObject asset) World.AwakenAsset(asset);
                 return copy;
             }
             World.suspended++;

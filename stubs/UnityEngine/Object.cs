@@ -84,7 +84,6 @@ namespace UnityEngine
         public Scene scene => new Scene(transform.root.gameObject.sceneHandle);
         public GameObject gameObject => this;
 
-
         public void SetActive(bool value)
         {
             if (value == active) return;
@@ -144,8 +143,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) =>
-            (includeInactive || activeInHierarchy ? SelfAndDescendants(includeInactive) : new[] { this }).SelectMany(go => go.GetComponents(type)).ToArray();
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents(type)).ToArray();
 
         public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
@@ -186,7 +184,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) => World.gameObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => World.gameObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
-
 
     public class Component : Object
     {
@@ -238,8 +235,6 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
@@ -271,8 +266,6 @@ namespace UnityEngine
         }
 
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(string className) =>
-            CreateInstance(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).First(t => t != null));
         public static ScriptableObject CreateInstance(Type type)
         {
             var instance = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -284,5 +277,5 @@ namespace UnityEngine
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }
