@@ -131,7 +131,7 @@ namespace UnityEngine.StandIn
             if (value == null) return null;
             if (map.TryGetValue(value, out var mapped)) return mapped;
             var type = value.GetType();
-            if (value is Object || value is string || value is Delegate || type.IsValueType || !Serializable(type)) return value;
+            if (value is Object || value is string || value is Delegate || type.IsValueType) return value;
             if (value is Array array)
             {
                 var copy = Array.CreateInstance(type.GetElementType(), array.Length);
@@ -146,6 +146,15 @@ namespace UnityEngine.StandIn
                 foreach (var item in list) copy.Add(CopyValue(item, map));
                 return copy;
             }
+            if (value is IDictionary dictionary)
+            {
+                var copy = (IDictionary)Activator.CreateInstance(type);
+                map[value] = copy;
+                foreach (DictionaryEntry entry in dictionary) copy[entry.Key] = CopyValue(entry.Value, map);
+                return copy;
+            }
+            if (value is IEnumerable) return map[value] = Activator.CreateInstance(type, value);
+            if (!Serializable(type)) return value;
             var instance = Create(type);
             map[value] = instance;
             CopyFields(value, instance, map);
