@@ -21,7 +21,7 @@ namespace UnityEngine.StandIn
             {
                 foreach (var field in t.GetFields(Fields))
                 {
-                    if (field.IsNotSerialized) continue;
+                    if (field.IsDefined(typeof(NonSerializedAttribute))) continue;
                     if (t.Assembly == stubs || (!field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField))) && Serializable(field.FieldType))) yield return field;
                 }
             }
@@ -33,7 +33,7 @@ namespace UnityEngine.StandIn
             if (type.IsArray) return type.GetArrayRank() == 1 && Serializable(type.GetElementType());
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(type.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(type) || type.IsAbstract || type.IsGenericType) return false;
-            return type.Assembly == stubs || (type.IsSerializable && type.Assembly != typeof(object).Assembly);
+            return type.Assembly == stubs || (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly);
         }
 
         internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
@@ -47,11 +47,7 @@ namespace UnityEngine.StandIn
                 map[original] = copy;
                 CopyFields(original, copy, map);
                 copy.name = original.name + "(Clone)";
-                if (copy is ScriptableObject asset)
-                {
-                    World.scriptableObjects.Add(asset);
-                    World.AwakenAsset(asset);
-                }
+                if (copy is ScriptableObject asset) World.AwakenAsset(asset);
                 return copy;
             }
             World.suspended++;
@@ -82,7 +78,7 @@ namespace UnityEngine.StandIn
 
         static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
         {
-            var copy = new GameObject(source.name, source.transform.GetType()) { tag = source.tag, layer = source.layer, isStatic = source.isStatic };
+            var copy = new GameObject(source.name, source.transform.GetType()) { tag = source.tag, layer = source.layer };
             if (!source.activeSelf) copy.SetActive(false);
             map[source] = copy;
             var from = source.transform;
@@ -135,7 +131,7 @@ namespace UnityEngine.StandIn
             if (value == null) return null;
             if (map.TryGetValue(value, out var mapped)) return mapped;
             var type = value.GetType();
-            if (value is Object || value is string || value is Delegate || type.IsValueType || !Serializable(type)) return value;
+            if (value is Object || value is string || value is Delegate || type.IsValueType) return value;
             if (value is Array array)
             {
                 var copy = Array.CreateInstance(type.GetElementType(), array.Length);
@@ -150,6 +146,15 @@ namespace UnityEngine.StandIn
                 foreach (var item in list) copy.Add(CopyValue(item, map));
                 return copy;
             }
+            if (value is IDictionary dictionary)
+            {
+                var copy = (IDictionary)Activator.CreateInstance(type);
+                map[value] = copy;
+                foreach (DictionaryEntry entry in dictionary) copy[entry.Key] = CopyValue(entry.Value, map);
+                return copy;
+            }
+            if (value is IEnumerable) return map[value] = Activator.CreateInstance(type, value);
+            if (!Serializable(type)) return value;
             var instance = Create(type);
             map[value] = instance;
             CopyFields(value, instance, map);
