@@ -58,6 +58,12 @@ namespace Match3Editor
 			return null;
 		}
 
+		public abstract void CreateStandartLayout ();
+
+		public abstract void CreateStandartLayoutForBoard (Board b);
+
+		public abstract object GetProperties ();
+
 		/// <summary>
 		/// A layer counts as editable only when it is also visible. An unknown layer name counts as
 		/// editable.

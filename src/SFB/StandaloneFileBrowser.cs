@@ -2,15 +2,15 @@ using System.Runtime.InteropServices.ComTypes;
 
 namespace SFB {
 	/// <summary>
-	/// Every call goes to the single wrapper set in the static constructor, here always the dummy,
-	/// so panels return an empty array or empty string.
+	/// Every call goes to the single wrapper set in the static constructor: the platform's browser,
+	/// here the stand-in that returns the paths the host or a test gave it.
 	/// </summary>
 	public class StandaloneFileBrowser {
 		private static IStandaloneFileBrowser _platformWrapper;
 
 		static StandaloneFileBrowser() {
 
-			_platformWrapper = new StandaloneFileBrowserDummy();
+			_platformWrapper = new PresetFileBrowser();
 			
         }
         #region Open File

@@ -1,0 +1,9 @@
+namespace Match3Editor
+{
+	/// <summary>
+	/// The editor's settings file, EditorConfig.json beside persistentDataPath.
+	/// </summary>
+	public class EditorConfigData
+	{
+	}
+}
