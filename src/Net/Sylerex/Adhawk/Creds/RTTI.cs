@@ -4,7 +4,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using IRT.Marshaller;
-using Net.Sylerex.Services.Common.Adhawk;
 // Do not change the generated file. It will automatically be reformatted upon recompiling your IRT file.
 
 namespace Net.Sylerex.Adhawk.Creds
@@ -471,6 +470,7 @@ namespace Net.Sylerex.Adhawk.Creds
 
 namespace Net.Sylerex.Services.Common.Digger
 {
+    using Net.Sylerex.Adhawk.Creds;
     // Describes a job to be performed by Digger
     
     [JsonConverter(typeof(DiggerJob_JsonNetConverter))]
@@ -740,7 +740,7 @@ namespace Net.Sylerex.Services.Common.Digger
             }
             // The files list is read before adProvider, but the constructor takes the provider
             // first.
-            return new ProcessAdHawkJob (Net.Sylerex.Services.Common.Adhawk.CredsProviderHelpers.From((string)obj["adProvider"].Value<string>()), arr);
+            return new ProcessAdHawkJob (Net.Sylerex.Adhawk.Creds.CredsProviderHelpers.From((string)obj["adProvider"].Value<string>()), arr);
         }
     }
     

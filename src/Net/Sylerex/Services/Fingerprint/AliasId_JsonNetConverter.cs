@@ -1,4 +1,3 @@
-using Sirenix.OdinInspector;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System;
@@ -6,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-using ICSharpCode.SharpZipLib.GZip;
-using JsonFx.Json;
 
 using IRT;
 using IRT.Marshaller;

@@ -1,4 +1,3 @@
-using Sirenix.OdinInspector;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System;
@@ -6,8 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 
 
-using ICSharpCode.SharpZipLib.GZip;
-using JsonFx.Json;
 
 using IRT;
 using IRT.Marshaller;
@@ -18,6 +15,13 @@ using IRT.Marshaller;
 
 namespace Net.Sylerex.Services.Fingerprint
 {
+  [Newtonsoft.Json.JsonConverterAttribute(typeof(AppMeta_JsonNetConverter))]
+  public interface AppMeta : IRTTI
+  {
+    Net.Sylerex.Services.Shared.AppId CreatedByApp { get; set; }
+    DateTime CreatedAt { get; set; }
+  }
+
   /// <summary>
   /// The concrete AppMeta holding the creating app and the creation time. Its RTTI_FULLCLASSNAME is
   /// the key under which the AppMeta converter wraps and looks it up.
