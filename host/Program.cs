@@ -7,6 +7,7 @@ namespace Host
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "editor") return EditorStart.Run(args);
             Console.WriteLine("host: the Preloader scene's objects are not in the build yet (see README, files left out)");
             return 0;
         }

@@ -3,9 +3,9 @@ using UnityEngine;
 namespace Match3Editor
 {
 	/// <summary>
-	/// Draws the drag-selection box in OnGUI. The drawing itself (Draw) is in SelectionUtils.GUI.cs.
+	/// Draws the drag-selection box in OnGUI.
 	/// </summary>
-	public static partial class SelectionUtils
+	public static class SelectionUtils
 	{
 		/// <summary>
 		/// The GUI rect between two mouse positions, in either order. Mouse positions count y up
@@ -20,10 +20,10 @@ namespace Match3Editor
 
 		public static void DrawScreenRect (Rect rect, Color color)
 		{
-			Draw (rect, color);
+			GUI.color = color;
+			GUI.DrawTexture (rect, Texture2D.whiteTexture);
+			GUI.color = Color.white;
 		}
-
-		static partial void Draw (Rect rect, Color color);
 
 		/// <summary>
 		/// The four edges of rect, each thickness wide, inside it.
