@@ -249,4 +249,12 @@ public class RewardData {
 
 		return RewardType.undefined;
 	}
+
+	/// <summary>
+	/// A titled list of rewards, as the reward preview popups show it.
+	/// </summary>
+	public class RewardSet {
+		public string LocalizedName;
+		public List<RewardData> Rewards;
+	}
 }

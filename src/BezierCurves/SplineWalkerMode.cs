@@ -1,0 +1,12 @@
+namespace BezierCurves
+{
+    /// <summary>
+    /// How a walker goes along a spline; Once stops exactly at the end point.
+    /// </summary>
+    public enum SplineWalkerMode
+    {
+        Once,
+        Loop,
+        PingPong
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using SyleRex.TG.Bundles;
+
+namespace SyleRex.TG.Mediator.Leaderboards
+{
+	/// <summary>
+	/// Leaderboard of the Magic Match Tournament.
+	/// </summary>
+	public class TGMagicMatchTournamentLeaderboard : TGEventLeaderboardBase
+	{
+		public class UserData
+		{
+			public string Name;
+			public string Avatar;
+		}
+
+		public TGMagicMatchTournamentLeaderboard(GameEventData gameEventData, string leaderboardId) : base(gameEventData, leaderboardId)
+		{
+		}
+
+		public void SetName(string name)
+		{
+			SetUserData("Name", name);
+		}
+
+		public void SetAvatar(string avatar)
+		{
+			SetUserData("Avatar", avatar);
+		}
+
+		public TGLeaderboardUsersResponse<UserData> GetCachedScores()
+		{
+			return CachedScores<UserData>();
+		}
+
+		public void GetScores(Action<TGLeaderboardUsersResponse<UserData>> onSuccess, Action<Exception> onFail)
+		{
+			Scores(onSuccess, onFail);
+		}
+	}
+}
