@@ -374,12 +374,15 @@ public class Level : MonoBehaviour
 		LevelProfile.Main.LevelEventType = eventType;
 	}
 
-	public static void LoadAndStartEventLevel(int levelId, LimitedTimeEventAssistant.EventType eventType, bool retry = false)
+	/// <summary>
+	/// With keepLtlMapOpened the start dialog opens as a popup, so the event map stays up behind it.
+	/// </summary>
+	public static void LoadAndStartEventLevel(int levelId, LimitedTimeEventAssistant.EventType eventType, bool retry = false, bool keepLtlMapOpened = false)
 	{
 		Log.Message("LoadAndStartEventLevel =" + levelId + "    eventType=" + eventType);
 		LoadEventLevel(levelId, eventType);
 		string dialogName = eventType == LimitedTimeEventAssistant.EventType.RoyalTournamentEvent ? "RoyalTournamentStartLevel" : null;
-		ShowStartLevelDialog(retry, dialogName);
+		ShowStartLevelDialog(retry, dialogName, keepLtlMapOpened);
 	}
 
 	public static void LoadMainMapLevel(int levelId)
@@ -399,7 +402,7 @@ public class Level : MonoBehaviour
 		ShowStartLevelDialog(retry);
 	}
 
-	private static void ShowStartLevelDialog(bool retry = false, string dialogName = null)
+	private static void ShowStartLevelDialog(bool retry = false, string dialogName = null, bool asPopup = false)
 	{
 		showChallengeDialog = true;
 		// A retry skips the tutorial. The challenge dialog always shows.
@@ -408,7 +411,7 @@ public class Level : MonoBehaviour
 		{
 			dialogName = "StartLevelDialog";
 		}
-		UIAssistant.main.ShowDialog(dialogName);
+		UIAssistant.main.ShowDialog(dialogName, false, asPopup);
 	}
 
 
