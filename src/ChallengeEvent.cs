@@ -333,6 +333,13 @@ public class ChallengeEvent : EventBaseAnnouncable, IPostLevelFlowClient {
 		return new KeyValuePair<int, List<RewardData>>(intervalNum, rewards);
 	}
 
+	/// <summary>
+	/// Challenge events give reward lists per interval, not reward packs.
+	/// </summary>
+	public override KeyValuePair<int, RewardPack> GetCurentRewardPackPair() {
+		throw new NotSupportedException();
+	}
+
 	public bool GrantRewardPrizeBox(string rewardId, PrizeBoxType prizeBoxType, List<RewardData> reward, System.Action onFinished) {
 		if (!IsRewardGranted(rewardId)) {
 			try {

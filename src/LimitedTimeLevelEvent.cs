@@ -117,6 +117,32 @@ public class LimitedTimeLevelEvent : LimitedTimeEventAssistant.EventBase
         MonoSingleton<ApiManager>.Instance.SetLTLEClaimState(IdInt, rewardId, state);
     }
 
+    /// <summary>
+    /// True while a chest is earned (unlocked) but not yet awarded.
+    /// </summary>
+    public override bool IsNewThresholdReached()
+    {
+        return MonoSingleton<ApiManager>.Instance.GetLTLEClaimState(IdInt, (int)LTLEReward.Collect) == LTLE.LTLERewardState.UNLOCKED
+               || MonoSingleton<ApiManager>.Instance.GetLTLEClaimState(IdInt, (int)LTLEReward.Perfect) == LTLE.LTLERewardState.UNLOCKED;
+    }
+
+    /// <summary>
+    /// The chest played for: Collect until it is claimed, then Perfect.
+    /// </summary>
+    public override KeyValuePair<int, List<RewardData>> GetCurrentRewardPair()
+    {
+        int index = IsClaimed() && Is3StarAvailable() ? (int)LTLEReward.Perfect : (int)LTLEReward.Collect;
+        return new KeyValuePair<int, List<RewardData>>(index, GetRewards(index));
+    }
+
+    /// <summary>
+    /// Level events give reward lists, not reward packs.
+    /// </summary>
+    public override KeyValuePair<int, RewardPack> GetCurentRewardPackPair()
+    {
+        throw new System.NotSupportedException();
+    }
+
     public override void ScheduleNotifications(NotificationCollection bundledNotifications)
     {
         // A completed event schedules no reminders.

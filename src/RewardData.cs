@@ -240,21 +240,12 @@ public class RewardData {
 	/// </summary>
 	public static RewardType getRewardTypeFromName(string typeName) {
 		typeName = typeName.ToLower();
-		const int max = 247;
-		for (int i = 0; i < max; i++) {
+		for (int i = 0; i < (int)RewardType.TOTAL; i++) {
 			if (typeName == ((RewardType)i).ToString()) {
 				return (RewardType)i;
 			}
 		}
 
 		return RewardType.undefined;
-	}
-
-	/// <summary>
-	/// A titled list of rewards, as the reward preview popups show it.
-	/// </summary>
-	public class RewardSet {
-		public string LocalizedName;
-		public List<RewardData> Rewards;
 	}
 }

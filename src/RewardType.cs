@@ -56,11 +56,13 @@ public enum RewardType
 
     badge_multiplier_instant = 245,
     badge_multiplier_duration = 246,
+
+    streak_tier = 247,
     /// <summary>
-    /// TOTAL is one past the highest id, not a count of types. Ids run from -1 to 246 with gaps, so
-    /// there are fewer real types than 247.
+    /// TOTAL is one past the highest id, not a count of types. Ids run from -1 to 247 with gaps, so
+    /// there are fewer real types than 248.
     /// </summary>
-    TOTAL = 247
+    TOTAL = 248
     
     
 }
