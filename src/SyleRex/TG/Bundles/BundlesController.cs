@@ -6,7 +6,6 @@ using SyleRex.TG.Bundles.Evaluator;
 using SyleRex.TG.Bundles.Experiments;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Mediator;
 using SyleRex.TG.Mediator.Analytics;

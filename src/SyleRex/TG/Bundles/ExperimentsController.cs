@@ -11,7 +11,6 @@ using SyleRex.TG.Bundles.Utils;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.General;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Mediator.Analytics;

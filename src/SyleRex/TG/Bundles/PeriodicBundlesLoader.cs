@@ -1,7 +1,6 @@
 using System;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.Bundles

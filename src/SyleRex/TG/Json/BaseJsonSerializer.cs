@@ -19,5 +19,9 @@ namespace SyleRex.TG.Json
         {
             return JsonConvert.DeserializeObject<T>(json, settings);
         }
+
+        public T Deserialize<T>(Newtonsoft.Json.Linq.JToken jToken) => jToken.ToObject<T>(JsonSerializer.Create(settings));
+
+        public void DeserializeTo<T>(string json, T target) => JsonConvert.PopulateObject(json, target, settings);
     }
 }

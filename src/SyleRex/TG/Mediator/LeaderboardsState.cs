@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using SyleRex.TG.Core.Model.Requests.Clerk;
 using SyleRex.TG.Core.Model.Responses.Clerk;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Mediator.Leaderboards;
 

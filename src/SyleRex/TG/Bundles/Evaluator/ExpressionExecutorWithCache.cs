@@ -75,13 +75,13 @@ namespace SyleRex.TG.Bundles.Evaluator
 
             if (!storedResult.CachingIsPossible)
             {
-                return executor.VerifyCondition(expression);
+                return executor.EvaluatePredicateExpression(expression);
             }
 
             // Null means the result was never computed or was invalidated by a trait change.
             if (storedResult.CachedResult == null)
             {
-                bool verifyResult = executor.VerifyCondition(expression);
+                bool verifyResult = executor.EvaluatePredicateExpression(expression);
                 storedResult.SetResult(verifyResult);
                 return verifyResult;
             }
@@ -91,11 +91,11 @@ namespace SyleRex.TG.Bundles.Evaluator
 
         private CachedExpressionResult AddNewExpressionToCache(BaseExpression expression)
         {
-            bool cachingIsPossible = ExpressionsHelper.IsPossibleToCacheExpression(expression);
+            bool cachingIsPossible = ExpressionsHelper.ExpressionBasedOnlyOnTraits(expression);
             List<string> usedExpressionContexts = null;
             if (cachingIsPossible)
             {
-                usedExpressionContexts = ExpressionsHelper.GetExpressionContexts(expression);
+                ExpressionsHelper.GetExpressionTraits(expression, usedExpressionContexts = new List<string>());
             }
 
             var storedResult = new CachedExpressionResult(cachingIsPossible, usedExpressionContexts);

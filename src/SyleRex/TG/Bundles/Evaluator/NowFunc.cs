@@ -1,5 +1,4 @@
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.General;
 
 namespace SyleRex.TG.Bundles.Evaluator

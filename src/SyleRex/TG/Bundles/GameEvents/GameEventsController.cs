@@ -8,7 +8,6 @@ using Newtonsoft.Json.Linq;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Json;
 using SyleRex.TG.Mediator.Analytics;

@@ -10,7 +10,6 @@ using VaultDict = System.Collections.Generic.Dictionary<SyleRex.TG.Core.Model.Re
     SyleRex.TG.Core.Model.Responses.Vault.CompositeGetData>;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Tools.JWT;
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using Newtonsoft.Json;
 
+using SyleRex.TG.Json;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.Core.Persistence
@@ -27,6 +28,16 @@ namespace SyleRex.TG.Core.Persistence
 		/// be read with the same key setting it was written with.
 		/// </summary>
 		protected readonly string key;
+
+		/// <summary>
+		/// key encrypts the file (none when null); plainJson keeps it as JSON without type names.
+		/// </summary>
+		public PersistenceManager(string path, string key, bool plainJson = false)
+		{
+			dataPath = path ?? throw new ArgumentNullException(nameof(path));
+			this.key = key;
+			if (plainJson) json = new BaseJsonSerializer();
+		}
 
 		#region Save
 		/// <summary>

@@ -5,7 +5,6 @@ using SyleRex.TG.Core.Model.Requests.Vortex;
 using SyleRex.TG.Core.Model.Responses.Vortex;
 using SyleRex.TG.Core.Stateful;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.Mediator;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Mediator.Utils;

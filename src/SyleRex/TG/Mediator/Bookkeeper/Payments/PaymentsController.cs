@@ -10,7 +10,6 @@ namespace SyleRex.TG.Mediator.Bookkeeper.Payments
 	using SyleRex.TG.Core;
 	using SyleRex.TG.Core.Persistence;
 	using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 	using SyleRex.TG.Core.Model.Responses.Vault;
 	using SyleRex.TG.Core.Logger.DebugDomains;
 

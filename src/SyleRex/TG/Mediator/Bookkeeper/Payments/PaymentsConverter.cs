@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SyleRex.TG.Core.Model.Responses.Vault;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
