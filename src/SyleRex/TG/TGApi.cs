@@ -12,7 +12,6 @@ using SyleRex.TG.Mediator.Bookkeeper;
 using SyleRex.TG.Mediator.LogonStrategy;
 using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
-using SyleRex.TG.Tools.Coroutine;
 
 #endregion
 

@@ -1,6 +1,4 @@
 using System;
-using SyleRex.Analytics.IGC;
-using SyleRex.TG.Analytics.IGC;
 using SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Bundles.Evaluator;
 using SyleRex.TG.Bundles.Experiments;

@@ -6,8 +6,6 @@ using Newtonsoft.Json.Linq;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Bundles.Experiments;
-using SyleRex.TG.Bundles.Experiments.API;
-using SyleRex.TG.Bundles.Utils;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Utils;
@@ -17,7 +15,6 @@ using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
-using IRT.Debugging;
 using IRT.Extensions;
 using SyleRex.TG.Bundles.Evaluator;
 

@@ -11,7 +11,6 @@ using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.General;
 using SyleRex.TG.Mediator.Controller;
-using SyleRex.TG.Mediator.Controller.API;
 using SyleRex.TG.Mediator.Hash;
 using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;

@@ -4,7 +4,6 @@ using SyleRex.TG.Bundles;
 using SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Bundles.Evaluator;
 using SyleRex.TG.Bundles.Flow;
-using SyleRex.TG.Bundles.Parse;
 using SyleRex.TG.Core;
 using SyleRex.TG.General;
 using SyleRex.TG.General.Traits;

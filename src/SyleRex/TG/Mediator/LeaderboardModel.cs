@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ModestTree;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG.Bundles.Evaluator;

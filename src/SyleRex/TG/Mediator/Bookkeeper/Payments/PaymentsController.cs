@@ -11,7 +11,6 @@ namespace SyleRex.TG.Mediator.Bookkeeper.Payments
 	using SyleRex.TG.Core.Persistence;
 	using SyleRex.TG.Core.Utils;
 	using SyleRex.TG.Core.Model.Responses.Vault;
-	using SyleRex.TG.Core.Logger.DebugDomains;
 
 	using SyleRex.TG.General.Traits;
 	using SyleRex.TG.Mediator.Controller;

@@ -65,9 +65,9 @@ namespace SyleRex.TG.Core.Model.Responses.Fingerprint
     {
         [JsonProperty("sub")] public Guid Id;
         [JsonProperty("exp")] public long Exp;
-        [JsonProperty("geo")] public GeoData GeoData;
+        [JsonProperty("geo")] public Geo GeoData;
 
-        public class GeoData
+        public class Geo
         {
             [JsonProperty("country")] public Country Country;
             [JsonProperty("city")] public City City;
