@@ -128,9 +128,15 @@ namespace SyleRex.TG.Mediator.Controller
 
         public virtual void Save()
         {
+            ActionBeforeSave();
             if (async) AsyncSave(State);
             else persistenceManager.Save(State);
         }
+
+        /// <summary>
+        /// Runs before every write of the state, to bring it up to date.
+        /// </summary>
+        protected virtual void ActionBeforeSave() { }
 
         /// <summary>
         /// Serializes and encrypts state on a worker thread; the file is written on the main thread.
@@ -148,6 +154,12 @@ namespace SyleRex.TG.Mediator.Controller
 
         protected ControllerWithSaveCoroutine(string path, bool async = false, bool saveOnPause = true, bool hasConditional = false)
             : base(path, async, saveOnPause, hasConditional) { }
+
+        protected ControllerWithSaveCoroutine(string path, bool async, bool saveOnPause, params ClassDependency[] dependencies)
+            : base(path, async, saveOnPause)
+        {
+            foreach (var dependency in dependencies) dependency.Inject(this);
+        }
 
         public override void Save()
         {

@@ -4,7 +4,7 @@ using SyleRex.TG.Core.Net;
 using Newtonsoft.Json;
 using SyleRex.TG.Json;
 using Debug = UnityEngine.Debug;
-using SyleRex.TG.Core.Net.Http;
+using static SyleRex.TG.Core.Net.Http;
 
 namespace SyleRex.TG.Core.Model.Requests {
     /// <summary>

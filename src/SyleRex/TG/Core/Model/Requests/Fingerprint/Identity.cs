@@ -2,7 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Collections.Generic;
 using SyleRex.TG.Core.Net;
-using SyleRex.TG.Core.Net.Http;
+using static SyleRex.TG.Core.Net.Http;
 using SyleRex.TG.Core.Model.Responses.Fingerprint;
 using Debug = UnityEngine.Debug;
 using Newtonsoft.Json.Linq;
