@@ -1,36 +1,22 @@
 using System;
-using JetBrains.Annotations;
+using SyleRex.TG.Mediator.Utils;
 using LeaderboardCapacity = SyleRex.TG.Mediator.Leaderboard.LeaderboardCapacity;
 
 namespace SyleRex.TG.Mediator.Leaderboards
 {
 	/// <summary>
-	/// Game-side handle of one Clerk leaderboard. The work (definitions, segments, score queue,
-	/// cache) is done by the LeaderboardController, which injects itself into "controller".
+	/// Facts about a Clerk leaderboard known before the player is in it.
 	/// </summary>
-	public abstract class TGLeaderboardBase
+	public static class TGLeaderboardBase
 	{
-		[UsedImplicitly]
-		protected static LeaderboardController controller;
-
-		protected readonly Guid leaderboardId;
-
-		protected TGLeaderboardBase(Guid leaderboardId)
-		{
-			this.leaderboardId = leaderboardId;
-		}
-
 		/// <summary>
-		/// Null when the leaderboard is not known (yet).
+		/// How the leaderboard slices its players (bucket or rolling, with their limit); null while
+		/// its definition is not known.
 		/// </summary>
 		public static LeaderboardCapacity GetCapacity(Guid leaderboardId)
 		{
-			return controller.GetLeaderboard(leaderboardId)?.Capacity;
-		}
-
-		public LeaderboardCapacity Capacity
-		{
-			get { return GetCapacity(leaderboardId); }
+			var controller = Reflector.GetStaticValue<LeaderboardController>(typeof(TGEventLeaderboardBase), "controller");
+			return controller.GetData(leaderboardId).Leaderboard?.Capacity;
 		}
 	}
 }

@@ -4,7 +4,7 @@ using SyleRex.TG.Bundles;
 namespace SyleRex.TG.Mediator.Leaderboards
 {
 	/// <summary>
-	/// Leaderboard of the Magic Match Tournament.
+	/// Leaderboard of the Magic Match Tournament. Entries carry the player's name and avatar.
 	/// </summary>
 	public class TGMagicMatchTournamentLeaderboard : TGEventLeaderboardBase
 	{
@@ -16,16 +16,6 @@ namespace SyleRex.TG.Mediator.Leaderboards
 
 		public TGMagicMatchTournamentLeaderboard(GameEventData gameEventData, string leaderboardId) : base(gameEventData, leaderboardId)
 		{
-		}
-
-		public void SetName(string name)
-		{
-			SetUserData("Name", name);
-		}
-
-		public void SetAvatar(string avatar)
-		{
-			SetUserData("Avatar", avatar);
 		}
 
 		public TGLeaderboardUsersResponse<UserData> GetCachedScores()

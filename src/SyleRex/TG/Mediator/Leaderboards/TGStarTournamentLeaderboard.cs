@@ -4,7 +4,7 @@ using SyleRex.TG.Bundles;
 namespace SyleRex.TG.Mediator.Leaderboards
 {
 	/// <summary>
-	/// Leaderboard of the Star Tournament: stars won on main-map levels.
+	/// Leaderboard of the Star Tournament: stars won on main-map levels. Entries carry the player's name and avatar.
 	/// </summary>
 	public class TGStarTournamentLeaderboard : TGEventLeaderboardBase
 	{
@@ -16,16 +16,6 @@ namespace SyleRex.TG.Mediator.Leaderboards
 
 		public TGStarTournamentLeaderboard(GameEventData gameEventData, string leaderboardId) : base(gameEventData, leaderboardId)
 		{
-		}
-
-		public void SetName(string name)
-		{
-			SetUserData("Name", name);
-		}
-
-		public void SetAvatar(string avatar)
-		{
-			SetUserData("Avatar", avatar);
 		}
 
 		public TGLeaderboardUsersResponse<UserData> GetCachedScores()
