@@ -695,6 +695,16 @@ public abstract class CharmKingEventMonitor : EventMonitor
     }
 
     /// <summary>
+    /// Surface points under the names the offer and event screens use; the numbers are those of
+    /// InAppPurchaseEventMonitor.SurfacePoint.
+    /// </summary>
+    public enum PurchaseSurfacePoint
+    {
+        LevelEndOffer = 5,
+        SPECIAL_EVENT = 9
+    }
+
+    /// <summary>
     /// These codes are sent through ActionTypeCode. Unknown (0) is what an unset ActionType
     /// reports.
     /// </summary>
