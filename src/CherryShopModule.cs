@@ -1,7 +1,6 @@
 using JALDATIX;
 using Rewards;
 using SharedCore;
-using Shop;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
