@@ -91,7 +91,7 @@ public class BakeBackground : MonoBehaviour
     {
         if (_buffer != null)
         {
-            _buffer.Release();
+            Destroy(_buffer);
             _buffer = null;
         }
     }

@@ -29,11 +29,11 @@ public class RectTranformVisibility : MonoBehaviour
     public bool IsVisible()
     {
         ((RectTransform)transform).GetWorldCorners(_corners);
-        Vector2 min = RectTransformUtility.WorldToScreenPoint(uiCamera, _corners[0]);
+        Vector2 min = ToScreen(_corners[0]);
         Vector2 max = min;
         for (int i = 1; i < 4; i++)
         {
-            Vector2 point = RectTransformUtility.WorldToScreenPoint(uiCamera, _corners[i]);
+            Vector2 point = ToScreen(_corners[i]);
             min = Vector2.Min(min, point);
             max = Vector2.Max(max, point);
         }
@@ -46,5 +46,13 @@ public class RectTranformVisibility : MonoBehaviour
         float height = Mathf.Min(max.y, Screen.height) - Mathf.Max(min.y, 0f);
         float onScreen = Mathf.Max(0f, width) * Mathf.Max(0f, height);
         return onScreen / area * 100f >= PercentVisible;
+    }
+
+    /// <summary>
+    /// On an overlay canvas (no camera) world positions already are screen pixels.
+    /// </summary>
+    private Vector2 ToScreen(Vector3 world)
+    {
+        return uiCamera != null ? (Vector2)uiCamera.WorldToScreenPoint(world) : (Vector2)world;
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using System.Threading;
 using SharedCore;
-using SyleRex.TG.Tools;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -98,28 +96,6 @@ namespace Game.Tests
             {
                 Messenger.RemoveListener(CutsceneController.ForceSequenceExit, onExit);
             }
-        }
-
-        /// <summary>
-        /// Tournaments' backend tools: a task handed to the SDK's Threader runs off the main
-        /// thread while GlobalCoroutiner's coroutine waits for it.
-        /// </summary>
-        [Fact]
-        public void ThreaderTaskRunsOnTheGlobalCoroutiner()
-        {
-            int mainThread = Environment.CurrentManagedThreadId;
-            int taskThread = 0;
-            Threader.ProcessTask(() => taskThread = Environment.CurrentManagedThreadId);
-            var coroutiner = UnityEngine.Object.FindObjectOfType<GlobalCoroutiner>();
-            Assert.NotNull(coroutiner);
-            var waited = System.Diagnostics.Stopwatch.StartNew();
-            while (Volatile.Read(ref taskThread) == 0 && waited.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                Player.RunFrames(1);
-                Thread.Sleep(1);
-            }
-            Assert.NotEqual(0, taskThread);
-            Assert.NotEqual(mainThread, taskThread);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace SharedCore.Environment.Display
             }
             if (_buffer != null)
             {
-                _buffer.Release();
+                Destroy(_buffer);
             }
         }
 
