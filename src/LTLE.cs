@@ -6,10 +6,12 @@ public class LTLE : MonoSingleton<LTLE>
 {
     /// <summary>
     /// Chests move LOCKED -&gt; UNLOCKED when earned, then UNLOCKED -&gt; AWARDED on a later start.
+    /// STANDBY is the skinnable events' name for LOCKED: a reward still waiting to be earned.
     /// </summary>
     public enum LTLERewardState
     {
         LOCKED = 0,
+        STANDBY = LOCKED,
         UNLOCKED = 1,
         AWARDED = 2
     }

@@ -299,6 +299,23 @@ public class SkinnableLimitedTimeLevelEvent : EventBaseAnnouncable
     }
 
     /// <summary>
+    /// The first reward not yet awarded, with its index; the last one once all are awarded.
+    /// </summary>
+    public override KeyValuePair<int, List<RewardData>> GetCurrentRewardPair()
+    {
+        int index = Enumerable.Range(0, Rewards.Count).FirstOrDefault(i => GetRewardClaimedStatus(i) != LTLE.LTLERewardState.AWARDED, Rewards.Count - 1);
+        return new KeyValuePair<int, List<RewardData>>(index, GetRewards(index));
+    }
+
+    /// <summary>
+    /// Level events give reward lists, not reward packs.
+    /// </summary>
+    public override KeyValuePair<int, RewardPack> GetCurentRewardPackPair()
+    {
+        throw new NotSupportedException();
+    }
+
+    /// <summary>
     /// Returns the first UNLOCKED reward, in index order, whose level is reached; returns null when
     /// there is none.
     /// </summary>
