@@ -1,12 +1,9 @@
 using System;
-using SyleRex.Analytics.IGC;
-using SyleRex.TG.Analytics.IGC;
 using SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Bundles.Evaluator;
 using SyleRex.TG.Bundles.Experiments;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Mediator;
 using SyleRex.TG.Mediator.Analytics;
