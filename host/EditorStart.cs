@@ -23,8 +23,6 @@ namespace Host
 
         public static int Run(string[] args)
         {
-            // The editor's undo snapshots are BinaryFormatter copies (Match3EditorUtility.DeepCopy).
-            AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
             Player.RegisterScene(Scene, CreateScene);
             SceneManager.LoadScene(Scene);
             // The scene's Start runs the init; the quick find dialogue sets itself up a frame later.

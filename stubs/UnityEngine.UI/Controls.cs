@@ -17,6 +17,7 @@ namespace UnityEngine.UI
         public Animator animator => GetComponent<Animator>();
 
         public virtual bool IsInteractable() => interactable;
+        public virtual void Select() { }
     }
 
     public class Button : Selectable, IPointerClickHandler

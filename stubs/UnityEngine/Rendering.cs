@@ -142,6 +142,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color[] pixels;
+        public static Texture2D whiteTexture { get; } = new Texture2D(4, 4);
         public TextureFormat format { get; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
@@ -337,5 +338,12 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static int vSyncCount { get; set; } = 1;
+    }
+
+    /// <summary>Immediate-mode drawing: nothing is drawn here; the colour is kept.</summary>
+    public static class GUI
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawTexture(Rect position, Texture image) { }
     }
 }

@@ -39,7 +39,7 @@ namespace UnityEngine
         }
     }
 
-    internal enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -49,6 +49,7 @@ namespace UnityEngine
             var text = message?.ToString() ?? "Null";
             if (type == LogType.Log) Console.WriteLine(text);
             else Console.Error.WriteLine(type + ": " + text);
+            Application.RaiseLogMessage(text, type == LogType.Log ? string.Empty : Environment.StackTrace, type);
         }
         public static void Log(object message) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
@@ -79,6 +80,9 @@ namespace UnityEngine
     {
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
         public delegate void LowMemoryCallback();
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLogMessage(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
 
         static string dataFolder;
         public static string persistentDataPath

@@ -25,8 +25,6 @@ namespace Game.Tests
 
         public EditorTests()
         {
-            // The editor's undo snapshots are BinaryFormatter copies (Match3EditorUtility.DeepCopy).
-            AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
             Player.Reset();
             Directory.CreateDirectory(folder);
             Player.PersistentDataPath = folder;
