@@ -416,7 +416,7 @@ namespace GallaRia.AllFeatures
 			//STEP5: Quit each event level from the pause menu before claiming the prize
 
 			//STEP5.1: start 1st level and pause: Quit + Areyousure
-			Interact.SetHearts(lives: 5);
+			Interact.SetHearts(count: 5);
 			// Hearts were set to 5 just above, before four quit rounds that each end on the Failed
 			// screen. One win first puts progress on the path, which is when quitting shows the
 			// are-you-sure popup.
@@ -493,7 +493,7 @@ namespace GallaRia.AllFeatures
 			yield return Interact.ObsoleteWaitClickAndDelay("UI/SCCresetProgressPopup/Gingerbread_PathReset(Clone)/TitleArea/Btn_X");
 
 			//STEP6: Start and fail each levels 2 times
-			Interact.SetHearts(lives: 5);
+			Interact.SetHearts(count: 5);
 			// Hearts were set to 5 again just above, before four more losses.
 			yield return EventProgression(1);
 			yield return StartLevel();

@@ -2,7 +2,6 @@ using System.Collections;
 using Check = SyleRex.UITestTools.Check;
 using Interact = SyleRex.UITestTools.Interact;
 using Wait = SyleRex.UITestTools.Wait;
-using Verify = SyleRex.UITestTools.Verify;
 using SyleRex.UITestTools;
 namespace GallaRia.AllFeatures
 {

@@ -101,7 +101,7 @@ namespace GallaRia.AllFeatures
 			yield return waiterOrange1;
 			yield return waiterBlue1;
 			yield return waiterPurple1;
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 5f, waitAfterClick: 20f);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 5f, delay: 20f);
 			yield return Wait.Seconds(3, false);
 			// The label pairs the test id with the checked feature. FPS is recorded since the
 			// ResetFPS call at the start.

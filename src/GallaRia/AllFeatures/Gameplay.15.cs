@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SyleRex.UITestTools;
 using UnityEngine;
-using FullscreenState = FullscreenState;
 using Facebook.Unity;
 using SyleRex;
 using Sirenix.OdinInspector;

@@ -47,7 +47,7 @@ namespace GallaRia.AllFeatures
                 AsyncWait.StartWaitingForUnityAnimation("Slots/Slot_5x5/SimpleChipYellow", "Enchanting"),
             };
 
-            yield return Interact.SwipeCell(4, 5, Interact.SwipeCellClass.SwipeDirection.Top, applyFPS: false);
+            yield return Interact.SwipeCell(4, 5, Interact.SwipeCellClass.SwipeDirection.Top, waitForAnimComplete: false);
             // All waiters are already running, so they are awaited in turn until each one has seen
             // its Enchanting state.
             for (var i = animStateEnchantStart.Length - 1; i >= 0; i--)
@@ -295,7 +295,7 @@ namespace GallaRia.AllFeatures
             yield return soundWaiter;
 
             // The level success popup has to be dismissed before the check ends.
-            yield return Interact.ObsoleteWaitClickAndDelay(this.btn_levelSuccessNext, 2, addFPS:20);
+            yield return Interact.ObsoleteWaitClickAndDelay(this.btn_levelSuccessNext, 2, timeout:20);
 
             // After level success popup we get milestone event after some time, lets wait for it
             yield return Wait.Seconds(1);
@@ -322,7 +322,7 @@ namespace GallaRia.AllFeatures
             // The wishing well sound waiter is started before the swipe and awaited only after the
             // animator check, so the sound may play at any point from the swipe onward.
             var soundWaiter = AsyncCheck.CheckSoundPlaying("wishing_well");
-            yield return Interact.SwipeCell(3, 5, Interact.SwipeCellClass.SwipeDirection.Top, applyFPS: false);
+            yield return Interact.SwipeCell(3, 5, Interact.SwipeCellClass.SwipeDirection.Top, waitForAnimComplete: false);
             // Ensure arrived to state
             yield return Check.AnimatorStateStarted("Slots/Slot_2x2/WishingWell_2x2", "WishingWell_Dunk", 5);
             yield return soundWaiter;

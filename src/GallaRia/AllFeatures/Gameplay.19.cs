@@ -94,19 +94,19 @@ namespace GallaRia.AllFeatures
 
 			yield return Interact.SwipeCell(2, 3, Interact.SwipeCellClass.SwipeDirection.Top,true);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_1x2/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_1x2/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",timeout: 20.0f);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_0x3/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_0x3/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",timeout: 20.0f);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_6x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_6x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",timeout: 20.0f);
 
 			yield return Interact.SwipeCell(6, 4, Interact.SwipeCellClass.SwipeDirection.Right);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_1x2/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_1x2/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",timeout: 20.0f);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_0x3/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_0x3/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",timeout: 20.0f);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_6x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_6x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",timeout: 20.0f);
 
 			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile_1/TargetPiece/CCLabelBMFontv2","8/15");
 
@@ -125,13 +125,13 @@ namespace GallaRia.AllFeatures
 
 			yield return Interact.SwipeCell(3, 7, Interact.SwipeCellClass.SwipeDirection.Down, true, 1.0f);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_6x6/SimpleChipWhite/piece/EnchantAnim_cloud(Clone)",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_6x6/SimpleChipWhite/piece/EnchantAnim_cloud(Clone)",timeout: 20.0f);
 
 			yield return Interact.SwipeCell(4, 7, Interact.SwipeCellClass.SwipeDirection.Top);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_6x6/SimpleChipWhite/piece/EnchantAnim_cloud(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_6x6/SimpleChipWhite/piece/EnchantAnim_cloud(Clone)",timeout: 20.0f);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_7x6/Torch_7x6/CCBFile/FlameTongues",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_7x6/Torch_7x6/CCBFile/FlameTongues",timeout: 20.0f);
 
 			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile_2/TargetPiece/CCLabelBMFontv2","2/8");
 
@@ -151,13 +151,13 @@ namespace GallaRia.AllFeatures
 
 			yield return Interact.SwipeCell(4, 5, Interact.SwipeCellClass.SwipeDirection.Top, true, 1.0f);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_3x3/Chip_Orange/piece/EnchantAnim_butterfly(Clone)",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_3x3/Chip_Orange/piece/EnchantAnim_butterfly(Clone)",timeout: 20.0f);
 
 			yield return Interact.SwipeCell(6, 3, Interact.SwipeCellClass.SwipeDirection.Top);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_3x3/Chip_Orange/piece/EnchantAnim_butterfly(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_3x3/Chip_Orange/piece/EnchantAnim_butterfly(Clone)",timeout: 20.0f);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_2x3/Obstacle_2x3",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_2x3/Obstacle_2x3",timeout: 20.0f);
 
 			yield return GameplayPauseQuiteClose(true,true);
 
@@ -175,14 +175,14 @@ namespace GallaRia.AllFeatures
 
 			yield return Interact.SwipeCell(2, 4, Interact.SwipeCellClass.SwipeDirection.Right, true, 1.0f);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_6x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_6x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",timeout: 20.0f);
 
 			yield return Interact.SwipeCell(4, 4, Interact.SwipeCellClass.SwipeDirection.Down);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_6x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_6x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",timeout: 20.0f);
 
 			// Clearing the gem must also remove the tier-1 chest in slot 7x3.
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_7x3/Chest_7x3/Chest_Tier1(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_7x3/Chest_7x3/Chest_Tier1(Clone)",timeout: 20.0f);
 
 			yield return GameplayPauseQuiteClose(true,true);
 
@@ -196,7 +196,7 @@ namespace GallaRia.AllFeatures
 
 			yield return Interact.SwipeCell(6, 4, Interact.SwipeCellClass.SwipeDirection.Right, true, 1.0f);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_0x3/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_0x3/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",timeout: 20.0f);
 
 			// This call is not yielded, so it checks the gem at once; the gem must already be
 			// enabled when the mushroom wait above ends.
@@ -206,17 +206,17 @@ namespace GallaRia.AllFeatures
 
 			// A single swipe must start the multiplied-piece timeline on both enchanted slots;
 			// this is the double enchantment named in the saved frame-rate label.
-			yield return Check.AnimatorStateStarted("Slots/Slot_0x3/MultipliedPieceAnim(Clone)", "Default Timeline",wTime: 20.0f);
+			yield return Check.AnimatorStateStarted("Slots/Slot_0x3/MultipliedPieceAnim(Clone)", "Default Timeline",timeout: 20.0f);
 
-			yield return Check.AnimatorStateStarted("Slots/Slot_7x3/MultipliedPieceAnim(Clone)", "Default Timeline",wTime: 20.0f);
+			yield return Check.AnimatorStateStarted("Slots/Slot_7x3/MultipliedPieceAnim(Clone)", "Default Timeline",timeout: 20.0f);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_0x3/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_0x3/SimpleChipPurple/piece/EnchantAnim_mushroom(Clone)",timeout: 20.0f);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_7x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_7x3/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",timeout: 20.0f);
 
-			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile/TargetPiece/CCLabelBMFontv2","11/30",wTime:20.0f);
+			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile/TargetPiece/CCLabelBMFontv2","11/30",timeout:20.0f);
 
-			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile_1/TargetPiece/CCLabelBMFontv2","9/30",wTime:20.0f);
+			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile_1/TargetPiece/CCLabelBMFontv2","9/30",timeout:20.0f);
 
 			yield return GameplayPauseQuiteClose(true,true);
 
@@ -230,13 +230,13 @@ namespace GallaRia.AllFeatures
 
 			yield return Interact.SwipeCell(4,6,Interact.SwipeCellClass.SwipeDirection.Top,true);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_0x5/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",wTime:20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_0x5/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",timeout:20.0f);
 
 			yield return Interact.SwipeCell(4,5,Interact.SwipeCellClass.SwipeDirection.Top,true);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_0x5/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",wTime:20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_0x5/SimpleChipBlue/piece/EnchantAnim_gem(Clone)",timeout:20.0f);
 
-			yield return Wait.TextMeshProEquals("Slots/Slot_0x4/RainbowJar_0x4/CCLabelBMFontv2","2",wTime: 20.0f);
+			yield return Wait.TextMeshProEquals("Slots/Slot_0x4/RainbowJar_0x4/CCLabelBMFontv2","2",timeout: 20.0f);
 
 			yield return GameplayPauseQuiteClose(true,true);
 
@@ -253,17 +253,17 @@ namespace GallaRia.AllFeatures
 
 			yield return Interact.SwipeCell(6,6,Interact.SwipeCellClass.SwipeDirection.Right,true,1.0f);
 
-			yield return Wait.ObjectEnabled("Slots/Slot_4x3/SimpleChipGreen/piece/EnchantAnim_bean(Clone)",wTime: 20.0f);
+			yield return Wait.ObjectEnabled("Slots/Slot_4x3/SimpleChipGreen/piece/EnchantAnim_bean(Clone)",timeout: 20.0f);
 
 			yield return Interact.SwipeCell(5,5,Interact.SwipeCellClass.SwipeDirection.Right);
 
 			// The bean plot in the same slot must start its Grow state before the enchantment on
 			// the chip is checked as gone.
-			yield return Check.AnimatorStateStarted("Slots/Slot_4x3/BeanPlot_4x3","Grow",wTime: 20.0f);
+			yield return Check.AnimatorStateStarted("Slots/Slot_4x3/BeanPlot_4x3","Grow",timeout: 20.0f);
 
-			yield return Check.DoesNotExistOrDisabled("Slots/Slot_4x3/SimpleChipGreen/piece/EnchantAnim_bean(Clone)",wTime: 20.0f);
+			yield return Check.DoesNotExistOrDisabled("Slots/Slot_4x3/SimpleChipGreen/piece/EnchantAnim_bean(Clone)",timeout: 20.0f);
 			
-			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile_1/TargetPiece/CCLabelBMFontv2","8/60",wTime: 20.0f);
+			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile_1/TargetPiece/CCLabelBMFontv2","8/60",timeout: 20.0f);
 
 			yield return GameplayPauseQuiteClose(true,true);
 

@@ -58,7 +58,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.GameFieldAnimationComplete();
 			// The coeficient differs per level (20, 40 or 50). Levels that use 40 or 50 are given
 			// a longer wait before the Next button is clicked.
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			
 			// *****************************************************************************
@@ -81,7 +81,7 @@ namespace GallaRia.AllFeatures
 				
 			// wait for level complete popup
 			yield return Wait.GameFieldAnimationComplete();
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 				
 			// *****************************************************************************
 			// Choose the level 30
@@ -97,7 +97,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_1x7/Bomb"); // vertical line
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			// *****************************************************************************
 			// Choose the level 407
@@ -134,7 +134,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_4x4/Multiplier2X_4x4");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			// *****************************************************************************
 			// Choose the level 463
@@ -171,7 +171,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_1x4/DragonDummy_1x4");
 
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 40);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 40);
 
 			// *****************************************************************************
 			// Choose the level 506
@@ -205,7 +205,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_7x2/Mirror_7x2");
 
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 
 			// *****************************************************************************
 			// Choose the level 149
@@ -225,7 +225,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_6x2/Net_6x2");
 
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 40);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 40);
 
 			// *****************************************************************************
 			// Choose the level 6
@@ -304,7 +304,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_2x1/Obstacle_2x1/ObstacleTier1(Clone)");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			// *****************************************************************************
 			// Choose the level 407
@@ -324,7 +324,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_4x6/Chip_Blue");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			// *****************************************************************************
 			// Choose the level 149
@@ -342,7 +342,7 @@ namespace GallaRia.AllFeatures
 			yield return Check.DoesNotExistOrDisabled("Slots/Slot_5x3/Net_2x3", 20f);
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			// *****************************************************************************
 			// Choose the level 192
@@ -357,7 +357,7 @@ namespace GallaRia.AllFeatures
 			yield return Check.DoesNotExistOrDisabled("Slots/Slot_0x6/Bush", 20f);
 			
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			// *****************************************************************************
 			// Choose the level 189
@@ -372,7 +372,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.TextMeshProEquals("UIFieldLoader/UIField(Clone)/Field/bottom meter/Meter/target pieces/TargetPieces/CCBFile_2/TargetPiece/CCLabelBMFontv2", "33/30");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			// *****************************************************************************
 			// Choose the level 215
@@ -389,7 +389,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_3x2/Multiplier2X_3x2");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 20);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 20);
 			
 			
 			// *****************************************************************************
@@ -412,7 +412,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_7x2/HoneyJar_7x2");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 50);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 50);
 			
 			
 			// *****************************************************************************
@@ -433,7 +433,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_3x3/DragonDummy_3x3");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 50);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 50);
 			
 			
 			// *****************************************************************************
@@ -452,7 +452,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_5x0/CrystalBall_5x0");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 50);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 50);
 			
 			// *****************************************************************************
 			// Choose the level 513
@@ -472,7 +472,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_4x3/Chip_Orange/piece/sprite", 50f);
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 50);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 50);
 			
 			// *****************************************************************************
 			// Choose the level 506
@@ -488,7 +488,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("Slots/Slot_5x2/Mirror_5x2");
 				
 			// wait for level complete popup
-			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, coeficient: 50);
+			yield return Interact.ObsoleteWaitClickAndDelay(btn_levelSuccessNext, timeout: 50);
 
 			// One second passes after the final click before the FPS data is saved.
 			yield return Wait.Seconds(1);

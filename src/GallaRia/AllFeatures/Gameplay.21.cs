@@ -105,7 +105,7 @@ namespace GallaRia.AllFeatures
       // not depend on hearts left over from earlier runs.
       Interact.SetHearts( 5 );
       Check.SetRandomSeed(103); 
-		  yield return Interact.MoveCameraToLevel( 82, noclick: false );
+		  yield return Interact.MoveCameraToLevel( 82);
 			yield return StartLevel();
 
       yield return Interact.SwipeCell(5, 3, Interact.SwipeCellClass.SwipeDirection.Top, false );
@@ -178,7 +178,7 @@ namespace GallaRia.AllFeatures
 
       Interact.SetHearts( 5 );
       Check.SetRandomSeed(113); 
-		  yield return Interact.MoveCameraToLevel( 130, noclick: false );
+		  yield return Interact.MoveCameraToLevel( 130);
 			yield return StartLevel();
 
       yield return Interact.SwipeCell(5, 2, Interact.SwipeCellClass.SwipeDirection.Right, false );
@@ -222,7 +222,7 @@ namespace GallaRia.AllFeatures
 			// The booster button is pressed first. The next call then picks the target cell for
 			// the arrow.
 			yield return Interact.ObsoleteWaitClickAndDelay("UIFieldLoader/UIField(Clone)/Field/top ui/Gamescreen_TopUi/Boosts/Btn_Boost_Arrow" );
-      yield return Interact.ApplyIGBArrow( 1, 2, clickDelay: 1f );
+      yield return Interact.ApplyIGBArrow( 1, 2, delay: 1f );
 
       yield return Interact.SwipeCell(3, 1, Interact.SwipeCellClass.SwipeDirection.Top, false );
       yield return Wait.ObjectEnabled( "Slots/Slot_3x0/Multiplier2X_3x0/multiplier_x2_glow", timeout: 20f );
@@ -277,7 +277,7 @@ namespace GallaRia.AllFeatures
       // The booster button is clicked and given a 2 second delay before the SuperCharmStar is
       // placed on cell 2,3.
       yield return Interact.ObsoleteWaitClickAndDelay("UIFieldLoader/UIField(Clone)/Field/top ui/Gamescreen_TopUi/Boosts/Btn_Boost_SuperCharmStar", 2f );
-      yield return Interact.ApplyIGBSuperCharmStar( 2, 3, clickDelay: 1f );
+      yield return Interact.ApplyIGBSuperCharmStar( 2, 3, delay: 1f );
       yield return Interact.SwipeCell(2, 7, Interact.SwipeCellClass.SwipeDirection.Right, false );
 
       yield return Wait.ObjectEnabled( "Slots/Slot_1x0/MultipliedPieceAnim(Clone)/PIECE/SimpleChipYellow", timeout: 20f );
@@ -290,7 +290,7 @@ namespace GallaRia.AllFeatures
       yield return StartLevel();
 
       yield return Interact.ObsoleteWaitClickAndDelay("UIFieldLoader/UIField(Clone)/Field/top ui/Gamescreen_TopUi/Boosts/Btn_Boost_SuperCharmStar" );
-      yield return Interact.ApplyIGBSuperCharmStar( 4, 8, clickDelay: 1f );
+      yield return Interact.ApplyIGBSuperCharmStar( 4, 8, delay: 1f );
       yield return Interact.SwipeCell(2, 4, Interact.SwipeCellClass.SwipeDirection.Right, false );
 
 		  yield return Wait.ObjectEnabled( "Slots/Slot_6x2/Multiplier2X_6x2/multiplier_x2_glow", timeout: 20f );
@@ -316,7 +316,7 @@ namespace GallaRia.AllFeatures
       Check.SetRandomSeed(103); 
       // Progress is set to exactly the level played, 79, so that level is reachable on the map.
       yield return Interact.UpdateProgress( 79, Interact.UpdateProgressClass.ScoreCreationType.Random );
-		  yield return Interact.MoveCameraToLevel( 79, noclick: false );
+		  yield return Interact.MoveCameraToLevel( 79);
 			yield return StartLevel();
 
 			yield return Interact.SwipeCell(7, 6, Interact.SwipeCellClass.SwipeDirection.Right);

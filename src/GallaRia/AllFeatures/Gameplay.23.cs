@@ -41,31 +41,31 @@ namespace GallaRia.AllFeatures
 
             // The crystal must be on the board before the swipe is made, or the later check could
             // not tell a replacement from a board that never had one.
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 10f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 10f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(4, 4, Interact.SwipeCellClass.SwipeDirection.Right);
             // The same slot path now ending in Chip_Blue is what shows the crystal was replaced
             // after the neighbouring match.
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 10f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 10f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             // No new seed is set, so this board depends on the seed state left by the previous
             // run.
             yield return StartLevel();
             // Level with complex mesh
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(4, 4, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             Check.SetRandomSeed(166);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 20f, ignoreTimeScale: false);
             // Both crystals must be present first, because one swipe is expected to replace both.
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, ignoreTimeScale: false);
             // match 3 on the right
             yield return Interact.SwipeCell(5, 2, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             // Special pieces via sweep/recursive evaluation, Frozen 2 level with 2 sweepers
@@ -79,9 +79,9 @@ namespace GallaRia.AllFeatures
 
             Check.SetRandomSeed(149);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_1x5/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x5/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(3, 6, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_1x5/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x5/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             // Hearts are refilled to 5 before the next start, since this test starts levels many
@@ -89,34 +89,34 @@ namespace GallaRia.AllFeatures
             Interact.SetHearts(5);
             Check.SetRandomSeed(159);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(5, 2, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             Check.SetRandomSeed(145);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(3, 3, Interact.SwipeCellClass.SwipeDirection.Right);
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             // No new seed is set here, so the board depends on the seed state the previous run
             // left.
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, ignoreTimeScale: false);
             // match 3 on the right
             yield return Interact.SwipeCell(4, 2, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             Check.SetRandomSeed(109);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_1x5/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x5/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(3, 7, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_1x5/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x5/Chip_Blue", 20f, ignoreTimeScale: false);
             // Close rather than Retry, because the next run moves the camera to a different level.
             // Runs that replay the same level end with Retry instead.
             yield return GameplayPauseQuiteClose();
@@ -130,33 +130,33 @@ namespace GallaRia.AllFeatures
             yield return Interact.ApplyIGBArrow(3, 6, 10f);
             // Three crystals in column 0 must all be present before the single swipe that should
             // replace all of them.
-            yield return Wait.ObjectEnabled("Slots/Slot_0x7/BuriedCrystal", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x6/BuriedCrystal", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x5/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x7/BuriedCrystal", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x6/BuriedCrystal", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x5/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(2, 6, Interact.SwipeCellClass.SwipeDirection.Right, false, 0f);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x7/Chip_Blue", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x6/Chip_Blue", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x5/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x7/Chip_Blue", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x6/Chip_Blue", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x5/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             // Hearts are refilled again before the second block on level 288.
             Interact.SetHearts(5);
             Check.SetRandomSeed(116);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_5x6/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x6/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(5, 5, Interact.SwipeCellClass.SwipeDirection.Right, false, 0f);
-            yield return Wait.ObjectEnabled("Slots/Slot_5x6/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x6/Chip_Blue", 20f, ignoreTimeScale: false);
             // 5x2 is checked only after the swipe; no buried crystal is waited for there
             // beforehand.
-            yield return Wait.ObjectEnabled("Slots/Slot_5x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteClose();
 
             Check.SetRandomSeed(310);
             yield return Interact.MoveCameraToLevel(307);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_0x5/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x5/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(3, 6, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x5/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x5/Chip_Blue", 20f, ignoreTimeScale: false);
             // Close, since the camera moves back to level 299 next.
             yield return GameplayPauseQuiteClose();
 
@@ -167,28 +167,28 @@ namespace GallaRia.AllFeatures
             // level 299 is open, so this run starts with that boost selected.
             yield return Interact.ObsoleteWaitClickAndDelay("UI/StartLevel/PreGameBoosts/btn_PreGameBoost_Slot2/Btn_PreGameBoost_EnchanterWand(Clone)", 0, 20f);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(3, 3, Interact.SwipeCellClass.SwipeDirection.Right);
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             // Same wand selection, but the level is then started through the two popups by hand.
             yield return Interact.ObsoleteWaitClickAndDelay("UI/StartLevel/PreGameBoosts/btn_PreGameBoost_Slot2/Btn_PreGameBoost_EnchanterWand(Clone)", 0, 20f);
             yield return Interact.ObsoleteWaitClickAndDelay(btn_play, 2f, 20f);   // pre-game boost popup
             yield return Interact.ObsoleteWaitClickAndDelay(btn_go, 2f, 20f);   // StartLevel popup
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/BuriedCrystal", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(4, 2, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x2/Chip_Blue", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_6x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             Check.SetRandomSeed(109);
             yield return Interact.ObsoleteWaitClickAndDelay("UI/StartLevel/PreGameBoosts/btn_PreGameBoost_Slot2/Btn_PreGameBoost_EnchanterWand(Clone)", 0, 20f);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_1x5/BuriedCrystal", 10f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x5/BuriedCrystal", 10f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(3, 7, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_1x5/Chip_Blue", 10f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_1x5/Chip_Blue", 10f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteClose();
 
             // Special pieces created during gameboard initialization, Chateau level with no appearance limit of crystal
@@ -200,31 +200,31 @@ namespace GallaRia.AllFeatures
             // quake recursive eval
             yield return Interact.ObsoleteWaitClickAndDelay("UIFieldLoader/UIField(Clone)/Field/top ui/Gamescreen_TopUi/Boosts/Btn_Boost_Arrow", 0, 20.0f);
             yield return Interact.ApplyIGBArrow(3, 6, 10f);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x7/BuriedCrystal", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x6/BuriedCrystal", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x5/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x7/BuriedCrystal", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x6/BuriedCrystal", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x5/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(2, 6, Interact.SwipeCellClass.SwipeDirection.Right, false, 0f);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x7/Chip_Blue", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x6/Chip_Blue", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x5/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x7/Chip_Blue", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x6/Chip_Blue", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x5/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
 
             Check.SetRandomSeed(116);
             yield return Interact.ObsoleteWaitClickAndDelay("UI/StartLevel/PreGameBoosts/btn_PreGameBoost_Slot2/Btn_PreGameBoost_EnchanterWand(Clone)", 0, 20f);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_5x6/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x6/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(5, 5, Interact.SwipeCellClass.SwipeDirection.Right, false, 0f);
-            yield return Wait.ObjectEnabled("Slots/Slot_5x6/Chip_Blue", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_5x2/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x6/Chip_Blue", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x2/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteClose();
 
             Check.SetRandomSeed(310);
             yield return Interact.MoveCameraToLevel(307);
             yield return Interact.ObsoleteWaitClickAndDelay("UI/StartLevel/PreGameBoosts/btn_PreGameBoost_Slot2/Btn_PreGameBoost_EnchanterWand(Clone)", 0, 20f);
             yield return StartLevel();
-            yield return Wait.ObjectEnabled("Slots/Slot_0x5/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x5/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(3, 6, Interact.SwipeCellClass.SwipeDirection.Top);
-            yield return Wait.ObjectEnabled("Slots/Slot_0x5/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_0x5/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return GameplayPauseQuiteRetry();
             
 
@@ -235,10 +235,10 @@ namespace GallaRia.AllFeatures
             yield return Interact.ApplyIGBSuperCharmStar(5, 8, 10f);
             // The star applied at 5x8 must leave an enchant animation on 4x7, a neighbour of the
             // crystal at 5x7, before the swipe is made.
-            yield return Wait.ObjectEnabled("Slots/Slot_4x7/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_5x7/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_4x7/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x7/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(5, 5, Interact.SwipeCellClass.SwipeDirection.Right, false, 0f);
-            yield return Wait.ObjectEnabled("Slots/Slot_5x7/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x7/Chip_Blue", 20f, ignoreTimeScale: false);
             // After the swipe the enchant animation on 4x7 must be gone as well, alongside the
             // blue chip now at 5x7.
             yield return Check.DoesNotExistOrDisabled("Slots/Slot_4x7/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", allowDisabled: false);
@@ -251,11 +251,11 @@ namespace GallaRia.AllFeatures
             yield return Interact.ApplyIGBSuperCharmStar(5, 8, 10f);
             // Here the star must enchant two pieces, 5x6 and 4x7, both next to the crystal at 5x7.
             // This is the double enchant case named in the closing FPS label.
-            yield return Wait.ObjectEnabled("Slots/Slot_5x6/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_4x7/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", 20f, allowDisabled: false);
-            yield return Wait.ObjectEnabled("Slots/Slot_5x7/BuriedCrystal", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x6/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_4x7/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", 20f, ignoreTimeScale: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x7/BuriedCrystal", 20f, ignoreTimeScale: false);
             yield return Interact.SwipeCell(5, 5, Interact.SwipeCellClass.SwipeDirection.Top, false, 0f);
-            yield return Wait.ObjectEnabled("Slots/Slot_5x7/Chip_Blue", 20f, allowDisabled: false);
+            yield return Wait.ObjectEnabled("Slots/Slot_5x7/Chip_Blue", 20f, ignoreTimeScale: false);
             yield return Check.DoesNotExistOrDisabled("Slots/Slot_5x6/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", allowDisabled: false);
             yield return Check.DoesNotExistOrDisabled("Slots/Slot_4x7/SimpleChipOrange/piece/EnchantAnim_butterfly(Clone)", allowDisabled: false);
             yield return GameplayPauseQuiteClose();

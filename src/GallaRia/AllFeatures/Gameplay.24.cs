@@ -33,7 +33,7 @@ namespace GallaRia.AllFeatures
 
             // Start level
             yield return MapLevelClick(312);
-            yield return Wait.ObjectEnabled("UI/StartLevel", analytics: false);
+            yield return Wait.ObjectEnabled("UI/StartLevel", ignoreTimeScale: false);
             // The same crystal ball sprite is expected in slot Target3 of every view the level
             // passes through: start dialog, challenge details, field meter, pause and fail
             // dialogs.
@@ -41,7 +41,7 @@ namespace GallaRia.AllFeatures
 
             // Accept challenge
             yield return Interact.ObsoleteWaitClickAndDelay(btn_play);
-            yield return Wait.ObjectEnabled("UI/ChallengeDetails", analytics: false);
+            yield return Wait.ObjectEnabled("UI/ChallengeDetails", ignoreTimeScale: false);
             Check.SourceImage("UI/ChallengeDetails/LayoutObject/MainPopup/CCBFile/Targets/Target3/Target3", "crystal_ball_ui");
 
             // Skip first lesson
@@ -52,14 +52,14 @@ namespace GallaRia.AllFeatures
 
             // Pause
             yield return Interact.ObsoleteWaitClickAndDelay(btn_gamefieldPause);
-            yield return Wait.ObjectEnabled("UI/Paused", analytics: false);
+            yield return Wait.ObjectEnabled("UI/Paused", ignoreTimeScale: false);
             Check.SourceImage("UI/Paused/Targets/Target3/Target3", "crystal_ball_ui");
             // Quitting from pause is the route to the fail dialog checked next; no moves are made
             // before it.
             yield return Interact.ObsoleteWaitClickAndDelay(btn_pausedQuit);
 
             // Fail modal
-            yield return Wait.ObjectEnabled("UI/End_Failed", analytics: false);
+            yield return Wait.ObjectEnabled("UI/End_Failed", ignoreTimeScale: false);
             Check.SourceImage("UI/End_Failed/CCBFile/TargetsPassFail/Target3", "crystal_ball_ui");
             yield return Interact.ObsoleteWaitClickAndDelay(btn_endFailedBtnX, 2);
 
@@ -90,7 +90,7 @@ namespace GallaRia.AllFeatures
             yield return Interact.SwipeCell(6, 4, Interact.SwipeCellClass.SwipeDirection.Right, true, 1);
             // Set after the first swipe, so the second one is played with four moves left.
             Interact.SetMovesCount(4);
-            yield return Interact.SwipeCell(2, 4, Interact.SwipeCellClass.SwipeDirection.Right, safe: false, refreshSize: 1f);
+            yield return Interact.SwipeCell(2, 4, Interact.SwipeCellClass.SwipeDirection.Right, waitForAnimComplete: false, delayAfterSwipe: 1f);
 
             // The level must end in success before the end-game callouts are checked.
             yield return Wait.ObjectEnabled("UI/GameSuccessAnim(Clone)", 30, false);
@@ -147,12 +147,12 @@ namespace GallaRia.AllFeatures
 
             // Start level
             yield return MapLevelClick(627);
-            yield return Wait.ObjectEnabled("UI/StartLevel", analytics: false);
+            yield return Wait.ObjectEnabled("UI/StartLevel", ignoreTimeScale: false);
             Check.SourceImage("UI/StartLevel/Targets/Target3/Target3", "water_drop_ui");
 
             // Accept challenge
             yield return Interact.ObsoleteWaitClickAndDelay(btn_play);
-            yield return Wait.ObjectEnabled("UI/ChallengeDetails", analytics: false);
+            yield return Wait.ObjectEnabled("UI/ChallengeDetails", ignoreTimeScale: false);
             Check.SourceImage("UI/ChallengeDetails/LayoutObject/MainPopup/CCBFile/Targets/Target3/Target3", "water_drop_ui");
 
             // Skip first lesson
@@ -163,12 +163,12 @@ namespace GallaRia.AllFeatures
 
             // Pause
             yield return Interact.ObsoleteWaitClickAndDelay(btn_gamefieldPause);
-            yield return Wait.ObjectEnabled("UI/Paused", analytics: false);
+            yield return Wait.ObjectEnabled("UI/Paused", ignoreTimeScale: false);
             Check.SourceImage("UI/Paused/Targets/Target3/Target3", "water_drop_ui");
             yield return Interact.ObsoleteWaitClickAndDelay(btn_pausedQuit);
 
             // Fail modal
-            yield return Wait.ObjectEnabled("UI/End_Failed", analytics: false);
+            yield return Wait.ObjectEnabled("UI/End_Failed", ignoreTimeScale: false);
             Check.SourceImage("UI/End_Failed/CCBFile/TargetsPassFail/Target3", "water_drop_ui");
             yield return Interact.ObsoleteWaitClickAndDelay(btn_endFailedBtnX, 2);
 

@@ -29,7 +29,7 @@ namespace GallaRia.AllFeatures
             yield return StartLevel();
 
             // ---------------- Tutorial A (Barrels match-3) ----------------
-            yield return Wait.ObjectEnabled("UITutorial/71_1(Clone)/CCBFile/71_1_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/71_1(Clone)/CCBFile/71_1_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/71_1(Clone)/CCBFile/71_1_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/71_1(Clone)/CCBFile/71_1_content/overlay_square", 20f);
             // The tutorial copy is compared exactly, so any wording change in the game must be
@@ -51,7 +51,7 @@ namespace GallaRia.AllFeatures
             yield return Interact.SwipeCell(4, 5, Interact.SwipeCellClass.SwipeDirection.Top);
 
             // ---------------- Tutorial B (fruit) ----------------
-            yield return Wait.ObjectEnabled("UITutorial/71_2(Clone)/CCBFile/71_2_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/71_2(Clone)/CCBFile/71_2_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/71_2(Clone)/CCBFile/71_2_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/71_2(Clone)/CCBFile/71_2_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/71_2(Clone)/CCBFile/71_2_content/CCLabelBMFontv2", "The match created a single piece of fruit!", 20f);
@@ -64,7 +64,7 @@ namespace GallaRia.AllFeatures
             // their objects, so skipping this click makes them fail after their 20 second timeout.
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/71_2(Clone)/CCBFile/71_2_content/btn/Btn_Ok_Ftf");
 
-            yield return Wait.ObjectEnabled("UITutorial/71_3(Clone)/CCBFile/71_3_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/71_3(Clone)/CCBFile/71_3_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/71_3(Clone)/CCBFile/71_3_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/71_3(Clone)/CCBFile/71_3_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/71_3(Clone)/CCBFile/71_3_content/CCLabelBMFontv2", "Match fruit to collect them!", 20f);
@@ -81,7 +81,7 @@ namespace GallaRia.AllFeatures
             yield return Interact.SwipeCell(4, 6, Interact.SwipeCellClass.SwipeDirection.Down);
 
             // ---------------- Ending Tutorial ----------------
-            yield return Wait.ObjectEnabled("UITutorial/71_4(Clone)/CCBFile/71_4_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/71_4(Clone)/CCBFile/71_4_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/71_4(Clone)/CCBFile/71_4_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/71_4(Clone)/CCBFile/71_4_content/CCLabelBMFontv2", "Collect charms and fruit to pass the level!", 20f);
             yield return Wait.ObjectEnabled("UITutorial/71_4(Clone)/CCBFile/71_4_content/arrow/FtfArrow", 20f);
@@ -89,9 +89,9 @@ namespace GallaRia.AllFeatures
             yield return Wait.TextMeshProEquals("UITutorial/71_4(Clone)/CCBFile/71_4_content/btn/Btn_Ok_Ftf/CCLabelBMFontv2", "Ok", 20f);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/71_4(Clone)/CCBFile/71_4_content/btn/Btn_Ok_Ftf");
 
-            // The level is left through the pause menu with checkMissingRef enabled, so the quit
+            // The level is left through the pause menu, so the quit
             // path itself is checked, not just the tutorial.
-            yield return GameplayPauseQuiteClose(setResolution: true, checkMissingRef: true);
+            yield return GameplayPauseQuiteClose(true, true);
             // A one second pause lets the map settle after quitting, so those frames are included
             // before the FPS data is saved.
             yield return Wait.Seconds(1);
@@ -114,7 +114,7 @@ namespace GallaRia.AllFeatures
 
             // Tutorial steps are instantiated at runtime, hence the "(Clone)" suffix. Their names
             // pair the level number with the order of the step, 72_1 then 72_2 here.
-            yield return Wait.ObjectEnabled("UITutorial/72_1(Clone)/CCBFile/72_1_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/72_1(Clone)/CCBFile/72_1_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/72_1(Clone)/CCBFile/72_1_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/72_1(Clone)/CCBFile/72_1_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/72_1(Clone)/CCBFile/72_1_content/CCLabelBMFontv2", "You can enchant barrels to break them open. Let's try it!", 20f);
@@ -122,7 +122,7 @@ namespace GallaRia.AllFeatures
             yield return Wait.TextMeshProEquals("UITutorial/72_1(Clone)/CCBFile/72_1_content/btn/Btn_Ok_Ftf/CCLabelBMFontv2", "Ok", 20f);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/72_1(Clone)/CCBFile/72_1_content/btn/Btn_Ok_Ftf");
 
-            yield return Wait.ObjectEnabled("UITutorial/72_2(Clone)/CCBFile/72_2_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/72_2(Clone)/CCBFile/72_2_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/72_2(Clone)/CCBFile/72_2_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/72_2(Clone)/CCBFile/72_2_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/72_2(Clone)/CCBFile/72_2_content/CCLabelBMFontv2", "Match 4 to break open the barrels in a row!", 20f);
@@ -138,7 +138,7 @@ namespace GallaRia.AllFeatures
 
             yield return Interact.SwipeCell(4, 6, Interact.SwipeCellClass.SwipeDirection.Down);
 
-            yield return GameplayPauseQuiteClose(setResolution: true, checkMissingRef: true);
+            yield return GameplayPauseQuiteClose(true, true);
             yield return Wait.Seconds(1);
             Interact.SaveFPS("Gameplay_GameSpecificPieces_BarrelsFruit_C26277_check enchant Barrels to break them tutorial on level 72");
         }
@@ -155,7 +155,7 @@ namespace GallaRia.AllFeatures
             yield return MapLevelClick(101);
             yield return StartLevel();
 
-            yield return Wait.ObjectEnabled("UITutorial/101_1(Clone)/CCBFile/101_1_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/101_1(Clone)/CCBFile/101_1_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/101_1(Clone)/CCBFile/101_1_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/101_1(Clone)/CCBFile/101_1_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/101_1(Clone)/CCBFile/101_1_content/CCLabelBMFontv2", "Make a match next to a rainbow jar to fill it with charms!", 20f);
@@ -170,7 +170,7 @@ namespace GallaRia.AllFeatures
 
             yield return Interact.SwipeCell(4, 7, Interact.SwipeCellClass.SwipeDirection.Down);
 
-            yield return Wait.ObjectEnabled("UITutorial/101_2(Clone)/CCBFile/101_2_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/101_2(Clone)/CCBFile/101_2_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/101_2(Clone)/CCBFile/101_2_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/101_2(Clone)/CCBFile/101_2_content/overlay_square", 20f);
             // This check expects exactly three charms from the previous swipe and three plus
@@ -182,7 +182,7 @@ namespace GallaRia.AllFeatures
             yield return Wait.TextMeshProEquals("UITutorial/101_2(Clone)/CCBFile/101_2_content/btn/Btn_Ok_Ftf/CCLabelBMFontv2", "Ok", 20f);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/101_2(Clone)/CCBFile/101_2_content/btn/Btn_Ok_Ftf");
 
-            yield return Wait.ObjectEnabled("UITutorial/101_3(Clone)/CCBFile/101_3_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/101_3(Clone)/CCBFile/101_3_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/101_3(Clone)/CCBFile/101_3_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/101_3(Clone)/CCBFile/101_3_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/101_3(Clone)/CCBFile/101_3_content/CCLabelBMFontv2", "Charms that fill rainbow jars do not get collected.", 20f);
@@ -190,7 +190,7 @@ namespace GallaRia.AllFeatures
             yield return Wait.TextMeshProEquals("UITutorial/101_3(Clone)/CCBFile/101_3_content/btn/Btn_Ok_Ftf/CCLabelBMFontv2", "Ok", 20f);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/101_3(Clone)/CCBFile/101_3_content/btn/Btn_Ok_Ftf");
 
-            yield return Wait.ObjectEnabled("UITutorial/101_4(Clone)/CCBFile/101_4_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/101_4(Clone)/CCBFile/101_4_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/101_4(Clone)/CCBFile/101_4_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/101_4(Clone)/CCBFile/101_4_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/101_4(Clone)/CCBFile/101_4_content/CCLabelBMFontv2", "Fill rainbow jars and collect charms to pass the level!", 20f);
@@ -199,7 +199,7 @@ namespace GallaRia.AllFeatures
             yield return Wait.TextMeshProEquals("UITutorial/101_4(Clone)/CCBFile/101_4_content/btn/Btn_Ok_Ftf/CCLabelBMFontv2", "Ok", 20f);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/101_4(Clone)/CCBFile/101_4_content/btn/Btn_Ok_Ftf");
 
-            yield return GameplayPauseQuiteClose(setResolution: true, checkMissingRef: true);
+            yield return GameplayPauseQuiteClose(true, true);
             yield return Wait.Seconds(1);
             Interact.SaveFPS("Gameplay_GameSpecificPieces_RainbowJar_C26276_check Rainbow Jars tutorial on level 101");
         }
@@ -217,7 +217,7 @@ namespace GallaRia.AllFeatures
             yield return StartLevel();
 
             // Intro seq: "Match beans on plots to grow sprouts!"
-            yield return Wait.ObjectEnabled("UITutorial/131_1(Clone)/CCBFile/131_1_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/131_1(Clone)/CCBFile/131_1_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/131_1(Clone)/CCBFile/131_1_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/131_1(Clone)/CCBFile/131_1_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/131_1(Clone)/CCBFile/131_1_content/CCLabelBMFontv2", "Match beans on plots to grow sprouts!", 20f);
@@ -233,7 +233,7 @@ namespace GallaRia.AllFeatures
             yield return Interact.SwipeCell(4, 5, Interact.SwipeCellClass.SwipeDirection.Top);
 
             // After grow: "You matched a bean on a plot to grow 1 sprout!"
-            yield return Wait.ObjectEnabled("UITutorial/131_2(Clone)/CCBFile/131_2_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/131_2(Clone)/CCBFile/131_2_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/131_2(Clone)/CCBFile/131_2_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/131_2(Clone)/CCBFile/131_2_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/131_2(Clone)/CCBFile/131_2_content/CCLabelBMFontv2", "You matched a bean on a plot to grow 1 sprout!", 20f);
@@ -242,7 +242,7 @@ namespace GallaRia.AllFeatures
             yield return Wait.TextMeshProEquals("UITutorial/131_2(Clone)/CCBFile/131_2_content/btn/Btn_Ok_Ftf/CCLabelBMFontv2", "Ok", 20f);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/131_2(Clone)/CCBFile/131_2_content/btn/Btn_Ok_Ftf");
 
-            yield return Wait.ObjectEnabled("UITutorial/131_3(Clone)/CCBFile/131_3_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/131_3(Clone)/CCBFile/131_3_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/131_3(Clone)/CCBFile/131_3_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/131_3(Clone)/CCBFile/131_3_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/131_3(Clone)/CCBFile/131_3_content/CCLabelBMFontv2", "Match beans on more plots to grow more sprouts!", 20f);
@@ -258,7 +258,7 @@ namespace GallaRia.AllFeatures
             yield return Interact.SwipeCell(6, 7, Interact.SwipeCellClass.SwipeDirection.Down);
 
             // Final tutorial: "Collect charms and grow sprouts to pass the level!"
-            yield return Wait.ObjectEnabled("UITutorial/131_4(Clone)/CCBFile/131_4_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, invertWait: false);
+            yield return Wait.ObjectEnabled("UITutorial/131_4(Clone)/CCBFile/131_4_content/speech bubble/SpeechBubble/speech bubble/FtfSpeechBubble", 20f, ignoreTimeScale: false);
             yield return Wait.ObjectEnabled("UITutorial/131_4(Clone)/CCBFile/131_4_content/speech bubble/SpeechBubble/avatar_king", 20f);
             yield return Wait.ObjectEnabled("UITutorial/131_4(Clone)/CCBFile/131_4_content/overlay_square", 20f);
             yield return Wait.TextMeshProEquals("UITutorial/131_4(Clone)/CCBFile/131_4_content/CCLabelBMFontv2", "Collect charms and grow sprouts to pass the level!", 20f);
@@ -267,7 +267,7 @@ namespace GallaRia.AllFeatures
             yield return Wait.TextMeshProEquals("UITutorial/131_4(Clone)/CCBFile/131_4_content/btn/Btn_Ok_Ftf/CCLabelBMFontv2", "Ok", 20f);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/131_4(Clone)/CCBFile/131_4_content/btn/Btn_Ok_Ftf");
 
-            yield return GameplayPauseQuiteClose(setResolution: true, checkMissingRef: true);
+            yield return GameplayPauseQuiteClose(true, true);
             yield return Wait.Seconds(1);
             Interact.SaveFPS("Gameplay_GameSpecificPieces_BeanPlotsSprouts_C26275_check Bean Plots & Sprouts tutorial on level 131");
         }

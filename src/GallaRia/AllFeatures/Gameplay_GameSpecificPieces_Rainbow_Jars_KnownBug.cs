@@ -5,7 +5,6 @@ using UITestTools = SyleRex.UITestTools;
 using Check=SyleRex.UITestTools.Check;
 using Wait=SyleRex.UITestTools.Wait;
 using Random=UnityEngine.Random;
-using Console=SyleRex.UITestTools.Console;
 using System;
 
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using SyleRex.UITestTools;
-using FileUtility = SyleRex.UITestTools.FileUtility;
 using static Level;
 using static SyleRex.UITestTools.Interact.SwipeCellClass;
 
@@ -25,10 +24,10 @@ namespace GallaRia.AllFeatures {
 			Interact.ResetFPS();
 			Interact.ReplaceGameAssistant();
 			Check.SetRandomSeed(147);
-			yield return Interact.UpdateProgress(30, scoreCreationType:Interact.UpdateProgressClass.ScoreCreationType.Random);
+			yield return Interact.UpdateProgress(30, scoreType:Interact.UpdateProgressClass.ScoreCreationType.Random);
 			//select level
 			yield return Interact.SetBoostersAmount(Boost.Type.IGBSuperCharmStar, 11);
-			yield return Interact.MoveCameraToLevel(12, offset: 30, selectLinkedLevel: false);
+			yield return Interact.MoveCameraToLevel(12);
 			yield return StartLevel();
 			yield return Interact.SwipeCell(6, 3, SwipeDirection.Top);
 			// A torch counts as lit once its FlameTongues object is enabled. Every torch check
@@ -53,7 +52,7 @@ namespace GallaRia.AllFeatures {
 			yield return StartLevel();
 			yield return Interact.SwipeCell(4, 8, SwipeDirection.Right);
 			yield return Wait.ObjectEnabled("Slots/Slot_7x7/Torch_7x7/CCBFile/FlameTongues");
-			yield return GameplayPauseQuiteClose(showMap: true, checkProgress: true);
+			yield return GameplayPauseQuiteClose(true, true);
 
 			//check ENCHANTED piece triggers lighting range-5x5
 			Check.SetRandomSeed(134);
@@ -69,7 +68,7 @@ namespace GallaRia.AllFeatures {
 			yield return StartLevel();
 			yield return Interact.SwipeCell(4, 4, SwipeDirection.Right);
 			yield return Wait.ObjectEnabled("Slots/Slot_5x4/Torch_5x4/CCBFile/FlameTongues");
-			yield return GameplayPauseQuiteClose(showMap: true, checkProgress: true);
+			yield return GameplayPauseQuiteClose(true, true);
 			
 			//TARGET piece lights Torches marked as targeted
 			Interact.SetHearts(5);	// reset hearts and levels
@@ -204,7 +203,7 @@ namespace GallaRia.AllFeatures {
 			yield return Interact.SwipeCell(2, 5, SwipeDirection.Right);
 			yield return Wait.ObjectEnabled("Slots/Slot_3x5/Torch_3x5/CCBFile/FlameTongues", 10);
 			yield return Wait.ObjectEnabled("Slots/Slot_4x5/Torch_4x5/CCBFile/FlameTongues", 10);
-			yield return GameplayPauseQuiteClose(showMap: true, checkProgress: true);
+			yield return GameplayPauseQuiteClose(true, true);
 			
 			// This waits a second after the final Close so that the saved FPS data is taken after
 			// it.

@@ -36,11 +36,11 @@ namespace GallaRia.AllFeatures
 
             yield return Wait.Seconds(2);
 
-            yield return Interact.SwipeCell(4, 7, Interact.SwipeCellClass.SwipeDirection.Down, true, refreshSize: 1);
+            yield return Interact.SwipeCell(4, 7, Interact.SwipeCellClass.SwipeDirection.Down, true, delayAfterSwipe: 1);
             // Each tutorial step opened by a swipe has to be dismissed before the next swipe can
             // be made.
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/1_2(Clone)/CCBFile/1_2_content/btn/Btn_Ok_Ftf");
-            yield return Interact.SwipeCell(6, 5, Interact.SwipeCellClass.SwipeDirection.Right, true, refreshSize: 1);
+            yield return Interact.SwipeCell(6, 5, Interact.SwipeCellClass.SwipeDirection.Right, true, delayAfterSwipe: 1);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/1_4(Clone)/CCBFile/1_4_content/btn/Btn_Ok_Ftf");
 
 
@@ -67,9 +67,9 @@ namespace GallaRia.AllFeatures
 
             yield return Wait.Seconds(2);
 
-            yield return Interact.SwipeCell(4, 7, Interact.SwipeCellClass.SwipeDirection.Down, true, refreshSize: 1);
+            yield return Interact.SwipeCell(4, 7, Interact.SwipeCellClass.SwipeDirection.Down, true, delayAfterSwipe: 1);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/1_2(Clone)/CCBFile/1_2_content/btn/Btn_Ok_Ftf");
-            yield return Interact.SwipeCell(6, 5, Interact.SwipeCellClass.SwipeDirection.Right, true, refreshSize: 1);
+            yield return Interact.SwipeCell(6, 5, Interact.SwipeCellClass.SwipeDirection.Right, true, delayAfterSwipe: 1);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/1_4(Clone)/CCBFile/1_4_content/btn/Btn_Ok_Ftf");
 
 
@@ -194,9 +194,9 @@ namespace GallaRia.AllFeatures
             yield return MapLevelClick(2);
             yield return StartLevel();
 
-            yield return Interact.SwipeCell(4, 7, Interact.SwipeCellClass.SwipeDirection.Down, true, refreshSize: 1);
+            yield return Interact.SwipeCell(4, 7, Interact.SwipeCellClass.SwipeDirection.Down, true, delayAfterSwipe: 1);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/2_2(Clone)/CCBFile/2_2_content/btn/Btn_Ok_Ftf");
-            yield return Interact.SwipeCell(3, 5, Interact.SwipeCellClass.SwipeDirection.Top, true, refreshSize: 1);
+            yield return Interact.SwipeCell(3, 5, Interact.SwipeCellClass.SwipeDirection.Top, true, delayAfterSwipe: 1);
 
 
             yield return Interact.CompleteLevelAfterSeconds(3, 3, 5);

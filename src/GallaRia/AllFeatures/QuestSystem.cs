@@ -832,7 +832,7 @@ namespace GallaRia.AllFeatures {
             Interact.CenterCameraToLevel (101);
             yield return Interact.ObsoleteWaitClickAndDelay (btn_questOpen);
             yield return Wait.ObjectEnabled ("UI/QuestDialog/backbox_dialog_green");
-            yield return Interact.ScrollToPosition ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 5", posY:-0.2f);
+            yield return Interact.ScrollToPosition ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 5", verticalPosition:-0.2f);
             Check.CheckEnabled("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 5/icons/QuestIcons/quest_icon_generic");
             Check.TextMeshProEquals ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 5/CCLabelBMFontv2", "Reach 30 Total Stars in Levels 1-10!");
             Check.CheckEnabled("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 5/rewards icons/QuestTile_RewardsIcons/icon_gold");
@@ -1165,14 +1165,14 @@ namespace GallaRia.AllFeatures {
             Check.TextMeshProEquals ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 4/CCLabelBMFontv2", "Pass Level 101");
             // The list is scrolled in steps so each group of lower tiles is in view when its title
             // is read. It is then scrolled back with posY 1 before QuestTile 1 is claimed.
-            yield return Interact.ScrollToPosition ("UI/QuestDialog/scroll_area", posY:0.3f);
+            yield return Interact.ScrollToPosition ("UI/QuestDialog/scroll_area", verticalPosition:0.3f);
             Check.TextMeshProEquals ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 5/CCLabelBMFontv2", "Daily Challenge: Level \\d{1,3}", true);
             Check.TextMeshProEquals ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 6/CCLabelBMFontv2", "Daily Collection: Collect 400 Beans");
             Check.TextMeshProEquals ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 7/CCLabelBMFontv2", "Harvest Your Cherry Tree 5 Times");
-            yield return Interact.ScrollToPosition ("UI/QuestDialog/scroll_area", posY:-0.1f);
+            yield return Interact.ScrollToPosition ("UI/QuestDialog/scroll_area", verticalPosition:-0.1f);
             Check.TextMeshProEquals ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 8/CCLabelBMFontv2", "Give 20 Lives to Friends!");
             Check.TextMeshProEquals ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 9/CCLabelBMFontv2", "Reach 30 Total Stars in Levels 1-10!");
-            yield return Interact.ScrollToPosition ("UI/QuestDialog/scroll_area", posY:1);
+            yield return Interact.ScrollToPosition ("UI/QuestDialog/scroll_area", verticalPosition:1);
             yield return Interact.ObsoleteWaitClickAndDelay ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 1/btn_claim/Btn_Quests_Claim(Clone)");
             yield return Interact.ObsoleteWaitClickAndDelay ("UI/QuestDialog/scroll_area/Viewport/Content/QuestTile 4/btn_go/Btn_Quests_Ok(Clone)");
             yield return StartLevel ();
@@ -1433,7 +1433,7 @@ namespace GallaRia.AllFeatures {
             Check.TextMeshProEquals ("UI/QuestDialog/CCLabelBMFontv2_1", "90");
             yield return Interact.ObsoleteWaitClickAndDelay ("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Appear/BtnClaim/BtnClaim");
             // The box explosion burst must start within 10 seconds of the claim.
-            Check.AnimatorStateStarted("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Anim/explosion/BoxExplosion","BoxExplosion-Burst",time:10);
+            Check.AnimatorStateStarted("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Anim/explosion/BoxExplosion","BoxExplosion-Burst",timeout:10);
             yield return Wait.ObjectEnabled("UI/RewardPopup/PopupContents/LayoutItemsTop/Title",10);
             Check.TextMeshProEquals ("UI/RewardPopup/PopupContents/LayoutItemsTop/Title", "YOU GOT");
             yield return Wait.ObjectEnabled ("UI/RewardPopup/PopupContents/RewardRow0/RewardPopupItem(Clone)/RewardContainer/IconLives");
@@ -1442,7 +1442,7 @@ namespace GallaRia.AllFeatures {
             yield return Interact.ObsoleteWaitClickAndDelay ("UI/BuyFancyBoxDialog/Dialog/btn_buy_box_fancy/Btn_Quests_BuyBox");
             Check.TextMeshProEquals ("UI/QuestDialog/CCLabelBMFontv2_1", "70");
             yield return Interact.ObsoleteWaitClickAndDelay ("UI/PrizeBoxBuyFancyBox/FancyBox_PrizeBox_Appear/BtnClaim/BtnClaim");
-            Check.AnimatorStateStarted("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Anim/explosion/BoxExplosion","BoxExplosion-Burst",time:10);
+            Check.AnimatorStateStarted("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Anim/explosion/BoxExplosion","BoxExplosion-Burst",timeout:10);
             yield return Wait.ObjectEnabled("UI/RewardPopup/PopupContents/LayoutItemsTop/Title",10);
             Check.TextMeshProEquals ("UI/RewardPopup/PopupContents/LayoutItemsTop/Title", "YOU GOT");
             yield return Wait.ObjectEnabled ("UI/RewardPopup/PopupContents/RewardRow0/RewardPopupItem(Clone)/RewardContainer/IconLives");

@@ -590,7 +590,7 @@ namespace SyleRex.UITestTools
         }
 
         [ShowInEditor(typeof(CompleteLevel), "Game Board/Complete Level")]
-        public static IEnumerator CompleteLevelAfterSeconds(int stars, float seconds, float timeout = 5f, bool ignoreTimeScale = false)
+        public static IEnumerator CompleteLevelAfterSeconds(int stars = 3, float seconds = 5f, float timeout = 5f, bool ignoreTimeScale = false)
         {
             yield return Wait.Seconds(seconds);
 
@@ -624,11 +624,11 @@ namespace SyleRex.UITestTools
                 // counts added below make up the rest.
                 SessionAssistant.main.movesCount = 0;
 
-                // Used when the progression type is neither Normal nor LimitedTimeEvent.
-                int scoreToUse = 100000;
+                // Used when the progression type is neither MainMap nor LimitedTimeEvent.
+                float scoreToUse = 100000;
 
                 // simulate score for normal level
-                if (Level.CurrentProgressionType == ProgressionType.Normal)
+                if (Level.CurrentProgressionType == ProgressionType.MainMap)
                 {
                     // Any starCount other than 1 or 2, including 0, takes the third-star score.
                     if (starCount == 1)
@@ -699,7 +699,7 @@ namespace SyleRex.UITestTools
         }
 
         [ShowInEditor(typeof(FailLevelClass), "Game Board/Fail Level")]
-        public static IEnumerator FailLevelAfterSeconds(float seconds)
+        public static IEnumerator FailLevelAfterSeconds(float seconds = 5f)
         {
             yield return Wait.Seconds(seconds);
             if (SessionAssistant.main.isPlaying)
@@ -832,7 +832,7 @@ namespace SyleRex.UITestTools
         }
 
         [ShowInEditor(typeof(PlaceCaptureBombClass), "Game Board/Capture Bomb Place")]
-        public static IEnumerator PlaceCaptureBomb(int x, int y, float timeout, float delay)
+        public static IEnumerator PlaceCaptureBomb(int x, int y, float timeout = 2f, float delay = 1f)
         {
             var bomb = UnityEngine.Object.FindObjectOfType<IGBCaptureBomb>();
             if (bomb == null)
@@ -871,7 +871,7 @@ namespace SyleRex.UITestTools
         }
 
         [ShowInEditor(typeof(ApplyIGBBoosterArrowClass), "Game Board/Apply Arrow")]
-        public static IEnumerator ApplyIGBArrow(int x, int y, float timeout, float delay)
+        public static IEnumerator ApplyIGBArrow(int x, int y, float timeout = 2f, float delay = 1f)
         {
             yield return ApplyIGBBoosterClass.ApplyBooster(x, y, Boost.Type.IGBArrow, timeout);
             yield return Wait.GameFieldAnimationComplete();
@@ -903,7 +903,7 @@ namespace SyleRex.UITestTools
         }
 
         [ShowInEditor(typeof(ApplyIGBBoosterCharmBombClass), "Game Board/Apply Charm Bomb")]
-        public static IEnumerator ApplyIGBCharmBomb(int x, int y, float timeout, float delay)
+        public static IEnumerator ApplyIGBCharmBomb(int x, int y, float timeout = 2f, float delay = 1f)
         {
             yield return ApplyIGBBoosterClass.ApplyBooster(x, y, Boost.Type.IGBCharmBomb, timeout);
             yield return Wait.GameFieldAnimationComplete();
@@ -935,7 +935,7 @@ namespace SyleRex.UITestTools
         }
 
         [ShowInEditor(typeof(ApplyIGBBoosterCharmStarClass), "Game Board/Apply Super Charm Star")]
-        public static IEnumerator ApplyIGBSuperCharmStar(int x, int y, float timeout, float delay)
+        public static IEnumerator ApplyIGBSuperCharmStar(int x, int y, float timeout = 2f, float delay = 1f)
         {
             // Unlike the arrow and charm bomb actions, only the delay is waited after this
             // booster.
@@ -1145,7 +1145,7 @@ namespace SyleRex.UITestTools
             MonoSingleton<ApiManager>.Instance.SetScoresToZero();
             for (var i = 1; i < level; ++i)
             {
-                var score = 100;
+                float score = 100;
                 var starsCount = 1;
 
                 switch (scoreType)
@@ -1187,7 +1187,7 @@ namespace SyleRex.UITestTools
                     score = 1000;
                 }
 
-                UserData.SetScore(i, score, starsCount);
+                UserData.SetScore(i, (int)score, starsCount);
             }
 
             // Saves first, then notifies listeners and refreshes booster tutorial and initial
@@ -1280,7 +1280,7 @@ namespace SyleRex.UITestTools
         }
 
         [ShowInEditor(typeof(MapLevelButtonWaitDelayAndClick), "Map Button Click", true)]
-        public static IEnumerator MapButtonWaitDelayAndClick(string path, float delay, float timeout, bool ignoreTimeScale = false)
+        public static IEnumerator MapButtonWaitDelayAndClick(string path, float delay = 1f, float timeout = 30f, bool ignoreTimeScale = false)
         {
             // MapLevelButtonWaitDelayAndClick.IsAvailable checks that OnTouchUp takes no
             // parameters and returns IEnumerator, which the cast below relies on.
@@ -1806,6 +1806,94 @@ namespace SyleRex.UITestTools
             public override AbstractGenerator CreateGenerator(GameObject go)
             {
                 return VoidMethod.Enum(CollectionType.Bean);
+            }
+        }
+
+        [ShowInEditor(typeof(SetCollectionQuestTargetClass), "Quests/Daily Collection Target")]
+        public static void SetCollectionQuestTarget(CollectionType collection)
+        {
+            // The daily collection quest keeps the kind of charm to collect in special_data.
+            ChangeActiveQuests(QuestType.DailyCollection, quest => quest.special_data = (int)collection);
+        }
+
+        private class SetQuestCountClass : ShowHelperBase
+        {
+            public override AbstractGenerator CreateGenerator(GameObject go)
+            {
+                return VoidMethod.Int(0);
+            }
+        }
+
+        [ShowInEditor(typeof(SetQuestCountClass), "Quests/Daily Collection Count")]
+        public static void SetDailyCollectionQuest(int count)
+        {
+            ChangeActiveQuests(QuestType.DailyCollection, quest => quest.current_count = count);
+        }
+
+        [ShowInEditor(typeof(SetQuestCountClass), "Quests/Send Lives Count")]
+        public static void SendLivesQuestProgress(int count)
+        {
+            ChangeActiveQuests(QuestType.SendLives, quest => quest.current_count = count);
+        }
+
+        /// <summary>
+        /// Changes the player's active quests of that type, of which there are none while the
+        /// quest system is locked, and reloads the quests.
+        /// </summary>
+        private static void ChangeActiveQuests(QuestType type, Action<UserData.Quest> change)
+        {
+            foreach (var quest in ApiManager.Instance.UserData.active_quests.Where(quest => quest.type == (int)type))
+            {
+                change(quest);
+            }
+            RefreshAllQuests();
+        }
+
+        private class RefreshAllQuestsClass : ShowHelperBase
+        {
+            public override AbstractGenerator CreateGenerator(GameObject go)
+            {
+                return VoidMethod;
+            }
+
+            public override bool IsAvailable(GameObject go)
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Reloads the quests from the player's profile.
+        /// </summary>
+        [ShowInEditor(typeof(RefreshAllQuestsClass), "Quests/Refresh All")]
+        public static void RefreshAllQuests()
+        {
+            MonoSingleton<QM>.Instance.Init();
+        }
+
+        private class SetQuestTutorialDisplayedClass : ShowHelperBase
+        {
+            public override AbstractGenerator CreateGenerator(GameObject go)
+            {
+                return VoidMethod.Bool(false);
+            }
+        }
+
+        [ShowInEditor(typeof(SetQuestTutorialDisplayedClass), "Quests/Quest Tutorial")]
+        public static void SetQuestTutorialDisplayed(bool displayed)
+        {
+            Game3Utility.SetIsQuestTutorialDisplayed(displayed);
+        }
+
+        /// <summary>
+        /// Facebook login states that the tests expect before and after a login.
+        /// </summary>
+        public static class SaveLoginStatusClass
+        {
+            public enum LoginStatus
+            {
+                LoggedOut,
+                LoggedIn
             }
         }
 
@@ -2354,7 +2442,7 @@ namespace SyleRex.UITestTools
 
         [Obsolete]
         [ShowInEditor(typeof(ObsoleteButtonWaitClickAndDelay), "Click, Tap/Obsolete Wait, Click And Delay")]
-        public static IEnumerator ObsoleteWaitClickAndDelay(string path, float delay, float timeout)
+        public static IEnumerator ObsoleteWaitClickAndDelay(string path, float delay = 2f, float timeout = 30f)
         {
             // The older variant always waits one second first and clicks before the delay;
             // WaitDelayAndClick delays before clicking.
@@ -2388,7 +2476,7 @@ namespace SyleRex.UITestTools
         }
 
         [ShowInEditor(typeof(ButtonWaitDelayAndClick), "Click, Tap/Wait, Delay and Click", true)]
-        public static IEnumerator WaitDelayAndClick(string path, float delay, float timeout)
+        public static IEnumerator WaitDelayAndClick(string path, float delay = 1f, float timeout = 20f)
         {
             yield return Wait.ObjectEnableAndInteractibleIfButton(path, timeout);
         
@@ -2400,7 +2488,7 @@ namespace SyleRex.UITestTools
 
         [Obsolete]
         [ShowInEditor(typeof(ObsoleteButtonWaitClickAndDelay), "Click, Tap/Obsolete Wait, Click And Delay if Possible")]
-        public static IEnumerator ObsoleteWaitClickAndDelayIfPossible(string path, float delay, float timeout)
+        public static IEnumerator ObsoleteWaitClickAndDelayIfPossible(string path, float delay = 2f, float timeout = 30f)
         {
             yield return new WaitForSeconds(1f);
 
@@ -2642,7 +2730,7 @@ namespace SyleRex.UITestTools
         /// position moves linearly over animationDuration in scaled time and is then set exactly.
         /// </summary>
         [ShowInEditor(typeof(ScrollToPositionClass), "Click, Tap/Scroll To Position")]
-        public static IEnumerator ScrollToPosition(string path, float horizontalPosition, float verticalPosition, float animationDuration = 1f, float timeout = 2f, bool ignoreTimeScale = false)
+        public static IEnumerator ScrollToPosition(string path, float horizontalPosition = 0f, float verticalPosition = 0f, float animationDuration = 1f, float timeout = 2f, bool ignoreTimeScale = false)
         {
             GameObject go = UITestUtils.FindEnabledGameObjectByPath(path);
 
