@@ -41,6 +41,25 @@ namespace SyleRex.TG.Bundles.Flow
         private readonly Dictionary<long, RuntimeFlow> currentFlows;
         private bool isProcessingStarted;
 
+        public FlowsController(TraitsController traits, ExpressionExecutor executor, FileStorageController fileStorageController, Version appVersion)
+            : base(TGFilesPaths.User.Flow, true)
+        {
+            new ClassDependency(typeof(TGFlows)).Inject(this);
+            traitsController = traits;
+            expressionExecutor = executor;
+            this.fileStorageController = fileStorageController;
+            currentFlows = new Dictionary<long, RuntimeFlow>();
+            flowTerminatedDuringInitExecutor = new SafeApiMethodExecutor<long, TerminationArgs>(typeof(TGFlows), "RaiseFlowTerminatedDuringInit");
+            availabilityEvaluator = new FlowAvailabilityEvaluator(traits, settings.Analytics, appVersion, executor);
+            loader = new FlowLocalFileLoader(settings.AppIdString, fileStorageController);
+            downloader = new FlowDownloader(fileStorageController, GetItemsToLoad);
+            Load(new FlowControllerState(), true);
+            traits.OnTraitChanged += TraitChanged;
+            var ids = new List<long>(State.FlowData.Keys);
+            ids.AddRange(downloader.CheckDownloadedFlows().Where(id => !ids.Contains(id)));
+            InitialLoad(ids);
+        }
+
         /// <summary>
         /// Only active flows have a running machine whose current node must be copied into
         /// serialized data before saving.
@@ -116,10 +135,10 @@ namespace SyleRex.TG.Bundles.Flow
                 FlowModel loaded = null;
                 List<Downloader.ManifestFile> validFiles = null;
                 var result = loader.LoadBundle(id, ref loaded, ref validFiles);
-                if (result != BundleLoadResult.Loaded)
+                if (result != BundleLoadingResult.Success)
                 {
                     result = loader.TryRestoreFromOld(id, ref loaded, ref validFiles);
-                    if (result != BundleLoadResult.Loaded)
+                    if (result != BundleLoadingResult.Success)
                     {
                         //remove from controller if it was active. Not affected if not active and absent to prevent purchases in active state reset
                         if (serializedData.StateEnum == FlowStateEnum.Active)
@@ -222,11 +241,11 @@ namespace SyleRex.TG.Bundles.Flow
                 }
 
                 var result = loader.LoadBundle(id, ref loaded, ref validFiles);
-                if (result != BundleLoadResult.Loaded)
+                if (result != BundleLoadingResult.Success)
                 {
                     //try load old only if availible
                     result = loader.TryRestoreFromOld(id, ref loaded, ref validFiles);
-                    if (result != BundleLoadResult.Loaded)
+                    if (result != BundleLoadingResult.Success)
                         continue;
                 }
 

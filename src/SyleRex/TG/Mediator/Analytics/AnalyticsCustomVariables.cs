@@ -6,11 +6,11 @@ namespace SyleRex.TG.Mediator.Analytics
 {
     /// <summary>
     /// The game's values of one analytics event: each by its name (as flows read it, under the
-    /// "event" prefix) and the event column it is sent in. Values without a value are left out.
+    /// "$event" prefix) and the event column it is sent in. Values without a value are left out.
     /// </summary>
     public class AnalyticsCustomVariables : IVariablesStorage
     {
-        public const string PREFIX = "event";
+        public const string PREFIX = "$event";
 
         private readonly Dictionary<string, AbstractVariable> byName = new Dictionary<string, AbstractVariable>();
         private readonly Dictionary<string, AbstractVariable> byColumn = new Dictionary<string, AbstractVariable>();
