@@ -6,18 +6,16 @@ using Newtonsoft.Json.Linq;
 using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.Bundles.Downloader;
 using SyleRex.TG.Bundles.Experiments;
-using SyleRex.TG.Bundles.Experiments.API;
-using SyleRex.TG.Bundles.Utils;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Utils;
-using TGClient.Core.Utils;
 using SyleRex.TG.General;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
+using IRT.Extensions;
 using SyleRex.TG.Bundles.Evaluator;
 
 
