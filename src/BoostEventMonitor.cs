@@ -1,6 +1,6 @@
 /// <summary>
-/// Analytics event sent when the player spends a boost on a level: the boost's balance change is
-/// -1.
+/// Analytics event of a boost's balance change: one spent on a level (-1), or some bought for
+/// gold.
 /// </summary>
 public class BoostEventMonitor : CharmKingEventMonitor<BoostEventMonitor.BoostEventArgs>
 {
@@ -14,8 +14,10 @@ public class BoostEventMonitor : CharmKingEventMonitor<BoostEventMonitor.BoostEv
 		base.Setup(pars);
 
 		AddCommonLevelData();
-		AddBoostData(EventArgs.BoostType, -1);
-		ActionType = CharmKingEventMonitor.EventActionType.Consume;
+		AddBoostData(EventArgs.BoostType, EventArgs.Amount);
+		if (EventArgs.Price > 0)
+			GoldChange = -EventArgs.Price;
+		ActionType = EventArgs.ActionType;
 
 		_analyticsAssistant.DispatchMonitor(this);
 	}
@@ -27,10 +29,18 @@ public class BoostEventMonitor : CharmKingEventMonitor<BoostEventMonitor.BoostEv
 		}
 
 		public Boost.Type BoostType { get; private set; }
+		public EventActionType ActionType { get; private set; }
+		public int Amount { get; private set; }
+		public int Price { get; private set; }
 
 		public static BoostEventArgs Create(Boost.Type boost)
 		{
-			return new BoostEventArgs { BoostType = boost };
+			return Create(EventActionType.Consume, boost, -1, 0);
+		}
+
+		public static BoostEventArgs Create(EventActionType actionType, Boost.Type boost, int amount, int price)
+		{
+			return new BoostEventArgs { ActionType = actionType, BoostType = boost, Amount = amount, Price = price };
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using Eos.Logging;
 
 /// <summary>
 /// Base for monitors that need one typed argument object. The first Setup parameter must be a T and

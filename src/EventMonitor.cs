@@ -46,26 +46,43 @@ public abstract class EventMonitor : ScriptableObject
 
     protected void Add(string key, bool value)
     {
+        IntegerData.Add(new KeyValuePair<string, int?>(key, value ? 1 : 0));
     }
 
     protected void Add(string key, int value)
     {
+        IntegerData.Add(new KeyValuePair<string, int?>(key, value));
     }
 
     protected void Add(string key, string value)
     {
+        StringData.Add(new KeyValuePair<string, string>(key, value));
     }
 
     protected void Add(string key, float value)
     {
+        FloatData.Add(new KeyValuePair<string, float?>(key, value));
     }
 
+    /// <summary>
+    /// Files the value by its type: whole numbers and bools as integers, other numbers as floats,
+    /// dates as dates, anything else (and null) as text.
+    /// </summary>
     protected void Add(string key, object value = null)
     {
+        if (value is bool || value is int || value is long || value is short || value is byte)
+            IntegerData.Add(new KeyValuePair<string, int?>(key, value is bool ? ((bool)value ? 1 : 0) : (int)Convert.ToInt64(value)));
+        else if (value is float || value is double || value is decimal)
+            FloatData.Add(new KeyValuePair<string, float?>(key, Convert.ToSingle(value)));
+        else if (value is DateTime)
+            DateTimeData.Add(new KeyValuePair<string, DateTime?>(key, (DateTime)value));
+        else
+            StringData.Add(new KeyValuePair<string, string>(key, value == null ? null : value.ToString()));
     }
 
     protected void Add(string key, DateTime value)
     {
+        DateTimeData.Add(new KeyValuePair<string, DateTime?>(key, value));
     }
 
     /// <summary>

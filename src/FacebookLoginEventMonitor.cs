@@ -103,7 +103,7 @@ public class FacebookLoginEventMonitor : CharmKingEventMonitor<FacebookLoginEven
         }
         else
         {
-            Eos.Logging.Log.Error("Unable to parse response from Facebook");
+            Log.Error("Unable to parse response from Facebook");
         }
     }
 

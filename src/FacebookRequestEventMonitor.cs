@@ -1,5 +1,4 @@
 using System;
-using Eos.Logging;
 using static SyleRex.TG.TGTraits;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Eos.Logging;
 
 public class FtueEventMonitor : CharmKingEventMonitor<FtueEventMonitor.FtueEventArgs>
 {

@@ -51,7 +51,7 @@ public class TopScoresAreaTile : EnhancedScrollerCellView
         Score.text = GetScoreString();        
         // dataIndex counts from zero, so the first row shows 1.
         Number.text = (dataIndex+1).ToString();
-        bool isMe = MonoService<FacebookAssistant.FacebookAssistant>.Instance.Me.FacebookId == data.FacebookId;        
+        bool isMe = MonoService<FacebookAssistant>.Instance.Me.FacebookId == data.FacebookId;        
         Name.text = isMe ? CkLocalizationManager.YouTerm : data.FirstName;
 
         // No heart on the player's own row, nor for friends excluded from life gifts.

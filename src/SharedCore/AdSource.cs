@@ -9,6 +9,7 @@ namespace SharedCore {
     level_pass_offer,
     treasure_hunt_dig,
     out_of_lives,
-    map_offer
+    map_offer,
+    out_of_moves
   }
 }

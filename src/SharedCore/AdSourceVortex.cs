@@ -10,6 +10,7 @@ namespace SharedCore {
     out_of_lives,
     additional_pef_reward,
     bonus_game_event_reward,
-    map_offer
+    map_offer,
+    out_of_moves
   }
 }
