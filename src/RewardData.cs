@@ -240,8 +240,7 @@ public class RewardData {
 	/// </summary>
 	public static RewardType getRewardTypeFromName(string typeName) {
 		typeName = typeName.ToLower();
-		const int max = 247;
-		for (int i = 0; i < max; i++) {
+		for (int i = 0; i < (int)RewardType.TOTAL; i++) {
 			if (typeName == ((RewardType)i).ToString()) {
 				return (RewardType)i;
 			}
