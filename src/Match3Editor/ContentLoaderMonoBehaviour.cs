@@ -3,11 +3,11 @@ using UnityEngine;
 
 namespace Match3Editor
 {
-    /// <summary>
-    /// Hands the level editor the content prefabs (pieces, blockers, ...) of one game.
-    /// </summary>
-    public abstract class ContentLoaderMonoBehaviour : MonoBehaviour
-    {
-        public abstract List<GameObject> GetContents();
-    }
+	/// <summary>
+	/// Hands the editor the content objects of a game.
+	/// </summary>
+	public abstract class ContentLoaderMonoBehaviour : MonoBehaviour
+	{
+		public abstract List<GameObject> GetContents ();
+	}
 }
