@@ -19,7 +19,7 @@ namespace SyleRex.UITestTools
         {
             var names = path.Trim('/').Split('/');
             var rooted = path.StartsWith("/");
-            return Object.FindObjectsOfType<Transform>(true)
+            return Resources.FindObjectsOfTypeAll<Transform>()
                 .Where(transform => EndsWith(transform, names, rooted))
                 .Select(transform => transform.gameObject)
                 .OrderBy(go => go.activeInHierarchy ? 0 : 1);
@@ -44,7 +44,7 @@ namespace SyleRex.UITestTools
 
         public static T FindAnyGameObject<T>() where T : Object
         {
-            return Object.FindObjectsOfType<T>(true).FirstOrDefault();
+            return Resources.FindObjectsOfTypeAll<T>().FirstOrDefault();
         }
 
         public static GameObject FindEnabledGameObjectByPath(string path)
@@ -68,18 +68,19 @@ namespace SyleRex.UITestTools
         /// </summary>
         private static Camera CameraOf(Component component)
         {
-            var canvas = component.GetComponentInParent<Canvas>();
+            var canvas = component.GetComponentsInParent<Canvas>().LastOrDefault();
             if (canvas == null)
             {
                 return Camera.main;
             }
-            canvas = canvas.rootCanvas;
             return canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
         }
 
         public static Vector2 CenterPointOfObject(RectTransform rectTransform)
         {
-            return RectTransformUtility.WorldToScreenPoint(CameraOf(rectTransform), rectTransform.TransformPoint(rectTransform.rect.center));
+            var camera = CameraOf(rectTransform);
+            var center = rectTransform.TransformPoint(rectTransform.rect.center);
+            return camera == null ? (Vector2)center : (Vector2)camera.WorldToScreenPoint(center);
         }
 
         /// <summary>
@@ -125,7 +126,19 @@ namespace SyleRex.UITestTools
                 return null;
             }
             var hit = RaycastTargetsAt(CenterPointOfObject(rectTransform)).FirstOrDefault();
-            return hit == null || hit.transform.IsChildOf(go.transform) || go.transform.IsChildOf(hit.transform) ? null : hit;
+            return hit == null || IsUnder(hit.transform, go.transform) || IsUnder(go.transform, hit.transform) ? null : hit;
+        }
+
+        private static bool IsUnder(Transform transform, Transform ancestor)
+        {
+            for (; transform != null; transform = transform.parent)
+            {
+                if (transform == ancestor)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static IEnumerable<GameObject> RaycastTargetsAt(Vector2 point)
@@ -139,8 +152,8 @@ namespace SyleRex.UITestTools
 
         private static int SortingOrder(Graphic graphic)
         {
-            var canvas = graphic.GetComponentInParent<Canvas>();
-            return canvas ? canvas.rootCanvas.sortingOrder : 0;
+            var canvas = graphic.GetComponentsInParent<Canvas>().LastOrDefault();
+            return canvas ? canvas.sortingOrder : 0;
         }
 
         private static List<int> HierarchyOrder(Transform transform)

@@ -117,7 +117,7 @@ namespace SyleRex.UITestTools
                     return new WaitResults.WaitFailed("object is not enabled: " + path);
                 }
                 var selectable = go.GetComponent<Selectable>();
-                return selectable && !selectable.IsInteractable() ? new WaitResults.WaitFailed("button is not interactable: " + path) : (WaitResults.WaitResult)new WaitResults.WaitSuccess();
+                return selectable && !selectable.interactable ? new WaitResults.WaitFailed("button is not interactable: " + path) : (WaitResults.WaitResult)new WaitResults.WaitSuccess();
             }, timeout, dontFail, ignoreTimeScale);
         }
 
