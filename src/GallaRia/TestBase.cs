@@ -26,8 +26,10 @@ namespace GallaRia
         private const string fbSpinner = "UI/FBInProgress/CCBFile/LoadingSpinnerGetGold/spinner_arrows";
         private const string areYouSure = "UI/SCCareYouSurePopup/Gingerbread_AreYouSure(Clone)";
 
-        protected readonly string map_regions = "Map/Regions";
-        protected readonly string map_region1_button9 = "Map/Regions/Region1/Buttons/9";
+        private const string regions = "Map/Regions";
+
+        protected readonly string map_regions = regions;
+        protected readonly string map_region1_button9 = regions + "/Region1/Buttons/9";
 
         protected readonly string ui_livesIcon = topBar + "LivesCounter/IconLife";
         protected readonly string ui_livesAmountLabel = topBar + "LivesCounter/IconLife/LivesAmountLabel";
