@@ -71,7 +71,7 @@ namespace GameServerStandIn
         private void BuildConfig()
         {
             var configFile = Path.Combine(folder, "config.json");
-            var root = File.Exists(configFile) ? JObject.Parse(File.ReadAllText(configFile)) : new JObject { ["$version"] = 1 };
+            var root = File.Exists(configFile) ? (JObject)GameServer.Parse(File.ReadAllText(configFile)) : new JObject { ["$version"] = 1 };
             var version = (long)root["$version"];
             root["$updated"] = File.Exists(configFile) ? File.GetLastWriteTimeUtc(configFile) : DateTime.UtcNow;
 

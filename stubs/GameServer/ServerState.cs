@@ -29,7 +29,7 @@ namespace GameServerStandIn
 
         public static ServerState Load(string file)
         {
-            var state = System.IO.File.Exists(file) ? JsonConvert.DeserializeObject<ServerState>(System.IO.File.ReadAllText(file)) : new ServerState();
+            var state = System.IO.File.Exists(file) ? JsonConvert.DeserializeObject<ServerState>(System.IO.File.ReadAllText(file), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) : new ServerState();
             state.File = file;
             return state;
         }
