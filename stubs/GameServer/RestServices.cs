@@ -27,7 +27,9 @@ namespace GameServerStandIn
             var caller = Bearer(authorization);
             if (caller == null)
             {
-                return Fail(401, InvalidToken, "InvalidToken", "The access token is missing, expired or not issued here.");
+                return new[] { "vaults", "events", "traits", "scores", "notifications" }.Contains(parts[0])
+                    ? Fail(401, InvalidToken, "InvalidToken", "The access token is missing, expired or not issued here.")
+                    : null;
             }
             switch (parts[0])
             {
