@@ -63,7 +63,7 @@ namespace SyleRex.TG.Bundles
             if (manifestLoadResult != LoadingResultEnum.Success)
             {
                 return manifestLoadResult == LoadingResultEnum.ParsingFailed
-                    ? BundleLoadingResult.ParsingFailed
+                    ? BundleLoadingResult.ManifestDeserializationFailed
                     : BundleLoadingResult.FilesNotExists;
             }
 
@@ -107,7 +107,7 @@ namespace SyleRex.TG.Bundles
             if (entityLoadingResult != LoadingResultEnum.Success)
             {
                 return entityLoadingResult == LoadingResultEnum.ParsingFailed
-                    ? BundleLoadingResult.ParsingFailed
+                    ? BundleLoadingResult.ConfigDeserializationFailed
                     : BundleLoadingResult.FilesNotExists;
             }
 

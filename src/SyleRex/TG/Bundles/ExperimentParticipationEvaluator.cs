@@ -130,11 +130,11 @@ namespace SyleRex.TG.Bundles
             var targetEventData = gameEvents.Find(g => g.GameEventId == data.Experiment.Target.EventId);
             if (targetEventData == null) {
                 ConfigDebug.Log("ExperimentsController:: Participate in experiment \"{0}\" ({1}) is not available right now (Target game event \"{2}\" not exists).", data.Experiment.Name, data.ExperimentId.ToString(), data.Experiment.Target.EventId.ToString());
-                if (data.Participation == ParticipationEnum.None) data.Participation = ParticipationEnum.NotAvailable;
+                if (data.Participation == ParticipationEnum.NotDefined) data.Participation = ParticipationEnum.NotAvailable;
                 updateParticipation = false;
                 return true;
             }
-            if (data.Participation == ParticipationEnum.NotAvailable || data.Participation == ParticipationEnum.None) {
+            if (data.Participation == ParticipationEnum.NotAvailable || data.Participation == ParticipationEnum.NotDefined) {
                 if (targetEventData.Participation == ParticipationEnum.NotParticipate || targetEventData.Participation == ParticipationEnum.Participate) {
                     ConfigDebug.Log("ExperimentsController:: Experiment \"{0}\" ({1}) no longer available. (Target event already have state - \"{2}\").", data.Experiment.Name, data.ExperimentId.ToString(), targetEventData.Participation.ToString());
                     data.Participation = ParticipationEnum.NotParticipate;
@@ -203,7 +203,7 @@ namespace SyleRex.TG.Bundles
                 ConfigDebug.LogWarning("ExperimentParticipationEvaluator:: Trying to update past due experiment \"{0}\" ({1})", data.Experiment.Name, data.ExperimentId.ToString());
                 return false;
             }
-            if (data.Participation == ParticipationEnum.NotAvailable || data.Participation == ParticipationEnum.None) {
+            if (data.Participation == ParticipationEnum.NotAvailable || data.Participation == ParticipationEnum.NotDefined) {
                 if (IndependentClock.ReliableUtcNow < data.Experiment.General.StartDate.ToUniversalTime()) {
                     data.Participation = ParticipationEnum.NotAvailable;
                     ConfigDebug.Log("ExperimentParticipationEvaluator:: Experiment \"{0}\" ({1}) is not available. The start date ({2}) has not yet come.", data.Experiment.Name, data.ExperimentId.ToString(), data.Experiment.General.StartDate.ToString(CultureInfo.InvariantCulture));

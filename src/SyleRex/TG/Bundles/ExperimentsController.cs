@@ -15,7 +15,6 @@ using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
-using IRT.Extensions;
 using SyleRex.TG.Bundles.Evaluator;
 
 
@@ -456,7 +455,7 @@ namespace SyleRex.TG.Bundles
 			for ( int i = 0; i < this.Experiments.Count; i++ )
 			{
 				ExperimentData data = this.Experiments[i];
-				if ( updateType == UpdateExperimentsType.SafeConfigsOnly && data.Experiment.Target.Target == ExperimentTarget.Config )
+				if ( updateType == UpdateExperimentsType.OnlyGameEvents && data.Experiment.Target.Target == ExperimentTarget.Config )
 				{
 					continue;
 				}
@@ -475,7 +474,7 @@ namespace SyleRex.TG.Bundles
 			for ( int i = this.delayedExperiments.Count - 1; i >= 0; i-- )
 			{
 				ExperimentData data = this.delayedExperiments[i];
-				if ( ( data.Experiment.Target.Target == ExperimentTarget.Config && updateType != UpdateExperimentsType.SafeConfigsOnly ) ||
+				if ( ( data.Experiment.Target.Target == ExperimentTarget.Config && updateType != UpdateExperimentsType.OnlyGameEvents ) ||
 				     ( data.Experiment.Target.Target == ExperimentTarget.Event && updateType != UpdateExperimentsType.OnlyConfig ) )
 				{
 					applyNewExps = true;

@@ -60,9 +60,9 @@ namespace SyleRex.TG.Bundles {
       fileStorageController = storageController;
       
       MeasureController.MeasureStart( "CreateApiDelegates()" );
-      apiMethodEventEnrollDelegate = new SafeApiMethodExecutor<TGGameEvent>( typeof( TGConfig ), nameof( TGConfig.RaiseGameEventEnroll ) );
-      apiMethodEventUpdatedDelegate = new SafeApiMethodExecutor<TGGameEvent>( typeof( TGConfig ), nameof( TGConfig.RaiseGameEventUpdated ) );
-      apiMethodEventClosed = new SafeApiMethodExecutor<TGGameEvent>( typeof( TGConfig ), nameof( TGConfig.RaiseGameEventClosed ) );
+      apiMethodEventEnrollDelegate = new SafeApiMethodExecutor<TGGameEvent>( typeof( TGConfig ), "RaiseGameEventEnroll" );
+      apiMethodEventUpdatedDelegate = new SafeApiMethodExecutor<TGGameEvent>( typeof( TGConfig ), "RaiseGameEventUpdated" );
+      apiMethodEventClosed = new SafeApiMethodExecutor<TGGameEvent>( typeof( TGConfig ), "RaiseGameEventClosed" );
       MeasureController.MeasureEnd( "CreateApiDelegates()" );
 
       Load( new GameEventControllerState(), true, true );

@@ -1,5 +1,6 @@
 namespace SyleRex.TG.Core
 {
+    using System;
     using UnityEngine;
     using UnityEngine.Networking;
     public static class HttpDebug
@@ -17,7 +18,7 @@ namespace SyleRex.TG.Core
 
         public static void Log(string s, params object[] arg)
         {
-            Debug.Log(s, arg);
+            Debug.Log(s, Array.ConvertAll(arg, a => a?.ToString()));
         }
 
         public static void LogWarning(string s)
@@ -32,7 +33,7 @@ namespace SyleRex.TG.Core
 
         public static void LogWarning(string s, params object[] arg)
         {
-            Debug.LogWarning(s, arg);
+            Debug.LogWarning(s, Array.ConvertAll(arg, a => a?.ToString()));
         }
 
         public static void LogError(string s)
@@ -47,7 +48,7 @@ namespace SyleRex.TG.Core
 
         public static void LogError(string s, params object[] arg)
         {
-            Debug.LogError(s, arg);
+            Debug.LogError(s, Array.ConvertAll(arg, a => a?.ToString()));
         }
 
         public static void LogRequest(UnityWebRequest request, string data) 

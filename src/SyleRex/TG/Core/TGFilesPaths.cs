@@ -24,10 +24,12 @@ namespace SyleRex.TG.Core
         public class UserPaths : TGPath.UserDataPaths
         {
             public readonly string Context;
+            public readonly string FlowPreparingList;
 
             public UserPaths(string persistentDataPath) : base(persistentDataPath)
             {
                 Context = StringUtils.CombinePath(persistentDataPath, "gameContext.tg");
+                FlowPreparingList = StringUtils.CombinePath(persistentDataPath, "flowPreparing.tg");
             }
         }
 

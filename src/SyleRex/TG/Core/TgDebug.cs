@@ -14,6 +14,13 @@ namespace SyleRex.TG.Core
 		/// If this is set to null, a new DefaultLoger replaces it on the next read of Loger.
 		/// </summary>
 		private static ILoger loger;
+		/// <summary>
+		/// The area loggers by their other names.
+		/// </summary>
+		public static BaseDebug AppFlow => FlowDebug.Debug;
+		public static BaseDebug LowLevel => LowLevelDebug.Debug;
+		public static BaseDebug Bundles => ConfigDebug.Debug;
+
 		public static ILoger Loger
 		{
 			get

@@ -5,6 +5,7 @@ namespace SyleRex.TG.Json
     /// </summary>
     public class JsonDotNetSerializer : BaseJsonSerializer
     {
+        public static JsonDotNetSerializer Instance => BaseSingleton<JsonDotNetSerializer>.Instance;
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ namespace SyleRex.TG.Mediator
         bool initCalled;
         bool initFinished;
         bool loginCalled;
-        AnalyticsController analytics;
+        Analytics.AnalyticsController analytics;
         LeaderboardController leaderboard;
         TraitsController traits;
         LogonStrategyController logonStrategy;
@@ -192,13 +192,13 @@ namespace SyleRex.TG.Mediator
 
             MeasureController.MeasureStart("FileDownloader()");
             var fileDownloader = new FileDownloader(
-                fileManipulator: endpoints.DataStorage,
-                space: space,
-                ownApp: settings.AppIdString,
-                timeout: settings.General.HttpRequestTimeout,
-                maxParallelDownloadOptions: settings.Bundles.MaxNumberOfSimultaneousDownloads,
-                appVersion: appVersionString,
-                sdkVersion: "1.18.0"
+                endpoints.DataStorage,
+                space,
+                settings.AppIdString,
+                settings.General.HttpRequestTimeout,
+                settings.Bundles.MaxNumberOfSimultaneousDownloads,
+                appVersionString,
+                "1.18.0"
             );
             MeasureController.MeasureEnd("FileDownloader()");
 
@@ -207,7 +207,7 @@ namespace SyleRex.TG.Mediator
                 fileDownloader: fileDownloader, 
                 traits: traits, 
                 expressionExecutor: expressionExecutor, 
-                appVersion: appVersion,
+                applicationVersion: appVersion,
                 systemAnalyticsController: systemAnalyticsController);
             MeasureController.MeasureEnd("BundlesController()");
 
@@ -242,7 +242,7 @@ namespace SyleRex.TG.Mediator
             MeasureController.MeasureEnd("TelemetryController()");
 
             MeasureController.MeasureStart("AnalyticsController()");
-            analytics = new AnalyticsController(
+            analytics = new Analytics.AnalyticsController(
                 backendController.Clients.Vortex,
                 traits,
                 telemetryController,

@@ -3,6 +3,8 @@ using SyleRex.TG.Mediator.Controller;
 
 namespace SyleRex.TG.Mediator
 {
+    using IVariableStorage = SyleRex.TG.Bundles.IVariableStorage;
+
     /// <summary>
     /// Base for controllers that resolve an entity of type T from a config path and a variable
     /// storage.

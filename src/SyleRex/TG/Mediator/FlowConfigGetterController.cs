@@ -5,6 +5,8 @@ using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.Mediator
 {
+    using IVariableStorage = SyleRex.TG.Bundles.IVariableStorage;
+
     public class FlowConfigGetterController : BaseConfigEntityGetter<TGFlow>
     {
         private readonly FlowsController flowsController;

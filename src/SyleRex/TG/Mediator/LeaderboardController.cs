@@ -86,7 +86,7 @@ namespace SyleRex.TG.Mediator
         /// </summary>
         public void GetScores(Guid leaderboardId, string eventId, string segmentId, int count, Action<GetLeaderboardScoresResponse> onSuccess, Action<Exception> onFail)
         {
-            clerk.GetNearbyLeaderboardScores(leaderboardId, UserId, eventId, segmentId, count, response =>
+            clerk.GetNearbyLeaderboardScores(leaderboardId, UserId, eventId, segmentId, false, count, response =>
             {
                 var page = response.Content ?? new GetLeaderboardScoresResponse();
                 GetData(leaderboardId).UpdateLocalCache(page.Others, page.KeyUser, segmentId, eventId, true);

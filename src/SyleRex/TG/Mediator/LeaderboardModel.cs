@@ -6,7 +6,7 @@ using SyleRex.TG.Bundles.Evaluator;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Model.Responses.Clerk;
 using SyleRex.TG.Core.Utils;
-using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 using SyleRex.TG.Json;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Tools;

@@ -8,7 +8,7 @@ using SyleRex.TG.Bundles.Experiments;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Utils;
-using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 using SyleRex.TG.General.Context;
 using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Config;

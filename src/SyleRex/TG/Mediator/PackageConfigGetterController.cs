@@ -9,6 +9,8 @@ using UnityEngine;
 
 namespace SyleRex.TG.Mediator
 {
+    using IVariableStorage = SyleRex.TG.Bundles.IVariableStorage;
+
     public class PackageConfigGetterController : BaseConfigEntityGetter<TGPackage>
     {
         private readonly IPackageGetter packageGetter;
@@ -38,6 +40,14 @@ namespace SyleRex.TG.Mediator
 
             // Each call builds a new TGPackage wrapper around the container.
             return new TGPackage(packageContainer);
+        }
+
+        public override bool TryGetEntity(string path, IVariableStorage storage, out TGPackage package)
+        {
+            package = default(TGPackage);
+            var packageContainer = storage.TryGetPackageId(path, out var id) ? packageGetter.GetPackageById(id) : null;
+            if (packageContainer != null) package = new TGPackage(packageContainer);
+            return packageContainer != null;
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using SyleRex.TG.Core;
-using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 using SyleRex.TG.Tools;
 using System.Reflection;
 using Newtonsoft.Json.Linq;

@@ -5,7 +5,7 @@ using SyleRex.TG.Core.Model;
 using SyleRex.TG.Core.Model.Responses.Vault;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Stateful;
-using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 using SyleRex.TG.Json;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Tools;

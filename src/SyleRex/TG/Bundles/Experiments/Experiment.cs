@@ -103,7 +103,7 @@ namespace SyleRex.TG.Bundles.Experiments
     /// </summary>
     public class ExperimentWhitelist
     {
-        [JsonProperty("userId")] public string UserId;
+        [JsonProperty("users")] public List<string> Users = new List<string>();
         [JsonProperty("variant")] public int Variant;
         [JsonProperty("segment")] public string Segment;
     }

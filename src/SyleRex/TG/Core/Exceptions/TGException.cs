@@ -6,9 +6,13 @@ namespace SyleRex.TG.Core.Exceptions
 {
     public class TGException : Exception
     {
+        public TGException() { }
+
         public TGException(string message) : base(message) { }
 
         public TGException(string message, Exception innerException) : base(message, innerException) { }
+
+        protected TGException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
     }
 
     public class CredentialsException : TGException
@@ -110,5 +114,7 @@ namespace SyleRex.TG.Core
             Reason = reason;
             ProductId = productId;
         }
+
+        public TGPaymentFailException(ReasonEnum reason, Guid packageId) : this(reason, packageId.ToString()) { }
     }
 }

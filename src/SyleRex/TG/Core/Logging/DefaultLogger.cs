@@ -50,7 +50,7 @@ namespace SyleRex.TG.Core.Logging
 		{
 			// Errors alone carry the current stack trace, so the reported call site survives even
 			// though Debug.LogError is called from inside this class.
-			Debug.LogError(StringUtils.Format("[TG] {0}\n{1}", s, Environment.StackTrace));
+			Debug.LogError(StringUtils.Format("[TG] {0}\n{1}", s, System.Environment.StackTrace));
 		}
 
 		public void LogError(string format, string arg0)

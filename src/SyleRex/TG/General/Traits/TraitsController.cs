@@ -58,15 +58,15 @@ namespace SyleRex.TG.General.Traits
 
         public string GetStringTrait(string path) => (GetTraitSafe(path) as StringVariable)?.Value;
 
-        public void SetIntTrait(string path, long? value, UpdateTraitType updateType) => SetTrait(path, new Int64Variable(value), updateType);
+        public void SetIntTrait(string path, long? value, UpdateTraitType updateType = UpdateTraitType.OverrideIfExists) => SetTrait(path, new Int64Variable(value), updateType);
 
-        public void SetDoubleTrait(string path, double? value, UpdateTraitType updateType) => SetTrait(path, new Float64Variable(value), updateType);
+        public void SetDoubleTrait(string path, double? value, UpdateTraitType updateType = UpdateTraitType.OverrideIfExists) => SetTrait(path, new Float64Variable(value), updateType);
 
-        public void SetBoolTrait(string path, bool? value, UpdateTraitType updateType) => SetTrait(path, new BoolVariable(value), updateType);
+        public void SetBoolTrait(string path, bool? value, UpdateTraitType updateType = UpdateTraitType.OverrideIfExists) => SetTrait(path, new BoolVariable(value), updateType);
 
-        public void SetDateTimeTrait(string path, DateTime? value, UpdateTraitType updateType) => SetTrait(path, new DateTimeVariable(value), updateType);
+        public void SetDateTimeTrait(string path, DateTime? value, UpdateTraitType updateType = UpdateTraitType.OverrideIfExists) => SetTrait(path, new DateTimeVariable(value), updateType);
 
-        public void SetStringTrait(string path, string value, UpdateTraitType updateType) => SetTrait(path, new StringVariable(value), updateType);
+        public void SetStringTrait(string path, string value, UpdateTraitType updateType = UpdateTraitType.OverrideIfExists) => SetTrait(path, new StringVariable(value), updateType);
 
         /// <summary>
         /// CreateIfNotExists keeps an existing value; the other kinds set it. A value of another

@@ -45,6 +45,16 @@ namespace SyleRex.TG.Mediator.Analytics
             foreach (var pair in byColumn) analyticsEvent.SetValue(pair.Key, pair.Value);
         }
 
+        /// <summary>
+        /// An event (without id) holding these values.
+        /// </summary>
+        public AnalyticsEvent ToEvent()
+        {
+            var analyticsEvent = new AnalyticsEvent();
+            FillEvent(analyticsEvent);
+            return analyticsEvent;
+        }
+
         public bool TryGetVariable(MemberExpression identifier, out AbstractVariable result) =>
             byName.TryGetValue(identifier.Property.Name ?? identifier.Name, out result);
     }

@@ -86,7 +86,7 @@ namespace SyleRex.TG.Mediator.Bookkeeper
 
 			unprocessedPaymentInfoDelegate =
 				new SafeApiMethodExecutor<TGUnprocessedPurchaseInfo>(typeof(TGPayments),
-					nameof(TGPayments.RaiseUnprocessedPaymentComplete));
+					"RaiseUnprocessedPaymentComplete");
 
 			MeasureController.MeasureStart("PaymentsController()");
 

@@ -6,7 +6,6 @@ using SyleRex.TG.Core.Utils;
 using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Tools;
-using ChannelName = SyleRex.TG.Core.Tutorials.TutorialModel.Request.TutorialSource.ChannelName;
 
 namespace SyleRex.TG.Mediator.LocalEvents
 {

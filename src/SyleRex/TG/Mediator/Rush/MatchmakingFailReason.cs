@@ -8,6 +8,8 @@ namespace SyleRex.TG.Mediator.Rush
 		SocketError,
         ServiceError,
         InvalidUser,
-        NotFound
+        NotFound,
+        Expired,
+        Cancelled
     }
 }

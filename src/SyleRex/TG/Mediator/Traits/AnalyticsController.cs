@@ -41,6 +41,36 @@ namespace SyleRex.TG.Mediator.Analytics
         private LoadingResult loadResult;
 
         /// <summary>
+        /// Raised with each event the game submits, before it is queued.
+        /// </summary>
+        public event Action<long, AnalyticsCustomVariables> OnAnalyticsEventAdded;
+
+        public AnalyticsController(StatefulVortexClient client, TraitsController traitsController, TelemetryController telemetryController,
+            LogonStrategyController logonStrategyController, string appVersion) : base(TGFilesPaths.User.Analytics, true)
+        {
+            new ClassDependency(typeof(TGAnalytics)).Inject(this);
+            this.client = client;
+            this.traitsController = traitsController;
+            this.telemetryController = telemetryController;
+            this.logonStrategyController = logonStrategyController;
+            this.appVersion = appVersion;
+            defferedCall = new DefferedCall(true);
+            loadResult = Load(new AnalyticsState(), false, false);
+            if (IsMigrationAvailable()) Migrate();
+        }
+
+        /// <summary>
+        /// The game's event: its values go to their columns, and the traits to theirs.
+        /// </summary>
+        public void SubmitEvent(long id, AnalyticsCustomVariables variables, AnalyticsEventTraitData[] traits)
+        {
+            OnAnalyticsEventAdded?.Invoke(id, variables);
+            var analyticsEvent = new AnalyticsEvent((int)id);
+            variables?.FillEvent(analyticsEvent);
+            SubmitEvent(analyticsEvent, traits);
+        }
+
+        /// <summary>
         /// Migration is offered only when the saved state existed but could not be parsed.
         /// </summary>
         public bool IsMigrationAvailable()

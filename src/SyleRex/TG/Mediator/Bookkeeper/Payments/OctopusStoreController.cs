@@ -267,7 +267,7 @@ namespace  SyleRex.TG.Mediator.Bookkeeper.Payments
                 {
                     OnRetrievePackagesSuccess(response, onSuccess, onFail);
                 },
-                onTransportFailure: ex =>
+                onFailure: ex =>
                 {
                     OnRetrievePackagesTransportFailed(ex, onFail);
                 }
@@ -313,7 +313,7 @@ namespace  SyleRex.TG.Mediator.Bookkeeper.Payments
                 {
                     OnInternalRetrievePackagesSuccess(retrieve, onSuccess, onFail);
                 },
-                onTransportFailure: ex =>
+                onFailure: ex =>
                 {
                     OnRetrievePackagesTransportFailed(ex, onFail);
                 }

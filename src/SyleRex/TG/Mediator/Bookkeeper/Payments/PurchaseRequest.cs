@@ -5,7 +5,6 @@ using Newtonsoft.Json.Serialization;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 using static Net.Sylerex.Services.Bookkeeper.PaymentService;
-using ProductType = Net.Sylerex.Services.Bookkeeper.ProductType;
 
 namespace SyleRex.TG.Mediator.Bookkeeper.Payments
 {

@@ -238,7 +238,7 @@ namespace SyleRex.TG.Mediator.Bookkeeper.Payments
         /// </summary>
         public void SubmitPurchaseAnalyticsEvent(Payment payment, PackageContainer package, AnalyticsCustomVariables analyticsData)
         {
-            systemAnalyticsController.SendPayment(payment.Currency, package.Package.Id.ToString(), package.LocalizedPackage.LocalizedPriceCents / 100.0, package.Package.AnchorCost / 100.0, analyticsData);
+            systemAnalyticsController.SendPayment(payment.Currency, package.Package.Id.ToString(), package.LocalizedPackage.LocalizedPriceCents / 100.0, package.Package.AnchorCost / 100.0, analyticsData?.ToEvent());
         }
 
         #endregion

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 using SyleRex.TG.Mediator.Utils;
 
 namespace SyleRex.TG.Core.Model.Responses.Vault

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 
 namespace SyleRex.TG.Core.Model.Responses.Vault
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 
 namespace SyleRex.TG.Core.Model.Responses.Vortex
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SyleRex.TG.Extentions;
+using SyleRex.TG.Extensions;
 
 namespace SyleRex.TG.Core.Model.Responses.Vortex
 {
