@@ -47,7 +47,7 @@ public class AnimatedProgressBar : MonoBehaviour
 
         FlowOperationBase flowOperation = AnimateProgressBarOperation(onStart, onComplete, priority, duration, waitBeforeStartBannerUpdate);
         flowOperation = new OperationInputLockAdapter(flowOperation);
-        Messenger.Broadcast<FlowOperationBase>(MessengerEvents.MainMapStateAddOperation, flowOperation);
+        Messenger.Broadcast<FlowOperationBase>(MessengerEvents.MainMapState.AddOperation_FlowOperationBase, flowOperation);
     }
 
     private FlowOperationBase AnimateProgressBarOperation(Action onStart, Action onComplete, MapFlowPriorityType priority, float animationDuration, float waitBeforeStartBannerUpdate = 0)

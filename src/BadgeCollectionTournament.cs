@@ -6,7 +6,6 @@ using SyleRex.TG;
 using SyleRex.TG.Core.Model.Responses.Clerk;
 using static SyleRex.TG.Mediator.Leaderboard;
 using SyleRex.TG.Mediator.Leaderboards;
-using SyleRex.TG.Schedule.Procedurals.Components;
 using SharedCore;
 using UnityEngine;
 
@@ -402,12 +401,12 @@ public class BadgeCollectionTournament : TournamentBaseEvent, IBuffable, IPostLe
         var waitUntilCompleted = new ReferenceValue<bool>(true);
 
         BadgeCollectionTournamentRecapPopup.ShowEventAnnouncement(this, 
-            onClaimReward: () =>
+            onComplete: () =>
             {
                 Debug.Log("Reward!");
                 waitUntilCompleted.Value = false;
             }, 
-            onCancel: () =>
+            earlyOut: () =>
             {
                 onCancelled();
                 waitUntilCompleted.Value = false;

@@ -206,7 +206,7 @@ public class Badger
                         badgeData.BadgeableChips.Clear();
                         foreach (TGConfigVariable chipKeyVariable in badgeableChipsNode)
                         {
-                            if (chipKeyVariable.Type == TGConfigVariable.EType.STRING)
+                            if (chipKeyVariable.Type == TGConfigDataType.Text)
                             {
                                 TGConfigText pair = chipKeyVariable as TGConfigText;
                                 if (pair != null && !string.IsNullOrEmpty(pair.Value))

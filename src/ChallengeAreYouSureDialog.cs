@@ -36,7 +36,7 @@ public class ChallengeAreYouSureDialog : DialogPanel
     {
 		base.Awake();
 
-        Messenger.AddListener<bool>(SessionAssistant.LevelEndedEvent, (bool levelWon) =>
+        Messenger.AddListener<bool>("SessionAssistant.LevelEndedEvent", (bool levelWon) =>
         {
             HasBeenSeenForCurrentPurchase = false;
         });

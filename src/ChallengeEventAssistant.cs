@@ -180,7 +180,7 @@ public class ChallengeEventAssistant : MonoService<ChallengeEventAssistant>
                 // already matches, the shuffled order stays as it is.
                 if (violatingCharm > 0)
                 {
-                    userData.charmBraceletOrder.Swap(0, violatingCharm);
+                    (userData.charmBraceletOrder[0], userData.charmBraceletOrder[violatingCharm]) = (userData.charmBraceletOrder[violatingCharm], userData.charmBraceletOrder[0]);
                 }
 
                 Messenger.Broadcast(CharmBraceletStartedEvent);

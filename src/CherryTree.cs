@@ -2,11 +2,9 @@ using UnityEngine;
 using SharedCore;
 using System;
 using System.Collections;
-using Core;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
 using SyleRex.TG;
-using SharedExtensions;
 using System.Linq;
 using JALDATIX;
 

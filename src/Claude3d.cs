@@ -1,11 +1,15 @@
 using UnityEngine;
-using ModestTree;
 
 public class Claude3d : MonoBehaviour 
 {
 	public Canvas[] MyTappbleCanvasObjects;
 
 	public GameObject MyShadow;
+
+	/// <summary>
+	/// The tagged object that holds this Claude; a render copy takes its tag off.
+	/// </summary>
+	public GameObject MyClaudeHolder;
 
 	public static string ClaudeMapWasTapped = "ClaudeMapWasTapped";
 

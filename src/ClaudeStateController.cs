@@ -244,6 +244,15 @@ public class ClaudeStateController : MonoService<ClaudeStateController>
         return CloudPrefab;
     }
 
+    /// <summary>
+    /// The whole Claude prefab dressed in that style (the current style when the id is unknown).
+    /// </summary>
+    public GameObject GetClaudeCompletePrefabWithStyleId(string styleId)
+    {
+        Style style = MonoService<StylesAssistant>.Instance.GetStyleById(styleId);
+        return style != null ? style.Prefab : null;
+    }
+
     public GameObject GetMessageBubblePrefab()
     {
         return MessageBubblePrefab;

@@ -125,8 +125,8 @@ public class CollectionsClaudeModule : MonoBehaviour
 			{
 				ClaudeRenderRequester.RegisterClaudeRenderer(_currentClaudeStyle.Id, _claudePrefab);
 				GameObject claude = _claudeRender.SetupRenderClaude(
-					styleId: _currentClaudeStyle.Id, res: _claudePrefab, renderInteractable: true, useLODs: true,
-					renderSize: ClaudeRenderAssistant.RenderSize.large
+					currentClaudeId: _currentClaudeStyle.Id, newPrefab: _claudePrefab, enableNow: true, playUiIdle: true,
+					sz: ClaudeRenderAssistant.RenderSize.large
 				);
 				StartCoroutine(PlayEquipAnimation(claude, playEquiptAnimation));
 			}

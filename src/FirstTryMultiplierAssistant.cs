@@ -81,13 +81,13 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 		SharedCore.Messenger.AddListener<ProgressionType>(CharmKing.OnNewOPELevelPassedEvent_ProgressionType, OnNewLevelFinished);
 		SharedCore.Messenger.AddListener<bool>(CharmKing.OnNewLevelPassedEvent_Bool, OnNewMainMapLevelFinished);
 
-		SharedCore.Messenger.AddListener(MessengerEvents.FirstTryMultiplierUpdateCachedMultiplierRequest, CacheMultiplier);
+		SharedCore.Messenger.AddListener(MessengerEvents.FirstTryMultiplier.UpdateCachedMultiplierRequest, CacheMultiplier);
 
-		SharedCore.Messenger.AddListener(MessengerEvents.GameEventsOnLoadedBackToMainMapRegion, CacheMultiplier);
-		SharedCore.Messenger.AddListener(MessengerEvents.RoyalTournamentOnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
+		SharedCore.Messenger.AddListener(MessengerEvents.GameEvents.OnLoadedBackToMainMapRegion, CacheMultiplier);
+		SharedCore.Messenger.AddListener(MessengerEvents.RoyalTournament.OnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
 		SharedCore.Messenger.AddListener(SessionAssistantEvents.OnGoToMainMap, CacheMultiplier);
 
-		SharedCore.Messenger.AddListener(MessengerEvents.MainMapStateSceduleMapOperations, ScheduleFirstTryTutorialOperation);
+		SharedCore.Messenger.AddListener(MessengerEvents.MainMapState.SceduleMapOperations, ScheduleFirstTryTutorialOperation);
 	}
 
 	/// <summary>
@@ -101,13 +101,13 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 		SharedCore.Messenger.RemoveListener<ProgressionType>(CharmKing.OnNewOPELevelPassedEvent_ProgressionType, OnNewLevelFinished);
 		SharedCore.Messenger.RemoveListener<bool>(CharmKing.OnNewLevelPassedEvent_Bool, OnNewMainMapLevelFinished);
 
-		SharedCore.Messenger.RemoveListener(MessengerEvents.FirstTryMultiplierUpdateCachedMultiplierRequest, CacheMultiplier);
+		SharedCore.Messenger.RemoveListener(MessengerEvents.FirstTryMultiplier.UpdateCachedMultiplierRequest, CacheMultiplier);
 
-		SharedCore.Messenger.RemoveListener(MessengerEvents.GameEventsOnLoadedBackToMainMapRegion, CacheMultiplier);
-		SharedCore.Messenger.RemoveListener(MessengerEvents.RoyalTournamentOnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
+		SharedCore.Messenger.RemoveListener(MessengerEvents.GameEvents.OnLoadedBackToMainMapRegion, CacheMultiplier);
+		SharedCore.Messenger.RemoveListener(MessengerEvents.RoyalTournament.OnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
 		SharedCore.Messenger.RemoveListener(SessionAssistantEvents.OnGoToMainMap, CacheMultiplier);
 
-		SharedCore.Messenger.RemoveListener(MessengerEvents.MainMapStateSceduleMapOperations, ScheduleFirstTryTutorialOperation);
+		SharedCore.Messenger.RemoveListener(MessengerEvents.MainMapState.SceduleMapOperations, ScheduleFirstTryTutorialOperation);
 
 		base.OnDestroy();
 	}
@@ -198,7 +198,7 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 			bool result = false;
 
 			// A missing config key means disabled.
-			TGConfig.TryGetBool(Config_EnabledPath, out result, defaultValue: false);
+			TGConfig.TryGetBool(Config_EnabledPath, out result, defval: false);
 
 			return result;
 		}
@@ -211,7 +211,7 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 			int result = 0;
 
 			// A missing unlock level defaults to 0, which every current level reaches.
-			TGConfig.TryGetInt(Config_UnlockLevelPath, out result, defaultValue: 0);
+			TGConfig.TryGetInt(Config_UnlockLevelPath, out result, defval: 0);
 
 			return result;
 		}
@@ -294,7 +294,7 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 			if (_cachedMultiplier != value)
 			{
 				_cachedMultiplier = value;
-				SharedCore.Messenger.Broadcast(MessengerEvents.FirstTryMultiplierOnCachedMultiplierValueChanged);
+				SharedCore.Messenger.Broadcast(MessengerEvents.FirstTryMultiplier.OnCachedMultiplierValueChanged);
 			}
 		}
 	}
@@ -419,7 +419,7 @@ void OnFlowValueChanged(string valueName)
 {
 	if (valueName == FlowVariable_MultiplierValue)
 	{
-		SharedCore.Messenger.Broadcast(MessengerEvents.FirstTryMultiplierOnMultiplierValueChanged);
+		SharedCore.Messenger.Broadcast(MessengerEvents.FirstTryMultiplier.OnMultiplierValueChanged);
 	}
 }
 

@@ -104,7 +104,7 @@ public abstract class FlowQueueOperatorBase
     /// </summary>
     public void Pause()
     {
-        foreach (var operation in _operationsQueue)
+        foreach (FlowOperationBase operation in _operationsQueue)
         {
             operation.Pause();
         }
@@ -117,7 +117,7 @@ public abstract class FlowQueueOperatorBase
     
     public void Resume()
     {
-        foreach (var operation in _operationsQueue)
+        foreach (FlowOperationBase operation in _operationsQueue)
         {
             operation.Resume();
         }

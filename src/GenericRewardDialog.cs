@@ -23,6 +23,7 @@ public class GenericRewardDialog : DialogPanel {
 	public int IconsPerRow = 3;
 	public GameObject[] Rows = new GameObject[3];
 	private static bool _isIgnoreForPrevious = false;
+	private static List<RewardData> _shownRewards;
 
 	private List<GenericRewardItem> _currentIcons = new List<GenericRewardItem>();
 	private List<RewardData> _currentRewards = new List<RewardData>();
@@ -76,11 +77,21 @@ public class GenericRewardDialog : DialogPanel {
 		if (this.TryParseScreenInput(input))
 		{
 			this.SetIcons(this._currentRewards);
-			if (this._rewardMoment == RewardAssistant.RewardMoment.RewardInstantly)
+			_shownRewards = this._currentRewards;
+			if (this._rewardMoment == RewardAssistant.RewardMoment.RewardOnScreenShow)
 			{
 				MonoService<RewardAssistant>.Instance.GrantReward(this._currentRewards, true);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The animation of the emote among the rewards shown last, or null.
+	/// </summary>
+	public static AnimationClip GetRewardAnimClip()
+	{
+		RewardData emote = _shownRewards?.Find(r => r.Type == RewardType.claude_emote);
+		return emote != null && EmoteAssistant.HasInstance() ? EmoteAssistant.Instance.GetEmoteAnimation(emote.Id) : null;
 	}
 
 	private bool TryParseScreenInput(params object[] input)
@@ -213,7 +224,7 @@ public class GenericRewardDialog : DialogPanel {
 	}
 
 	/// <summary>
-	/// Only RewardOnButtonClick grants here. RewardInstantly was already granted in ShowScreen, so
+	/// Only RewardOnButtonClick grants here. RewardOnScreenShow was already granted in ShowScreen, so
 	/// the set is never granted twice by this dialog.
 	/// </summary>
 	public void OnLetsGoButtonClick()

@@ -72,7 +72,7 @@ public class GenericRewardPreviewDialog : DialogPanel
 		// Only the last gold entry's amount is shown; several gold entries are not summed.
 		foreach (var reward in rewardList.Rewards)
 		{
-			if (reward.Type == RewardData.RewardType.Gold)
+			if (reward.Type == RewardType.gold)
 			{
 				haveGold = true;
 				goldAmount = reward.Amount;
@@ -98,7 +98,7 @@ public class GenericRewardPreviewDialog : DialogPanel
 		// count of 3.
 		foreach (var reward in rewardList.Rewards)
 		{
-			if (reward.Type == RewardData.RewardType.Gold)
+			if (reward.Type == RewardType.gold)
 			{
 				haveGold = true;
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using IxdenixEngine;
 
 /// <summary>
 /// This purpose of this class is generic. You can register floats with keys

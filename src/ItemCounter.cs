@@ -110,10 +110,10 @@ public class ItemCounter : MonoBehaviour
 				_count = ApiManager.Instance.Lives;
 				break;
 			case ItemType.LifeTimer:
-				label.text = CkLocalizationManager.GetNextLifeTimerText(false);
+				label.text = CkLocalizationManager.GetNextLifeTimerText(false, false);
 				return;
 			case ItemType.LifeTimerWithText:
-				label.text = CkLocalizationManager.GetNextLifeTimerText(true);
+				label.text = CkLocalizationManager.GetNextLifeTimerText(true, false);
 				return;
 			case ItemType.LifeTimerBuyScreen:
 				label.text = CkLocalizationManager.GetNextLifeTimerText(true, true);
@@ -122,10 +122,10 @@ public class ItemCounter : MonoBehaviour
 				_count = ApiManager.Instance.CherryBalance;
 				break;
 			case ItemType.CherryTimer:
-				label.text = CherryTree.Instance.CurrentTimerToNextHarvest.SecondsToTimeCode();
+				label.text = Utility.SecondsToTimeCode(CherryTree.Instance.CurrentTimerToNextHarvest);
 				return;
 			case ItemType.Boost:
-				_count = Boost.GetQuantity(boostType);
+				_count = (int)(Boost.GetQuantity(boostType) ?? 0);
 				break;
 			case ItemType.Score:
 				label.text = SessionAssistant.main.score.ToString("N0");

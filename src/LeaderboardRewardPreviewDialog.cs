@@ -120,7 +120,7 @@ public class LeaderboardRewardPreviewDialog : DialogPanel
         // If the pack holds several GOLD entries, the last one wins.
         for (int rewardIndex = 0; rewardIndex < rewardList.Count; rewardIndex++)
         {
-            if(rewardList[rewardIndex].Type == RewardData.RewardType.GOLD)
+            if(rewardList[rewardIndex].Type == RewardType.gold)
             {
                 goldIsGiven = true;
                 goldAmout   = rewardList[rewardIndex].Amount;
@@ -146,7 +146,7 @@ public class LeaderboardRewardPreviewDialog : DialogPanel
         // adds its Amount. For example, one timed reward plus an item of Amount 3 gives 4.
         for (int rewardIndex = 0; rewardIndex < rewardList.Count; rewardIndex++)
         {
-            if(rewardList[rewardIndex].Type == RewardData.RewardType.GOLD)
+            if(rewardList[rewardIndex].Type == RewardType.gold)
             {
                 hasGold = true;
             }

@@ -491,7 +491,7 @@ public class RoyalTournamentEvent : TournamentBaseEvent, IBuffable
         
         // Shuffles with the configured seed, then stores the result under 1-based keys from 1 to
         // Count. PlayNext relies on that numbering.
-        levelDatas.Shuffle(GetSeed());
+        levelDatas.RandomizeInPlace(new System.Random(GetSeed()));
         for (int i = 0; i < levelDatas.Count; i++) {
             Levels[i+1] = levelDatas[i];
         }

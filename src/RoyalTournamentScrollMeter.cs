@@ -1,4 +1,3 @@
-using Core;
 using SharedCore;
 using TMPro;
 using UnityEngine;

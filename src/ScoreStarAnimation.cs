@@ -60,7 +60,7 @@ public class ScoreStarAnimation : MonoBehaviour
             // An unlisted starType leaves the threshold at 0, so any non-negative score lights it.
             filled = starScore <= SessionAssistant.main.score;
         } else {
-            if (Level.CurrentProgressionType == LevelProgressionType.Story) {
+            if (Level.CurrentProgressionType == ProgressionType.MainMap) {
                 // Lit when the saved count exceeds the enum's integer value; a count of 2 lights
                 // values 0 and 1.
                 filled = UserData.GetStarCount(LevelProfile.Main.level) > (int)starType;

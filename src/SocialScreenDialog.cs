@@ -30,7 +30,7 @@ public class SocialScreenDialog : DialogPanelTweenAnimation
 
     public static bool IsFBConnectedView()
     {
-        return MonoService<FacebookAssistant>.HasInstance() && MonoService<FacebookAssistant>.Instance.IsInitialized() && MonoService<FacebookAssistant>.Instance.IsInitializedAndLoggedIn();
+        return MonoService<FacebookAssistant>.HasInstance() && MonoService<FacebookAssistant>.Instance.Initialized && MonoService<FacebookAssistant>.Instance.IsInitializedAndLoggedIn();
     }
 
     protected override void Awake()

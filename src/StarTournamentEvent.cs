@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using I2.Loc;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SyleRex.Infrastructure.Core;
-using SyleRex.Infrastructure.Core.Logger;
 using SyleRex.TG;
 using SyleRex.TG.Core.Model;
 using SyleRex.TG.Core.Model.Responses.Clerk;

@@ -4,7 +4,6 @@ using SyleRex.TG;
 using SyleRex.TG.Leaderboards;
 using SharedCore;
 using UnityEngine;
-using Security;
 using System;
 using I2.Loc;
 

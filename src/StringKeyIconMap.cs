@@ -61,7 +61,7 @@ public class StringKeyIconMap : ScriptableObject
 					// them; the set keeps each name once.
 					LoadedAssetBundles.Add(assetBundleReference.AssetBundleName);
 				}
-				return ContentAssistant.main.LoadTextureAsSprite(assetBundleReference, _loadAssetBundleForSprite);
+				return ContentAssistant.main.LoadTextureAsSprite(assetBundleReference);
 			}
 		}
 

@@ -5,7 +5,6 @@ using System.Linq;
 using I2.Loc;
 using JetBrains.Annotations;
 using static LevelPassOfferDisplayClient;
-using SyleRex.CharmKing.UpdateGame;
 using SyleRex.TG;
 using SharedCore;
 using Sirenix.OdinInspector;
@@ -420,7 +419,7 @@ public class StylesAssistant : MonoService<StylesAssistant>
         {
             // Enum.Parse throws on an unknown or mis-cased cost type, which stops parsing of this
             // style and of the remaining styles in this pass.
-            var result = (OfferData.CostType)Enum.Parse(typeof(OfferData.CostType), costType);
+            var result = (LevelPassOfferDisplayClient.OfferData.CostType)Enum.Parse(typeof(LevelPassOfferDisplayClient.OfferData.CostType), costType);
             style.CostType = result;
         }
 

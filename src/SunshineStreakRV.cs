@@ -228,8 +228,8 @@ public class SunshineStreakRV : MonoBehaviour
                 return;
             }
 
-            // Passing isNotifyTimeStampIfCan records the watch timestamp when watching is allowed.
-            bool canWatch = MonoSingleton<SharedCore.AdService>.Instance.CanWatchRewardedVideoForPlacement(placementID, isNotifyTimeStampIfCan: true);
+            // The ad service records the watch timestamp when the reward is claimed.
+            bool canWatch = MonoSingleton<SharedCore.AdService>.Instance.CanWatchRewardedVideoForPlacement(placementID);
             if (canWatch)
             {
                 {

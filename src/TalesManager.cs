@@ -219,7 +219,7 @@ public class TalesManager : MonoService<TalesManager>, IBuffable
             // status. The && keeps the status of a baked tale, which is null, from being read.
             TGBinaryStatus assetStatus = GetTaleAssetTgBinaryStatus(taleId, ref isBundled);
             bool shouldLock = !isBundled
-                && (assetStatus.Status == DownloadStatus.Requested || assetStatus.Status == DownloadStatus.DownloadInProgress);
+                && assetStatus.Status == DownloadStatus.DownloadInProgress;
             // A download still in flight, or unmet prerequisites, show the preview popup instead
             // of entering the tale.
             if (shouldLock || !IsTaleUnlockPreqsMet(taleId))
@@ -257,6 +257,14 @@ public class TalesManager : MonoService<TalesManager>, IBuffable
         }
 
         return false;
+    }
+
+    /// <summary>
+    /// Enters the current tale behind the "LoadingTales" screen.
+    /// </summary>
+    public void LoadCurrentCutsceneWithLoadingScreen()
+    {
+        StartCoroutine(DoTaleHubToTaleSequence());
     }
 
     private IEnumerator DoTaleHubToTaleSequence()

@@ -64,7 +64,7 @@ public class TalesMapButton : MonoBehaviour
 
     public void UpdateFlag(bool externalVisability = true)
     {
-        var isActive = externalVisability && MonoService<TalesManager>.Instance.IsNewFlagIconActive() &&
+        var isActive = externalVisability && MonoService<TalesManager>.Instance.IsNewTaleCalloutActive() &&
                        !MonoService<TalesManager>.Instance.IsMapTutorialActive();
         HideFlag();
         NewContentFlag.SetActive(isActive);

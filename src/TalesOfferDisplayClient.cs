@@ -83,7 +83,7 @@ public class TalesOfferDisplayClient : OfferDisplayClientBase
     {
         GameObject offerObject = ContentAssistant.main.LoadAndInstantiateResource(clientData.OfferBannerTemplate);
         RewardOfferBanner rewardOffer = offerObject.GetComponent<RewardOfferBanner>();
-        rewardOffer.PopulateOfferData(displayData, offerData);
+        rewardOffer.PopulateOfferData(displayData, offerData, null);
         // The reward is free, so the cost icon is hidden.
         rewardOffer.CostIcon.gameObject.SetActive(false);
         return rewardOffer;

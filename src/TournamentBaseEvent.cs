@@ -1,9 +1,7 @@
 using Newtonsoft.Json;
 using SyleRex.TG;
-using SyleRex.TG.LeaderboardConnectionHelpers;
 using static SyleRex.TG.Mediator.Leaderboard;
 using SyleRex.TG.Mediator.Leaderboards;
-using SyleRex.TG.Robotics.Notifications;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -351,7 +349,7 @@ public abstract class TournamentBaseEvent : EventBaseAnnouncable
 	void CheckServerTime( Action<bool> onSuccess, Action onFail = null )
 	{
 		Debug.Log( "Tournament Event is done, we need to check server time" );
-		TGTime.GetServerTime( maxRetries: 30,
+		TGTime.GetServerTime( timeout: 30,
 		( DateTime dateTime ) =>
 		{
 			//because of timezone issues, we need to compare using UTC, since server time will always be UTC
@@ -983,8 +981,8 @@ public abstract class TournamentBaseEvent : EventBaseAnnouncable
 		int cachedLeagueId = GetCachedLeagueId();
 		AnalyticsAssistant.Instance.RegisterEventMonitor<GameEventActionEventMonitor>(
 			GameEventActionEventMonitor.GameEventActionEventArgs.Create( rewardsPack.Value.Rewards, this,
-				rewardNum: rewardsPack.Value.Rewards.Any() ? rewardsPack.Key : ( int? )null, source: GameEventActionEventMonitor.RewardSource.Earned,
-				placement: null, leagueChange: newLeagueId, leagueId: cachedLeagueId ) );
+				rewardVariant: rewardsPack.Value.Rewards.Any() ? rewardsPack.Key : ( int? )null, rewardSource: GameEventActionEventMonitor.RewardSource.Earned,
+				leagueChange: newLeagueId, previousLeague: cachedLeagueId ) );
 	}
 
 	public virtual bool UsesLeagueSystem()

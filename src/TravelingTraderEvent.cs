@@ -158,7 +158,7 @@ public class TravelingTraderEvent : EventBaseAnnouncable, IBuffable, IPostLevelF
             TTELog("Chest ID " + chestId + " bought.");
 
             // Analytics:
-            MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<GameEventActionEventMonitor>(GameEventActionEventMonitor.GameEventActionEventArgs.Create(chest.Rewards, this, chestId + 1, source: GameEventActionEventMonitor.RewardSource.Earned, currencyDelta: -1 * chest.Cost));
+            MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<GameEventActionEventMonitor>(GameEventActionEventMonitor.GameEventActionEventArgs.Create(chest.Rewards, this, chestId + 1, rewardSource: GameEventActionEventMonitor.RewardSource.Earned, eventCurrencyChange: -1 * chest.Cost));
 
             SubtractBadges(chest.Cost);
             // Zeroed so the level-end toast starts from 0 after a purchase.
@@ -603,6 +603,20 @@ public class TravelingTraderEvent : EventBaseAnnouncable, IBuffable, IPostLevelF
     {
         // Can you afford the next chest?
         return (CurrentProgressData.CollectedBadges >= GetCurrentChestData().Cost);
+    }
+
+    public override KeyValuePair<int, List<RewardData>> GetCurrentRewardPair()
+    {
+        ChestData chest = GetCurrentChestData();
+        return new KeyValuePair<int, List<RewardData>>(chest.ChestId, chest.Rewards);
+    }
+
+    /// <summary>
+    /// Trader chests give reward lists, not reward packs.
+    /// </summary>
+    public override KeyValuePair<int, RewardPack> GetCurentRewardPackPair()
+    {
+        throw new NotSupportedException();
     }
 
     #endregion LifeCycle

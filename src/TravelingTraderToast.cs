@@ -41,7 +41,7 @@ public class TravelingTraderToast : MonoBehaviour
 
     public void StartAnimating()
     {
-        AudioAssistant.main.ShotDelay("tte_sfx_end_toast");
+        AudioAssistant.main.ShotDelay("tte_sfx_end_toast", 0);
         StartCoroutine(AnimateProgressBar());
     }
 

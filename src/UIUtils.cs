@@ -99,7 +99,7 @@ public class UIUtils : MonoBehaviour
             subject.position = new Vector3 (
                 origin.x + curveX.Evaluate (percent) * (destination.x - origin.x), 
                 origin.y + curveY.Evaluate (percent) * (destination.y - origin.y), 
-                origin.z.Mix(destination.z, percent)
+                MathExtensions.Mix(origin.z, destination.z, percent)
             );
             subject.localScale = baseScale * scaleCurve.Evaluate (percent);
 

@@ -1,4 +1,3 @@
-using SharedUI;
 using UnityEngine;
 using Facebook.Unity;
 using Sirenix.OdinInspector;

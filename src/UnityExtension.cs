@@ -37,17 +37,90 @@ public static class UnityExtension
         return parent.gameObject.LoadFromPrefab(prefab, name);
     }
 
-    public static GameObject InstantiateChild(GameObject parent, GameObject prefab, bool worldPositionStays = false, bool active = true)
+    /// <summary>
+    /// Instantiates prefab under parent (local values kept). preDisablePrefab makes it inactive before its Awake runs,
+    /// setChildActive turns it on after; useParentLayer gives the whole copy the parent's layer, resetLocalPosition
+    /// puts it on the parent's origin.
+    /// </summary>
+    public static GameObject InstantiateChild(this GameObject parent, GameObject prefab, bool preDisablePrefab = false,
+        bool setChildActive = true, bool useParentLayer = false, bool resetLocalPosition = false)
     {
-        GameObject instance = Object.Instantiate(prefab, parent.transform, worldPositionStays);
-        instance.SetActive(active);
+        bool prefabActive = prefab.activeSelf;
+        if (preDisablePrefab)
+            prefab.SetActive(false);
+        GameObject instance = Object.Instantiate(prefab, parent.transform, false);
+        if (preDisablePrefab)
+            prefab.SetActive(prefabActive);
+        if (useParentLayer)
+            instance.SetLayerRecursively(parent.layer);
+        if (resetLocalPosition)
+            instance.transform.localPosition = Vector3.zero;
+        if (setChildActive)
+            instance.SetActive(true);
         return instance;
+    }
+
+    public static GameObject InstantiateChild(this Transform parent, GameObject prefab, bool preDisablePrefab = false,
+        bool setChildActive = true, bool useParentLayer = false, bool resetLocalPosition = false)
+    {
+        return parent.gameObject.InstantiateChild(prefab, preDisablePrefab, setChildActive, useParentLayer, resetLocalPosition);
+    }
+
+    /// <summary>
+    /// The first descendant (depth first, self excluded) of that name, or null.
+    /// </summary>
+    public static Transform FindDeep(this Transform parent, string name)
+    {
+        foreach (Transform child in parent)
+        {
+            if (child.name == name)
+                return child;
+            Transform found = child.FindDeep(name);
+            if (found != null)
+                return found;
+        }
+        return null;
+    }
+
+    public static GameObject FindDeep(this GameObject parent, string name)
+    {
+        Transform found = parent.transform.FindDeep(name);
+        return found != null ? found.gameObject : null;
+    }
+
+    public static void SetLayerRecursively(this GameObject gameObject, int layer)
+    {
+        gameObject.layer = layer;
+        foreach (Transform child in gameObject.transform)
+            child.gameObject.SetLayerRecursively(layer);
+    }
+
+    public static void SetLayerRecursively(this GameObject gameObject, string layerName)
+    {
+        gameObject.SetLayerRecursively(LayerMask.NameToLayer(layerName));
+    }
+
+    public static void SetPositionZ(this Transform transform, float z)
+    {
+        Vector3 position = transform.position;
+        position.z = z;
+        transform.position = position;
     }
 
     public static void KillChildren(this Transform parent)
     {
         for (int i = parent.childCount - 1; i >= 0; i--)
             Object.Destroy(parent.GetChild(i).gameObject);
+    }
+
+    public static void KillChildren(this GameObject parent)
+    {
+        parent.transform.KillChildren();
+    }
+
+    public static void DestroyChildren(this Transform parent)
+    {
+        parent.KillChildren();
     }
 
     public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component
@@ -90,6 +163,69 @@ public static class UnityExtension
     public static bool isPlaying(this Animator animator)
     {
         return animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f || animator.IsInTransition(0);
+    }
+
+    public static void EnableAndSetTrigger(this Animator animator, string name)
+    {
+        animator.enabled = true;
+        animator.SetTrigger(name);
+    }
+
+    public static void EnableAndSetInteger(this Animator animator, string name, int value)
+    {
+        animator.enabled = true;
+        animator.SetInteger(name, value);
+    }
+
+    /// <summary>
+    /// Sets the toggle without calling its listeners.
+    /// </summary>
+    public static void Set(this UnityEngine.UI.Toggle toggle, bool value)
+    {
+        UnityEngine.UI.Toggle.ToggleEvent listeners = toggle.onValueChanged;
+        toggle.onValueChanged = new UnityEngine.UI.Toggle.ToggleEvent();
+        toggle.isOn = value;
+        toggle.onValueChanged = listeners;
+    }
+
+    /// <summary>
+    /// The vertical normalized position that puts the target's centre in the middle of the view (1 is the top).
+    /// </summary>
+    public static float GetScrollPosForTargetCenter(this UnityEngine.UI.ScrollRect scrollRect, RectTransform target)
+    {
+        RectTransform content = scrollRect.content;
+        float scrollable = content.rect.height - ViewRect(scrollRect).rect.height;
+        if (scrollable <= 0f)
+            return 1f;
+        float targetY = content.InverseTransformPoint(target.TransformPoint(target.rect.center)).y;
+        float fromTop = content.rect.yMax - targetY - ViewRect(scrollRect).rect.height / 2f;
+        return 1f - fromTop / scrollable;
+    }
+
+    public static void ScrollToCenter(this UnityEngine.UI.ScrollRect scrollRect, RectTransform target)
+    {
+        scrollRect.verticalNormalizedPosition = scrollRect.GetScrollPosForTargetCenter(target);
+    }
+
+    /// <summary>
+    /// Scrolls to the top, or so that the target's top edge is at the top of the view.
+    /// </summary>
+    public static void ScrollToTop(this UnityEngine.UI.ScrollRect scrollRect, RectTransform target = null)
+    {
+        RectTransform content = scrollRect.content;
+        float scrollable = content.rect.height - ViewRect(scrollRect).rect.height;
+        if (target == null || scrollable <= 0f)
+        {
+            scrollRect.verticalNormalizedPosition = 1f;
+            return;
+        }
+        float targetTop = content.InverseTransformPoint(target.TransformPoint(new Vector3(0f, target.rect.yMax))).y;
+        scrollRect.verticalNormalizedPosition = Mathf.Clamp01(1f - (content.rect.yMax - targetTop) / scrollable);
+    }
+
+    private static RectTransform ViewRect(UnityEngine.UI.ScrollRect scrollRect)
+    {
+        return scrollRect.viewport != null ? scrollRect.viewport : (RectTransform)scrollRect.transform;
     }
 
     public static void OnClickInvoke(this UnityEngine.UI.Button button)

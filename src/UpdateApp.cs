@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using RHAUtil.Patches;
 
 /// <summary>
 /// Update prompt. One button opens the store page; the other closes the popup.
