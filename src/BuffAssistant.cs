@@ -119,6 +119,21 @@ public class BuffAssistant : MonoService<BuffAssistant>
         return false;
     }
 
+    /// <summary>
+    /// Like TryGetOriginalBuffableValue, but the value with the buffs applied.
+    /// </summary>
+    public bool TryGetFinalBuffableValue(RewardType buff, out float value, float defaultValue = 0)
+    {
+        foreach (var client in buffableClients)
+        {
+            if (client.IsEligibleForBuff() && client.TryGetFinalBuffableValue(buff, out value))
+                return true;
+        }
+
+        value = defaultValue;
+        return false;
+    }
+
     public bool CanDisplayBuff(RewardType buff)
     {
         IBuffable activeClient;

@@ -224,7 +224,7 @@ public class CherryShopModule : MonoBehaviour
         else
         {
             Log.Message($"cherry(0-5) tapped =" + id05 + "  showing generic reward preview popup. amount=" + RewardValues[id05]);
-            string translAdd = LocalizationManager.GetTranslation("Cherry_Bonus_Reward");
+            string translAdd = I2.Loc.LocalizationManager.GetTranslation("Cherry_Bonus_Reward");
             RewardData cherryPreviewReward = new RewardData(bonusReward, RewardValues[id05]);
             List<RewardData> cherryRewards = new List<RewardData>() { cherryPreviewReward };
             PreviewPopupArgs a = new PreviewPopupArgs(cherryRewards, RewardSource.None) { EnableDoubleChance = false, SkipToesIconTest = true };

@@ -732,14 +732,14 @@ public class CherryTree : MonoSingleton<CherryTree>
                 null,
                 1,
                 RegionManager.GetFlowPriority(CherryFlyOperationPriority) +
-                CherryFlyOperationPriorityOffset,flyOpTag: "Cherry Tree. Cherry Map Fly operation",monoBehaviour: CharmKing.Instance);
+                CherryFlyOperationPriorityOffset,operationName: "Cherry Tree. Cherry Map Fly operation",coroutineOwner: CharmKing.Instance);
 
         Messenger.Broadcast<FlowOperationBase>("MessengerEvents.MainMapStateAddOperation", operation);
     }
 
     private void GrantCherryForCherryFly(int cherryId = 1)
     {
-        MonoService<RewardAssistant>.Instance.GrantReward(CherryTreeDefaultReward, instantly : true);
+        MonoService<RewardAssistant>.Instance.GrantReward(CherryTreeDefaultReward);
         Messenger.Broadcast("MessengerEvents.CherryTree.OnCherriesCounterHit");
     }
 	#endregion Fly Cherry

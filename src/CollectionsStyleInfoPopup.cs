@@ -262,7 +262,7 @@ public class CollectionsStyleInfoPopup : DialogPanel
 		{
 			case LevelPassOfferDisplayClient.OfferData.CostType.gold:
 				// BuyReward returns false when funds are short; the style is awarded only on true.
-				isEnoughMoney = MonoService<RewardAssistant>.Instance.BuyReward(costAmount, type, true);
+				isEnoughMoney = MonoService<RewardAssistant>.Instance.BuyReward(costAmount, type, null, true);
 				if (isEnoughMoney)
 				{
 					AwardStyleWithPEF(styleId);
@@ -274,7 +274,7 @@ public class CollectionsStyleInfoPopup : DialogPanel
 				}
 				break;
 			case LevelPassOfferDisplayClient.OfferData.CostType.cherry:
-				isEnoughMoney = MonoService<RewardAssistant>.Instance.BuyReward(costAmount, type, true);
+				isEnoughMoney = MonoService<RewardAssistant>.Instance.BuyReward(costAmount, type, null, true);
 				if (isEnoughMoney)
 				{
 					AwardStyleWithPEF(styleId);

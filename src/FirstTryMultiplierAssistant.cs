@@ -365,7 +365,7 @@ protected virtual void ActivateFlow(TGFlow tgFlow, bool isForceReactivate)
 	{
 		if (isForceReactivate)
 		{
-			tgFlow.Reactivate(validateConfigsConsistency: true);
+			tgFlow.Reactivate(true);
 			tgFlow.OnVariableChanged += OnFlowValueChanged;
 		}
 	}
@@ -456,7 +456,7 @@ void CreateAndApplyMultiplierBuff()
 
 	var newMultiplierRewardData = new RewardData(RewardType.level_reward_multiplier_instant, CachedMultiplier);
 	// Uses the cached value taken at level start or after a loss, not a fresh read of the flow.
-	MonoService<RewardAssistant>.Instance.GrantReward(newMultiplierRewardData, isFTUE: true);
+	MonoService<RewardAssistant>.Instance.GrantReward(newMultiplierRewardData);
 }
 
 #endregion

@@ -271,8 +271,7 @@ public class LevelUpCard : MonoBehaviour
         LocalizationManager.TryGetTermTranslation(_chestPreviewLocKey, out chestName);
         UIAssistant.Instance.ShowPopup("GenericRewardPreviewPopup", new RewardData.RewardSet {
             LocalizedName = chestName, 
-            Rewards = Data.Rewards, 
-            Visual = Data.ChestVisualType
+            Rewards = Data.Rewards
         });
     }
 }

@@ -300,7 +300,7 @@ public class LevelUpManager : MonoService<LevelUpManager>
             }
             else
             {
-                RewardAssistant.Instance.ShowRewardScreen(data.Rewards, RewardAssistant.RewardMoment.RewardOnScreenShow, onClaimed, false, data.LocalizedName);
+                RewardAssistant.Instance.ShowRewardScreen(data.Rewards, RewardAssistant.RewardMoment.RewardOnScreenShow, onClaimed, false);
             }
         }
         else

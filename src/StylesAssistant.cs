@@ -546,9 +546,9 @@ public class StylesAssistant : MonoService<StylesAssistant>
 
             if (!ignoreDataEvent)
             {
-                int collectablePage = CollectableEventMonitor.CollectablePages.Styles.ToInt();
+                int collectablePage = (int)CollectableEventMonitor.CollectablePages.Styles;
                 MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<CollectableEventMonitor>(
-                    CollectableEventMonitor.CollectableEventMonitorEventArgs.Create(collectablePage, id));
+                    CollectableEventMonitor.CollectableEventMonitorEventArgs.Create(collectablePage, id, null, null));
             }
         }
     }
@@ -604,9 +604,9 @@ public class StylesAssistant : MonoService<StylesAssistant>
             // equipped.
             if (id != _defaultStyleId && _userData.CurrentStyleId != id)
             {
-                int collectableSubselectTabOption = CollectableEventMonitor.StylesTabs.Default.ToInt();
+                int collectableSubselectTabOption = (int)CollectableEventMonitor.StylesTabs.Default;
                 MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<CollectableEventMonitor>(
-                    CollectableEventMonitor.CollectableEventMonitorEventArgs.Create(collectableSubselectTabOption, id));
+                    CollectableEventMonitor.CollectableEventMonitorEventArgs.Create(collectableSubselectTabOption, id, null, null));
             }
             
             _userData.CurrentStyleId = id;

@@ -216,7 +216,7 @@ public class SuperStormAssistant : MonoService<SuperStormAssistant>
 		if (ss == null) {
 			yield break;
 		}
-		MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<AutoBoostEventMonitor>( AutoBoostEventMonitor.AutoBoostEventArgs.Create(Boost.AdditionalBoostSource.SuperStorm) );
+		MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<AutoBoostEventMonitor>( AutoBoostEventMonitor.AutoBoostEventArgs.Create(Boost.AdditionalBoostSource.SuperStorm, null) );
 
 		var thunderSlots = GetThunderEnchantTargets();
 		var lightningSlots = GetLightningBoltTargets();

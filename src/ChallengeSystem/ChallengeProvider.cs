@@ -82,7 +82,7 @@ namespace ChallengeSystem
 			var rewards = new List<List<RewardData>>();
 			// The trailing dot is added here because ParseRewardVisuals is given the same path
 			// without it.
-			RewardData.TryGetRewardsListFromConfig(rewardNodePath + ".", ref rewards);
+			RewardData.TryGetRewardsListFromConfig(rewardNodePath + ".", ref rewards, int.MaxValue);
 
 			var visuals = ParseRewardVisuals(rewardNodePath);
 
