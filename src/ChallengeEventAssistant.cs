@@ -35,6 +35,11 @@ public class ChallengeEventAssistant : MonoService<ChallengeEventAssistant>
     /// Per level, caches whether each charm name is present on it. Cleared whenever a new
     /// CharmBracelet event is parsed.
     /// </summary>
+    /// <summary>
+    /// Events whose announcement screen the map shows on the next return, in order of progress.
+    /// </summary>
+    private readonly List<LimitedTimeEventAssistant.EventType> _sceduledScreens = new List<LimitedTimeEventAssistant.EventType>();
+
     private Dictionary<int, Dictionary<string, bool>> _levelCharmCache = new Dictionary<int, Dictionary<string, bool>>();
 
     /// <summary>
@@ -558,7 +563,24 @@ public class ChallengeEventAssistant : MonoService<ChallengeEventAssistant>
         {
             challengeEvent.CollectTarget(amountCollected);
             challengeEvent.SceduleNewRewardForRestore();
+            if (isSceduledToShow && !_sceduledScreens.Contains(eventType))
+                _sceduledScreens.Add(eventType);
         }
+    }
+
+    public List<LimitedTimeEventAssistant.EventType> GetSceduledScreens()
+    {
+        return new List<LimitedTimeEventAssistant.EventType>(_sceduledScreens);
+    }
+
+    public bool IsScreenSceduled(LimitedTimeEventAssistant.EventType eventType)
+    {
+        return _sceduledScreens.Contains(eventType);
+    }
+
+    public void UnscheduleAllScreens()
+    {
+        _sceduledScreens.Clear();
     }
 
     void OnGoToMainMap(LimitedTimeEventAssistant.EventType eventType)

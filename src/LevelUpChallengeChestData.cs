@@ -334,6 +334,14 @@ public class LevelUpChallengeEvent : ChallengeEvent {
         }
     }
 
+    /// <summary>
+    /// Places the chests again for the current level and lets the map's chest icons refresh.
+    /// </summary>
+    public void UpdateChestsOnTheMap() {
+        GetPositionsForChests();
+        SharedCore.Messenger.Broadcast("MessengerEvents.LevelUpChallengeEventRefreshEventIcon");
+    }
+
     public int ChestsCollected() {
         int towardsEventCompletion = 0;
         // Counts granted rewards over every interval index, disabled ones included.

@@ -251,6 +251,25 @@ public abstract class TournamentBaseEvent : EventBaseAnnouncable
 		_waitScheduleRecapCoro = null;
 	}
 
+	/// <summary>
+	/// Each past-due tournament queues its own recap on the map flow; this makes sure every one has.
+	/// </summary>
+	public static IEnumerator SchedulePastDueRecapPopups()
+	{
+		var localEvents = MonoService<LimitedTimeEventAssistant>.Instance.localEvents;
+		if( localEvents != null )
+		{
+			foreach( TournamentBaseEvent tournament in localEvents.Events.Values.OfType<TournamentBaseEvent>() )
+			{
+				if( tournament.isPastDueChecking || tournament.isPastDue )
+				{
+					tournament.SchedulePastDueRecapPopupIfNeed();
+				}
+			}
+		}
+		yield break;
+	}
+
 	IEnumerator ScedulePastDueRecapPopup()
 	{
 		while( isPastDueChecking )
