@@ -1954,7 +1954,7 @@ public class TalesManager : MonoService<TalesManager>, IBuffable
         }
     }
 
-    private IEnumerator ShowNewTaleAnnouncement(ReferenceValue<bool> goToHubCallback)
+    public IEnumerator ShowNewTaleAnnouncement(ReferenceValue<bool> goToHubCallback)
     {
         yield break;
     }
@@ -3151,7 +3151,7 @@ public class TalesManager : MonoService<TalesManager>, IBuffable
         }
     }
 
-    public void ExitFromTale(bool unloadTale, Action onComplete = null)
+    public void ExitFromTale(bool unloadTale = true, Action onComplete = null)
     {
         IsPlayingTale = false;
 
