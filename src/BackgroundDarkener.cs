@@ -75,8 +75,8 @@ public class BackgroundDarkener : MonoBehaviour
         holeRectTransform.GetWorldCorners(_corners);
         Vector2 min = transform.InverseTransformPoint(_corners[0]);
         Vector2 max = transform.InverseTransformPoint(_corners[2]);
-        min = Vector2.Max(min, area.min);
-        max = Vector2.Min(max, area.max);
+        min = new Vector2(Mathf.Max(min.x, area.xMin), Mathf.Max(min.y, area.yMin));
+        max = new Vector2(Mathf.Min(max.x, area.xMax), Mathf.Min(max.y, area.yMax));
         Place(top, new Vector2(area.xMin, max.y), area.max);
         Place(bottom, area.min, new Vector2(area.xMax, min.y));
         Place(left, new Vector2(area.xMin, min.y), new Vector2(min.x, max.y));
@@ -109,7 +109,7 @@ public class BackgroundDarkener : MonoBehaviour
     /// </summary>
     private void Place(RectTransform blocker, Vector2 min, Vector2 max)
     {
-        Vector2 size = Vector2.Max(max - min, Vector2.zero);
+        Vector2 size = new Vector2(Mathf.Max(max.x - min.x, 0f), Mathf.Max(max.y - min.y, 0f));
         blocker.anchorMin = blocker.anchorMax = blocker.pivot = new Vector2(0.5f, 0.5f);
         blocker.sizeDelta = size;
         blocker.localPosition = (min + max) / 2f;

@@ -33,13 +33,13 @@ public class BackgroundDarkenerFTUE : MonoBehaviour
             yield break;
         }
         var transformToHightlight = GameObject.Find(_darkener.AutoTargetGameObjectName);
-        if (transformToHightlight != null && !TM.TargetDarkenerPosition(gameObject, transformToHightlight.gameObject))
+        if (transformToHightlight != null && !TutorialHelper.TargetTutorialPosition(gameObject, transformToHightlight, false))
         {
-            TM.TargetTutorialPosition(gameObject, transformToHightlight, true);
+            TutorialHelper.TargetTutorialPosition(gameObject, transformToHightlight, true);
         }        
         yield return null;
         // Runs even if no target object was found.
-        TM.RefreshDarkenerAfterMove(gameObject); // refresh darkener in the context of FTUE (it will know it occured if FTUE)
+        TutorialHelper.RefreshDarkenerAfterMove(gameObject); // refresh darkener in the context of FTUE (it will know it occured if FTUE)
     }
 
 }

@@ -1,4 +1,3 @@
-using Core;
 using SyleRex;
 using SharedCore;
 using UnityEngine;

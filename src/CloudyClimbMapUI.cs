@@ -58,7 +58,7 @@ public class CloudyClimbMapUI : MonoBehaviour
 			Transform holder = levelButtonHolders[i];
 			// Clearing the holder first keeps exactly one button in each holder.
 			UnityExtension.KillChildren(holder);
-			GameObject levelButtonObj = Instantiate(prefabLevelButton, holder, worldPositionStays: false);
+			GameObject levelButtonObj = Instantiate(prefabLevelButton, holder, false);
 			CloudyClimbLevelButton levelButton = levelButtonObj.GetComponent<CloudyClimbLevelButton>();
 			levelButton.SetLevelButton(CurrentEvent.IdInt, i + 1, currentLevel);
 			levelButtonObj.SetActive(true);

@@ -96,7 +96,7 @@ public class CollectionsScreenTutorial : MonoBehaviour
             AudioAssistant.Shot("Dialog");
 
             // The darkener is updated after one frame, so it reads the overlay's settled layout.
-            TM.UpdateDynamicDarkener(_instantiatedPrefab);
+            TutorialHelper.UpdateDynamicDarkener(_instantiatedPrefab);
             yield return null;
 
             ControlAssistant.main.EnableUIInput(true);
@@ -106,11 +106,11 @@ public class CollectionsScreenTutorial : MonoBehaviour
             {
                 case 0:
                     {
-                        TM.UpdateDynamicDarkener(_instantiatedPrefab);
+                        TutorialHelper.UpdateDynamicDarkener(_instantiatedPrefab);
 
                         yield return FadeIn(canvasGroup, fadeDuration);
                         yield return new WaitForSeconds(0.15f);
-                        yield return TM.WaitForTutorialOkClicked(_instantiatedPrefab);
+                        yield return TalesTutorials.WaitForTutorialOkClicked(_instantiatedPrefab);
                     }
                     break;
                 case 1:
@@ -122,12 +122,12 @@ public class CollectionsScreenTutorial : MonoBehaviour
                         }
                         else
                         {
-                            TM.TargetTutorialPosition(_instantiatedPrefab, styleToHighlight.gameObject, true);
+                            TutorialHelper.TargetTutorialPosition(_instantiatedPrefab, styleToHighlight.gameObject, true);
                         }
                         yield return null;
                         // Waits one frame after moving, so the darkener hole follows the new
                         // position of the overlay.
-                        TM.RefreshDarkenerAfterMove(_instantiatedPrefab);
+                        TutorialHelper.RefreshDarkenerAfterMove(_instantiatedPrefab);
 
                         yield return FadeIn(canvasGroup, fadeDuration);
                         yield return new WaitForSeconds(0.15f);

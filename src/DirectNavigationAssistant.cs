@@ -99,7 +99,7 @@ public class DirectNavigationAssistant : MonoSingleton<DirectNavigationAssistant
         switch (target)
         {
             case DirectNavigationTarget.Hub:
-                MainMenuBottomBarController.PerformClick(typeof(MainMenuTaleButton), "TalesHub");
+                MainMenuBottomBarController.PerformClick(typeof(MainMenuTaleButton));
                 MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<DirectNavigationEventMonitor>(
                     DirectNavigationEventMonitor.DirectNavigationEventArgs.Create(DirectNavigationEventMonitor.NavigationOrigin.Collections, DirectNavigationEventMonitor.NavigationDestination.TalesHub));
                 break;

@@ -48,6 +48,16 @@ public partial class EventNodeIconProgressBar : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The counts the bar shows: the value it starts from, the value it ends at and its full span.
+	/// A bar without a kind of event of its own shows no progress.
+	/// </summary>
+	protected virtual int GetStart(LimitedTimeEventAssistant.EventBase evt) => 0;
+
+	protected virtual int GetEnd(LimitedTimeEventAssistant.EventBase evt) => 0;
+
+	protected virtual int GetMax(LimitedTimeEventAssistant.EventBase evt) => 0;
+
 	private IEnumerator DoProgressAnimation(bool instant)
 	{
 		LimitedTimeEventAssistant.EventBase evt = MonoService<LimitedTimeEventAssistant>.Instance.GetFirstActiveEvent(EventType);

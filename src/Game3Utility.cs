@@ -256,6 +256,25 @@ public class Game3Utility
         }
     }
 
+    /// <summary>
+    /// Quests open from the configured unlock level on.
+    /// </summary>
+    public static bool IsQuestSystemUnlocked()
+    {
+        return MonoSingleton<ApiManager>.Instance.CurrentLevel >= MonoSingleton<JALDATIX.Config>.Instance.questSystemUnlockLevel;
+    }
+
+    public static bool GetIsQuestTutorialDisplayed()
+    {
+        return MonoSingleton<ApiManager>.Instance.UserData.is_quest_tutorial_displayed;
+    }
+
+    public static void SetIsQuestTutorialDisplayed(bool value)
+    {
+        MonoSingleton<ApiManager>.Instance.UserData.is_quest_tutorial_displayed = value;
+        MonoSingleton<ApiManager>.Instance.Save();
+    }
+
     public static bool GetIsCherryTreeTutorialDisplayed()
     {
         return MonoSingleton<ApiManager>.Instance.IsCherryTreeTutorialDisplayed;

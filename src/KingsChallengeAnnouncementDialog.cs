@@ -223,7 +223,7 @@ public class KingsChallengeAnnouncementDialog : GameEventMapDialog
     public void OnOkButtonClicked()
     {
         // From Home the player is taken to the event map; anywhere else the dialog only goes back.
-        if (Level.CurrentProgressionType == ProgressionType.Home)
+        if (Level.CurrentProgressionType == ProgressionType.MainMap)
         {
             SessionAssistant.LoadPlayerToEventMap(_activeEvent, "LTLE", null);
         }

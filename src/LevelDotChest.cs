@@ -97,7 +97,7 @@ public class LevelDotChest : LevelDotHelper
 				ControlAssistant.main.EnableAllInput(value: true);
 				eventLuc.GrantRewardPrizeBox(rewardId.ToString(), prizeBoxName, prize, delegate
 				{
-					eventLuc.SaveRewardGrantedStatus(rewardId.ToString());
+					eventLuc.SaveRewardGrantedStatus(eventLuc.Id, rewardId.ToString());
 					waitUntilClosed = false;
 				});
 				yield return new WaitWhile(() => waitUntilClosed);

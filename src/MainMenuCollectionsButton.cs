@@ -170,7 +170,7 @@ public class MainMenuCollectionsButton : ButtonToogleMapBase
         ButtonAnimator.SetBool(_hastGoldStateName, IsGoldState());
     }
 
-    protected override void OnClick()
+    public override void OnClick()
     {
         bool IsUnllocked = StylesAssistant.Instance && StylesAssistant.Instance.IsUnlocked;
         if (!IsUnllocked)

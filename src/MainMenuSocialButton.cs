@@ -144,6 +144,15 @@ public class MainMenuSocialButton : ButtonToogleMapBase
         return MessagesDialog.AnyUnseenMessages() || CalloutController.IsVisibleConditionsMet();
     }
 
+    /// <summary>
+    /// Opens the social tab; once its screen shows, the send-lives list opens too.
+    /// </summary>
+    public static void ClickAndOpenSendLives()
+    {
+        _openToSendLives = true;
+        MainMenuBottomBarController.PerformClick(typeof(MainMenuSocialButton));
+    }
+
     private void StartSendLives()
     {
         if (Facebook.Unity.FB.IsInitialized && Facebook.Unity.FB.IsLoggedIn)

@@ -459,12 +459,12 @@ public class Map : MonoBehaviour
 	{
 		Messenger.Broadcast(MessengerEvents.MapCamera.DisablePan);
 		Messenger.Broadcast(MessengerEvents.MapCamera.ResumeCinematics);
-		Messenger.Broadcast(Commands.ShowOIPCommand);
+		Messenger.Broadcast(MessengerEvents.OIP.ShowOIPCommand);
 		while (region.backgroundSpriteRenderer.sprite == null)
 		{
 			yield return null;
 		}
-		Messenger.Broadcast(Commands.HideOIPCommand);
+		Messenger.Broadcast(MessengerEvents.OIP.HideOIPCommand);
 		waitBackgroundLoad = null;
 		Messenger.Broadcast(MessengerEvents.MapCamera.EnablePan);
 		Messenger.Broadcast(MessengerEvents.MapCamera.PauseCinematics);

@@ -84,9 +84,9 @@ public class MapAvatarMovement : MonoService<MapAvatarMovement>
         SharedCore.Messenger.AddListener(MapAvatarMovementEvents.RequestEarnMoreScrollsTaleMapFlow, EarnMoreScrollsTaleMapFlow);
 
         SharedCore.Messenger.AddListener<bool>(CharmKing.OnNewLevelPassedEvent_Bool, OnNewLevelPassedEvent);
-        SharedCore.Messenger.AddListener(MessengerEvents.MapPlayAvatarProgression, SetPlayAvatarProgression);
-        SharedCore.Messenger.AddListener(MessengerEvents.MapCancelAvatarProgression, CancelAvatarProgression);
-        SharedCore.Messenger.AddListener<int, int>(MessengerEvents.MapStarsEarned, OnStarEarned);
+        SharedCore.Messenger.AddListener(MessengerEvents.Map.PlayAvatarProgression, SetPlayAvatarProgression);
+        SharedCore.Messenger.AddListener(MessengerEvents.Map.CancelAvatarProgression, CancelAvatarProgression);
+        SharedCore.Messenger.AddListener<int, int>(MessengerEvents.Map.StarsEarned_Int_Int, OnStarEarned);
     }
      
     /// <summary>
@@ -106,10 +106,10 @@ public class MapAvatarMovement : MonoService<MapAvatarMovement>
         SharedCore.Messenger.RemoveListener(MapAvatarMovementEvents.RequestEarnMoreScrollsTaleMapFlow, EarnMoreScrollsTaleMapFlow);
         SharedCore.Messenger.RemoveListener<bool>(CharmKing.OnNewLevelPassedEvent_Bool, OnNewLevelPassedEvent);
 
-        SharedCore.Messenger.RemoveListener(MessengerEvents.MapPlayAvatarProgression, SetPlayAvatarProgression);
-        SharedCore.Messenger.RemoveListener(MessengerEvents.MapCancelAvatarProgression, CancelAvatarProgression);
+        SharedCore.Messenger.RemoveListener(MessengerEvents.Map.PlayAvatarProgression, SetPlayAvatarProgression);
+        SharedCore.Messenger.RemoveListener(MessengerEvents.Map.CancelAvatarProgression, CancelAvatarProgression);
 
-        SharedCore.Messenger.RemoveListener<int, int>(MessengerEvents.MapStarsEarned, OnStarEarned);
+        SharedCore.Messenger.RemoveListener<int, int>(MessengerEvents.Map.StarsEarned_Int_Int, OnStarEarned);
 
     }
 
@@ -140,14 +140,14 @@ public class MapAvatarMovement : MonoService<MapAvatarMovement>
         EnableForFacebook();
 
         Messenger.AddListener<Map>("Map.InitializingLastOpeningDialogsMessage", ReactToOpeningDialogsInit);
-        Messenger.AddListener(MessengerEvents.MapUpdatePlayerAvatarLevelToCurrent, UpdatePlayerAvatarLevelToCurrent);
+        Messenger.AddListener(MessengerEvents.Map.UpdatePlayerAvatarLevelToCurrent, UpdatePlayerAvatarLevelToCurrent);
     }
 
     protected void OnDisable()
     {
         ResetObject();
         Messenger.RemoveListener<Map>("Map.InitializingLastOpeningDialogsMessage", ReactToOpeningDialogsInit);
-        Messenger.RemoveListener(MessengerEvents.MapUpdatePlayerAvatarLevelToCurrent, UpdatePlayerAvatarLevelToCurrent);
+        Messenger.RemoveListener(MessengerEvents.Map.UpdatePlayerAvatarLevelToCurrent, UpdatePlayerAvatarLevelToCurrent);
     }
 
     void EnableForFacebook()
@@ -842,7 +842,7 @@ public class MapAvatarMovement : MonoService<MapAvatarMovement>
 
         // The map tutorial and the cherry tree/quest tutorials are exclusive. Only one of them
         // runs per move.
-        if (TalesTutorials.IsNeedToShowMapTutorial())
+        if (TalesManager.IsNeedToShowMapTutorial())
         {
             MonoSingleton<TalesTutorials>.Instance.TryToShowMapTutorial();
         }

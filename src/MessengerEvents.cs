@@ -6,6 +6,29 @@
 /// </summary>
 public static class MessengerEvents
 {
+    /// <summary>
+    /// Names in the flat form: each value is "MessengerEvents." and the name.
+    /// </summary>
+    public const string MapOnMapStateRequest = "MessengerEvents.MapOnMapStateRequest";
+    public const string MapOnMainMapHidden = "MessengerEvents.MapOnMainMapHidden";
+    public const string MapCenterMapToLevel = "MessengerEvents.MapCenterMapToLevel";
+    public const string MapShowMapCommand = "MessengerEvents.MapShowMapCommand";
+    public const string MapHideMapCommand = "MessengerEvents.MapHideMapCommand";
+    public const string MapOnMapShown = "MessengerEvents.MapOnMapShown";
+    public const string MapRefreshMapCommand = "MessengerEvents.MapRefreshMapCommand";
+    public const string MapRefresh = "MessengerEvents.MapRefresh";
+    public const string MapIsAllRegionsLoadedRequest = "MessengerEvents.MapIsAllRegionsLoadedRequest";
+    public const string MapIsAllRegionsLoadedResponce_Bool = "MessengerEvents.MapIsAllRegionsLoadedResponce_Bool";
+    public const string MapEnableMap = "MessengerEvents.MapEnableMap";
+    public const string MapDisableMap = "MessengerEvents.MapDisableMap";
+    public const string MapShowOpeningDialogs = "MessengerEvents.MapShowOpeningDialogs";
+    public const string MapSceduleShowOpeningDialogs = "MessengerEvents.MapSceduleShowOpeningDialogs";
+    public const string FirstTryMultiplierOnCachedMultiplierValueChanged = "MessengerEvents.FirstTryMultiplierOnCachedMultiplierValueChanged";
+    public const string FirstTryMultiplierOnMultiplierValueChanged = "MessengerEvents.FirstTryMultiplierOnMultiplierValueChanged";
+    public const string FirstTryMultiplierUpdateCachedMultiplierRequest = "MessengerEvents.FirstTryMultiplierUpdateCachedMultiplierRequest";
+    public const string GameEventsOnLoadedBackToMainMapRegion = "MessengerEvents.GameEventsOnLoadedBackToMainMapRegion";
+    public const string RoyalTournamentOnTransitionFromMainMapToRoyalTournamentFinished = "MessengerEvents.RoyalTournamentOnTransitionFromMainMapToRoyalTournamentFinished";
+
     public class SkinnableEvents
     {
         private const string _path = "MessengerEvents.SkinnableEvents";
@@ -134,6 +157,10 @@ public static class MessengerEvents
         public static string OnMainMapButtonToogledOn = _path + "OnMainMapButtonToogledOn";
 
         public static string OnMainMapButtonToogledOff = _path + "OnMainMapButtonToogledOff";
+
+        public static string RegisterButtonClickPredicate_FuncBool = _path + "RegisterButtonClickPredicate";
+
+        public static string RemoveButtonClickPredicate = _path + "RemoveButtonClickPredicate";
     }
 
     public class TalesManager
@@ -276,6 +303,8 @@ public static class MessengerEvents
         private const string _path = "MessengerEvents.Map";
 
         public const string UpdatePlayerAvatarLevelToCurrent = "MessengerEvents.MapUpdatePlayerAvatarLevelToCurrent";
+
+        public const string PlayAvatarProgression = "MessengerEvents.MapPlayAvatarProgression";
 
         public const string CancelAvatarProgression = "MessengerEvents.MapCancelAvatarProgression";
 

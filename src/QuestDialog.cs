@@ -230,7 +230,7 @@ public class QuestDialog : MonoBehaviour
 		foreach (Quest activeQuest in _activeQuests)
 		{
 			GameObject obj = ObjectPoolManagerExtension.Retrieve(QuestTileTemplate.name);
-			obj.transform.SetParent(scrollArea.content, worldPositionStays: false);
+			obj.transform.SetParent(scrollArea.content, false);
 			QuestTile component = obj.GetComponent<QuestTile>();
 			component.quest = activeQuest;
 			num++;
@@ -309,7 +309,7 @@ public class QuestDialog : MonoBehaviour
 			_activeQuests.Insert(0, _successorQuest);
 		}
 		GameObject goTile = ObjectPoolManagerExtension.Retrieve("QuestTile");
-		goTile.transform.SetParent(scrollArea.content, worldPositionStays: false);
+		goTile.transform.SetParent(scrollArea.content, false);
 		goTile.transform.transform.SetAsFirstSibling();
 		QuestTile successorTile = goTile.GetComponent<QuestTile>();
 		successorTile.quest = _successorQuest;
@@ -417,7 +417,7 @@ public class QuestDialog : MonoBehaviour
 			MonoService<AudioAssistant>.Instance.ShotDelay("RewardCollected", 0.1f);
 			MonoSingleton<CharmKing>.Instance.StartCoroutine(tile.PlayTimeline("Cherry claimed"));
 			yield return new WaitForSeconds(0.35f);
-			GameObject cherryIcon = UnityEngine.Object.Instantiate(tile.cherryClaimIcon, cherryCounterIcon.transform.parent, worldPositionStays: true);
+			GameObject cherryIcon = UnityEngine.Object.Instantiate(tile.cherryClaimIcon, cherryCounterIcon.transform.parent, true);
 			cherryIcon.SetActive(value: true);
 			yield return MonoSingleton<CharmKing>.Instance.StartCoroutine(SmoothMove(cherryIcon.transform, cherryIcon.transform.localPosition, cherryCounterIcon.transform.localPosition, 0.5f));
 			UnityEngine.Object.Destroy(cherryIcon.gameObject);

@@ -21,7 +21,7 @@ public class RegionLevelButtonUI : MonoBehaviour
 	}
 
 	[SerializeField]
-	private ProgressionType _mapType = ProgressionType.MAIN_MAP;
+	private ProgressionType _mapType = ProgressionType.MainMap;
 
 	[Header("Buttons")]
 	[Space]
@@ -147,7 +147,7 @@ public class RegionLevelButtonUI : MonoBehaviour
 
 	private void DisableLevelButtonUpdate(ProgressionType progressionType)
 	{
-		if (progressionType == ProgressionType.MAIN_MAP)
+		if (progressionType == ProgressionType.MainMap)
 		{
 			_canUpdateLevelNumber = false;
 		}
@@ -273,20 +273,19 @@ public class RegionLevelButtonUI : MonoBehaviour
 
 			int starId = subOperationId;
 			FlowOperationBase op = _mapEventsStarFx.GetFlyOperationToTransform(
-					fromRoot: RegionFXSourceRoot,
-					targetRoot: node.GetTargetTransform(),
-					fromCamera: UICamera,
-					toCamera: MapCamera,
-					toMapCamera: UIMapCamera,
-					callback: OnPostLevelFlowStarStartFlying,
-					subOperationCompleteCallback: (id) => OnSubOperationCompleted(starId, numStars),
-					flyHitCallback: node.OnTargetHit,
-					amountOfStars: 1,
-					flowPriority: RegionManager.GetFlowPriority(StarFlyOperationPriority),
-					loadAssetName: "Map-PostLevelFlow-StarsFlying",
-					sourceOwner: MonoSingleton<CharmKing>.Instance,
-					useUiMapCamera: true,
-					fromTimeOffsetSeconds: fromTimeLine);
+					source: RegionFXSourceRoot,
+					destination: node.GetTargetTransform(),
+					sourceCamera: UICamera,
+					destinationCamera: MapCamera,
+					flyObjCamera: UIMapCamera,
+					onOperationStarted: OnPostLevelFlowStarStartFlying,
+					onSubOperationCompleted: (id) => OnSubOperationCompleted(starId, numStars),
+					onCompleted: node.OnTargetHit,
+					num: 1,
+					operationPriority: RegionManager.GetFlowPriority(StarFlyOperationPriority),
+					operationName: "Map-PostLevelFlow-StarsFlying",
+					coroutineOwner: MonoSingleton<CharmKing>.Instance,
+					waitBeforeStart: fromTimeLine);
 
 			fromTimeLine += starShootDelay;
 
@@ -580,7 +579,7 @@ public class RegionLevelButtonUI : MonoBehaviour
 			return;
 		}
 
-		if (_mapType == ProgressionType.MAIN_MAP)
+		if (_mapType == ProgressionType.MainMap)
 		{
 			Level.LoadAndStartMainMapLevel(MonoSingleton<ApiManager>.Instance.CurrentLevel, false, false);
 		}

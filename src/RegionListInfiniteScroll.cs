@@ -45,7 +45,7 @@ public class RegionListInfiniteScroll : InfiniteScroll<RegionListItemGeneral>
         if (!MonoService<RegionManager>.Instance.IsAllLevelsCompleted() && IsAutomaticlyScrollToCurrentRegion)
         {
             int currentItemId = MonoService<RegionManager>.Instance.GetCurrentRegionId();
-            startIndex = _regionDefinitions.IndexOf(region => region.Id == currentItemId);
+            startIndex = _regionDefinitions.FindIndex(region => region.Id == currentItemId);
         }
 
         InitData(_regionDefinitions.Count(), startIndex, false, false);
@@ -144,7 +144,7 @@ public class RegionListInfiniteScroll : InfiniteScroll<RegionListItemGeneral>
         else if (data.Id == currentRegionId)
         {
             bool isCompleted = MonoService<RegionManager>.Instance.IsRegionCompleted(currentRegionId);
-            regionState = isCompleted ? RegionState.Completed : RegionState.Current;
+            regionState = isCompleted ? RegionState.Completed : RegionState.Active;
         }
         else if (data.Id > -1)
         {

@@ -725,7 +725,7 @@ public class RegionManager : MonoService<RegionManager>
                 // Writes straight into the metadata field; when the key is missing it becomes an
                 // empty string.
                 if (!TGConfig.TryGetString(string.Format("{0}.title_loc_key", dataPath), out metadata.TitleLocalizationKey,
-                        defaultValue: string.Empty))
+                        defval: string.Empty))
                 {
                     RmLogError(string.Format("Missing title_loc_key for region: {0}", id));
                 }
@@ -1533,7 +1533,7 @@ public class RegionManager : MonoService<RegionManager>
     /// </summary>
     private int _downloadRegionsAheadThreshold =>
         Mathf.Max(
-            TGConfig.TryGetInt(_metadataPath + ".download_ahead_threshold", out var threshold, defaultValue: 3)
+            TGConfig.TryGetInt(_metadataPath + ".download_ahead_threshold", out var threshold, defval: 3)
             ? threshold
             : 3, 0);
 
@@ -1543,7 +1543,7 @@ public class RegionManager : MonoService<RegionManager>
         {
             // Falls back to 30 when the config key is missing.
             TGConfig.TryGetInt(_metadataPath + ".download_retry_timeout", out var timeout,
-                defaultValue: 30);
+                defval: 30);
             return timeout;
         }
     }

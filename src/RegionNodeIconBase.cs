@@ -119,7 +119,7 @@ public class RegionNodeIconBase : MonoBehaviour, IPostLevelFlowStarTarget
         if (_iconProgressBar)
         {
             // Refreshed without animation after the callout starts.
-            _iconProgressBar.Refresh(animate: false);
+            _iconProgressBar.Refresh(instant: true);
         }
     }
 

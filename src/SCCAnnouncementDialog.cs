@@ -2,13 +2,11 @@
 
 using System;
 using System.Collections.Generic;
-using SimpleUI = SharedUI.SpriteImage;
 using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UE = UnityEngine;
-using SharedUI;
 using SharedCore;
 
 #endregion

@@ -3,14 +3,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SimpleUI = SharedUI.SpriteImage;
 using System.Linq;
 using System.Security.Policy;
 using SharedCore;
 using UnityEngine;
 using UnityEngine.UI;
 using UE = UnityEngine;
-using SharedUI;
 
 
 #endregion

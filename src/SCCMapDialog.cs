@@ -1,4 +1,3 @@
-using SharedUI;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

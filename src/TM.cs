@@ -42,6 +42,9 @@ public class TM : MonoSingleton<TM>
     public Desc TaleMapTutorial;
     public Desc TaleTasksTutorial;
     public Desc ChallengeCloudTutorial;
+    public Desc ClaudeMapTutorial;
+    public Desc ClaudeCollectionScreenTutorial;
+    public Desc ClaudeLevelUpTutorial;
 
 
     /// <summary>

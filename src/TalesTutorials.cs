@@ -77,6 +77,11 @@ public class TalesTutorials : MonoSingleton<TalesTutorials>
         }                
     }
 
+    public void TryToShowMapTutorial()
+    {
+        StartCoroutine(DoMapTutorialSequence());
+    }
+
     public void ShowMapTutorialDebug()
     {
         MonoSingleton<TM>.Instance.StartCoroutine(DoMapTutorialSequence());
@@ -126,7 +131,7 @@ public class TalesTutorials : MonoSingleton<TalesTutorials>
         var tutorial = MonoSingleton<TM>.Instance.TaleMapTutorial;
         MonoService<TalesManager>.Instance.SetMapTutorialFinished(false);
 
-        MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<FtueEventMonitor>(FtueEventMonitor.FtueEventArgs.Create("Tales", CharmKingEventMonitor.EventActionType.Start, withLevel: MonoSingleton<ApiManager>.Instance.CurrentLevel - 1));
+        MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<FtueEventMonitor>(FtueEventMonitor.FtueEventArgs.Create("Tales", CharmKingEventMonitor.EventActionType.Start, level: MonoSingleton<ApiManager>.Instance.CurrentLevel - 1));
 
         float fadeDuration = 0.2f;
         {
@@ -333,7 +338,7 @@ public class TalesTutorials : MonoSingleton<TalesTutorials>
             if (MonoService<TalesManager>.Instance.VaultData.WasMapTutorialLeveledOver)
             {
                 MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<FtueEventMonitor>(FtueEventMonitor.FtueEventArgs.Create("Tales", CharmKingEventMonitor.EventActionType.Start,
-                    new RewardData[] { new RewardData(RewardType.scrolls, 1) }, withLevel: MonoSingleton<ApiManager>.Instance.CurrentLevel - 1));
+                    new RewardData[] { new RewardData(RewardType.scrolls, 1) }, level: MonoSingleton<ApiManager>.Instance.CurrentLevel - 1));
             }
             ControlAssistant.main.DisableUIInput();
         }
@@ -342,7 +347,7 @@ public class TalesTutorials : MonoSingleton<TalesTutorials>
             ControlAssistant.main.EnableUIInput();
             yield return StartCoroutine(WaitForTutorialOkClicked(stepVisualContent));
             
-            MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<FtueEventMonitor>(FtueEventMonitor.FtueEventArgs.Create("Tales", CharmKingEventMonitor.EventActionType.End, withLevel: MonoSingleton<ApiManager>.Instance.CurrentLevel - 1));
+            MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<FtueEventMonitor>(FtueEventMonitor.FtueEventArgs.Create("Tales", CharmKingEventMonitor.EventActionType.End, level: MonoSingleton<ApiManager>.Instance.CurrentLevel - 1));
             ControlAssistant.main.DisableUIInput();
         }
 

@@ -458,7 +458,7 @@ public class TreasureHuntDialog : DialogPanel
     private void RegisterRewardGrantedAward(TreasureHuntEvent.TreasureHuntRewardItem reward, PrizeBoxType prizeBoxType)
     {
         var rewardSource =
-            _advReward ? GameEventActionEventMonitor.RewardSource.Ad : GameEventActionEventMonitor.RewardSource.Dig;
+            _advReward ? GameEventActionEventMonitor.RewardSource.RewardedVideo : GameEventActionEventMonitor.RewardSource.Earned;
 
         if (prizeBoxType == _regularPrizeBoxType)
         {

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using SharedCore;
-using Resources = SharedCore.Resources;
 
 public class TutorialDelayedStep : TutorialStepBase
 {

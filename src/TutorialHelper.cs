@@ -201,7 +201,14 @@ public class TutorialHelper : MonoBehaviour
 	/// </summary>
 	public static bool TargetDarkenerPosition(GameObject obj,string targetGameObjectName, bool sameSpace){
 
-		GameObject targetGO = UnityEngine.GameObject.Find(targetGameObjectName);
+		return TargetTutorialPosition(obj, UnityEngine.GameObject.Find(targetGameObjectName), sameSpace);
+	}
+
+	/// <summary>
+	/// TargetDarkenerPosition for a target already at hand.
+	/// </summary>
+	public static bool TargetTutorialPosition(GameObject obj, GameObject targetGO, bool sameSpace){
+
 		if (targetGO == null || obj == null)	{	return false;	}
 		
 		BackgroundDarkener darkener = obj.GetComponentInChildren<BackgroundDarkener>();
@@ -229,7 +236,7 @@ public class TutorialHelper : MonoBehaviour
 				t.position = v;
 			}
 		}
-		UnityEngine.Debug.LogFormat("<color=cyan> TargetTutorialPosition Done OK </color>" + obj.name + "  " + targetGameObjectName);
+		UnityEngine.Debug.LogFormat("<color=cyan> TargetTutorialPosition Done OK </color>" + obj.name + "  " + targetGO.name);
 		return true;	
 
 
@@ -248,6 +255,19 @@ public class TutorialHelper : MonoBehaviour
 	}
 	
 	
+	/// <summary>
+	/// Lays the darkener out again and moves its hole onto its own target, when it names one.
+	/// </summary>
+	public static void UpdateDynamicDarkener(GameObject obj){
+
+		BackgroundDarkener darkener = obj.GetComponentInChildren<BackgroundDarkener>(true);
+		if (darkener != null)
+		{
+			darkener.UpdateDarkener();
+			darkener.CheckAutoPositionHole();
+		}
+	}
+
 	/// <summary>
 	/// A zero duration skips the loop and leaves alpha unchanged. Otherwise the last step clamps
 	/// alpha to 1.
