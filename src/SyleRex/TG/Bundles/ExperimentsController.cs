@@ -458,7 +458,7 @@ namespace SyleRex.TG.Bundles
 			for ( int i = 0; i < this.Experiments.Count; i++ )
 			{
 				ExperimentData data = this.Experiments[i];
-				if ( updateType == UpdateExperimentsType.SafeConfigsOnly && data.Experiment.Target.Target == ExperimentTarget.Config )
+				if ( updateType == UpdateExperimentsType.OnlyGameEvents && data.Experiment.Target.Target == ExperimentTarget.Config )
 				{
 					continue;
 				}
@@ -477,7 +477,7 @@ namespace SyleRex.TG.Bundles
 			for ( int i = this.delayedExperiments.Count - 1; i >= 0; i-- )
 			{
 				ExperimentData data = this.delayedExperiments[i];
-				if ( ( data.Experiment.Target.Target == ExperimentTarget.Config && updateType != UpdateExperimentsType.SafeConfigsOnly ) ||
+				if ( ( data.Experiment.Target.Target == ExperimentTarget.Config && updateType != UpdateExperimentsType.OnlyGameEvents ) ||
 				     ( data.Experiment.Target.Target == ExperimentTarget.Event && updateType != UpdateExperimentsType.OnlyConfig ) )
 				{
 					applyNewExps = true;
