@@ -7,7 +7,7 @@ using I2.Loc;
 
 using SyleRex.TG;
 
-public class MapLevelButton : MonoBehaviour {
+public partial class MapLevelButton : MonoBehaviour {
 
     public enum State
     {
