@@ -81,10 +81,10 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 		SharedCore.Messenger.AddListener<ProgressionType>(CharmKing.OnNewOPELevelPassedEvent_ProgressionType, OnNewLevelFinished);
 		SharedCore.Messenger.AddListener<bool>(CharmKing.OnNewLevelPassedEvent_Bool, OnNewMainMapLevelFinished);
 
-		SharedCore.Messenger.AddListener(MessengerEvents.FirstTryMultiplier.UpdateCachedMultiplierRequest, CacheMultiplier);
+		SharedCore.Messenger.AddListener(MessengerEvents.FirstTryMultiplierUpdateCachedMultiplierRequest, CacheMultiplier);
 
-		SharedCore.Messenger.AddListener(MessengerEvents.GameEvents.OnLoadedBackToMainMapRegion, CacheMultiplier);
-		SharedCore.Messenger.AddListener(MessengerEvents.RoyalTournament.OnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
+		SharedCore.Messenger.AddListener(MessengerEvents.GameEventsOnLoadedBackToMainMapRegion, CacheMultiplier);
+		SharedCore.Messenger.AddListener(MessengerEvents.RoyalTournamentOnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
 		SharedCore.Messenger.AddListener(SessionAssistantEvents.OnGoToMainMap, CacheMultiplier);
 
 		SharedCore.Messenger.AddListener(MessengerEvents.MainMapState.SceduleMapOperations, ScheduleFirstTryTutorialOperation);
@@ -101,10 +101,10 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 		SharedCore.Messenger.RemoveListener<ProgressionType>(CharmKing.OnNewOPELevelPassedEvent_ProgressionType, OnNewLevelFinished);
 		SharedCore.Messenger.RemoveListener<bool>(CharmKing.OnNewLevelPassedEvent_Bool, OnNewMainMapLevelFinished);
 
-		SharedCore.Messenger.RemoveListener(MessengerEvents.FirstTryMultiplier.UpdateCachedMultiplierRequest, CacheMultiplier);
+		SharedCore.Messenger.RemoveListener(MessengerEvents.FirstTryMultiplierUpdateCachedMultiplierRequest, CacheMultiplier);
 
-		SharedCore.Messenger.RemoveListener(MessengerEvents.GameEvents.OnLoadedBackToMainMapRegion, CacheMultiplier);
-		SharedCore.Messenger.RemoveListener(MessengerEvents.RoyalTournament.OnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
+		SharedCore.Messenger.RemoveListener(MessengerEvents.GameEventsOnLoadedBackToMainMapRegion, CacheMultiplier);
+		SharedCore.Messenger.RemoveListener(MessengerEvents.RoyalTournamentOnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
 		SharedCore.Messenger.RemoveListener(SessionAssistantEvents.OnGoToMainMap, CacheMultiplier);
 
 		SharedCore.Messenger.RemoveListener(MessengerEvents.MainMapState.SceduleMapOperations, ScheduleFirstTryTutorialOperation);
@@ -294,7 +294,7 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 			if (_cachedMultiplier != value)
 			{
 				_cachedMultiplier = value;
-				SharedCore.Messenger.Broadcast(MessengerEvents.FirstTryMultiplier.OnCachedMultiplierValueChanged);
+				SharedCore.Messenger.Broadcast(MessengerEvents.FirstTryMultiplierOnCachedMultiplierValueChanged);
 			}
 		}
 	}
@@ -419,7 +419,7 @@ void OnFlowValueChanged(string valueName)
 {
 	if (valueName == FlowVariable_MultiplierValue)
 	{
-		SharedCore.Messenger.Broadcast(MessengerEvents.FirstTryMultiplier.OnMultiplierValueChanged);
+		SharedCore.Messenger.Broadcast(MessengerEvents.FirstTryMultiplierOnMultiplierValueChanged);
 	}
 }
 

@@ -434,11 +434,11 @@ public class LevelUpDialog : DialogPanelTweenAnimation
             _curFtueStep = Instantiate(step.prefab, GameObject.FindGameObjectWithTag("UITutorial").transform, false);
             if (i == 1)
             {
-                TM.TargetTutorialPosition(_curFtueStep, firstGoTarget, true);
+                TutorialHelper.TargetTutorialPosition(_curFtueStep, firstGoTarget, true);
                 
                 // One frame so the moved highlight is laid out before the darkener is refreshed.
                 yield return null;
-                TM.RefreshDarkenerAfterMove(_curFtueStep);
+                TutorialHelper.RefreshDarkenerAfterMove(_curFtueStep);
 
                 // Step 1 ends after the first upgrade is received and the post-claim flow has
                 // cleared PendingClaim.
@@ -449,18 +449,18 @@ public class LevelUpDialog : DialogPanelTweenAnimation
             }
             else if (i == 2)
             {
-                TM.TargetTutorialPosition(_curFtueStep, twoBStepTarget, true);
+                TutorialHelper.TargetTutorialPosition(_curFtueStep, twoBStepTarget, true);
                 
                 yield return null;
-                TM.RefreshDarkenerAfterMove(_curFtueStep);
+                TutorialHelper.RefreshDarkenerAfterMove(_curFtueStep);
                 yield return new WaitUntil(() => !_curFtueStep.activeInHierarchy);
                 
             }
             else
             {
-                TM.TargetTutorialPosition(_curFtueStep, secondGoTarget, true);
+                TutorialHelper.TargetTutorialPosition(_curFtueStep, secondGoTarget, true);
                 yield return null;
-                TM.RefreshDarkenerAfterMove(_curFtueStep);
+                TutorialHelper.RefreshDarkenerAfterMove(_curFtueStep);
                 yield return new WaitUntil(() => !_curFtueStep.activeInHierarchy);
             }
             Destroy(_curFtueStep);

@@ -445,7 +445,7 @@ public class LevelUpManager : MonoService<LevelUpManager>
 
         // Waits one frame so the instantiated step is laid out before the darkener is refreshed.
         yield return null;
-        TM.RefreshDarkenerAfterMove(stepVisual);
+        TutorialHelper.RefreshDarkenerAfterMove(stepVisual);
 
         // The tutorial overlay stays until the upgrades screen opens.
         yield return new WaitUntil(() => UIAssistant.main.CurrentDialogName == "ClaudeUpgradesScreen");
