@@ -29,6 +29,12 @@ public class ButtonToogleMapBase : ButtonToogle
     [SerializeField]
     private GuidReference _MainMapStateGuid;
 
+    /// <summary>
+    /// Set by a screen that must confirm before the bar navigates away: it gets each click's action
+    /// and decides whether and when to run it.
+    /// </summary>
+    private static Action<Action> _clickPredicate;
+
     public string AssociatedScreen
     {
         get
@@ -98,6 +104,21 @@ public class ButtonToogleMapBase : ButtonToogle
         VerifyObject();
 
         Messenger.AddListener(MessengerEvents.ButtonToogleMapBase.UpdateCallouts, UpdateVisuals);
+        Messenger.AddListener<Action<Action>>(MessengerEvents.ButtonToogleMapBase.RegisterButtonClickPredicate_FuncBool, RegisterClickPredicate);
+        Messenger.AddListener<Action<Action>>(MessengerEvents.ButtonToogleMapBase.RemoveButtonClickPredicate, RemoveClickPredicate);
+    }
+
+    private static void RegisterClickPredicate(Action<Action> predicate)
+    {
+        _clickPredicate = predicate;
+    }
+
+    private static void RemoveClickPredicate(Action<Action> predicate)
+    {
+        if (_clickPredicate == predicate)
+        {
+            _clickPredicate = null;
+        }
     }
 
     protected override void OnEnable()
@@ -120,6 +141,8 @@ public class ButtonToogleMapBase : ButtonToogle
     {
         base.OnDestroy();
         Messenger.RemoveListener(MessengerEvents.ButtonToogleMapBase.UpdateCallouts, UpdateVisuals);
+        Messenger.RemoveListener<Action<Action>>(MessengerEvents.ButtonToogleMapBase.RegisterButtonClickPredicate_FuncBool, RegisterClickPredicate);
+        Messenger.RemoveListener<Action<Action>>(MessengerEvents.ButtonToogleMapBase.RemoveButtonClickPredicate, RemoveClickPredicate);
     }
 
     private void OnStateChanged(State state)
@@ -238,6 +261,12 @@ public class ButtonToogleMapBase : ButtonToogle
     {
         if (IsClickable() == false)
         {
+            return;
+        }
+
+        if (_clickPredicate != null)
+        {
+            _clickPredicate(base.OnClick);
             return;
         }
 

@@ -8,6 +8,13 @@ public class CollectableEventMonitor : CharmKingEventMonitor<CollectableEventMon
 {
     public          const   int     EventId         = 125;
 
+    /// <summary>
+    /// Action types of the styles page: a style collected (the code emotes use too) and a style
+    /// picked on the default tab.
+    /// </summary>
+    public enum CollectablePages { Styles = (int)CharmKingEventMonitor.EventActionType.Collect }
+    public enum StylesTabs { Default = (int)CharmKingEventMonitor.EventActionType.View }
+
     public class CollectableEventMonitorEventArgs : CharmKingEventMonitor<CollectableEventMonitor.CollectableEventMonitorEventArgs>.AnalyticsEventArgs
     {
         public          int?    ActionType                                  { get; private set; }

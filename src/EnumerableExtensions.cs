@@ -43,6 +43,14 @@ public static class EnumerableExtensions
         return list == null || list.Count == 0 ? default(T) : list[_random.Next(list.Count)];
     }
 
+    /// <summary>
+    /// Appends every item of items, in order.
+    /// </summary>
+    public static void Add<T>(this List<T> list, IEnumerable<T> items)
+    {
+        list.AddRange(items);
+    }
+
     public static bool Empty<T>(this IEnumerable<T> source)
     {
         return !source.Any();

@@ -16,6 +16,9 @@ public enum MapFlowPriorityType
     PastDueEvents = 7,
     TournamentScrollFly = 8,
     EventIconUpdate = 9,
+    FirstTryTutorial = 10,
+    CollectionsMapTutorial = 11,
+    NewStyleAvailablePopup = 12,
 
     TournamentBaseEventRecap = 90,
     RoyalTournamentRecaps = 100,

@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using SyleRex.TG;
+using SyleRex.TG.Tools;
 using UnityEngine;
 
 [Serializable]
@@ -38,6 +40,12 @@ public class RewardData {
 	public int Amount;
 
 	/// <summary>
+	/// Which item of the type is granted, for types with named items (a style, an emote, a storm
+	/// upgrade).
+	/// </summary>
+	public string Id;
+
+	/// <summary>
 	/// Config parsing overwrites both fields after this constructor runs.
 	/// </summary>
 	public RewardData() {
@@ -48,6 +56,36 @@ public class RewardData {
 	public RewardData(RewardType type, int amount) {
 		Type = type;
 		Amount = amount;
+	}
+
+	public RewardData(RewardType type, int amount, string id) : this(type, amount) {
+		Id = id;
+	}
+
+	/// <summary>
+	/// After delay, the callout flies onto the top bar's counter of the type and is removed there,
+	/// and the counter pops "+amount". Only cherries have such a counter; other callouts are just
+	/// removed.
+	/// </summary>
+	public static void StartFlyingCallout(RectTransform callout, int amount, RewardType type, float delay) {
+		GlobalCoroutiner.StartGlobalCoroutine(FlyCallout(callout, amount, type, delay));
+	}
+
+	static IEnumerator FlyCallout(RectTransform callout, int amount, RewardType type, float delay) {
+		const float flyTime = 0.5f;
+		yield return new WaitForSeconds(delay);
+		CherryCounterTopBar bar = type == RewardType.cherry ? CherryCounterTopBar.m : null;
+		if (bar != null && bar.CherryIconTransform != null) {
+			Vector3 start = callout != null ? callout.position : Vector3.zero;
+			for (float time = 0f; time < flyTime && callout != null; time += Time.deltaTime) {
+				callout.position = Vector3.Lerp(start, bar.CherryIconTransform.position, time / flyTime);
+				yield return null;
+			}
+			SharedCore.Messenger.Broadcast(CherryCounterTopBar.CherryTopBarBump, amount);
+		}
+		if (callout != null) {
+			UnityEngine.Object.Destroy(callout.gameObject);
+		}
 	}
 
 	public override string ToString() {

@@ -58,11 +58,27 @@ public enum RewardType
     badge_multiplier_duration = 246,
 
     streak_tier = 247,
+
+    level_reward_multiplier_instant = 248,
+
     /// <summary>
-    /// TOTAL is one past the highest id, not a count of types. Ids run from -1 to 247 with gaps, so
-    /// there are fewer real types than 248.
+    /// Buff types stay below this one: BuffBase names only the types ordered before it.
     /// </summary>
-    TOTAL = 248
+    context_delay = 249,
+
+    superstorm_unlock = 250,
+    superstorm_lightning_bolt_upgrade = 251,
+    superstorm_thunder_enchant_upgrade = 252,
+    superstorm_reduce_charge_threshold = 253,
+    superstorm_charge = 254,
+
+    claude_style = 255,
+    claude_emote = 256,
+    /// <summary>
+    /// TOTAL is one past the highest id, not a count of types. Ids run from -1 to 256 with gaps, so
+    /// there are fewer real types than 257.
+    /// </summary>
+    TOTAL = 257
     
     
 }

@@ -6,5 +6,6 @@ public enum RewardVisual
     unspecified = -1,
     bronze_chest = 0,
     silver_chest = 1,
-    gold_chest = 2
+    gold_chest = 2,
+    cloud_chest = 3
 }

@@ -16,6 +16,16 @@ public class ScoreStarFromMemory : MonoBehaviour
     }
 
     /// <summary>
+    /// Shows starCount stars, which may differ from the saved count; without force an inactive dot
+    /// is skipped.
+    /// </summary>
+    public void Refresh(int starCount, bool force)
+    {
+        if (force || gameObject.activeInHierarchy)
+            GetComponent<Animator>().SetInteger("StarCount", starCount);
+    }
+
+    /// <summary>
     /// Stars of a score saved before star counts were kept: the level's star thresholds decide.
     /// </summary>
     public static int LegacyThresholdCount(int level, int score)

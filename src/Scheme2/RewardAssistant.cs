@@ -289,6 +289,27 @@ using static LevelPassOfferDisplayClient.OfferData;
                         AddBuff(reward);
                         break;
                     }
+                case RewardType.superstorm_unlock:
+                    MonoService<SuperStormAssistant>.Instance.RewardSuperStormUnlock();
+                    break;
+                case RewardType.superstorm_charge:
+                    MonoService<SuperStormAssistant>.Instance.GrantCharges(reward);
+                    break;
+                case RewardType.superstorm_lightning_bolt_upgrade:
+                    MonoService<SuperStormAssistant>.Instance.RewardLightningBoltTarget(reward);
+                    break;
+                case RewardType.superstorm_thunder_enchant_upgrade:
+                    MonoService<SuperStormAssistant>.Instance.RewardThunderEnchantTarget(reward);
+                    break;
+                case RewardType.superstorm_reduce_charge_threshold:
+                    MonoService<SuperStormAssistant>.Instance.RewardReduceChargeThreshold(reward);
+                    break;
+                case RewardType.claude_style:
+                    MonoService<StylesAssistant>.Instance.RewardStyle(reward.Id);
+                    break;
+                case RewardType.claude_emote:
+                    MonoService<EmoteAssistant>.Instance.RewardEmote(reward.Id);
+                    break;
                 // TOTAL is not a reward. Any type not listed here grants nothing, but the
                 // unschedule, save and counter refresh below still run.
                 case RewardType.TOTAL:
@@ -352,6 +373,23 @@ using static LevelPassOfferDisplayClient.OfferData;
             if(isSaveToProfile)
              ApiManager.Instance.SaveLocal();
             return true;
+        }
+
+        /// <summary>
+        /// The same checks as BuyReward, without paying: only gold and cherry cost anything, and a
+        /// price equal to the balance is enough.
+        /// </summary>
+        public bool IsEnougthCurrencyToBuy(int price, LevelPassOfferDisplayClient.OfferData.CostType currencyType)
+        {
+            switch (currencyType)
+            {
+                case LevelPassOfferDisplayClient.OfferData.CostType.gold:
+                    return ApiManager.Instance.CurrencyBalance - price >= 0;
+                case LevelPassOfferDisplayClient.OfferData.CostType.cherry:
+                    return ApiManager.Instance.CherryBalance - price >= 0;
+                default:
+                    return true;
+            }
         }
 
         /// <summary>

@@ -128,7 +128,7 @@ namespace UnityEngine.Networking
 
     public abstract class DownloadHandler
     {
-        private byte[] data;
+        public byte[] data { get; private set; }
 
         public string text => data == null ? string.Empty : Encoding.UTF8.GetString(data);
 

@@ -340,11 +340,15 @@ namespace UnityEngine.UI
             }
             var moved = eventData.position - dragStartPointer;
             var position = dragStartContent + new Vector3(horizontal ? moved.x : 0f, vertical ? moved.y : 0f, 0f);
+            var before = content.localPosition;
             content.localPosition = position;
             if (movementType == MovementType.Clamped)
             {
                 normalizedPosition = new Vector2(Mathf.Clamp01(GetNormalized(0)), Mathf.Clamp01(GetNormalized(1)));
             }
+            // The content's speed over the last frame, as the list moves with the pointer.
+            var step = content.localPosition - before;
+            velocity = Time.unscaledDeltaTime > 0f ? new Vector2(step.x, step.y) / Time.unscaledDeltaTime : Vector2.zero;
             onValueChanged.Invoke(normalizedPosition);
         }
 

@@ -9,6 +9,8 @@ namespace UnityEngine.UI
         public bool raycastTarget { get; set; } = true;
         public virtual Material material { get; set; }
         public RectTransform rectTransform => transform as RectTransform;
+        /// <summary>The nearest canvas this graphic is drawn on.</summary>
+        public Canvas canvas => GetComponentInParent<Canvas>();
     }
 
     public abstract class MaskableGraphic : Graphic { }

@@ -140,10 +140,50 @@ namespace UnityEngine
         public Object LoadAsset(string name) => Find(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => (T)Find(name, typeof(T));
         public Object LoadAsset(string name, Type type) => Find(name, type);
+        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        {
+            var request = new AssetBundleRequest { asset = Find(name, type) };
+            request.Complete();
+            return request;
+        }
         public void Unload(bool unloadAllLoadedObjects) => loaded.Remove(this);
     }
 
-    public sealed class AssetBundleManifest : Object { }
+    public sealed class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    /// <summary>Each bundle's direct dependencies, as the host registered them.</summary>
+    public sealed class AssetBundleManifest : Object
+    {
+        readonly Dictionary<string, string[]> dependencies = new Dictionary<string, string[]>();
+
+        public AssetBundleManifest() { }
+        public AssetBundleManifest(IDictionary<string, string[]> directDependencies)
+        {
+            foreach (var pair in directDependencies) dependencies[pair.Key] = pair.Value;
+        }
+
+        /// <summary>The direct dependencies and theirs, each once.</summary>
+        public string[] GetAllDependencies(string assetBundleName)
+        {
+            var all = new List<string>();
+            var pending = new Stack<string>();
+            pending.Push(assetBundleName);
+            while (pending.Count > 0)
+            {
+                if (!dependencies.TryGetValue(pending.Pop(), out var direct)) continue;
+                foreach (var name in direct)
+                {
+                    if (name == assetBundleName || all.Contains(name)) continue;
+                    all.Add(name);
+                    pending.Push(name);
+                }
+            }
+            return all.ToArray();
+        }
+    }
 }
 
 namespace UnityEngine.Device

@@ -91,6 +91,7 @@ namespace UnityEngine
             internal set => dataFolder = value;
         }
         public static string dataPath => AppContext.BaseDirectory;
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
         public static bool isPlaying => true;
