@@ -11,14 +11,6 @@ public static class Utility
 {
     private static readonly DateTime _epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-    /// <summary>
-    /// The platform name of the asset bundles; the files that import AssetBundles reach it here.
-    /// </summary>
-    public static string GetPlatformName()
-    {
-        return AssetBundles.Utility.GetPlatformName();
-    }
-
     public static int TimeUnixCurrent()
     {
         return TimeUnix(DateTime.UtcNow);
