@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("Unity stand-in")]
     public class UnityStandInTests
     {
         [Fact]
