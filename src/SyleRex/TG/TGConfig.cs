@@ -596,6 +596,14 @@ namespace SyleRex.TG
             return new TGBinaryInfo(controller.ConfigController.GetBinaryInfo(path));
         }
 
+        public static bool TryGetBinaryInfo(string path, out TGBinaryInfo result)
+        {
+            BinaryInfo info = null;
+            bool found = SdkStateChecker.CheckInitComplete("get config data") && controller.ConfigController.TryGetBinaryInfo(path, out info);
+            result = found ? new TGBinaryInfo(info) : default(TGBinaryInfo);
+            return found;
+        }
+
         /// <summary>
         /// Return file content.
         /// </summary>
@@ -1070,6 +1078,13 @@ namespace SyleRex.TG
         public TGBinaryInfo GetBinaryInfo(string path)
         {
             return new TGBinaryInfo(node.GetBinaryInfo(path));
+        }
+
+        public bool TryGetBinaryInfo(string path, out TGBinaryInfo result)
+        {
+            bool found = node.TryGetBinaryInfo(path, out BinaryInfo info);
+            result = found ? new TGBinaryInfo(info) : default(TGBinaryInfo);
+            return found;
         }
 
         /// <summary>

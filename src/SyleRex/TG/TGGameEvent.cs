@@ -339,6 +339,13 @@ namespace SyleRex.TG
 		/// On a missing path the callback runs synchronously with defval before false is returned.
 		/// It is called directly, not through SafeCallback, so callback must not be null.
 		/// </summary>
+		public bool TryGetBinaryInfo(string path, out TGBinaryInfo result)
+		{
+			bool found = gameEventData.GameEvent.TryGetBinaryInfo(CONTENT + path, out BinaryInfo info);
+			result = found ? new TGBinaryInfo(info) : default(TGBinaryInfo);
+			return found;
+		}
+
 		public bool TryGetBinary(string path, Action<byte[]> callback, byte[] defval = null)
 		{
 			BinaryInfo result = null;

@@ -76,7 +76,7 @@ namespace SyleRex.TG
                 {
                     // Builds new wrapper objects on every read, so two reads give different
                     // instances.
-                    result.Add(new TGGameEvent(p.Value, controller.GameEventsController, controller.FileStorageController));
+                    result.Add(new TGGameEvent(p, controller.GameEventsController, controller.FileStorageController));
                 }
                 return result;
             }
@@ -97,7 +97,7 @@ namespace SyleRex.TG
                 }
                 foreach (var p in controller.GameEventsController.PastDueEvents)
                 {
-                    result.Add(new TGPastDueGameEvent(p.Value, controller.GameEventsController, controller.FileStorageController));
+                    result.Add(new TGPastDueGameEvent(p, controller.GameEventsController, controller.FileStorageController));
                 }
                 return result;
             }

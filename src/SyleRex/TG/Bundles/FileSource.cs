@@ -10,5 +10,5 @@ namespace SyleRex.TG.Bundles
     /// <summary>
     /// Explicit values keep each source's number fixed if the members are reordered.
     /// </summary>
-    public enum FileSource { Config = 0, Experiment = 1, Event = 2, Flow = 3}
+    public enum FileSource { Config = 0, Experiment = 1, Event = 2, Flow = 3, Bundle = 4 }
 }

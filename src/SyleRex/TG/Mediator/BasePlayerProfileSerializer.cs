@@ -163,7 +163,7 @@ namespace SyleRex.TG.Mediator
 		}
 
 		protected abstract void GetJson(object rootObject, MemberInfo memberInfo, HashSet<object> links, JObject root,
-			JObject current, JObject ignored, JObject publicJobject, GlobalPath path, bool expandRecursive, bool isParentPublic = false);
+			JObject current, JObject ignored, JObject publicJobject, GlobalPath path, bool expandRecursive = false, bool isParentPublic = false);
 
 		protected abstract void ResolveAllExpandedValues(JObject from, JObject to);
 		public abstract JObject ConvertToDefaultJobject(JObject from);

@@ -24,7 +24,7 @@ namespace SyleRex.TG.Mediator
         /// stops here instead of recursing forever.
         /// </summary>
         protected override void GetJson(object rootObject, MemberInfo memberInfo, HashSet<object> links, JObject root, JObject current,
-            JObject ignored, JObject publicJobject, GlobalPath globalPath, bool expandRecursive, bool isParentPublic = false)
+            JObject ignored, JObject publicJobject, GlobalPath globalPath, bool expandRecursive = false, bool isParentPublic = false)
         {
             var memberName = memberInfo.Name;
             var path = current.Path;

@@ -39,33 +39,6 @@ namespace SyleRex.TG.Bundles.Config
         }
     }
 
-    /// <summary>
-    /// The same reading for the earlier configuration form: the "$" keys other than
-    /// "$formatVersion" and "$mutations" are the configuration's own fields.
-    /// </summary>
-    public class BaseConfigRootConverter<T> : JsonNetConverter<T> where T : BaseConfiguration, new()
-    {
-        public override bool CanWrite => false;
-
-        public override void WriteJson(JsonWriter writer, T value, JsonSerializer serializer) => throw new NotSupportedException();
-
-        public override T ReadJson(JsonReader reader, Type objectType, T existingValue, bool hasExistingValue, JsonSerializer serializer)
-        {
-            if (reader.TokenType == JsonToken.Null) return null;
-            var json = JObject.Load(reader);
-            var configuration = new T();
-            var formatVersion = json["$formatVersion"];
-            if (formatVersion != null) configuration.FormatVersion = new Version(formatVersion.Value<string>());
-            if (json["$mutations"] != null) configuration.Mutations = ConfigTree.ReadMutations(json["$mutations"]);
-            configuration.ProcessSpecificFields(json);
-            foreach (var property in json.Properties())
-            {
-                if (!property.Name.StartsWith("$", StringComparison.Ordinal)) ConfigTree.Add(null, configuration, property);
-            }
-            return configuration;
-        }
-    }
-
     internal static class ConfigTree
     {
         public static List<ConfigMutation> ReadMutations(JToken mutations)

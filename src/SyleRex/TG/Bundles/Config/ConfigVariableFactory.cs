@@ -53,6 +53,28 @@ namespace SyleRex.TG.Bundles.Config
         }
 
         /// <summary>
+        /// The name GetConfigDataType reads back.
+        /// </summary>
+        public static string GetConfigDataTypeString(ConfigDataType type)
+        {
+            switch (type)
+            {
+                case ConfigDataType.Number:
+                    return "number";
+                case ConfigDataType.Text:
+                    return "text";
+                case ConfigDataType.Boolean:
+                    return "boolean";
+                case ConfigDataType.Binary:
+                    return "binary";
+                case ConfigDataType.Node:
+                    return "node";
+                default:
+                    throw new ArgumentOutOfRangeException("type");
+            }
+        }
+
+        /// <summary>
         /// Only Number, Text, Boolean and Binary are built. Node and any other value reach the
         /// throw below.
         /// </summary>

@@ -121,6 +121,12 @@ namespace SyleRex.TG.Bundles.Downloader
         }
 
 
+        /// <summary>
+        /// The body of the download; a subclass queues it on a pool thread.
+        /// </summary>
+        protected abstract void StartDownload(object data);
+
+
         protected HttpWebRequest CreateRequest()
         {
             var request = (HttpWebRequest) WebRequest.Create(url);

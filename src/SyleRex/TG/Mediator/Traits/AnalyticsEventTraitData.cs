@@ -14,5 +14,11 @@ namespace SyleRex.TG.Mediator.Analytics
             ColumnName = columnName;
             TraitName = traitName;
         }
+
+        /// <summary>
+        /// The numeric form (trait number, column group) of the tables written in TGAnalytics.cs; the
+        /// static constructor in TGAnalytics.3.cs replaces each of those tables with named pairs.
+        /// </summary>
+        public AnalyticsEventTraitData(int trait, int columnGroup) : this(columnGroup.ToString(), trait.ToString()) { }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Facebook.Unity;
+using SyleRex.TG.Core;
 using SyleRex.TG.General.Traits;
 using SyleRex.TG.Mediator.Controller;
 using SyleRex.TG.Tools;
