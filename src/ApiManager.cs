@@ -8,15 +8,11 @@ using System.Xml.Serialization;
 using Facebook.Unity;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG;
-using SyleRex.TG.Consent;
 using SyleRex.TG.General;
 using SyleRex.TG.Mediator;
 using SharedCore;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using CrossPromotion;
-using EvviVik.Tournament;
-using Security;
 using UnityEngine.EventSystems;
 
 public class ApiManager : MonoSingleton<ApiManager>
@@ -114,6 +110,7 @@ public class ApiManager : MonoSingleton<ApiManager>
             UserData.PostLoad();
 
             IsInit = true;
+            OnInitialized();
             FacebookPreInit();
             InitContextValues(restored);
 
@@ -660,6 +657,7 @@ public class ApiManager : MonoSingleton<ApiManager>
     public static Action OnLivesUpdated = () => { };
     public static Action OnUserUpdated = () => { };
     public static Action OnFriendsUpdated = () => { };
+    public static Action OnInitialized = () => { };
 
     public static bool IsInit = false;
     public static bool IsLoggedIn = false;
@@ -1916,7 +1914,7 @@ public class ApiManager : MonoSingleton<ApiManager>
         return ~0;
     }
 
-    public void SetContextItemBalanceDevice(Boost.Type boost, long balance)
+    public void SetContextItemBalanceDevice(Boost.Type boost, long? balance)
     {
         var member = typeof(TGTraits.Economy).GetProperty(boost + "Balance");
         if (member != null)

@@ -12,7 +12,7 @@ public class BadgeCollectionLevelEndTask : ILevelEndTask
     /// </summary>
     public override bool IsNeedToRunTask()
     {
-        if (Level.CurrentProgressionType == ProgressionType.PROGRESSION)
+        if (Level.CurrentProgressionType == ProgressionType.MainMap)
         {
             var evt = BadgeCollectionTournament.GetEvent();
 

@@ -11,7 +11,7 @@ public class CharmBraceletLevelEndTask : ILevelEndTask
     public override bool IsNeedToRunTask()
     {
         // Skipped for other progression types and when the charm type is NONE.
-        if (Level.CurrentProgressionType == ProgressionType.PROGRESSION &&
+        if (Level.CurrentProgressionType == ProgressionType.MainMap &&
             SessionAssistant.CurrentBraceletCharmType != CollectionType.NONE)
         {
             // This check itself adds the collected charms, so calling it twice per level end would

@@ -35,7 +35,7 @@ public partial class CharmKing
         {
             string id = Boost.GetID(type);
             if (!MonoSingleton<ApiManager>.Instance.IsItemExists(id))
-                MonoSingleton<ApiManager>.Instance.SetItemQuantity(id, MonoSingleton<Config>.Instance.GetBoostData(type).initial_quantity);
+                MonoSingleton<ApiManager>.Instance.SetItemQuantity(id, MonoSingleton<JALDATIX.Config>.Instance.GetBoostData(type).initial_quantity);
         }
     }
 
@@ -47,7 +47,7 @@ public partial class CharmKing
         int currentLevel = MonoSingleton<ApiManager>.Instance.CurrentLevel;
         foreach (Boost.Type type in Boost.availableIGBs.Concat(Boost.availablePGBs))
         {
-            if (currentLevel > MonoSingleton<Config>.Instance.GetBoostUnlockLevel(type) && !Game3Utility.GetIsBoostTutorialDisplayed(type))
+            if (currentLevel > MonoSingleton<JALDATIX.Config>.Instance.GetBoostUnlockLevel(type) && !Game3Utility.GetIsBoostTutorialDisplayed(type))
                 Game3Utility.SetIsBoostTutorialDisplayed(type, true, false);
         }
         MonoSingleton<ApiManager>.Instance.SaveLocal();

@@ -395,7 +395,7 @@ public class TaleGameplayState : CoroutineConcreteState
         // while it is true.
         TalesManager.IsNeedToAnimateHubReturn = to == TalesHubState;
         MonoService<TalesManager>.Instance.HideAllTalesVisualInstant();
-        MonoService<TalesManager>.Instance.ExitFromTale();
+        MonoService<TalesManager>.Instance.ExitFromTale(true);
         // Leaves one frame after ExitFromTale before unused assets are unloaded and garbage is
         // collected.
         yield return null;

@@ -64,6 +64,7 @@ public class Config : MonoSingleton<Config> {
     public Dictionary<string, object> prizeBox;
 
     public int seasonalEventUnlockLevel;
+    public int cutoffBoostTutorialLevel;
 
     public float beeSpeed;
     public float beeTakeOffTime;

@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
-using Cmd = Commands.Commands;
-using SPACE_BRIDGE = Commands.CommandBridge;
 
 /// <summary>
 /// Serializable description of a dialog, looked up by Name. DialogPanel reads its Name,

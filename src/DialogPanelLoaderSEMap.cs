@@ -1,8 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Cmd = Commands.Commands;
-using SPACE_BRIDGE = Commands.CommandBridge;
 using System.Collections;
 
 public class DialogPanelLoaderSEMap : MonoBehaviour

@@ -36,6 +36,7 @@ public class GameplayData
     public int                      IncrementalEarnedStarCount;
 
     public int                      ExtraMovesPurchasedCount;
+    public int                      ExtraMovesFromAd;
 
     public int                      TotalInGameBoostCount;
     public int                      CRBUsedAmount;
@@ -227,6 +228,7 @@ public class GameplayData
         TargetCollectionValues.Clear();
 
         ExtraMovesPurchasedCount = 0;
+        ExtraMovesFromAd = 0;
 
         CollectionTargetData = null;
         Target1Goal = null;

@@ -4,7 +4,6 @@ using SyleRex;
 using Sirenix.OdinInspector;
 using SharedCore;
 using UnityEngine;
-using ReadOnlyAttribute = Core.ReadOnlyAttribute;
 
 [Serializable]
 public class BubbleConfig

@@ -73,6 +73,15 @@ public class LimitedTimeEventAssistant : MonoService<LimitedTimeEventAssistant>
         TravelingTrader,
         SkinnableCloudyClimb,
         SkinnableLimitedTimeLevelEvent,
+        Booster,
+        BoosterSelector,
+        BoostSelectorSelfServe,
+        Crowns,
+        MagicMatch,
+        Mine,
+        XSaw,
+        Happiness,
+        Season,
     }
 
     [Obsolete("SEA no longer suported, remove")]
@@ -795,7 +804,7 @@ public class LimitedTimeEventAssistant : MonoService<LimitedTimeEventAssistant>
             {
                 // Only events the player participates in and whose start has passed are tracked. A
                 // future event is picked up by a later parse once its StartDate arrives.
-                if (tgEvent.Participation == SyleRex.TG.Bundles.Config.ParticipationEnum.Participate && tgEvent.StartDate <= DateTime.Now)
+                if (tgEvent.Participation == SyleRex.TG.ParticipationEnum.Participate && tgEvent.StartDate <= DateTime.Now)
                 {
                     string key = tgEvent.Id.ToString();
 

@@ -43,6 +43,14 @@ public class OutOfMovesAssistant : MonoService<OutOfMovesAssistant>
 
 	}
 
+	/// <summary>
+	/// Makes the assistant when no scene holds one.
+	/// </summary>
+	public static void ForceInitialize()
+	{
+		new GameObject(typeof(OutOfMovesAssistant).Name).AddComponent<OutOfMovesAssistant>();
+	}
+
 	public void ParseOctopusData()
 	{
 		_isEscalatingMovesEnabled = false;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
-using Match3.Example.Objects.Unity;
 using SyleRex.TG;
 using UnityEngine.UI;
 

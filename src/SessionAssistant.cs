@@ -628,6 +628,21 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 	}
 
 	/// <summary>
+	/// After out of moves: adds the instant buffs granted meanwhile (moves from a video), then
+	/// play goes on.
+	/// </summary>
+	public void ApplyPostGameInstantBuffsAndUnpause()
+	{
+		StartCoroutine(ApplyPostGameInstantBuffsAndUnpauseRoutine());
+	}
+
+	private IEnumerator ApplyPostGameInstantBuffsAndUnpauseRoutine()
+	{
+		yield return StartCoroutine(ApplyPendingBuffs());
+		Continue();
+	}
+
+	/// <summary>
 	/// Ignored while any UI animation is playing.
 	/// </summary>
 	public void PlayNextLevel()
