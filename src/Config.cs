@@ -558,7 +558,7 @@ public class Config : MonoSingleton<Config> {
             return;
         }
 		
-        TGContext.PlayerProfile.MusicEnabled = !mute;
+        TGTraits.PlayerProfile.MusicEnabled = !mute;
         PlayerPrefs.SetInt(MusicMutePrefsKey, mute ? 1 : 0);
         AudioAssistant.main.mute_music = mute;
         // An empty track name is passed when muting. Unmuting replays the current track.
@@ -584,7 +584,7 @@ public class Config : MonoSingleton<Config> {
             return;
         }
 		
-        TGContext.PlayerProfile.SoundFXEnabled = !mute;
+        TGTraits.PlayerProfile.SoundFXEnabled = !mute;
         PlayerPrefs.SetInt(SoundMutePrefsKey, mute ? 1 : 0);
         AudioAssistant.main.mute_sfx = mute;
     }
