@@ -87,7 +87,7 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 		SharedCore.Messenger.AddListener(MessengerEvents.RoyalTournamentOnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
 		SharedCore.Messenger.AddListener(SessionAssistantEvents.OnGoToMainMap, CacheMultiplier);
 
-		SharedCore.Messenger.AddListener(MessengerEvents.MainMapStateSceduleMapOperations, ScheduleFirstTryTutorialOperation);
+		SharedCore.Messenger.AddListener(MessengerEvents.MainMapState.SceduleMapOperations, ScheduleFirstTryTutorialOperation);
 	}
 
 	/// <summary>
@@ -107,7 +107,7 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 		SharedCore.Messenger.RemoveListener(MessengerEvents.RoyalTournamentOnTransitionFromMainMapToRoyalTournamentFinished, CacheMultiplier);
 		SharedCore.Messenger.RemoveListener(SessionAssistantEvents.OnGoToMainMap, CacheMultiplier);
 
-		SharedCore.Messenger.RemoveListener(MessengerEvents.MainMapStateSceduleMapOperations, ScheduleFirstTryTutorialOperation);
+		SharedCore.Messenger.RemoveListener(MessengerEvents.MainMapState.SceduleMapOperations, ScheduleFirstTryTutorialOperation);
 
 		base.OnDestroy();
 	}
@@ -198,7 +198,7 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 			bool result = false;
 
 			// A missing config key means disabled.
-			TGConfig.TryGetBool(Config_EnabledPath, out result, defaultValue: false);
+			TGConfig.TryGetBool(Config_EnabledPath, out result, defval: false);
 
 			return result;
 		}
@@ -211,7 +211,7 @@ public class FirstTryMultiplierAssistant : MonoSingleton<FirstTryMultiplierAssis
 			int result = 0;
 
 			// A missing unlock level defaults to 0, which every current level reaches.
-			TGConfig.TryGetInt(Config_UnlockLevelPath, out result, defaultValue: 0);
+			TGConfig.TryGetInt(Config_UnlockLevelPath, out result, defval: 0);
 
 			return result;
 		}
@@ -365,7 +365,7 @@ protected virtual void ActivateFlow(TGFlow tgFlow, bool isForceReactivate)
 	{
 		if (isForceReactivate)
 		{
-			tgFlow.Reactivate(validateConfigsConsistency: true);
+			tgFlow.Reactivate(true);
 			tgFlow.OnVariableChanged += OnFlowValueChanged;
 		}
 	}
@@ -456,7 +456,7 @@ void CreateAndApplyMultiplierBuff()
 
 	var newMultiplierRewardData = new RewardData(RewardType.level_reward_multiplier_instant, CachedMultiplier);
 	// Uses the cached value taken at level start or after a loss, not a fresh read of the flow.
-	MonoService<RewardAssistant>.Instance.GrantReward(newMultiplierRewardData, isFTUE: true);
+	MonoService<RewardAssistant>.Instance.GrantReward(newMultiplierRewardData);
 }
 
 #endregion

@@ -5,7 +5,6 @@ using System.Linq;
 using I2.Loc;
 using JetBrains.Annotations;
 using static LevelPassOfferDisplayClient;
-using SyleRex.CharmKing.UpdateGame;
 using SyleRex.TG;
 using SharedCore;
 using Sirenix.OdinInspector;
@@ -420,7 +419,7 @@ public class StylesAssistant : MonoService<StylesAssistant>
         {
             // Enum.Parse throws on an unknown or mis-cased cost type, which stops parsing of this
             // style and of the remaining styles in this pass.
-            var result = (OfferData.CostType)Enum.Parse(typeof(OfferData.CostType), costType);
+            var result = (LevelPassOfferDisplayClient.OfferData.CostType)Enum.Parse(typeof(LevelPassOfferDisplayClient.OfferData.CostType), costType);
             style.CostType = result;
         }
 
@@ -547,9 +546,9 @@ public class StylesAssistant : MonoService<StylesAssistant>
 
             if (!ignoreDataEvent)
             {
-                int collectablePage = CollectableEventMonitor.CollectablePages.Styles.ToInt();
+                int collectablePage = (int)CollectableEventMonitor.CollectablePages.Styles;
                 MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<CollectableEventMonitor>(
-                    CollectableEventMonitor.CollectableEventMonitorEventArgs.Create(collectablePage, id));
+                    CollectableEventMonitor.CollectableEventMonitorEventArgs.Create(collectablePage, id, null, null));
             }
         }
     }
@@ -605,9 +604,9 @@ public class StylesAssistant : MonoService<StylesAssistant>
             // equipped.
             if (id != _defaultStyleId && _userData.CurrentStyleId != id)
             {
-                int collectableSubselectTabOption = CollectableEventMonitor.StylesTabs.Default.ToInt();
+                int collectableSubselectTabOption = (int)CollectableEventMonitor.StylesTabs.Default;
                 MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<CollectableEventMonitor>(
-                    CollectableEventMonitor.CollectableEventMonitorEventArgs.Create(collectableSubselectTabOption, id));
+                    CollectableEventMonitor.CollectableEventMonitorEventArgs.Create(collectableSubselectTabOption, id, null, null));
             }
             
             _userData.CurrentStyleId = id;
