@@ -101,6 +101,11 @@ namespace UnityEngine
         public AssetBundle assetBundle { get; internal set; }
     }
 
+    public sealed class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
     /// <summary>Bundles are what the host registered (Player.RegisterAssetBundle), found by file path or by their bytes; a bundle opens once until unloaded.</summary>
     public class AssetBundle : Object
     {
@@ -140,10 +145,37 @@ namespace UnityEngine
         public Object LoadAsset(string name) => Find(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => (T)Find(name, typeof(T));
         public Object LoadAsset(string name, Type type) => Find(name, type);
+        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        {
+            var request = new AssetBundleRequest { asset = Find(name, type) };
+            request.Complete();
+            return request;
+        }
         public void Unload(bool unloadAllLoadedObjects) => loaded.Remove(this);
     }
 
-    public sealed class AssetBundleManifest : Object { }
+    /// <summary>The bundles' dependencies, as the host gives them.</summary>
+    public sealed class AssetBundleManifest : Object
+    {
+        readonly Dictionary<string, string[]> dependencies = new Dictionary<string, string[]>();
+        public AssetBundleManifest(IDictionary<string, string[]> dependencies)
+        {
+            foreach (var pair in dependencies) this.dependencies[pair.Key] = pair.Value;
+        }
+        public string[] GetAllDependencies(string assetBundleName)
+        {
+            var all = new List<string>();
+            var pending = new Queue<string>(new[] { assetBundleName });
+            while (pending.Count > 0)
+                foreach (var dependency in dependencies.TryGetValue(pending.Dequeue(), out var direct) ? direct : new string[0])
+                    if (dependency != assetBundleName && !all.Contains(dependency))
+                    {
+                        all.Add(dependency);
+                        pending.Enqueue(dependency);
+                    }
+            return all.ToArray();
+        }
+    }
 }
 
 namespace UnityEngine.Device

@@ -91,6 +91,7 @@ namespace UnityEngine
             internal set => dataFolder = value;
         }
         public static string dataPath => AppContext.BaseDirectory;
+        public static string streamingAssetsPath => System.IO.Path.Combine(dataPath, "StreamingAssets");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
         public static bool isPlaying => true;
@@ -327,6 +328,11 @@ namespace UnityEngine
             var result = JsonConvert.DeserializeObject(json, type, settings);
             (result as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             return result;
+        }
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            JsonConvert.PopulateObject(json, objectToOverwrite, settings);
+            (objectToOverwrite as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
     }
 }
