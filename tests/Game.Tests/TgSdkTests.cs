@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -90,6 +91,13 @@ namespace Game.Tests
                     Assert.Contains(server.Requests, r => r.Path == "/vaults/composite/get" && r.Authorization == "Bearer " + server.Token);
                     Assert.True(RunUntil(() => server.Served("/v2/UserProfileService/retrieve") && server.Served("/v2/PackageService/retrieve")), "The bookkeeper profile and packages were not read");
 
+                    // The config bundle: downloaded while the SDK runs, applied by CheckConfigUpdates.
+                    Assert.True(RunUntil(() => server.Served("/" + appId + "/cfg2/config.json")), "The config bundle was not downloaded");
+                    Assert.True(server.Served("/" + appId + "/cfg2/manifest.json.zip"));
+                    Assert.True(RunUntil(() => TGConfig.CheckConfigUpdates()), "The downloaded config was not applied");
+                    Assert.Equal(42, TGConfig.GetInt("test.answer"));
+                    Assert.Equal(2, TGConfig.ConfigVersion);
+
                     profile.Level = 7;
                     TGApi.SaveData();
                     Assert.True(RunUntil(() => server.Vault != null), "SaveData sent no save");
@@ -159,6 +167,13 @@ namespace Game.Tests
             public readonly List<string> Log = new List<string>();
             public string BaseUrl { get; }
             public JObject Vault;
+            private const string Config = "{\"$version\":2,\"test\":{\"answer\":{\"Type\":\"number\",\"Value\":42}}}";
+            private static readonly string Manifest = new JObject
+            {
+                ["RefVersion"] = 2,
+                ["Timestamp"] = DateTime.UtcNow,
+                ["Files"] = new JArray(new JObject { ["Location"] = "config.json", ["SHA256"] = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(Config))).ToLowerInvariant() })
+            }.ToString(Formatting.None);
             private Guid vaultVersion = Guid.Empty;
 
             public LoopbackServer(Guid appId)
@@ -201,21 +216,20 @@ namespace Game.Tests
                     };
                     using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) request.Body = reader.ReadToEnd();
                     int status;
-                    string answer;
+                    byte[] bytes;
                     lock (Requests)
                     {
                         try
                         {
-                            (status, answer) = Answer(request);
+                            (status, bytes) = Answer(request);
                         }
                         catch (Exception e)
                         {
-                            (status, answer) = (500, Failure(4, e.GetType().Name, e.Message));
+                            (status, bytes) = (500, Encoding.UTF8.GetBytes(Failure(4, e.GetType().Name, e.Message)));
                         }
                         request.Status = status;
                         Requests.Add(request);
                     }
-                    var bytes = Encoding.UTF8.GetBytes(answer);
                     try
                     {
                         context.Response.StatusCode = status;
@@ -250,19 +264,41 @@ namespace Game.Tests
                 ["data"] = new JObject { ["secondaryIds"] = new JArray(secondaryId) }
             };
 
-            private (int, string) Answer(Request request)
+            private (int, byte[]) Answer(Request request)
             {
                 var path = request.Path.Trim('/');
+                if (path.StartsWith(appId + "/", StringComparison.Ordinal))
+                {
+                    // The data storage holds the config bundle (its manifest, zipped, and the config); no flows, experiments or events.
+                    var file = path.Substring(appId.ToString().Length + 1);
+                    return file == "cfg2/manifest.json.zip" ? (200, Zip("manifest.json", Manifest))
+                        : file == "cfg2/config.json" ? (200, Encoding.UTF8.GetBytes(Config))
+                        : (404, Encoding.UTF8.GetBytes(Failure(5, "NotFound", "no file " + path)));
+                }
+                var (status, text) = Service(request, path);
+                return (status, Encoding.UTF8.GetBytes(text));
+            }
+
+            private static byte[] Zip(string name, string text)
+            {
+                using (var stream = new MemoryStream())
+                {
+                    using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
+                    using (var entry = new StreamWriter(archive.CreateEntry(name).Open()))
+                    {
+                        entry.Write(text);
+                    }
+                    return stream.ToArray();
+                }
+            }
+
+            private (int, string) Service(Request request, string path)
+            {
                 var body = string.IsNullOrEmpty(request.Body) ? null : JToken.Parse(request.Body);
                 if (request.Method == "POST" && path == "identities")
                 {
                     var identity = new JObject { ["identity"] = Identity(body["data"]), ["keys"] = new JObject { [PlayerId.ToString()] = Key } };
                     return (200, Ok(identity, Token));
-                }
-                if (path.StartsWith(appId + "/", StringComparison.Ordinal))
-                {
-                    // The data storage holds no bundles for this application.
-                    return (404, Failure(5, "NotFound", "no file " + path));
                 }
                 if (request.Authorization != "Bearer " + Token)
                 {

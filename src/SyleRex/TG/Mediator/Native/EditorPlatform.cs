@@ -14,10 +14,12 @@ namespace SyleRex.TG.Mediator.Native
             return SystemInfo.processorFrequency;
         }
 
+        /// <summary>
+        /// Megabytes free on the drive of the application's data folder.
+        /// </summary>
         public float GetAvailableSpace()
         {
-            // Free space is not measured here and is always 0.
-            return 0;
+            return new System.IO.DriveInfo(System.IO.Path.GetFullPath(Application.persistentDataPath)).AvailableFreeSpace / 1048576f;
         }
     }
 }
