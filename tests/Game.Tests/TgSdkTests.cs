@@ -98,6 +98,14 @@ namespace Game.Tests
                     Assert.Equal(42, TGConfig.GetInt("test.answer"));
                     Assert.Equal(2, TGConfig.ConfigVersion);
 
+                    // The server's time, asked of the Vault service, also sets the SDK's reliable clock.
+                    DateTime? serverTime = null;
+                    TGTime.GetServerTime(10, time => serverTime = time, exception => throw exception);
+                    Assert.True(RunUntil(() => serverTime != null), "No server time");
+                    Assert.Equal(server.ServerTime, serverTime.Value, TimeSpan.FromSeconds(1));
+                    Assert.Equal(server.ServerTime, TGTime.ReliableUtcNow, TimeSpan.FromSeconds(30));
+                    Assert.True(TGTime.IsCheater);
+
                     profile.Level = 7;
                     TGApi.SaveData();
                     Assert.True(RunUntil(() => server.Vault != null), "SaveData sent no save");
@@ -167,6 +175,7 @@ namespace Game.Tests
             public readonly List<string> Log = new List<string>();
             public string BaseUrl { get; }
             public JObject Vault;
+            public readonly DateTime ServerTime = DateTime.UtcNow.AddHours(-1);
             private const string Config = "{\"$version\":2,\"test\":{\"answer\":{\"Type\":\"number\",\"Value\":42}}}";
             private static readonly string Manifest = new JObject
             {
@@ -299,6 +308,10 @@ namespace Game.Tests
                 {
                     var identity = new JObject { ["identity"] = Identity(body["data"]), ["keys"] = new JObject { [PlayerId.ToString()] = Key } };
                     return (200, Ok(identity, Token));
+                }
+                if (request.Method == "GET" && path == "info")
+                {
+                    return (200, Ok(new JObject { ["health"] = new JArray(), ["version"] = new JObject { ["version"] = "1" }, ["timestamp"] = ServerTime }));
                 }
                 if (request.Authorization != "Bearer " + Token)
                 {

@@ -43,6 +43,7 @@ namespace SyleRex.TG.Mediator
             bookkeeper = new BookkeeperController(Clients.Bookkeeper, traits, systemAnalytics);
             new SocietyController(Clients.Fingerprint, Clients.Vault, playerProfile as IPlayerProfileConverter);
             new VendorUserDataController(Clients.Fingerprint, credentialManager);
+            new TGClient.Mediator.TimeController(endpoints.Vault);
             State = BackendControllerStateEnum.Inited;
         }
 

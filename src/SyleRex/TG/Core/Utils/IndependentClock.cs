@@ -11,6 +11,7 @@ namespace SyleRex.TG.Core.Utils
     {
         private static readonly System.Diagnostics.Stopwatch sinceServerTime = System.Diagnostics.Stopwatch.StartNew();
         private static DateTime serverTime = DateTime.UtcNow;
+        private static readonly TimeSpan cheatingThreshold = TimeSpan.FromMinutes(25);
 
         /// <summary>
         /// Raised after each server time is taken.
@@ -21,6 +22,11 @@ namespace SyleRex.TG.Core.Utils
         {
             get { lock (sinceServerTime) return serverTime + sinceServerTime.Elapsed; }
         }
+
+        /// <summary>
+        /// Set once a server time differs from the device clock by 25 minutes or more.
+        /// </summary>
+        public static bool IsCheater { get; private set; }
 
         public static DateTime ReliableNow => ReliableUtcNow;
 
@@ -33,6 +39,7 @@ namespace SyleRex.TG.Core.Utils
             lock (sinceServerTime)
             {
                 serverTime = time.ToUniversalTime();
+                IsCheater |= (DateTime.UtcNow - serverTime).Duration() >= cheatingThreshold;
                 sinceServerTime.Restart();
             }
             ServerTimeUpdated?.Invoke();
