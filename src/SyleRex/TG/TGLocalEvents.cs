@@ -10,7 +10,7 @@ namespace SyleRex.TG {
     /// Each Submit method maps its data fields to named int slots and sends them under a fixed
     /// numeric event id.
     /// </summary>
-    public static class TGLocalEvents {
+    public static partial class TGLocalEvents {
         [UsedImplicitly]
         private static LocalEventsController controller;
 
