@@ -101,6 +101,11 @@ namespace UnityEngine
         public AssetBundle assetBundle { get; internal set; }
     }
 
+    public sealed class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
     /// <summary>Bundles are what the host registered (Player.RegisterAssetBundle), found by file path or by their bytes; a bundle opens once until unloaded.</summary>
     public class AssetBundle : Object
     {
@@ -149,38 +154,25 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) => loaded.Remove(this);
     }
 
-    public sealed class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
-
-    /// <summary>Each bundle's direct dependencies, as the host registered them.</summary>
+    /// <summary>The bundles' dependencies, as the host gives them.</summary>
     public sealed class AssetBundleManifest : Object
     {
         readonly Dictionary<string, string[]> dependencies = new Dictionary<string, string[]>();
-
-        public AssetBundleManifest() { }
-        public AssetBundleManifest(IDictionary<string, string[]> directDependencies)
+        public AssetBundleManifest(IDictionary<string, string[]> dependencies)
         {
-            foreach (var pair in directDependencies) dependencies[pair.Key] = pair.Value;
+            foreach (var pair in dependencies) this.dependencies[pair.Key] = pair.Value;
         }
-
-        /// <summary>The direct dependencies and theirs, each once.</summary>
         public string[] GetAllDependencies(string assetBundleName)
         {
             var all = new List<string>();
-            var pending = new Stack<string>();
-            pending.Push(assetBundleName);
+            var pending = new Queue<string>(new[] { assetBundleName });
             while (pending.Count > 0)
-            {
-                if (!dependencies.TryGetValue(pending.Pop(), out var direct)) continue;
-                foreach (var name in direct)
-                {
-                    if (name == assetBundleName || all.Contains(name)) continue;
-                    all.Add(name);
-                    pending.Push(name);
-                }
-            }
+                foreach (var dependency in dependencies.TryGetValue(pending.Dequeue(), out var direct) ? direct : new string[0])
+                    if (dependency != assetBundleName && !all.Contains(dependency))
+                    {
+                        all.Add(dependency);
+                        pending.Enqueue(dependency);
+                    }
             return all.ToArray();
         }
     }
