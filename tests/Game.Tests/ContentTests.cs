@@ -39,7 +39,7 @@ namespace Game.Tests
             RegisterBundle("ui_common", "assets/ui/rewardicons.asset", icons);
             RegisterBundle("region_1", "assets/regions/region_1.txt", new TextAsset("region one"));
             RegisterBundle("shared_art", "assets/art/palette.txt", new TextAsset("palette"));
-            RegisterBundle(Utility.GetPlatformName(), "AssetBundleManifest", new AssetBundleManifest(new Dictionary<string, string[]>
+            RegisterBundle(AssetBundles.Utility.GetPlatformName(), "AssetBundleManifest", new AssetBundleManifest(new Dictionary<string, string[]>
             {
                 { "region_1", new[] { "shared_art" } }, { "shared_art", new string[0] }, { "ui_common", new string[0] }
             }));
