@@ -1,7 +1,5 @@
 using System.Collections;
-using Facebook.Unity;
 using SharedCore;
-using SyleRex.TG;
 using UnityEngine;
 
 /// <summary>
@@ -92,22 +90,14 @@ public class FBBridge : MonoSingleton<FBBridge>
         }
         TryingToSignIn = true;
         bool? linked = null;
-        if (FB.IsInitialized && FB.IsLoggedIn && AccessToken.CurrentAccessToken != null)
+        facebook.LogIn(success => linked = success);
+        while (!linked.HasValue)
         {
-            TGLinker.LinkFB(TGFacebook.Id, AccessToken.CurrentAccessToken.TokenString, () => linked = true, exception =>
-            {
-                Log.Warning("Facebook account link failed: " + exception.Message);
-                linked = false;
-            });
-            while (!linked.HasValue)
-            {
-                yield return null;
-            }
+            yield return null;
         }
         TryingToSignIn = false;
         if (linked == true)
         {
-            facebook.DoInit(null);
             MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<FacebookLoginEventMonitor>(FacebookLoginEventMonitor.FacebookLoginEventArgs.Create(source));
             if (!SkipReturnToMap)
             {

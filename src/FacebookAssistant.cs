@@ -61,7 +61,7 @@ public class FacebookAssistant : MonoService<FacebookAssistant>
 
     public FacebookFriendData Me = new FacebookFriendData();
 
-    public bool Initialized { get; private set; }
+    public bool Initialized { get; set; }
     public bool GettingAppRequests { get; private set; }
     public bool IsAppFriendsReady { get; private set; }
     public bool IsFriendsVaultDataReady { get; private set; }
@@ -90,9 +90,31 @@ public class FacebookAssistant : MonoService<FacebookAssistant>
         }
     }
 
-    public bool IsInitializedAndLoggedIn()
+    public virtual bool IsInitializedAndLoggedIn()
     {
         return Initialized && FB.IsInitialized && FB.IsLoggedIn;
+    }
+
+    /// <summary>
+    /// Links the SDK's Facebook session to the player's TG account, then loads the profile and
+    /// friends; done tells whether the player is signed in. Without a session it fails.
+    /// </summary>
+    public virtual void LogIn(Action<bool> done)
+    {
+        if (!FB.IsInitialized || !FB.IsLoggedIn || AccessToken.CurrentAccessToken == null)
+        {
+            done(false);
+            return;
+        }
+        TGLinker.LinkFB(TGFacebook.Id, AccessToken.CurrentAccessToken.TokenString, () =>
+        {
+            DoInit(null);
+            done(true);
+        }, exception =>
+        {
+            Log.Warning("Facebook account link failed: " + exception.Message);
+            done(false);
+        });
     }
 
     public static bool HasAnyFriends()
@@ -144,7 +166,7 @@ public class FacebookAssistant : MonoService<FacebookAssistant>
     /// <summary>
     /// Reloads the friends from Facebook, then the game profiles of those who play from TG.
     /// </summary>
-    public void SyncFriends()
+    public virtual void SyncFriends()
     {
         if (!IsInitializedAndLoggedIn())
         {
@@ -190,7 +212,7 @@ public class FacebookAssistant : MonoService<FacebookAssistant>
     /// <summary>
     /// Reloads the app requests received into the player's cached requests.
     /// </summary>
-    public void GetAppRequests()
+    public virtual void GetAppRequests()
     {
         if (!IsInitializedAndLoggedIn() || GettingAppRequests)
         {

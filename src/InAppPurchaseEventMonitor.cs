@@ -48,7 +48,7 @@ public class InAppPurchaseEventMonitor : CharmKingEventMonitor<InAppPurchaseEven
     /// <summary>
     /// 1 once the player has seen an are-you-sure prompt before the purchase; null when unknown.
     /// </summary>
-    public static long? HasUserSeenAreYouSure;
+    public static long? HasUserSeenAreYouSure => SkinnableSaleAssistant.AreYouSureWasShown is bool shown ? (shown ? 1 : 0) : (long?)null;
 
     /// <summary>
     /// Offer type (the package meta value under BerryStoreAssistant.PackageTypeMetadataCode) to

@@ -176,7 +176,7 @@ public class LevelPassOfferDisplayClient : OfferDisplayClientBase
 	private void OnLevelEnded(SessionAssistant.GameOverState gameOver)
 	{
 		// Only wins in main or royal tournament progression count as passed levels.
-		bool isLevelPassed  = Level.CurrentProgressionType == ProgressionType.Main || Level.CurrentProgressionType == ProgressionType.RoyalTournament;
+		bool isLevelPassed  = Level.CurrentProgressionType == ProgressionType.MainMap || Level.CurrentProgressionType == ProgressionType.RoyalTournament;
 		bool isLevelSucceeded = gameOver == SessionAssistant.GameOverState.Succeeded;
 
 		this.isLevelPassed = isLevelPassed && isLevelSucceeded;
@@ -577,7 +577,7 @@ public class LevelPassOfferDisplayClient : OfferDisplayClientBase
 			{
 				List<OfferData> groupList = group.ToList();
 				if (group.Count() > 1)
-					groupList.Shuffle(rng);
+					groupList.RandomizeInPlace(rng);
 
 				result.AddRange(groupList);
 			}
@@ -763,7 +763,7 @@ public class LevelPassOfferDisplayClient : OfferDisplayClientBase
 	{
 		if (node.TryGetNode(rewardKey, out TGConfigNode rewardNode))
 		{
-			if (!RewardData.TryGetRewardsListFromConfig(rootNodeKey + "." + offersKey + "." + node.Name + "." + rewardKey + ".", ref offer.Reward))
+			if (!RewardData.TryGetRewardsListFromConfig(rootNodeKey + "." + offersKey + "." + node.Name + "." + rewardKey + ".", ref offer.Reward, int.MaxValue))
 			{
 				Debug.LogError("Level end offer " + node.Name + " could not parse rewards");
 				return;

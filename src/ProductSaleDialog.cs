@@ -244,7 +244,7 @@ public class ProductSaleDialog : SkinnableDialogParams
 
 		if(packageRewards != null)
 		{
-			var rewards = MonoService<RewardAssistant>.Instance.GetSortedRewards(packageRewards);
+			var rewards = MonoService<RewardAssistant>.Instance.SortRewardList(packageRewards);
 			
 			foreach (var reward in rewards)
 			{

@@ -475,7 +475,7 @@ public class RewardOfferBanner : BannerBase {
             // counter refresh wait for that flow to finish.
             MonoService<RewardAssistant>.Instance.BuyReward(price, currencyType, rewards, isSaveToProfile);
 
-            MonoService<RewardAssistant>.Instance.RunChestRewardFlow(_rewardVisual, rewards.ToList(), RewardAssistant.RewardMoment.RewardOnButtonClick, isDynamicPopup: true, () => {
+            MonoService<RewardAssistant>.Instance.RunChestRewardFlow(_rewardVisual, rewards.ToList(), RewardAssistant.RewardMoment.RewardOnButtonClick, isOverlay: true, () => {
                 Messenger.Broadcast(OfferBannerRewardGranted, rewards);
                 ItemCounter.RefreshAll();
             });

@@ -357,7 +357,7 @@ public class RewardedVideoWatchDialog : DialogPanel
         // Whether a rewatch is possible is decided before the dialog hides. For cherry_tree the
         // next ad is preloaded so it can be ready within waitTime.
         bool hitRewardLimit = AdService.Instance.HasHitRewatchLimit(_currentRewatchCount, _adPlacement);        
-		bool canWatchVideoForPlacement = AdService.Instance.CanWatchRewardedVideoForPlacement(_adPlacement, isRewatch: true);
+		bool canWatchVideoForPlacement = AdService.Instance.CanWatchRewardedVideoForPlacement(_adPlacement, exemptFromCooldown: true);
         bool isEnabled = !hitRewardLimit && (canWatchVideoForPlacement);
 
         if (isEnabled && _adPlacement == AdSource.cherry_tree)
@@ -443,7 +443,7 @@ public class RewardedVideoWatchDialog : DialogPanel
             if (_adPlacement == AdSource.cherry_tree)
             {
                 Messenger.Broadcast<int>("AdService.OnAdvCherryClaimed", 1);
-                MonoService<RewardAssistant>.Instance.GrantReward(CherryTree.CherryTreeAdReward, isFreeReward: true);
+                MonoService<RewardAssistant>.Instance.GrantReward(CherryTree.CherryTreeAdReward, true);
                 Log.Message("AD VIDEO, REWARD = Cherry");
             }
             else if (_adPlacement == AdSource.treasure_hunt_dig)

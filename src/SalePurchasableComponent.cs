@@ -130,7 +130,7 @@ public class SalePurchasableComponent : MonoBehaviour
     RewardData reward = this.sale.Rewards.FirstOrDefault<RewardData>();
     // The gold label is set only for exactly one currency reward; otherwise it keeps its previous
     // text.
-    if (this.sale.Rewards.Count<RewardData>() != 1 || reward == null || reward.Type != RewardType.Currency)
+    if (this.sale.Rewards.Count<RewardData>() != 1 || reward == null || reward.Type != RewardType.gold)
       return;
     this._goldValue.text = this.GetGoldAmountFormatLabel(reward);
   }

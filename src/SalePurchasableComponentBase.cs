@@ -197,7 +197,7 @@ public class SalePurchasableComponentBase : MonoBehaviour
             _purchaseSuccessCallback?.Invoke();
             yield return UIAssistant.WaitWhileAnyTweenOrAnimations();
 
-            var rewards = MonoService<RewardAssistant>.Instance.GetSortedRewards(_packageId);
+            var rewards = MonoService<RewardAssistant>.Instance.SortRewardList(SkinnableSaleAssistant.GetBookKeeperRewardsFromPackageID(_packageId));
 
             MonoService<RewardAssistant>.Instance.DoShowRewardScreen(rewards, RewardAssistant.RewardMoment.DontReward, OnPrizeFlowFinished);
             yield return null;

@@ -17,6 +17,9 @@ public partial class SkinnableSaleAssistant : MonoBehaviour
 {
   protected static readonly string TAG_DRIPSALES = "[SkinnableSaleAssistant.DripSales]";
   public static bool SaleUiStayOnAfterExpired = true;
+  /// <summary>Whether the sale dialog showed its are-you-sure step before the purchase; null when unknown.</summary>
+  public static bool? AreYouSureWasShown;
+  public static int ActiveSalesCount => Instance == null ? 0 : Instance._currentSales.Count(sale => sale.IsActive);
 
   public const string TriggerSaleConfigSettingsKey = "trigger_sale_settings";
   public const string TriggerSaleConfigGlobalKey = "features.trigger_sales_global";

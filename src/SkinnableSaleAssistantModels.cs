@@ -979,7 +979,7 @@ public partial class SkinnableSaleAssistant : MonoBehaviour
           // When reward list doesn't correspond to product count, lookup reward in sale.reward list
           if (TgEvent != null) {
             return TgEvent.Rewards[rewardIndex];
-          } else if (RewardData.TryGetRewardsListFromConfig(configPath + "rewards." + rewardIndex, ref bkProducts)) {
+          } else if (RewardData.TryGetRewardsListFromConfig(configPath + "rewards." + rewardIndex, ref bkProducts, 999)) {
             return bkProducts;
           }
         }
