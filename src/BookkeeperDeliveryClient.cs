@@ -89,7 +89,7 @@ public class BookkeeperDeliveryClient
             Messenger.AddListener<BookkeeperDeliveryHelper.DeliveryInfo>(deliveryMessages.OnDeliveryClaimed, OnDeliveryClaimed);
         }
         
-        deliveryAssets = MonoSingleton<ContentAssistant>.main.LoadResource<SkinnableDeliveryData>(assets);
+        deliveryAssets = ContentAssistant.main.LoadResource<SkinnableDeliveryData>(assets);
         ScheduleNotifications();
 
         BroadcastDeliveryAvailable();

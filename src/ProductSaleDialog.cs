@@ -398,10 +398,8 @@ public class ProductSaleDialog : SkinnableDialogParams
 
 	void SubmitShopViewOpportunityAnalytics()
 	{
-		// sale, purchasableKey and appId are always sent as null; only offerPackages can carry
-		// data.
+		// sale is always sent as null; only offerPackages can carry data.
 		SkinnableSaleAssistant.ISkinnableSale sale = null;
-		string purchasableKey = null, appId = null;
 		IList<TGPackage?> offerPackages = null;
 
 		if (_purchasableItem != null)
@@ -418,6 +416,6 @@ public class ProductSaleDialog : SkinnableDialogParams
 
 		MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<PaymentOpportunityViewEventMonitor>(
 			PaymentOpportunityViewEventMonitor.PaymentOpportunityViewEventArgs.Create(
-				offerPackages: offerPackages, sale: sale, purchasableKey: purchasableKey, appId: appId));
+				offerPackages, sale));
 	}
 }

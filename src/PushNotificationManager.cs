@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Runtime;
 using Facebook.Unity;
-using Match3.Example.Objects.Unity;
 using MyUtil;
 using SyleRex.TG;
 

@@ -615,7 +615,7 @@ public class RewardOfferBanner : BannerBase {
         }
 
         UIAssistant.main.ShowDialog(ChestRewardPreviewPopupName, rewardPack, 0);
-        AnalyticsAssistant.Instance.RegisterEventMonitor<RewardPreviewEventMonitor>(RewardPreviewEventMonitor.RewardPreviewEventMonitorEventArgs.Create(source: RewardPreviewEventMonitor.RewardSource.LevelPassOffer));
+        AnalyticsAssistant.Instance.RegisterEventMonitor<RewardPreviewEventMonitor>(RewardPreviewEventMonitor.RewardPreviewEventMonitorEventArgs.Create(null, RewardPreviewEventMonitor.RewardSource.LevelPassOffer));
     }
 
     void FlyIcon(GameObject prefab, Transform fromTran, Transform toTran, float duration, int num = 1, GameObject SpawnFX = null, GameObject ImpactFX = null) {

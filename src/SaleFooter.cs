@@ -24,7 +24,7 @@ public class SaleFooter : MonoBehaviour
     {
         if (_currentSale == null)
         {
-            SkinnableSaleAssistant.SkinnableSaleEvent sale = SkinnableSaleAssistant.Instance.GetMostRecentSale();
+            SkinnableSaleAssistant.ISkinnableSale sale = SkinnableSaleAssistant.Instance.GetMostRecentSale();
             // A recent sale that is not a SkinnableSale leaves the footer with no discount and no
             // timer.
             _currentSale = sale as SkinnableSaleAssistant.SkinnableSale;

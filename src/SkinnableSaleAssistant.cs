@@ -993,7 +993,7 @@ public partial class SkinnableSaleAssistant : MonoBehaviour
       // 13250.
       LocalNotificationManager.TryScheduleNotification(
           13243 + sale.SaleId,
-          secondsFromNow: 1,
+          timeInSeconds: 1,
           text: LocalizationManager.GetTermTranslation(sale.NotificationLocalizationKey));
 
       // Counts notifications for the same sale in a row and restarts at 1 when the sale changes.

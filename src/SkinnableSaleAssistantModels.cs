@@ -508,6 +508,11 @@ public partial class SkinnableSaleAssistant : MonoBehaviour
 
       public SkinnableSaleTgEvent(SyleRex.TG.TGBaseGameEvent tgEvent) : base(tgEvent) { }
       protected override bool LevelIsPartOfEvent(LevelProfile level) { return false; }
+      // A sale has no progress, thresholds or reward tiers, as with LimitedTimeEventAssistant.SimpleEvent.
+      public override bool IsEventCompleted() { throw new NotSupportedException(); }
+      public override bool IsNewThresholdReached() { throw new NotSupportedException(); }
+      public override KeyValuePair<int, List<RewardData>> GetCurrentRewardPair() { throw new NotSupportedException(); }
+      public override KeyValuePair<int, RewardPack> GetCurentRewardPackPair() { throw new NotSupportedException(); }
       public override bool HasExpired {
         get {
           if (HasExpiredOverride != null) {

@@ -8,14 +8,10 @@ using JetBrains.Annotations;
 using SharedCore;
 using SyleRex.TG;
 using TMPro;
-using CKUtilities;
-using TG_ExtensionMethods;
 
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-
-using GCT = CK.GridCell.Tag;
 
 
 /// <summary>

@@ -317,15 +317,15 @@ public class UpsellOfferController : MonoBehaviour
 
             string fileNameAndPath = assetBundlePath + "." + Config_Offer_AssetBundleKey;
             TGBinaryStatus binaryStatus = TGConfig.GetFileAvailability(fileNameAndPath);
-            // Only the "No" status starts a download, so repeated config updates don't stack
-            // downloads for files already in progress or downloaded.
-            if (binaryStatus.Status == TGBinaryStatus.DownloadingStatus.No)
+            // Only the NotDownloaded status starts a download, so repeated config updates don't
+            // stack downloads for files already in progress or downloaded.
+            if (binaryStatus.Status == SyleRex.TG.Bundles.Downloader.DownloadStatus.NotDownloaded)
             {
-                TGConfig.StartDownloadBinary(fileNameAndPath,
-                    loaded => { Log.Message(_logPrefix, $"Upsell asset bundle downloaded for offer ID: {offerId}"); },
-                    exception =>
+                // A failed download answers null.
+                TGConfig.StartDownloadBinary(fileNameAndPath, loaded =>
                     {
-                        Log.Error(_logPrefix, $"Upsell asset bundled failed to download for offer ID: {offerId}");
+                        if (loaded != null) Log.Message(_logPrefix, $"Upsell asset bundle downloaded for offer ID: {offerId}");
+                        else Log.Error(_logPrefix, $"Upsell asset bundled failed to download for offer ID: {offerId}");
                     });
             }
         }
@@ -426,7 +426,7 @@ public class UpsellOfferController : MonoBehaviour
         // Note: Only show the offer if it's enabled at this point
         bool isOfferEnabled = false;
         // A missing per-offer flag is logged and treated as disabled.
-        if (TGConfig.TryGetBool(Config_Offer_EnabledPath(offerId), out isOfferEnabled, defaultValue: false) == false)
+        if (TGConfig.TryGetBool(Config_Offer_EnabledPath(offerId), out isOfferEnabled, defval: false) == false)
         {
             Log.Error(_logPrefix, $"Upsell is missing enabled flag for offer ID: {offerId}");    
         }

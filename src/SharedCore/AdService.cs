@@ -498,7 +498,7 @@ namespace SharedCore
 
             // Record the request time
             loadMonitors.Add(placement);
-            ContentDownloadMonitor.ContentEventArgs args = ContentDownloadMonitor.ContentEventArgs.Create(1, (int)placement);
+            ContentDownloadMonitor.ContentEventArgs args = ContentDownloadMonitor.ContentEventArgs.Create(1, (int)placement, null);
             MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<ContentDownloadMonitor>(args, true, DateTime.UtcNow);
         }
 
