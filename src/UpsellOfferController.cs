@@ -319,7 +319,7 @@ public class UpsellOfferController : MonoBehaviour
             TGBinaryStatus binaryStatus = TGConfig.GetFileAvailability(fileNameAndPath);
             // Only the "No" status starts a download, so repeated config updates don't stack
             // downloads for files already in progress or downloaded.
-            if (binaryStatus.Status == TGBinaryStatus.DownloadingStatus.No)
+            if (binaryStatus.Status == SyleRex.TG.Bundles.Downloader.DownloadStatus.NotDownloaded)
             {
                 TGConfig.StartDownloadBinary(fileNameAndPath,
                     loaded => { Log.Message(_logPrefix, $"Upsell asset bundle downloaded for offer ID: {offerId}"); },
