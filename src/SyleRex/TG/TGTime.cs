@@ -23,7 +23,7 @@ namespace SyleRex.TG {
             // callbacks.
             if (!SdkStateChecker.CheckInitComplete("get server time", onFail)) return;
             
-            controller.GetServerTime(timeout, onSuccess.Wrap(), onFail.Wrap());
+            controller.GetServerTime(timeout, onSuccess.Wrap(), () => onFail.Call(new Exception("The server time could not be read.")));
         }
 
         /// <summary>

@@ -12,9 +12,9 @@ namespace TGClient.Mediator
 	public class TimeController : BaseController
 	{
 		private readonly IndependentClock independentClock;
-		private readonly ServicesClient client;
+		private readonly ServiceClients client;
 		
-		public TimeController(IndependentClock clock, ServicesClient serviceClient) :
+		public TimeController(IndependentClock clock, ServiceClients serviceClient) :
 			base(new ClassDependency(typeof(TGTime)))
 		{
 			independentClock = clock;
@@ -24,7 +24,7 @@ namespace TGClient.Mediator
 		public void GetServerTime(int timeout, Action<DateTime> onSuccess, Action onFail)
 		{
 			// A null reply counts as failure. Either callback may be null and is then skipped.
-			client.GetServiceInfo(StatefulClientBase.ServiceType.Vault, info =>
+			client.GetServiceInfo(true, timeout, info =>
 			{
 				if (info != null)
 				{
@@ -36,7 +36,7 @@ namespace TGClient.Mediator
 					if (onFail != null)
 						onFail();
 				}
-			}, timeout, true);
+			}, exception => onFail?.Invoke());
 		}
 
 		public bool IsCheater => independentClock.IsCheater;

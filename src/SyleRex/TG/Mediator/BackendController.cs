@@ -43,7 +43,9 @@ namespace SyleRex.TG.Mediator
             bookkeeper = new BookkeeperController(Clients.Bookkeeper, traits, systemAnalytics);
             new SocietyController(Clients.Fingerprint, Clients.Vault, playerProfile as IPlayerProfileConverter);
             new VendorUserDataController(Clients.Fingerprint, credentialManager);
-            new TGClient.Mediator.TimeController(endpoints.Vault);
+            var clock = new TGClient.Core.Utils.IndependentClock();
+            IndependentClock.ServerTimeUpdated += () => clock.SetServerTime(IndependentClock.ReliableUtcNow);
+            new TGClient.Mediator.TimeController(clock, Clients);
             State = BackendControllerStateEnum.Inited;
         }
 
