@@ -5,6 +5,7 @@ using SyleRex.TG.Bundles.Config;
 using SyleRex.TG.General;
 using SyleRex.TG.Mediator;
 using SyleRex.TG.Mediator.Analytics;
+using SyleRex.TG.Mediator.Config;
 using SyleRex.TG.Mediator.Monitoring;
 using SyleRex.TG.Mediator.Utils;
 

@@ -151,7 +151,7 @@ namespace SyleRex.TG.Mediator
             VersionUtils.TryParse(appVersionString, out appVersion);
 
             MeasureController.MeasureStart("MonitoringController()");
-            new MonitoringController();
+            new MonitoringController(null);
             MeasureController.MeasureEnd("MonitoringController()");
 
             IEnvironmentEndpoints endpoints = settings.GetEnvironmentEndpoints();

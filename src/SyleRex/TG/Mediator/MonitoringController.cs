@@ -9,7 +9,9 @@ using SyleRex.TG.Core;
 using SyleRex.TG.Core.Persistence;
 using SyleRex.TG.Core.Utils;
 using SyleRex.TG.Extensions;
+using SyleRex.TG.General;
 using SyleRex.TG.General.Context;
+using SyleRex.TG.General.Traits;
 using SyleRex.TG.Mediator.Analytics;
 using SyleRex.TG.Mediator.Config;
 using SyleRex.TG.Mediator.Controller;
@@ -126,6 +128,18 @@ namespace SyleRex.TG.Mediator
 			return default(T);
 		}
 
+		private static TraitsController Traits => Reflector.GetStaticValue<TraitsController>(typeof(TGTraits), "controller");
+
+		public AbstractVariable GetTraitValue(string path) => Traits.GetTrait(path);
+
+		public Dictionary<string, AbstractVariable> GetAllTraits() => Traits.GetAllTraits();
+
+		public long GetTraitsVersion() => Traits.GetTraitsVersion();
+
+		public Dictionary<string, AbstractVariable> GetUserTraits() => Traits.GetUserTraits();
+
+		public Dictionary<string, AbstractVariable> GetSystemTraits() => Traits.GetSystemTraits();
+
 		public ContextValue GetContextValue(string path)
 		{
 			return contextController.GetContext(path);
@@ -166,9 +180,9 @@ namespace SyleRex.TG.Mediator
 		/// Base is always filled; Mutation and Experiment stay null unless a matching source
 		/// exists, and a later match replaces an earlier one.
 		/// </summary>
-		public TGMonitoring.CompositeConfigValue GetConfigValue(BaseConfigRoot config, string path)
+		public TGMonitoring.TGCompositeConfigValue GetConfigValue(BaseConfigRoot config, string path)
 		{
-			TGMonitoring.CompositeConfigValue data = new TGMonitoring.CompositeConfigValue();
+			TGMonitoring.TGCompositeConfigValue data = new TGMonitoring.TGCompositeConfigValue();
 			data.Base = new MonitoringValueData(config, path);
 			foreach (var configMut in config.ActiveMutations)
 			{
@@ -206,7 +220,7 @@ namespace SyleRex.TG.Mediator
 		/// Flattens the tree into dotted paths, parents before children, e.g. node "a" with child
 		/// "b" yields "a" then "a.b".
 		/// </summary>
-		public List<string> GetPathsFromConfig(List<string> paths, string parent, Dictionary<string, ConfigElement> nodes)
+		public List<string> GetPathsFromConfig(List<string> paths, string parent, Dictionary<string, ConfigVariable> nodes)
 		{
 			if (!string.IsNullOrEmpty(parent))
 			{
@@ -226,9 +240,9 @@ namespace SyleRex.TG.Mediator
 			return paths;
 		}
 
-		public Dictionary<string, TGMonitoring.CompositeConfigValue> GetConfigValues(BaseConfigRoot config)
+		public Dictionary<string, TGMonitoring.TGCompositeConfigValue> GetConfigValues(BaseConfigRoot config)
 		{
-			Dictionary<string, TGMonitoring.CompositeConfigValue> valuesDict = new Dictionary<string, TGMonitoring.CompositeConfigValue>();
+			Dictionary<string, TGMonitoring.TGCompositeConfigValue> valuesDict = new Dictionary<string, TGMonitoring.TGCompositeConfigValue>();
 			List<string> paths = new List<string>();
 			// Paths must be unique; Add throws on a duplicate.
 			paths = GetPathsFromConfig(paths, string.Empty, config.Nodes);
@@ -250,7 +264,7 @@ namespace SyleRex.TG.Mediator
 		/// <summary>
 		/// Returns null when no loaded game event has this id.
 		/// </summary>
-		public TGMonitoring.CompositeConfigValue GetEventValue(int eventId, string path)
+		public TGMonitoring.TGCompositeConfigValue GetEventValue(int eventId, string path)
 		{
 			var bundlesController = Reflector.GetStaticValue<BundlesController>(typeof(TGConfig), "controller");
 			var data = bundlesController.GameEventsController.GameEvents.FirstOrDefault(x => x.GameEvent.Id == eventId);
@@ -262,9 +276,9 @@ namespace SyleRex.TG.Mediator
 			return GetConfigValue(eventConfig, path);
 		}
 
-		public Dictionary<string, TGMonitoring.CompositeConfigValue> GetAllEventValues(int eventId)
+		public Dictionary<string, TGMonitoring.TGCompositeConfigValue> GetAllEventValues(int eventId)
 		{
-			Dictionary<string, TGMonitoring.CompositeConfigValue> valuesDict = new Dictionary<string, TGMonitoring.CompositeConfigValue>();
+			Dictionary<string, TGMonitoring.TGCompositeConfigValue> valuesDict = new Dictionary<string, TGMonitoring.TGCompositeConfigValue>();
 			List<string> paths = new List<string>();
 			var bundlesController = Reflector.GetStaticValue<BundlesController>(typeof(TGConfig), "controller");
 			var data = bundlesController.GameEventsController.GameEvents.Find(e => e.GameEventId == eventId);
@@ -291,12 +305,12 @@ namespace SyleRex.TG.Mediator
 			return pManager.Load(new List<AnalyticsEvent>());
 		}
 
-		public void MeasureStart(string id, ulong budget = 0)
+		public static void MeasureStart(string id, ulong budget = 0)
 		{
 			SyleRex.TG.Core.MeasureController.MeasureStart(id, budget);
 		}
 
-		public void MeasureEnd(string id)
+		public static void MeasureEnd(string id)
 		{
 			SyleRex.TG.Core.MeasureController.MeasureEnd(id);
 		}

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG.Bundles.Evaluator;
+using SyleRex.TG.General.Traits;
+using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
 
 namespace SyleRex.TG.Bundles.Config
@@ -43,6 +45,11 @@ namespace SyleRex.TG.Bundles.Config
         public string Name;
         public BaseExpression Formula;
         public Dictionary<string, ConfigMutationSegmentValue> Values;
+
+        /// <summary>
+        /// Whether the player is in this segment now, by the traits the SDK holds.
+        /// </summary>
+        public bool CheckCondition() => new BoolExpressionExecutorWithCache(new ExpressionExecutor(Reflector.GetStaticValue<TraitsController>(typeof(TGTraits), "controller"))).EvaluatePredicateExpression(Formula);
 
         public ConfigMutationSegment()
         {

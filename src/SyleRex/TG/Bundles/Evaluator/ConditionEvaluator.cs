@@ -65,6 +65,16 @@ namespace SyleRex.TG.Bundles.Evaluator
 		/// </summary>
 		private static SyleRex.TG.General.Context.ContextController contextController;
 
+		/// <summary>
+		/// The operators and functions compute on variables; a context value becomes the variable
+		/// of the same type (the two type enums list the same types in the same order) and back.
+		/// </summary>
+		private static SyleRex.TG.General.AbstractVariable ToVariable(SyleRex.TG.General.Context.ContextValue value) =>
+			SyleRex.TG.General.AbstractVariable.Create((SyleRex.TG.General.VariableType)value.Type, value.Value == null ? null : JToken.FromObject(value.Value));
+
+		private static SyleRex.TG.General.Context.ContextValue ToContextValue(SyleRex.TG.General.AbstractVariable variable) =>
+			new SyleRex.TG.General.Context.ContextValue { Type = (SyleRex.TG.General.Context.ContextValueType)variable.Type, Value = (variable.GetJsonToken() as JValue)?.Value };
+
 		public static void SetContextControlle(SyleRex.TG.General.Context.ContextController contextController)
 		{
 			ConditionEvaluator.contextController = contextController;
@@ -111,7 +121,7 @@ namespace SyleRex.TG.Bundles.Evaluator
 						throw new System.Exception("Unary operator \"" + unaryNode.Operator + "\" does not support");
 					}
 
-					node.Result = unaryOperator.ComputeResult(unaryNode.Argument.Result);
+					node.Result = ToContextValue(unaryOperator.ComputeResult(ToVariable(unaryNode.Argument.Result)));
 
 					break;
 				case ConditionType.BinaryExpression:
@@ -137,7 +147,7 @@ namespace SyleRex.TG.Bundles.Evaluator
 
 					ComputeNode(binaryNode.Right);
 
-					node.Result = binaryOperator.ComputeResult(binaryNode.Left.Result, binaryNode.Right.Result);
+					node.Result = ToContextValue(binaryOperator.ComputeResult(ToVariable(binaryNode.Left.Result), ToVariable(binaryNode.Right.Result)));
 					break;
 				case ConditionType.ConditionalExpression:
 					TernaryConditionStructure ternaryStructure = (TernaryConditionStructure) node;
@@ -204,7 +214,7 @@ namespace SyleRex.TG.Bundles.Evaluator
 					SyleRex.TG.General.Context.ContextValue[] args = functionNode.Arguments
 						.Select((arg) => arg.Result)
 						.ToArray();
-					node.Result = functionInfo.ComputeResult(args);
+					node.Result = ToContextValue(functionInfo.ComputeResult(args.Select(ToVariable).ToArray()));
 
 					break;
 			}

@@ -11,40 +11,35 @@ namespace SyleRex.TG.Mediator.Config
 
         public readonly ConfigurationData Data;
 
-        public MonitoringValueData(BaseConfigRoot root, string path, string name, bool experiment = false, ConfigElement overrideNode = null)
+        public MonitoringValueData(BaseConfigRoot root, string path, string name = null, bool experiment = false, ConfigVariable overrideNode = null)
         {
             SourceId = name;
             Path = path;
             Data = new ConfigurationData();
-            ConfigElement configElement = experiment ? root.FindByPath<ConfigVariable>(path) : root.FindElement(path);
+            ConfigVariable configElement = experiment ? root.FindByPath<ConfigVariable>(path) : root.FindByPathDirect(path);
             if (overrideNode != null)
             {
                 configElement = overrideNode;
             }
-            if (configElement is ConfigBinaryElement)
+            if (configElement is ConfigBinary)
             {
                 Data.Type = ConfigDataType.Binary;
-                Data.Value = ((ConfigBinaryElement)configElement).Value;
+                Data.Value = ((ConfigBinary)configElement).Value;
             }
-            else if (configElement is ConfigBoolElement)
+            else if (configElement is ConfigBool)
             {
                 Data.Type = ConfigDataType.Boolean;
-                Data.Value = ((ConfigBoolElement)configElement).Value;
+                Data.Value = ((ConfigBool)configElement).Value;
             }
-            else if (configElement is ConfigTextElement)
+            else if (configElement is ConfigText)
             {
                 Data.Type = ConfigDataType.Text;
-                Data.Value = ((ConfigTextElement)configElement).Value;
+                Data.Value = ((ConfigText)configElement).Value;
             }
-            else if (configElement is ConfigDateTimeElement)
-            {
-                Data.Type = ConfigDataType.Text;
-                Data.Value = ((ConfigDateTimeElement)configElement).AsDateTime(true).ToString();
-            }
-            else if (configElement is ConfigNumberElement)
+            else if (configElement is ConfigNumber)
             {
                 Data.Type = ConfigDataType.Number;
-                Data.Value = ((ConfigNumberElement)configElement).ValueDouble;
+                Data.Value = ((ConfigNumber)configElement).ValueDouble;
             }
             else
             {
