@@ -14,7 +14,7 @@ namespace GameServerStandIn
     /// <summary>
     /// Serves the files of the data folder the way the SDK asks for them, relative to the
     /// application's folder:
-    /// - "cfg2/": the config bundle: "manifest.json", "config.json" (data/config.json, with every
+    /// - "cfg2/": the config bundle: "manifest.json" (also zipped, "manifest.json.zip"), "config.json" (data/config.json, with every
     ///   data/levels/region_R/level_N.plist added as the binary levels.core_path.region_R.level_N)
     ///   and the levels, each zipped as "levels/region_R/level_N.zip";
     /// - "&lt;kind&gt;/&lt;kind&gt;.json" (flows, experiments, events): that list file of the data folder,
@@ -84,7 +84,7 @@ namespace GameServerStandIn
                 {
                     var levelName = Path.GetFileNameWithoutExtension(level);
                     var location = "levels/" + regionName + "/" + levelName + ".zip";
-                    var zip = Zip(level);
+                    var zip = Zip(Path.GetFileName(level), File.ReadAllBytes(level), File.GetLastWriteTimeUtc(level));
                     config[location] = zip;
                     Node(root, "levels", "core_path", regionName)[levelName] = new JObject
                     {
@@ -103,6 +103,7 @@ namespace GameServerStandIn
             }
             config["config.json"] = Encoding.UTF8.GetBytes(root.ToString(Formatting.None));
             config["manifest.json"] = Manifest(version, config);
+            config["manifest.json.zip"] = Zip("manifest.json", config["manifest.json"], (DateTime)root["$updated"]);
         }
 
         private static JObject Node(JObject root, params string[] path)
@@ -135,17 +136,16 @@ namespace GameServerStandIn
         /// A zip holding the one file, stamped with the file's time so the same file gives the
         /// same bytes.
         /// </summary>
-        private static byte[] Zip(string file)
+        private static byte[] Zip(string name, byte[] bytes, DateTime time)
         {
             using (var stream = new MemoryStream())
             {
                 using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
                 {
-                    var entry = archive.CreateEntry(Path.GetFileName(file));
-                    entry.LastWriteTime = File.GetLastWriteTimeUtc(file);
+                    var entry = archive.CreateEntry(name);
+                    entry.LastWriteTime = time;
                     using (var output = entry.Open())
                     {
-                        var bytes = File.ReadAllBytes(file);
                         output.Write(bytes, 0, bytes.Length);
                     }
                 }

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG.Extensions;
@@ -10,6 +12,8 @@ namespace SyleRex.TG.Core.Model.Responses.Fingerprint
     /// deserialisation only FullId and Data are filled.
     /// </summary>
     [Serializable]
+    [TypeConverter(typeof(SecondaryIdentifierConverter))]
+    [JsonObject]
     public class SecondaryIdentifier : ModelBase
     {
         [JsonIgnore]
@@ -49,6 +53,17 @@ namespace SyleRex.TG.Core.Model.Responses.Fingerprint
             FullId = $"{type.ToDescription().ToLower()}:{id}";
             // A null idMeta becomes an empty object, so Data.Meta is never null here.
             Data = new SecondaryIdData {Meta = idMeta ?? new JObject()};
+        }
+
+        /// <summary>
+        /// Reads a "type:id" text (a dictionary key in JSON) as the secondary id; JsonObject keeps
+        /// the id itself an object in JSON.
+        /// </summary>
+        private class SecondaryIdentifierConverter : TypeConverter
+        {
+            public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
+
+            public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) => new SecondaryIdentifier((string)value);
         }
     }
 }
