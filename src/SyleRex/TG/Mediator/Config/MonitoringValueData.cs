@@ -11,6 +11,10 @@ namespace SyleRex.TG.Mediator.Config
 
         public readonly ConfigurationData Data;
 
+        public readonly ConfigVariable Variable;
+
+        public string Source => SourceId;
+
         public MonitoringValueData(BaseConfigRoot root, string path, string name = null, bool experiment = false, ConfigVariable overrideNode = null)
         {
             SourceId = name;
@@ -21,6 +25,7 @@ namespace SyleRex.TG.Mediator.Config
             {
                 configElement = overrideNode;
             }
+            Variable = configElement;
             if (configElement is ConfigBinary)
             {
                 Data.Type = ConfigDataType.Binary;
@@ -47,5 +52,10 @@ namespace SyleRex.TG.Mediator.Config
                 Data.Value = null;
             }
         }
+
+        /// <summary>
+        /// The value as the monitoring prints it ("null" for a node or a missing value).
+        /// </summary>
+        public string GetValueStringRepresentation() => Data.Value?.ToString() ?? "null";
     }
 }

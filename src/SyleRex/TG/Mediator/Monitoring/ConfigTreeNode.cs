@@ -90,7 +90,7 @@ namespace SyleRex.TG.Mediator.Monitoring
 		{
 			var dataType = compConfigValue.Base.Variable.Type;
 			// Binary and Node values get no inline editor, so clicking them does nothing.
-			if (dataType != ConfigDataType.Binary && dataType != ConfigDataType.Node)
+			if (dataType != Bundles.ConfigDataType.Binary && dataType != Bundles.ConfigDataType.Node)
 			{
 				if (editBlockInstance == null)
 					editBlockInstance = Instantiate(editBlockPrefab, transform);
@@ -133,12 +133,12 @@ namespace SyleRex.TG.Mediator.Monitoring
 			FormatNodeText();
 			switch (compConfigValue.Base.Variable.Type)
 			{
-				case ConfigDataType.Text:
+				case Bundles.ConfigDataType.Text:
 					ConfigText cfgText = compConfigValue.Base.Variable as ConfigText;
 					if (cfgText != null)
 						cfgText.Value = value;
 					break;
-				case ConfigDataType.Number:
+				case Bundles.ConfigDataType.Number:
 					ConfigNumber cfgNumber = compConfigValue.Base.Variable as ConfigNumber;
 					if (cfgNumber != null)
 					{
@@ -149,7 +149,7 @@ namespace SyleRex.TG.Mediator.Monitoring
 						double.TryParse(value, out cfgNumber.ValueDouble);
 					}
 					break;
-				case ConfigDataType.Boolean:
+				case Bundles.ConfigDataType.Boolean:
 					ConfigBool cfgBool = compConfigValue.Base.Variable as ConfigBool;
 					// Accepts "true" and "false" in any case. Any other text writes false.
 					if (cfgBool != null)

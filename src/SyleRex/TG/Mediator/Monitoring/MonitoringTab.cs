@@ -3,6 +3,7 @@ namespace SyleRex.TG.Mediator.Monitoring
     using System.Collections.Generic;
     using System.Text;
     using Bundles.Config;
+    using Mediator.Config;
     using Tools;
     using UnityEngine;
 
