@@ -10,9 +10,9 @@ namespace SyleRex.TG
     {
         public readonly TGBinaryInfo Value;
 
-        public TGConfigBinaryData(string name, ConfigBinaryElement binary) : base(name)
+        public TGConfigBinaryData(string name, ConfigBinary binary) : base(name)
         {
-            Value = binary.Value;
+            Value = new TGBinaryInfo(binary.Value);
         }
 
         public override TGConfigDataType Type

@@ -6,7 +6,7 @@ namespace SyleRex.TG
     {
         public readonly bool Value;
 
-        public TGConfigBoolData(string name, ConfigBoolElement boolElement) : base(name)
+        public TGConfigBoolData(string name, ConfigBool boolElement) : base(name)
         {
             Value = boolElement.Value;
         }

@@ -22,8 +22,8 @@ namespace SyleRex.TG.Bundles
             this.settings = settings;
             // Dictionary.Add throws if two config files share a Location, so locations must be
             // unique.
-            this.files = new Dictionary<string, byte[]>(this.settings.Config.ConfigFiles.Count);
-            this.settings.Config.ConfigFiles.ForEach(fa => files.Add(fa.Location, fa.ByteArray));
+            this.files = new Dictionary<string, byte[]>(this.settings.Bundles.ConfigFiles.Count);
+            this.settings.Bundles.ConfigFiles.ForEach(fa => files.Add(fa.Location, fa.ByteArray));
         }
 
         public void Load(string path, Action<byte[]> callback)

@@ -31,7 +31,7 @@ namespace SyleRex.TG.Json
         {
             reader.DateParseHandling = DateParseHandling.DateTimeOffset;
             var jo = JObject.Load(reader);
-            return new Experiment(jo);
+            return jo.ToObject<Experiment>();
         }
     }
 }

@@ -17,10 +17,12 @@ namespace SyleRex.TG.Bundles.Evaluator
 
             // Child nodes go back through the base dispatcher, so nested operands may be any node
             // type.
-            return new BinaryExpression(
-                (string) jToken["operator"],
-                jToken["left"].ToObject<BaseExpression>(),
-                jToken["right"].ToObject<BaseExpression>());
+            return new BinaryExpression
+            {
+                Operator = (string) jToken["operator"],
+                Left = jToken["left"].ToObject<BaseExpression>(),
+                Right = jToken["right"].ToObject<BaseExpression>()
+            };
         }
 
         public override void WriteJson(JsonWriter writer, BinaryExpression value, JsonSerializer serializer)

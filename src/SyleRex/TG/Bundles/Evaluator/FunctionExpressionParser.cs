@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Collections.Generic;
 using IRT.Marshaller;
 
 namespace SyleRex.TG.Bundles.Evaluator
@@ -24,7 +25,7 @@ namespace SyleRex.TG.Bundles.Evaluator
                 arguments[i] = args[i].ToObject<BaseExpression>();
 
             // The function name sits under callee.name, the same nesting the writer produces.
-            return new FunctionExpression((string) jToken["callee"]["name"], arguments);
+            return new FunctionExpression { Callee = new Identifier { Name = (string) jToken["callee"]["name"] }, Arguments = new List<BaseExpression>(arguments) };
         }
 
         public override void WriteJson(JsonWriter writer, FunctionExpression value, JsonSerializer serializer)
@@ -37,7 +38,7 @@ namespace SyleRex.TG.Bundles.Evaluator
             writer.WritePropertyName("callee");
             writer.WriteStartObject();
             writer.WritePropertyName("name");
-            writer.WriteValue(value.FunctionName);
+            writer.WriteValue(value.Callee.Name);
             writer.WriteEndObject();
 
             writer.WritePropertyName("arguments");

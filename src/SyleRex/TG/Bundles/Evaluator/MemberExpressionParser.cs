@@ -19,13 +19,15 @@ namespace SyleRex.TG.Bundles.Evaluator
             // valueType is parsed first; an unknown type fails before any name is read.
             var memberType = VariableTypeUtils.Parse((string) jToken["valueType"]);
 
-            // The full name and the object and property names are stored separately; the reader
-            // does not check that they agree.
-            return new MemberExpression(
-                (string) jToken["name"],
-                (string) jToken["object"]["name"],
-                (string) jToken["property"]["name"],
-                memberType);
+            // The name and the object and property names are stored separately; the reader does
+            // not check that they agree.
+            return new MemberExpression
+            {
+                Name = (string) jToken["name"],
+                Object = new Identifier { Name = (string) jToken["object"]["name"] },
+                Property = new Identifier { Name = (string) jToken["property"]["name"] },
+                ContextType = memberType
+            };
         }
 
         public override void WriteJson(JsonWriter writer, MemberExpression value, JsonSerializer serializer)
@@ -35,24 +37,23 @@ namespace SyleRex.TG.Bundles.Evaluator
             writer.WritePropertyName("type");
             writer.WriteValue("MemberExpression");
 
-            // FullPath is written under "name" so the reader restores it as the first constructor
-            // argument.
+            // Name is written under "name", where the reader reads it back.
             writer.WritePropertyName("name");
-            writer.WriteValue(value.FullPath);
+            writer.WriteValue(value.Name);
 
             writer.WritePropertyName("valueType");
-            writer.WriteValue(VariableTypeUtils.ToString(value.MemberType));
+            writer.WriteValue(VariableTypeUtils.ToString(value.ContextType));
 
             writer.WritePropertyName("object");
             writer.WriteStartObject();
             writer.WritePropertyName("name");
-            writer.WriteValue(value.ObjectName);
+            writer.WriteValue(value.Object.Name);
             writer.WriteEndObject();
 
             writer.WritePropertyName("property");
             writer.WriteStartObject();
             writer.WritePropertyName("name");
-            writer.WriteValue(value.PropertyName);
+            writer.WriteValue(value.Property.Name);
             writer.WriteEndObject();
 
             writer.WriteEndObject();

@@ -16,10 +16,12 @@ namespace SyleRex.TG.Bundles.Evaluator
                 return null;
 
             // All three branches are required; a missing one fails on the null token.
-            return new TernaryExpression(
-                jToken["test"].ToObject<BaseExpression>(),
-                jToken["consequent"].ToObject<BaseExpression>(),
-                jToken["alternate"].ToObject<BaseExpression>());
+            return new TernaryExpression
+            {
+                Test = jToken["test"].ToObject<BaseExpression>(),
+                Consequent = jToken["consequent"].ToObject<BaseExpression>(),
+                Alternate = jToken["alternate"].ToObject<BaseExpression>()
+            };
         }
 
         public override void WriteJson(JsonWriter writer, TernaryExpression value, JsonSerializer serializer)

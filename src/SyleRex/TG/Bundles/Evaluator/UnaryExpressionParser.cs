@@ -16,9 +16,11 @@ namespace SyleRex.TG.Bundles.Evaluator
                 return null;
 
             // The operator is kept as text; it is not checked against known operators here.
-            return new UnaryExpression(
-                (string) jToken["operator"],
-                jToken["argument"].ToObject<BaseExpression>());
+            return new UnaryExpression
+            {
+                Operator = (string) jToken["operator"],
+                Argument = jToken["argument"].ToObject<BaseExpression>()
+            };
         }
 
         public override void WriteJson(JsonWriter writer, UnaryExpression value, JsonSerializer serializer)

@@ -10,7 +10,7 @@ namespace SyleRex.TG.Core.Net
         {
         }
 
-        public void Invoke<T>(Http.Method method, string url, IDictionary<string, string> headers, object data, AsyncCallback<T> callback, int timeout)
+        public void Invoke<T>(HTTPMethod method, string url, IDictionary<string, string> headers, string data, AsyncCallback<T> callback, int timeout)
         {
             // Marks the connection as down on every call, so offline mode is visible to code that
             // reads the shared flag.

@@ -21,9 +21,9 @@ namespace SyleRex.TG.Core.Model.Requests.Vault
             Filter = filter;
         }
 
-        public override Http.Method Method
+        public override HTTPMethod Method
         {
-            get { return Http.Method.GET; }
+            get { return HTTPMethod.GET; }
         }
 
         public override string Path

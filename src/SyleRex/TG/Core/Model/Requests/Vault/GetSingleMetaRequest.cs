@@ -18,9 +18,9 @@ namespace SyleRex.TG.Core.Model.Requests.Vault
             Id = id;
         }
 
-        public override Http.Method Method
+        public override HTTPMethod Method
         {
-            get { return Http.Method.GET; }
+            get { return HTTPMethod.GET; }
         }
 
         /// <summary>
