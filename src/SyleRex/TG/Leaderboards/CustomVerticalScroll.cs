@@ -4,12 +4,25 @@ using UnityEngine.UI;
 namespace SyleRex.TG.Leaderboards
 {
     /// <summary>
-    /// A scroll view whose drag a subclass can end: while dragging is false, pointer moves no
-    /// longer move the content (a subclass that moves the content itself clears it).
+    /// A scroll view that moves up and down only, and whose drag a subclass can end: while dragging
+    /// is false, pointer moves no longer move the content (a subclass that moves the content itself
+    /// clears it).
     /// </summary>
     public class CustomVerticalScroll : ScrollRect
     {
         protected bool dragging;
+
+        protected virtual void Awake()
+        {
+            horizontal = false;
+            vertical = true;
+        }
+
+        protected virtual void Start() { }
+
+        protected virtual void OnEnable() { }
+
+        protected virtual void LateUpdate() { }
 
         public override void OnBeginDrag(PointerEventData eventData)
         {
