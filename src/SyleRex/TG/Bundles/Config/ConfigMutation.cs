@@ -49,7 +49,11 @@ namespace SyleRex.TG.Bundles.Config
         /// <summary>
         /// Whether the player is in this segment now, by the traits the SDK holds.
         /// </summary>
-        public bool CheckCondition() => new BoolExpressionExecutorWithCache(new ExpressionExecutor(Reflector.GetStaticValue<TraitsController>(typeof(TGTraits), "controller"))).EvaluatePredicateExpression(Formula);
+        public bool CheckCondition()
+        {
+            var traits = Reflector.GetStaticValue<TraitsController>(typeof(TGTraits), "controller");
+            return new BoolExpressionExecutorWithCache(new ExpressionExecutor(traits)).EvaluatePredicateExpression(Formula);
+        }
 
         public ConfigMutationSegment()
         {
