@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using SyleRex.TG;
-using SyleRex.Util;
 using SharedCore;
 using UnityEngine;
 
@@ -217,7 +216,7 @@ public class SuperStormAssistant : MonoService<SuperStormAssistant>
 		if (ss == null) {
 			yield break;
 		}
-		MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<AutoBoostEventMonitor>( AutoBoostEventMonitor.AutoBoostEventArgs.Create(Boost.AdditionalBoostSource.SuperStorm) );
+		MonoService<AnalyticsAssistant>.Instance.RegisterEventMonitor<AutoBoostEventMonitor>( AutoBoostEventMonitor.AutoBoostEventArgs.Create(Boost.AdditionalBoostSource.SuperStorm, null) );
 
 		var thunderSlots = GetThunderEnchantTargets();
 		var lightningSlots = GetLightningBoltTargets();
