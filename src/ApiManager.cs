@@ -111,6 +111,7 @@ public class ApiManager : MonoSingleton<ApiManager>
 
             IsInit = true;
             OnInitialized();
+            StartCoroutine(SetFramesAfterInit());
             FacebookPreInit();
             InitContextValues(restored);
 
@@ -660,6 +661,17 @@ public class ApiManager : MonoSingleton<ApiManager>
     public static Action OnInitialized = () => { };
 
     public static bool IsInit = false;
+
+    /// <summary>
+    /// Set a frame after IsInit, once the modules started at init have had their first frame.
+    /// </summary>
+    public static bool IsFramesAfterInit { get; private set; }
+
+    private IEnumerator SetFramesAfterInit()
+    {
+        yield return null;
+        IsFramesAfterInit = true;
+    }
     public static bool IsLoggedIn = false;
 
     public void SoftInit() //This just loads apimanager functionality.
@@ -1457,6 +1469,30 @@ public class ApiManager : MonoSingleton<ApiManager>
     {
         get { return UserData.is_cherry_map_tutorial_displayed; }
         set { UserData.is_cherry_map_tutorial_displayed = value; }
+    }
+
+    public bool IsCollectionMapTutorialDisplayed
+    {
+        get { return UserData.is_collection_map_tutorial_displayed; }
+        set { UserData.is_collection_map_tutorial_displayed = value; }
+    }
+
+    public bool IsCollectionScreenTutorialDisplayed
+    {
+        get { return UserData.is_collection_screen_tutorial_displayed; }
+        set { UserData.is_collection_screen_tutorial_displayed = value; }
+    }
+
+    public bool IsLevelUpScreenTutorialDisplayed
+    {
+        get { return UserData.is_level_up_screen_tutorial_displayed; }
+        set { UserData.is_level_up_screen_tutorial_displayed = value; }
+    }
+
+    public bool IsSuperStormAbilityTutorialDisplayed
+    {
+        get { return UserData.is_super_storm_ability_tutorial_displayed; }
+        set { UserData.is_super_storm_ability_tutorial_displayed = value; }
     }
 
     public Dictionary<int, UserData.ChallengeEventProgressData> ChallengeEventProgress

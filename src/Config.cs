@@ -50,6 +50,14 @@ public class Config : MonoSingleton<Config> {
     public bool cherryTreeEnabled;
     public int cherryGrowTime;
     public int cherryMaxHarvestCount;
+    public int cherryUnlockLevel = 29;
+    public int cherryReward1 = 1;
+    public int cherryReward2 = 2;
+    public int cherryReward3 = 3;
+    public int cherryReward4 = 4;
+    public int cherryReward5 = 5;
+    public int cherryBonus = 2;
+    public string cherryBonusType = "gold";
 
     public int regionalStarCountQuestUnlockLevel;
 

@@ -98,6 +98,19 @@ public class ContentAssistant : MonoBehaviour
 		return _rewardIconMap.Map.ContainsKey(key);
 	}
 
+	/// <summary>
+	/// A price's cost type (gold, cherry) is shown with the icon of that currency's reward.
+	/// </summary>
+	public bool HasCostTypeIcon(string costType)
+	{
+		return HasRewardIcon(costType);
+	}
+
+	public Sprite GetCostTypeIcon(string costType)
+	{
+		return GetRewardIcon(costType);
+	}
+
 	public Sprite GetRewardPrefab(string key)
 	{
 		return _rewardIconMap.MapPrefab.ContainsKey(key) ? _rewardIconMap.MapPrefab[key] : null;

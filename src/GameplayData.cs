@@ -37,6 +37,8 @@ public class GameplayData
 
     public int                      ExtraMovesPurchasedCount;
     public int                      ExtraMovesFromAd;
+    public int                      slotsLightningCleared;
+    public int                      slotsThunderEnchanted;
 
     public int                      TotalInGameBoostCount;
     public int                      CRBUsedAmount;
@@ -229,6 +231,8 @@ public class GameplayData
 
         ExtraMovesPurchasedCount = 0;
         ExtraMovesFromAd = 0;
+        slotsLightningCleared = 0;
+        slotsThunderEnchanted = 0;
 
         CollectionTargetData = null;
         Target1Goal = null;

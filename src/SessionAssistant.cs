@@ -631,6 +631,20 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 	/// After out of moves: adds the instant buffs granted meanwhile (moves from a video), then
 	/// play goes on.
 	/// </summary>
+	/// <summary>
+	/// After a super storm has struck: once the chips it destroyed are gone, the board falls and
+	/// settles.
+	/// </summary>
+	public IEnumerator FinishSuperStormStep()
+	{
+		yield return null;
+		while (isChipDestroyPaused())
+		{
+			yield return null;
+		}
+		yield return StartCoroutine(TurnState(false, false));
+	}
+
 	public void ApplyPostGameInstantBuffsAndUnpause()
 	{
 		StartCoroutine(ApplyPostGameInstantBuffsAndUnpauseRoutine());

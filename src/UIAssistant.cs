@@ -625,6 +625,20 @@ public class UIAssistant : MonoBehaviour
         OnSuccess?.Invoke(info);
     }
 
+    /// <summary>
+    /// Shows, one after the other in their dialog priority, the announcements of the active events
+    /// that have one pending for app launch.
+    /// </summary>
+    public IEnumerator ScheduleAndShowEventAnnouncements()
+    {
+        List<EventBaseAnnouncable> events = LimitedTimeEventAssistant.Instance.GetCurrentActiveEvents().OfType<EventBaseAnnouncable>()
+            .Where(e => e.HasPendingAppLaunchAnnouncements()).OrderBy(e => e.DialogPriority).ToList();
+        foreach (EventBaseAnnouncable announcable in events)
+        {
+            yield return StartCoroutine(EventAnnouncementsManager.ShowEventAnnouncementWhileActive(announcable));
+        }
+    }
+
     public void DoWithLoadingScreen(string LoadingScreenName, Action doThis, params object[] dialogInput)
     {
         StartCoroutine(DoWithLoadingScreenCoroutine(LoadingScreenName, doThis, dialogInput));

@@ -490,6 +490,11 @@ public partial class UserData : IPlayerProfile
     public bool is_cherry_tree_tutorial_displayed;
     public bool is_cherry_shop_module_tutorial_displayed;
     public bool is_cherry_map_tutorial_displayed;
+    public bool is_collection_map_tutorial_displayed;
+    public bool is_collection_screen_tutorial_displayed;
+    public bool is_level_up_screen_tutorial_displayed;
+    public bool is_super_storm_ability_tutorial_displayed;
+    public bool isFirstTryTutorialSeen;
 
     [VaultDontSave]
     public string sms_sent;
@@ -695,6 +700,29 @@ public partial class UserData : IPlayerProfile
 
     [VaultDontSave]
     public Dictionary<int, TravelingTraderEvent.ProgressData> TravelingTraderData = new Dictionary<int, TravelingTraderEvent.ProgressData>();
+
+    /// <summary>
+    /// The player's styles, emotes and level-up upgrades, by id.
+    /// </summary>
+    public List<string> StylesCollectedIds = new List<string>();
+    public string CurrentStyleId;
+    public List<string> EmotesCollectedIds = new List<string>();
+    public List<string> ReceivedUpgradeIds = new List<string>();
+
+    /// <summary>
+    /// The super storm: unlocked, its charges, and the ids of the upgrades granted to it.
+    /// </summary>
+    public bool SuperStormUnlocked;
+    public int SuperStormCharges;
+    public List<string> ChargeThresholdReductionUpgradeIds = new List<string>();
+    public List<string> ThunderEnchantUpgradeIds = new List<string>();
+    public List<string> LightningBoltUpgradeIds = new List<string>();
+
+    /// <summary>
+    /// When the player last engaged with each feature, by feature name.
+    /// </summary>
+    [VaultDontSave]
+    public Dictionary<string, DateTime> featureEngagementTimestamps = new Dictionary<string, DateTime>();
 
     // version: 2.1.9 - Not used anymore
     [Obsolete("Remove Seasonal events no longer supported use EventScores instead")]
