@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using GameServer = GameServerStandIn.GameServer;
 using ServerState = GameServerStandIn.ServerState;
 using Net.Sylerex.Services.Bookkeeper;
 using SyleRex.TG;
 using SyleRex.TG.Core.Model;
 using SyleRex.TG.Core.Model.Responses.Fingerprint;
-using SyleRex.TG.General;
 using SyleRex.TG.Mediator;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -24,85 +20,36 @@ namespace Game.Tests
     /// save, config download) and the Bookkeeper over the SDK's clients.
     /// </summary>
     [Collection("Unity stand-in")]
-    public class GameServerTests : IClassFixture<GameServerTests.Session>
+    public class GameServerTests
     {
-        private readonly Session session;
-
-        public GameServerTests(Session session)
-        {
-            this.session = session;
-        }
-
-        public class Profile : IPlayerProfile
-        {
-            public int Level = 1;
-
-            public bool Merge(IPlayerProfile serverSave) => false;
-        }
-
-        /// <summary>
-        /// The server and the SDK after TGApi.Init and TGApi.Login, as the game calls them.
-        /// </summary>
-        public class Session : IDisposable
-        {
-            public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-server-test-" + Guid.NewGuid().ToString("N"));
-            public readonly List<string> Log = new List<string>();
-            public readonly GameServer Server;
-            public readonly Profile Profile = new Profile();
-
-            public Session()
-            {
-                Player.Reset();
-                Player.PersistentDataPath = Path.Combine(Folder, "device");
-                Directory.CreateDirectory(Player.PersistentDataPath);
-                Server = new GameServer { Log = line => { lock (Log) Log.Add(line); } };
-                var url = Server.Start(Find("data"), Path.Combine(Folder, "server"));
-                var settings = ScriptableObject.CreateInstance<Settings>();
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Find("src"), "Resources", "TGSettings.json")), settings);
-                settings.SandboxEndpoints.SetAll(url);
-                Player.RegisterResource("TGSettings", settings);
-                new GameObject("TGHelper").AddComponent<SdkHelper>();
-                bool inited = false, loggedIn = false;
-                TGApi.Init(Profile, () => inited = true);
-                Assert.True(RunUntil(() => inited), "Init did not call back");
-                TGApi.Login(() => loggedIn = true);
-                Assert.True(RunUntil(() => loggedIn && TGApi.IsLogin), "Login did not complete");
-            }
-
-            /// <summary>
-            /// What the server wrote to its file, as its next run reads it.
-            /// </summary>
-            public ServerState Saved => ServerState.Load(Path.Combine(Folder, "server", "game-server.json"));
-
-            public void Dispose() => Server.Stop();
-        }
+        private readonly SdkSession session = SdkSession.Shared;
 
         [Fact]
         public void SignInSaveAndConfigDownloadGoThroughTheSdkAndAreKeptForTheNextRun()
         {
             // Sign-in: the device's id made a player, whom the server's next run finds again.
             var device = new SecondaryIdentifier("lin:" + TGApi.DeviceId);
-            Assert.Equal(TGApi.UserId, session.Saved.FindBySecondaryId(device.FullId).Id);
+            Assert.Equal(TGApi.UserId, Saved.FindBySecondaryId(device.FullId).Id);
             var mapped = Answer<TGResponse<MappingResponse>>((ok, fail) => BackendController.Instance.Clients.Fingerprint.MapSecondaryIds(new List<SecondaryIdentifier> { device }, ok, fail));
             Assert.Equal(TGApi.UserId, mapped.Content[device].Id);
 
             // Config download: the bundle's zipped manifest and its config (data/config.json).
-            Assert.True(RunUntil(() => TGConfig.CheckConfigUpdates()), "The downloaded config was not applied");
+            Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates()), "The downloaded config was not applied");
             Assert.Equal(12, TGConfig.GetInt("general.item_prices.life_refill"));
             Assert.DoesNotContain(session.Log, line => line.Contains("not served"));
 
             // The server's time, and the reliable clock the SDK keeps from the server's answers.
             DateTime? serverTime = null;
             TGTime.GetServerTime(10, time => serverTime = time, exception => throw exception);
-            Assert.True(RunUntil(() => serverTime != null), "No server time");
+            Assert.True(SdkSession.RunUntil(() => serverTime != null), "No server time");
             Assert.Equal(DateTime.UtcNow, serverTime.Value, TimeSpan.FromSeconds(30));
             Assert.Equal(DateTime.UtcNow, TGTime.ReliableUtcNow, TimeSpan.FromSeconds(30));
             Assert.False(TGTime.IsCheater);
 
             // Save: sent to the Vault and written to the server's file.
-            session.Profile.Level = 7;
+            session.PlayerProfile.Level = 7;
             TGApi.SaveData();
-            Assert.True(RunUntil(() => session.Saved.Players[TGApi.UserId].Vault?.ToString().Contains("7") == true), "SaveData sent no save");
+            Assert.True(SdkSession.RunUntil(() => Saved.Players[TGApi.UserId].Vault?.ToString().Contains("7") == true), "SaveData sent no save");
         }
 
         [Fact]
@@ -127,30 +74,13 @@ namespace Game.Tests
             T answer = null;
             Exception error = null;
             call(value => answer = value, exception => error = exception);
-            Assert.True(RunUntil(() => answer != null || error != null), "No answer");
+            Assert.True(SdkSession.RunUntil(() => answer != null || error != null), "No answer");
             return error == null ? answer : throw error;
         }
 
-        private static string Find(string name)
-        {
-            var folder = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(folder.FullName, name, name == "data" ? "levels" : "Resources")))
-            {
-                folder = folder.Parent;
-            }
-            return Path.Combine(folder.FullName, name);
-        }
-
-        private static bool RunUntil(Func<bool> condition, int seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds) return false;
-                Player.RunFrames(1);
-                Thread.Sleep(2);
-            }
-            return true;
-        }
+        /// <summary>
+        /// What the server wrote to its file, as its next run reads it.
+        /// </summary>
+        private ServerState Saved => ServerState.Load(Path.Combine(session.Folder, "server", "game-server.json"));
     }
 }

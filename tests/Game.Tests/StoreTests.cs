@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Threading;
-using IRT.Marshaller.JsonDotNet;
-using Net.Sylerex.Services.Bookkeeper;
 using SharedCore;
 using SyleRex.TG;
-using SyleRex.TG.General;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -16,7 +10,6 @@ using UnityEngine.Purchasing.StandIn;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
@@ -29,57 +22,13 @@ namespace Game.Tests
     [Collection("Unity stand-in")]
     public class StoreTests
     {
-        private const string StoreProductId = "gold_pack_500";
-        private readonly ITestOutputHelper output;
-
-        public StoreTests(ITestOutputHelper output)
-        {
-            this.output = output;
-        }
-
-        private class Profile : IPlayerProfile
-        {
-            public bool Merge(IPlayerProfile serverSave) => false;
-        }
-
-        private static bool RunUntil(Func<bool> condition, int seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds) return false;
-                Player.RunFrames(1);
-                Thread.Sleep(2);
-            }
-            return true;
-        }
-
-        private static string ShippedSettings()
-        {
-            var folder = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(folder.FullName, "src", "Resources", "TGSettings.json"))) folder = folder.Parent;
-            return Path.Combine(folder.FullName, "src", "Resources", "TGSettings.json");
-        }
-
         [Fact]
         public void AGoldPackBoughtInTheGoldShopIsAnsweredUnpaidAndStaysForSale()
         {
-            Player.Reset();
+            var session = SdkSession.Shared;
             StoreStandIn.Reset();
-            var folder = Path.Combine(Path.GetTempPath(), "store-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(folder, "data"));
-            Player.PersistentDataPath = Directory.CreateDirectory(Path.Combine(folder, "player")).FullName;
-            var settings = ScriptableObject.CreateInstance<Settings>();
-            JsonUtility.FromJsonOverwrite(File.ReadAllText(ShippedSettings()), settings);
-
-            // The server sells one pack of 500 gold on the settings' store; the stand-in store
-            // lists its product with a price.
-            var packageId = Guid.NewGuid();
-            var pack = new MultiStorePackage { Name = "gold_500", UpdatedAt = DateTime.UtcNow, Id = new PackageID(packageId, settings.AppId), Public = true };
-            pack.StoreID[settings.Services.Store.GetCurrentStore()] = StoreProductId;
-            pack.Goods.Add(new ItemUnit(500, new ItemID(TGInventoryItem.CUR_Gold.Id, settings.AppId)));
-            File.WriteAllText(Path.Combine(folder, "data", "packages.json"), new JsonNetMarshaller().Marshal(new List<MultiStorePackage> { pack }));
-            StoreStandIn.Products.Add(new ProductDescription(StoreProductId, new ProductMetadata("$4.99", "500 gold", "A pack of gold", "USD", 4.99m)));
+            var packageId = session.GoldPackId;
+            StoreStandIn.Products.Add(new ProductDescription(SdkSession.GoldPackProductId, new ProductMetadata("$4.99", "500 gold", "A pack of gold", "USD", 4.99m)));
 
             var messages = new List<string>();
             Action failed = () => messages.Add(BerryStoreAssistant.OnPurchaseFailMessage);
@@ -88,27 +37,17 @@ namespace Game.Tests
             Messenger.AddListener(BerryStoreAssistant.OnPurchaseFailMessage, failed);
             Messenger.AddListener(BerryStoreAssistant.OnPurchaseSuccessMessage, succeeded);
             Messenger.AddListener("MessengerEvents.GoldShopRemoveShopItem", removed);
-            var log = new List<string>();
-            var server = new GameServerStandIn.GameServer { Log = log.Add };
             try
             {
-                settings.SandboxEndpoints.SetAll(server.Start(Path.Combine(folder, "data"), Path.Combine(folder, "state")));
-                Player.RegisterResource("TGSettings", settings);
-                new GameObject("TGHelper").AddComponent<SdkHelper>();
                 new GameObject("UIAssistant").AddComponent<UIAssistant>();
                 new GameObject("BerryStoreAssistant").AddComponent<BerryStoreAssistant>();
 
-                bool inited = false, loggedIn = false;
-                TGApi.Init(new Profile(), () => inited = true);
-                Assert.True(RunUntil(() => inited), "TG init did not call back");
-                TGApi.Login(() => loggedIn = true);
-                Assert.True(RunUntil(() => loggedIn && TGApi.IsLogin), "TG login did not complete");
-                Assert.True(RunUntil(() => TGPayments.Store.UpdatedAt > DateTime.MinValue), "The server's packages were not read");
+                Assert.True(SdkSession.RunUntil(() => TGPayments.Store.UpdatedAt > DateTime.MinValue), "The server's packages were not read");
 
                 // Once the game is initialized the store initializes itself with the server's
                 // packages and the stand-in store's products.
                 ApiManager.IsInit = true;
-                Assert.True(RunUntil(() => BerryStoreAssistant.main.IsStoreExists), "The store did not initialize");
+                Assert.True(SdkSession.RunUntil(() => BerryStoreAssistant.main.IsStoreExists), "The store did not initialize");
                 Assert.True(BerryStoreAssistant.main.HasStore);
                 Assert.Equal("$4.99", BerryStoreAssistant.main.GetPriceText(packageId));
 
@@ -133,7 +72,7 @@ namespace Game.Tests
                 Assert.Equal("500", item.amount.text);
 
                 item.purchaseButton.onClick.Invoke();
-                Assert.True(RunUntil(() => messages.Count > 0), "The purchase was not answered");
+                Assert.True(SdkSession.RunUntil(() => messages.Count > 0), "The purchase was not answered");
                 Player.RunFrames(2);
                 Assert.Equal(new[] { BerryStoreAssistant.OnPurchaseFailMessage }, messages);
                 Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
@@ -145,10 +84,7 @@ namespace Game.Tests
                 Messenger.RemoveListener(BerryStoreAssistant.OnPurchaseFailMessage, failed);
                 Messenger.RemoveListener(BerryStoreAssistant.OnPurchaseSuccessMessage, succeeded);
                 Messenger.RemoveListener("MessengerEvents.GoldShopRemoveShopItem", removed);
-                server.Stop();
-                Player.Reset();
                 StoreStandIn.Reset();
-                foreach (var line in log) output.WriteLine(line);
             }
         }
     }

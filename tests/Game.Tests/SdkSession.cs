@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using IRT.Marshaller.JsonDotNet;
+using Net.Sylerex.Services.Bookkeeper;
+using SyleRex.TG;
+using SyleRex.TG.General;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using GameServer = GameServerStandIn.GameServer;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game server stand-in (stubs/GameServer) on a free loopback port and the TG SDK after
+    /// TGApi.Init and TGApi.Login, with the shipped settings pointed at it. The SDK keeps one
+    /// controller per process, as in the game, so the tests that need it share this one session.
+    /// The server also sells one pack of gold, which the store test buys.
+    /// </summary>
+    public sealed class SdkSession
+    {
+        public const string GoldPackProductId = "gold_pack_500";
+
+        private static SdkSession shared;
+
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-server-test-" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Log = new List<string>();
+        public readonly GameServer Server;
+        public readonly Settings Settings;
+        public readonly Profile PlayerProfile = new Profile();
+        public readonly Guid GoldPackId = Guid.NewGuid();
+
+        public class Profile : IPlayerProfile
+        {
+            public int Level = 1;
+
+            public bool Merge(IPlayerProfile serverSave) => false;
+        }
+
+        /// <summary>
+        /// The session, with its helper object and settings back in the scene after another
+        /// test reset the Unity stand-in.
+        /// </summary>
+        public static SdkSession Shared
+        {
+            get
+            {
+                if (shared == null)
+                {
+                    shared = new SdkSession();
+                }
+                shared.Attach();
+                return shared;
+            }
+        }
+
+        private SdkSession()
+        {
+            Player.Reset();
+            Settings = ScriptableObject.CreateInstance<Settings>();
+            JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Find("src"), "Resources", "TGSettings.json")), Settings);
+
+            var data = Path.Combine(Folder, "data");
+            foreach (var file in Directory.GetFiles(Find("data"), "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(data, Path.GetRelativePath(Find("data"), file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            var pack = new MultiStorePackage { Name = "gold_500", UpdatedAt = DateTime.UtcNow, Id = new PackageID(GoldPackId, Settings.AppId), Public = true };
+            pack.StoreID[Settings.Services.Store.GetCurrentStore()] = GoldPackProductId;
+            pack.Goods.Add(new ItemUnit(500, new ItemID(TGInventoryItem.CUR_Gold.Id, Settings.AppId)));
+            File.WriteAllText(Path.Combine(data, "packages.json"), new JsonNetMarshaller().Marshal(new List<MultiStorePackage> { pack }));
+
+            Server = new GameServer { Log = line => { lock (Log) Log.Add(line); } };
+            Settings.SandboxEndpoints.SetAll(Server.Start(data, Path.Combine(Folder, "server")));
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => Server.Stop();
+            Attach();
+            bool inited = false, loggedIn = false;
+            TGApi.Init(PlayerProfile, () => inited = true);
+            Assert.True(RunUntil(() => inited), "Init did not call back");
+            TGApi.Login(() => loggedIn = true);
+            Assert.True(RunUntil(() => loggedIn && TGApi.IsLogin), "Login did not complete");
+        }
+
+        private void Attach()
+        {
+            Player.PersistentDataPath = Directory.CreateDirectory(Path.Combine(Folder, "device")).FullName;
+            Player.RegisterResource("TGSettings", Settings);
+            if (!SdkHelper.IsExist)
+            {
+                new GameObject("TGHelper").AddComponent<SdkHelper>();
+            }
+        }
+
+        public static string Find(string name)
+        {
+            var folder = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(folder.FullName, name, name == "data" ? "levels" : "Resources")))
+            {
+                folder = folder.Parent;
+            }
+            return Path.Combine(folder.FullName, name);
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds, for at most some seconds of real time (the
+        /// server answers on its own thread).
+        /// </summary>
+        public static bool RunUntil(Func<bool> condition, int seconds = 20)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds) return false;
+                Player.RunFrames(1);
+                Thread.Sleep(2);
+            }
+            return true;
+        }
+    }
+}
