@@ -135,9 +135,9 @@ namespace SyleRex.TG.Mediator {
                 }
             }
 
-            // Simple values and arrays or lists are written whole. Other objects are walked member
-            // by member so attributes on nested members take effect.
-            if (value != null && !type.IsSimple() && !type.IsArrayOrList()) {
+            // Simple values, arrays, lists and dictionaries are written whole. Other objects are
+            // walked member by member so attributes on nested members take effect.
+            if (value != null && !type.IsSimple() && !type.IsArrayOrList() && !type.IsDictionary()) {
                 links.Add(value);
 
                 var typeObject = new JObject();
@@ -489,9 +489,9 @@ namespace SyleRex.TG.Mediator {
 
                 var type = f.TryGetFieldType();
 
-                // Simple values and arrays or lists are assigned directly; other members are
-                // copied recursively.
-                if (type.IsSimple() || type.IsArrayOrList()) {
+                // Simple values, arrays, lists and dictionaries are assigned directly; other
+                // members are copied recursively.
+                if (type.IsSimple() || type.IsArrayOrList() || type.IsDictionary()) {
                     var value = f.TryGetValue(src);
                     f.TrySetValue(dist, value);
                 }
