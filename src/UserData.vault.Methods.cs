@@ -597,12 +597,11 @@ public partial class UserData
         double isWindows = Application.platform == RuntimePlatform.WebGLPlayer ? 1 : 0;
 
         int sessionsPlayed = SyleRex.TG.TGTelemetry.TotalSessionsPlayed;
-        // These traits must be set before the call, because .Value on an empty nullable throws
-        // InvalidOperationException.
-        long gamesPlayed = TGTraits.GameActivity.TotalGamesPlayed.Value;
+        // A trait not set yet (a new player's games, friends without Facebook) counts as 0.
+        long gamesPlayed = TGTraits.GameActivity.TotalGamesPlayed.GetValueOrDefault();
         int livesMinD7 = MinLivesDevice;
-        long highestLevel = TGTraits.GameActivity.HighestLevel_Player.Value;
-        long charmCount = TGTraits.CharmKingExtensions.TotalFriends.Value;
+        long highestLevel = TGTraits.GameActivity.HighestLevel_Player.GetValueOrDefault();
+        long charmCount = TGTraits.CharmKingExtensions.TotalFriends.GetValueOrDefault();
 
         theta = 1 / (1 + Math.Exp(
           -(
