@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace Host
 {
@@ -8,8 +9,9 @@ namespace Host
         public static int Main(string[] args)
         {
             if (args.Length > 0 && args[0] == "editor") return EditorStart.Run(args);
-            Console.WriteLine("host: the Preloader scene's objects are not in the build yet (see README, files left out)");
-            return 0;
+            // The player's save (server and device) stays in this folder between runs.
+            var state = args.Length > 1 && args[0] == "--state" ? args[1] : Path.Combine(Path.GetTempPath(), "match3-game-host");
+            return GameStart.Run(Path.GetFullPath(state));
         }
     }
 }
