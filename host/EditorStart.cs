@@ -23,10 +23,7 @@ namespace Host
 
         public static int Run(string[] args)
         {
-            Player.RegisterScene(Scene, CreateScene);
-            SceneManager.LoadScene(Scene);
-            // The scene's Start runs the init; the quick find dialogue sets itself up a frame later.
-            Player.RunFrames(2);
+            LoadScene();
             var levels = MonoSingleton<LevelAssistant>.Instance;
             if (args.Length > 1)
             {
@@ -42,6 +39,17 @@ namespace Host
             }
             Print(levels.GetActiveLevel());
             return 0;
+        }
+
+        /// <summary>
+        /// Loads the editor's scene and runs frames until EditorAssistant's init has run.
+        /// </summary>
+        public static void LoadScene()
+        {
+            Player.RegisterScene(Scene, CreateScene);
+            SceneManager.LoadScene(Scene);
+            // The scene's Start runs the init; the quick find dialogue sets itself up a frame later.
+            Player.RunFrames(2);
         }
 
         static void Print(Match3Editor.Level level)
