@@ -10,8 +10,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Drives GameFlowAssistant through the stand-in's frame loop: CharmKing owns the coroutines,
-    /// the game's LevelUpScreenTransition plays between the states.
+    /// Drives GameFlowAssistant through the stand-in's frame loop, CharmKing owning the coroutines:
+    /// between the game's collection and level-up screen states through its LevelUpScreenTransition,
+    /// and, for the machine's own rules, between test states that note their steps.
     /// </summary>
     [Collection("Unity stand-in")]
     public class GameFlowTests : IDisposable
@@ -42,42 +43,15 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// The game's LevelUpScreenTransition, noting when its Begin and End run.
-        /// </summary>
-        public class NotingTransition : LevelUpScreenTransition
-        {
-            protected override IEnumerator BeginCoroutine(State to, State from)
-            {
-                Steps.Add("Begin(" + to.name + "," + from.name + ")");
-                yield return base.BeginCoroutine(to, from);
-            }
-
-            protected override IEnumerator EndCoroutine(State to, State from)
-            {
-                yield return base.EndCoroutine(to, from);
-                Steps.Add("End(" + to.name + "," + from.name + ")");
-            }
-        }
-
-        private readonly NotingState _preload;
-        private readonly NotingState _map;
         private readonly List<State> _announced = new List<State>();
+        private NotingState _preload;
+        private NotingState _map;
 
         public GameFlowTests()
         {
             Player.Reset();
             Steps.Clear();
             new GameObject("CharmKing").AddComponent<CharmKing>();
-            _preload = NewState("Preload", null);
-            _map = NewState("MainMap", "Test.MapStateRequest");
-            var machineObject = new GameObject("GameFlow");
-            var machine = machineObject.AddComponent<FiniteStateMachine>();
-            machine.InitialState = _preload;
-            machine.States.AddRange(new State[] { _preload, _map });
-            var transition = ScriptableObject.CreateInstance<NotingTransition>();
-            machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = _preload, To = _map, Transition = transition });
-            machineObject.AddComponent<GameFlowAssistant>();
             Messenger.AddListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, _announced.Add);
         }
 
@@ -85,6 +59,29 @@ namespace Game.Tests
         {
             Messenger.RemoveListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, _announced.Add);
             Player.Reset();
+        }
+
+        /// <summary>
+        /// The game flow's object, as the scene holds it: the machine with its states and
+        /// transitions, and GameFlowAssistant, whose Start starts it.
+        /// </summary>
+        private static void StartFlow(State initial, State[] states, params FiniteStateMachine.TransitionLink[] transitions)
+        {
+            var machineObject = new GameObject("GameFlow");
+            var machine = machineObject.AddComponent<FiniteStateMachine>();
+            machine.InitialState = initial;
+            machine.States.AddRange(states);
+            machine.Transitions.AddRange(transitions);
+            machineObject.AddComponent<GameFlowAssistant>();
+            Assert.False(GameFlowAssistant.IsInit);
+            Assert.True(Player.RunUntil(() => GameFlowAssistant.IsInit, 10));
+        }
+
+        private void StartNotingFlow()
+        {
+            _preload = NewState("Preload", null);
+            _map = NewState("MainMap", "Test.MapStateRequest");
+            StartFlow(_preload, new State[] { _preload, _map });
         }
 
         private static NotingState NewState(string name, string message)
@@ -95,39 +92,92 @@ namespace Game.Tests
             return state;
         }
 
-        private static void StartFlow()
+        /// <summary>
+        /// A dialog of UIAssistant and its one panel, a hidden scene object under the UI canvas
+        /// that the scene's ManualDialogLoader hands to UIAssistant.
+        /// </summary>
+        private static Dialog SceneDialog(string name, GameObject canvas, List<DialogPanel> panels)
         {
-            Assert.False(GameFlowAssistant.IsInit);
-            Assert.True(Player.RunUntil(() => GameFlowAssistant.IsInit, 10));
+            var panelObject = new GameObject(name);
+            panelObject.transform.SetParent(canvas.transform, false);
+            panelObject.SetActive(false);
+            var panel = panelObject.AddComponent<DialogPanel>();
+            panel.show = panel.hide = string.Empty;
+            panel.specialAnimationList = new List<SpecialDialogClipPair>();
+            panels.Add(panel);
+            return new Dialog { Name = name, Panels = { name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT };
+        }
+
+        private static bool Shown(string panel)
+        {
+            return GameObject.Find(panel) != null;
         }
 
         [Fact]
-        public void RequestStateChangeRunsTheTransitionAndBothStatesInOrder()
+        public void TheLevelUpButtonsRequestGoesFromTheCollectionScreenToTheLevelUpScreenAndBack()
         {
-            StartFlow();
-            Assert.Same(_preload, GameFlowAssistant.main.CurrentState);
+            // The objects these states touch, as the game's scene holds them; the fields the scene
+            // serializes are set before Awake reads them.
+            new GameObject("AudioAssistant").AddComponent<AudioAssistant>();
+            var canvas = new GameObject("UI") { tag = "UI" };
+            var panels = new List<DialogPanel>();
+            var uiObject = new GameObject("UIAssistant");
+            uiObject.SetActive(false);
+            uiObject.AddComponent<UIAssistant>().Dialogs.AddRange(new[] { SceneDialog("CollectionsScreen", canvas, panels), SceneDialog(LevelUpScreenState.DialogName, canvas, panels) });
+            uiObject.SetActive(true);
+            var loaderObject = new GameObject("ManualDialogLoader");
+            loaderObject.SetActive(false);
+            loaderObject.AddComponent<ManualDialogLoader>().Panels = panels;
+            loaderObject.SetActive(true);
+            var collections = ScriptableObject.CreateInstance<CollectionScreenState>();
+            var levelUp = ScriptableObject.CreateInstance<LevelUpScreenState>();
+            collections.LevelUpScreenState = levelUp;
+            var transition = ScriptableObject.CreateInstance<LevelUpScreenTransition>();
+            StartFlow(collections, new State[] { collections, levelUp },
+                new FiniteStateMachine.TransitionLink { From = collections, To = levelUp, Transition = transition },
+                new FiniteStateMachine.TransitionLink { From = levelUp, To = collections, Transition = transition });
+            Player.RunFrames(2);
+            Assert.Equal("CollectionsScreen", UIAssistant.main.CurrentDialogName);
+            Assert.True(Shown("CollectionsScreen"));
+            Assert.Equal("Menu", AudioAssistant.main.currentTrack);
 
+            // The request that the collection screen's level-up button makes.
             bool? entered = null;
-            GameFlowAssistant.RequestStateChange(_map, result => entered = result);
+            GameFlowAssistant.RequestStateChange(levelUp.Data.UniqueId, result => entered = result);
             Player.RunFrames(1);
             Assert.True(GameFlowAssistant.main.TransitionInProgress);
-            Assert.Same(_preload, GameFlowAssistant.main.CurrentState);
-            Assert.Same(_map, GameFlowAssistant.main.NextState);
+            Assert.Same(levelUp, GameFlowAssistant.main.NextState);
             Assert.True(CharmKing.main.isLoading());
-
             Assert.True(Player.RunUntil(() => entered.HasValue, 20));
             Assert.True(entered.Value);
-            Assert.Equal(new[] { "Preload.Enter(null)", "Begin(MainMap,Preload)", "Preload.Exit(MainMap)", "MainMap.Enter(Preload)", "End(MainMap,Preload)" }, Steps);
-            Assert.Same(_map, GameFlowAssistant.main.CurrentState);
-            Assert.Null(GameFlowAssistant.main.NextState);
+            Assert.Same(levelUp, GameFlowAssistant.main.CurrentState);
             Assert.False(GameFlowAssistant.main.TransitionInProgress);
-            Assert.Equal(new State[] { _preload, _map }, _announced);
+            // The collections screen goes once the level-up screen is the current dialog.
+            Player.RunFrames(2);
+            Assert.Equal(LevelUpScreenState.DialogName, UIAssistant.main.CurrentDialogName);
+            Assert.True(Shown(LevelUpScreenState.DialogName));
+            Assert.False(Shown("CollectionsScreen"));
+
+            // Back (LevelUpDialog.ReturnToCollectionsScreen): the collections screen waits for its
+            // message, so that it does not show under the level-up animation (nothing in src sends
+            // it; the test does).
+            bool? back = null;
+            GameFlowAssistant.RequestStateChange(collections.Data.UniqueId, result => back = result);
+            Assert.True(Player.RunUntil(() => back.HasValue, 20));
+            Assert.Same(collections, GameFlowAssistant.main.CurrentState);
+            Assert.False(Shown(LevelUpScreenState.DialogName));
+            Assert.False(Shown("CollectionsScreen"));
+            Messenger.Broadcast("CollectionsScreenState.ShowDialog");
+            Player.RunFrames(2);
+            Assert.True(Shown("CollectionsScreen"));
+            Assert.Equal("CollectionsScreen", UIAssistant.main.CurrentDialogName);
+            Assert.Equal(new State[] { collections, levelUp, collections }, _announced);
         }
 
         [Fact]
         public void BroadcastOfAStateMessageEntersIt()
         {
-            StartFlow();
+            StartNotingFlow();
             Messenger.Broadcast(_map.Data.Message);
             Assert.True(Player.RunUntil(() => GameFlowAssistant.main.CurrentState == _map && !GameFlowAssistant.main.TransitionInProgress, 20));
 
@@ -142,7 +192,7 @@ namespace Game.Tests
         [Fact]
         public void ReentryRunsExitAndEnterFromItselfUnlessTheStateRefusesIt()
         {
-            StartFlow();
+            StartNotingFlow();
             bool? reentered = null;
             GameFlowAssistant.RequestStateChange(_preload.Data.UniqueId, result => reentered = result);
             Assert.True(Player.RunUntil(() => reentered.HasValue, 20));
@@ -158,7 +208,7 @@ namespace Game.Tests
         [Fact]
         public void ARequestMadeDuringAChangeRunsAfterIt()
         {
-            StartFlow();
+            StartNotingFlow();
             GameFlowAssistant.RequestStateChange(_map);
             Player.RunFrames(1);
             bool? back = null;
