@@ -21,13 +21,14 @@ public static class UnityExtension
     }
 
     /// <summary>
-    /// Instantiates the prefab under parent; name, when given, names it.
+    /// Instantiates the prefab under parent, active as the prefab is (a dialog panel's prefab is kept
+    /// disabled, so its Awake waits until it is registered and shown); name, when given, names it.
     /// </summary>
     public static GameObject LoadFromPrefab(this GameObject parent, GameObject prefab, string name = null)
     {
         if (prefab == null)
             return null;
-        GameObject instance = InstantiateChild(parent, prefab);
+        GameObject instance = InstantiateChild(parent, prefab, setChildActive: false);
         instance.name = string.IsNullOrEmpty(name) ? prefab.name : name;
         return instance;
     }
