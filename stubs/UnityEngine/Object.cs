@@ -81,7 +81,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null ? !isAsset : transform.parent.gameObject.activeInHierarchy);
-        public Scene scene => new Scene(transform.root.gameObject.sceneHandle);
+        public Scene scene => transform.root.gameObject.isAsset ? default : new Scene(transform.root.gameObject.sceneHandle);
         public GameObject gameObject => this;
 
         public void SetActive(bool value)
