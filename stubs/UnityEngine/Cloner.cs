@@ -27,6 +27,23 @@ namespace UnityEngine.StandIn
             }
         }
 
+        /// <summary>As Unity's serializer leaves a new component or asset: serialized strings, lists, arrays and
+        /// serializable classes of the game's own fields are empty, never null (nested to Unity's depth of 7).</summary>
+        internal static void FillSerialized(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (var field in SerializedFields(target.GetType()))
+            {
+                var type = field.FieldType;
+                if (field.DeclaringType.Assembly == stubs || type.IsValueType || typeof(Object).IsAssignableFrom(type) || field.GetValue(target) != null) continue;
+                object value = type == typeof(string) ? "" : type.IsArray ? Array.CreateInstance(type.GetElementType(), 0)
+                    : type.IsInterface || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null ? null : Activator.CreateInstance(type);
+                if (value == null) continue;
+                if (!type.IsArray && !(value is IList) && value is not string) FillSerialized(value, depth + 1);
+                field.SetValue(target, value);
+            }
+        }
+
         static bool Serializable(Type type)
         {
             if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return true;

@@ -115,6 +115,7 @@ namespace UnityEngine
                 if (required != null && GetComponent(required) == null) AddComponent(required);
             }
             var component = (Component)Activator.CreateInstance(componentType, true);
+            Cloner.FillSerialized(component);
             AttachComponent(component);
             if (activeInHierarchy) World.Awaken(component);
             return component;
@@ -270,6 +271,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            Cloner.FillSerialized(instance);
             World.AwakenAsset(instance);
             return instance;
         }
