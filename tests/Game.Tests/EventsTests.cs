@@ -1,7 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
+using AssetBundles;
 using SharedCore;
+using SyleRex.TG;
+using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -20,6 +26,8 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            ContentAssistant.main = null;
+            ApiManager.IsInit = false;
             Player.Reset();
         }
 
@@ -96,6 +104,92 @@ namespace Game.Tests
             {
                 Messenger.RemoveListener(CutsceneController.ForceSequenceExit, onExit);
             }
+        }
+
+        /// <summary>
+        /// Cherry Tree: the player picks the first cherry in the Cherry Tree dialog; the pick is
+        /// checked against the server's time, the harvest is counted, the cherry reward of the
+        /// first pick goes to the balance, and the tree grows again.
+        /// </summary>
+        [Fact]
+        public void APickedCherryIsCountedAndGrantedAndTheTreeGrowsAgain()
+        {
+            _ = SdkSession.Shared;
+            Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates() || TGConfig.TryGetNode("features.cherry_tree", out _)), "No config");
+            var api = new GameObject("ApiManager");
+            api.SetActive(false);
+            // The SDK is already signed in (one Init per process): the ApiManager holds the
+            // player's data as after its own start.
+            var apiManager = api.AddComponent<ApiManager>();
+            apiManager.enabled = false;
+            apiManager.UserData = new UserData { current_level = 30, cherry_balance = 4, is_cherry_shop_module_tutorial_displayed = true, is_cherry_map_tutorial_displayed = true };
+            api.SetActive(true);
+            var config = new GameObject("Config").AddComponent<JALDATIX.Config>();
+            // The scene's Config holds its data objects (Unity makes the serialized ones).
+            foreach (var field in typeof(JALDATIX.Config).GetFields())
+            {
+                if (field.GetValue(config) == null && field.FieldType.IsDefined(typeof(SerializableAttribute), false) && field.FieldType.IsClass)
+                    field.SetValue(config, Activator.CreateInstance(field.FieldType));
+            }
+            // Signed in: the game's services read the downloaded config.
+            ApiManager.IsInit = true;
+            new GameObject("ControlAssistant").AddComponent<ControlAssistant>();
+            new GameObject("UIAssistant").AddComponent<UIAssistant>();
+            new GameObject("AdService").AddComponent<AdService>();
+            AddContent();
+            var tree = new GameObject("CherryTree").AddComponent<CherryTree>();
+            Assert.True(Player.RunUntil(() => CherryTree.instance == tree, 10));
+            Assert.Equal(CherryTree.State.Harvestable, tree.ViewState);
+
+            var dialog = new GameObject("CherryTreeDialog");
+            dialog.SetActive(false);
+            var shop = dialog.AddComponent<CherryShopModule>();
+            shop.RewardValues = new int[0];
+            shop.AmountText = new TextMeshProUGUI[0];
+            shop.TextStates = new GameObject[5];
+            shop.icons = new Image[6];
+            shop.BonusObjects = new GameObject[6];
+            for (int i = 0; i < 6; i++)
+            {
+                shop.icons[i] = new GameObject("Cherry" + i).AddComponent<Image>();
+                shop.icons[i].transform.SetParent(dialog.transform);
+                shop.BonusObjects[i] = shop.icons[i].gameObject;
+                if (i < 5) shop.TextStates[i] = new GameObject("Text" + i);
+            }
+            new GameObject("Label").AddComponent<TextMeshProUGUI>().transform.SetParent(shop.TextStates[3].transform);
+            shop.icons[0].gameObject.AddComponent<FrameGatedButton>();
+            var treeDialog = dialog.AddComponent<CherryTreeDialog>();
+            dialog.SetActive(true);
+            Player.RunFrames(1);
+
+            treeDialog.OnPick();
+            Assert.True(SdkSession.RunUntil(() => ApiManager.Instance.CherryBalance != 4), "The pick was not granted");
+            Assert.Equal(5, ApiManager.Instance.CherryBalance);
+            Assert.Equal(1, tree.HarvestsToday);
+            Assert.Equal(CherryTree.State.Growing, tree.ViewState);
+            Assert.InRange(tree.CurrentTimerToNextHarvest, 1, 14400);
+        }
+
+        /// <summary>
+        /// ContentAssistant with the common UI bundle that holds the reward icons.
+        /// </summary>
+        private static void AddContent()
+        {
+            ContentAssistant.main = null;
+            var icons = ScriptableObject.CreateInstance<RewardIconDataMap>();
+            icons.RewardIconsList = new[] { new RewardIconDataMap.KeySprite { key = "gold" } };
+            icons.RewardPrefabsList = new RewardIconDataMap.KeyPrefab[0];
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundleManager.GetStreamingAssetsPath(), "ui_common"), null,
+                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "assets/ui/rewardicons.asset", icons } }) { name = "ui_common" });
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundleManager.GetStreamingAssetsPath(), AssetBundles.Utility.GetPlatformName()), null,
+                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "AssetBundleManifest", new AssetBundleManifest(new Dictionary<string, string[]> { { "ui_common", new string[0] } }) } }) { name = AssetBundles.Utility.GetPlatformName() });
+            var content = new GameObject("ContentAssistant");
+            content.AddComponent<AssetBundleManager>();
+            var rewardIcons = content.AddComponent<ContentRewardIcons>();
+            rewardIcons.rewardIconsAssetBundle = new AssetByGuidBundleReference { AssetBundleName = "ui_common", AssetName = "rewardicons", AssetType = typeof(RewardIconDataMap) };
+            var assistant = content.AddComponent<ContentAssistant>();
+            typeof(ContentAssistant).GetField("RewardIcons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(assistant, rewardIcons);
+            Player.RunFrames(1);
         }
     }
 }
