@@ -115,25 +115,7 @@ namespace Game.Tests
         [Fact]
         public void APickedCherryIsCountedAndGrantedAndTheTreeGrowsAgain()
         {
-            _ = SdkSession.Shared;
-            Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates() || TGConfig.TryGetNode("features.cherry_tree", out _)), "No config");
-            var api = new GameObject("ApiManager");
-            api.SetActive(false);
-            // The SDK is already signed in (one Init per process): the ApiManager holds the
-            // player's data as after its own start.
-            var apiManager = api.AddComponent<ApiManager>();
-            apiManager.enabled = false;
-            apiManager.UserData = new UserData { current_level = 30, cherry_balance = 4, is_cherry_shop_module_tutorial_displayed = true, is_cherry_map_tutorial_displayed = true };
-            api.SetActive(true);
-            var config = new GameObject("Config").AddComponent<JALDATIX.Config>();
-            // The scene's Config holds its data objects (Unity makes the serialized ones).
-            foreach (var field in typeof(JALDATIX.Config).GetFields())
-            {
-                if (field.GetValue(config) == null && field.FieldType.IsDefined(typeof(SerializableAttribute), false) && field.FieldType.IsClass)
-                    field.SetValue(config, Activator.CreateInstance(field.FieldType));
-            }
-            // Signed in: the game's services read the downloaded config.
-            ApiManager.IsInit = true;
+            SignIn(new UserData { current_level = 30, cherry_balance = 4, is_cherry_shop_module_tutorial_displayed = true, is_cherry_map_tutorial_displayed = true });
             new GameObject("ControlAssistant").AddComponent<ControlAssistant>();
             new GameObject("UIAssistant").AddComponent<UIAssistant>();
             new GameObject("AdService").AddComponent<AdService>();
@@ -180,7 +162,7 @@ namespace Game.Tests
         [Fact]
         public void ATournamentScoreIsSentAndRankedAmongThePlayers()
         {
-            var session = SdkSession.Shared;
+            var session = Synced();
             var leaderboardId = Guid.NewGuid();
             var now = DateTime.UtcNow;
             var json = new Newtonsoft.Json.Linq.JObject
@@ -225,6 +207,70 @@ namespace Game.Tests
                 request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)Newtonsoft.Json.Linq.JObject.Parse(answer)["jwt"]);
                 Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
             }
+        }
+
+        /// <summary>
+        /// Quests: on the map, a "pass level 5" quest of a player now on level 6 is done, and
+        /// the next level quest of the chain is added; claiming it in the quest dialog pays the
+        /// config's reward and drops it.
+        /// </summary>
+        [Fact]
+        public void ADoneLevelQuestChainsTheNextAndPaysItsRewardWhenClaimed()
+        {
+            var player = new UserData { current_level = 6, currency_balance = 10 };
+            player.active_quests.Add(new UserData.Quest { id = 1, type = (int)QuestType.PassMaxLevel, special_data = 5 });
+            SignIn(player);
+            new GameObject("RewardAssistant").AddComponent<RewardAssistant>();
+            var quests = new GameObject("QM").AddComponent<QM>();
+
+            quests.Init();
+            var quest = quests.GetQuestById(1);
+            Assert.Equal(Quest.State.CLAIMED, quest.GetState());
+            var next = quests.GetQuestById(quest.successorId);
+            Assert.Equal(Quest.State.IN_PROGRESS, next.GetState());
+            Assert.Equal(10, next.specialData);
+
+            quests.ClaimQuest(quest);
+            Assert.Equal(15, ApiManager.Instance.CurrencyBalance);
+            Assert.Null(quests.GetQuestById(1));
+            Assert.Equal(new[] { next.data }, player.active_quests);
+        }
+
+        /// <summary>
+        /// The SDK's session once the sign-in has synced everything (save, bookkeeper) and the
+        /// queued scores are sent: a test that ends while that is under way would cut it off.
+        /// </summary>
+        private static SdkSession Synced()
+        {
+            var session = SdkSession.Shared;
+            Assert.True(SdkSession.RunUntil(() => SyleRex.TG.Mediator.BackendController.State == SyleRex.TG.Mediator.BackendControllerStateEnum.CompletelySynced), "Not synced");
+            return session;
+        }
+
+        /// <summary>
+        /// The game after sign-in (the SDK's one session): the ApiManager holds the player's
+        /// data, and the Config has read the downloaded config.
+        /// </summary>
+        private static void SignIn(UserData player)
+        {
+            Synced();
+            Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates() || TGConfig.TryGetNode("features.cherry_tree", out _)), "No config");
+            var api = new GameObject("ApiManager");
+            api.SetActive(false);
+            // Its own start would init the SDK a second time.
+            var apiManager = api.AddComponent<ApiManager>();
+            apiManager.enabled = false;
+            apiManager.UserData = player;
+            api.SetActive(true);
+            var config = new GameObject("Config").AddComponent<JALDATIX.Config>();
+            // The scene's Config holds its data objects (Unity makes the serialized ones).
+            foreach (var field in typeof(JALDATIX.Config).GetFields())
+            {
+                if (field.GetValue(config) == null && field.FieldType.IsDefined(typeof(SerializableAttribute), false) && field.FieldType.IsClass)
+                    field.SetValue(config, Activator.CreateInstance(field.FieldType));
+            }
+            ApiManager.IsInit = true;
+            Assert.True(Player.RunUntil(() => config.passMaxLevel.rewards.Count > 0, 10), "The config was not read");
         }
 
         /// <summary>
