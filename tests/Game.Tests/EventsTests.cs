@@ -164,17 +164,7 @@ namespace Game.Tests
         {
             var session = Synced();
             var leaderboardId = Guid.NewGuid();
-            var now = DateTime.UtcNow;
-            var json = new Newtonsoft.Json.Linq.JObject
-            {
-                ["general"] = new Newtonsoft.Json.Linq.JObject
-                {
-                    ["id"] = Node("number", 7001), ["name"] = Node("text", "star_tournament"), ["leaderboard"] = Node("text", leaderboardId.ToString()), ["useDeviceTime"] = Node("boolean", false),
-                    ["startDate"] = Node("text", now.AddDays(-1).ToString("o")), ["endDate"] = Node("text", now.AddDays(2).ToString("o"))
-                }
-            };
-            var gameEvent = new TGGameEvent(new SyleRex.TG.Bundles.GameEventData(new SyleRex.TG.Json.JsonDotNetSerializer()
-                .Deserialize<SyleRex.TG.Bundles.Events.GameEvent>(json.ToString())), null, null);
+            var gameEvent = GameEvent(7001, "star_tournament", leaderboardId.ToString());
             PostRivalScore(session, leaderboardId, "7001", 12);
 
             var leaderboard = new StarTournamentEvent.StarTournamentLeaderboardWrapper(gameEvent);
@@ -189,6 +179,23 @@ namespace Game.Tests
             Assert.Equal(9, page.KeyUser.Score);
             Assert.Equal(new[] { 12, 9 }, page.Others.ConvertAll(user => user.Score));
             Assert.Equal(2, leaderboard.GetCachedScores().KeyUser.Rank);
+        }
+
+        /// <summary>
+        /// A running game event as the SDK hands it on (read from the event's config).
+        /// </summary>
+        private static TGGameEvent GameEvent(int id, string name, string leaderboardId)
+        {
+            var now = DateTime.UtcNow;
+            var general = new Newtonsoft.Json.Linq.JObject
+            {
+                ["id"] = Node("number", id), ["name"] = Node("text", name), ["useDeviceTime"] = Node("boolean", false),
+                ["startDate"] = Node("text", now.AddDays(-1).ToString("o")), ["endDate"] = Node("text", now.AddDays(2).ToString("o"))
+            };
+            general["leaderboard"] = Node("text", leaderboardId);
+            var json = new Newtonsoft.Json.Linq.JObject { ["general"] = general };
+            return new TGGameEvent(new SyleRex.TG.Bundles.GameEventData(new SyleRex.TG.Json.JsonDotNetSerializer()
+                .Deserialize<SyleRex.TG.Bundles.Events.GameEvent>(json.ToString())), null, null);
         }
 
         private static Newtonsoft.Json.Linq.JObject Node(string type, object value) =>
