@@ -1,7 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
+using AssetBundles;
 using SharedCore;
+using SyleRex.TG;
+using SyleRex.TG.Core.Model.Responses.Clerk;
+using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -20,6 +27,8 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            ContentAssistant.main = null;
+            ApiManager.IsInit = false;
             Player.Reset();
         }
 
@@ -96,6 +105,201 @@ namespace Game.Tests
             {
                 Messenger.RemoveListener(CutsceneController.ForceSequenceExit, onExit);
             }
+        }
+
+        /// <summary>
+        /// Cherry Tree: the player picks the first cherry in the Cherry Tree dialog; the pick is
+        /// checked against the server's time, the harvest is counted, the cherry reward of the
+        /// first pick goes to the balance, and the tree grows again.
+        /// </summary>
+        [Fact]
+        public void APickedCherryIsCountedAndGrantedAndTheTreeGrowsAgain()
+        {
+            SignIn(new UserData { current_level = 30, cherry_balance = 4, is_cherry_shop_module_tutorial_displayed = true, is_cherry_map_tutorial_displayed = true });
+            new GameObject("ControlAssistant").AddComponent<ControlAssistant>();
+            new GameObject("UIAssistant").AddComponent<UIAssistant>();
+            new GameObject("AdService").AddComponent<AdService>();
+            AddContent();
+            var tree = new GameObject("CherryTree").AddComponent<CherryTree>();
+            Assert.True(Player.RunUntil(() => CherryTree.instance == tree, 10));
+            Assert.Equal(CherryTree.State.Harvestable, tree.ViewState);
+
+            var dialog = new GameObject("CherryTreeDialog");
+            dialog.SetActive(false);
+            var shop = dialog.AddComponent<CherryShopModule>();
+            shop.RewardValues = new int[0];
+            shop.AmountText = new TextMeshProUGUI[0];
+            shop.TextStates = new GameObject[5];
+            shop.icons = new Image[6];
+            shop.BonusObjects = new GameObject[6];
+            for (int i = 0; i < 6; i++)
+            {
+                shop.icons[i] = new GameObject("Cherry" + i).AddComponent<Image>();
+                shop.icons[i].transform.SetParent(dialog.transform);
+                shop.BonusObjects[i] = shop.icons[i].gameObject;
+                if (i < 5) shop.TextStates[i] = new GameObject("Text" + i);
+            }
+            new GameObject("Label").AddComponent<TextMeshProUGUI>().transform.SetParent(shop.TextStates[3].transform);
+            shop.icons[0].gameObject.AddComponent<FrameGatedButton>();
+            var treeDialog = dialog.AddComponent<CherryTreeDialog>();
+            dialog.SetActive(true);
+            Player.RunFrames(1);
+
+            treeDialog.OnPick();
+            Assert.True(SdkSession.RunUntil(() => ApiManager.Instance.CherryBalance != 4), "The pick was not granted");
+            Assert.Equal(5, ApiManager.Instance.CherryBalance);
+            Assert.Equal(1, tree.HarvestsToday);
+            Assert.Equal(CherryTree.State.Growing, tree.ViewState);
+            Assert.InRange(tree.CurrentTimerToNextHarvest, 1, 14400);
+        }
+
+        /// <summary>
+        /// Star Tournament: the tournament's leaderboard (the game's wrapper over the SDK's
+        /// TGStarTournamentLeaderboard, made from the event as the SDK hands it on) sends the
+        /// player's score to Clerk on the game server, which ranks it among the players already
+        /// on the board; the page around the player shows the rank.
+        /// </summary>
+        [Fact]
+        public void ATournamentScoreIsSentAndRankedAmongThePlayers()
+        {
+            var session = Synced();
+            var leaderboardId = Guid.NewGuid();
+            var gameEvent = GameEvent(7001, "star_tournament", leaderboardId.ToString());
+            PostRivalScore(session, leaderboardId, "7001", 12);
+
+            var leaderboard = new StarTournamentEvent.StarTournamentLeaderboardWrapper(gameEvent);
+            leaderboard.UpdateScore(9);
+            Assert.True(leaderboard.HaveUnsubmitedResult);
+            Assert.True(SdkSession.RunUntil(() => !leaderboard.HaveUnsubmitedResult), "The score was not sent");
+
+            TGLeaderboardUsersResponse<StarTournamentEvent.StarTournamentLeaderboardWrapper.UserData> page = null;
+            leaderboard.GetScores(scores => page = scores, exception => throw exception);
+            Assert.True(SdkSession.RunUntil(() => page != null), "No standings");
+            Assert.Equal(2, page.KeyUser.Rank);
+            Assert.Equal(9, page.KeyUser.Score);
+            Assert.Equal(new[] { 12, 9 }, page.Others.ConvertAll(user => user.Score));
+            Assert.Equal(2, leaderboard.GetCachedScores().KeyUser.Rank);
+        }
+
+        /// <summary>
+        /// A running game event as the SDK hands it on (read from the event's config).
+        /// </summary>
+        private static TGGameEvent GameEvent(int id, string name, string leaderboardId)
+        {
+            var now = DateTime.UtcNow;
+            var general = new Newtonsoft.Json.Linq.JObject
+            {
+                ["id"] = Node("number", id), ["name"] = Node("text", name), ["useDeviceTime"] = Node("boolean", false),
+                ["startDate"] = Node("text", now.AddDays(-1).ToString("o")), ["endDate"] = Node("text", now.AddDays(2).ToString("o"))
+            };
+            general["leaderboard"] = Node("text", leaderboardId);
+            var json = new Newtonsoft.Json.Linq.JObject { ["general"] = general };
+            return new TGGameEvent(new SyleRex.TG.Bundles.GameEventData(new SyleRex.TG.Json.JsonDotNetSerializer()
+                .Deserialize<SyleRex.TG.Bundles.Events.GameEvent>(json.ToString())), null, null);
+        }
+
+        private static Newtonsoft.Json.Linq.JObject Node(string type, object value) =>
+            new Newtonsoft.Json.Linq.JObject { ["Type"] = type, ["Value"] = Newtonsoft.Json.Linq.JToken.FromObject(value) };
+
+        /// <summary>
+        /// Another player, on another device, signs in to the game server and sends a score to the board.
+        /// </summary>
+        private static void PostRivalScore(SdkSession session, Guid leaderboardId, string eventId, int score)
+        {
+            using (var http = new System.Net.Http.HttpClient { BaseAddress = new Uri(session.Server.BaseUrl) })
+            {
+                var signIn = new Newtonsoft.Json.Linq.JObject { ["data"] = new Newtonsoft.Json.Linq.JObject { ["id"] = "lin:rival-" + Guid.NewGuid() }, ["applicationId"] = session.Settings.AppId };
+                var answer = http.PostAsync("identities", new System.Net.Http.StringContent(signIn.ToString())).Result.Content.ReadAsStringAsync().Result;
+                var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, "scores/" + leaderboardId + "?event=" + eventId + "&segment=&score=" + score) { Content = new System.Net.Http.StringContent("{}") };
+                request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)Newtonsoft.Json.Linq.JObject.Parse(answer)["jwt"]);
+                Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
+            }
+        }
+
+        /// <summary>
+        /// Quests: on the map, a "pass level 5" quest of a player now on level 6 is done, and
+        /// the next level quest of the chain is added; claiming it in the quest dialog pays the
+        /// config's reward and drops it.
+        /// </summary>
+        [Fact]
+        public void ADoneLevelQuestChainsTheNextAndPaysItsRewardWhenClaimed()
+        {
+            var player = new UserData { current_level = 6, currency_balance = 10 };
+            player.active_quests.Add(new UserData.Quest { id = 1, type = (int)QuestType.PassMaxLevel, special_data = 5 });
+            SignIn(player);
+            new GameObject("RewardAssistant").AddComponent<RewardAssistant>();
+            var quests = new GameObject("QM").AddComponent<QM>();
+
+            quests.Init();
+            var quest = quests.GetQuestById(1);
+            Assert.Equal(Quest.State.CLAIMED, quest.GetState());
+            var next = quests.GetQuestById(quest.successorId);
+            Assert.Equal(Quest.State.IN_PROGRESS, next.GetState());
+            Assert.Equal(10, next.specialData);
+
+            quests.ClaimQuest(quest);
+            Assert.Equal(15, ApiManager.Instance.CurrencyBalance);
+            Assert.Null(quests.GetQuestById(1));
+            Assert.Equal(new[] { next.data }, player.active_quests);
+        }
+
+        /// <summary>
+        /// The SDK's session once the sign-in has synced everything (save, bookkeeper) and the
+        /// queued scores are sent: a test that ends while that is under way would cut it off.
+        /// </summary>
+        private static SdkSession Synced()
+        {
+            var session = SdkSession.Shared;
+            Assert.True(SdkSession.RunUntil(() => SyleRex.TG.Mediator.BackendController.State == SyleRex.TG.Mediator.BackendControllerStateEnum.CompletelySynced), "Not synced");
+            return session;
+        }
+
+        /// <summary>
+        /// The game after sign-in (the SDK's one session): the ApiManager holds the player's
+        /// data, and the Config has read the downloaded config.
+        /// </summary>
+        private static void SignIn(UserData player)
+        {
+            Synced();
+            Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates() || TGConfig.TryGetNode("features.cherry_tree", out _)), "No config");
+            var api = new GameObject("ApiManager");
+            api.SetActive(false);
+            // Its own start would init the SDK a second time.
+            var apiManager = api.AddComponent<ApiManager>();
+            apiManager.enabled = false;
+            apiManager.UserData = player;
+            api.SetActive(true);
+            var config = new GameObject("Config").AddComponent<JALDATIX.Config>();
+            // The scene's Config holds its data objects (Unity makes the serialized ones).
+            foreach (var field in typeof(JALDATIX.Config).GetFields())
+            {
+                if (field.GetValue(config) == null && field.FieldType.IsDefined(typeof(SerializableAttribute), false) && field.FieldType.IsClass)
+                    field.SetValue(config, Activator.CreateInstance(field.FieldType));
+            }
+            ApiManager.IsInit = true;
+            Assert.True(Player.RunUntil(() => config.passMaxLevel.rewards.Count > 0, 10), "The config was not read");
+        }
+
+        /// <summary>
+        /// ContentAssistant with the common UI bundle that holds the reward icons.
+        /// </summary>
+        private static void AddContent()
+        {
+            ContentAssistant.main = null;
+            var icons = ScriptableObject.CreateInstance<RewardIconDataMap>();
+            icons.RewardIconsList = new[] { new RewardIconDataMap.KeySprite { key = "gold" } };
+            icons.RewardPrefabsList = new RewardIconDataMap.KeyPrefab[0];
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundleManager.GetStreamingAssetsPath(), "ui_common"), null,
+                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "assets/ui/rewardicons.asset", icons } }) { name = "ui_common" });
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundleManager.GetStreamingAssetsPath(), AssetBundles.Utility.GetPlatformName()), null,
+                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "AssetBundleManifest", new AssetBundleManifest(new Dictionary<string, string[]> { { "ui_common", new string[0] } }) } }) { name = AssetBundles.Utility.GetPlatformName() });
+            var content = new GameObject("ContentAssistant");
+            content.AddComponent<AssetBundleManager>();
+            var rewardIcons = content.AddComponent<ContentRewardIcons>();
+            rewardIcons.rewardIconsAssetBundle = new AssetByGuidBundleReference { AssetBundleName = "ui_common", AssetName = "rewardicons", AssetType = typeof(RewardIconDataMap) };
+            var assistant = content.AddComponent<ContentAssistant>();
+            typeof(ContentAssistant).GetField("RewardIcons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(assistant, rewardIcons);
+            Player.RunFrames(1);
         }
     }
 }
