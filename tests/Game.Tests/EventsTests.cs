@@ -127,8 +127,6 @@ namespace Game.Tests
             var dialog = new GameObject("CherryTreeDialog");
             dialog.SetActive(false);
             var shop = dialog.AddComponent<CherryShopModule>();
-            shop.RewardValues = new int[0];
-            shop.AmountText = new TextMeshProUGUI[0];
             shop.TextStates = new GameObject[5];
             shop.icons = new Image[6];
             shop.BonusObjects = new GameObject[6];
@@ -270,12 +268,6 @@ namespace Game.Tests
             apiManager.UserData = player;
             api.SetActive(true);
             var config = new GameObject("Config").AddComponent<JALDATIX.Config>();
-            // The scene's Config holds its data objects (Unity makes the serialized ones).
-            foreach (var field in typeof(JALDATIX.Config).GetFields())
-            {
-                if (field.GetValue(config) == null && field.FieldType.IsDefined(typeof(SerializableAttribute), false) && field.FieldType.IsClass)
-                    field.SetValue(config, Activator.CreateInstance(field.FieldType));
-            }
             ApiManager.IsInit = true;
             Assert.True(Player.RunUntil(() => config.passMaxLevel.rewards.Count > 0, 10), "The config was not read");
         }
