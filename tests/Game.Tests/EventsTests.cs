@@ -245,7 +245,7 @@ namespace Game.Tests
         /// The SDK's session once the sign-in has synced everything (save, bookkeeper) and the
         /// queued scores are sent: a test that ends while that is under way would cut it off.
         /// </summary>
-        private static SdkSession Synced()
+        internal static SdkSession Synced()
         {
             var session = SdkSession.Shared;
             Assert.True(SdkSession.RunUntil(() => SyleRex.TG.Mediator.BackendController.State == SyleRex.TG.Mediator.BackendControllerStateEnum.CompletelySynced), "Not synced");
@@ -256,7 +256,7 @@ namespace Game.Tests
         /// The game after sign-in (the SDK's one session): the ApiManager holds the player's
         /// data, and the Config has read the downloaded config.
         /// </summary>
-        private static void SignIn(UserData player)
+        internal static void SignIn(UserData player)
         {
             Synced();
             Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates() || TGConfig.TryGetNode("features.cherry_tree", out _)), "No config");
@@ -275,7 +275,7 @@ namespace Game.Tests
         /// <summary>
         /// ContentAssistant with the common UI bundle that holds the reward icons.
         /// </summary>
-        private static void AddContent()
+        internal static void AddContent()
         {
             ContentAssistant.main = null;
             var icons = ScriptableObject.CreateInstance<RewardIconDataMap>();
