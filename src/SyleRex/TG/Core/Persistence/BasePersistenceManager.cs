@@ -50,12 +50,13 @@ namespace SyleRex.TG.Core.Persistence
     }
 
     /// <summary>
-    /// The files of downloaded bundles (configs, manifests, flows, events, experiments). Text and
-    /// bytes are kept as they are, other data as JSON; with a key, the text is encrypted.
+    /// The files of downloaded bundles (configs, manifests, flows, events, experiments, binaries).
+    /// Bytes and text are kept as they are, other data as JSON, none encrypted: the file storage
+    /// moves a bundle's binaries on and hands them out as they are on disk (the key is not used).
     /// </summary>
     public class BundlePersistenceManager : PersistenceManager
     {
-        public BundlePersistenceManager(string path, string key) : base(path, key)
+        public BundlePersistenceManager(string path, string key) : base(path, null)
         {
             json = new JsonDotNetSerializer();
         }
@@ -65,7 +66,7 @@ namespace SyleRex.TG.Core.Persistence
 
         public override void Save<T>(T state)
         {
-            if (state is byte[] bytes) Save(System.Text.Encoding.UTF8.GetString(bytes));
+            if (state is byte[] bytes) { if (CreateDirectory()) File.WriteAllBytes(dataPath, bytes); }
             else if (state is string text) SaveText(text);
             else base.Save(state);
         }
