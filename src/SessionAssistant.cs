@@ -914,6 +914,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 		while (gameOverState == GameOverState.None)
 		{
 			yield return StartCoroutine(PreTurnState());
+			IsWaitingForMove = false;
 			yield return StartCoroutine(TurnState(true));
 			yield return StartCoroutine(PostTurnState());
 		}
