@@ -1,0 +1,202 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using SyleRex.TG;
+using SyleRex.UITestTools;
+using TMPro;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Assert = Xunit.Assert;
+using Swipe = SyleRex.UITestTools.Interact.SwipeCellClass.SwipeDirection;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Playing a level (J04): level 1 comes from the TG config (the server stand-in's zipped
+    /// plist) through Level, FieldAssistant builds its board from the chip prefabs, and
+    /// SessionAssistant's game routine takes the swap that ControlAssistant hands it (the game's
+    /// scripted swipe, TestControllAssistance). The "Game" scene's objects are those the board
+    /// needs; its art is blank.
+    /// </summary>
+    [Collection("Unity stand-in")]
+    public class BoardTests : IDisposable
+    {
+        private readonly List<string> _exceptions = new List<string>();
+
+        public BoardTests()
+        {
+            Player.Reset();
+            SdkSession session = SdkSession.Shared;
+            Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates() || TGConfig.TryGetNode("levels.core_path.region_1", out _)), "The config was not applied");
+            Application.logMessageReceived += OnLog;
+            SessionAssistant.UseSeededRandom = true;
+            Level.showChallengeDialog = Level.showTutorial = false;
+            CreateGameScene();
+            StartLevel(1);
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            SessionAssistant.UseSeededRandom = false;
+            Level.showChallengeDialog = Level.showTutorial = true;
+            Player.Reset();
+        }
+
+        private void OnLog(string message, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception) _exceptions.Add(message);
+        }
+
+        private static GameObject Prefab(string path, params Type[] components)
+        {
+            var prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            prefab.SetActive(false);
+            foreach (var component in components) prefab.AddComponent(component);
+            Player.RegisterResource(path, prefab);
+            prefab.SetActive(true);
+            return prefab;
+        }
+
+        private static void CreateGameScene()
+        {
+            // The board's prefabs, which ContentAssistant loads from Resources by category.
+            var content = new List<ContentAssistant.ContentAssistantItem> { new ContentAssistant.ContentAssistantItem("Board/SlotEmpty", "Board") };
+            Prefab("Board/SlotEmpty", typeof(Slot), typeof(SlotGravity));
+            for (int id = 0; id < Chip.chipTypes.Length; id++)
+            {
+                var chip = Prefab("Board/SimpleChip" + Chip.chipTypes[id], typeof(Chip), typeof(SimpleChip));
+                chip.GetComponent<Chip>().id = id;
+                new GameObject("piece").transform.SetParent(chip.transform, false);
+                content.Add(new ContentAssistant.ContentAssistantItem("Board/SimpleChip" + Chip.chipTypes[id], "Board"));
+            }
+            var border = Prefab("Board/Border", typeof(SpriteRenderer));
+
+            var game = new GameObject("Game");
+            game.SetActive(false);
+            game.AddComponent<AssetBundles.AssetBundleManager>();
+            var contentAssistant = game.AddComponent<ContentAssistant>();
+            contentAssistant.ResourceItems = content;
+            var rewardIcons = game.AddComponent<ContentRewardIcons>();
+            rewardIcons.rewardIconsAssetBundle = new AssetByGuidBundleReference { AssetBundleName = "ui_common", AssetName = "rewardicons", AssetType = typeof(RewardIconDataMap) };
+            typeof(ContentAssistant).GetField("RewardIcons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(contentAssistant, rewardIcons);
+            var field = game.AddComponent<FieldAssistant>();
+            field.GameBoardResourceCategories = new[] { "Board" };
+            foreach (var art in typeof(FieldAssistant).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+                art.SetValue(field, border);
+            game.AddComponent<SessionAssistant>().chipInfos.Add(new SessionAssistant.ChipInfo { name = LevelLayoutParser.SimpleChip, contentName = LevelLayoutParser.SimpleChip });
+            // The SDK is logged in by SdkSession (one TGApi.Init per process): ApiManager's own
+            // start stays off and it holds a new player's data.
+            var api = game.AddComponent<ApiManager>();
+            api.enabled = false;
+            api.UserData = new UserData();
+            game.AddComponent<JALDATIX.Config>().bonusBarFillPercentages = new BonusBarPercentage();
+            foreach (var manager in new[] { typeof(ProjectParameters), typeof(Level), typeof(RegionManager), typeof(ControlAssistant), typeof(CharmKing), typeof(AudioAssistant), typeof(GraphicsHelper), typeof(ChallengeEventAssistant), typeof(SessionsDaysPlanningTracking) })
+                game.AddComponent(manager);
+            game.SetActive(true);
+
+            new GameObject("GameCamera", typeof(Camera), typeof(GameCamera));
+            var canvas = new GameObject("UIField", typeof(Canvas));
+            canvas.SetActive(false);
+            var loader = canvas.AddComponent<DynamicFieldLoadHelper>();
+            loader.ourCanvas = canvas.GetComponent<Canvas>();
+            loader.fieldBackgroundImage = new GameObject("Background", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            var meter = canvas.AddComponent<MatchMeter>();
+            meter.slider = canvas.AddComponent<Slider>();
+            meter.StarHoverParent = meter.StarBurst = new GameObject("Star", typeof(RectTransform)).GetComponent<RectTransform>();
+            canvas.SetActive(true);
+            new GameObject("TargetAreaIcons").AddComponent<TargetAreaIcons>().icons = Enum.GetValues(typeof(CollectionType)).Cast<CollectionType>().Select(type => new TargetAreaIconData { type = type }).ToList();
+
+            // RegionManager's own init waits for the regions' metadata bundle, which no server
+            // serves; the region it would define from the config (ParseConfig) is added here.
+            var regions = (System.Collections.ObjectModel.Collection<RegionManager.RegionDefinition>)typeof(RegionManager).GetField("_regionDefinitions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RegionManager.Instance);
+            regions.Add(new RegionManager.RegionDefinition("levels.core_path.region_1", 1, null));
+            SessionsDaysPlanningTracking.Instance.Init(false);
+            Player.RunFrames(1);
+        }
+
+        /// <summary>
+        /// The board steps of LevelGameplayState's entry, then the game routine that the field's
+        /// loading starts, up to the first wait for a move.
+        /// </summary>
+        private static void StartLevel(int level)
+        {
+            Level.LoadMainMapLevel(level);
+            SessionAssistant.Reset();
+            SessionAssistant.main.InitializeRandomGenerator();
+            var targets = new GameObject("TargetArea");
+            targets.SetActive(false);
+            var area = targets.AddComponent<TargetAreaInGame>();
+            area.targetHolders = Enumerable.Range(0, 4).Select(i => new GameObject("Target" + i, typeof(Image))).ToList();
+            area.targetImages = area.targetHolders.Select(holder => holder.GetComponent<Image>()).ToList();
+            area.targetTexts = area.targetHolders.Select(holder => new GameObject("Count", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>()).ToList();
+            area.targetCompletedTexts = area.targetHolders.Select(holder => new GameObject("Done", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>()).ToList();
+            targets.SetActive(true);
+
+            bool built = false;
+            CharmKing.Instance.StartCoroutine(Then(FieldAssistant.main.CreateField(), () => built = true));
+            Assert.True(Player.RunUntil(() => built, 300), "The field was not built");
+            SessionAssistant.main.StartSession(LevelProfile.Main.target, LevelProfile.Main.limitation);
+            SessionAssistant.main.StartGameRoutine();
+            Assert.True(Player.RunUntil(() => SessionAssistant.main.IsWaitingForMove, 600), "The game does not wait for a move");
+        }
+
+        private static IEnumerator Then(IEnumerator routine, Action done)
+        {
+            yield return routine;
+            done();
+        }
+
+        /// <summary>
+        /// Level 1's bottom row is Green Green Blue Green Yellow Green Orange White (the plist's
+        /// last layout row); moving the Blue right lines up three Greens.
+        /// </summary>
+        [Fact]
+        public void ASwapThatMatchesClearsTheChipsRefillsTheBoardScoresAndSpendsAMove()
+        {
+            Assert.Equal(20, SessionAssistant.main.movesCount);
+            Assert.Equal(64, Slot.all.Count);
+            Assert.Equal(0, SessionAssistant.main.score);
+            var greens = new[] { 0, 1, 3 }.Select(x => Slot.GetSlot(x, 0).chip).ToList();
+            var blue = Slot.GetSlot(2, 0).chip;
+            Assert.All(greens, chip => Assert.Equal(Chip.GetChipId(Chip.Green), chip.id));
+
+            TestControllAssistance.SetNextMove(2, 0, Swipe.Right);
+            Assert.True(Player.RunUntil(() => !SessionAssistant.main.IsWaitingForMove, 60), "The swap was not taken");
+            Assert.True(Player.RunUntil(() => SessionAssistant.main.IsWaitingForMove, 600), "The board did not settle");
+
+            Assert.All(greens, chip => Assert.True(chip == null, "A matched chip is still there"));
+            Assert.Same(blue, Slot.GetSlot(3, 0).chip);
+            Assert.Equal(64, Slot.all.Count);
+            Assert.All(Slot.all, slot => Assert.True(slot.chip && slot.chip.transform.localPosition == Vector3.zero, slot.name + " was not refilled"));
+            Assert.Equal(0, SessionAssistant.busyCount);
+            Assert.True(SessionAssistant.main.score > 0);
+            Assert.Equal(19, SessionAssistant.main.movesCount);
+            Assert.Empty(_exceptions);
+        }
+
+        [Fact]
+        public void ASwapThatMatchesNothingIsRefusedAndCostsNoMove()
+        {
+            Slot left = Slot.GetSlot(6, 0), right = Slot.GetSlot(7, 0);
+            Chip orange = left.chip, white = right.chip;
+
+            TestControllAssistance.SetNextMove(6, 0, Swipe.Right);
+            Assert.True(Player.RunUntil(() => Vector3.Distance(orange.transform.position, left.transform.position) > 0.3f, 60), "The swap did not start");
+            Assert.True(Player.RunUntil(() => !orange.busy && !white.busy, 120), "The swap did not end");
+
+            Assert.Same(orange, left.chip);
+            Assert.Same(white, right.chip);
+            Assert.Equal(left.transform.position, orange.transform.position);
+            Assert.Equal(right.transform.position, white.transform.position);
+            Assert.Equal(20, SessionAssistant.main.movesCount);
+            Assert.Equal(0, SessionAssistant.main.score);
+            Assert.True(SessionAssistant.main.IsWaitingForMove);
+            Assert.Empty(_exceptions);
+        }
+    }
+}
