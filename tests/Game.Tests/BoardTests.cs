@@ -30,7 +30,7 @@ namespace Game.Tests
         public BoardTests()
         {
             Player.Reset();
-            SdkSession session = SdkSession.Shared;
+            _ = SdkSession.Shared;
             Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates() || TGConfig.TryGetNode("levels.core_path.region_1", out _)), "The config was not applied");
             Application.logMessageReceived += OnLog;
             SessionAssistant.UseSeededRandom = true;
