@@ -94,7 +94,7 @@ namespace Game.Tests
             var api = game.AddComponent<ApiManager>();
             api.enabled = false;
             api.UserData = new UserData();
-            game.AddComponent<JALDATIX.Config>().bonusBarFillPercentages = new BonusBarPercentage();
+            game.AddComponent<JALDATIX.Config>();
             foreach (var manager in new[] { typeof(ProjectParameters), typeof(Level), typeof(RegionManager), typeof(ControlAssistant), typeof(CharmKing), typeof(AudioAssistant), typeof(GraphicsHelper), typeof(ChallengeEventAssistant), typeof(SessionsDaysPlanningTracking) })
                 game.AddComponent(manager);
             game.SetActive(true);
