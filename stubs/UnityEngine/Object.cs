@@ -81,7 +81,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null ? !isAsset : transform.parent.gameObject.activeInHierarchy);
-        public Scene scene => new Scene(transform.root.gameObject.sceneHandle);
+        public Scene scene => transform.root.gameObject.isAsset ? default : new Scene(transform.root.gameObject.sceneHandle);
         public GameObject gameObject => this;
 
         public void SetActive(bool value)
@@ -115,6 +115,7 @@ namespace UnityEngine
                 if (required != null && GetComponent(required) == null) AddComponent(required);
             }
             var component = (Component)Activator.CreateInstance(componentType, true);
+            Cloner.FillSerialized(component);
             AttachComponent(component);
             if (activeInHierarchy) World.Awaken(component);
             return component;
@@ -270,6 +271,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            Cloner.FillSerialized(instance);
             World.AwakenAsset(instance);
             return instance;
         }
