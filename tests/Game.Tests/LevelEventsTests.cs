@@ -1,0 +1,132 @@
+using System;
+using System.Reflection;
+using SharedCore;
+using SyleRex.TG;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using Json = Newtonsoft.Json.Linq.JObject;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The level-based live events (challenges, event maps, Treasure Hunt), each through the
+    /// game's own classes in the stand-in's frame loop.
+    /// </summary>
+    [Collection("Unity stand-in")]
+    public class LevelEventsTests : IDisposable
+    {
+        private LimitedTimeEventAssistant.EventBase gameEvent;
+
+        public LevelEventsTests()
+        {
+            Player.Reset();
+        }
+
+        public void Dispose()
+        {
+            gameEvent?.Cleanup();
+            typeof(RegionManager).GetField("_isInit", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+            LevelProfile.Main = null;
+            ContentAssistant.main = null;
+            ApiManager.IsInit = false;
+            Player.Reset();
+        }
+
+        /// <summary>
+        /// Sunshine Streak: with the event on its map node, each won level the player starts on
+        /// the max level raises the streak the map shows, and a lost one ends it.
+        /// </summary>
+        [Fact]
+        public void WonMaxLevelsRaiseTheSunshineStreakAndALossEndsIt()
+        {
+            EventsTests.SignIn(new UserData { current_level = 30 });
+            EventsTests.AddContent();
+            new GameObject("ChallengeEventAssistant").AddComponent<ChallengeEventAssistant>();
+            var streak = (SunshineStreakEvent)ShowOnRegionNode(GameEvent(7101, "SunshineStreak", new Json { ["unlock_level"] = Node("number", 10) }));
+            Assert.Same(streak, SunshineStreakEvent.GetActiveEvent());
+
+            PlayMaxLevel(true);
+            PlayMaxLevel(true);
+            Assert.Equal(2, SunshineStreakEvent.GetCurrentlyActiveStreak());
+            PlayMaxLevel(false);
+            Assert.Equal(0, SunshineStreakEvent.GetCurrentlyActiveStreak());
+            Assert.Equal(0, ApiManager.Instance.SunshineStreakProgress[7101].Streak);
+            Assert.Equal(32, ApiManager.Instance.CurrentLevel);
+        }
+
+        /// <summary>
+        /// A main-map level on the player's max level as SessionAssistant reports it: started,
+        /// then ended; a win moves the player on.
+        /// </summary>
+        private static void PlayMaxLevel(bool won)
+        {
+            Level.CurrentProgressionType = ProgressionType.MainMap;
+            LevelProfile.Main = new LevelProfile { level = ApiManager.Instance.CurrentLevel };
+            Messenger.Broadcast(SessionAssistantEvents.OnLevelStarted);
+            if (won) ApiManager.Instance.CurrentLevel++;
+            Messenger.Broadcast("SessionAssistant.LevelEndedEvent", won);
+        }
+
+        /// <summary>
+        /// The events assistant tracks the event (as its parse of the SDK's events does), and the
+        /// map's region is shown with its node system, which asks the events for their node icons.
+        /// </summary>
+        private LimitedTimeEventAssistant.EventBase ShowOnRegionNode(TGGameEvent tgEvent)
+        {
+            var events = new GameObject("LimitedTimeEventAssistant").AddComponent<LimitedTimeEventAssistant>();
+            Assert.True(Player.RunUntil(() => events.localEvents != null, 10), "The events were not parsed");
+            gameEvent = LimitedTimeEventAssistant.EventFactory(tgEvent);
+            events.localEvents.Events[tgEvent.Id.ToString()] = gameEvent;
+
+            var icon = new GameObject("NodeIcon", typeof(RectTransform));
+            icon.SetActive(false);
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "map_nodes"), null,
+                new AssetBundle(new System.Collections.Generic.Dictionary<string, UnityEngine.Object> { { "assets/map/nodeicon.prefab", icon } }) { name = "map_nodes" });
+            var data = ScriptableObject.CreateInstance<GeneralGameEventData>();
+            data.RegionNodeIcon = new AssetByGuidBundleReference { AssetBundleName = "map_nodes", AssetName = "nodeicon", AssetType = typeof(GameObject) };
+            events.AddGeneralEventData(gameEvent.GetEventType(), data);
+
+            var region = new GameObject("region_1");
+            var nodeSystem = region.AddComponent<RegionNodeSystem>();
+            var node = new GameObject("Node3").AddComponent<RegionNode>();
+            node.transform.SetParent(region.transform, false);
+            Set(node, "_id", 3);
+            Set(node, "_topIconPivot", node.transform);
+            // What RegionManager's init and ShowRegion leave: initialized, the shown region's node system.
+            var regions = new GameObject("RegionManager").AddComponent<RegionManager>();
+            Player.RunFrames(1);
+            typeof(RegionManager).GetField("_isInit", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+            Set(regions, "_currentNodeSystem", nodeSystem);
+            nodeSystem.Init(null);
+            nodeSystem.RequestNodeIcons();
+            Assert.True(node.HasAssignedIcon(), "The event has no icon on its node");
+            return gameEvent;
+        }
+
+        private static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+        /// <summary>
+        /// A running game event as the SDK hands it on (read from the event's config), of the
+        /// given type, on region node 3.
+        /// </summary>
+        private static TGGameEvent GameEvent(int id, string type, Json content)
+        {
+            var now = DateTime.UtcNow;
+            var general = new Json
+            {
+                ["id"] = Node("number", id), ["name"] = Node("text", type + id), ["useDeviceTime"] = Node("boolean", false),
+                ["startDate"] = Node("text", now.AddDays(-1).ToString("o")), ["endDate"] = Node("text", now.AddDays(2).ToString("o"))
+            };
+            content["event_type"] = Node("text", type);
+            content["region_node_id"] = Node("number", 3);
+            var json = new Json { ["general"] = general, ["content"] = content };
+            return new TGGameEvent(new SyleRex.TG.Bundles.GameEventData(new SyleRex.TG.Json.JsonDotNetSerializer()
+                .Deserialize<SyleRex.TG.Bundles.Events.GameEvent>(json.ToString())), null, null);
+        }
+
+        private static Json Node(string type, object value) =>
+            new Json { ["Type"] = type, ["Value"] = Newtonsoft.Json.Linq.JToken.FromObject(value) };
+    }
+}
