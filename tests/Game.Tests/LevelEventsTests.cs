@@ -56,6 +56,62 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Treasure Hunt: a player who dug before wins a max level, which gives a dig; in the
+        /// Treasure Hunt dialog the covered tiles are claimable, and tapping one digs it up,
+        /// spends the dig and covers the other tiles again.
+        /// </summary>
+        [Fact]
+        public void AWonLevelGivesADigThatUncoversTheTappedTile()
+        {
+            var player = new UserData { current_level = 40 };
+            player.TreasureHuntProgress[7201] = new TreasureHuntEventData { DigsChancesAmmount = 1, DigsMadeAmount = 1 };
+            player.TreasureHuntProgress[7201].UncoveredTiles[0] = true;
+            EventsTests.SignIn(player);
+            EventsTests.AddContent();
+            new GameObject("AudioAssistant").AddComponent<AudioAssistant>();
+            new GameObject("AdService").AddComponent<AdService>();
+            new GameObject("ChallengeEventAssistant").AddComponent<ChallengeEventAssistant>();
+            var hunt = (TreasureHuntEvent)ShowOnRegionNode(GameEvent(7201, "TreasureHunt", new Json()));
+            Messenger.Broadcast(CharmKing.OnNewLevelPassedEvent_Bool, true);
+            Assert.True(hunt.IsDigActive);
+
+            var dialog = new GameObject("TreasureHuntDialog");
+            dialog.SetActive(false);
+            var tiles = new TreasureHuntTile[3];
+            for (int i = 0; i < tiles.Length; i++)
+            {
+                var tile = new GameObject("Tile" + i);
+                tile.transform.SetParent(dialog.transform, false);
+                tile.AddComponent<Animator>();
+                tile.AddComponent<FrameGatedButton>();
+                tiles[i] = tile.AddComponent<TreasureHuntTile>();
+                tiles[i].DigAnimationBundle = new AssetByGuidBundleReference { AssetBundleName = "map_nodes", AssetName = "nodeicon", AssetType = typeof(GameObject) };
+            }
+            var view = dialog.AddComponent<TreasureHuntDialog>();
+            view.Tiles = tiles;
+            view.IconCollection = new GameObject("Charms").AddComponent<TreasureHuntIconsCollection>();
+            view.IconCollection.GoldenCharmIcons = new System.Collections.Generic.List<TreasureHuntIconsCollection.Icon>();
+            view.ChestCompleteCheckmark = new GameObject("Checkmark");
+            view.CloseButtons = new[] { new GameObject("Close") };
+            view.EnableForState = view.DisableForState = new TreasureHuntDialog.ViewGameObjects[0];
+            view.Particles = new GameObject[0];
+            view.ShowScreen(hunt, null);
+            dialog.SetActive(true);
+            Player.RunFrames(1);
+            Assert.Equal(TreasureHuntState.Claimable, view.ViewState);
+            Assert.True(tiles[0].TileAnimator.GetBool("Collected"));
+            Assert.True(tiles[2].TileAnimator.GetBool("Claimable"));
+
+            tiles[2].ButtonScript.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.True(hunt.Progress.UncoveredTiles[2]);
+            Assert.True(tiles[2].TileAnimator.GetBool("Collected"));
+            Assert.False(tiles[1].TileAnimator.GetBool("Claimable"));
+            Assert.False(hunt.IsDigActive);
+            Assert.False(view.CloseButtons[0].activeSelf);
+            Assert.Equal(2, hunt.GetCollected());
+        }
+
+        /// <summary>
         /// A main-map level on the player's max level as SessionAssistant reports it: started,
         /// then ended; a win moves the player on.
         /// </summary>
