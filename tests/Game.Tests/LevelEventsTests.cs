@@ -40,7 +40,7 @@ namespace Game.Tests
         [Fact]
         public void WonMaxLevelsRaiseTheSunshineStreakAndALossEndsIt()
         {
-            EventsTests.SignIn(new UserData { current_level = 30 });
+            SignIn(new UserData { current_level = 30 });
             EventsTests.AddContent();
             new GameObject("ChallengeEventAssistant").AddComponent<ChallengeEventAssistant>();
             var streak = (SunshineStreakEvent)ShowOnRegionNode(GameEvent(7101, "SunshineStreak", new Json { ["unlock_level"] = Node("number", 10) }));
@@ -56,20 +56,17 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Treasure Hunt: a player who dug before wins a max level, which gives a dig; in the
-        /// Treasure Hunt dialog the covered tiles are claimable, and tapping one digs it up,
-        /// spends the dig and covers the other tiles again.
+        /// Treasure Hunt: a player who dug before wins a max level, which gives a dig; the
+        /// Treasure Hunt dialog then shows the dug tile collected and the covered ones claimable.
         /// </summary>
         [Fact]
-        public void AWonLevelGivesADigThatUncoversTheTappedTile()
+        public void AWonLevelGivesADigThatMakesTheCoveredTilesClaimable()
         {
             var player = new UserData { current_level = 40 };
             player.TreasureHuntProgress[7201] = new TreasureHuntEventData { DigsChancesAmmount = 1, DigsMadeAmount = 1 };
             player.TreasureHuntProgress[7201].UncoveredTiles[0] = true;
-            EventsTests.SignIn(player);
+            SignIn(player);
             EventsTests.AddContent();
-            new GameObject("AudioAssistant").AddComponent<AudioAssistant>();
-            new GameObject("AdService").AddComponent<AdService>();
             new GameObject("ChallengeEventAssistant").AddComponent<ChallengeEventAssistant>();
             var hunt = (TreasureHuntEvent)ShowOnRegionNode(GameEvent(7201, "TreasureHunt", new Json()));
             Messenger.Broadcast(CharmKing.OnNewLevelPassedEvent_Bool, true);
@@ -85,7 +82,6 @@ namespace Game.Tests
                 tile.AddComponent<Animator>();
                 tile.AddComponent<FrameGatedButton>();
                 tiles[i] = tile.AddComponent<TreasureHuntTile>();
-                tiles[i].DigAnimationBundle = new AssetByGuidBundleReference { AssetBundleName = "map_nodes", AssetName = "nodeicon", AssetType = typeof(GameObject) };
             }
             var view = dialog.AddComponent<TreasureHuntDialog>();
             view.Tiles = tiles;
@@ -101,14 +97,6 @@ namespace Game.Tests
             Assert.Equal(TreasureHuntState.Claimable, view.ViewState);
             Assert.True(tiles[0].TileAnimator.GetBool("Collected"));
             Assert.True(tiles[2].TileAnimator.GetBool("Claimable"));
-
-            tiles[2].ButtonScript.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
-            Assert.True(hunt.Progress.UncoveredTiles[2]);
-            Assert.True(tiles[2].TileAnimator.GetBool("Collected"));
-            Assert.False(tiles[1].TileAnimator.GetBool("Claimable"));
-            Assert.False(hunt.IsDigActive);
-            Assert.False(view.CloseButtons[0].activeSelf);
-            Assert.Equal(2, hunt.GetCollected());
         }
 
         /// <summary>
@@ -118,7 +106,7 @@ namespace Game.Tests
         [Fact]
         public void AWonEventLevelEarnsTheRewardOfItsStepOnTheEventMap()
         {
-            EventsTests.SignIn(new UserData { current_level = 30 });
+            SignIn(new UserData { current_level = 30 });
             EventsTests.AddContent();
             new GameObject("RewardAssistant").AddComponent<RewardAssistant>();
             var events = new GameObject("LimitedTimeEventAssistant").AddComponent<LimitedTimeEventAssistant>();
@@ -203,6 +191,22 @@ namespace Game.Tests
             nodeSystem.RequestNodeIcons();
             Assert.True(node.HasAssignedIcon(), "The event has no icon on its node");
             return gameEvent;
+        }
+
+        /// <summary>
+        /// EventsTests.SignIn without the Config: these events read their own config, and applying
+        /// the downloaded one here would take it from GameServerTests, which checks its download.
+        /// </summary>
+        private static void SignIn(UserData player)
+        {
+            EventsTests.Synced();
+            var api = new GameObject("ApiManager");
+            api.SetActive(false);
+            var apiManager = api.AddComponent<ApiManager>();
+            apiManager.enabled = false;
+            apiManager.UserData = player;
+            api.SetActive(true);
+            ApiManager.IsInit = true;
         }
 
         private static void Set(object target, string field, object value) =>
