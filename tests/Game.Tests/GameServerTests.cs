@@ -33,8 +33,8 @@ namespace Game.Tests
             var mapped = Answer<TGResponse<MappingResponse>>((ok, fail) => BackendController.Instance.Clients.Fingerprint.MapSecondaryIds(new List<SecondaryIdentifier> { device }, ok, fail));
             Assert.Equal(TGApi.UserId, mapped.Content[device].Id);
 
-            // Config download: the bundle's zipped manifest and its config (data/config.json).
-            Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates()), "The downloaded config was not applied");
+            // Config download: the bundle's zipped manifest and its config (data/config.json), applied here or by an earlier test.
+            Assert.True(SdkSession.RunUntil(() => TGConfig.CheckConfigUpdates() || TGConfig.TryGetNode("general.item_prices", out _)), "The downloaded config was not applied");
             Assert.Equal(12, TGConfig.GetInt("general.item_prices.life_refill"));
             Assert.DoesNotContain(session.Log, line => line.Contains("not served"));
 

@@ -28,6 +28,7 @@ namespace Game.Tests
             gameEvent?.Cleanup();
             typeof(RegionManager).GetField("_isInit", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             LevelProfile.Main = null;
+            Level.CurrentProgressionType = ProgressionType.MainMap;
             ContentAssistant.main = null;
             ApiManager.IsInit = false;
             Player.Reset();
