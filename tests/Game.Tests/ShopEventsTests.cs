@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using AssetBundles;
+using TMPro;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The shop-like event families (Traveling Trader, styles and level-up, challenges, Royal
+    /// Tournament), each through the game's own classes in the stand-in's frame loop.
+    /// </summary>
+    [Collection("Unity stand-in")]
+    public class ShopEventsTests : IDisposable
+    {
+        private readonly List<DialogPanel> _panels = new List<DialogPanel>();
+        private UIAssistant _ui;
+
+        public ShopEventsTests()
+        {
+            Player.Reset();
+        }
+
+        public void Dispose()
+        {
+            ContentAssistant.main = null;
+            ApiManager.IsInit = false;
+            Player.Reset();
+        }
+
+        /// <summary>
+        /// Styles: the player opens a style's info popup (as a shelf item does), buys it with gold,
+        /// opens the chest and closes the reward screen; the gold is spent and the style is owned
+        /// and worn.
+        /// </summary>
+        [Fact]
+        public void AStyleBoughtWithGoldIsOwnedAndWornOnceItsChestIsOpened()
+        {
+            const string id = "style_levels_sunglasses";
+            EventsTests.SignIn(new UserData { current_level = 20, currency_balance = 100 });
+            EventsTests.AddContent();
+            var metadata = ScriptableObject.CreateInstance<StylesMetadata>();
+            metadata.StyleMetadata = new List<StyleMetadata> { new StyleMetadata { StyleId = id, LocalizationKeys = new StyleLocalization { Name = "STYLE_SUNGLASSES", UnlockMethod = "BUY", ReplacementKeys = new string[0] } } };
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundleManager.GetStreamingAssetsPath(), "styles"), null,
+                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "assets/styles/stylesmetadata.asset", metadata } }) { name = "styles" });
+            Services();
+            var stylesObject = new GameObject("StylesAssistant");
+            stylesObject.SetActive(false);
+            var styles = stylesObject.AddComponent<StylesAssistant>();
+            var definition = ScriptableObject.CreateInstance<StyleDefinition>();
+            definition.Id = id;
+            styles.StyleDefinitions = new[] { definition };
+            typeof(StylesAssistant).GetField("_metadataBundleRef", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(styles,
+                new AssetByGuidBundleReference { AssetBundleName = "styles", AssetName = "stylesmetadata", AssetType = typeof(StylesMetadata) });
+            stylesObject.SetActive(true);
+            Assert.True(Player.RunUntil(() => styles.HasInitialized, 20), "The styles were not read");
+
+            var info = Panel<CollectionsStyleInfoPopup>("StyleInfoPopup");
+            info.StyleTitleLabel = Child<TextMeshProUGUI>(info, "Title");
+            info.StyleDescriptionLabel = Child<TextMeshProUGUI>(info, "Description");
+            info.LockedDisplay = new GameObject("Locked");
+            info.StyleIcon = Child<Image>(info, "Icon");
+            info.PurchaseCostPrice = Child<TextMeshProUGUI>(info, "Price");
+            info.PurchaseCostTypeIcon = Child<Image>(info, "CostType");
+            info.PurchasableButton = new GameObject("Buy");
+            info.NonPurchasableButton = new GameObject("Go");
+            info.GoCalloutMap = ScriptableObject.CreateInstance<StringKeyIconMap>();
+            info.CalloutObj = new GameObject("Callout");
+            var chest = Panel<PrizeBoxDialog>(PrizeBoxType.PrizeBoxChestBronze.ToString());
+            chest.ScreenAnimator = chest.gameObject.AddComponent<Animator>();
+            var reward = Panel<GenericRewardDialog>("GenericRewardDialog");
+            for (int i = 0; i < reward.Rows.Length; i++) reward.Rows[i] = new GameObject("Row" + i);
+            reward.IconPrefab = new GameObject("RewardItem").AddComponent<GenericRewardItem>();
+            reward.IconPrefab.AmountLabel = Child<TextMeshProUGUI>(reward.IconPrefab, "Amount");
+            reward.IconPrefab.Icons = new RewardItemIcon[0];
+            Panel<DarkenerUI>(DarkenerUI.DialogName);
+            StartUi();
+
+            Style style = styles.GetStyleById(id);
+            Assert.Equal(id, style.Id);
+            Assert.False(styles.IsStyleOwned(id));
+            bool purchased = false;
+            _ui.ShowDialog("StyleInfoPopup", style, (Action)(() => purchased = true));
+            Player.RunFrames(2);
+            Assert.True(info.gameObject.activeInHierarchy);
+            Assert.Equal("STYLE_SUNGLASSES", info.StyleTitleLabel.text);
+            Assert.Equal("30", info.PurchaseCostPrice.text);
+            Assert.True(info.PurchasableButton.activeSelf);
+
+            info.OnButtonClick_Purchase();
+            Assert.Equal(70, ApiManager.Instance.CurrencyBalance);
+            Assert.True(purchased);
+            Assert.True(Player.RunUntil(() => chest.gameObject.activeInHierarchy, 20), "No chest");
+            Assert.False(info.gameObject.activeInHierarchy);
+            // The chest's animator calls these when the player taps it.
+            chest.OnClaimButtonClick();
+            chest.OnShowRewardAnimation();
+            chest.OnHideChestScreen();
+            Assert.True(Player.RunUntil(() => reward.gameObject.activeInHierarchy, 20), "No reward screen");
+            Assert.False(styles.IsStyleOwned(id));
+
+            reward.OnLetsGoButtonClick();
+            Assert.True(Player.RunUntil(() => styles.IsStyleOwned(id), 20), "The style was not granted");
+            Assert.Equal(id, styles.GetCurrentStyleId());
+            Assert.Equal(id, styles.GetCurrentStyle().Id);
+            Assert.Equal(70, ApiManager.Instance.CurrencyBalance);
+        }
+
+        /// <summary>
+        /// Royal Tournament: a crown won in the tournament (granted through the reward system, as
+        /// a won tournament level does) raises the player's score on the board and passes the
+        /// stage; the stage button's title, redrawn by its animation, shows the next stage.
+        /// </summary>
+        [Fact]
+        public void AWonCrownPassesTheStageThatTheStageButtonShows()
+        {
+            EventsTests.SignIn(new UserData { current_level = 40 });
+            EventsTests.AddContent();
+            Services();
+            var events = new GameObject("LimitedTimeEventAssistant").AddComponent<LimitedTimeEventAssistant>();
+            Assert.True(Player.RunUntil(() => events.localEvents != null, 10));
+            var gameEvent = GameEvent(7101, new Newtonsoft.Json.Linq.JObject
+            {
+                ["event_type"] = Node("text", "RoyalTournamentEvent"), ["levels_range_start"] = Node("number", 11),
+                ["levels_range_end"] = Node("number", 13), ["seed"] = Node("number", 3)
+            });
+            var tournament = (RoyalTournamentEvent)LimitedTimeEventAssistant.EventFactory(gameEvent);
+            try
+            {
+                // What ParseAndTrackTGEvents does with each game event the SDK hands on.
+                events.localEvents.Events[gameEvent.Id.ToString()] = tournament;
+                Assert.Same(tournament, events.GetFirstActiveEvent(LimitedTimeEventAssistant.EventType.RoyalTournamentEvent));
+                var language = new GameObject("Language").AddComponent<I2.Loc.LanguageSource>();
+                language.mLanguages.Add(new I2.Loc.LanguageData { Name = "English", Code = "en" });
+                language.mTerms.Add(new I2.Loc.TermData { Term = "RT_STAGE", Languages = new[] { "STAGE {0}" } });
+                var buttonObject = new GameObject("RoyalTournamentStageButton");
+                buttonObject.SetActive(false);
+                var button = buttonObject.AddComponent<RoyalTournamentStageButton>();
+                button.StageAnimator = buttonObject.AddComponent<Animator>();
+                var text = Child<TextMeshProUGUI>(button, "Title");
+                button.ButtonText = text.gameObject.AddComponent<LeaderboardMapButtonTitle>();
+                var localize = text.gameObject.AddComponent<I2.Loc.Localize>();
+                localize.mTerm = "RT_STAGE";
+                localize.LocalizeCallBack = new I2.Loc.EventCallback { Target = button.ButtonText, MethodName = "OnLocalizeLevelNumber" };
+                buttonObject.SetActive(true);
+                Player.RunFrames(1);
+                Assert.Equal("STAGE 1", text.text);
+
+                RewardAssistant.Instance.GrantReward(new List<RewardData> { new RewardData(RewardType.crown, 1) }, true);
+                Assert.Equal(1, tournament.GetLastPassedLevel());
+                Assert.Equal(1, ApiManager.Instance.UserData.leaderboardEventProgress[gameEvent.Id].Score);
+                // The stage button's animation redraws its title.
+                button.OnUpdateText();
+                Assert.Equal("STAGE 2", text.text);
+                // The score goes to the tournament's board (how it ranks is the star tournament's test).
+                Assert.True(SdkSession.RunUntil(() => tournament.CurrentRank == 1), "The score was not sent");
+            }
+            finally
+            {
+                tournament.Cleanup();
+            }
+        }
+
+        /// <summary>
+        /// A running game event as the SDK hands it on (read from the event's config), with a board.
+        /// </summary>
+        private static SyleRex.TG.TGGameEvent GameEvent(int id, Newtonsoft.Json.Linq.JObject content)
+        {
+            var now = DateTime.UtcNow;
+            var general = new Newtonsoft.Json.Linq.JObject
+            {
+                ["id"] = Node("number", id), ["name"] = Node("text", "event_" + id), ["useDeviceTime"] = Node("boolean", false),
+                ["startDate"] = Node("text", now.AddDays(-1).ToString("o")), ["endDate"] = Node("text", now.AddDays(2).ToString("o"))
+            };
+            general["leaderboard"] = Node("text", Guid.NewGuid().ToString());
+            var json = new Newtonsoft.Json.Linq.JObject { ["general"] = general, ["content"] = content };
+            return new SyleRex.TG.TGGameEvent(new SyleRex.TG.Bundles.GameEventData(new SyleRex.TG.Json.JsonDotNetSerializer()
+                .Deserialize<SyleRex.TG.Bundles.Events.GameEvent>(json.ToString())), null, null);
+        }
+
+        private static Newtonsoft.Json.Linq.JObject Node(string type, object value) =>
+            new Newtonsoft.Json.Linq.JObject { ["Type"] = type, ["Value"] = Newtonsoft.Json.Linq.JToken.FromObject(value) };
+
+        /// <summary>
+        /// The services the shop paths reach for, as the game scene holds them.
+        /// </summary>
+        private static void Services()
+        {
+            new GameObject("AudioAssistant").AddComponent<AudioAssistant>();
+            new GameObject("AnalyticsAssistant").AddComponent<AnalyticsAssistant>();
+            new GameObject("DataAssistant").AddComponent<DataAssistant>();
+            new GameObject("RewardAssistant").AddComponent<RewardAssistant>();
+            new GameObject("DirectNavigationAssistant").AddComponent<DirectNavigationAssistant>();
+            new GameObject("FacebookAssistant").AddComponent<FacebookAssistant>();
+        }
+
+        /// <summary>
+        /// A dialog panel of the scene, hidden under the UI canvas until UIAssistant shows it.
+        /// </summary>
+        private T Panel<T>(string name) where T : DialogPanel
+        {
+            var canvas = GameObject.FindWithTag("UI") ?? new GameObject("UI") { tag = "UI" };
+            var panelObject = new GameObject(name);
+            panelObject.transform.SetParent(canvas.transform, false);
+            panelObject.SetActive(false);
+            var panel = panelObject.AddComponent<T>();
+            panel.show = panel.hide = string.Empty;
+            panel.specialAnimationList = new List<SpecialDialogClipPair>();
+            _panels.Add(panel);
+            return panel;
+        }
+
+        private static T Child<T>(Component parent, string name) where T : Component
+        {
+            var child = new GameObject(name).AddComponent<T>();
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        /// <summary>
+        /// UIAssistant with the panels as scene dialogs, handed to it by the scene's ManualDialogLoader.
+        /// </summary>
+        private void StartUi()
+        {
+            var uiObject = new GameObject("UIAssistant");
+            uiObject.SetActive(false);
+            _ui = uiObject.AddComponent<UIAssistant>();
+            foreach (var panel in _panels)
+                _ui.Dialogs.Add(new Dialog { Name = panel.name, Panels = { panel.name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT });
+            uiObject.SetActive(true);
+            var loader = new GameObject("ManualDialogLoader");
+            loader.SetActive(false);
+            loader.AddComponent<ManualDialogLoader>().Panels = _panels;
+            loader.SetActive(true);
+            Player.RunFrames(1);
+        }
+    }
+}
