@@ -71,6 +71,7 @@ namespace Game.Tests
             {
                 var chip = Prefab("Board/SimpleChip" + Chip.chipTypes[id], typeof(Chip), typeof(SimpleChip));
                 chip.GetComponent<Chip>().id = id;
+                if (id < Match3Editor.CharmKingLevel.StandardPieceNames.Count) chip.AddComponent<CollectableChip>().type = (CollectionType)id;
                 new GameObject("piece").transform.SetParent(chip.transform, false);
                 content.Add(new ContentAssistant.ContentAssistantItem("Board/SimpleChip" + Chip.chipTypes[id], "Board"));
             }
@@ -98,6 +99,36 @@ namespace Game.Tests
             foreach (var manager in new[] { typeof(ProjectParameters), typeof(Level), typeof(RegionManager), typeof(ControlAssistant), typeof(CharmKing), typeof(AudioAssistant), typeof(GraphicsHelper), typeof(ChallengeEventAssistant), typeof(SessionsDaysPlanningTracking) })
                 game.AddComponent(manager);
             game.SetActive(true);
+
+            // The UI canvas, UIAssistant and the level's end dialogs (blank panels in
+            // Resources/LazyLoadUI); the success banner comes from the common UI bundle.
+            new GameObject("UI", typeof(Canvas)).tag = "UI";
+            var banner = new GameObject("GameSuccessBanner", typeof(RectTransform));
+            banner.SetActive(false);
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "ui_common"), null,
+                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "assets/ui/gamesuccessbanner.prefab", banner } }) { name = "ui_common" });
+            var uiObject = new GameObject("UIAssistant");
+            uiObject.SetActive(false);
+            var ui = uiObject.AddComponent<UIAssistant>();
+            ui.GameSuccessBannerRef = new AssetByGuidBundleReference { AssetBundleName = "ui_common", AssetName = "gamesuccessbanner", AssetType = typeof(GameObject) };
+            foreach (var name in new[] { "EndLevelPassedDialog", "EndLevelFailedDialog" })
+            {
+                var panel = Prefab("LazyLoadUI/" + name + "LazyPrefab", typeof(DialogPanel)).GetComponent<DialogPanel>();
+                panel.show = panel.hide = string.Empty;
+                panel.specialAnimationList = new List<SpecialDialogClipPair>();
+                ui.Dialogs.Add(new Dialog { Name = name, Panels = { name } });
+            }
+            uiObject.SetActive(true);
+
+            // The pooled pop-up that shows how many pieces a match collected.
+            var pools = new GameObject("ObjectPoolManager");
+            pools.SetActive(false);
+            var pool = new GameObject("MatchCountAnim").AddComponent<ObjectPool>();
+            pool.transform.SetParent(pools.transform, false);
+            pool.prefab = Prefab("Board/MatchCountAnim");
+            new GameObject("Count", typeof(TextMeshPro)).transform.SetParent(pool.prefab.transform, false);
+            pools.AddComponent<ObjectPoolManager>();
+            pools.SetActive(true);
 
             new GameObject("GameCamera", typeof(Camera), typeof(GameCamera));
             var canvas = new GameObject("UIField", typeof(Canvas));
@@ -196,6 +227,36 @@ namespace Game.Tests
             Assert.Equal(20, SessionAssistant.main.movesCount);
             Assert.Equal(0, SessionAssistant.main.score);
             Assert.True(SessionAssistant.main.IsWaitingForMove);
+            Assert.Empty(_exceptions);
+        }
+
+        /// <summary>
+        /// Level 1 with one target, as a level file could set it: the three Greens (beans) that
+        /// the first swap collects. Meeting it wins the level: the passed dialog shows, the stars
+        /// are earned and the player moves on to level 2.
+        /// </summary>
+        [Fact]
+        public void MeetingTheTargetsWinsTheLevelWithStarsAndTheNextLevelSaved()
+        {
+            LevelProfile.Main.collectionTargets.RemoveAll(target => target.type != CollectionType.Bean);
+            LevelProfile.Main.collectionTargets[0].count = 3;
+            int passed = 0;
+            Action<int, bool> onPassed = (level, highest) => passed = level;
+            CharmKing.OnLevelPassed += onPassed;
+            try
+            {
+                TestControllAssistance.SetNextMove(2, 0, Swipe.Right);
+                Assert.True(Player.RunUntil(() => UIAssistant.main.CurrentDialogName == "EndLevelPassedDialog", 3000), "The level was not won");
+            }
+            finally
+            {
+                CharmKing.OnLevelPassed -= onPassed;
+            }
+
+            Assert.False(SessionAssistant.main.isPlaying);
+            Assert.Equal(1, passed);
+            Assert.Equal(2, ApiManager.Instance.CurrentLevel);
+            Assert.True(UserData.GetStarCount(1) >= 1, "No star was earned");
             Assert.Empty(_exceptions);
         }
     }
