@@ -36,7 +36,6 @@ namespace Game.Tests
             SessionAssistant.UseSeededRandom = true;
             Level.showChallengeDialog = Level.showTutorial = false;
             CreateGameScene();
-            StartLevel(1);
         }
 
         public void Dispose()
@@ -44,6 +43,7 @@ namespace Game.Tests
             Application.logMessageReceived -= OnLog;
             SessionAssistant.UseSeededRandom = false;
             Level.showChallengeDialog = Level.showTutorial = true;
+            PreGameBoostButton.bag.Clear();
             Player.Reset();
         }
 
@@ -76,6 +76,9 @@ namespace Game.Tests
                 content.Add(new ContentAssistant.ContentAssistantItem("Board/SimpleChip" + Chip.chipTypes[id], "Board"));
             }
             var border = Prefab("Board/Border", typeof(SpriteRenderer));
+            // The +3 moves pre-game boost, with its flying effect.
+            Prefab("Board/pgb_3moves", typeof(PGB3Moves)).GetComponent<PGB3Moves>().prefabEffect = Prefab("Board/3MovesEffect", typeof(Animator));
+            content.Add(new ContentAssistant.ContentAssistantItem("Board/pgb_3moves", "Board"));
 
             var game = new GameObject("Game");
             game.SetActive(false);
@@ -96,7 +99,7 @@ namespace Game.Tests
             api.enabled = false;
             api.UserData = new UserData();
             game.AddComponent<JALDATIX.Config>();
-            foreach (var manager in new[] { typeof(ProjectParameters), typeof(Level), typeof(RegionManager), typeof(ControlAssistant), typeof(CharmKing), typeof(AudioAssistant), typeof(GraphicsHelper), typeof(ChallengeEventAssistant), typeof(SessionsDaysPlanningTracking) })
+            foreach (var manager in new[] { typeof(ProjectParameters), typeof(Level), typeof(RegionManager), typeof(ControlAssistant), typeof(CharmKing), typeof(AudioAssistant), typeof(GraphicsHelper), typeof(ChallengeEventAssistant), typeof(SessionsDaysPlanningTracking), typeof(AnalyticsAssistant), typeof(DataAssistant), typeof(LimitedTimeEventAssistant), typeof(TalesManager), typeof(BadgerAssistant), typeof(CherryTree) })
                 game.AddComponent(manager);
             game.SetActive(true);
 
@@ -116,6 +119,7 @@ namespace Game.Tests
                 var panel = Prefab("LazyLoadUI/" + name + "LazyPrefab", typeof(DialogPanel)).GetComponent<DialogPanel>();
                 panel.show = panel.hide = string.Empty;
                 panel.specialAnimationList = new List<SpecialDialogClipPair>();
+                panel.gameObject.SetActive(false);
                 ui.Dialogs.Add(new Dialog { Name = name, Panels = { name } });
             }
             uiObject.SetActive(true);
@@ -131,8 +135,16 @@ namespace Game.Tests
             pools.SetActive(true);
 
             new GameObject("GameCamera", typeof(Camera), typeof(GameCamera));
-            var canvas = new GameObject("UIField", typeof(Canvas));
+            var canvas = new GameObject("UIField", typeof(RectTransform), typeof(Canvas));
             canvas.SetActive(false);
+            var fieldArea = new GameObject("FieldArea", typeof(RectTransform));
+            fieldArea.transform.SetParent(canvas.transform, false);
+            fieldArea.AddComponent<FieldArea>();
+            var moves = new GameObject("MovesArea", typeof(RectTransform), typeof(Animator));
+            moves.transform.SetParent(canvas.transform, false);
+            var movesArea = moves.AddComponent<MovesArea>();
+            movesArea.useController = true;
+            movesArea.movesCount = new GameObject("Count", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
             var loader = canvas.AddComponent<DynamicFieldLoadHelper>();
             loader.ourCanvas = canvas.GetComponent<Canvas>();
             loader.fieldBackgroundImage = new GameObject("Background", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
@@ -172,7 +184,7 @@ namespace Game.Tests
             CharmKing.Instance.StartCoroutine(Then(FieldAssistant.main.CreateField(), () => built = true));
             Assert.True(Player.RunUntil(() => built, 300), "The field was not built");
             SessionAssistant.main.StartSession(LevelProfile.Main.target, LevelProfile.Main.limitation);
-            SessionAssistant.main.StartGameRoutine();
+            CharmKing.Instance.StartCoroutine(FieldAssistant.main.ContinueLevelLoadingAfterLoadingScreen());
             Assert.True(Player.RunUntil(() => SessionAssistant.main.IsWaitingForMove, 600), "The game does not wait for a move");
         }
 
@@ -189,6 +201,7 @@ namespace Game.Tests
         [Fact]
         public void ASwapThatMatchesClearsTheChipsRefillsTheBoardScoresAndSpendsAMove()
         {
+            StartLevel(1);
             Assert.Equal(20, SessionAssistant.main.movesCount);
             Assert.Equal(64, Slot.all.Count);
             Assert.Equal(0, SessionAssistant.main.score);
@@ -213,6 +226,7 @@ namespace Game.Tests
         [Fact]
         public void ASwapThatMatchesNothingIsRefusedAndCostsNoMove()
         {
+            StartLevel(1);
             Slot left = Slot.GetSlot(6, 0), right = Slot.GetSlot(7, 0);
             Chip orange = left.chip, white = right.chip;
 
@@ -238,6 +252,7 @@ namespace Game.Tests
         [Fact]
         public void MeetingTheTargetsWinsTheLevelWithStarsAndTheNextLevelSaved()
         {
+            StartLevel(1);
             LevelProfile.Main.collectionTargets.RemoveAll(target => target.type != CollectionType.Bean);
             LevelProfile.Main.collectionTargets[0].count = 3;
             int passed = 0;
@@ -257,6 +272,27 @@ namespace Game.Tests
             Assert.Equal(1, passed);
             Assert.Equal(2, ApiManager.Instance.CurrentLevel);
             Assert.True(UserData.GetStarCount(1) >= 1, "No star was earned");
+            Assert.Empty(_exceptions);
+        }
+
+        /// <summary>
+        /// The +3 moves boost chosen on the start dialog's tile is spent from the inventory when
+        /// the level starts and adds its moves to the counter.
+        /// </summary>
+        [Fact]
+        public void APreGameBoostChosenBeforeTheLevelIsSpentAndAddsItsMoves()
+        {
+            ApiManager.Instance.SetItemQuantity(Boost.GetID(Boost.Type.PGB3Moves), 2);
+            var tile = new GameObject("PGB3Moves", typeof(Button));
+            tile.AddComponent<PreGameBoostButton>().boostType = Boost.Type.PGB3Moves;
+            tile.GetComponent<Button>().onClick.Invoke();
+
+            StartLevel(1);
+
+            Assert.Equal(23, SessionAssistant.main.movesCount);
+            Assert.Equal("23", MovesArea.main.movesCount.text);
+            Assert.Equal(1, ApiManager.Instance.GetItemQuantity(Boost.GetID(Boost.Type.PGB3Moves)));
+            Assert.Empty(PreGameBoostButton.bag);
             Assert.Empty(_exceptions);
         }
     }
