@@ -79,6 +79,9 @@ namespace Game.Tests
             // The +3 moves pre-game boost, with its flying effect.
             Prefab("Board/pgb_3moves", typeof(PGB3Moves)).GetComponent<PGB3Moves>().prefabEffect = Prefab("Board/3MovesEffect", typeof(Animator));
             content.Add(new ContentAssistant.ContentAssistantItem("Board/pgb_3moves", "Board"));
+            // The arrow in-game booster's logic, which its button creates.
+            Prefab("Board/IGBArrow", typeof(IGBArrowLogic)).GetComponent<IGBArrowLogic>().arrowPrefab = Prefab("Board/Arrow", typeof(Animator));
+            content.Add(new ContentAssistant.ContentAssistantItem("Board/IGBArrow", "Board"));
 
             var game = new GameObject("Game");
             game.SetActive(false);
@@ -293,6 +296,35 @@ namespace Game.Tests
             Assert.Equal("23", MovesArea.main.movesCount.text);
             Assert.Equal(1, ApiManager.Instance.GetItemQuantity(Boost.GetID(Boost.Type.PGB3Moves)));
             Assert.Empty(PreGameBoostButton.bag);
+            Assert.Empty(_exceptions);
+        }
+
+        /// <summary>
+        /// The arrow booster's button, then the slot (7, 1) struck through the game's scripted
+        /// booster use (Interact.ApplyIGBArrow): its chip is crushed and the board refilled, no
+        /// move is spent and the arrow is taken from the inventory.
+        /// </summary>
+        [Fact]
+        public void AnArrowBoosterCrushesTheStruckChipCostsNoMoveAndIsSpent()
+        {
+            StartLevel(1);
+            ApiManager.Instance.SetItemQuantity(Boost.GetID(Boost.Type.IGBArrow), 2);
+            var button = new GameObject("IGBArrowButton", typeof(Button)).AddComponent<BoosterButton>();
+            button.boosterItemId = Boost.GetID(Boost.Type.IGBArrow);
+            button.logic_content = "IGBArrow";
+            Chip orange = Slot.GetSlot(6, 0).chip;
+
+            button.GetComponent<Button>().onClick.Invoke();
+            bool struck = false;
+            CharmKing.Instance.StartCoroutine(Then(Interact.ApplyIGBArrow(7, 1), () => struck = true));
+            Assert.True(Player.RunUntil(() => struck, 600), "The arrow did not strike");
+            Assert.True(Player.RunUntil(() => SessionAssistant.main.IsWaitingForMove, 600), "The board did not settle");
+
+            Assert.True(orange == null, "The struck chip is still there");
+            Assert.All(Slot.all, slot => Assert.True(slot.chip, slot.name + " was not refilled"));
+            Assert.Equal(20, SessionAssistant.main.movesCount);
+            Assert.Equal(1, ApiManager.Instance.GetItemQuantity(Boost.GetID(Boost.Type.IGBArrow)));
+            Assert.True(BoosterButton.boosterActiveLogic == null, "The booster was not released");
             Assert.Empty(_exceptions);
         }
     }
