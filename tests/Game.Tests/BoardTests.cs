@@ -16,7 +16,8 @@ using Swipe = SyleRex.UITestTools.Interact.SwipeCellClass.SwipeDirection;
 namespace Game.Tests
 {
     /// <summary>
-    /// Playing a level (J04): level 1 comes from the TG config (the server stand-in's zipped
+    /// Playing a level (J04) from its start with pre-game boosts (J03) to its end (J06), with
+    /// in-game boosters (J05): level 1 comes from the TG config (the server stand-in's zipped
     /// plist) through Level, FieldAssistant builds its board from the chip prefabs, and
     /// SessionAssistant's game routine takes the swap that ControlAssistant hands it (the game's
     /// scripted swipe, TestControllAssistance). The "Game" scene's objects are those the board
