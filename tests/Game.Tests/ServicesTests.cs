@@ -21,6 +21,8 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            ApiManager.OnLivesUpdated = () => { };
+            UTNotifications.Manager.Instance.CancelAllNotifications();
             ApiManager.IsInit = false;
             Player.Reset();
         }
@@ -60,6 +62,43 @@ namespace Game.Tests
             Assert.Equal("38", gold.text);
             Assert.Equal(-1, player.next_life_at);
             Assert.True(ApiManager.IsLifeMaxedOut());
+        }
+
+        /// <summary>
+        /// Notifications: once the game's modules start, a player at full lives who loses one on
+        /// starting a level is told, by a local notification, when the lives are full again.
+        /// </summary>
+        [Fact]
+        public void ALifeLostAtLevelStartSchedulesTheLivesFullNotification()
+        {
+            var player = new UserData { current_level = 12, lives = ApiManager.MaxLives, next_life_at = -1 };
+            EventsTests.SignIn(player);
+            Texts("LN_LIFE_REFILLED", "Your lives are full again!");
+            new GameObject("SEM").AddComponent<SEM>();
+            new GameObject("AdService").AddComponent<SharedCore.AdService>();
+            new GameObject("SessionsDaysPlanningTracking").AddComponent<SessionsDaysPlanningTracking>();
+            LocalNotificationManager.Init();
+            Assert.False(UTNotifications.Manager.Instance.Scheduled.ContainsKey(4));
+
+            // As the level's start spends a life (FieldAssistant).
+            ApiManager.Instance.ConsumeLife();
+            Assert.Equal(4, ApiManager.Instance.Lives);
+            var notification = UTNotifications.Manager.Instance.Scheduled[4];
+            Assert.Equal("Your lives are full again!", notification.Text);
+            Assert.InRange((notification.FireTime - DateTime.Now).TotalSeconds, ApiManager.NextLifeInSeconds - 5, ApiManager.NextLifeInSeconds);
+        }
+
+        /// <summary>
+        /// The game's texts, in English, as the region metadata's language source holds them.
+        /// </summary>
+        private static void Texts(params string[] termsAndTexts)
+        {
+            var source = new GameObject("I2Languages").AddComponent<I2.Loc.LanguageSource>();
+            source.mLanguages.Add(new I2.Loc.LanguageData { Name = "English", Code = "en" });
+            for (int i = 0; i < termsAndTexts.Length; i += 2)
+            {
+                source.mTerms.Add(new I2.Loc.TermData { Term = termsAndTexts[i], Languages = new[] { termsAndTexts[i + 1] } });
+            }
         }
 
         /// <summary>
