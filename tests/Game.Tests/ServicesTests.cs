@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -86,6 +88,65 @@ namespace Game.Tests
             var notification = UTNotifications.Manager.Instance.Scheduled[4];
             Assert.Equal("Your lives are full again!", notification.Text);
             Assert.InRange((notification.FireTime - DateTime.Now).TotalSeconds, ApiManager.NextLifeInSeconds - 5, ApiManager.NextLifeInSeconds);
+        }
+
+        /// <summary>
+        /// Settings: the player switches music and sound off in the settings dialog; the map's
+        /// music stops and stays off, a button's sound plays muted, and the dialog shows both off
+        /// when opened again.
+        /// </summary>
+        [Fact]
+        public void MusicAndSoundSwitchedOffInSettingsStayOff()
+        {
+            EventsTests.SignIn(new UserData { current_level = 12 });
+            var audioObject = new GameObject("AudioAssistant");
+            audioObject.SetActive(false);
+            var audio = audioObject.AddComponent<AudioAssistant>();
+            var bank = new AudioAssistant.SoundBank();
+            bank.MusicTracks.Add(new AudioAssistant.Track { ClipName = "Menu", Clips = { AudioClip.Create("Menu", 441000, 2, 44100, false) } });
+            bank.Sounds.Add(new AudioAssistant.Track { ClipName = "Button", Clips = { AudioClip.Create("Button", 22050, 2, 44100, false) } });
+            audio.SoundBanks.Add(bank);
+            audioObject.SetActive(true);
+            var music = audioObject.GetComponentsInChildren<AudioSource>().Single();
+            Player.RunFrames(1);
+            audio.PlayMusic("Menu");
+            Assert.True(music.isPlaying);
+
+            var dialogObject = new GameObject("SettingsDialog");
+            dialogObject.SetActive(false);
+            var dialog = dialogObject.AddComponent<SettingsDialog>();
+            dialog.musicToggle = SettingsToggle(dialog.OnMusicToggleChanged);
+            dialog.soundToggle = SettingsToggle(dialog.OnSoundToggleChanged);
+            dialog.notificationsToggle = SettingsToggle(dialog.OnNotificationToggleChanged);
+            dialog.userIDtext = new GameObject("UserId").AddComponent<TextMeshProUGUI>();
+            dialog.appVersionText = new GameObject("Version").AddComponent<TextMeshProUGUI>();
+            dialogObject.SetActive(true);
+            Assert.True(dialog.musicToggle.isOn);
+            Assert.True(dialog.soundToggle.isOn);
+
+            dialog.musicToggle.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
+            dialog.soundToggle.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
+            Player.RunFrames(1);
+            Assert.False(music.isPlaying);
+            AudioAssistant.Shot("Button");
+            Assert.True(audioObject.GetComponentsInChildren<AudioSource>().Single(source => source.name == "Button").mute);
+
+            dialogObject.SetActive(false);
+            audio.PlayMusic("Menu");
+            Player.RunFrames(1);
+            Assert.False(music.isPlaying);
+            dialogObject.SetActive(true);
+            Assert.False(dialog.musicToggle.isOn);
+            Assert.False(dialog.soundToggle.isOn);
+            Assert.True(dialog.notificationsToggle.isOn);
+        }
+
+        private static Toggle SettingsToggle(UnityEngine.Events.UnityAction<bool> changed)
+        {
+            var toggle = new GameObject("Toggle").AddComponent<Toggle>();
+            toggle.gameObject.AddComponent<Animator>();
+            toggle.onValueChanged.AddListener(changed);
+            return toggle;
         }
 
         /// <summary>
