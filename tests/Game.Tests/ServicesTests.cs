@@ -75,7 +75,7 @@ namespace Game.Tests
         {
             var player = new UserData { current_level = 12, lives = ApiManager.MaxLives, next_life_at = -1 };
             EventsTests.SignIn(player);
-            Texts("LN_LIFE_REFILLED", "Your lives are full again!");
+            Texts(new[] { "English" }, "LN_LIFE_REFILLED", "Your lives are full again!");
             new GameObject("SEM").AddComponent<SEM>();
             new GameObject("AdService").AddComponent<SharedCore.AdService>();
             new GameObject("SessionsDaysPlanningTracking").AddComponent<SessionsDaysPlanningTracking>();
@@ -150,15 +150,55 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The game's texts, in English, as the region metadata's language source holds them.
+        /// Language: the player switches to French; the map's top bar shows its lives and a
+        /// localized button its label in French.
         /// </summary>
-        private static void Texts(params string[] termsAndTexts)
+        [Fact]
+        public void SwitchingTheLanguageRetranslatesTheMapTexts()
+        {
+            EventsTests.SignIn(new UserData { current_level = 12, lives = ApiManager.MaxLives, next_life_at = -1 });
+            Texts(new[] { "English", "French" }, "COMMON_FULL", "Full", "Plein", "MAP_PLAY", "Play", "Jouer");
+            I2.Loc.LocalizationManager.CurrentLanguage = "English";
+            var topBar = new GameObject("LifeAndGold");
+            topBar.SetActive(false);
+            var lives = topBar.AddComponent<MapLifeAndGoldUI>();
+            lives.LifeCounter = Counter(ItemCounter.ItemType.LifeTimerWithText).gameObject;
+            lives.LifeCounter.transform.SetParent(topBar.transform, false);
+            lives.LifeUnlimitedSign = new GameObject("Unlimited");
+            topBar.SetActive(true);
+            var play = new GameObject("PlayLabel");
+            play.AddComponent<TextMeshProUGUI>();
+            play.AddComponent<I2.Loc.Localize>().Term = "MAP_PLAY";
+            var timer = lives.LifeCounter.GetComponent<TMP_Text>();
+            Assert.Equal("Full", timer.text);
+            Assert.Equal("Play", play.GetComponent<TMP_Text>().text);
+
+            try
+            {
+                CkLocalizationManager.ChangeLanguage("French");
+                Assert.Equal("Plein", timer.text);
+                Assert.Equal("Jouer", play.GetComponent<TMP_Text>().text);
+            }
+            finally
+            {
+                CkLocalizationManager.ChangeLanguage("English");
+            }
+        }
+
+        /// <summary>
+        /// The game's texts, as the region metadata's language source holds them: each term
+        /// followed by its text in each language.
+        /// </summary>
+        private static void Texts(string[] languages, params string[] termsAndTexts)
         {
             var source = new GameObject("I2Languages").AddComponent<I2.Loc.LanguageSource>();
-            source.mLanguages.Add(new I2.Loc.LanguageData { Name = "English", Code = "en" });
-            for (int i = 0; i < termsAndTexts.Length; i += 2)
+            foreach (var language in languages)
             {
-                source.mTerms.Add(new I2.Loc.TermData { Term = termsAndTexts[i], Languages = new[] { termsAndTexts[i + 1] } });
+                source.mLanguages.Add(new I2.Loc.LanguageData { Name = language, Code = language.Substring(0, 2).ToLowerInvariant() });
+            }
+            for (int i = 0; i < termsAndTexts.Length; i += 1 + languages.Length)
+            {
+                source.mTerms.Add(new I2.Loc.TermData { Term = termsAndTexts[i], Languages = termsAndTexts.Skip(i + 1).Take(languages.Length).ToArray() });
             }
         }
 
