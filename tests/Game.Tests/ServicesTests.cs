@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -183,6 +184,45 @@ namespace Game.Tests
             {
                 CkLocalizationManager.ChangeLanguage("English");
             }
+        }
+
+        /// <summary>
+        /// Rewarded video: after a cherry is picked the Cherry Tree offers a video for one more;
+        /// with no video loaded (the ad services have none) the offer does not show and nothing
+        /// more is granted.
+        /// </summary>
+        [Fact]
+        public void WithNoVideoLoadedTheCherryTreeOffersNoVideo()
+        {
+            EventsTests.SignIn(new UserData { current_level = 30, cherry_balance = 4, is_cherry_shop_module_tutorial_displayed = true, is_cherry_map_tutorial_displayed = true });
+            new GameObject("ControlAssistant").AddComponent<ControlAssistant>();
+            var canvas = new GameObject("UI") { tag = "UI" };
+            var panelObject = new GameObject("RewardedVideoWatchDialog");
+            panelObject.transform.SetParent(canvas.transform, false);
+            panelObject.SetActive(false);
+            var panel = panelObject.AddComponent<DialogPanel>();
+            panel.show = panel.hide = string.Empty;
+            panel.specialAnimationList = new List<SpecialDialogClipPair>();
+            var uiObject = new GameObject("UIAssistant");
+            uiObject.SetActive(false);
+            uiObject.AddComponent<UIAssistant>().Dialogs.Add(new Dialog { Name = panelObject.name, Panels = { panelObject.name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT });
+            uiObject.SetActive(true);
+            var loader = new GameObject("ManualDialogLoader");
+            loader.SetActive(false);
+            loader.AddComponent<ManualDialogLoader>().Panels = new List<DialogPanel> { panel };
+            loader.SetActive(true);
+            var ads = new GameObject("AdService").AddComponent<SharedCore.AdService>();
+            EventsTests.AddContent();
+            var tree = new GameObject("CherryTree").AddComponent<CherryTree>();
+            Assert.True(Player.RunUntil(() => CherryTree.instance == tree, 10));
+            Player.RunFrames(2);
+            Assert.True(ads.IsFeatureEnabled());
+
+            // As the Cherry Tree dialog does once a pick has flown to the counter.
+            tree.OnHarvestedShowAdvDialog();
+            Player.RunFrames(30);
+            Assert.False(panelObject.activeSelf);
+            Assert.Equal(4, ApiManager.Instance.CherryBalance);
         }
 
         /// <summary>
