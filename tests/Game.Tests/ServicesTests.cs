@@ -196,21 +196,7 @@ namespace Game.Tests
         {
             EventsTests.SignIn(new UserData { current_level = 30, cherry_balance = 4, is_cherry_shop_module_tutorial_displayed = true, is_cherry_map_tutorial_displayed = true });
             new GameObject("ControlAssistant").AddComponent<ControlAssistant>();
-            var canvas = new GameObject("UI") { tag = "UI" };
-            var panelObject = new GameObject("RewardedVideoWatchDialog");
-            panelObject.transform.SetParent(canvas.transform, false);
-            panelObject.SetActive(false);
-            var panel = panelObject.AddComponent<DialogPanel>();
-            panel.show = panel.hide = string.Empty;
-            panel.specialAnimationList = new List<SpecialDialogClipPair>();
-            var uiObject = new GameObject("UIAssistant");
-            uiObject.SetActive(false);
-            uiObject.AddComponent<UIAssistant>().Dialogs.Add(new Dialog { Name = panelObject.name, Panels = { panelObject.name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT });
-            uiObject.SetActive(true);
-            var loader = new GameObject("ManualDialogLoader");
-            loader.SetActive(false);
-            loader.AddComponent<ManualDialogLoader>().Panels = new List<DialogPanel> { panel };
-            loader.SetActive(true);
+            var panelObject = SceneDialogs("RewardedVideoWatchDialog")[0];
             var ads = new GameObject("AdService").AddComponent<SharedCore.AdService>();
             EventsTests.AddContent();
             var tree = new GameObject("CherryTree").AddComponent<CherryTree>();
@@ -223,6 +209,82 @@ namespace Game.Tests
             Player.RunFrames(30);
             Assert.False(panelObject.activeSelf);
             Assert.Equal(4, ApiManager.Instance.CherryBalance);
+        }
+
+        /// <summary>
+        /// Facebook: on the Social tab a player not signed in to Facebook sees the connect view
+        /// and no Send Lives button; connecting fails (the SDK never signs in) with the Facebook
+        /// error, and the player stays signed out with no friends.
+        /// </summary>
+        [Fact]
+        public void ConnectingToFacebookFromTheSocialTabFailsAndLeavesNoFriends()
+        {
+            EventsTests.SignIn(new UserData { current_level = 12 });
+            Texts(new[] { "English" }, "COMMON_OOPS", "Oops!", "ASK_FRIENDS_TIMEOUT_ERROR_TEXT", "Facebook could not be reached.");
+            new GameObject("AnalyticsAssistant").AddComponent<AnalyticsAssistant>();
+            var facebook = new GameObject("FacebookAssistant").AddComponent<FacebookAssistant>();
+            new GameObject("FBBridge").AddComponent<FBBridge>();
+            facebook.DoInit(null);
+            var standardDialog = SceneDialogs("StandardDialog")[0];
+            var message = standardDialog.AddComponent<StandardDialog>();
+            message.titleText = new GameObject("Title").AddComponent<TextMeshProUGUI>();
+            message.messageText = new GameObject("Message").AddComponent<TextMeshProUGUI>();
+            message.buttonText = new GameObject("ButtonText").AddComponent<TextMeshProUGUI>();
+            message.closeButton = new GameObject("Close").AddComponent<Button>();
+
+            var socialObject = new GameObject("SocialScreenDialog");
+            socialObject.SetActive(false);
+            var social = socialObject.AddComponent<SocialScreenDialog>();
+            social.MessagesCounter = new GameObject("Counter").AddComponent<TextMeshProUGUI>();
+            social.NoMessagesNoFBRoot = new GameObject("ConnectView");
+            social.MessagesOrConnectedRoot = new GameObject("Messages");
+            social.NoMessagesConnectedFB = new GameObject("NoMessages");
+            social.AcceptAllButton = new GameObject("AcceptAll");
+            social.SendLivesButton = new GameObject("SendLives");
+            var connect = new GameObject("ConnectButton").AddComponent<DialogButton>();
+            connect.transform.SetParent(social.NoMessagesNoFBRoot.transform, false);
+            socialObject.SetActive(true);
+            Assert.True(social.NoMessagesNoFBRoot.activeSelf);
+            Assert.False(social.MessagesOrConnectedRoot.activeSelf);
+            Assert.False(social.SendLivesButton.activeSelf);
+
+            connect.FBSignInNoDialog(0);
+            Assert.True(Player.RunUntil(() => standardDialog.activeSelf, 30), "No error was shown");
+            Assert.Equal("Oops!", message.titleText.text);
+            Assert.Equal("Facebook could not be reached.", message.messageText.text);
+            Assert.False(facebook.IsInitializedAndLoggedIn());
+            Assert.Empty(facebook.GetAllFriends());
+            Assert.True(social.NoMessagesNoFBRoot.activeSelf);
+        }
+
+        /// <summary>
+        /// UIAssistant with dialogs that are hidden scene objects under the UI canvas, handed to it
+        /// by the scene's ManualDialogLoader; returns the dialogs' objects.
+        /// </summary>
+        private static GameObject[] SceneDialogs(params string[] names)
+        {
+            var canvas = new GameObject("UI") { tag = "UI" };
+            var panels = new List<DialogPanel>();
+            var uiObject = new GameObject("UIAssistant");
+            uiObject.SetActive(false);
+            var ui = uiObject.AddComponent<UIAssistant>();
+            foreach (var name in names)
+            {
+                var panelObject = new GameObject(name);
+                panelObject.transform.SetParent(canvas.transform, false);
+                panelObject.SetActive(false);
+                var panel = panelObject.AddComponent<DialogPanel>();
+                panel.show = panel.hide = string.Empty;
+                panel.specialAnimationList = new List<SpecialDialogClipPair>();
+                panels.Add(panel);
+                ui.Dialogs.Add(new Dialog { Name = name, Panels = { name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT });
+            }
+            uiObject.SetActive(true);
+            var loader = new GameObject("ManualDialogLoader");
+            loader.SetActive(false);
+            loader.AddComponent<ManualDialogLoader>().Panels = panels;
+            loader.SetActive(true);
+            return panels.Select(panel => panel.gameObject).ToArray();
         }
 
         /// <summary>
