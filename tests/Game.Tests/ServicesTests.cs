@@ -68,6 +68,30 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Lives refill over time: a player who left with 1 life, the next due 2000 s ago, comes
+        /// back to the map; the top bar counts a life per 1800 s away and waits for the next.
+        /// </summary>
+        [Fact]
+        public void LivesRefillForTheTimeAwayWhenTheMapShowsThem()
+        {
+            var now = Utility.TimeUnixCurrent();
+            var player = new UserData { current_level = 12, lives = 1, next_life_at = now - 2000 };
+            EventsTests.SignIn(player);
+            var topBar = new GameObject("LifeAndGold");
+            topBar.SetActive(false);
+            var lifeUi = topBar.AddComponent<MapLifeAndGoldUI>();
+            var lives = Counter(ItemCounter.ItemType.Life);
+            lifeUi.LifeCounter = lives.gameObject;
+            lifeUi.LifeUnlimitedSign = new GameObject("Unlimited");
+            topBar.SetActive(true);
+
+            Assert.Equal("3", lives.text);
+            Assert.False(lifeUi.LifeUnlimitedSign.activeSelf);
+            Assert.InRange(player.next_life_at, now + 1600, now + 1602);
+            Assert.InRange(ApiManager.Instance.GetSecondsForTimer(), 1598, 1600);
+        }
+
+        /// <summary>
         /// Notifications: once the game's modules start, a player at full lives who loses one on
         /// starting a level is told, by a local notification, when the lives are full again.
         /// </summary>
