@@ -11,8 +11,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The player's services around the game (lives, analytics, notifications, settings,
-    /// language, ads, Facebook), each through the game's own classes in the stand-in's frame loop.
+    /// The player's services around the game (lives, notifications, settings, language, ads,
+    /// Facebook), each through the game's own classes in the stand-in's frame loop.
     /// </summary>
     [Collection("Unity stand-in")]
     public class ServicesTests : IDisposable
