@@ -531,7 +531,7 @@ public class Config : MonoSingleton<Config> {
             yield return null;
         }
 
-        while (TGApi.IsInit)
+        while (!TGApi.IsInit)
         {
             yield return null;
         }
