@@ -485,12 +485,15 @@ namespace UnityEngine.StandIn
         /// <summary>Registers an asset for Resources.Load. A GameObject becomes a prefab (out of every scene, no lifecycle calls): create it, call SetActive(false) before adding its components, register it, then SetActive(true) if the prefab is active.</summary>
         public static void RegisterResource(string path, Object asset)
         {
-            if (asset is GameObject go)
-            {
-                if (go.activeInHierarchy) World.ActivationChanged(go, false);
-                go.isAsset = true;
-            }
+            if (asset is GameObject go) RegisterPrefab(go);
             resources[path] = asset;
+        }
+
+        /// <summary>Makes a GameObject a prefab that an asset bundle or another asset holds (out of every scene, no lifecycle calls), in the same order as for RegisterResource.</summary>
+        public static void RegisterPrefab(GameObject go)
+        {
+            if (go.activeInHierarchy) World.ActivationChanged(go, false);
+            go.isAsset = true;
         }
     }
 }
