@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using static Host.GameStart;
 
@@ -5,14 +6,78 @@ namespace Host
 {
     /// <summary>
     /// What the "Game" scene holds for the map: the region manager with the references the scene
-    /// hands it, the map's config, its dialogs and bars (art is a blank placeholder).
+    /// hands it, the map's config, its dialogs and bars, and the bundles they load: region 1
+    /// baked into the build (baked_core), the region's banner and level button, the MapUI panel
+    /// (art is a blank placeholder).
     /// </summary>
     internal static class MapScene
     {
+        static readonly AssetByGuidBundleReference mapUI = Ref("ui_map", "MapUI", typeof(GameObject));
+        static readonly AssetByGuidBundleReference regionUI = Ref("ui_map_region_banner", "RegionTopBanner", typeof(GameObject));
+        static readonly AssetByGuidBundleReference levelButton = Ref("ui_map_level_button", "RegionLevelButton", typeof(GameObject));
+
+        /// <summary>
+        /// The regions' metadata (in its bundle, made by GameStart): the localization source of
+        /// the regions' texts (a blank prefab) and region 1's metadata.
+        /// </summary>
+        internal static void Metadata(RegionsMetadata metadata)
+        {
+            var source = Blank<I2.Loc.LanguageSource>("RegionsLocalization");
+            Publish(source);
+            metadata.LocalizationSourcePrefab = source;
+            Set(metadata, "_regions", new System.Collections.Generic.List<RegionsMetadata.Metadata> { new RegionsMetadata.Metadata { RegionId = 1, TitleLocalizationKey = "region_1" } });
+        }
+
         /// <summary>The prefabs and dialogs the map needs, registered before the scenes load.</summary>
         internal static void CreateAssets()
         {
-            Dialogs.AddRange(new[] { "MainMenuBottomBar", "MainMenuTopBar", "MapUI" });
+            Dialogs.AddRange(new[] { "MainMenuBottomBar", "MainMenuTopBar" });
+            Set(mainMap, "_mapUI_AssetBundleRerefence", mapUI);
+
+            // Region 1, baked: its display data with the region prefab (a world-space canvas with
+            // its node system and a node) and the gameplay background.
+            var region = Blank<RegionNodeSystem>("region_1");
+            region.gameObject.AddComponent<Canvas>();
+            var node = new GameObject("node_1");
+            node.SetActive(false);
+            var regionNode = node.AddComponent<RegionNode>();
+            Set(regionNode, "_id", 1);
+            Set(regionNode, "_centralNodePivot", Child<Transform>(regionNode, "Center"));
+            Set(regionNode, "_topIconPivot", Child<Transform>(regionNode, "TopIcon"));
+            node.transform.SetParent(region.transform, false);
+            node.SetActive(true);
+            Publish(region);
+            var display = ScriptableObject.CreateInstance<RegionDisplayData>();
+            display.RegionPrefab = region.gameObject;
+            display.GameplayBackground = new TextAsset(new byte[0]);
+            Bundle("baked_core", "assets/regions/region1_data.asset", display);
+
+            // The region's banner and level button, and the MapUI panel they are spawned in.
+            var banner = Blank<RegionTopBanner>("RegionTopBanner");
+            banner._regionName = Child<TMPro.TextMeshProUGUI>(banner, "Name");
+            banner._regionLevelsRange = Child<TMPro.TextMeshProUGUI>(banner, "Range");
+            banner._progressScrollBar = Child<AnimatedProgressBar>(banner, "Progress");
+            Set(banner._progressScrollBar, "_scrollbar", banner._progressScrollBar.gameObject.AddComponent<UnityEngine.UI.Scrollbar>());
+            Set(banner, "_animation", banner.gameObject.AddComponent<Animation>());
+            Bundle(regionUI.AssetBundleName, "assets/ui/map/RegionTopBanner.prefab", Publish(banner));
+
+            var button = Blank<RegionLevelButtonUI>("RegionLevelButton");
+            Set(button, "_levelButton", Child<UnityEngine.UI.Button>(button, "Level"));
+            Set(button, "_regionCompletedButton", Child<UnityEngine.UI.Button>(button, "Completed"));
+            Set(button, "_completeView", Child<Transform>(button, "CompleteView").gameObject);
+            Set(button, "_regularView", Child<Transform>(button, "RegularView").gameObject);
+            Set(button, "_noLevelsView", Child<Transform>(button, "NoLevelsView").gameObject);
+            Set(button, "_levelLabel", Child<TMPro.TextMeshProUGUI>(button, "LevelLabel"));
+            button.AnimationParent = button.transform;
+            button.RegionFXSourceRoot = button.transform;
+            button.m_Animation = button.gameObject.AddComponent<Animation>();
+            Bundle(levelButton.AssetBundleName, "assets/ui/map/RegionLevelButton.prefab", Publish(button));
+
+            var map = Blank<MapUI>("MapUI");
+            map.gameObject.AddComponent<DialogPanel>();
+            Set(map, "_regionUiContainer", Child<Transform>(map, "RegionUI").gameObject);
+            map.syncIcon = Child<Animator>(map, "SyncIcon").gameObject;
+            Bundle(mapUI.AssetBundleName, "assets/ui/map/MapUI.prefab", Publish(map, false));
         }
 
         /// <summary>The map's objects in the Game scene.</summary>
@@ -23,7 +88,42 @@ namespace Host
             Set(regions, "_defaultCamera", new GameObject("MapCamera").AddComponent<Camera>());
             Set(regions, "_defaultUltraWideCamera", new GameObject("MapCameraUltraWide").AddComponent<Camera>());
             Set(regions, "_metadataBundleRef", new AssetByGuidBundleReference { AssetBundleName = "regions_metadata", AssetName = "regions_metadata", AssetType = typeof(RegionsMetadata) });
+            Set(regions, "_defaultRegionUiBundleRef", regionUI);
+            Set(regions, "_defaultRegionLevelButtonBundleRef", levelButton);
+            Set(regions, "_flowPriorityData", ScriptableObject.CreateInstance<MapFlowPriorityData>());
             Add<MapConfig>("MapConfig");
+
+            // The MapUI dialog's panel comes from its bundle (MainMapState loads it).
+            Object.FindObjectOfType<UIAssistant>().Dialogs.Add(new Dialog { Name = "MapUI", Panels = { "MapUI" }, BundledAssetReference = mapUI, LoadingType = UIAssistant.LoadingType.MANUAL_ASSETBUNDLE });
+        }
+
+        static AssetByGuidBundleReference Ref(string bundle, string name, System.Type type)
+        {
+            return new AssetByGuidBundleReference { AssetBundleName = bundle, AssetName = name, AssetType = type };
+        }
+
+        /// <summary>A prefab (not in Resources) with the component, inactive until Publish.</summary>
+        static T Blank<T>(string name) where T : Component
+        {
+            var prefab = new GameObject(name);
+            prefab.SetActive(false);
+            return prefab.AddComponent<T>();
+        }
+
+        /// <summary>The prefab made by Blank, made a prefab (out of every scene), active or not.</summary>
+        static GameObject Publish(Component prefab, bool active = true)
+        {
+            UnityEngine.StandIn.Player.RegisterPrefab(prefab.gameObject);
+            prefab.gameObject.SetActive(active);
+            return prefab.gameObject;
+        }
+
+        /// <summary>A child object of the prefab with the component.</summary>
+        static T Child<T>(Component parent, string name) where T : Component
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child.GetComponent<T>() ?? child.AddComponent<T>();
         }
     }
 }
