@@ -16,7 +16,8 @@ namespace GameServerStandIn
     /// application's folder:
     /// - "cfg2/": the config bundle: "manifest.json" (also zipped, "manifest.json.zip"), "config.json" (data/config.json, with every
     ///   data/levels/region_R/level_N.plist added as the binary levels.core_path.region_R.level_N)
-    ///   and the levels, each zipped as "levels/region_R/level_N.zip";
+    ///   and the levels, each zipped as "levels/region_R/level_N.zip", and the files that the
+    ///   config's own binaries name by their Location;
     /// - "&lt;kind&gt;/&lt;kind&gt;.json" (flows, experiments, events): that list file of the data folder,
     ///   or an empty list;
     /// - "&lt;folder&gt;/manifest.json": a manifest of the files of that data folder, which are served
@@ -75,8 +76,22 @@ namespace GameServerStandIn
             var version = (long)root["$version"];
             root["$updated"] = File.Exists(configFile) ? File.GetLastWriteTimeUtc(configFile) : DateTime.UtcNow;
 
-            var levels = Path.Combine(folder, "levels");
+            // A binary of data/config.json names its file of the data folder by its Location; the
+            // rest of its value is filled in as for the levels.
             var fileId = 0L;
+            foreach (var node in root.Descendants().OfType<JObject>().Where(node => (string)node["Type"] == "binary").ToList())
+            {
+                var value = (JObject)node["Value"];
+                var location = (string)value["Location"];
+                config[location] = File.ReadAllBytes(Path.Combine(folder, location));
+                value["FileID"] = ++fileId;
+                value["Name"] = ((JProperty)node.Parent).Name;
+                value["Version"] = version;
+                value["SHA256"] = Sha256(config[location]);
+                value["DelayedDownload"] = false;
+            }
+
+            var levels = Path.Combine(folder, "levels");
             foreach (var region in Directory.Exists(levels) ? Directory.GetDirectories(levels, "region_*").OrderBy(name => name) : Enumerable.Empty<string>())
             {
                 var regionName = Path.GetFileName(region);
