@@ -25,7 +25,7 @@ namespace Host
             var source = Blank<I2.Loc.LanguageSource>("RegionsLocalization");
             Publish(source);
             metadata.LocalizationSourcePrefab = source;
-            Set(metadata, "_regions", new System.Collections.Generic.List<RegionsMetadata.Metadata> { new RegionsMetadata.Metadata { RegionId = 1, TitleLocalizationKey = "region_1" } });
+            Set(metadata, "_regions", new System.Collections.Generic.List<RegionsMetadata.Metadata> { new RegionsMetadata.Metadata { RegionId = 1, TitleLocalizationKey = "region_1_title" } });
         }
 
         /// <summary>The prefabs and dialogs the map needs, registered before the scenes load.</summary>
