@@ -93,8 +93,15 @@ namespace Host
             Set(regions, "_flowPriorityData", ScriptableObject.CreateInstance<MapFlowPriorityData>());
             Add<MapConfig>("MapConfig");
 
-            // The MapUI dialog's panel comes from its bundle (MainMapState loads it).
-            Object.FindObjectOfType<UIAssistant>().Dialogs.Add(new Dialog { Name = "MapUI", Panels = { "MapUI" }, BundledAssetReference = mapUI, LoadingType = UIAssistant.LoadingType.MANUAL_ASSETBUNDLE });
+            // The MapUI dialog's panel comes from its bundle (MainMapState loads it). The map and
+            // its two bars are shown together: none of them hides the others.
+            var ui = Object.FindObjectOfType<UIAssistant>();
+            ui.Dialogs.Add(new Dialog { Name = "MapUI", Panels = { "MapUI" }, BundledAssetReference = mapUI, LoadingType = UIAssistant.LoadingType.MANUAL_ASSETBUNDLE });
+            var map = new[] { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" };
+            foreach (var dialog in ui.Dialogs.Where(dialog => map.Contains(dialog.Name)))
+            {
+                dialog.IgnorePanels.AddRange(map.Where(name => name != dialog.Name));
+            }
         }
 
         static AssetByGuidBundleReference Ref(string bundle, string name, System.Type type)
