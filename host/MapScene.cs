@@ -33,6 +33,9 @@ namespace Host
         {
             Dialogs.AddRange(new[] { "MainMenuBottomBar", "MainMenuTopBar" });
             Set(mainMap, "_mapUI_AssetBundleRerefence", mapUI);
+            mainMap.SaleSurfacingPointSignal = Signal("MapSaleSurfacingPoint");
+            mainMap.SurfacingPointPauseSignal = Signal("SurfacingPointPause");
+            mainMap.SurfacingPointResumeSignal = Signal("SurfacingPointResume");
 
             // Region 1, baked: its display data with the region prefab (a world-space canvas with
             // its node system and a node) and the gameplay background.
@@ -102,6 +105,14 @@ namespace Host
             {
                 dialog.IgnorePanels.AddRange(map.Where(name => name != dialog.Name));
             }
+        }
+
+        /// <summary>A signal asset (the map state's surfacing point and its pause and resume requests).</summary>
+        static SharedCore.ScriptableObjectSignal Signal(string name)
+        {
+            var signal = ScriptableObject.CreateInstance<SharedCore.ScriptableObjectSignal>();
+            signal.name = name;
+            return signal;
         }
 
         static AssetByGuidBundleReference Ref(string bundle, string name, System.Type type)
