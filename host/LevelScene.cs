@@ -1,4 +1,9 @@
+using System;
+using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
 using static Host.GameStart;
 
 namespace Host
@@ -9,24 +14,92 @@ namespace Host
     /// </summary>
     internal static class LevelScene
     {
+        static GameObject border;
+
         /// <summary>The prefabs and dialogs a level needs, registered before the scenes load.</summary>
         internal static void CreateAssets()
         {
-            Dialogs.Add("Field");
+            // The board's prefabs, which ContentAssistant loads from Resources by category.
+            Prefab<Slot>("Board/SlotEmpty").gameObject.AddComponent<SlotGravity>();
+            for (int id = 0; id < Chip.chipTypes.Length; id++)
+            {
+                var chip = Prefab<Chip>("Board/SimpleChip" + Chip.chipTypes[id]);
+                chip.id = id;
+                chip.gameObject.AddComponent<SimpleChip>();
+                new GameObject("piece").transform.SetParent(chip.transform, false);
+            }
+            border = Prefab<SpriteRenderer>("Board/Border").gameObject;
+            Prefab<SpriteRenderer>("Effects/ShuffleSmokeBurst");
+            Dialogs.Add("ShuffleBanner");
+
+            // The field dialog holds the field's area and the level's targets.
+            var field = Prefab<DialogPanel>("LazyLoadUI/FieldLazyPrefab", false);
+            field.gameObject.AddComponent<RectTransform>();
+            var fieldArea = new GameObject("FieldArea", typeof(RectTransform));
+            fieldArea.transform.SetParent(field.transform, false);
+            fieldArea.AddComponent<FieldArea>();
+            var targets = new GameObject("TargetArea");
+            targets.SetActive(false);
+            targets.transform.SetParent(field.transform, false);
+            var area = targets.AddComponent<TargetAreaInGame>();
+            area.targetHolders = Enumerable.Range(0, 4).Select(i => new GameObject("Target" + i, typeof(Image), typeof(Animator))).ToList();
+            area.targetHolders.ForEach(holder => holder.transform.SetParent(targets.transform, false));
+            area.targetImages = area.targetHolders.Select(holder => holder.GetComponent<Image>()).ToList();
+            area.targetTexts = area.targetHolders.Select(holder => Text(holder, "Count")).ToList();
+            area.targetCompletedTexts = area.targetHolders.Select(holder => Text(holder, "Done")).ToList();
+            targets.SetActive(true);
+        }
+
+        static TextMeshProUGUI Text(GameObject parent, string name)
+        {
+            var text = new GameObject(name).AddComponent<TextMeshProUGUI>();
+            text.transform.SetParent(parent.transform, false);
+            return text;
         }
 
         /// <summary>The level's objects in the Game scene.</summary>
         internal static void Create()
         {
+            var ui = UnityEngine.Object.FindObjectOfType<UIAssistant>();
+            ui.Dialogs.Add(new Dialog { Name = "Field", Panels = { "Field" } });
+            var content = UnityEngine.Object.FindObjectOfType<ContentAssistant>();
+            content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Board/SlotEmpty", "Board"));
+            content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Effects/ShuffleSmokeBurst", "Effects"));
+            foreach (var type in Chip.chipTypes)
+            {
+                content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Board/SimpleChip" + type, "Board"));
+            }
+
             var session = Add<SessionAssistant>("SessionAssistant");
             session.LevelGameplayState = levelGameplay;
             session.MainMapState = mainMap;
-            Add<FieldAssistant>("FieldAssistant");
+            session.chipInfos.Add(new SessionAssistant.ChipInfo { name = LevelLayoutParser.SimpleChip, contentName = LevelLayoutParser.SimpleChip });
+            // The level plays itself (the inspector's autoplay).
+            session.isAutoplay = true;
+            var field = Add<FieldAssistant>("FieldAssistant");
+            field.GameBoardResourceCategories = new[] { "Board" };
+            foreach (var art in typeof(FieldAssistant).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+            {
+                art.SetValue(field, border);
+            }
             Add<Level>("Level");
-            Add<GameCamera>("GameCamera");
-            var fieldLoad = Add<DynamicFieldLoadHelper>("FieldCanvas");
-            fieldLoad.ourCanvas = fieldLoad.gameObject.AddComponent<Canvas>();
-            fieldLoad.fieldBackgroundImage = fieldLoad.gameObject.AddComponent<UnityEngine.UI.Image>();
+            Add<ProjectParameters>("ProjectParameters");
+            Add<ChallengeEventAssistant>("ChallengeEventAssistant");
+            Add<Camera>("GameCamera").gameObject.AddComponent<GameCamera>();
+            Add<TargetAreaIcons>("TargetAreaIcons").icons = Enum.GetValues(typeof(CollectionType)).Cast<CollectionType>().Select(type => new TargetAreaIconData { type = type }).ToList();
+
+            // The field's canvas: its background and the match meter.
+            var canvas = new GameObject("UIField");
+            canvas.SetActive(false);
+            var fieldLoad = canvas.AddComponent<DynamicFieldLoadHelper>();
+            fieldLoad.ourCanvas = canvas.AddComponent<Canvas>();
+            fieldLoad.fieldBackgroundImage = new GameObject("Background", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            fieldLoad.fieldBackgroundImage.transform.SetParent(canvas.transform, false);
+            var meter = canvas.AddComponent<MatchMeter>();
+            meter.slider = canvas.AddComponent<Slider>();
+            meter.StarHoverParent = meter.StarBurst = new GameObject("Star", typeof(RectTransform)).GetComponent<RectTransform>();
+            meter.StarBurst.SetParent(canvas.transform, false);
+            canvas.SetActive(true);
         }
     }
 }
