@@ -26,6 +26,9 @@ namespace Host
                 var chip = Prefab<Chip>("Board/SimpleChip" + Chip.chipTypes[id]);
                 chip.id = id;
                 chip.gameObject.AddComponent<SimpleChip>();
+                // A piece counts for its colour's target (Green is the bean, then Orange the
+                // butterfly, White the cloud, Blue the crystal, ... as CollectionType lists them).
+                if (id < (int)CollectionType.Bubble) chip.gameObject.AddComponent<CollectableChip>().type = (CollectionType)id;
                 new GameObject("piece").transform.SetParent(chip.transform, false);
             }
             border = Prefab<SpriteRenderer>("Board/Border").gameObject;
