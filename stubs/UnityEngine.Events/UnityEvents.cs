@@ -13,6 +13,25 @@ namespace UnityEngine.Events
         [NonSerialized]
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
+        // The persistent calls set in the editor (an object and its method without arguments):
+        // serialized, so a copy of a prefab calls the copy of its object, and called first.
+        [Serializable]
+        internal class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+        }
+
+        internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+        protected void InvokePersistent()
+        {
+            foreach (var call in persistentCalls.ToArray())
+            {
+                if (call.target) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
+            }
+        }
+
         protected void Add(Delegate call)
         {
             if (call != null)
@@ -50,6 +69,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (var call in Snapshot())
             {
                 ((UnityAction)call)();
@@ -69,6 +89,18 @@ namespace UnityEngine.Events
             {
                 ((UnityAction<T0>)call)(arg0);
             }
+        }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    /// <summary>The editor's way to set an event's persistent call (what a scene or prefab holds).</summary>
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
+        {
+            unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
         }
     }
 }
