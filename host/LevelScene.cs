@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using static Host.GameStart;
@@ -14,7 +16,7 @@ namespace Host
     /// </summary>
     internal static class LevelScene
     {
-        static GameObject border;
+        static GameObject border, matchCount;
 
         /// <summary>The prefabs and dialogs a level needs, registered before the scenes load.</summary>
         internal static void CreateAssets()
@@ -33,7 +35,10 @@ namespace Host
             }
             border = Prefab<SpriteRenderer>("Board/Border").gameObject;
             Prefab<SpriteRenderer>("Effects/ShuffleSmokeBurst");
+            matchCount = Prefab<Transform>("Effects/MatchCountAnim").gameObject;
+            new GameObject("Text", typeof(TextMeshPro)).transform.SetParent(matchCount.transform, false);
             Dialogs.Add("ShuffleBanner");
+            Bundle("ui_gameplay", "assets/ui/gamesuccessbanner.prefab", Prefab<RectTransform>("GameSuccessBanner").gameObject);
 
             // The field dialog holds the field's area and the level's targets.
             var field = Prefab<DialogPanel>("LazyLoadUI/FieldLazyPrefab", false);
@@ -51,6 +56,33 @@ namespace Host
             area.targetTexts = area.targetHolders.Select(holder => Text(holder, "Count")).ToList();
             area.targetCompletedTexts = area.targetHolders.Select(holder => Text(holder, "Done")).ToList();
             targets.SetActive(true);
+
+            // The level's success dialog (its panel "LevelSuccess"): Next takes the player back
+            // to the map.
+            var success = Prefab<DialogPanel>("LazyLoadUI/LevelSuccessLazyPrefab", false);
+            var next = new GameObject("btn next");
+            next.transform.SetParent(success.transform, false);
+            var nextButton = new GameObject("Btn_Next");
+            nextButton.transform.SetParent(next.transform, false);
+            var dialogButton = nextButton.AddComponent<DialogButton>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(nextButton.GetComponent<FrameGatedButton>().onClick, dialogButton.SessionReturnToMap);
+        }
+
+        /// <summary>
+        /// The player's part where the game waits for one: on the success dialog it takes Next
+        /// once the dialog is up (the game has no other way on from it).
+        /// </summary>
+        static IEnumerator Press(string button)
+        {
+            FrameGatedButton found = null;
+            while (!found || !found.gameObject.activeInHierarchy || UIAssistant.animationCount > 0)
+            {
+                yield return null;
+                found = UnityEngine.Object.FindObjectsOfType<FrameGatedButton>().FirstOrDefault(b => b.name == button);
+            }
+            yield return new WaitForSeconds(1f);
+            Console.WriteLine("host: the player presses " + button);
+            found.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
         }
 
         static TextMeshProUGUI Text(GameObject parent, string name)
@@ -65,6 +97,12 @@ namespace Host
         {
             var ui = UnityEngine.Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "Field", Panels = { "Field" } });
+            ui.Dialogs.Add(new Dialog { Name = "EndLevelPassedDialog", Panels = { "LevelSuccess" } });
+            ui.GameSuccessBannerRef = new AssetByGuidBundleReference { AssetBundleName = "ui_gameplay", AssetName = "gamesuccessbanner", AssetType = typeof(GameObject) };
+            UIAssistant.onShowDialog += name =>
+            {
+                if (name == "EndLevelPassedDialog") CharmKing.Instance.StartCoroutine(Press("Btn_Next"));
+            };
             var content = UnityEngine.Object.FindObjectOfType<ContentAssistant>();
             content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Board/SlotEmpty", "Board"));
             content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Effects/ShuffleSmokeBurst", "Effects"));
@@ -72,6 +110,11 @@ namespace Host
             {
                 content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Board/SimpleChip" + type, "Board"));
             }
+
+            // The pools the level takes its effects from, children of the pool manager.
+            var pool = new GameObject("MatchCountAnim").AddComponent<ObjectPool>();
+            pool.prefab = matchCount;
+            pool.transform.SetParent(UnityEngine.Object.FindObjectOfType<ObjectPoolManager>().transform, false);
 
             var session = Add<SessionAssistant>("SessionAssistant");
             session.LevelGameplayState = levelGameplay;
@@ -88,6 +131,10 @@ namespace Host
             Add<Level>("Level");
             Add<ProjectParameters>("ProjectParameters");
             Add<ChallengeEventAssistant>("ChallengeEventAssistant");
+            // The tales' manager, which a level's end asks whether it grants a scroll.
+            var talesOffer = ScriptableObject.CreateInstance<TalesOfferDisplayClientData>();
+            talesOffer.RequestOffersForDisplay = "Tales.RequestOffersForDisplay";
+            Set(Add<TalesManager>("TalesManager"), "offerDisplayData", talesOffer);
             Add<Camera>("GameCamera").gameObject.AddComponent<GameCamera>();
             Add<TargetAreaIcons>("TargetAreaIcons").icons = Enum.GetValues(typeof(CollectionType)).Cast<CollectionType>().Select(type => new TargetAreaIconData { type = type }).ToList();
 
