@@ -38,6 +38,7 @@ namespace Host
             matchCount = Prefab<Transform>("Effects/MatchCountAnim").gameObject;
             new GameObject("Text", typeof(TextMeshPro)).transform.SetParent(matchCount.transform, false);
             Dialogs.Add("ShuffleBanner");
+            Prefab<BadgerAssistant>("BadgerAssistant");
             Bundle("ui_gameplay", "assets/ui/gamesuccessbanner.prefab", Prefab<RectTransform>("GameSuccessBanner").gameObject);
 
             // The field dialog holds the field's area and the level's targets.
@@ -135,6 +136,8 @@ namespace Host
             var talesOffer = ScriptableObject.CreateInstance<TalesOfferDisplayClientData>();
             talesOffer.RequestOffersForDisplay = "Tales.RequestOffersForDisplay";
             Set(Add<TalesManager>("TalesManager"), "offerDisplayData", talesOffer);
+            // The cherry tree, whose cherry a won level's record counts.
+            Add<CherryTree>("CherryTree");
             Add<Camera>("GameCamera").gameObject.AddComponent<GameCamera>();
             Add<TargetAreaIcons>("TargetAreaIcons").icons = Enum.GetValues(typeof(CollectionType)).Cast<CollectionType>().Select(type => new TargetAreaIconData { type = type }).ToList();
 
