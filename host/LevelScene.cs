@@ -58,20 +58,30 @@ namespace Host
             area.targetCompletedTexts = area.targetHolders.Select(holder => Text(holder, "Done")).ToList();
             targets.SetActive(true);
 
-            // The level's success dialog (its panel "LevelSuccess"): Next takes the player back
-            // to the map.
-            var success = Prefab<DialogPanel>("LazyLoadUI/LevelSuccessLazyPrefab", false);
-            var next = new GameObject("btn next");
-            next.transform.SetParent(success.transform, false);
-            var nextButton = new GameObject("Btn_Next");
-            nextButton.transform.SetParent(next.transform, false);
-            var dialogButton = nextButton.AddComponent<DialogButton>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(nextButton.GetComponent<FrameGatedButton>().onClick, dialogButton.SessionReturnToMap);
+            // The level's end dialogs, each with the button the player takes: Next on the success
+            // dialog and X on the failed one lead back to the map, Give up on out of moves ends
+            // the level.
+            EndDialog("LevelSuccess", "btn next/Btn_Next", button => button.SessionReturnToMap);
+            EndDialog("OutOfMovesDialog", "Button_GiveUp", button => button.SessionContinue);
+            EndDialog("End_Failed", "btn x/Btn_X", button => button.SessionReturnToMap);
+        }
+
+        static void EndDialog(string panel, string path, Func<DialogButton, UnityEngine.Events.UnityAction> click)
+        {
+            var parent = Prefab<DialogPanel>("LazyLoadUI/" + panel + "LazyPrefab", false).transform;
+            foreach (var name in path.Split('/'))
+            {
+                var child = new GameObject(name).transform;
+                child.SetParent(parent, false);
+                parent = child;
+            }
+            var dialogButton = parent.gameObject.AddComponent<DialogButton>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(parent.GetComponent<FrameGatedButton>().onClick, click(dialogButton));
         }
 
         /// <summary>
-        /// The player's part where the game waits for one: on the success dialog it takes Next
-        /// once the dialog is up (the game has no other way on from it).
+        /// The player's part where the game waits for one: on an end dialog it takes the button
+        /// once the dialog is up (the game has no other way on from them).
         /// </summary>
         static IEnumerator Press(string button)
         {
@@ -98,11 +108,14 @@ namespace Host
         {
             var ui = UnityEngine.Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "Field", Panels = { "Field" } });
+            var endButtons = new System.Collections.Generic.Dictionary<string, string> { { "EndLevelPassedDialog", "Btn_Next" }, { "OutOfMovesDialog", "Button_GiveUp" }, { "EndLevelFailedDialog", "Btn_X" } };
             ui.Dialogs.Add(new Dialog { Name = "EndLevelPassedDialog", Panels = { "LevelSuccess" } });
+            ui.Dialogs.Add(new Dialog { Name = "OutOfMovesDialog", Panels = { "OutOfMovesDialog" } });
+            ui.Dialogs.Add(new Dialog { Name = "EndLevelFailedDialog", Panels = { "End_Failed" } });
             ui.GameSuccessBannerRef = new AssetByGuidBundleReference { AssetBundleName = "ui_gameplay", AssetName = "gamesuccessbanner", AssetType = typeof(GameObject) };
             UIAssistant.onShowDialog += name =>
             {
-                if (name == "EndLevelPassedDialog") CharmKing.Instance.StartCoroutine(Press("Btn_Next"));
+                if (endButtons.TryGetValue(name, out var button)) CharmKing.Instance.StartCoroutine(Press(button));
             };
             var content = UnityEngine.Object.FindObjectOfType<ContentAssistant>();
             content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Board/SlotEmpty", "Board"));
@@ -138,6 +151,7 @@ namespace Host
             Set(Add<TalesManager>("TalesManager"), "offerDisplayData", talesOffer);
             // The cherry tree, whose cherry a won level's record counts.
             Add<CherryTree>("CherryTree");
+            Add<OutOfMovesAssistant>("OutOfMovesAssistant");
             Add<Camera>("GameCamera").gameObject.AddComponent<GameCamera>();
             Add<TargetAreaIcons>("TargetAreaIcons").icons = Enum.GetValues(typeof(CollectionType)).Cast<CollectionType>().Select(type => new TargetAreaIconData { type = type }).ToList();
 
