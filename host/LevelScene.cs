@@ -48,7 +48,6 @@ namespace Host
             fieldArea.transform.SetParent(field.transform, false);
             fieldArea.AddComponent<FieldArea>();
             var targets = new GameObject("TargetArea");
-            targets.SetActive(false);
             targets.transform.SetParent(field.transform, false);
             var area = targets.AddComponent<TargetAreaInGame>();
             area.targetHolders = Enumerable.Range(0, 4).Select(i => new GameObject("Target" + i, typeof(Image), typeof(Animator))).ToList();
@@ -56,7 +55,6 @@ namespace Host
             area.targetImages = area.targetHolders.Select(holder => holder.GetComponent<Image>()).ToList();
             area.targetTexts = area.targetHolders.Select(holder => Text(holder, "Count")).ToList();
             area.targetCompletedTexts = area.targetHolders.Select(holder => Text(holder, "Done")).ToList();
-            targets.SetActive(true);
 
             // The level's end dialogs, each with the button the player takes: Next on the success
             // dialog and X on the failed one lead back to the map, Give up on out of moves ends
@@ -108,11 +106,12 @@ namespace Host
         {
             var ui = UnityEngine.Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "Field", Panels = { "Field" } });
-            var endButtons = new System.Collections.Generic.Dictionary<string, string> { { "EndLevelPassedDialog", "Btn_Next" }, { "OutOfMovesDialog", "Button_GiveUp" }, { "EndLevelFailedDialog", "Btn_X" } };
             ui.Dialogs.Add(new Dialog { Name = "EndLevelPassedDialog", Panels = { "LevelSuccess" } });
             ui.Dialogs.Add(new Dialog { Name = "OutOfMovesDialog", Panels = { "OutOfMovesDialog" } });
             ui.Dialogs.Add(new Dialog { Name = "EndLevelFailedDialog", Panels = { "End_Failed" } });
             ui.GameSuccessBannerRef = new AssetByGuidBundleReference { AssetBundleName = "ui_gameplay", AssetName = "gamesuccessbanner", AssetType = typeof(GameObject) };
+            // Not the scene's but the host's part as the player, on the end dialogs.
+            var endButtons = new System.Collections.Generic.Dictionary<string, string> { { "EndLevelPassedDialog", "Btn_Next" }, { "OutOfMovesDialog", "Button_GiveUp" }, { "EndLevelFailedDialog", "Btn_X" } };
             UIAssistant.onShowDialog += name =>
             {
                 if (endButtons.TryGetValue(name, out var button)) CharmKing.Instance.StartCoroutine(Press(button));
