@@ -86,6 +86,17 @@ namespace Host
         /// <summary>The map's objects in the Game scene.</summary>
         internal static void Create()
         {
+            // The bottom bar's Tales button, which the way back from a level flies scrolls to.
+            var talesButton = new GameObject("TalesButton");
+            talesButton.SetActive(false);
+            talesButton.AddComponent<Animator>();
+            var tales = talesButton.AddComponent<MainMenuTaleButton>();
+            tales.ButtonAnimator = talesButton.GetComponent<Animator>();
+            tales.ScrollsCount = Child<TMPro.TextMeshProUGUI>(tales, "Scrolls");
+            tales.ScrollHolderGameObject = tales.ScrollsCount.gameObject;
+            tales.TaleCallout = Child<Transform>(tales, "Callout").gameObject;
+            talesButton.transform.SetParent(Resources.Load<GameObject>("LazyLoadUI/MainMenuBottomBarLazyPrefab").transform, false);
+            talesButton.SetActive(true);
             var regions = Add<RegionManager>("RegionManager");
             Set(regions, "_regionContainer", new GameObject("Regions"));
             Set(regions, "_defaultCamera", new GameObject("MapCamera").AddComponent<Camera>());

@@ -27,7 +27,7 @@ namespace Game.Tests
             }
         }
 
-        [Fact(Skip = "The start does not reach the map yet: it stops in the change from PreloadState to LevelGameplayState (see the host's output)")]
+        [Fact]
         public void ANewPlayerPlaysLevelOneThenASavedPlayerStartsOnTheMap()
         {
             var state = Path.Combine(Path.GetTempPath(), "game-host-test-" + Guid.NewGuid().ToString("N"));
