@@ -390,7 +390,7 @@ public class TravelingTraderEvent : EventBaseAnnouncable, IBuffable, IPostLevelF
         }
         // Requests a popup to be placed onto the dialog queue.
         // The given callback will fire when the popup has been closed, regardless of how/why it closed
-        UIAssistant.Instance.ShowDialog(UI_SHOW, shopPopupPrefab, onComplete);
+        UIAssistant.Instance.ShowDialog(UI_SHOW, shopPopupPrefab, Id, onComplete);
     }
 
     void SetupLevelEndToast()
