@@ -17,6 +17,7 @@ namespace Game.Tests
     public class LevelEventsTests : IDisposable
     {
         private LimitedTimeEventAssistant.EventBase gameEvent;
+        private readonly System.Collections.Generic.List<DialogPanel> panels = new System.Collections.Generic.List<DialogPanel>();
 
         public LevelEventsTests()
         {
@@ -41,7 +42,7 @@ namespace Game.Tests
         [Fact]
         public void WonMaxLevelsRaiseTheSunshineStreakAndALossEndsIt()
         {
-            SignIn(new UserData { current_level = 30 });
+            EventsTests.SignIn(new UserData { current_level = 30 });
             EventsTests.AddContent();
             new GameObject("ChallengeEventAssistant").AddComponent<ChallengeEventAssistant>();
             var streak = (SunshineStreakEvent)ShowOnRegionNode(GameEvent(7101, "SunshineStreak", new Json { ["unlock_level"] = Node("number", 10) }));
@@ -57,34 +58,42 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Treasure Hunt: a player who dug before wins a max level, which gives a dig; the
-        /// Treasure Hunt dialog then shows the dug tile collected and the covered ones claimable.
+        /// Treasure Hunt: a player who dug before wins a max level, which gives a dig; in the
+        /// Treasure Hunt dialog the covered tiles are claimable, and tapping one digs it up and
+        /// spends the dig; once uncovered, its chest gives the tile's reward.
         /// </summary>
         [Fact]
-        public void AWonLevelGivesADigThatMakesTheCoveredTilesClaimable()
+        public void AWonLevelGivesADigThatUncoversTheTappedTileAndItsReward()
         {
-            var player = new UserData { current_level = 40 };
+            var player = new UserData { current_level = 40, currency_balance = 10 };
             player.TreasureHuntProgress[7201] = new TreasureHuntEventData { DigsChancesAmmount = 1, DigsMadeAmount = 1 };
             player.TreasureHuntProgress[7201].UncoveredTiles[0] = true;
-            SignIn(player);
+            EventsTests.SignIn(player);
             EventsTests.AddContent();
+            new GameObject("AudioAssistant").AddComponent<AudioAssistant>();
+            new GameObject("AdService").AddComponent<AdService>();
+            new GameObject("AnalyticsAssistant").AddComponent<AnalyticsAssistant>();
+            new GameObject("DataAssistant").AddComponent<DataAssistant>();
+            new GameObject("RewardAssistant").AddComponent<RewardAssistant>();
             new GameObject("ChallengeEventAssistant").AddComponent<ChallengeEventAssistant>();
-            var hunt = (TreasureHuntEvent)ShowOnRegionNode(GameEvent(7201, "TreasureHunt", new Json()));
+            var content = new Json();
+            Put(content, "rewards.group_0.0.0.reward_type", Node("text", "gold"));
+            Put(content, "rewards.group_0.0.0.qty", Node("number", 25));
+            var hunt = (TreasureHuntEvent)ShowOnRegionNode(GameEvent(7201, "TreasureHunt", content));
             Messenger.Broadcast(CharmKing.OnNewLevelPassedEvent_Bool, true);
             Assert.True(hunt.IsDigActive);
 
-            var dialog = new GameObject("TreasureHuntDialog");
-            dialog.SetActive(false);
+            var view = Panel<TreasureHuntDialog>("TreasureHuntDialog");
             var tiles = new TreasureHuntTile[3];
             for (int i = 0; i < tiles.Length; i++)
             {
                 var tile = new GameObject("Tile" + i);
-                tile.transform.SetParent(dialog.transform, false);
+                tile.transform.SetParent(view.transform, false);
                 tile.AddComponent<Animator>();
                 tile.AddComponent<FrameGatedButton>();
                 tiles[i] = tile.AddComponent<TreasureHuntTile>();
+                tiles[i].DigAnimationBundle = new AssetByGuidBundleReference { AssetBundleName = "map_nodes", AssetName = "nodeicon", AssetType = typeof(GameObject) };
             }
-            var view = dialog.AddComponent<TreasureHuntDialog>();
             view.Tiles = tiles;
             view.IconCollection = new GameObject("Charms").AddComponent<TreasureHuntIconsCollection>();
             view.IconCollection.GoldenCharmIcons = new System.Collections.Generic.List<TreasureHuntIconsCollection.Icon>();
@@ -92,12 +101,37 @@ namespace Game.Tests
             view.CloseButtons = new[] { new GameObject("Close") };
             view.EnableForState = view.DisableForState = new TreasureHuntDialog.ViewGameObjects[0];
             view.Particles = new GameObject[0];
-            view.ShowScreen(hunt, null);
-            dialog.SetActive(true);
-            Player.RunFrames(1);
+            var chest = Panel<PrizeBoxDialog>(PrizeBoxType.PrizeBoxChestBronze.ToString());
+            chest.ScreenAnimator = chest.gameObject.AddComponent<Animator>();
+            var reward = Panel<GenericRewardDialog>("GenericRewardDialog");
+            for (int i = 0; i < reward.Rows.Length; i++) reward.Rows[i] = new GameObject("Row" + i);
+            reward.IconPrefab = new GameObject("RewardItem").AddComponent<GenericRewardItem>();
+            reward.IconPrefab.AmountLabel = new GameObject("Amount").AddComponent<TMPro.TextMeshProUGUI>();
+            reward.IconPrefab.Icons = new RewardItemIcon[0];
+            Panel<DarkenerUI>(DarkenerUI.DialogName);
+            StartUi();
+
+            TreasureHuntDialog.Show(hunt);
+            Assert.True(Player.RunUntil(() => view.gameObject.activeInHierarchy, 20), "No Treasure Hunt dialog");
             Assert.Equal(TreasureHuntState.Claimable, view.ViewState);
-            Assert.True(tiles[0].TileAnimator.GetBool("Collected"));
             Assert.True(tiles[2].TileAnimator.GetBool("Claimable"));
+
+            tiles[2].ButtonScript.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.True(hunt.Progress.UncoveredTiles[2]);
+            Assert.True(tiles[2].TileAnimator.GetBool("Collected"));
+            Assert.False(hunt.IsDigActive);
+
+            // The tile's and then the chest's animators call these.
+            tiles[2].OnTileUncovered();
+            Assert.True(Player.RunUntil(() => chest.gameObject.activeInHierarchy, 20), "No chest");
+            chest.OnClaimButtonClick();
+            chest.OnShowRewardAnimation();
+            chest.OnHideChestScreen();
+            Assert.True(Player.RunUntil(() => reward.gameObject.activeInHierarchy, 20), "No reward screen");
+            reward.OnLetsGoButtonClick();
+            Assert.True(Player.RunUntil(() => view.CloseButtons[0].activeSelf, 20), "The reward flow did not end");
+            Assert.Equal(35, ApiManager.Instance.CurrencyBalance);
+            Assert.Equal(2, hunt.GetCollected());
         }
 
         /// <summary>
@@ -107,7 +141,7 @@ namespace Game.Tests
         [Fact]
         public void AWonEventLevelEarnsTheRewardOfItsStepOnTheEventMap()
         {
-            SignIn(new UserData { current_level = 30 });
+            EventsTests.SignIn(new UserData { current_level = 30 });
             EventsTests.AddContent();
             new GameObject("RewardAssistant").AddComponent<RewardAssistant>();
             var events = new GameObject("LimitedTimeEventAssistant").AddComponent<LimitedTimeEventAssistant>();
@@ -195,19 +229,37 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// EventsTests.SignIn without the Config: these events read their own config, and applying
-        /// the downloaded one here would take it from GameServerTests, which checks its download.
+        /// A dialog panel of the scene, hidden under the UI canvas until UIAssistant shows it.
         /// </summary>
-        private static void SignIn(UserData player)
+        private T Panel<T>(string name) where T : DialogPanel
         {
-            EventsTests.Synced();
-            var api = new GameObject("ApiManager");
-            api.SetActive(false);
-            var apiManager = api.AddComponent<ApiManager>();
-            apiManager.enabled = false;
-            apiManager.UserData = player;
-            api.SetActive(true);
-            ApiManager.IsInit = true;
+            var canvas = GameObject.FindWithTag("UI") ?? new GameObject("UI") { tag = "UI" };
+            var panelObject = new GameObject(name);
+            panelObject.transform.SetParent(canvas.transform, false);
+            panelObject.SetActive(false);
+            var panel = panelObject.AddComponent<T>();
+            panel.show = panel.hide = string.Empty;
+            panel.specialAnimationList = new System.Collections.Generic.List<SpecialDialogClipPair>();
+            panels.Add(panel);
+            return panel;
+        }
+
+        /// <summary>
+        /// UIAssistant with the panels as scene dialogs, handed to it by the scene's ManualDialogLoader.
+        /// </summary>
+        private void StartUi()
+        {
+            var uiObject = new GameObject("UIAssistant");
+            uiObject.SetActive(false);
+            var ui = uiObject.AddComponent<UIAssistant>();
+            foreach (var panel in panels)
+                ui.Dialogs.Add(new Dialog { Name = panel.name, Panels = { panel.name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT });
+            uiObject.SetActive(true);
+            var loader = new GameObject("ManualDialogLoader");
+            loader.SetActive(false);
+            loader.AddComponent<ManualDialogLoader>().Panels = panels;
+            loader.SetActive(true);
+            Player.RunFrames(1);
         }
 
         private static void Set(object target, string field, object value) =>
