@@ -8,6 +8,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using Json = Newtonsoft.Json.Linq.JObject;
+using static Game.Tests.EventScene;
 
 namespace Game.Tests
 {
@@ -47,7 +48,7 @@ namespace Game.Tests
             EventsTests.SignIn(new UserData { current_level = 30 });
             EventsTests.AddContent();
             new GameObject("ChallengeEventAssistant").AddComponent<ChallengeEventAssistant>();
-            var streak = (SunshineStreakEvent)ShowOnRegionNode(GameEvent(7101, "SunshineStreak", new Json { ["unlock_level"] = Node("number", 10) }));
+            var streak = (SunshineStreakEvent)(gameEvent = ShowOnRegionNode(GameEvent(7101, "SunshineStreak", new Json { ["unlock_level"] = Node("number", 10) })));
             Assert.Same(streak, SunshineStreakEvent.GetActiveEvent());
 
             PlayMaxLevel(true);
@@ -81,11 +82,11 @@ namespace Game.Tests
             var content = new Json();
             Put(content, "rewards.group_0.0.0.reward_type", Node("text", "gold"));
             Put(content, "rewards.group_0.0.0.qty", Node("number", 25));
-            var hunt = (TreasureHuntEvent)ShowOnRegionNode(GameEvent(7201, "TreasureHunt", content));
+            var hunt = (TreasureHuntEvent)(gameEvent = ShowOnRegionNode(GameEvent(7201, "TreasureHunt", content)));
             Messenger.Broadcast(CharmKing.OnNewLevelPassedEvent_Bool, true);
             Assert.True(hunt.IsDigActive);
 
-            var view = Panel<TreasureHuntDialog>("TreasureHuntDialog");
+            var view = Panel<TreasureHuntDialog>(panels, "TreasureHuntDialog");
             var tiles = new TreasureHuntTile[3];
             for (int i = 0; i < tiles.Length; i++)
             {
@@ -103,15 +104,15 @@ namespace Game.Tests
             view.CloseButtons = new[] { new GameObject("Close") };
             view.EnableForState = view.DisableForState = new TreasureHuntDialog.ViewGameObjects[0];
             view.Particles = new GameObject[0];
-            var chest = Panel<PrizeBoxDialog>(PrizeBoxType.PrizeBoxChestBronze.ToString());
+            var chest = Panel<PrizeBoxDialog>(panels, PrizeBoxType.PrizeBoxChestBronze.ToString());
             chest.ScreenAnimator = chest.gameObject.AddComponent<Animator>();
-            var reward = Panel<GenericRewardDialog>("GenericRewardDialog");
+            var reward = Panel<GenericRewardDialog>(panels, "GenericRewardDialog");
             for (int i = 0; i < reward.Rows.Length; i++) reward.Rows[i] = new GameObject("Row" + i);
             reward.IconPrefab = new GameObject("RewardItem").AddComponent<GenericRewardItem>();
             reward.IconPrefab.AmountLabel = new GameObject("Amount").AddComponent<TMPro.TextMeshProUGUI>();
             reward.IconPrefab.Icons = new RewardItemIcon[0];
-            Panel<DarkenerUI>(DarkenerUI.DialogName);
-            StartUi();
+            Panel<DarkenerUI>(panels, DarkenerUI.DialogName);
+            StartUi(panels);
 
             TreasureHuntDialog.Show(hunt);
             Assert.True(Player.RunUntil(() => view.gameObject.activeInHierarchy, 20), "No Treasure Hunt dialog");
@@ -247,79 +248,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The events assistant tracks the event (as its parse of the SDK's events does), and the
-        /// map's region is shown with its node system, which asks the events for their node icons.
-        /// </summary>
-        private LimitedTimeEventAssistant.EventBase ShowOnRegionNode(TGGameEvent tgEvent)
-        {
-            var events = new GameObject("LimitedTimeEventAssistant").AddComponent<LimitedTimeEventAssistant>();
-            Assert.True(Player.RunUntil(() => events.localEvents != null, 10), "The events were not parsed");
-            gameEvent = LimitedTimeEventAssistant.EventFactory(tgEvent);
-            events.localEvents.Events[tgEvent.Id.ToString()] = gameEvent;
-
-            var icon = new GameObject("NodeIcon", typeof(RectTransform));
-            icon.SetActive(false);
-            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "map_nodes"), null,
-                new AssetBundle(new System.Collections.Generic.Dictionary<string, UnityEngine.Object> { { "assets/map/nodeicon.prefab", icon } }) { name = "map_nodes" });
-            var data = ScriptableObject.CreateInstance<GeneralGameEventData>();
-            data.RegionNodeIcon = new AssetByGuidBundleReference { AssetBundleName = "map_nodes", AssetName = "nodeicon", AssetType = typeof(GameObject) };
-            events.AddGeneralEventData(gameEvent.GetEventType(), data);
-
-            var region = new GameObject("region_1");
-            var nodeSystem = region.AddComponent<RegionNodeSystem>();
-            var node = new GameObject("Node3").AddComponent<RegionNode>();
-            node.transform.SetParent(region.transform, false);
-            Set(node, "_id", 3);
-            Set(node, "_topIconPivot", node.transform);
-            // What RegionManager's init and ShowRegion leave: initialized, the shown region's node system.
-            var regions = new GameObject("RegionManager").AddComponent<RegionManager>();
-            Player.RunFrames(1);
-            typeof(RegionManager).GetField("_isInit", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
-            Set(regions, "_currentNodeSystem", nodeSystem);
-            nodeSystem.Init(null);
-            nodeSystem.RequestNodeIcons();
-            Assert.True(node.HasAssignedIcon(), "The event has no icon on its node");
-            return gameEvent;
-        }
-
-        /// <summary>
-        /// A dialog panel of the scene, hidden under the UI canvas until UIAssistant shows it.
-        /// </summary>
-        private T Panel<T>(string name) where T : DialogPanel
-        {
-            var canvas = GameObject.FindWithTag("UI") ?? new GameObject("UI") { tag = "UI" };
-            var panelObject = new GameObject(name);
-            panelObject.transform.SetParent(canvas.transform, false);
-            panelObject.SetActive(false);
-            var panel = panelObject.AddComponent<T>();
-            panel.show = panel.hide = string.Empty;
-            panel.specialAnimationList = new List<SpecialDialogClipPair>();
-            panels.Add(panel);
-            return panel;
-        }
-
-        /// <summary>
-        /// UIAssistant with the panels as scene dialogs, handed to it by the scene's ManualDialogLoader.
-        /// </summary>
-        private void StartUi()
-        {
-            var uiObject = new GameObject("UIAssistant");
-            uiObject.SetActive(false);
-            var ui = uiObject.AddComponent<UIAssistant>();
-            foreach (var panel in panels)
-                ui.Dialogs.Add(new Dialog { Name = panel.name, Panels = { panel.name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT });
-            uiObject.SetActive(true);
-            var loader = new GameObject("ManualDialogLoader");
-            loader.SetActive(false);
-            loader.AddComponent<ManualDialogLoader>().Panels = panels;
-            loader.SetActive(true);
-            Player.RunFrames(1);
-        }
-
-        private static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
-        /// <summary>
         /// A running game event as the SDK hands it on (read from the event's config), of the
         /// given type, on region node 3.
         /// </summary>
@@ -337,16 +265,5 @@ namespace Game.Tests
             return new TGGameEvent(new SyleRex.TG.Bundles.GameEventData(new SyleRex.TG.Json.JsonDotNetSerializer()
                 .Deserialize<SyleRex.TG.Bundles.Events.GameEvent>(json.ToString())), null, null);
         }
-
-        private static void Put(Json root, string path, Json value)
-        {
-            var names = path.Split('.');
-            for (int i = 0; i < names.Length - 1; i++)
-                root = (Json)(root[names[i]] ??= new Json());
-            root[names[^1]] = value;
-        }
-
-        private static Json Node(string type, object value) =>
-            new Json { ["Type"] = type, ["Value"] = Newtonsoft.Json.Linq.JToken.FromObject(value) };
     }
 }

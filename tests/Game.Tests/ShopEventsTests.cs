@@ -1,3 +1,4 @@
+using static Game.Tests.EventScene;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -63,7 +64,7 @@ namespace Game.Tests
             stylesObject.SetActive(true);
             Assert.True(Player.RunUntil(() => styles.HasInitialized, 20), "The styles were not read");
 
-            var info = Panel<CollectionsStyleInfoPopup>("StyleInfoPopup");
+            var info = Panel<CollectionsStyleInfoPopup>(_panels, "StyleInfoPopup");
             info.StyleTitleLabel = Child<TextMeshProUGUI>(info, "Title");
             info.StyleDescriptionLabel = Child<TextMeshProUGUI>(info, "Description");
             info.LockedDisplay = new GameObject("Locked");
@@ -74,15 +75,15 @@ namespace Game.Tests
             info.NonPurchasableButton = new GameObject("Go");
             info.GoCalloutMap = ScriptableObject.CreateInstance<StringKeyIconMap>();
             info.CalloutObj = new GameObject("Callout");
-            var chest = Panel<PrizeBoxDialog>(PrizeBoxType.PrizeBoxChestBronze.ToString());
+            var chest = Panel<PrizeBoxDialog>(_panels, PrizeBoxType.PrizeBoxChestBronze.ToString());
             chest.ScreenAnimator = chest.gameObject.AddComponent<Animator>();
-            var reward = Panel<GenericRewardDialog>("GenericRewardDialog");
+            var reward = Panel<GenericRewardDialog>(_panels, "GenericRewardDialog");
             for (int i = 0; i < reward.Rows.Length; i++) reward.Rows[i] = new GameObject("Row" + i);
             reward.IconPrefab = new GameObject("RewardItem").AddComponent<GenericRewardItem>();
             reward.IconPrefab.AmountLabel = Child<TextMeshProUGUI>(reward.IconPrefab, "Amount");
             reward.IconPrefab.Icons = new RewardItemIcon[0];
-            Panel<DarkenerUI>(DarkenerUI.DialogName);
-            StartUi();
+            Panel<DarkenerUI>(_panels, DarkenerUI.DialogName);
+            _ui = StartUi(_panels);
 
             Style style = styles.GetStyleById(id);
             Assert.Equal(id, style.Id);
@@ -201,7 +202,7 @@ namespace Game.Tests
             Put(content, "rewards.1.0", new Newtonsoft.Json.Linq.JObject { ["reward_type"] = Node("text", "gold"), ["qty"] = Node("number", 50) });
             Put(content, "rewards.2", new Newtonsoft.Json.Linq.JObject { ["cost"] = Node("number", 20), ["visual"] = Node("text", "chest") });
             Put(content, "rewards.2.0", new Newtonsoft.Json.Linq.JObject { ["reward_type"] = Node("text", "gold"), ["qty"] = Node("number", 100) });
-            var trader = (TravelingTraderEvent)ShowOnRegionNode(GameEvent(7401, content));
+            var trader = (TravelingTraderEvent)(_event = ShowOnRegionNode(GameEvent(7401, content)));
             Assert.Same(trader, TravelingTraderEvent.GetEvent());
 
             // The player's max level: its board puts a badge on a chip, and the chip goes.
@@ -245,15 +246,15 @@ namespace Game.Tests
             }
             // What the event's bundle download hands on: its shop popup.
             typeof(TravelingTraderEvent).GetField("shopPopupPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(trader, shopPrefab);
-            var container = Panel<TravelingTraderContainerDialog>(TravelingTraderEvent.UI_SHOW);
+            var container = Panel<TravelingTraderContainerDialog>(_panels, TravelingTraderEvent.UI_SHOW);
             container.gameObject.AddComponent<TTshopParentUi>();
-            var reward = Panel<GenericRewardDialog>("GenericRewardDialog");
+            var reward = Panel<GenericRewardDialog>(_panels, "GenericRewardDialog");
             for (int i = 0; i < reward.Rows.Length; i++) reward.Rows[i] = new GameObject("Row" + i);
             reward.IconPrefab = new GameObject("RewardItem").AddComponent<GenericRewardItem>();
             reward.IconPrefab.AmountLabel = Child<TextMeshProUGUI>(reward.IconPrefab, "Amount");
             reward.IconPrefab.Icons = new RewardItemIcon[0];
-            Panel<DarkenerUI>(DarkenerUI.DialogName);
-            StartUi();
+            Panel<DarkenerUI>(_panels, DarkenerUI.DialogName);
+            _ui = StartUi(_panels);
 
             EventAnnouncementsManager.ShowEventAnnouncement(trader, null);
             Assert.True(Player.RunUntil(() => reward.gameObject.activeInHierarchy, 200), "The shop did not buy the chest");
@@ -282,54 +283,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The events assistant tracks the event (as its parse of the SDK's events does), and the
-        /// map's region is shown with its node system, which asks the events for their node icons.
-        /// </summary>
-        private LimitedTimeEventAssistant.EventBase ShowOnRegionNode(SyleRex.TG.TGGameEvent tgEvent)
-        {
-            var events = new GameObject("LimitedTimeEventAssistant").AddComponent<LimitedTimeEventAssistant>();
-            Assert.True(Player.RunUntil(() => events.localEvents != null, 10), "The events were not parsed");
-            _event = LimitedTimeEventAssistant.EventFactory(tgEvent);
-            events.localEvents.Events[tgEvent.Id.ToString()] = _event;
-            var icon = new GameObject("NodeIcon", typeof(RectTransform));
-            icon.SetActive(false);
-            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundleManager.GetStreamingAssetsPath(), "map_nodes"), null,
-                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "assets/map/nodeicon.prefab", icon } }) { name = "map_nodes" });
-            var data = ScriptableObject.CreateInstance<GeneralGameEventData>();
-            data.RegionNodeIcon = new AssetByGuidBundleReference { AssetBundleName = "map_nodes", AssetName = "nodeicon", AssetType = typeof(GameObject) };
-            events.AddGeneralEventData(_event.GetEventType(), data);
-            var region = new GameObject("region_1");
-            var nodeSystem = region.AddComponent<RegionNodeSystem>();
-            var node = new GameObject("Node3").AddComponent<RegionNode>();
-            node.transform.SetParent(region.transform, false);
-            Set(node, "_id", 3);
-            Set(node, "_topIconPivot", node.transform);
-            // What RegionManager's init and ShowRegion leave: initialized, the shown region's node system.
-            var regions = new GameObject("RegionManager").AddComponent<RegionManager>();
-            Player.RunFrames(1);
-            typeof(RegionManager).GetField("_isInit", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
-            Set(regions, "_currentNodeSystem", nodeSystem);
-            nodeSystem.Init(null);
-            nodeSystem.RequestNodeIcons();
-            Assert.True(node.HasAssignedIcon(), "The event has no icon on its node");
-            return _event;
-        }
-
-        private static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
-        private static void Put(Newtonsoft.Json.Linq.JObject root, string path, Newtonsoft.Json.Linq.JObject value)
-        {
-            var names = path.Split('.');
-            for (int i = 0; i < names.Length - 1; i++)
-                root = (Newtonsoft.Json.Linq.JObject)(root[names[i]] ??= new Newtonsoft.Json.Linq.JObject());
-            if (root[names[^1]] is Newtonsoft.Json.Linq.JObject old) old.Merge(value); else root[names[^1]] = value;
-        }
-
-        private static Newtonsoft.Json.Linq.JObject Node(string type, object value) =>
-            new Newtonsoft.Json.Linq.JObject { ["Type"] = type, ["Value"] = Newtonsoft.Json.Linq.JToken.FromObject(value) };
-
-        /// <summary>
         /// The services the shop paths reach for, as the game scene holds them.
         /// </summary>
         private static void Services()
@@ -342,45 +295,11 @@ namespace Game.Tests
             new GameObject("FacebookAssistant").AddComponent<FacebookAssistant>();
         }
 
-        /// <summary>
-        /// A dialog panel of the scene, hidden under the UI canvas until UIAssistant shows it.
-        /// </summary>
-        private T Panel<T>(string name) where T : DialogPanel
-        {
-            var canvas = GameObject.FindWithTag("UI") ?? new GameObject("UI") { tag = "UI" };
-            var panelObject = new GameObject(name);
-            panelObject.transform.SetParent(canvas.transform, false);
-            panelObject.SetActive(false);
-            var panel = panelObject.AddComponent<T>();
-            panel.show = panel.hide = string.Empty;
-            panel.specialAnimationList = new List<SpecialDialogClipPair>();
-            _panels.Add(panel);
-            return panel;
-        }
-
         private static T Child<T>(Component parent, string name) where T : Component
         {
             var child = new GameObject(name).AddComponent<T>();
             child.transform.SetParent(parent.transform, false);
             return child;
-        }
-
-        /// <summary>
-        /// UIAssistant with the panels as scene dialogs, handed to it by the scene's ManualDialogLoader.
-        /// </summary>
-        private void StartUi()
-        {
-            var uiObject = new GameObject("UIAssistant");
-            uiObject.SetActive(false);
-            _ui = uiObject.AddComponent<UIAssistant>();
-            foreach (var panel in _panels)
-                _ui.Dialogs.Add(new Dialog { Name = panel.name, Panels = { panel.name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT });
-            uiObject.SetActive(true);
-            var loader = new GameObject("ManualDialogLoader");
-            loader.SetActive(false);
-            loader.AddComponent<ManualDialogLoader>().Panels = _panels;
-            loader.SetActive(true);
-            Player.RunFrames(1);
         }
     }
 }
