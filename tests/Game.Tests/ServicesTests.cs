@@ -13,7 +13,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The player's services around the game (lives, notifications, settings, language, ads,
-    /// Facebook), each through the game's own classes in the stand-in's frame loop.
+    /// Facebook, analytics, level pass offers), each through the game's own classes in the
+    /// stand-in's frame loop.
     /// </summary>
     [Collection("Unity stand-in")]
     public class ServicesTests : IDisposable
@@ -299,6 +300,118 @@ namespace Game.Tests
             Assert.True(SdkSession.RunUntil(() => session.Server.AnalyticsEvents > before), "The level event did not reach the server");
             Assert.True(SdkSession.RunUntil(Idle), "The analytics sender did not finish");
             Assert.Equal(before + 1, session.Server.AnalyticsEvents);
+        }
+
+        /// <summary>
+        /// Level pass offers: after a won main-map level on level 12, the end dialog's offer
+        /// display shows the config's arrow offer (unlocked from level 10) for 15 gold; the player
+        /// buys it, the gold is spent and the arrow granted, and the purchase starts the offer's
+        /// cooldown.
+        /// </summary>
+        [Fact]
+        public void AWonLevelShowsTheConfigsLevelPassOfferAndBuyingItGrantsTheReward()
+        {
+            var player = new UserData { current_level = 12, currency_balance = 50 };
+            EventsTests.SignIn(player);
+            Texts(new[] { "English" }, "LPO_ARROW", "An arrow!");
+            new GameObject("AnalyticsAssistant").AddComponent<AnalyticsAssistant>();
+            new GameObject("DataAssistant").AddComponent<DataAssistant>();
+            new GameObject("RewardAssistant").AddComponent<RewardAssistant>();
+            new GameObject("AdService").AddComponent<SharedCore.AdService>();
+            var offers = ScriptableObject.CreateInstance<LevelPassOfferDisplayClientData>();
+            offers.RequestOffersForDisplay = "LevelPassOffers.RequestOffersForDisplay";
+            offers.OfferBannerTemplate = new AssetByGuidBundleReference { AssetBundleName = "ui_common", AssetName = "levelpassofferbanner", AssetType = typeof(GameObject) };
+            offers.OfferCostTypeList = new RewardIconDataMap.KeySprite[0];
+            offers.MaterialList = new LevelPassOfferDisplayClientData.KeyMaterial[0];
+            BannerContent(OfferBanner());
+            var client = new LevelPassOfferDisplayClient(offers);
+            try
+            {
+                client.Init();
+
+                // As SessionAssistant reports the main-map level's start and its win.
+                Level.CurrentProgressionType = ProgressionType.MainMap;
+                SharedCore.Messenger.Broadcast(SessionAssistantEvents.OnLevelStarted);
+                SharedCore.Messenger.Broadcast("SessionAssistantEvents.WinLossDeterminedEvent", SessionAssistant.GameOverState.Succeeded);
+                var endDialog = new GameObject("LevelSuccessDialog");
+                endDialog.SetActive(false);
+                endDialog.AddComponent<OfferDisplay>().RequestOffersForDisplay = offers.RequestOffersForDisplay;
+                endDialog.SetActive(true);
+
+                var banner = endDialog.GetComponentsInChildren<RewardOfferBanner>().Single();
+                Assert.True(banner.gameObject.activeInHierarchy);
+                Assert.Equal("An arrow!", banner.Title.text);
+                Assert.Equal("15", banner.RegularOfferButton.CostLabel.text);
+
+                var arrows = Boost.GetQuantity(Boost.Type.IGBArrow);
+                banner.RegularOfferButton.OfferButton.onClick.Invoke();
+                Assert.True(Player.RunUntil(() => Boost.GetQuantity(Boost.Type.IGBArrow) == arrows + 1, 120), "The arrow was not granted");
+                Assert.Equal(35, ApiManager.Instance.CurrencyBalance);
+                Assert.Equal(player.LevelPassCounter, player.LevelPassOfferCooldownVaultData["1"].LastLevelPurchased);
+            }
+            finally
+            {
+                // What the client's finalizer does, which never runs while the Messenger holds it.
+                typeof(LevelPassOfferDisplayClient).GetMethod("RemoveListeners", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(client, null);
+                ContentAssistant.main = null;
+            }
+        }
+
+        /// <summary>
+        /// The level pass offer's banner, as its prefab holds it.
+        /// </summary>
+        private static GameObject OfferBanner()
+        {
+            var banner = new GameObject("LevelPassOfferBanner");
+            banner.SetActive(false);
+            banner.AddComponent<Animator>();
+            var view = banner.AddComponent<RewardOfferBanner>();
+            view.RewardIcon = Child<Image>(banner, "RewardIcon");
+            view.RewardIcon.gameObject.AddComponent<Button>();
+            view.Title = Child<TextMeshProUGUI>(banner, "Title");
+            view.RewardLabel = Child<TextMeshProUGUI>(banner, "RewardLabel");
+            view.TimerLabel = Child<TextMeshProUGUI>(Child<RectTransform>(banner, "Timer").gameObject, "TimerLabel");
+            view.DiscountLabelCallout = Child<RectTransform>(banner, "Discount").gameObject;
+            view.RarityLabelCallout = Child<RectTransform>(banner, "Rarity").gameObject;
+            view.BannerBackgrounds = new Image[0];
+            foreach (var name in new[] { "Regular", "Double" })
+            {
+                var button = Child<RewardOfferBannerButton>(banner, name + "Button");
+                button.OfferButton = button.gameObject.AddComponent<Button>();
+                button.CostLabel = Child<TextMeshProUGUI>(button.gameObject, "Cost");
+                button.CostIcon = Child<Image>(button.gameObject, "CostIcon");
+                if (name == "Regular") view.RegularOfferButton = button; else view.DoubleOfferButton = button;
+            }
+            return banner;
+        }
+
+        private static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            var child = new GameObject(name, typeof(RectTransform));
+            child.transform.SetParent(parent.transform, false);
+            return child.GetComponent<T>() ?? child.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// ContentAssistant with the common UI bundle holding the reward icons and the banner.
+        /// </summary>
+        private static void BannerContent(GameObject banner)
+        {
+            ContentAssistant.main = null;
+            var icons = ScriptableObject.CreateInstance<RewardIconDataMap>();
+            icons.RewardIconsList = new[] { new RewardIconDataMap.KeySprite { key = "igb_arrow" } };
+            icons.RewardPrefabsList = new RewardIconDataMap.KeyPrefab[0];
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "ui_common"), null,
+                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "assets/ui/rewardicons.asset", icons }, { "assets/ui/levelpassofferbanner.prefab", banner } }) { name = "ui_common" });
+            Player.RegisterAssetBundle(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), AssetBundles.Utility.GetPlatformName()), null,
+                new AssetBundle(new Dictionary<string, UnityEngine.Object> { { "AssetBundleManifest", new AssetBundleManifest(new Dictionary<string, string[]> { { "ui_common", new string[0] } }) } }) { name = AssetBundles.Utility.GetPlatformName() });
+            var content = new GameObject("ContentAssistant");
+            content.AddComponent<AssetBundles.AssetBundleManager>();
+            var rewardIcons = content.AddComponent<ContentRewardIcons>();
+            rewardIcons.rewardIconsAssetBundle = new AssetByGuidBundleReference { AssetBundleName = "ui_common", AssetName = "rewardicons", AssetType = typeof(RewardIconDataMap) };
+            var assistant = content.AddComponent<ContentAssistant>();
+            typeof(ContentAssistant).GetField("RewardIcons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(assistant, rewardIcons);
+            Player.RunFrames(1);
         }
 
         /// <summary>
