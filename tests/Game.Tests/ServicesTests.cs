@@ -426,32 +426,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// UIAssistant with dialogs that are hidden scene objects under the UI canvas, handed to it
-        /// by the scene's ManualDialogLoader; returns the dialogs' objects.
+        /// UIAssistant with dialogs that are hidden scene objects under the UI canvas; returns the dialogs' objects.
         /// </summary>
         private static GameObject[] SceneDialogs(params string[] names)
         {
-            var canvas = new GameObject("UI") { tag = "UI" };
             var panels = new List<DialogPanel>();
-            var uiObject = new GameObject("UIAssistant");
-            uiObject.SetActive(false);
-            var ui = uiObject.AddComponent<UIAssistant>();
-            foreach (var name in names)
-            {
-                var panelObject = new GameObject(name);
-                panelObject.transform.SetParent(canvas.transform, false);
-                panelObject.SetActive(false);
-                var panel = panelObject.AddComponent<DialogPanel>();
-                panel.show = panel.hide = string.Empty;
-                panel.specialAnimationList = new List<SpecialDialogClipPair>();
-                panels.Add(panel);
-                ui.Dialogs.Add(new Dialog { Name = name, Panels = { name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT });
-            }
-            uiObject.SetActive(true);
-            var loader = new GameObject("ManualDialogLoader");
-            loader.SetActive(false);
-            loader.AddComponent<ManualDialogLoader>().Panels = panels;
-            loader.SetActive(true);
+            foreach (var name in names) EventScene.Panel<DialogPanel>(panels, name);
+            EventScene.StartUi(panels);
             return panels.Select(panel => panel.gameObject).ToArray();
         }
 
