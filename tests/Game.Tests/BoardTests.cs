@@ -121,8 +121,6 @@ namespace Game.Tests
             foreach (var name in new[] { "EndLevelPassedDialog", "EndLevelFailedDialog" })
             {
                 var panel = Prefab("LazyLoadUI/" + name + "LazyPrefab", typeof(DialogPanel)).GetComponent<DialogPanel>();
-                panel.show = panel.hide = string.Empty;
-                panel.specialAnimationList = new List<SpecialDialogClipPair>();
                 panel.gameObject.SetActive(false);
                 ui.Dialogs.Add(new Dialog { Name = name, Panels = { name } });
             }

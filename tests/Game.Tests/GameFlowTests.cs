@@ -102,8 +102,6 @@ namespace Game.Tests
             panelObject.transform.SetParent(canvas.transform, false);
             panelObject.SetActive(false);
             var panel = panelObject.AddComponent<DialogPanel>();
-            panel.show = panel.hide = string.Empty;
-            panel.specialAnimationList = new List<SpecialDialogClipPair>();
             panels.Add(panel);
             return new Dialog { Name = name, Panels = { name }, LoadingType = UIAssistant.LoadingType.MANUAL_SCENE_OBJECT };
         }
