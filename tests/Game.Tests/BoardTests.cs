@@ -45,6 +45,7 @@ namespace Game.Tests
             SessionAssistant.UseSeededRandom = false;
             Level.showChallengeDialog = Level.showTutorial = true;
             PreGameBoostButton.bag.Clear();
+            SdkSession.Settle();
             Player.Reset();
         }
 

@@ -29,6 +29,7 @@ namespace Game.Tests
         {
             ContentAssistant.main = null;
             ApiManager.IsInit = false;
+            SdkSession.Settle();
             Player.Reset();
         }
 

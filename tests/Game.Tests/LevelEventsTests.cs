@@ -35,6 +35,7 @@ namespace Game.Tests
             Level.CurrentProgressionType = ProgressionType.MainMap;
             ContentAssistant.main = null;
             ApiManager.IsInit = false;
+            SdkSession.Settle();
             Player.Reset();
         }
 

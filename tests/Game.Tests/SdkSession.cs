@@ -121,5 +121,22 @@ namespace Game.Tests
             }
             return true;
         }
+
+        /// <summary>
+        /// No request of the SDK is in flight, as the project's UI tests wait before they go
+        /// offline: a request cut off by Player.Reset (which destroys the SDK's helper object and
+        /// the request's coroutine) never answers.
+        /// </summary>
+        public static bool Idle()
+        {
+            var http = typeof(SyleRex.TG.Core.Stateless.StatelessTgClient).GetField("http", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            return ((SyleRex.TG.Core.Net.Http)http).RequestCounter == 0;
+        }
+
+        /// <summary>Before a test resets the stand-in: lets the SDK's requests in flight answer.</summary>
+        public static void Settle()
+        {
+            if (shared != null) RunUntil(Idle, 10);
+        }
     }
 }

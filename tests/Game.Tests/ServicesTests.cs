@@ -29,8 +29,7 @@ namespace Game.Tests
             ApiManager.OnLivesUpdated = () => { };
             UTNotifications.Manager.Instance.CancelAllNotifications();
             ApiManager.IsInit = false;
-            // A request still in flight would be cut off with the SDK's helper object.
-            SdkSession.RunUntil(Idle, 10);
+            SdkSession.Settle();
             Player.Reset();
         }
 
@@ -293,12 +292,12 @@ namespace Game.Tests
         public void APlayedLevelIsReportedToTheGameServersAnalytics()
         {
             var session = EventsTests.Synced();
-            Assert.True(SdkSession.RunUntil(Idle), "A request of the SDK is still in flight");
+            Assert.True(SdkSession.RunUntil(SdkSession.Idle), "A request of the SDK is still in flight");
             var before = session.Server.AnalyticsEvents;
 
             TGAnalytics.SubmitLevel(new TGAnalytics.LevelData { Level = 12, LevelPassed = 1, TotalScore = 4200, MovesTaken = 17 });
             Assert.True(SdkSession.RunUntil(() => session.Server.AnalyticsEvents > before), "The level event did not reach the server");
-            Assert.True(SdkSession.RunUntil(Idle), "The analytics sender did not finish");
+            Assert.True(SdkSession.RunUntil(SdkSession.Idle), "The analytics sender did not finish");
             Assert.Equal(before + 1, session.Server.AnalyticsEvents);
         }
 
@@ -414,16 +413,6 @@ namespace Game.Tests
             Player.RunFrames(1);
         }
 
-        /// <summary>
-        /// No request of the SDK is in flight, as the project's UI tests wait before they go
-        /// offline: a request cut off by Player.Reset (which destroys the SDK's helper object and
-        /// the request's coroutine) never answers.
-        /// </summary>
-        internal static bool Idle()
-        {
-            var http = typeof(SyleRex.TG.Core.Stateless.StatelessTgClient).GetField("http", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-            return ((SyleRex.TG.Core.Net.Http)http).RequestCounter == 0;
-        }
 
         /// <summary>
         /// UIAssistant with dialogs that are hidden scene objects under the UI canvas; returns the dialogs' objects.

@@ -34,6 +34,7 @@ namespace Game.Tests
             LevelProfile.Main = null;
             ContentAssistant.main = null;
             ApiManager.IsInit = false;
+            SdkSession.Settle();
             Player.Reset();
         }
 
