@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Linq;
 using TMPro;
+using SharedCore;
+using SharedCore.FiniteStateMachine;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -19,7 +21,14 @@ namespace Host
         static GameObject border, matchCount;
 
         /// <summary>The prefabs and dialogs a level needs, registered before the scenes load.</summary>
-        internal static void CreateAssets()
+        /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
+        internal static void Build()
+        {
+            CreateAssets();
+            InGameScene(Create);
+        }
+
+        static void CreateAssets()
         {
             // The board's prefabs, which ContentAssistant loads from Resources by category.
             Prefab<Slot>("Board/SlotEmpty").gameObject.AddComponent<SlotGravity>();
@@ -94,6 +103,23 @@ namespace Host
             found.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
         }
 
+        /// <summary>
+        /// Not the scene's but the host's part as the player: each level plays itself (the
+        /// inspector's autoplay), and on the end dialogs it takes the button that leads on.
+        /// </summary>
+        internal static void PlayAsHost()
+        {
+            var endButtons = new System.Collections.Generic.Dictionary<string, string> { { "EndLevelPassedDialog", "Btn_Next" }, { "OutOfMovesDialog", "Button_GiveUp" }, { "EndLevelFailedDialog", "Btn_X" } };
+            UIAssistant.onShowDialog += name =>
+            {
+                if (endButtons.TryGetValue(name, out var button)) CharmKing.Instance.StartCoroutine(Press(button));
+            };
+            Messenger.AddListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, state =>
+            {
+                if (state is LevelGameplayState) SessionAssistant.main.isAutoplay = true;
+            });
+        }
+
         static TextMeshProUGUI Text(GameObject parent, string name)
         {
             var text = new GameObject(name).AddComponent<TextMeshProUGUI>();
@@ -102,7 +128,7 @@ namespace Host
         }
 
         /// <summary>The level's objects in the Game scene.</summary>
-        internal static void Create()
+        static void Create()
         {
             var ui = UnityEngine.Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "Field", Panels = { "Field" } });
@@ -110,12 +136,6 @@ namespace Host
             ui.Dialogs.Add(new Dialog { Name = "OutOfMovesDialog", Panels = { "OutOfMovesDialog" } });
             ui.Dialogs.Add(new Dialog { Name = "EndLevelFailedDialog", Panels = { "End_Failed" } });
             ui.GameSuccessBannerRef = new AssetByGuidBundleReference { AssetBundleName = "ui_gameplay", AssetName = "gamesuccessbanner", AssetType = typeof(GameObject) };
-            // Not the scene's but the host's part as the player, on the end dialogs.
-            var endButtons = new System.Collections.Generic.Dictionary<string, string> { { "EndLevelPassedDialog", "Btn_Next" }, { "OutOfMovesDialog", "Button_GiveUp" }, { "EndLevelFailedDialog", "Btn_X" } };
-            UIAssistant.onShowDialog += name =>
-            {
-                if (endButtons.TryGetValue(name, out var button)) CharmKing.Instance.StartCoroutine(Press(button));
-            };
             var content = UnityEngine.Object.FindObjectOfType<ContentAssistant>();
             content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Board/SlotEmpty", "Board"));
             content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem("Effects/ShuffleSmokeBurst", "Effects"));
@@ -133,8 +153,6 @@ namespace Host
             session.LevelGameplayState = levelGameplay;
             session.MainMapState = mainMap;
             session.chipInfos.Add(new SessionAssistant.ChipInfo { name = LevelLayoutParser.SimpleChip, contentName = LevelLayoutParser.SimpleChip });
-            // The level plays itself (the inspector's autoplay).
-            session.isAutoplay = true;
             var field = Add<FieldAssistant>("FieldAssistant");
             field.GameBoardResourceCategories = new[] { "Board" };
             foreach (var art in typeof(FieldAssistant).GetFields().Where(f => f.FieldType == typeof(GameObject)))

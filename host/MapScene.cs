@@ -29,7 +29,14 @@ namespace Host
         }
 
         /// <summary>The prefabs and dialogs the map needs, registered before the scenes load.</summary>
-        internal static void CreateAssets()
+        /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
+        internal static void Build()
+        {
+            CreateAssets();
+            InGameScene(Create);
+        }
+
+        static void CreateAssets()
         {
             Dialogs.AddRange(new[] { "MainMenuBottomBar", "MainMenuTopBar" });
             Set(mainMap, "_mapUI_AssetBundleRerefence", mapUI);
@@ -84,7 +91,7 @@ namespace Host
         }
 
         /// <summary>The map's objects in the Game scene.</summary>
-        internal static void Create()
+        static void Create()
         {
             // The bottom bar's Tales button, which the way back from a level flies scrolls to.
             var talesButton = new GameObject("TalesButton");

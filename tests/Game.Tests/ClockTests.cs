@@ -2,9 +2,6 @@ using System;
 using TGClient.Core.Utils;
 using Xunit;
 
-// The Unity stand-in is one world per process: the tests that run frames must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Game.Tests
 {
     public class ClockTests

@@ -1,52 +1,53 @@
-using System;
-using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using SyleRex.TG;
 using Xunit;
+using ServerState = GameServerStandIn.ServerState;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// J01, the start: the built host (Host.dll beside the tests) run as the README's command runs
-    /// it, in a child process since the SDK allows one init per process, with a fresh state folder.
+    /// J01 and J26, the start: the game's first launch (the built host in a child process, a new
+    /// player) and the next one (the host's game in this process, on the same state folder).
     /// </summary>
-    [Collection("Unity stand-in")]
+    [Collection("The game")]
     public class LaunchTests
     {
-        private static (int exitCode, string output) RunHost(string state)
+        private readonly TheGame game;
+
+        public LaunchTests(TheGame game)
         {
-            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = AppContext.BaseDirectory };
-            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-            start.ArgumentList.Add("--state");
-            start.ArgumentList.Add(state);
-            using (var process = Process.Start(start))
-            {
-                var error = process.StandardError.ReadToEndAsync();
-                var output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(300000), "the host did not exit");
-                return (process.ExitCode, output + error.Result);
-            }
+            this.game = game;
         }
 
         [Fact]
         public void ANewPlayerPlaysLevelOneThenASavedPlayerStartsOnTheMap()
         {
-            var state = Path.Combine(Path.GetTempPath(), "game-host-test-" + Guid.NewGuid().ToString("N"));
-            try
-            {
-                var first = RunHost(state);
-                Assert.True(first.exitCode == 0, first.output);
-                Assert.Contains("host: state LevelGameplayState", first.output);
-                Assert.Contains("host: state MainMapState", first.output);
+            Assert.Contains("host: state LevelGameplayState", game.FirstLaunch);
+            Assert.Contains("host: state MainMapState", game.FirstLaunch);
 
-                var second = RunHost(state);
-                Assert.True(second.exitCode == 0, second.output);
-                Assert.DoesNotContain("host: state LevelGameplayState", second.output);
-                Assert.Contains("host: state MainMapState", second.output);
-            }
-            finally
-            {
-                if (Directory.Exists(state)) Directory.Delete(state, true);
-            }
+            Assert.Equal(new[] { "PreloadState", "MainMapState" }, game.States.Take(2));
+            Assert.False(Preloader.IsFtue);
+            Assert.True(game.OnMap);
+        }
+
+        [Fact]
+        public void TheSamePlayerSignsInAgainWithTheSaveAndTheServersConfig()
+        {
+            // Sign-in: the device's id found the player that the first launch made.
+            var saved = ServerState.Load(Path.Combine(game.State, "server", "game-server.json"));
+            var player = Assert.Single(saved.Players.Values);
+            Assert.Equal(player.Id, TGApi.UserId);
+            Assert.NotNull(saved.FindBySecondaryId("lin:" + TGApi.DeviceId));
+
+            // Save: level 1 won at the first launch, saved on the server and read back (or a later
+            // level, once a test has won one and the game has saved it).
+            Assert.True(ApiManager.Instance.CurrentLevel >= 2);
+            Assert.True(game.RunUntil(() => (int)ServerState.Load(Path.Combine(game.State, "server", "game-server.json")).Players[player.Id].Vault["current_level"] == ApiManager.Instance.CurrentLevel), "The save is not the game's level");
+
+            // Config: the server's (data/config.json) came in over the build's older default.
+            Assert.True(game.RunUntil(() => TGConfig.ConfigVersion == 1), "The server's config was not applied");
+            Assert.Equal(12, TGConfig.GetInt("general.item_prices.life_refill"));
         }
     }
 }

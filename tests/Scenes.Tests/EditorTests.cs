@@ -94,13 +94,10 @@ namespace Game.Tests
             Assert.Equal("Net", profile.slots[new int2(2, 2)].block_top_type);
             Assert.Equal(LevelLayoutParser.SimpleChip, profile.slots[new int2(2, 2)].chip);
             Assert.Single(profile.slots.Values, s => s.block_top_type != string.Empty);
-        }
 
-        [Fact]
-        public void AnEditAfterAnUndoDropsTheRedo()
-        {
+            // An edit after an undo drops the redo.
             toolbox.SetBrush("cell_net");
-            Click(tiles[5, 2]);
+            Click(tiles[1, 1]);
             undoRedo.Undo();
             toolbox.SetBrush("cell_goo");
             Click(tiles[6, 6]);
@@ -109,7 +106,7 @@ namespace Game.Tests
             undoRedo.Redo();
             undoRedo.Redo();
             Assert.Equal(new[] { "cell_goo", "grid_default", "piece_random_standard" }, Codes(tiles[6, 6]));
-            Assert.Equal(new[] { "grid_default", "piece_random_standard" }, Codes(tiles[5, 2]));
+            Assert.Equal(new[] { "grid_default", "piece_random_standard" }, Codes(tiles[1, 1]));
         }
 
         private static IEnumerable<string> Codes(Match3Editor.Tile tile)

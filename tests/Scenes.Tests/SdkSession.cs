@@ -12,6 +12,9 @@ using UnityEngine.StandIn;
 using Xunit;
 using GameServer = GameServerStandIn.GameServer;
 
+// The Unity stand-in is one world per process: the tests that run frames must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     /// <summary>

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Host;
+using SharedCore;
+using SharedCore.FiniteStateMachine;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using Xunit;
+using GameServer = GameServerStandIn.GameServer;
+
+// The Unity stand-in is one world per process: the tests that run frames must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>The tests that act on the host's game, which is started once for all of them.</summary>
+    [CollectionDefinition("The game")]
+    public class TheGameCollection : ICollectionFixture<TheGame>
+    {
+    }
+
+    /// <summary>
+    /// The host's game, started once per test process: a first launch of the built host in a
+    /// child process on a fresh state folder (a new player plays level 1 and reaches the map, and
+    /// the served game events are downloaded), then the same start that `dotnet run --project
+    /// host` runs (GameStart), in this process on that folder, up to the settled map. A test acts
+    /// on it as the player: it presses buttons found by name, runs frames until a condition
+    /// holds, and reads texts, the game's state and the server stand-in's.
+    /// </summary>
+    public sealed class TheGame : IDisposable
+    {
+        public readonly string State = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>What the first launch (the child process) printed.</summary>
+        public readonly string FirstLaunch;
+
+        public readonly GameServer Server;
+
+        /// <summary>The game's log (Debug.Log and its kin) since this process started the game.</summary>
+        public readonly List<string> Log = new List<string>();
+
+        /// <summary>The game flow's states entered since this process started the game, in order.</summary>
+        public readonly List<string> States = new List<string>();
+
+        public TheGame()
+        {
+            FirstLaunch = RunHost(State);
+            Assert.True(FirstLaunch.Contains("host: at state MainMapState, exit"), FirstLaunch);
+
+            Player.Reset();
+            Application.logMessageReceived += (condition, stackTrace, type) => { lock (Log) Log.Add(type + ": " + condition); };
+            Messenger.AddListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, state => States.Add(state.name));
+            Server = GameStart.Start(State);
+            Assert.True(RunUntil(GameStart.Done, 120), "The game did not settle on the map");
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            try
+            {
+                Directory.Delete(State, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        /// <summary>The built host (Host.dll beside the tests) run on the state folder, as the README's command runs it.</summary>
+        public static string RunHost(string state)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = AppContext.BaseDirectory };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+            start.ArgumentList.Add("--state");
+            start.ArgumentList.Add(state);
+            using (var process = Process.Start(start))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                var output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(300000), "the host did not exit");
+                return "exit " + process.ExitCode + "\n" + output + error.Result;
+            }
+        }
+
+        /// <summary>The game is on the map, settled (its opening sequence has run).</summary>
+        public bool OnMap => GameStart.Done();
+
+        public State CurrentState => GameFlowAssistant.main.CurrentState;
+
+        /// <summary>
+        /// Runs frames until the condition holds, for at most some seconds of real time (the
+        /// server answers on its own thread).
+        /// </summary>
+        public bool RunUntil(Func<bool> condition, int seconds = 30)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds) return false;
+                Player.RunFrames(1);
+                Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        /// <summary>Runs frames for some seconds of the game's time.</summary>
+        public void Wait(float seconds)
+        {
+            Player.RunFrames((int)Math.Ceiling(seconds / Player.FrameTime));
+        }
+
+        /// <summary>
+        /// The active object at path: its name, or the last names of its place in the hierarchy
+        /// ("btn next/Btn_Next"); null when none is shown.
+        /// </summary>
+        public GameObject Find(string path)
+        {
+            var names = path.Split('/');
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Select(transform => transform.gameObject).FirstOrDefault(found =>
+            {
+                var at = found.transform;
+                for (int i = names.Length - 1; i >= 0; i--, at = at.parent)
+                {
+                    if (at == null || at.name != names[i]) return false;
+                }
+                return found.activeInHierarchy;
+            });
+        }
+
+        /// <summary>Waits until the button at path is shown, then taps it (its click handlers, as a tap calls them).</summary>
+        public void Press(string path)
+        {
+            Assert.True(RunUntil(() => Find(path) != null, 20), "No button " + path + " is shown");
+            var tap = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+            foreach (var handler in Find(path).GetComponents<IPointerClickHandler>())
+            {
+                handler.OnPointerClick(tap);
+            }
+        }
+
+        /// <summary>The text of the shown text at path.</summary>
+        public string Text(string path)
+        {
+            var found = Find(path);
+            Assert.True(found != null, "No text " + path + " is shown");
+            return found.GetComponent<TMPro.TMP_Text>()?.text ?? found.GetComponent<UnityEngine.UI.Text>().text;
+        }
+
+        /// <summary>Waits until the game is back on the map, settled.</summary>
+        public void BackOnMap()
+        {
+            Assert.True(RunUntil(() => OnMap, 120), "The game is not back on the map but at " + CurrentState?.name);
+        }
+    }
+}
