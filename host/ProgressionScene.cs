@@ -1,0 +1,148 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using static Host.GameStart;
+
+namespace Host
+{
+    /// <summary>
+    /// What the "Game" scene holds for rewards and progression: the reward assistant with the
+    /// dialogs it shows (the reward screen, the darkener, the chests), the styles assistant with
+    /// its styles metadata bundle, the emotes, the level-up manager and the navigation targets
+    /// (art is a blank placeholder).
+    /// </summary>
+    internal static class ProgressionScene
+    {
+        internal static readonly AssetByGuidBundleReference stylesMetadata = new AssetByGuidBundleReference { AssetBundleName = "styles", AssetName = "stylesmetadata", AssetType = typeof(StylesMetadata) };
+        static StyleDefinition[] styles;
+
+        /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
+        internal static void Build()
+        {
+            CreateAssets();
+            InGameScene(Create);
+        }
+
+        static void CreateAssets()
+        {
+            // The reward screen: its rows, the item it lays out in them, its button.
+            var reward = Panel<GenericRewardDialog>("RewardPopup");
+            for (int i = 0; i < reward.Rows.Length; i++)
+            {
+                reward.Rows[i] = Path<Transform>(reward, "PopupContents/RewardRow" + i).gameObject;
+            }
+            var item = Blank<GenericRewardItem>("RewardPopupItem");
+            item.AmountLabel = Path<TMPro.TextMeshProUGUI>(item, "RewardContainer/Counter");
+            item.Icons = new RewardItemIcon[0];
+            reward.IconPrefab = Publish(item).GetComponent<GenericRewardItem>();
+            Button(reward, "PopupContents/OnLetsGoButton/BtnOnLetsGoButton", reward.OnLetsGoButtonClick);
+            Panel<DarkenerUI>(DarkenerUI.DialogName);
+            foreach (var chest in new[] { PrizeBoxType.PrizeBoxChestBronze, PrizeBoxType.PrizeBoxChestSilver, PrizeBoxType.PrizeBoxChestGold })
+            {
+                Chest(chest.ToString(), "LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
+            }
+
+            // The styles metadata (in the build's "styles" bundle) and the style definitions the
+            // config's styles take: the default style and the one the shop sells.
+            var metadata = ScriptableObject.CreateInstance<StylesMetadata>();
+            metadata.LocalizationSourcePrefab = Publish(Blank<I2.Loc.LanguageSource>("StylesLocalization")).GetComponent<I2.Loc.LanguageSource>();
+            metadata.StyleMetadata = new System.Collections.Generic.List<StyleMetadata>();
+            styles = new[] { "style_levels_default", "style_levels_sunglasses" }.Select(id =>
+            {
+                metadata.StyleMetadata.Add(new StyleMetadata { StyleId = id, LocalizationKeys = new StyleLocalization { Name = id.ToUpperInvariant(), UnlockMethod = "BUY", ReplacementKeys = new string[0] } });
+                var definition = ScriptableObject.CreateInstance<StyleDefinition>();
+                definition.Id = id;
+                definition.name = id;
+                // The style's Claude, dressed (in a bundle of its own): a blank with the animator the Claude views drive.
+                definition.PrefabReference = new AssetByGuidBundleReference { AssetBundleName = id, AssetName = id, AssetType = typeof(GameObject) };
+                Bundle(id, "assets/styles/" + id + ".prefab", Publish(Blank<Animator>(id)));
+                return definition;
+            }).ToArray();
+            Bundle("styles", "assets/styles/stylesmetadata.asset", metadata);
+        }
+
+        /// <summary>The objects in the Game scene.</summary>
+        static void Create()
+        {
+            var ui = Object.FindObjectOfType<UIAssistant>();
+            ui.Dialogs.Add(new Dialog { Name = "GenericRewardDialog", Panels = { "RewardPopup" } });
+            ui.Dialogs.Add(new Dialog { Name = DarkenerUI.DialogName, Panels = { DarkenerUI.DialogName } });
+            foreach (var chest in new[] { PrizeBoxType.PrizeBoxChestBronze, PrizeBoxType.PrizeBoxChestSilver, PrizeBoxType.PrizeBoxChestGold })
+            {
+                ui.Dialogs.Add(new Dialog { Name = chest.ToString(), Panels = { chest.ToString() } });
+            }
+
+            Add<RewardAssistant>("RewardAssistant");
+            Add<EmoteAssistant>("EmoteAssistant");
+            Add<DirectNavigationAssistant>("DirectNavigationAssistant");
+            var stylesObject = new GameObject("StylesAssistant");
+            stylesObject.SetActive(false);
+            var stylesAssistant = stylesObject.AddComponent<StylesAssistant>();
+            stylesAssistant.StyleDefinitions = styles;
+            Set(stylesAssistant, "_metadataBundleRef", stylesMetadata);
+            stylesObject.SetActive(true);
+            Add<LevelUpManager>("LevelUpManager");
+        }
+
+        /// <summary>A chest dialog: its claim button does what the chest's opening animation does (claim, show the reward, hide).</summary>
+        internal static PrizeBoxDialog Chest(string name, string claim)
+        {
+            var chest = Panel<PrizeBoxDialog>(name);
+            chest.ScreenAnimator = chest.gameObject.AddComponent<Animator>();
+            Button(chest, claim, chest.OnClaimButtonClick, chest.OnShowRewardAnimation, chest.OnHideChestScreen);
+            return chest;
+        }
+
+        /// <summary>A dialog panel in Resources/LazyLoadUI, inactive until UIAssistant shows it.</summary>
+        internal static T Panel<T>(string name) where T : DialogPanel
+        {
+            var panel = Prefab<T>("LazyLoadUI/" + name + "LazyPrefab", false);
+            if (!panel.GetComponent<RectTransform>()) panel.gameObject.AddComponent<RectTransform>();
+            return panel;
+        }
+
+        /// <summary>A prefab (not in Resources) with the component, inactive until Publish.</summary>
+        internal static T Blank<T>(string name) where T : Component
+        {
+            var prefab = new GameObject(name);
+            prefab.SetActive(false);
+            return prefab.GetComponent<T>() ?? prefab.AddComponent<T>();
+        }
+
+        /// <summary>The prefab made by Blank, made a prefab (out of every scene), active or not.</summary>
+        internal static GameObject Publish(Component prefab, bool active = true)
+        {
+            UnityEngine.StandIn.Player.RegisterPrefab(prefab.gameObject);
+            prefab.gameObject.SetActive(active);
+            return prefab.gameObject;
+        }
+
+        /// <summary>The object at path under parent ("a/b/c", each made when missing), with the component.</summary>
+        internal static T Path<T>(Component parent, string path) where T : Component
+        {
+            var at = parent.transform;
+            foreach (var name in path.Split('/'))
+            {
+                var child = at.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name).transform;
+                    child.SetParent(at, false);
+                }
+                at = child;
+            }
+            return at.GetComponent<T>() ?? at.gameObject.AddComponent<T>();
+        }
+
+        /// <summary>A button at path whose On Click calls the methods, as the editor sets it.</summary>
+        internal static FrameGatedButton Button(Component parent, string path, params UnityAction[] calls)
+        {
+            var button = Path<FrameGatedButton>(parent, path);
+            foreach (var call in calls)
+            {
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, call);
+            }
+            return button;
+        }
+    }
+}
