@@ -121,7 +121,7 @@ namespace Host
         internal static T Path<T>(Component parent, string path) where T : Component
         {
             var at = parent.transform;
-            foreach (var name in path.Split('/'))
+            foreach (var name in path.Split('/').Where(name => name.Length > 0))
             {
                 var child = at.Find(name);
                 if (child == null)

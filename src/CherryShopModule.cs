@@ -69,7 +69,9 @@ public class CherryShopModule : MonoBehaviour
 
         RefreshAll();
 
-        var th = TextStates[3].GetComponentInChildren<TextMeshProUGUI>();
+        // RefreshAll has just hidden this text unless the tree is locked, so the look-up includes
+        // inactive objects.
+        var th = TextStates[3].GetComponentInChildren<TextMeshProUGUI>(true);
         // The label's own text is the format string, with the unlock level filling {0}. RefreshAll
         // runs first so the level comes from config rather than the default 29. Once formatted,
         // the text holds no placeholder.

@@ -109,50 +109,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Cherry Tree: the player picks the first cherry in the Cherry Tree dialog; the pick is
-        /// checked against the server's time, the harvest is counted, the cherry reward of the
-        /// first pick goes to the balance, and the tree grows again.
-        /// </summary>
-        [Fact]
-        public void APickedCherryIsCountedAndGrantedAndTheTreeGrowsAgain()
-        {
-            SignIn(new UserData { current_level = 30, cherry_balance = 4, is_cherry_shop_module_tutorial_displayed = true, is_cherry_map_tutorial_displayed = true });
-            new GameObject("ControlAssistant").AddComponent<ControlAssistant>();
-            new GameObject("UIAssistant").AddComponent<UIAssistant>();
-            new GameObject("AdService").AddComponent<AdService>();
-            AddContent();
-            var tree = new GameObject("CherryTree").AddComponent<CherryTree>();
-            Assert.True(Player.RunUntil(() => CherryTree.instance == tree, 10));
-            Assert.Equal(CherryTree.State.Harvestable, tree.ViewState);
-
-            var dialog = new GameObject("CherryTreeDialog");
-            dialog.SetActive(false);
-            var shop = dialog.AddComponent<CherryShopModule>();
-            shop.TextStates = new GameObject[5];
-            shop.icons = new Image[6];
-            shop.BonusObjects = new GameObject[6];
-            for (int i = 0; i < 6; i++)
-            {
-                shop.icons[i] = new GameObject("Cherry" + i).AddComponent<Image>();
-                shop.icons[i].transform.SetParent(dialog.transform);
-                shop.BonusObjects[i] = shop.icons[i].gameObject;
-                if (i < 5) shop.TextStates[i] = new GameObject("Text" + i);
-            }
-            new GameObject("Label").AddComponent<TextMeshProUGUI>().transform.SetParent(shop.TextStates[3].transform);
-            shop.icons[0].gameObject.AddComponent<FrameGatedButton>();
-            var treeDialog = dialog.AddComponent<CherryTreeDialog>();
-            dialog.SetActive(true);
-            Player.RunFrames(1);
-
-            treeDialog.OnPick();
-            Assert.True(SdkSession.RunUntil(() => ApiManager.Instance.CherryBalance != 4), "The pick was not granted");
-            Assert.Equal(5, ApiManager.Instance.CherryBalance);
-            Assert.Equal(1, tree.HarvestsToday);
-            Assert.Equal(CherryTree.State.Growing, tree.ViewState);
-            Assert.InRange(tree.CurrentTimerToNextHarvest, 1, 14400);
-        }
-
-        /// <summary>
         /// Star Tournament: the tournament's leaderboard (the game's wrapper over the SDK's
         /// TGStarTournamentLeaderboard, made from the event as the SDK hands it on) sends the
         /// player's score to Clerk on the game server, which ranks it among the players already

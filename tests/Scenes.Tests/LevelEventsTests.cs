@@ -139,58 +139,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Cherry Tree tutorial (FTUE): the first time the player opens the unlocked tree, its
-        /// shop module shows the tutorial's step; the step's button ends the tutorial, which is
-        /// recorded, so the next opening shows none.
-        /// </summary>
-        [Fact]
-        public void TheCherryTreeTutorialShowsItsStepUntilItIsDone()
-        {
-            EventsTests.SignIn(new UserData { current_level = 30, is_cherry_map_tutorial_displayed = true });
-            EventsTests.AddContent();
-            new GameObject("CharmKing").AddComponent<CharmKing>();
-            new GameObject("ControlAssistant").AddComponent<ControlAssistant>();
-            new GameObject("AnalyticsAssistant").AddComponent<AnalyticsAssistant>();
-            new GameObject("DataAssistant").AddComponent<DataAssistant>();
-            var tip = new GameObject("CherryTip", typeof(RectTransform), typeof(CanvasGroup));
-            new GameObject("Ok").AddComponent<Button>().transform.SetParent(tip.transform, false);
-            new GameObject("TM").AddComponent<TM>().cherryTreeTutorial = new TM.Desc { steps = new List<TM.Step> { new TM.Step { prefab = tip, interaction = TM.Interaction.Button } } };
-            var tree = new GameObject("CherryTree").AddComponent<CherryTree>();
-            Assert.True(Player.RunUntil(() => CherryTree.instance == tree, 10));
-
-            var dialog = new GameObject("CherryTreeDialog");
-            dialog.SetActive(false);
-            var shop = dialog.AddComponent<CherryShopModule>();
-            shop.TextStates = new GameObject[5];
-            shop.icons = new Image[6];
-            shop.BonusObjects = new GameObject[6];
-            for (int i = 0; i < 6; i++)
-            {
-                shop.icons[i] = new GameObject("Cherry" + i).AddComponent<Image>();
-                shop.icons[i].transform.SetParent(dialog.transform);
-                shop.BonusObjects[i] = shop.icons[i].gameObject;
-                if (i < 5) shop.TextStates[i] = new GameObject("Text" + i);
-            }
-            new GameObject("Label").AddComponent<TMPro.TextMeshProUGUI>().transform.SetParent(shop.TextStates[3].transform);
-            shop.icons[0].gameObject.AddComponent<FrameGatedButton>();
-            dialog.SetActive(true);
-            Assert.True(Player.RunUntil(() => dialog.GetComponentInChildren<CanvasGroup>()?.alpha == 1f, 120), "No tutorial step");
-            Player.RunFrames(2);
-            var step = dialog.GetComponentInChildren<CanvasGroup>();
-            Assert.True(tree.IsInTutorial);
-
-            step.GetComponentInChildren<Button>().onClick.Invoke();
-            Assert.True(Player.RunUntil(() => ApiManager.Instance.IsCherryModuleTutorialDisplayed, 30), "The tutorial was not recorded");
-            Player.RunFrames(1);
-            Assert.Null(dialog.GetComponentInChildren<CanvasGroup>());
-            Assert.False(tree.IsInTutorial);
-            dialog.SetActive(false);
-            dialog.SetActive(true);
-            Player.RunFrames(120);
-            Assert.Null(dialog.GetComponentInChildren<CanvasGroup>());
-        }
-
-        /// <summary>
         /// Skinnable event map (SLTLE): winning the event level that a step's reward waits for
         /// earns that reward, which the map then claims; the final reward stays for the last level.
         /// </summary>

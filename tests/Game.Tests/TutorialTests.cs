@@ -1,0 +1,42 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J28, tutorials: the steps TM holds show on the "UITutorial" canvas, wait for the player,
+    /// and are recorded once done.
+    /// </summary>
+    [Collection("The game")]
+    public class TutorialTests
+    {
+        private readonly TheGame game;
+
+        public TutorialTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// The new player (the first launch) gets level 1's tutorial: its swap, which the level's
+        /// move does, then its tip, whose button the player takes; back on the map, the Cherry
+        /// Tree (unlocked at level 2) shows its map tutorial, which is recorded once taken. At the
+        /// next launch (this process) the game starts on the map and shows neither.
+        /// </summary>
+        [Fact]
+        public void TheFirstLevelsTutorialIsShownToANewPlayerAndNotAgainAtTheNextLaunch()
+        {
+            var first = game.FirstLaunch.Split('\n').Select(line => line.Trim()).ToList();
+            int level = first.IndexOf("host: state LevelGameplayState"), tutorial = first.FindIndex(line => line.EndsWith("\tTutorial")),
+                tip = first.IndexOf("host: the player takes the tutorial step 1_2(Clone)"), map = first.IndexOf("host: state MainMapState"),
+                tree = first.IndexOf("host: the player takes the tutorial step CherryTree_1(Clone)");
+            Assert.True(level >= 0 && level < tutorial && tutorial < tip && tip < map && map < tree, game.FirstLaunch);
+
+            Assert.Equal(new[] { "PreloadState", "MainMapState" }, game.States.Take(2));
+            Assert.True(ApiManager.Instance.IsCherryModuleMapTutorialDisplayed);
+            Assert.DoesNotContain(game.Log, line => line.Contains("Tutorial MAP show step") || line.EndsWith("\tTutorial"));
+            game.BackOnMap();
+            Assert.Empty(UnityEngine.GameObject.FindWithTag("UITutorial").transform.Cast<UnityEngine.Transform>());
+        }
+    }
+}
