@@ -25,7 +25,7 @@ namespace Host
             var source = Blank<I2.Loc.LanguageSource>("RegionsLocalization");
             Publish(source);
             metadata.LocalizationSourcePrefab = source;
-            Set(metadata, "_regions", new System.Collections.Generic.List<RegionsMetadata.Metadata> { new RegionsMetadata.Metadata { RegionId = 1, TitleLocalizationKey = "region_1_title" } });
+            Set(metadata, "_regions", new System.Collections.Generic.List<RegionsMetadata.Metadata> { new RegionsMetadata.Metadata { RegionId = 1, TitleLocalizationKey = "region_1_title" }, new RegionsMetadata.Metadata { RegionId = 2, TitleLocalizationKey = "region_2_title" } });
         }
 
         /// <summary>The prefabs and dialogs the map needs, registered before the scenes load.</summary>
@@ -38,29 +38,18 @@ namespace Host
 
         static void CreateAssets()
         {
-            Dialogs.AddRange(new[] { "MainMenuBottomBar", "MainMenuTopBar" });
+            Dialogs.Add("MainMenuTopBar");
             Set(mainMap, "_mapUI_AssetBundleRerefence", mapUI);
             mainMap.SaleSurfacingPointSignal = Signal("MapSaleSurfacingPoint");
             mainMap.SurfacingPointPauseSignal = Signal("SurfacingPointPause");
             mainMap.SurfacingPointResumeSignal = Signal("SurfacingPointResume");
 
-            // Region 1, baked: its display data with the region prefab (a world-space canvas with
-            // its node system and a node) and the gameplay background.
-            var region = Blank<RegionNodeSystem>("region_1");
-            region.gameObject.AddComponent<Canvas>();
-            var node = new GameObject("node_1");
-            node.SetActive(false);
-            var regionNode = node.AddComponent<RegionNode>();
-            Set(regionNode, "_id", 1);
-            Set(regionNode, "_centralNodePivot", Child<Transform>(regionNode, "Center"));
-            Set(regionNode, "_topIconPivot", Child<Transform>(regionNode, "TopIcon"));
-            node.transform.SetParent(region.transform, false);
-            node.SetActive(true);
-            Publish(region);
-            var display = ScriptableObject.CreateInstance<RegionDisplayData>();
-            display.RegionPrefab = region.gameObject;
-            display.GameplayBackground = new TextAsset(new byte[0]);
-            Bundle("baked_core", "assets/regions/region1_data.asset", display);
+            // Region 1, baked; region 2 in its own bundle, which the server serves (the file
+            // data/levels/region_2/region2_bundle names it) and the game downloads when the
+            // player gets there.
+            Bundle("baked_core", "assets/regions/region1_data.asset", Region(1));
+            UnityEngine.StandIn.Player.RegisterAssetBundle("region2_bundle", System.Text.Encoding.UTF8.GetBytes("region2_bundle"),
+                new AssetBundle(new System.Collections.Generic.Dictionary<string, Object> { { "assets/regions/region2_data.asset", Region(2) } }) { name = "region2_bundle" });
 
             // The region's banner and level button, and the MapUI panel they are spawned in.
             var banner = Blank<RegionTopBanner>("RegionTopBanner");
@@ -84,26 +73,40 @@ namespace Host
             Bundle(levelButton.AssetBundleName, "assets/ui/map/RegionLevelButton.prefab", Publish(button));
 
             var map = Blank<MapUI>("MapUI");
-            map.gameObject.AddComponent<DialogPanel>();
+            map.gameObject.AddComponent<RectTransform>();
+            map.gameObject.AddComponent<MapUITweenAnimation>();
+            map.gameObject.AddComponent<RectTransformFlyInComponent>();
             Set(map, "_regionUiContainer", Child<Transform>(map, "RegionUI").gameObject);
             map.syncIcon = Child<Animator>(map, "SyncIcon").gameObject;
             Bundle(mapUI.AssetBundleName, "assets/ui/map/MapUI.prefab", Publish(map, false));
         }
 
+        /// <summary>
+        /// A region's display data: the region prefab (a world-space canvas with its node system
+        /// and a node) and the gameplay background.
+        /// </summary>
+        static RegionDisplayData Region(int id)
+        {
+            var region = Blank<RegionNodeSystem>("region_" + id);
+            region.gameObject.AddComponent<Canvas>();
+            var node = new GameObject("node_1");
+            node.SetActive(false);
+            var regionNode = node.AddComponent<RegionNode>();
+            Set(regionNode, "_id", 1);
+            Set(regionNode, "_centralNodePivot", Child<Transform>(regionNode, "Center"));
+            Set(regionNode, "_topIconPivot", Child<Transform>(regionNode, "TopIcon"));
+            node.transform.SetParent(region.transform, false);
+            node.SetActive(true);
+            Publish(region);
+            var display = ScriptableObject.CreateInstance<RegionDisplayData>();
+            display.RegionPrefab = region.gameObject;
+            display.GameplayBackground = new TextAsset(new byte[0]);
+            return display;
+        }
+
         /// <summary>The map's objects in the Game scene.</summary>
         static void Create()
         {
-            // The bottom bar's Tales button, which the way back from a level flies scrolls to.
-            var talesButton = new GameObject("TalesButton");
-            talesButton.SetActive(false);
-            talesButton.AddComponent<Animator>();
-            var tales = talesButton.AddComponent<MainMenuTaleButton>();
-            tales.ButtonAnimator = talesButton.GetComponent<Animator>();
-            tales.ScrollsCount = Child<TMPro.TextMeshProUGUI>(tales, "Scrolls");
-            tales.ScrollHolderGameObject = tales.ScrollsCount.gameObject;
-            tales.TaleCallout = Child<Transform>(tales, "Callout").gameObject;
-            talesButton.transform.SetParent(Resources.Load<GameObject>("LazyLoadUI/MainMenuBottomBarLazyPrefab").transform, false);
-            talesButton.SetActive(true);
             var regions = Add<RegionManager>("RegionManager");
             Set(regions, "_regionContainer", new GameObject("Regions"));
             Set(regions, "_defaultCamera", new GameObject("MapCamera").AddComponent<Camera>());

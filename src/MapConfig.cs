@@ -128,7 +128,7 @@ public class MapConfig : MonoService<MapConfig>
                 _levelsCountCached = 0;
             }
 
-            _levelsCountCached += regionConfig.Count();
+            _levelsCountCached += regionConfig.Count(levelNode => levelNode.Name.StartsWith(levelPrefix));
         }
     }
 

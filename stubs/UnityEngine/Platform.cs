@@ -136,7 +136,9 @@ namespace UnityEngine
             request.Complete();
             return request;
         }
-        public static AssetBundle LoadFromFile(string path) => Open(Player.bundles.FirstOrDefault(b => b.path == path));
+        /// <summary>A registered bundle by its path, or a downloaded file by its bytes, as LoadFromMemory.</summary>
+        public static AssetBundle LoadFromFile(string path) => Player.bundles.Any(b => b.path == path) || !System.IO.File.Exists(path)
+            ? Open(Player.bundles.FirstOrDefault(b => b.path == path)) : LoadFromMemory(System.IO.File.ReadAllBytes(path));
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) => Request(LoadFromFile(path));
         public static AssetBundle LoadFromMemory(byte[] binary) => Open(Player.bundles.FirstOrDefault(b => b.data != null && binary != null && b.data.SequenceEqual(binary)));
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) => Request(LoadFromMemory(binary));

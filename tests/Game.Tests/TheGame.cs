@@ -132,10 +132,15 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>Waits until the button at path is shown, then taps it (its click handlers, as a tap calls them).</summary>
+        /// <summary>
+        /// Waits until the button at path is shown and can be tapped (interactable, no UI animation
+        /// running), then taps it (its click handlers, as a tap calls them).
+        /// </summary>
         public void Press(string path)
         {
-            Assert.True(RunUntil(() => Find(path) != null, 20), "No button " + path + " is shown");
+            Assert.True(RunUntil(() => Find(path) != null && (Find(path).GetComponent<UnityEngine.UI.Selectable>()?.IsInteractable() ?? true) && UIAssistant.animationCount == 0, 20), "No button " + path + " is shown");
+            // A tap takes a frame (the game takes one tap a frame).
+            Player.RunFrames(1);
             var tap = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
             foreach (var handler in Find(path).GetComponents<IPointerClickHandler>())
             {
@@ -155,6 +160,43 @@ namespace Game.Tests
         public void BackOnMap()
         {
             Assert.True(RunUntil(() => OnMap, 120), "The game is not back on the map but at " + CurrentState?.name);
+        }
+
+        /// <summary>The end dialogs of a level, by their panel, with the button that leads on.</summary>
+        public static readonly Dictionary<string, string> EndButtons = new Dictionary<string, string>
+        {
+            { "LevelSuccess", "LevelSuccess/btn next/Btn_Next" }, { "OutOfMovesDialog", "OutOfMovesDialog/Button_GiveUp" }, { "End_Failed", "End_Failed/btn x/Btn_X" },
+        };
+
+        /// <summary>
+        /// Plays the player's current level from the map as a player does: the level's button on
+        /// the map, then onStart on the start dialog (to pick boosts), Play, and Go on the
+        /// challenge dialog. The level plays itself (the game's autoplay) until an end dialog,
+        /// whose button leads back to the map; the start dialog the map then opens for the next
+        /// level is closed. Returns whether the level was won.
+        /// </summary>
+        public bool PlayLevel(Action onStart = null)
+        {
+            BackOnMap();
+            Press("RegionLevelButton(Clone)/Level");
+            onStart?.Invoke();
+            Press("StartLevel/btn play/Btn_Play");
+            Press("btn go/Btn_Go");
+            SessionAssistant.main.isAutoplay = true;
+            bool won = false;
+            Assert.True(RunUntil(() =>
+            {
+                var end = EndButtons.Keys.FirstOrDefault(panel => Find(panel) != null);
+                if (end == null) return false;
+                won |= end == "LevelSuccess";
+                Press(EndButtons[end]);
+                return end != "OutOfMovesDialog";
+            }, 300), "The level did not end");
+            BackOnMap();
+            Wait(1);
+            if (Find("StartLevel") != null) Press("StartLevel/Btn_X");
+            Assert.True(RunUntil(() => Find("StartLevel") == null && OnMap), "The start dialog did not close");
+            return won;
         }
     }
 }
