@@ -70,6 +70,10 @@ namespace Host
             button.AnimationParent = button.transform;
             button.RegionFXSourceRoot = button.transform;
             button.m_Animation = button.gameObject.AddComponent<Animation>();
+            // The level change clip shows the new level half way (its event).
+            var levelChange = new AnimationClip { name = button.LevelButton_LevelChange, length = 0.5f };
+            levelChange.AddEvent(new AnimationEvent { functionName = "OnAnimationTriggerUpdateLevelLabel", time = 0.25f });
+            button.m_Animation.AddClip(levelChange, levelChange.name);
             Bundle(levelButton.AssetBundleName, "assets/ui/map/RegionLevelButton.prefab", Publish(button));
 
             var map = Blank<MapUI>("MapUI");

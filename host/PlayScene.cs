@@ -42,6 +42,142 @@ namespace Host
             var goButton = go.gameObject.AddComponent<DialogButton>();
             Set(challenge, "GoButton", goButton);
             Click(go, challenge.OnGoButtonClick);
+
+            BoardItems();
+            FieldTopUi();
+            EndDialogs();
+            Storm();
+        }
+
+        /// <summary>The board items a pre-game boost or an in-game booster is, by the names ContentAssistant hands them out under.</summary>
+        static readonly System.Collections.Generic.List<string> boardItems = new System.Collections.Generic.List<string>();
+
+        static T BoardItem<T>(string name) where T : Component
+        {
+            boardItems.Add("Board/" + name);
+            return Prefab<T>("Board/" + name);
+        }
+
+        /// <summary>A blank effect prefab in Resources/Effects with the component.</summary>
+        static GameObject Effect<T>(string name) where T : Component => Prefab<T>("Effects/" + name).gameObject;
+
+        /// <summary>
+        /// The pre-game boosts (named by their item ids, as the start dialog's bag holds them) and
+        /// the in-game boosters' logic (named as the booster buttons' logic content), with their
+        /// effects; the charm bomb booster's powerup piece, in each colour.
+        /// </summary>
+        static void BoardItems()
+        {
+            var arrow = Effect<Animator>("Arrow");
+            var overlay = Effect<SpriteRenderer>("SlotOverlay");
+            BoardItem<PGB3Moves>("pgb_3moves").prefabEffect = Effect<Animator>("3MovesEffect");
+            var wand = BoardItem<PGBMagicWand>("pgb_magic_wand");
+            wand.prefabEffect = Effect<Animator>("MagicWandEffect");
+            wand.prefabSlotOverlay = overlay;
+            BoardItem<PGBArrowVolley>("pgb_arrow_volley").arrowPrefab = arrow;
+            BoardItem<IGBArrowLogic>("IGBArrow").arrowPrefab = arrow;
+            BoardItem<IGBSuperVolleyLogic>("IGBSuperVolley").arrowPrefab = arrow;
+            BoardItem<IGBCharmBomb>("IGBCharmBomb");
+            BoardItem<IGBSuperCharmStarLogic>("IGBSuperCharmStar");
+
+            var spawn = Effect<Transform>("CharmBombSpawn");
+            Node(spawn.transform, "bomb");
+            Node(spawn.transform, "GAME PIECE");
+            var streak = Effect<Transform>("CharmBombStreak");
+            Node(streak.transform, "ColorBomb_streak/sprite").gameObject.AddComponent<SpriteRenderer>();
+            var bombVisual = Effect<Animator>("CharmBombVisual");
+            for (int id = 0; id < Chip.chipTypes.Length; id++)
+            {
+                var bomb = BoardItem<Chip>("CharmBomb" + Chip.chipTypes[id]);
+                bomb.id = id;
+                var charmBomb = bomb.gameObject.AddComponent<CharmBomb>();
+                charmBomb.bombPrefab = bombVisual;
+                charmBomb.spawnEffect = spawn;
+                charmBomb.streakEffect = streak;
+                charmBomb.destroyEffect = Effect<Transform>("CharmBombDestroy");
+            }
+        }
+
+        /// <summary>
+        /// The field's top bar: the moves counter, the pause button, the booster buttons (each
+        /// shown from its unlock level) over their overlay, and the storm meter.
+        /// </summary>
+        static void FieldTopUi()
+        {
+            var field = Resources.Load<GameObject>("LazyLoadUI/FieldLazyPrefab").transform;
+            var top = Node(field, "top ui/Gamescreen_TopUi").gameObject.AddComponent<FieldUI>();
+            var moves = Node(top, "moves").gameObject.AddComponent<MovesArea>();
+            moves.gameObject.AddComponent<Animator>();
+            moves.useController = true;
+            moves.movesCount = Node(moves, "MovesCount").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            var pause = Button(top, "btn pause/Btn_Pause");
+            UnityEditor.Events.UnityEventTools.AddStringPersistentListener(pause.onClick, pause.gameObject.AddComponent<DialogButton>().ShowDialog, "PausedDialog");
+
+            top.boostOverlay = Node(top, "Boosts/BoostOverlay").gameObject.AddComponent<CanvasGroup>();
+            top.boostOverlay.gameObject.SetActive(false);
+            top.boostButtonArrow = Booster(top, "Btn_Boost_Arrow", Boost.Type.IGBArrow, "IGBArrow");
+            top.boostButtonCharmBomb = Booster(top, "Btn_Boost_CharmBomb", Boost.Type.IGBCharmBomb, "IGBCharmBomb");
+            top.boostButtonSuperVolley = Booster(top, "Btn_Boost_SuperVolley", Boost.Type.IGBSuperVolley, "IGBSuperVolley");
+            top.boostButtonSuperCharmStar = Booster(top, "Btn_Boost_SuperCharmStar", Boost.Type.IGBSuperCharmStar, "IGBSuperCharmStar");
+
+            var meter = Node(top, "storm meter").gameObject.AddComponent<ClaudeStormyAbilityMeterUI>();
+            meter.Meter = Node(meter, "Meter").gameObject.AddComponent<UnityEngine.UI.Scrollbar>();
+            meter.MeterLabel = Node(meter, "Label").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+        }
+
+        /// <summary>A booster button: it creates the booster's logic (logic) for the item it spends, and shows how many the player holds.</summary>
+        static GameObject Booster(Component top, string name, Boost.Type type, string logic)
+        {
+            var button = Button(top, "Boosts/" + name).gameObject.AddComponent<BoosterButton>();
+            button.boosterItemId = Boost.GetID(type);
+            button.logic_content = logic;
+            var label = Node(button, "CCLabelBMFontv2").gameObject;
+            label.AddComponent<TMPro.TextMeshProUGUI>();
+            var counter = label.AddComponent<ItemCounter>();
+            counter.itemType = ItemCounter.ItemType.Boost;
+            counter.boostType = type;
+            return button.gameObject;
+        }
+
+        /// <summary>
+        /// The end dialogs' buttons beside the ones the level's part gives them: out of moves buys
+        /// five moves for gold (or asks for gold), the failed dialog replays the level.
+        /// </summary>
+        static void EndDialogs()
+        {
+            var outOfMoves = Resources.Load<GameObject>("LazyLoadUI/OutOfMovesDialogLazyPrefab").AddComponent<BuyMovesDialog>();
+            outOfMoves.priceLabel = Node(outOfMoves, "ICONS_GROUP/Btn_PlayOn/Price").gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            Click(Button(outOfMoves, "ICONS_GROUP/Btn_PlayOn"), outOfMoves.OnBuy);
+            var failed = Resources.Load<GameObject>("LazyLoadUI/End_FailedLazyPrefab").transform;
+            var replay = Button(failed, "btn replay/Btn_Replay");
+            Click(replay, replay.gameObject.AddComponent<DialogButton>().SessionRestart);
+
+            // The pause dialog: resume, quit (the level is lost), options.
+            var paused = Panel<PausedDialog>("Paused");
+            Click(Button(paused, "btn resume/Btn_Resume"), paused.OnResumeButtonClick);
+            Click(Button(paused, "btn quit/Btn_Quit"), paused.OnQuitButtonClick);
+            Click(Button(paused, "btn options/Btn_Options"), paused.OnSettingsButtonClick);
+        }
+
+        static GameObject storm, slotOverlay;
+
+        /// <summary>
+        /// The super storm that strikes when its charges are full: its prefab (the storm with its
+        /// lightning backdrop, StormMode's flashes and light) and the enchant overlay.
+        /// </summary>
+        static void Storm()
+        {
+            var superStorm = Prefab<SuperStorm>("Effects/SuperStorm");
+            superStorm.gameObject.AddComponent<DigitalRuby.ThunderAndLightning.LightningBoltScript>();
+            superStorm.LightningNodes = new[] { Node(superStorm, "LightningNode") };
+            superStorm.ClaudeNode = Node(superStorm, "ClaudeNode");
+            var backdrop = Node(superStorm, "StormBackdrop").gameObject.AddComponent<StormMode>();
+            backdrop.MyLight = backdrop.gameObject.AddComponent<Light>();
+            var flash = Node(backdrop, "Lightning").gameObject;
+            flash.SetActive(false);
+            backdrop.flashObjects = new[] { flash };
+            storm = superStorm.gameObject;
+            slotOverlay = Effect<SpriteRenderer>("EnchantSlotOverlay");
         }
 
         /// <summary>A pre-game boost tile under PreGameBoosts, with its check mark.</summary>
@@ -96,6 +232,19 @@ namespace Host
             ui.Dialogs.Add(new Dialog { Name = "StartLevelDialog", Panels = { "StartLevel" }, IgnorePanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" } });
             // The challenge dialog loads when the level shows it and goes when it closes: the level
             // waits for it to be shown, which it hears of only once the panel has loaded.
+            ui.Dialogs.Add(new Dialog { Name = "PausedDialog", Panels = { "Paused" }, IgnorePanels = { "Field" } });
+            var content = UnityEngine.Object.FindObjectOfType<ContentAssistant>();
+            boardItems.ForEach(item => content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem(item, "Board")));
+            UnityEngine.Object.FindObjectOfType<SessionAssistant>().chipInfos.Add(new SessionAssistant.ChipInfo { name = "CharmBomb", contentName = "CharmBomb" });
+
+            // The managers a level looks up: the storm's, the buffs' and the first try's.
+            var superStorm = Add<SuperStormAssistant>("SuperStormAssistant");
+            superStorm.StormUiPrefabForTest = storm;
+            superStorm.PrefabEnchantSlotOverlay = slotOverlay;
+            superStorm.GameCam = UnityEngine.Object.FindObjectOfType<GameCamera>().GetComponent<Camera>();
+            superStorm.UiParentContainer = superStorm.transform;
+            Add<BuffAssistant>("BuffAssistant");
+            Add<FirstTryMultiplierAssistant>("FirstTryMultiplierAssistant");
             ui.Dialogs.Add(new Dialog { Name = ChallengeDetailsDialog.DetailsDialogName, Panels = { "ChallengeDetails" }, IgnorePanels = { "Field" }, LoadingType = UIAssistant.LoadingType.MANUAL, UnloadType = UIAssistant.UnloadBehaviour.ON });
         }
     }

@@ -1559,7 +1559,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 		SharedCore.Messenger.Broadcast(IBoostAdditionBehaviourEvents.OnRequestAdditionalBoost);
 		SharedCore.Messenger.Broadcast(IBoostAdditionBehaviourEvents.OnRequestAdditionalBoostIntro);
 		yield return null;
-		if (!Boost.AdditionalBag.Any())
+		if (!Boost.AdditionalBag.Any() && !_additionalBoostIntros.Any())
 		{
 			Debug.LogFormat("<color=blue> DoPostRegularBoostActivations No Rewards Quit </color>");
 			yield break;

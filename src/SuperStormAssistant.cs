@@ -143,6 +143,7 @@ public class SuperStormAssistant : MonoService<SuperStormAssistant>
 		Messenger.AddListener(SessionAssistantEvents.OnLevelStarted, OnLevelStart);
 		Messenger.AddListener<bool>("SessionAssistant.LevelEndedEvent", OnLevelEnd);
 		Messenger.AddListener("LevelRewardsBox.LevelRewardsBoxRequestEvent", ReactToLevelRewardsBox);
+		Messenger.AddListener(IBoostAdditionBehaviourEvents.OnRequestAdditionalBoostIntro, OnRequestAdditionalBoostIntro);
 	}
     
 	private void OnDisable()
@@ -150,6 +151,17 @@ public class SuperStormAssistant : MonoService<SuperStormAssistant>
 		Messenger.RemoveListener(SessionAssistantEvents.OnLevelStarted, OnLevelStart);
 		Messenger.RemoveListener<bool>("SessionAssistant.LevelEndedEvent", OnLevelEnd);
 		Messenger.RemoveListener("LevelRewardsBox.LevelRewardsBoxRequestEvent", ReactToLevelRewardsBox);
+		Messenger.RemoveListener(IBoostAdditionBehaviourEvents.OnRequestAdditionalBoostIntro, OnRequestAdditionalBoostIntro);
+	}
+
+	/// <summary>
+	/// A charged storm strikes at the level's start, with the additional boosts (its source is
+	/// Boost.AdditionalBoostSource.SuperStorm).
+	/// </summary>
+	private void OnRequestAdditionalBoostIntro()
+	{
+		if (IsSuperStormActive)
+			Messenger.Broadcast<IEnumerator>(IBoostAdditionBehaviourEvents.OnAdditionalBoostIntroAdded, ActivateSuperStorm());
 	}
 
 	private void OnLevelStart() {

@@ -10,7 +10,21 @@ namespace UnityEngine
 
     public class AnimationClip : Motion
     {
+        readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
         public float length { get; set; }
+        public AnimationEvent[] events
+        {
+            get => clipEvents.ToArray();
+            set { clipEvents.Clear(); clipEvents.AddRange(value ?? new AnimationEvent[0]); }
+        }
+        public void AddEvent(AnimationEvent evt) => clipEvents.Add(evt);
+    }
+
+    /// <summary>A call that a clip makes at its time: the method of that name on the animated object's components.</summary>
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
     }
 
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
@@ -134,13 +148,47 @@ namespace UnityEngine
         public float length => clip?.length ?? 0f;
     }
 
-    /// <summary>Legacy animation: clips by name; a clip plays for its length (scaled by its state's speed).</summary>
+    /// <summary>
+    /// Legacy animation: clips by name; a clip plays for its length (scaled by its state's speed),
+    /// calling its events as it passes them; the default clip plays when the component is enabled
+    /// (playAutomatically).
+    /// </summary>
     public sealed class Animation : Behaviour
     {
+        static readonly List<Animation> running = new List<Animation>();
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         string playing;
         float playStart;
+        float eventsUpTo;
         AnimationClip defaultClip;
+
+        public bool playAutomatically { get; set; } = true;
+
+        void OnEnable()
+        {
+            if (playAutomatically) Play();
+        }
+
+        /// <summary>Calls the events that the playing clips have passed since the last frame.</summary>
+        internal static void CallEvents()
+        {
+            foreach (var animation in running.ToArray())
+            {
+                var state = animation.playing == null ? null : animation[animation.playing];
+                if (!animation || !animation.isActiveAndEnabled || state == null)
+                {
+                    running.Remove(animation);
+                    continue;
+                }
+                var at = (Time.time - animation.playStart) * state.speed + state.time;
+                foreach (var evt in state.clip.events.Where(evt => evt.time >= animation.eventsUpTo && evt.time < at))
+                {
+                    animation.gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
+                }
+                animation.eventsUpTo = at;
+                if (at >= state.length) running.Remove(animation);
+            }
+        }
 
         public AnimationClip clip
         {
@@ -154,12 +202,15 @@ namespace UnityEngine
         public AnimationState this[string name] => states.TryGetValue(name, out var state) ? state : null;
         public bool isPlaying => playing != null && this[playing] is AnimationState state && (Time.time - playStart) * state.speed + state.time < state.length;
         public AnimationClip GetClip(string name) => this[name]?.clip;
+        public void AddClip(AnimationClip clip, string newName) => states[newName] = new AnimationState { clip = clip };
         public bool Play() => defaultClip != null && Play(defaultClip.name);
         public bool Play(string animation)
         {
             if (this[animation] == null) return false;
             playing = animation;
             playStart = Time.time;
+            eventsUpTo = 0f;
+            if (!running.Contains(this)) running.Add(this);
             return true;
         }
         public void CrossFade(string animation, float fadeLength) => Play(animation);

@@ -355,6 +355,7 @@ namespace UnityEngine.StandIn
             CallAll("Start", true);
             CallAll("FixedUpdate", false);
             CallAll("Update", false);
+            Animation.CallEvents();
             RunInvokes();
             ResumeCoroutines(false);
             CallAll("LateUpdate", false);

@@ -171,17 +171,20 @@ namespace Game.Tests
         /// <summary>
         /// Plays the player's current level from the map as a player does: the level's button on
         /// the map, then onStart on the start dialog (to pick boosts), Play, and Go on the
-        /// challenge dialog. The level plays itself (the game's autoplay) until an end dialog,
-        /// whose button leads back to the map; the start dialog the map then opens for the next
-        /// level is closed. Returns whether the level was won.
+        /// challenge dialog; once the board waits for the first move, onPlay (the player's own
+        /// moves). Then the level plays itself (the game's autoplay) until an end dialog, whose
+        /// button leads back to the map; the start dialog the map then opens for the next level
+        /// is closed. Returns whether the level was won.
         /// </summary>
-        public bool PlayLevel(Action onStart = null)
+        public bool PlayLevel(Action onStart = null, Action onPlay = null)
         {
             BackOnMap();
             Press("RegionLevelButton(Clone)/Level");
             onStart?.Invoke();
             Press("StartLevel/btn play/Btn_Play");
             Press("btn go/Btn_Go");
+            Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            onPlay?.Invoke();
             SessionAssistant.main.isAutoplay = true;
             bool won = false;
             Assert.True(RunUntil(() =>
