@@ -118,7 +118,10 @@ namespace Host
             Set(regions, "_metadataBundleRef", new AssetByGuidBundleReference { AssetBundleName = "regions_metadata", AssetName = "regions_metadata", AssetType = typeof(RegionsMetadata) });
             Set(regions, "_defaultRegionUiBundleRef", regionUI);
             Set(regions, "_defaultRegionLevelButtonBundleRef", levelButton);
-            Set(regions, "_flowPriorityData", ScriptableObject.CreateInstance<MapFlowPriorityData>());
+            // The map flow's priorities: each operation type's own value.
+            var priorities = ScriptableObject.CreateInstance<MapFlowPriorityData>();
+            Set(priorities, "_priorities", System.Enum.GetValues(typeof(MapFlowPriorityType)).Cast<MapFlowPriorityType>().Distinct().Select(type => new MapFlowPriorityData.Data { Type = type, Priority = (int)type }).ToList());
+            Set(regions, "_flowPriorityData", priorities);
             Add<MapConfig>("MapConfig");
 
             // The MapUI dialog's panel comes from its bundle (MainMapState loads it). The map and

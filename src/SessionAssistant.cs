@@ -907,7 +907,8 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 	/// </summary>
 	IEnumerator GameRoutine()
 	{
-
+		// A level quit while it waited for a move left the flag set.
+		IsWaitingForMove = false;
 		ControlAssistant.main.EnableAllInput(false);
 
 		yield return StartCoroutine(PreGameState());

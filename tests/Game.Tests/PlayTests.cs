@@ -6,6 +6,8 @@ using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
 using ServerState = GameServerStandIn.ServerState;
+using State = SharedCore.FiniteStateMachine.State;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -45,6 +47,10 @@ namespace Game.Tests
             Run(Interact.SetBoostersAmount(Boost.Type.PGB3Moves, 2));
             Run(Interact.SetBoostersAmount(Boost.Type.IGBArrow, 2));
             int moves = 0;
+            // Back on the map, its flow runs the level button's change (a map effect) before it
+            // opens the next level's start dialog (a dialog, later by priority).
+            string shownWithStart = null;
+            System.Action<string> onShow = name => shownWithStart ??= name == "StartLevelDialog" ? game.Text("RegionLevelButton(Clone)/LevelLabel") : null;
             Assert.True(game.PlayLevel(() =>
             {
                 // The +3 moves tile goes into the bag and is checked.
@@ -83,13 +89,145 @@ namespace Game.Tests
                     Assert.Equal(gold - price, ApiManager.Instance.CurrencyBalance);
                     Assert.True(game.RunUntil(() => game.Find("OutOfMovesDialog") != null || game.Find("LevelSuccess") != null, 300), "The level did not go on");
                 }
+                UIAssistant.onShowDialog += onShow;
             }));
+            UIAssistant.onShowDialog -= onShow;
             Assert.True(moves > 0);
+            Assert.Equal((level + 1).ToString(), shownWithStart);
 
             // The next level is saved and the map shows it.
             Assert.Equal(level + 1, ApiManager.Instance.CurrentLevel);
+            Assert.True(UserData.GetStarCount(level) >= 1, "No star was earned");
             Assert.True(game.RunUntil(() => (int)ServerState.Load(Path.Combine(game.State, "server", "game-server.json")).Players[SyleRex.TG.TGApi.UserId].Vault["current_level"] == level + 1), "The next level was not saved");
             Assert.Equal((level + 1).ToString(), game.Text("RegionLevelButton(Clone)/LevelLabel"));
+        }
+
+        /// <summary>The piece at (x, y), or -1, with the pieces of a swap exchanged.</summary>
+        private static int Piece(int x, int y, Berry.Utils.int2 a, Berry.Utils.int2 b)
+        {
+            if (x == a.x && y == a.y) (x, y) = (b.x, b.y);
+            else if (x == b.x && y == b.y) (x, y) = (a.x, a.y);
+            var slot = Slot.GetSlot(x, y);
+            return slot && slot.chip ? slot.chip.id : -1;
+        }
+
+        /// <summary>Whether the swap of a and b lines up three pieces through either of them.</summary>
+        private static bool Matches(Berry.Utils.int2 a, Berry.Utils.int2 b)
+        {
+            foreach (var at in new[] { a, b })
+            {
+                int id = Piece(at.x, at.y, a, b);
+                foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
+                {
+                    int run = 1;
+                    for (int i = 1; Piece(at.x + dx * i, at.y + dy * i, a, b) == id; i++) run++;
+                    for (int i = 1; Piece(at.x - dx * i, at.y - dy * i, a, b) == id; i++) run++;
+                    if (id >= 0 && run >= 3) return true;
+                }
+            }
+            return false;
+        }
+
+        private static Interact.SwipeCellClass.SwipeDirection Direction(Move move) =>
+            move.to.x > move.from.x ? Interact.SwipeCellClass.SwipeDirection.Right : move.to.x < move.from.x ? Interact.SwipeCellClass.SwipeDirection.Left
+            : move.to.y > move.from.y ? Interact.SwipeCellClass.SwipeDirection.Top : Interact.SwipeCellClass.SwipeDirection.Down;
+
+        /// <summary>
+        /// J04 and J06 on the board: a swipe that matches clears its pieces, refills the board,
+        /// scores and spends a move; one that matches nothing goes back and costs nothing. The
+        /// pause dialog resumes the level or quits it (lost); the failed dialog's replay starts the
+        /// level again (the game flow enters its state again from itself), and the lost level
+        /// leads back to the map without a new level.
+        /// </summary>
+        [Fact]
+        public void TheBoardTakesAMatchingSwipeRefusesOneThatMatchesNothingAndAQuitLevelIsReplayed()
+        {
+            game.BackOnMap();
+            Interact.SetHearts(5);
+            int level = ApiManager.Instance.CurrentLevel;
+            Assert.False(game.PlayLevel(onPlay: () =>
+            {
+                int moves = SessionAssistant.main.movesCount;
+                var match = SessionAssistant.main.FindMoves().First();
+                Run(Interact.SwipeCell(match.from.x + 1, match.from.y + 1, Direction(match)));
+                Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The board did not settle");
+                Assert.Equal(moves - 1, SessionAssistant.main.movesCount);
+                Assert.True(SessionAssistant.main.score > 0);
+                Assert.All(Slot.all, slot => Assert.True(slot.chip, slot.name + " was not refilled"));
+
+                int score = SessionAssistant.main.score;
+                var refused = Slot.all.Select(slot => new Move(slot.coord, new Berry.Utils.int2(slot.coord.x + 1, slot.coord.y)))
+                    .First(move => Slot.GetSlot(move.to.x, move.to.y) && Piece(move.from.x, move.from.y, move.from, move.from) != Piece(move.to.x, move.to.y, move.to, move.to) && !Matches(move.from, move.to));
+                var left = Slot.GetSlot(refused.from.x, refused.from.y).chip;
+                var right = Slot.GetSlot(refused.to.x, refused.to.y).chip;
+                Run(Interact.SwipeCell(refused.from.x + 1, refused.from.y + 1, Interact.SwipeCellClass.SwipeDirection.Right));
+                Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove && !left.busy && !right.busy), "The swap did not go back");
+                Assert.Same(left, Slot.GetSlot(refused.from.x, refused.from.y).chip);
+                Assert.Same(right, Slot.GetSlot(refused.to.x, refused.to.y).chip);
+                Assert.Equal(moves - 1, SessionAssistant.main.movesCount);
+                Assert.Equal(score, SessionAssistant.main.score);
+
+                game.Press("btn pause/Btn_Pause");
+                game.Press("Paused/btn resume/Btn_Resume");
+                Assert.True(game.RunUntil(() => game.Find("Paused") == null && SessionAssistant.main.IsWaitingForMove));
+                game.Press("btn pause/Btn_Pause");
+                game.Press("Paused/btn quit/Btn_Quit");
+                game.Press("End_Failed/btn replay/Btn_Replay");
+                game.Press("StartLevel/btn play/Btn_Play");
+                game.Press("btn go/Btn_Go");
+                Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level was not replayed");
+                Assert.Equal(new[] { "LevelGameplayState", "LevelGameplayState" }, game.States.Skip(game.States.Count - 2));
+                Assert.Equal(LevelProfile.Main.limit, SessionAssistant.main.movesCount);
+                game.Press("btn pause/Btn_Pause");
+                game.Press("Paused/btn quit/Btn_Quit");
+            }));
+            Assert.Equal(level, ApiManager.Instance.CurrentLevel);
+        }
+
+        /// <summary>
+        /// J05: a charged storm (its unlock is a reward that grants the charges) strikes the board
+        /// at the level's start: the storm's backdrop flashes its lightning and puts its light
+        /// back, its bolts strike, and the charges are spent.
+        /// </summary>
+        [Fact]
+        public void AChargedStormStrikesAtTheLevelsStartWithItsLightningAndSpendsItsCharges()
+        {
+            game.BackOnMap();
+            Interact.SetHearts(5);
+            var storm = MonoService<SuperStormAssistant>.Instance;
+            MonoService<RewardAssistant>.Instance.GrantReward(new RewardData { Type = RewardType.superstorm_unlock, Amount = 1 });
+            Assert.True(storm.IsSuperStormActive);
+            bool flashed = false, bolts = false, lightBack = true;
+            float? light = null;
+            int raised = 0;
+            IEnumerator Watch()
+            {
+                while (true)
+                {
+                    var backdrop = Object.FindObjectOfType<StormMode>();
+                    if (backdrop)
+                    {
+                        // A flash may raise the light for a frame; it is put back at once.
+                        light ??= backdrop.MyLight.intensity;
+                        raised = backdrop.MyLight.intensity == light ? 0 : raised + 1;
+                        lightBack &= raised <= 2;
+                        flashed |= backdrop.flashObjects[0].activeSelf;
+                        bolts |= backdrop.GetComponentInParent<DigitalRuby.ThunderAndLightning.LightningBoltScript>().Bolts.Count > 0;
+                    }
+                    yield return null;
+                }
+            }
+            var watch = CharmKing.Instance.StartCoroutine(Watch());
+            game.PlayLevel(onPlay: () =>
+            {
+                CharmKing.Instance.StopCoroutine(watch);
+                Assert.True(flashed, "The storm's backdrop did not flash");
+                Assert.True(lightBack, "The storm's light was not put back");
+                Assert.True(bolts, "No bolt struck");
+                Assert.Equal(0, storm.CurrentChargeCount);
+                game.Press("btn pause/Btn_Pause");
+                game.Press("Paused/btn quit/Btn_Quit");
+            });
         }
 
         private static int TGConfigPrice() => SyleRex.TG.TGConfig.GetInt("general.item_prices.end_game_extra_moves");
@@ -100,6 +238,18 @@ namespace Game.Tests
             game.BackOnMap();
             game.Press("BarLayoutGroup/BtnShop");
             Assert.True(game.RunUntil(() => game.CurrentState is ShopScreenState && !GameFlowAssistant.main.TransitionInProgress));
+            // The flow answers who asks for its state; the shop screen is not entered again.
+            State answer = null;
+            System.Action<State> listener = state => answer = state;
+            SharedCore.Messenger.AddListener(MessengerEvents.GameFlowAssistant.CurrentStateResponce_State, listener);
+            SharedCore.Messenger.Broadcast(MessengerEvents.GameFlowAssistant.CurrentStateRequested);
+            SharedCore.Messenger.RemoveListener(MessengerEvents.GameFlowAssistant.CurrentStateResponce_State, listener);
+            Assert.IsType<ShopScreenState>(answer);
+            int entered = game.States.Count;
+            game.Press("BarLayoutGroup/BtnShop");
+            game.Wait(1);
+            Assert.Equal(entered, game.States.Count);
+
             game.Press("BarLayoutGroup/BtnMap");
             game.BackOnMap();
             Assert.Equal(new[] { "ShopScreenState", "MainMapState" }, game.States.Skip(game.States.Count - 2));

@@ -179,6 +179,7 @@ namespace Game.Tests
         public bool PlayLevel(Action onStart = null, Action onPlay = null)
         {
             BackOnMap();
+            SessionAssistant.main.isAutoplay = false;
             Press("RegionLevelButton(Clone)/Level");
             onStart?.Invoke();
             Press("StartLevel/btn play/Btn_Play");

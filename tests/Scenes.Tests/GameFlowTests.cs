@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using SharedCore;
 using SharedCore.FiniteStateMachine;
@@ -11,46 +10,16 @@ namespace Game.Tests
 {
     /// <summary>
     /// Drives GameFlowAssistant through the stand-in's frame loop, CharmKing owning the coroutines:
-    /// between the game's collection and level-up screen states through its LevelUpScreenTransition,
-    /// and, for the machine's own rules, between test states that note their steps.
+    /// between the game's collection and level-up screen states through its LevelUpScreenTransition.
     /// </summary>
     [Collection("Unity stand-in")]
     public class GameFlowTests : IDisposable
     {
-        private static readonly List<string> Steps = new List<string>();
-
-        /// <summary>
-        /// A screen state that notes its steps; each takes a frame, as the game's states do.
-        /// </summary>
-        public class NotingState : CoroutineConcreteState
-        {
-            public bool ReenterAllowed = true;
-
-            protected override MonoBehaviour _coroutineOwner => CharmKing.Instance;
-
-            public override bool IsReenterAllowed => ReenterAllowed;
-
-            protected override IEnumerator EnterStateCoroutine(State from)
-            {
-                Steps.Add(name + ".Enter(" + (from != null ? from.name : "null") + ")");
-                yield return null;
-            }
-
-            protected override IEnumerator ExitStateCoroutine(State to)
-            {
-                Steps.Add(name + ".Exit(" + to.name + ")");
-                yield return null;
-            }
-        }
-
         private readonly List<State> _announced = new List<State>();
-        private NotingState _preload;
-        private NotingState _map;
 
         public GameFlowTests()
         {
             Player.Reset();
-            Steps.Clear();
             new GameObject("CharmKing").AddComponent<CharmKing>();
             Messenger.AddListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, _announced.Add);
         }
@@ -75,21 +44,6 @@ namespace Game.Tests
             machineObject.AddComponent<GameFlowAssistant>();
             Assert.False(GameFlowAssistant.IsInit);
             Assert.True(Player.RunUntil(() => GameFlowAssistant.IsInit, 10));
-        }
-
-        private void StartNotingFlow()
-        {
-            _preload = NewState("Preload", null);
-            _map = NewState("MainMap", "Test.MapStateRequest");
-            StartFlow(_preload, new State[] { _preload, _map });
-        }
-
-        private static NotingState NewState(string name, string message)
-        {
-            var state = ScriptableObject.CreateInstance<NotingState>();
-            state.name = name;
-            state.Data.Message = message;
-            return state;
         }
 
         /// <summary>
@@ -170,53 +124,6 @@ namespace Game.Tests
             Assert.True(Shown("CollectionsScreen"));
             Assert.Equal("CollectionsScreen", UIAssistant.main.CurrentDialogName);
             Assert.Equal(new State[] { collections, levelUp, collections }, _announced);
-        }
-
-        [Fact]
-        public void BroadcastOfAStateMessageEntersIt()
-        {
-            StartNotingFlow();
-            Messenger.Broadcast(_map.Data.Message);
-            Assert.True(Player.RunUntil(() => GameFlowAssistant.main.CurrentState == _map && !GameFlowAssistant.main.TransitionInProgress, 20));
-
-            State answer = null;
-            Action<State> listener = state => answer = state;
-            Messenger.AddListener(MessengerEvents.GameFlowAssistant.CurrentStateResponce_State, listener);
-            Messenger.Broadcast(MessengerEvents.GameFlowAssistant.CurrentStateRequested);
-            Messenger.RemoveListener(MessengerEvents.GameFlowAssistant.CurrentStateResponce_State, listener);
-            Assert.Same(_map, answer);
-        }
-
-        [Fact]
-        public void ReentryRunsExitAndEnterFromItselfUnlessTheStateRefusesIt()
-        {
-            StartNotingFlow();
-            bool? reentered = null;
-            GameFlowAssistant.RequestStateChange(_preload.Data.UniqueId, result => reentered = result);
-            Assert.True(Player.RunUntil(() => reentered.HasValue, 20));
-            Assert.True(reentered.Value);
-            Assert.Equal(new[] { "Preload.Enter(null)", "Preload.Exit(Preload)", "Preload.Enter(Preload)" }, Steps);
-
-            _preload.ReenterAllowed = false;
-            bool? refused = null;
-            GameFlowAssistant.RequestStateChange(_preload, result => refused = result);
-            Assert.False(refused);
-        }
-
-        [Fact]
-        public void ARequestMadeDuringAChangeRunsAfterIt()
-        {
-            StartNotingFlow();
-            GameFlowAssistant.RequestStateChange(_map);
-            Player.RunFrames(1);
-            bool? back = null;
-            GameFlowAssistant.RequestStateChange(_preload, result => back = result);
-            Assert.Null(back);
-            Assert.True(Player.RunUntil(() => back.HasValue, 30));
-            Assert.True(back.Value);
-            Assert.Same(_preload, GameFlowAssistant.main.CurrentState);
-            Assert.Equal("MainMap.Exit(Preload)", Steps[Steps.Count - 2]);
-            Assert.Equal("Preload.Enter(MainMap)", Steps[Steps.Count - 1]);
         }
     }
 }

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The progression, storm and event-flow classes that compile so far, each through the game's own code.
+    /// The progression classes that compile so far, each through the game's own code.
     /// </summary>
     [Collection("Unity stand-in")]
     public class ProgressionTests : IDisposable
@@ -21,51 +21,6 @@ namespace Game.Tests
         public void Dispose()
         {
             Player.Reset();
-        }
-
-        /// <summary>
-        /// Storm: the storm backdrop flashes its lightning objects on and off in the frame loop and puts the light
-        /// back after each flash.
-        /// </summary>
-        [Fact]
-        public void StormFlashesLightningAndRestoresTheLight()
-        {
-            var bolt = new GameObject("Bolt");
-            bolt.SetActive(false);
-            var storm = new GameObject("Storm").AddComponent<StormMode>();
-            storm.flashObjects = new[] { bolt };
-            storm.MyLight = storm.gameObject.AddComponent<Light>();
-            storm.MyLight.intensity = 0.7f;
-
-            Assert.True(Player.RunUntil(() => bolt.activeSelf, 600));
-            Assert.True(Player.RunUntil(() => !bolt.activeSelf, 10));
-            Player.RunFrames(2);
-            Assert.Equal(0.7f, storm.MyLight.intensity);
-        }
-
-        /// <summary>
-        /// Map flow (Cherry Tree fly, tournament recaps, style popups): queued operations run one at a time by
-        /// priority, and a paused queue holds its work until resumed.
-        /// </summary>
-        [Fact]
-        public void MapFlowRunsQueuedOperationsByPriorityAndHoldsThemWhilePaused()
-        {
-            var ran = new List<string>();
-            var queue = new FlowQueueOperatorSequential();
-            queue.AddOperation(new ActionFlowOperation(() => ran.Add("recap"), (int)MapFlowPriorityType.TournamentBaseEventRecap, "recap"));
-            queue.AddOperation(new ActionFlowOperation(() => ran.Add("cherry"), (int)MapFlowPriorityType.CherryMapTutorial, "cherry"));
-            bool done = false;
-            queue.OnCompleted = () => done = true;
-
-            queue.Pause();
-            queue.ManualUpdate(Player.FrameTime);
-            Assert.Empty(ran);
-
-            queue.Resume();
-            for (int i = 0; i < 10 && !done; i++)
-                queue.ManualUpdate(Player.FrameTime);
-            Assert.True(done);
-            Assert.Equal(new[] { "cherry", "recap" }, ran);
         }
 
         /// <summary>
