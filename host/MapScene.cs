@@ -15,6 +15,7 @@ namespace Host
         static readonly AssetByGuidBundleReference mapUI = Ref("ui_map", "MapUI", typeof(GameObject));
         static readonly AssetByGuidBundleReference regionUI = Ref("ui_map_region_banner", "RegionTopBanner", typeof(GameObject));
         static readonly AssetByGuidBundleReference levelButton = Ref("ui_map_level_button", "RegionLevelButton", typeof(GameObject));
+        static readonly AssetByGuidBundleReference starFly = Ref("map_operations", "MainMap_StarFly", typeof(GameObject));
 
         /// <summary>
         /// The regions' metadata (in its bundle, made by GameStart): the localization source of
@@ -83,6 +84,8 @@ namespace Host
             Set(map, "_regionUiContainer", Child<Transform>(map, "RegionUI").gameObject);
             map.syncIcon = Child<Animator>(map, "SyncIcon").gameObject;
             Bundle(mapUI.AssetBundleName, "assets/ui/map/MapUI.prefab", Publish(map, false));
+            // The operation that flies the stars of a won level to their targets on the map.
+            Bundle(starFly.AssetBundleName, "assets/map/MainMap_StarFly.prefab", Publish(Blank<FlyingObjectOnSceneOperation>("MainMap_StarFly")));
         }
 
         /// <summary>
@@ -101,6 +104,9 @@ namespace Host
             Set(regionNode, "_topIconPivot", Child<Transform>(regionNode, "TopIcon"));
             node.transform.SetParent(region.transform, false);
             node.SetActive(true);
+            // Claude's node, a target of the stars that a won level shoots on the map.
+            var claude = Child<ClaudeNode>(region, "ClaudeNode");
+            Set(claude, "_bubbleAnchor", Child<Transform>(claude, "BubbleAnchor"));
             Publish(region);
             var display = ScriptableObject.CreateInstance<RegionDisplayData>();
             display.RegionPrefab = region.gameObject;
@@ -112,6 +118,7 @@ namespace Host
         static void Create()
         {
             var regions = Add<RegionManager>("RegionManager");
+            regions.MainMap_StarFly = starFly;
             Set(regions, "_regionContainer", new GameObject("Regions"));
             Set(regions, "_defaultCamera", new GameObject("MapCamera").AddComponent<Camera>());
             Set(regions, "_defaultUltraWideCamera", new GameObject("MapCameraUltraWide").AddComponent<Camera>());
