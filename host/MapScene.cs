@@ -62,10 +62,14 @@ namespace Host
             Bundle(regionUI.AssetBundleName, "assets/ui/map/RegionTopBanner.prefab", Publish(banner));
 
             var button = Blank<RegionLevelButtonUI>("RegionLevelButton");
-            Set(button, "_levelButton", Child<UnityEngine.UI.Button>(button, "Level"));
-            Set(button, "_regionCompletedButton", Child<UnityEngine.UI.Button>(button, "Completed"));
-            Set(button, "_completeView", Child<Transform>(button, "CompleteView").gameObject);
-            Set(button, "_regularView", Child<Transform>(button, "RegularView").gameObject);
+            // The level button is part of the regular view, the region's completed button of the
+            // completed view: neither shows once every level is played (the no-levels view).
+            var completeView = Child<Transform>(button, "CompleteView");
+            var regularView = Child<Transform>(button, "RegularView");
+            Set(button, "_levelButton", Child<UnityEngine.UI.Button>(regularView, "Level"));
+            Set(button, "_regionCompletedButton", Child<UnityEngine.UI.Button>(completeView, "Completed"));
+            Set(button, "_completeView", completeView.gameObject);
+            Set(button, "_regularView", regularView.gameObject);
             Set(button, "_noLevelsView", Child<Transform>(button, "NoLevelsView").gameObject);
             Set(button, "_levelLabel", Child<TMPro.TextMeshProUGUI>(button, "LevelLabel"));
             button.AnimationParent = button.transform;

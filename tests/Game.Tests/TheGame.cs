@@ -170,7 +170,7 @@ namespace Game.Tests
 
         /// <summary>
         /// Plays the player's current level from the map as a player does: the level's button on
-        /// the map, then onStart on the start dialog (to pick boosts), Play, and Go on the
+        /// the map (a completed region's button first leads to the next region), then onStart on the start dialog (to pick boosts), Play, and Go on the
         /// challenge dialog; once the board waits for the first move, onPlay (the player's own
         /// moves). Then the level plays itself (the game's autoplay) until an end dialog, whose
         /// button leads back to the map; the start dialog the map then opens for the next level
@@ -180,7 +180,13 @@ namespace Game.Tests
         {
             BackOnMap();
             SessionAssistant.main.isAutoplay = false;
-            Press("RegionLevelButton(Clone)/Level");
+            // A completed region's button leads to the next region first.
+            if (Find("CompleteView/Completed") != null)
+            {
+                Press("CompleteView/Completed");
+                Assert.True(RunUntil(() => Find("RegularView/Level") != null && OnMap, 60), "The next region was not shown");
+            }
+            Press("RegionLevelButton(Clone)/RegularView/Level");
             onStart?.Invoke();
             Press("StartLevel/btn play/Btn_Play");
             Press("btn go/Btn_Go");
