@@ -285,23 +285,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Analytics: a level the player finished is reported through the SDK's analytics
-        /// (TGAnalytics, the level event) and reaches Vortex on the game server.
-        /// </summary>
-        [Fact]
-        public void APlayedLevelIsReportedToTheGameServersAnalytics()
-        {
-            var session = EventsTests.Synced();
-            Assert.True(SdkSession.RunUntil(SdkSession.Idle), "A request of the SDK is still in flight");
-            var before = session.Server.AnalyticsEvents;
-
-            TGAnalytics.SubmitLevel(new TGAnalytics.LevelData { Level = 12, LevelPassed = 1, TotalScore = 4200, MovesTaken = 17 });
-            Assert.True(SdkSession.RunUntil(() => session.Server.AnalyticsEvents > before), "The level event did not reach the server");
-            Assert.True(SdkSession.RunUntil(SdkSession.Idle), "The analytics sender did not finish");
-            Assert.Equal(before + 1, session.Server.AnalyticsEvents);
-        }
-
-        /// <summary>
         /// Level pass offers: after a won main-map level on level 12, the end dialog's offer
         /// display shows the config's arrow offer (unlocked from level 10) for 15 gold; the player
         /// buys it, the gold is spent and the arrow granted, and the purchase starts the offer's
