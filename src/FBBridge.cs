@@ -3,9 +3,10 @@ using SharedCore;
 using UnityEngine;
 
 /// <summary>
-/// Signs the player in with Facebook, with or without the sign-in dialog first: the Facebook SDK's
-/// session is linked to the player's TG account, and the player's profile and friends are loaded.
-/// Without a session the sign-in fails.
+/// Signs the player in with Facebook, with or without the sign-in dialog first: the Facebook SDK
+/// logs the player in, its session is linked to the player's TG account, and the player's profile
+/// and friends are loaded. A failed log-in fails the sign-in. Either outcome is announced
+/// (FB.OnFacebookLoginSuccess, FB.OnFacebookLoginFail).
 /// </summary>
 public class FBBridge : MonoSingleton<FBBridge>
 {
@@ -78,7 +79,7 @@ public class FBBridge : MonoSingleton<FBBridge>
     }
 
     /// <summary>
-    /// Links the Facebook session to TG and loads the profile and friends; source is the
+    /// Logs in to Facebook, links the session to TG and loads the profile and friends; source is the
     /// analytics login source. A failure shows an error when isShowErrors.
     /// </summary>
     public IEnumerator SignInRoutine(int source, bool isShowErrors)
@@ -109,5 +110,6 @@ public class FBBridge : MonoSingleton<FBBridge>
             StandardDialog.Show(CkLocalizationManager.OopsTerm, CkLocalizationManager.FacebookNetworkErrorTerm);
         }
         SkipReturnToMap = false;
+        Messenger.Broadcast(linked == true ? "FB.OnFacebookLoginSuccess" : "FB.OnFacebookLoginFail");
     }
 }

@@ -96,24 +96,29 @@ public class FacebookAssistant : MonoService<FacebookAssistant>
     }
 
     /// <summary>
-    /// Links the SDK's Facebook session to the player's TG account, then loads the profile and
-    /// friends; done tells whether the player is signed in. Without a session it fails.
+    /// Asks the Facebook SDK to log the player in (the profile, e-mail and friends the game reads),
+    /// links the session to the player's TG account, then loads the profile and friends; done
+    /// tells whether the player is signed in. A refused or failed log-in fails.
     /// </summary>
     public virtual void LogIn(Action<bool> done)
     {
-        if (!FB.IsInitialized || !FB.IsLoggedIn || AccessToken.CurrentAccessToken == null)
+        FB.LogInWithReadPermissions(new[] { "public_profile", "email", "user_friends" }, result =>
         {
-            done(false);
-            return;
-        }
-        TGLinker.LinkFB(TGFacebook.Id, AccessToken.CurrentAccessToken.TokenString, () =>
-        {
-            DoInit(null);
-            done(true);
-        }, exception =>
-        {
-            Log.Warning("Facebook account link failed: " + exception.Message);
-            done(false);
+            if (!string.IsNullOrEmpty(result.Error) || !FB.IsLoggedIn || result.AccessToken == null)
+            {
+                Log.Warning("Facebook log-in failed: " + result.Error);
+                done(false);
+                return;
+            }
+            TGLinker.LinkFB(TGFacebook.Id, result.AccessToken.TokenString, () =>
+            {
+                DoInit(null);
+                done(true);
+            }, exception =>
+            {
+                Log.Warning("Facebook account link failed: " + exception.Message);
+                done(false);
+            });
         });
     }
 

@@ -19,8 +19,14 @@ namespace Facebook.Unity
 
     public interface IPayResult : IResult { }
 
-    public class UnavailableResult : IGraphResult, IPayResult
+    public interface ILoginResult : IResult
     {
+        AccessToken AccessToken { get; }
+    }
+
+    public class UnavailableResult : IGraphResult, IPayResult, ILoginResult
+    {
+        public AccessToken AccessToken { get { return null; } }
         public string Error { get { return "Facebook is not available"; } }
         public string RawResult { get { return string.Empty; } }
         public IDictionary<string, object> ResultDictionary { get; } = new Dictionary<string, object>();
@@ -44,6 +50,12 @@ namespace Facebook.Unity
         public static bool IsLoggedIn { get { return false; } }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+        {
+            callback?.Invoke(new UnavailableResult());
+        }
+
+        /// <summary>The sign-in: answered at once, never logged in.</summary>
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             callback?.Invoke(new UnavailableResult());
         }
