@@ -13,13 +13,15 @@ namespace UnityEngine.Events
         [NonSerialized]
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
-        // The persistent calls set in the editor (an object and its method without arguments):
-        // serialized, so a copy of a prefab calls the copy of its object, and called first.
+        // The persistent calls set in the editor (an object and its method, without arguments or
+        // with an int): serialized, so a copy of a prefab calls the copy of its object, and called first.
         [Serializable]
         internal class PersistentCall
         {
             public Object target;
             public string methodName;
+            public bool hasIntArgument;
+            public int intArgument;
         }
 
         internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
@@ -28,7 +30,8 @@ namespace UnityEngine.Events
         {
             foreach (var call in persistentCalls.ToArray())
             {
-                if (call.target) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
+                if (call.target && call.hasIntArgument) call.target.GetType().GetMethod(call.methodName, new[] { typeof(int) }).Invoke(call.target, new object[] { call.intArgument });
+                else if (call.target) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
             }
         }
 
@@ -101,6 +104,11 @@ namespace UnityEditor.Events
         public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
         {
             unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+        }
+
+        public static void AddIntPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<int> call, int argument)
+        {
+            unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, hasIntArgument = true, intArgument = argument });
         }
     }
 }
