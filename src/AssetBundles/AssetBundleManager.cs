@@ -186,9 +186,9 @@ namespace AssetBundles
 		}
 
 		/// <summary>
-		/// Downloads (or takes from the TG file storage) the bundle that the node holds at path. A
-		/// bundle already loaded from there gets one more reference; requests made during the
-		/// download wait for it.
+		/// Downloads (or takes from the TG file storage) the bundle that the node holds at path, and
+		/// loads its dependencies. A bundle already loaded from there gets one more reference;
+		/// requests made during the download wait for it.
 		/// </summary>
 		public void LoadAssetBundleFromTgNode(TGConfigNode node, string path, bool isLoadingAssetBundleManifest, Action<AssetBundle> successCallback, Action failCallback)
 		{
@@ -250,6 +250,13 @@ namespace AssetBundles
 					if (isLoadingAssetBundleManifest)
 					{
 						_manifest = bundle.LoadAsset<AssetBundleManifest>(ManifestAssetName);
+					}
+					else
+					{
+						foreach (string dependency in GetDependencies(bundle.name))
+						{
+							LoadAssetBundleSync(dependency, null, false);
+						}
 					}
 				}
 				callbacks(bundle);
