@@ -13,25 +13,29 @@ namespace UnityEngine.Events
         [NonSerialized]
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
-        // The persistent calls set in the editor (an object and its method, without arguments or
-        // with an int): serialized, so a copy of a prefab calls the copy of its object, and called first.
+        // The persistent calls set in the editor (an object and its method, with no argument, a
+        // string or an int set with the call, or the event's own argument): serialized, so a copy of a prefab
+        // calls the copy of its object, and called first.
         [Serializable]
         internal class PersistentCall
         {
             public Object target;
             public string methodName;
+            public string stringArgument;
             public bool hasIntArgument;
             public int intArgument;
         }
 
         internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
-        protected void InvokePersistent()
+        protected void InvokePersistent(Type[] types = null, object[] arguments = null)
         {
             foreach (var call in persistentCalls.ToArray())
             {
-                if (call.target && call.hasIntArgument) call.target.GetType().GetMethod(call.methodName, new[] { typeof(int) }).Invoke(call.target, new object[] { call.intArgument });
-                else if (call.target) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
+                if (!call.target) continue;
+                var (callTypes, callArguments) = call.stringArgument != null ? (new[] { typeof(string) }, new object[] { call.stringArgument })
+                    : call.hasIntArgument ? (new[] { typeof(int) }, new object[] { call.intArgument }) : (types ?? Type.EmptyTypes, arguments);
+                call.target.GetType().GetMethod(call.methodName, callTypes).Invoke(call.target, callArguments);
             }
         }
 
@@ -88,6 +92,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(new[] { typeof(T0) }, new object[] { arg0 });
             foreach (var call in Snapshot())
             {
                 ((UnityAction<T0>)call)(arg0);
@@ -106,6 +111,19 @@ namespace UnityEditor.Events
             unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
         }
 
+        /// <summary>A call that gets the event's argument.</summary>
+        public static void AddPersistentListener<T0>(UnityEngine.Events.UnityEvent<T0> unityEvent, UnityEngine.Events.UnityAction<T0> call)
+        {
+            unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+        }
+
+        /// <summary>A call with the string argument set in the editor.</summary>
+        public static void AddStringPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<string> call, string argument)
+        {
+            unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, stringArgument = argument });
+        }
+
+        /// <summary>A call with the int argument set in the editor.</summary>
         public static void AddIntPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<int> call, int argument)
         {
             unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, hasIntArgument = true, intArgument = argument });
