@@ -69,9 +69,7 @@ namespace Host
             Child<RectTransform>(screen, "BGArt");
             social.NoMessagesNoFBRoot = Child<RectTransform>(screen, "LoginPrompt_NoMessages").gameObject;
             Child<TextMeshProUGUI>(screen, "LoginPrompt_NoMessages/TitleArea/SocialTitle");
-            var login = Child<DialogButton>(screen, "LoginPrompt_NoMessages/LoginButtonBacking/LoginButton/Btn_Login");
-            // The map's sign-in source (the one that waits while the map's buttons are locked).
-            AddListener.AddIntPersistentListener(login.GetComponent<FrameGatedButton>().onClick, login.FBSignInNoDialog, 5);
+            Login(Child<DialogButton>(screen, "LoginPrompt_NoMessages/LoginButtonBacking/LoginButton/Btn_Login"));
 
             social.MessagesOrConnectedRoot = Child<RectTransform>(screen, "Messages").gameObject;
             Child<TextMeshProUGUI>(screen, "Messages/TitleArea/SocialTitle");
@@ -87,7 +85,7 @@ namespace Host
             AddListener.AddPersistentListener(social.SendLivesButton.GetComponent<Button>().onClick, social.OnSendLivesClicked);
 
             // The list's rows: a message (its text, the sender's picture, its icon and the accept
-            // button) and the header shown to a player not signed in.
+            // button) and the header shown to a player not signed in (a Login button).
             var line = Cell<MessagesTile>("MessagesLine");
             line.messageText = Child<TextMeshProUGUI>(line, "Description");
             line.avatar = Child<PlayerAvatar>(line, "Avatar");
@@ -95,6 +93,13 @@ namespace Host
             AddListener.AddPersistentListener(Child<Button>(line, "Btn_Check").onClick, line.OnAccept);
             messages.prefab = line;
             messages.HeaderPrefab = Cell<MessagesTileStatic>("MessagesHeader");
+            Login(Child<DialogButton>(messages.HeaderPrefab, "LoginButton/Btn_Login"));
+        }
+
+        /// <summary>A Facebook Login button: it signs in from the map's source (the one that waits while the map's buttons are locked).</summary>
+        static void Login(DialogButton login)
+        {
+            AddListener.AddIntPersistentListener(login.GetComponent<FrameGatedButton>().onClick, login.FBSignInNoDialog, 5);
         }
 
         /// <summary>
@@ -136,7 +141,8 @@ namespace Host
             // The tab screens' canvas (the game finds it by its name at the root).
             if (GameObject.Find("/" + MainMenus) == null)
             {
-                Add<Canvas>(MainMenus).gameObject.tag = MainMenus;
+                var canvas = new GameObject(MainMenus, typeof(RectTransform)).AddComponent<Canvas>();
+                canvas.gameObject.tag = MainMenus;
             }
             var ui = Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "StandardDialog", Panels = { "StandardDialog" } });
