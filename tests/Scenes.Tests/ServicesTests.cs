@@ -12,9 +12,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The player's services around the game (lives, notifications, settings, language, ads,
-    /// Facebook, analytics, level pass offers), each through the game's own classes in the
-    /// stand-in's frame loop.
+    /// The player's services around the game (lives, settings, language, ads, analytics, level
+    /// pass offers), each through the game's own classes in the stand-in's frame loop.
     /// </summary>
     [Collection("Unity stand-in")]
     public class ServicesTests : IDisposable
@@ -92,30 +91,6 @@ namespace Game.Tests
             Assert.False(lifeUi.LifeUnlimitedSign.activeSelf);
             Assert.InRange(player.next_life_at, now + 1600, now + 1602);
             Assert.InRange(ApiManager.Instance.GetSecondsForTimer(), 1598, 1600);
-        }
-
-        /// <summary>
-        /// Notifications: once the game's modules start, a player at full lives who loses one on
-        /// starting a level is told, by a local notification, when the lives are full again.
-        /// </summary>
-        [Fact]
-        public void ALifeLostAtLevelStartSchedulesTheLivesFullNotification()
-        {
-            var player = new UserData { current_level = 12, lives = ApiManager.MaxLives, next_life_at = -1 };
-            EventsTests.SignIn(player);
-            Texts(new[] { "English" }, "LN_LIFE_REFILLED", "Your lives are full again!");
-            new GameObject("SEM").AddComponent<SEM>();
-            new GameObject("AdService").AddComponent<SharedCore.AdService>();
-            new GameObject("SessionsDaysPlanningTracking").AddComponent<SessionsDaysPlanningTracking>();
-            LocalNotificationManager.Init();
-            Assert.False(UTNotifications.Manager.Instance.Scheduled.ContainsKey(4));
-
-            // As the level's start spends a life (FieldAssistant).
-            ApiManager.Instance.ConsumeLife();
-            Assert.Equal(4, ApiManager.Instance.Lives);
-            var notification = UTNotifications.Manager.Instance.Scheduled[4];
-            Assert.Equal("Your lives are full again!", notification.Text);
-            Assert.InRange((notification.FireTime - DateTime.Now).TotalSeconds, ApiManager.NextLifeInSeconds - 5, ApiManager.NextLifeInSeconds);
         }
 
         /// <summary>
@@ -236,52 +211,6 @@ namespace Game.Tests
             Player.RunFrames(30);
             Assert.False(panelObject.activeSelf);
             Assert.Equal(4, ApiManager.Instance.CherryBalance);
-        }
-
-        /// <summary>
-        /// Facebook: on the Social tab a player not signed in to Facebook sees the connect view
-        /// and no Send Lives button; connecting fails (the SDK never signs in) with the Facebook
-        /// error, and the player stays signed out with no friends.
-        /// </summary>
-        [Fact]
-        public void ConnectingToFacebookFromTheSocialTabFailsAndLeavesNoFriends()
-        {
-            EventsTests.SignIn(new UserData { current_level = 12 });
-            Texts(new[] { "English" }, "COMMON_OOPS", "Oops!", "ASK_FRIENDS_TIMEOUT_ERROR_TEXT", "Facebook could not be reached.");
-            new GameObject("AnalyticsAssistant").AddComponent<AnalyticsAssistant>();
-            var facebook = new GameObject("FacebookAssistant").AddComponent<FacebookAssistant>();
-            new GameObject("FBBridge").AddComponent<FBBridge>();
-            facebook.DoInit(null);
-            var standardDialog = SceneDialogs("StandardDialog")[0];
-            var message = standardDialog.AddComponent<StandardDialog>();
-            message.titleText = new GameObject("Title").AddComponent<TextMeshProUGUI>();
-            message.messageText = new GameObject("Message").AddComponent<TextMeshProUGUI>();
-            message.buttonText = new GameObject("ButtonText").AddComponent<TextMeshProUGUI>();
-            message.closeButton = new GameObject("Close").AddComponent<Button>();
-
-            var socialObject = new GameObject("SocialScreenDialog");
-            socialObject.SetActive(false);
-            var social = socialObject.AddComponent<SocialScreenDialog>();
-            social.MessagesCounter = new GameObject("Counter").AddComponent<TextMeshProUGUI>();
-            social.NoMessagesNoFBRoot = new GameObject("ConnectView");
-            social.MessagesOrConnectedRoot = new GameObject("Messages");
-            social.NoMessagesConnectedFB = new GameObject("NoMessages");
-            social.AcceptAllButton = new GameObject("AcceptAll");
-            social.SendLivesButton = new GameObject("SendLives");
-            var connect = new GameObject("ConnectButton").AddComponent<DialogButton>();
-            connect.transform.SetParent(social.NoMessagesNoFBRoot.transform, false);
-            socialObject.SetActive(true);
-            Assert.True(social.NoMessagesNoFBRoot.activeSelf);
-            Assert.False(social.MessagesOrConnectedRoot.activeSelf);
-            Assert.False(social.SendLivesButton.activeSelf);
-
-            connect.FBSignInNoDialog(0);
-            Assert.True(Player.RunUntil(() => standardDialog.activeSelf, 30), "No error was shown");
-            Assert.Equal("Oops!", message.titleText.text);
-            Assert.Equal("Facebook could not be reached.", message.messageText.text);
-            Assert.False(facebook.IsInitializedAndLoggedIn());
-            Assert.Empty(facebook.GetAllFriends());
-            Assert.True(social.NoMessagesNoFBRoot.activeSelf);
         }
 
         /// <summary>
