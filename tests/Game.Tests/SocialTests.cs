@@ -31,7 +31,8 @@ namespace Game.Tests
             game.Press("BarLayoutGroup/BtnSocial");
             Assert.True(game.RunUntil(() => game.CurrentState is SocialScreenState && !GameFlowAssistant.main.TransitionInProgress), "The Social tab did not open");
 
-            game.Press("SocialScreen/LoginPrompt_NoMessages/LoginButtonBacking/LoginButton/Btn_Login");
+            // The connect prompt's Login, or the messages list's (when the player has messages).
+            game.Press("LoginButton/Btn_Login");
             Assert.True(game.RunUntil(() => game.Find("StandardDialog") != null, 10), "No error was shown");
             Assert.Equal("Oops!", game.Text("StandardDialog/CCLabelBMFontv2"));
             Assert.Equal("Facebook did not answer. Try again later.", game.Text("StandardDialog/CCLabelBMFontv2_1"));
@@ -40,7 +41,7 @@ namespace Game.Tests
 
             game.Press("StandardDialog/CCBFile/Btn_Ok");
             Assert.True(game.RunUntil(() => game.Find("StandardDialog") == null, 10), "The error did not close");
-            Assert.NotNull(game.Find("SocialScreen/LoginPrompt_NoMessages/LoginButtonBacking/LoginButton/Btn_Login"));
+            Assert.NotNull(game.Find("LoginButton/Btn_Login"));
             Assert.Null(game.Find("SocialScreen/Messages/ButtonArea/BtnSendLives"));
 
             game.Press("BarLayoutGroup/BtnMap");
