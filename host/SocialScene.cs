@@ -141,8 +141,7 @@ namespace Host
             // The tab screens' canvas (the game finds it by its name at the root).
             if (GameObject.Find("/" + MainMenus) == null)
             {
-                var canvas = new GameObject(MainMenus, typeof(RectTransform)).AddComponent<Canvas>();
-                canvas.gameObject.tag = MainMenus;
+                Add<Canvas>(MainMenus).gameObject.tag = MainMenus;
             }
             var ui = Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "StandardDialog", Panels = { "StandardDialog" } });
