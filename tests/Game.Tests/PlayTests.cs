@@ -43,6 +43,10 @@ namespace Game.Tests
         public void APlayerStartsTheLevelWithABoostUsesABoosterBuysMovesForGoldAndWins()
         {
             game.BackOnMap();
+            // The map shows the next level on the same region's button: a region's last level
+            // (reached by the tests before this one) is won first.
+            var map = MapConfig.Instance;
+            if (ApiManager.Instance.CurrentLevel == map.LastRegionLevel(map.GetRegionNumberForLevel(ApiManager.Instance.CurrentLevel))) game.PlayLevel();
             int level = ApiManager.Instance.CurrentLevel;
             Run(Interact.SetBoostersAmount(Boost.Type.PGB3Moves, 2));
             Run(Interact.SetBoostersAmount(Boost.Type.IGBArrow, 2));
