@@ -13,22 +13,26 @@ namespace UnityEngine.Events
         [NonSerialized]
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
-        // The persistent calls set in the editor (an object and its method without arguments):
-        // serialized, so a copy of a prefab calls the copy of its object, and called first.
+        // The persistent calls set in the editor (an object and its method, with no argument, a
+        // string set with the call, or the event's own argument): serialized, so a copy of a prefab
+        // calls the copy of its object, and called first.
         [Serializable]
         internal class PersistentCall
         {
             public Object target;
             public string methodName;
+            public string stringArgument;
         }
 
         internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
-        protected void InvokePersistent()
+        protected void InvokePersistent(Type[] types = null, object[] arguments = null)
         {
             foreach (var call in persistentCalls.ToArray())
             {
-                if (call.target) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
+                if (!call.target) continue;
+                var (callTypes, callArguments) = call.stringArgument != null ? (new[] { typeof(string) }, new object[] { call.stringArgument }) : (types ?? Type.EmptyTypes, arguments);
+                call.target.GetType().GetMethod(call.methodName, callTypes).Invoke(call.target, callArguments);
             }
         }
 
@@ -85,6 +89,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(new[] { typeof(T0) }, new object[] { arg0 });
             foreach (var call in Snapshot())
             {
                 ((UnityAction<T0>)call)(arg0);
@@ -101,6 +106,18 @@ namespace UnityEditor.Events
         public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
         {
             unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+        }
+
+        /// <summary>A call that gets the event's argument.</summary>
+        public static void AddPersistentListener<T0>(UnityEngine.Events.UnityEvent<T0> unityEvent, UnityEngine.Events.UnityAction<T0> call)
+        {
+            unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+        }
+
+        /// <summary>A call with the string argument set in the editor.</summary>
+        public static void AddStringPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<string> call, string argument)
+        {
+            unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, stringArgument = argument });
         }
     }
 }

@@ -147,8 +147,10 @@ namespace UnityEngine
         internal static void Reset() => values = null;
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
+        // Unity writes the prefs to disk when the application quits; the stand-in writes each
+        // change, since its runs (the host's, the tests') end without quitting.
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -160,9 +162,9 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value) => Values[key] = value;
-        public static void SetFloat(string key, float value) => Values[key] = value;
-        public static void SetString(string key, string value) => Values[key] = value;
+        public static void SetInt(string key, int value) { Values[key] = value; Save(); }
+        public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
+        public static void SetString(string key, string value) { Values[key] = value; Save(); }
     }
 
     public static class Resources

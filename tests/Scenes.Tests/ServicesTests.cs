@@ -34,67 +34,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Lives: a player on 1 life, waiting for the next, buys the life refill for gold; the
-        /// price comes from the config, the top bar shows full lives and the gold left, and no
-        /// life is waited for any more.
-        /// </summary>
-        [Fact]
-        public void ALifeRefillBoughtWithGoldFillsTheLivesForTheConfigPrice()
-        {
-            var player = new UserData { current_level = 12, currency_balance = 50, lives = 1, next_life_at = Utility.TimeUnixCurrent() + 600 };
-            EventsTests.SignIn(player);
-            new GameObject("UIAssistant").AddComponent<UIAssistant>();
-            new GameObject("AnalyticsAssistant").AddComponent<AnalyticsAssistant>();
-            new GameObject("DataAssistant").AddComponent<DataAssistant>();
-            new GameObject("BerryStoreAssistant").AddComponent<BerryStoreAssistant>();
-            var lives = Counter(ItemCounter.ItemType.Life);
-            var gold = Counter(ItemCounter.ItemType.Gold);
-            Assert.Equal("1", lives.text);
-
-            var refill = new GameObject("LifeRefill");
-            refill.SetActive(false);
-            var purchaser = refill.AddComponent<CKPurchaser>();
-            purchaser.goodId = "life";
-            purchaser.isPopup = true;
-            purchaser.price = new GameObject("Price").AddComponent<TextMeshProUGUI>();
-            purchaser.purchaseButton = new GameObject("Buy").AddComponent<Button>();
-            refill.SetActive(true);
-            Player.RunFrames(1);
-            Assert.Equal("12", purchaser.price.text);
-
-            purchaser.purchaseButton.onClick.Invoke();
-            Player.RunFrames(1);
-            Assert.Equal("5", lives.text);
-            Assert.Equal("38", gold.text);
-            Assert.Equal(-1, player.next_life_at);
-            Assert.True(ApiManager.IsLifeMaxedOut());
-        }
-
-        /// <summary>
-        /// Lives refill over time: a player who left with 1 life, the next due 2000 s ago, comes
-        /// back to the map; the top bar counts a life per 1800 s away and waits for the next.
-        /// </summary>
-        [Fact]
-        public void LivesRefillForTheTimeAwayWhenTheMapShowsThem()
-        {
-            var now = Utility.TimeUnixCurrent();
-            var player = new UserData { current_level = 12, lives = 1, next_life_at = now - 2000 };
-            EventsTests.SignIn(player);
-            var topBar = new GameObject("LifeAndGold");
-            topBar.SetActive(false);
-            var lifeUi = topBar.AddComponent<MapLifeAndGoldUI>();
-            var lives = Counter(ItemCounter.ItemType.Life);
-            lifeUi.LifeCounter = lives.gameObject;
-            lifeUi.LifeUnlimitedSign = new GameObject("Unlimited");
-            topBar.SetActive(true);
-
-            Assert.Equal("3", lives.text);
-            Assert.False(lifeUi.LifeUnlimitedSign.activeSelf);
-            Assert.InRange(player.next_life_at, now + 1600, now + 1602);
-            Assert.InRange(ApiManager.Instance.GetSecondsForTimer(), 1598, 1600);
-        }
-
-        /// <summary>
         /// Notifications: once the game's modules start, a player at full lives who loses one on
         /// starting a level is told, by a local notification, when the lives are full again.
         /// </summary>
@@ -116,101 +55,6 @@ namespace Game.Tests
             var notification = UTNotifications.Manager.Instance.Scheduled[4];
             Assert.Equal("Your lives are full again!", notification.Text);
             Assert.InRange((notification.FireTime - DateTime.Now).TotalSeconds, ApiManager.NextLifeInSeconds - 5, ApiManager.NextLifeInSeconds);
-        }
-
-        /// <summary>
-        /// Settings: the player switches music and sound off in the settings dialog; the map's
-        /// music stops and stays off, a button's sound plays muted, and the dialog shows both off
-        /// when opened again.
-        /// </summary>
-        [Fact]
-        public void MusicAndSoundSwitchedOffInSettingsStayOff()
-        {
-            EventsTests.SignIn(new UserData { current_level = 12 });
-            var audioObject = new GameObject("AudioAssistant");
-            audioObject.SetActive(false);
-            var audio = audioObject.AddComponent<AudioAssistant>();
-            var bank = new AudioAssistant.SoundBank();
-            bank.MusicTracks.Add(new AudioAssistant.Track { ClipName = "Menu", Clips = { AudioClip.Create("Menu", 441000, 2, 44100, false) } });
-            bank.Sounds.Add(new AudioAssistant.Track { ClipName = "Button", Clips = { AudioClip.Create("Button", 22050, 2, 44100, false) } });
-            audio.SoundBanks.Add(bank);
-            audioObject.SetActive(true);
-            var music = audioObject.GetComponentsInChildren<AudioSource>().Single();
-            Player.RunFrames(1);
-            audio.PlayMusic("Menu");
-            Assert.True(music.isPlaying);
-
-            var dialogObject = new GameObject("SettingsDialog");
-            dialogObject.SetActive(false);
-            var dialog = dialogObject.AddComponent<SettingsDialog>();
-            dialog.musicToggle = SettingsToggle(dialog.OnMusicToggleChanged);
-            dialog.soundToggle = SettingsToggle(dialog.OnSoundToggleChanged);
-            dialog.notificationsToggle = SettingsToggle(dialog.OnNotificationToggleChanged);
-            dialog.userIDtext = new GameObject("UserId").AddComponent<TextMeshProUGUI>();
-            dialog.appVersionText = new GameObject("Version").AddComponent<TextMeshProUGUI>();
-            dialogObject.SetActive(true);
-            Assert.True(dialog.musicToggle.isOn);
-            Assert.True(dialog.soundToggle.isOn);
-
-            dialog.musicToggle.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
-            dialog.soundToggle.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
-            Player.RunFrames(1);
-            Assert.False(music.isPlaying);
-            AudioAssistant.Shot("Button");
-            Assert.True(audioObject.GetComponentsInChildren<AudioSource>().Single(source => source.name == "Button").mute);
-
-            dialogObject.SetActive(false);
-            audio.PlayMusic("Menu");
-            Player.RunFrames(1);
-            Assert.False(music.isPlaying);
-            dialogObject.SetActive(true);
-            Assert.False(dialog.musicToggle.isOn);
-            Assert.False(dialog.soundToggle.isOn);
-            Assert.True(dialog.notificationsToggle.isOn);
-        }
-
-        private static Toggle SettingsToggle(UnityEngine.Events.UnityAction<bool> changed)
-        {
-            var toggle = new GameObject("Toggle").AddComponent<Toggle>();
-            toggle.gameObject.AddComponent<Animator>();
-            toggle.onValueChanged.AddListener(changed);
-            return toggle;
-        }
-
-        /// <summary>
-        /// Language: the player switches to French; the map's top bar shows its lives and a
-        /// localized button its label in French.
-        /// </summary>
-        [Fact]
-        public void SwitchingTheLanguageRetranslatesTheMapTexts()
-        {
-            EventsTests.SignIn(new UserData { current_level = 12, lives = ApiManager.MaxLives, next_life_at = -1 });
-            Texts(new[] { "English", "French" }, "COMMON_FULL", "Full", "Plein", "MAP_PLAY", "Play", "Jouer");
-            I2.Loc.LocalizationManager.CurrentLanguage = "English";
-            var topBar = new GameObject("LifeAndGold");
-            topBar.SetActive(false);
-            var lives = topBar.AddComponent<MapLifeAndGoldUI>();
-            lives.LifeCounter = Counter(ItemCounter.ItemType.LifeTimerWithText).gameObject;
-            lives.LifeCounter.transform.SetParent(topBar.transform, false);
-            lives.LifeUnlimitedSign = new GameObject("Unlimited");
-            topBar.SetActive(true);
-            var play = new GameObject("PlayLabel");
-            play.AddComponent<TextMeshProUGUI>();
-            play.AddComponent<I2.Loc.Localize>().Term = "MAP_PLAY";
-            var timer = lives.LifeCounter.GetComponent<TMP_Text>();
-            Assert.Equal("Full", timer.text);
-            Assert.Equal("Play", play.GetComponent<TMP_Text>().text);
-
-            try
-            {
-                CkLocalizationManager.ChangeLanguage("French");
-                Assert.Equal("Plein", timer.text);
-                Assert.Equal("Jouer", play.GetComponent<TMP_Text>().text);
-            }
-            finally
-            {
-                CkLocalizationManager.ChangeLanguage("English");
-            }
         }
 
         /// <summary>
@@ -440,19 +284,6 @@ namespace Game.Tests
             {
                 source.mTerms.Add(new I2.Loc.TermData { Term = termsAndTexts[i], Languages = termsAndTexts.Skip(i + 1).Take(languages.Length).ToArray() });
             }
-        }
-
-        /// <summary>
-        /// A top bar counter of the item, as the map's top bar holds it.
-        /// </summary>
-        private static TMP_Text Counter(ItemCounter.ItemType type)
-        {
-            var counter = new GameObject(type + "Counter");
-            counter.SetActive(false);
-            var text = counter.AddComponent<TextMeshProUGUI>();
-            counter.AddComponent<ItemCounter>().itemType = type;
-            counter.SetActive(true);
-            return text;
         }
     }
 }

@@ -1,0 +1,187 @@
+using System;
+using System.Linq;
+using TMPro;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.GameStart;
+
+namespace Host
+{
+    /// <summary>
+    /// What the "Game" scene holds for the player's economy: the top bar's lives and gold with
+    /// the lives refill and the settings button, the gold shop (the Shop tab's screen and the
+    /// GetGoldDialog, both StoreIAP lists of gold packs), the purchase's progress dialog, and the
+    /// settings dialog (art is a blank placeholder).
+    /// </summary>
+    internal static class EconomyScene
+    {
+        /// <summary>The map's panels, which stay shown under the dialogs opened from it.</summary>
+        static readonly string[] mapPanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" };
+
+        /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
+        internal static void Build()
+        {
+            CreateAssets();
+            InGameScene(Create);
+        }
+
+        static void CreateAssets()
+        {
+            // The lives dialog: the time to the next life and the refill bought with gold.
+            var lives = Panel("GetLives");
+            Counter(lives, "LivesTimer", ItemCounter.ItemType.LifeTimerBuyScreen);
+            var refill = Child<Button>(lives, "btn refill/Btn_Refill").gameObject.AddComponent<CKPurchaser>();
+            refill.purchaseButton = refill.GetComponent<Button>();
+            refill.price = Child<TextMeshProUGUI>(refill, "Price");
+            refill.goodId = "life";
+            Close(lives, "CCBFile/Btn_X");
+
+            // The gold shop: the Shop tab's screen and the dialog the game opens for gold.
+            var buyGold = Blank<CKPurchaserIAP>("BuyGold");
+            buyGold.gameObject.AddComponent<RectTransform>();
+            buyGold.purchaseButton = Child<Button>(buyGold, "BtnBuy");
+            buyGold.price = Child<TextMeshProUGUI>(buyGold.purchaseButton, "Price");
+            buyGold.amount = Child<TextMeshProUGUI>(buyGold, "Amount");
+            RegisterPrefab(buyGold);
+            Shop("ShopScreen", buyGold.gameObject, false);
+            Shop("ShopScreenModified", buyGold.gameObject, true);
+            Panel("GetGoldInProgress");
+
+            // The settings: music, sound and notifications.
+            var settings = Panel("Settings").gameObject.AddComponent<SettingsDialog>();
+            settings.musicToggle = Switch(settings, "CCBFile_1", settings.OnMusicToggleChanged);
+            settings.soundToggle = Switch(settings, "CCBFile_2", settings.OnSoundToggleChanged);
+            settings.notificationsToggle = Switch(settings, "CCBFile_3", settings.OnNotificationToggleChanged);
+            settings.userIDtext = Child<TextMeshProUGUI>(settings, "UserId");
+            settings.appVersionText = Child<TextMeshProUGUI>(settings, "Version");
+            Close(settings, "CCBFile/Btn_X");
+        }
+
+        /// <summary>
+        /// A gold shop panel: its StoreIAP list of the BuyGold packs in its container, the
+        /// spinner shown while the store connects and the close button. A dialog closes after a
+        /// purchase; the tab's screen stays and shows why it could not connect.
+        /// </summary>
+        static void Shop(string name, GameObject template, bool dialog)
+        {
+            var panel = Panel(name);
+            var store = panel.gameObject.AddComponent<StoreIAP>();
+            var layout = Child<RectTransform>(panel, "ScreenLayoutStretchFull (1)");
+            store.scroller = layout.gameObject.AddComponent<ScrollRect>();
+            store.SaleInsertParent = Child<RectTransform>(layout, "SpaceItemParent/GoldItems/Container");
+            store.SaleInsertParent.parent.gameObject.AddComponent<RectTransform>();
+            store.IapTemplatePrefabs = new[] { template };
+            store.LoadingSpinnerContainer = Child<RectTransform>(panel, "Connecting").gameObject;
+            store.ConnectingText = Child<TextMeshProUGUI>(store.LoadingSpinnerContainer.transform, "ConnectingText");
+            store.ShowPreviousOnSuccessOrFail = dialog;
+            store.RemainOnFailure = !dialog;
+            if (dialog) Close(panel, "TitleArea/Btn_X");
+        }
+
+        /// <summary>The scene's objects: the top bar's content and the dialogs.</summary>
+        static void Create()
+        {
+            // The top bar: lives (the count, the unlimited sign, the time to the next life; a tap
+            // opens the lives dialog), gold (a tap opens the gold shop) and the settings button.
+            var topBar = Child<RectTransform>(Resources.Load<GameObject>("LazyLoadUI/MainMenuTopBarLazyPrefab").transform, "TopBarContainer");
+            var lifeAndGold = topBar.gameObject.AddComponent<MapLifeAndGoldUI>();
+            var livesButton = Child<DialogButton>(topBar, "LivesCounter");
+            UnityEventTools.AddStringPersistentListener(livesButton.GetComponent<FrameGatedButton>().onClick, livesButton.ShowDialog, "GetLives");
+            lifeAndGold.LifeCounter = Counter(livesButton, "IconLife/LivesAmountLabel", ItemCounter.ItemType.Life).gameObject;
+            lifeAndGold.LifeUnlimitedSign = Child<RectTransform>(livesButton, "IconLife/UnlimitedSign").gameObject;
+            Counter(livesButton, "LivesCounterLabel", ItemCounter.ItemType.LifeTimer);
+            var goldButton = Child<DialogButton>(topBar, "GoldCounter");
+            UnityEventTools.AddPersistentListener(goldButton.GetComponent<FrameGatedButton>().onClick, goldButton.OpenInGameGoldStore);
+            Child<Image>(goldButton, "IconGold");
+            Counter(goldButton, "GoldCounterLabel", ItemCounter.ItemType.Gold);
+            var settingsButton = Child<DialogButton>(topBar, "Btn_Settings");
+            UnityEventTools.AddStringPersistentListener(settingsButton.GetComponent<FrameGatedButton>().onClick, settingsButton.ShowDialog, "SettingsDialog");
+
+            // The sales, which the shop lists and the map shows; the map's flow pauses for them.
+            var sales = Add<SkinnableSaleAssistant>("SkinnableSaleAssistant");
+            sales.SurfacingPointSignals = new SharedCore.StringScriptableObjectSignal[0];
+            sales.RequestSequencePause = mainMap.SurfacingPointPauseSignal;
+            sales.RequestSequenceResume = mainMap.SurfacingPointResumeSignal;
+
+            var ui = UnityEngine.Object.FindObjectOfType<UIAssistant>();
+            ui.Dialogs.Add(MapDialog("GetLives", "GetLives"));
+            ui.Dialogs.Add(MapDialog("GetGoldDialog", "ShopScreenModified"));
+            ui.Dialogs.Add(MapDialog("SettingsDialog", "Settings"));
+            // The Shop tab's screen is shown with the bars; the purchase's progress over the shop.
+            ui.Dialogs.Add(new Dialog { Name = "ShopScreen", Panels = { "ShopScreen" }, IgnorePanels = { "MainMenuTopBar", "MainMenuBottomBar" } });
+            var progress = MapDialog("GetGoldInProgressDialog", "GetGoldInProgress");
+            progress.IgnorePanels.AddRange(new[] { "ShopScreen", "ShopScreenModified" });
+            ui.Dialogs.Add(progress);
+        }
+
+        static Dialog MapDialog(string name, string panel)
+        {
+            var dialog = new Dialog { Name = name, Panels = { panel } };
+            dialog.IgnorePanels.AddRange(mapPanels);
+            return dialog;
+        }
+
+        /// <summary>A dialog's panel, a blank prefab in Resources/LazyLoadUI that UIAssistant loads.</summary>
+        static DialogPanel Panel(string name)
+        {
+            var panel = Prefab<DialogPanel>("LazyLoadUI/" + name + "LazyPrefab", false);
+            panel.gameObject.AddComponent<RectTransform>();
+            return panel;
+        }
+
+        /// <summary>The dialog's close button: back to the previous dialog.</summary>
+        static void Close(Component panel, string path)
+        {
+            var button = Child<DialogButton>(panel, path);
+            UnityEventTools.AddPersistentListener(button.GetComponent<FrameGatedButton>().onClick, button.CloseDialog);
+        }
+
+        /// <summary>A settings switch, whose change goes to the dialog.</summary>
+        static Toggle Switch(Component dialog, string path, UnityEngine.Events.UnityAction<bool> changed)
+        {
+            var toggle = Child<Toggle>(dialog, path + "/SettingsSwitch");
+            toggle.gameObject.AddComponent<Animator>();
+            UnityEventTools.AddPersistentListener(toggle.onValueChanged, changed);
+            return toggle;
+        }
+
+        static TMP_Text Counter(Component parent, string path, ItemCounter.ItemType type)
+        {
+            var text = Child<TextMeshProUGUI>(parent, path);
+            text.gameObject.AddComponent<ItemCounter>().itemType = type;
+            return text;
+        }
+
+        /// <summary>A prefab (not in Resources) with the component, inactive until RegisterPrefab.</summary>
+        static T Blank<T>(string name) where T : Component
+        {
+            var prefab = new GameObject(name);
+            prefab.SetActive(false);
+            return prefab.AddComponent<T>();
+        }
+
+        static void RegisterPrefab(Component prefab)
+        {
+            UnityEngine.StandIn.Player.RegisterPrefab(prefab.gameObject);
+            prefab.gameObject.SetActive(true);
+        }
+
+        /// <summary>The object at the path of names under parent (made where missing), with the component.</summary>
+        static T Child<T>(Component parent, string path) where T : Component
+        {
+            var at = parent.transform;
+            foreach (var name in path.Split('/'))
+            {
+                var child = at.Cast<Transform>().FirstOrDefault(found => found.name == name);
+                if (child == null)
+                {
+                    child = new GameObject(name).transform;
+                    child.SetParent(at, false);
+                }
+                at = child;
+            }
+            return at.GetComponent<T>() ?? at.gameObject.AddComponent<T>();
+        }
+    }
+}

@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using System.Linq;
+using Interact = SyleRex.UITestTools.Interact;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J07, J21, J23 and J24 from the map: the top bar's lives and gold, the lives refill, the
+    /// settings, and the texts of the lives timer and of a notification.
+    /// </summary>
+    [Collection("The game")]
+    public class EconomyTests
+    {
+        private const string Lives = "TopBarContainer/LivesCounter/IconLife/LivesAmountLabel";
+        private const string LivesTimer = "TopBarContainer/LivesCounter/LivesCounterLabel";
+        private const string Gold = "TopBarContainer/GoldCounter/GoldCounterLabel";
+
+        private readonly TheGame game;
+
+        public EconomyTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// Lives: the top bar counts the lives left and the time to the next one; a refill needs
+        /// the config's price in gold: without it the lives dialog's refill opens the gold shop,
+        /// with it the refill fills the lives and spends the gold.
+        /// </summary>
+        [Fact]
+        public void TheTopBarCountsTheLivesAndARefillIsBoughtForGold()
+        {
+            Interact.SetHearts(2);
+            Interact.SetGold(5);
+            Assert.Equal("2", game.Text(Lives));
+            Assert.Equal("5", game.Text(Gold));
+            Assert.Matches(@"^(29:5\d|30:00)$", game.Text(LivesTimer));
+
+            Tap("TopBarContainer/LivesCounter");
+            Shown("GetLives");
+            Assert.Equal("12", game.Text("Btn_Refill/Price"));
+            Tap("btn refill/Btn_Refill");
+            Shown("ShopScreenModified");
+            Assert.Equal("2", game.Text(Lives));
+            Tap("ShopScreenModified/TitleArea/Btn_X");
+
+            Interact.SetGold(50);
+            Tap("btn refill/Btn_Refill");
+            Assert.True(game.RunUntil(() => game.Find("GetLives") == null), "The lives dialog did not close");
+            Assert.Equal("5", game.Text(Lives));
+            Assert.Equal("38", game.Text(Gold));
+            Assert.Equal("Full", game.Text(LivesTimer));
+            Assert.True(ApiManager.IsLifeMaxedOut());
+            game.BackOnMap();
+        }
+
+        /// <summary>
+        /// Settings: the player switches music and sound off in the settings dialog (the top
+        /// bar's button); they are off in the game, off when the dialog opens again, and still off
+        /// at the next launch (the built host on a copy of the player's state).
+        /// </summary>
+        [Fact]
+        public void MusicAndSoundSwitchedOffInTheSettingsStayOffAtTheNextLaunch()
+        {
+            Tap("TopBarContainer/Btn_Settings");
+            Shown("Settings");
+            var music = game.Find("CCBFile_1/SettingsSwitch").GetComponent<Toggle>();
+            var sound = game.Find("CCBFile_2/SettingsSwitch").GetComponent<Toggle>();
+            Assert.True(music.isOn);
+            Assert.True(sound.isOn);
+            Tap("CCBFile_1/SettingsSwitch");
+            Tap("CCBFile_2/SettingsSwitch");
+            Assert.True(AudioAssistant.main.mute_music);
+            Assert.True(AudioAssistant.main.mute_sfx);
+            Tap("Settings/CCBFile/Btn_X");
+            game.BackOnMap();
+
+            Tap("TopBarContainer/Btn_Settings");
+            Shown("Settings");
+            Assert.False(game.Find("CCBFile_1/SettingsSwitch").GetComponent<Toggle>().isOn);
+            Assert.False(game.Find("CCBFile_2/SettingsSwitch").GetComponent<Toggle>().isOn);
+            Assert.True(game.Find("CCBFile_3/SettingsSwitch").GetComponent<Toggle>().isOn);
+
+            var copy = game.State + "-next";
+            try
+            {
+                Copy(game.State, copy);
+                var nextLaunch = TheGame.RunHost(copy);
+                Assert.Contains("host: music off, sound off", nextLaunch);
+            }
+            finally
+            {
+                Directory.Delete(copy, true);
+                Tap("CCBFile_1/SettingsSwitch");
+                Tap("CCBFile_2/SettingsSwitch");
+                Tap("Settings/CCBFile/Btn_X");
+                game.BackOnMap();
+            }
+            Assert.False(AudioAssistant.main.mute_music);
+        }
+
+        /// <summary>
+        /// The lives timer and its texts (data/I2Languages.json): with a life lost, the lives
+        /// dialog tells the time to the next life and the lives-full notification is scheduled
+        /// with its text; when the timer runs out the life is back on the top bar.
+        /// </summary>
+        [Fact]
+        public void TheLivesTimerAndTheLivesFullNotificationCarryTheirTextsAndTheLifeComesBack()
+        {
+            Interact.SetHearts(ApiManager.MaxLives - 1);
+            var notification = UTNotifications.Manager.Instance.Scheduled[4];
+            Assert.Equal("Your lives are full again!", notification.Text);
+            Assert.InRange((notification.FireTime - DateTime.Now).TotalSeconds, ApiManager.NextLifeInSeconds - 10, ApiManager.NextLifeInSeconds);
+
+            Tap("TopBarContainer/LivesCounter");
+            Shown("GetLives");
+            Assert.Matches(@"^Next life in (29:5\d|30:00)$", game.Text("GetLives/LivesTimer"));
+            Tap("GetLives/CCBFile/Btn_X");
+            game.BackOnMap();
+
+            // The timer ticks a second at a time, a frame late at most.
+            game.Wait(ApiManager.NextLifeInSeconds * 1.05f);
+            Assert.Equal("5", game.Text(Lives));
+            Assert.Equal("Full", game.Text(LivesTimer));
+        }
+
+        /// <summary>Taps the button at path once it is shown, a frame after the last tap (a button takes one tap a frame).</summary>
+        private void Tap(string path)
+        {
+            game.Wait(0.1f);
+            game.Press(path);
+        }
+
+        private void Shown(string path)
+        {
+            Assert.True(game.RunUntil(() => game.Find(path) != null), path + " is not shown");
+        }
+
+        private static void Copy(string from, string to)
+        {
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+        }
+    }
+}
