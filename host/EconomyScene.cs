@@ -43,7 +43,8 @@ namespace Host
             buyGold.purchaseButton = Child<Button>(buyGold, "BtnBuy");
             buyGold.price = Child<TextMeshProUGUI>(buyGold.purchaseButton, "Price");
             buyGold.amount = Child<TextMeshProUGUI>(buyGold, "Amount");
-            RegisterPrefab(buyGold);
+            // Inactive: the shop shows each copy once it has its package.
+            UnityEngine.StandIn.Player.RegisterPrefab(buyGold.gameObject);
             Shop("ShopScreen", buyGold.gameObject, false);
             Shop("ShopScreenModified", buyGold.gameObject, true);
             Panel("GetGoldInProgress");

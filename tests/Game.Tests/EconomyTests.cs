@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using Interact = SyleRex.UITestTools.Interact;
+using UnityEngine.Purchasing;
+using UnityEngine.Purchasing.Extension;
+using UnityEngine.Purchasing.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
@@ -127,6 +130,44 @@ namespace Game.Tests
             Assert.Equal("Full", game.Text(LivesTimer));
         }
 
+        /// <summary>
+        /// The gold shop: it lists the server's gold packs (data/packages.json, in the config's
+        /// order) at the store's prices; a pack bought is answered unpaid by the billing stand-in,
+        /// so no gold is granted and the pack stays for sale.
+        /// </summary>
+        [Fact]
+        public void AGoldPackBoughtInTheShopIsAnsweredUnpaidAndGrantsNoGold()
+        {
+            StoreStandIn.Products.Add(new ProductDescription("gold_pack_500", new ProductMetadata("$4.99", "500 gold", "A pack of gold", "USD", 4.99m)));
+            StoreStandIn.Products.Add(new ProductDescription("gold_pack_1200", new ProductMetadata("$9.99", "1200 gold", "A chest of gold", "USD", 9.99m)));
+            var failed = 0;
+            Action onFail = () => failed++;
+            SharedCore.Messenger.AddListener(BerryStoreAssistant.OnPurchaseFailMessage, onFail);
+            try
+            {
+                var gold = ApiManager.Instance.CurrencyBalance;
+                Tap("TopBarContainer/GoldCounter");
+                Shown("BuyGold(Clone)2/BtnBuy");
+                Assert.Equal("$4.99", game.Text("BuyGold(Clone)1/BtnBuy/Price"));
+                Assert.Equal("500", game.Text("BuyGold(Clone)1/Amount"));
+                Assert.Equal("$9.99", game.Text("BuyGold(Clone)2/BtnBuy/Price"));
+
+                Tap("BuyGold(Clone)1/BtnBuy");
+                Assert.True(game.RunUntil(() => failed == 1), "The purchase was not answered");
+                Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
+                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
+                Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
+                Shown("BuyGold(Clone)1/BtnBuy");
+                Tap("ShopScreenModified/TitleArea/Btn_X");
+                game.BackOnMap();
+            }
+            finally
+            {
+                SharedCore.Messenger.RemoveListener(BerryStoreAssistant.OnPurchaseFailMessage, onFail);
+                StoreStandIn.Reset();
+            }
+        }
+
         /// <summary>Taps the button at path once it is shown, a frame after the last tap (a button takes one tap a frame).</summary>
         private void Tap(string path)
         {
@@ -137,6 +178,8 @@ namespace Game.Tests
         private void Shown(string path)
         {
             Assert.True(game.RunUntil(() => game.Find(path) != null), path + " is not shown");
+            // Its Start runs in the next frame.
+            game.Wait(0.1f);
         }
 
         private static void Copy(string from, string to)

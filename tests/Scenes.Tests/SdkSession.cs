@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
-using IRT.Marshaller.JsonDotNet;
-using Net.Sylerex.Services.Bookkeeper;
 using SyleRex.TG;
 using SyleRex.TG.General;
 using UnityEngine;
@@ -21,12 +19,9 @@ namespace Game.Tests
     /// The game server stand-in (stubs/GameServer) on a free loopback port and the TG SDK after
     /// TGApi.Init and TGApi.Login, with the shipped settings pointed at it. The SDK keeps one
     /// controller per process, as in the game, so the tests that need it share this one session.
-    /// The server also sells one pack of gold, which the store test buys.
     /// </summary>
     public sealed class SdkSession
     {
-        public const string GoldPackProductId = "gold_pack_500";
-
         private static SdkSession shared;
 
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-server-test-" + Guid.NewGuid().ToString("N"));
@@ -34,7 +29,6 @@ namespace Game.Tests
         public readonly GameServer Server;
         public readonly Settings Settings;
         public readonly Profile PlayerProfile = new Profile();
-        public readonly Guid GoldPackId = Guid.NewGuid();
 
         public class Profile : IPlayerProfile
         {
@@ -73,10 +67,6 @@ namespace Game.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(copy));
                 File.Copy(file, copy);
             }
-            var pack = new MultiStorePackage { Name = "gold_500", UpdatedAt = DateTime.UtcNow, Id = new PackageID(GoldPackId, Settings.AppId), Public = true };
-            pack.StoreID[Settings.Services.Store.GetCurrentStore()] = GoldPackProductId;
-            pack.Goods.Add(new ItemUnit(500, new ItemID(TGInventoryItem.CUR_Gold.Id, Settings.AppId)));
-            File.WriteAllText(Path.Combine(data, "packages.json"), new JsonNetMarshaller().Marshal(new List<MultiStorePackage> { pack }));
 
             Server = new GameServer { Log = line => { lock (Log) Log.Add(line); } };
             Settings.SandboxEndpoints.SetAll(Server.Start(data, Path.Combine(Folder, "server")));

@@ -11,6 +11,7 @@ namespace SyleRex.TG.Json
                 NullValueHandling = NullValueHandling.Ignore,
                 TypeNameHandling = TypeNameHandling.All,
                 ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+                DateParseHandling = DateParseHandling.None,
             };
         }
     }
