@@ -16,8 +16,11 @@ namespace Host
     /// </summary>
     internal static class EconomyScene
     {
-        /// <summary>The map's panels, which stay shown under the dialogs opened from it.</summary>
-        static readonly string[] mapPanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" };
+        /// <summary>
+        /// The map's panels, which stay shown under the dialogs opened from it, and the message
+        /// box, which stays over them.
+        /// </summary>
+        static readonly string[] mapPanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar", "StandardDialog" };
 
         /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
         internal static void Build()
@@ -110,7 +113,7 @@ namespace Host
             ui.Dialogs.Add(MapDialog("GetGoldDialog", "ShopScreenModified"));
             ui.Dialogs.Add(MapDialog("SettingsDialog", "Settings"));
             // The Shop tab's screen is shown with the bars; the purchase's progress over the shop.
-            ui.Dialogs.Add(new Dialog { Name = "ShopScreen", Panels = { "ShopScreen" }, IgnorePanels = { "MainMenuTopBar", "MainMenuBottomBar" } });
+            ui.Dialogs.Add(new Dialog { Name = "ShopScreen", Panels = { "ShopScreen" }, IgnorePanels = { "MainMenuTopBar", "MainMenuBottomBar", "StandardDialog" } });
             var progress = MapDialog("GetGoldInProgressDialog", "GetGoldInProgress");
             progress.IgnorePanels.AddRange(new[] { "ShopScreen", "ShopScreenModified" });
             ui.Dialogs.Add(progress);

@@ -36,6 +36,8 @@ namespace Game.Tests
         [Fact]
         public void TheTopBarCountsTheLivesAndARefillIsBoughtForGold()
         {
+            // From full lives, so that the next life is a whole period away.
+            Interact.SetHearts(ApiManager.MaxLives);
             Interact.SetHearts(2);
             Interact.SetGold(5);
             Assert.Equal("2", game.Text(Lives));
@@ -113,6 +115,7 @@ namespace Game.Tests
         [Fact]
         public void TheLivesTimerAndTheLivesFullNotificationCarryTheirTextsAndTheLifeComesBack()
         {
+            Interact.SetHearts(ApiManager.MaxLives);
             Interact.SetHearts(ApiManager.MaxLives - 1);
             var notification = UTNotifications.Manager.Instance.Scheduled[4];
             Assert.Equal("Your lives are full again!", notification.Text);
@@ -157,9 +160,14 @@ namespace Game.Tests
                 Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
                 Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
                 Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
-                Shown("BuyGold(Clone)1/BtnBuy");
-                Tap("ShopScreenModified/TitleArea/Btn_X");
+                Shown("StandardDialog");
+                Assert.Equal("Oops!", game.Text("StandardDialog/CCLabelBMFontv2"));
+                Assert.Equal("The purchase did not go through.", game.Text("StandardDialog/CCLabelBMFontv2_1"));
+                Assert.NotNull(game.Find("BuyGold(Clone)1/BtnBuy"));
+                // Its OK closes the message and the shop.
+                Tap("StandardDialog/CCBFile/Btn_Ok");
                 game.BackOnMap();
+                Assert.Null(game.Find("ShopScreenModified"));
             }
             finally
             {
