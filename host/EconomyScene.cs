@@ -60,7 +60,28 @@ namespace Host
             settings.userIDtext = Child<TextMeshProUGUI>(settings, "UserId");
             settings.appVersionText = Child<TextMeshProUGUI>(settings, "Version");
             Close(settings, "CCBFile/Btn_X");
+
+            // The map's video offer, a docked icon that AdService shows while a video can be
+            // watched; the dialog shown when none can, and the one offering another video.
+            var offer = Blank<MapOfferButton>("MapOfferButton");
+            offer.gameObject.AddComponent<RectTransform>();
+            offer.MyGoldButton = Child<Image>(offer, "Gold").gameObject;
+            offer.MyScrollButton = Child<Image>(offer, "Scroll").gameObject;
+            UnityEventTools.AddPersistentListener(offer.gameObject.AddComponent<FrameGatedButton>().onClick, offer.OnClick);
+            RegisterPrefab(offer);
+            Bundle(mapOffer.AssetBundleName, "assets/ui/map/MapOfferButton.prefab", offer.gameObject);
+            Resources.Load<GameObject>("AdService").GetComponent<SharedCore.AdService>().MapOfferButtonAssetBundle = mapOffer;
+            Close(Panel("AdsUnavailable"), "CCBFile/Btn_X");
+            var watch = Panel<RewardedVideoWatchDialog>("RewardedVideo_Watch");
+            watch.ButtonWatch = Child<FrameGatedButton>(watch, "Btn_Watch/Btn_Watch");
+            UnityEventTools.AddPersistentListener(watch.ButtonWatch.onClick, watch.OnWatchButtonClick);
+            watch.ButtonNoThanks = Child<FrameGatedButton>(watch, "Btn_NoThanks/Btn_NoThanks");
+            UnityEventTools.AddPersistentListener(watch.ButtonNoThanks.onClick, watch.OnNoThanksButtonClick);
+            watch.TitleText = Child<TextMeshProUGUI>(watch, "Title");
+            watch.DescriptionText = Child<TextMeshProUGUI>(watch, "Description");
         }
+
+        static readonly AssetByGuidBundleReference mapOffer = new AssetByGuidBundleReference { AssetBundleName = "ui_map_offer_button", AssetName = "MapOfferButton", AssetType = typeof(GameObject) };
 
         /// <summary>
         /// A gold shop panel: its StoreIAP list of the BuyGold packs in its container, the
@@ -112,6 +133,8 @@ namespace Host
             ui.Dialogs.Add(MapDialog("GetLives", "GetLives"));
             ui.Dialogs.Add(MapDialog("GetGoldDialog", "ShopScreenModified"));
             ui.Dialogs.Add(MapDialog("SettingsDialog", "Settings"));
+            ui.Dialogs.Add(MapDialog("AdsUnavailable", "AdsUnavailable"));
+            ui.Dialogs.Add(MapDialog("RewardedVideoWatchDialog", "RewardedVideo_Watch"));
             // The Shop tab's screen is shown with the bars; the purchase's progress over the shop.
             ui.Dialogs.Add(new Dialog { Name = "ShopScreen", Panels = { "ShopScreen" }, IgnorePanels = { "MainMenuTopBar", "MainMenuBottomBar", "StandardDialog" } });
             var progress = MapDialog("GetGoldInProgressDialog", "GetGoldInProgress");
@@ -129,7 +152,12 @@ namespace Host
         /// <summary>A dialog's panel, a blank prefab in Resources/LazyLoadUI that UIAssistant loads.</summary>
         static DialogPanel Panel(string name)
         {
-            var panel = Prefab<DialogPanel>("LazyLoadUI/" + name + "LazyPrefab", false);
+            return Panel<DialogPanel>(name);
+        }
+
+        static T Panel<T>(string name) where T : DialogPanel
+        {
+            var panel = Prefab<T>("LazyLoadUI/" + name + "LazyPrefab", false);
             panel.gameObject.AddComponent<RectTransform>();
             return panel;
         }

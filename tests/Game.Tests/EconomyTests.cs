@@ -176,6 +176,22 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// Rewarded video: the config offers a video for gold on the map from level 1, but with no
+        /// video loaded (the ad services have none) the map shows no video offer.
+        /// </summary>
+        [Fact]
+        public void WithNoVideoLoadedTheMapShowsNoVideoOffer()
+        {
+            var ads = SharedCore.AdService.Instance;
+            Assert.Equal(RewardType.gold, ads.GetMapOfferRewards()[0][0].Type);
+            Assert.True(ads.IsFeatureEnabled());
+            Assert.True(ApiManager.Instance.CurrentLevel >= ads.MapOfferUnlockLevel);
+            Assert.False(ads.IsRewardedVideoAvailable(SharedCore.AdSource.map_offer));
+            Assert.True(game.OnMap);
+            Assert.Null(game.Find("MapOfferButton"));
+        }
+
         /// <summary>Taps the button at path once it is shown, a frame after the last tap (a button takes one tap a frame).</summary>
         private void Tap(string path)
         {
