@@ -123,6 +123,11 @@ namespace Host
             var settingsButton = Child<DialogButton>(topBar, "Btn_Settings");
             UnityEventTools.AddStringPersistentListener(settingsButton.GetComponent<FrameGatedButton>().onClick, settingsButton.ShowDialog, "SettingsDialog");
 
+            // The ads service, in the scene from the start (so the map's docked icons find it when
+            // they ask for their icons), with the map's video offer button.
+            var ads = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("AdService"));
+            ads.name = "AdService";
+
             // The sales, which the shop lists and the map shows; the map's flow pauses for them.
             var sales = Add<SkinnableSaleAssistant>("SkinnableSaleAssistant");
             sales.SurfacingPointSignals = new SharedCore.StringScriptableObjectSignal[0];
