@@ -13,15 +13,17 @@ namespace UnityEngine.Events
         [NonSerialized]
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
-        // The persistent calls set in the editor (an object and its method, with no argument, a
-        // string set with the call, or the event's own argument): serialized, so a copy of a prefab
-        // calls the copy of its object, and called first.
+        // The persistent calls set in the editor (an object and its method, with no argument, an int
+        // or a string set with the call, or the event's own argument): serialized, so a copy of a
+        // prefab calls the copy of its object, and called first.
         [Serializable]
         internal class PersistentCall
         {
             public Object target;
             public string methodName;
             public string stringArgument;
+            public bool hasIntArgument;
+            public int intArgument;
         }
 
         internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
@@ -31,7 +33,8 @@ namespace UnityEngine.Events
             foreach (var call in persistentCalls.ToArray())
             {
                 if (!call.target) continue;
-                var (callTypes, callArguments) = call.stringArgument != null ? (new[] { typeof(string) }, new object[] { call.stringArgument }) : (types ?? Type.EmptyTypes, arguments);
+                var (callTypes, callArguments) = call.hasIntArgument ? (new[] { typeof(int) }, new object[] { call.intArgument })
+                    : call.stringArgument != null ? (new[] { typeof(string) }, new object[] { call.stringArgument }) : (types ?? Type.EmptyTypes, arguments);
                 call.target.GetType().GetMethod(call.methodName, callTypes).Invoke(call.target, callArguments);
             }
         }
@@ -118,6 +121,11 @@ namespace UnityEditor.Events
         public static void AddStringPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<string> call, string argument)
         {
             unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, stringArgument = argument });
+        }
+
+        public static void AddIntPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<int> call, int argument)
+        {
+            unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, hasIntArgument = true, intArgument = argument });
         }
     }
 }
