@@ -90,7 +90,17 @@ namespace Host
         /// </summary>
         static void Shop(string name, GameObject template, bool dialog)
         {
-            var panel = Panel(name);
+            DialogPanel panel;
+            if (dialog) panel = Panel(name);
+            else
+            {
+                // The tab's screen flies in as the bottom bar changes tabs.
+                var screen = Panel<DialogPanelTweenAnimation>(name);
+                screen.Tween = screen.gameObject.AddComponent<RectTransformFlyInComponent>();
+                screen.Tween.Animation = AnimationCurve.Linear(0, 0, 1, 1);
+                Child<RectTransform>(screen, "BGArt");
+                panel = screen;
+            }
             var store = panel.gameObject.AddComponent<StoreIAP>();
             var layout = Child<RectTransform>(panel, "ScreenLayoutStretchFull (1)");
             store.scroller = layout.gameObject.AddComponent<ScrollRect>();
@@ -141,11 +151,18 @@ namespace Host
             ui.Dialogs.Add(MapDialog("AdsUnavailable", "AdsUnavailable"));
             ui.Dialogs.Add(MapDialog("RewardedVideoWatchDialog", "RewardedVideo_Watch"));
             // The Shop tab's screen is shown with the bars; the purchase's progress over the shop.
-            ui.Dialogs.Add(new Dialog { Name = "ShopScreen", Panels = { "ShopScreen" }, IgnorePanels = { "MainMenuTopBar", "MainMenuBottomBar", "StandardDialog" } });
+            if (GameObject.Find("/" + MainMenus) == null)
+            {
+                Add<Canvas>(MainMenus).gameObject.tag = MainMenus;
+            }
+            ui.Dialogs.Add(new Dialog { Name = "ShopScreen", Panels = { "ShopScreen" }, UIRootTag = MainMenus, IgnorePanels = { "MainMenuTopBar", "MainMenuBottomBar", "StandardDialog" } });
             var progress = MapDialog("GetGoldInProgressDialog", "GetGoldInProgress");
             progress.IgnorePanels.AddRange(new[] { "ShopScreen", "ShopScreenModified" });
             ui.Dialogs.Add(progress);
         }
+
+        /// <summary>The canvas of the bottom bar's tab screens (UIMainMenus/ShopScreen/...).</summary>
+        const string MainMenus = "UIMainMenus";
 
         static Dialog MapDialog(string name, string panel)
         {

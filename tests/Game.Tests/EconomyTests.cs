@@ -134,44 +134,40 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The gold shop: it lists the server's gold packs (data/packages.json, in the config's
-        /// order) at the store's prices; a pack bought is answered unpaid by the billing stand-in,
-        /// so no gold is granted and the pack stays for sale.
+        /// The Shop tab's gold shop: it lists the server's gold packs (data/packages.json, in the
+        /// config's order) at the store's prices; a pack bought is answered unpaid by the billing
+        /// stand-in, so no gold is granted and the pack stays for sale.
         /// </summary>
         [Fact]
         public void AGoldPackBoughtInTheShopIsAnsweredUnpaidAndGrantsNoGold()
         {
+            // The store's products, as the test's own call to the billing stand-in.
             StoreStandIn.Products.Add(new ProductDescription("gold_pack_500", new ProductMetadata("$4.99", "500 gold", "A pack of gold", "USD", 4.99m)));
             StoreStandIn.Products.Add(new ProductDescription("gold_pack_1200", new ProductMetadata("$9.99", "1200 gold", "A chest of gold", "USD", 9.99m)));
-            var failed = 0;
-            Action onFail = () => failed++;
-            SharedCore.Messenger.AddListener(BerryStoreAssistant.OnPurchaseFailMessage, onFail);
             try
             {
                 var gold = ApiManager.Instance.CurrencyBalance;
-                Tap("TopBarContainer/GoldCounter");
-                Shown("BuyGold(Clone)2/BtnBuy");
+                Tap("BarLayoutGroup/BtnShop");
+                Shown("ShopScreen/ScreenLayoutStretchFull (1)/SpaceItemParent/GoldItems/Container/BuyGold(Clone)2/BtnBuy");
                 Assert.Equal("$4.99", game.Text("BuyGold(Clone)1/BtnBuy/Price"));
                 Assert.Equal("500", game.Text("BuyGold(Clone)1/Amount"));
                 Assert.Equal("$9.99", game.Text("BuyGold(Clone)2/BtnBuy/Price"));
+                Assert.Equal("1200", game.Text("BuyGold(Clone)2/Amount"));
 
                 Tap("BuyGold(Clone)1/BtnBuy");
-                Assert.True(game.RunUntil(() => failed == 1), "The purchase was not answered");
-                Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
-                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
-                Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
                 Shown("StandardDialog");
                 Assert.Equal("Oops!", game.Text("StandardDialog/CCLabelBMFontv2"));
                 Assert.Equal("The purchase did not go through.", game.Text("StandardDialog/CCLabelBMFontv2_1"));
-                Assert.NotNull(game.Find("BuyGold(Clone)1/BtnBuy"));
-                // Its OK closes the message and the shop.
+                Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
+                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
+                Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
                 Tap("StandardDialog/CCBFile/Btn_Ok");
+                Shown("BuyGold(Clone)1/BtnBuy");
+                Tap("BarLayoutGroup/BtnMap");
                 game.BackOnMap();
-                Assert.Null(game.Find("ShopScreenModified"));
             }
             finally
             {
-                SharedCore.Messenger.RemoveListener(BerryStoreAssistant.OnPurchaseFailMessage, onFail);
                 StoreStandIn.Reset();
             }
         }
