@@ -79,6 +79,53 @@ namespace Host
             UnityEventTools.AddPersistentListener(watch.ButtonNoThanks.onClick, watch.OnNoThanksButtonClick);
             watch.TitleText = Child<TextMeshProUGUI>(watch, "Title");
             watch.DescriptionText = Child<TextMeshProUGUI>(watch, "Description");
+
+            LevelPassOffers();
+        }
+
+        /// <summary>
+        /// The offers at a passed level's end: their display data (its banner in the "ui_offers"
+        /// bundle) and the place on the success dialog that shows them.
+        /// </summary>
+        static void LevelPassOffers()
+        {
+            levelPassOffers = ScriptableObject.CreateInstance<LevelPassOfferDisplayClientData>();
+            levelPassOffers.RequestOffersForDisplay = "LevelPassOffers.RequestOffersForDisplay";
+            levelPassOffers.OfferBannerTemplate = new AssetByGuidBundleReference { AssetBundleName = "ui_offers", AssetName = "LevelPassOfferBanner", AssetType = typeof(GameObject) };
+            levelPassOffers.OfferCostTypeList = new RewardIconDataMap.KeySprite[0];
+            levelPassOffers.MaterialList = new LevelPassOfferDisplayClientData.KeyMaterial[0];
+
+            var banner = Blank<RewardOfferBanner>("LevelPassOfferBanner");
+            banner.gameObject.AddComponent<RectTransform>();
+            banner.gameObject.AddComponent<Animator>();
+            banner.RewardIcon = Child<Image>(banner, "RewardIcon");
+            banner.RewardIcon.gameObject.AddComponent<Button>();
+            banner.Title = Child<TextMeshProUGUI>(banner, "Title");
+            banner.RewardLabel = Child<TextMeshProUGUI>(banner, "RewardLabel");
+            banner.TimerLabel = Child<TextMeshProUGUI>(banner, "Timer/TimerLabel");
+            banner.DiscountLabelCallout = Child<RectTransform>(banner, "Discount").gameObject;
+            Child<TextMeshProUGUI>(banner, "Discount/Label");
+            banner.RarityLabelCallout = Child<RectTransform>(banner, "Rarity").gameObject;
+            Child<TextMeshProUGUI>(banner, "Rarity/Label");
+            banner.BannerBackgrounds = new Image[0];
+            banner.RegularOfferButton = OfferButton(banner, "RegularButton");
+            banner.DoubleOfferButton = OfferButton(banner, "DoubleButton");
+            UnityEngine.StandIn.Player.RegisterPrefab(banner.gameObject);
+            Bundle("ui_offers", "assets/ui/LevelPassOfferBanner.prefab", banner.gameObject);
+
+            var success = Resources.Load<GameObject>("LazyLoadUI/LevelSuccessLazyPrefab");
+            Child<OfferDisplay>(success.transform, "OfferDisplay").RequestOffersForDisplay = levelPassOffers.RequestOffersForDisplay;
+        }
+
+        static LevelPassOfferDisplayClientData levelPassOffers;
+
+        static RewardOfferBannerButton OfferButton(Component banner, string name)
+        {
+            var button = Child<RewardOfferBannerButton>(banner, name);
+            button.OfferButton = button.gameObject.AddComponent<Button>();
+            button.CostLabel = Child<TextMeshProUGUI>(button, "Cost");
+            button.CostIcon = Child<Image>(button, "CostIcon");
+            return button;
         }
 
         static readonly AssetByGuidBundleReference mapOffer = new AssetByGuidBundleReference { AssetBundleName = "ui_map_offer_button", AssetName = "MapOfferButton", AssetType = typeof(GameObject) };
@@ -137,6 +184,8 @@ namespace Host
             // they ask for their icons), with the map's video offer button.
             var ads = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("AdService"));
             ads.name = "AdService";
+            // The level pass offers, whose client the game starts with its modules.
+            UnityEngine.Object.FindObjectOfType<CharmKing>().LevelPassOfferData = levelPassOffers;
 
             // The sales, which the shop lists and the map shows; the map's flow pauses for them.
             var sales = Add<SkinnableSaleAssistant>("SkinnableSaleAssistant");

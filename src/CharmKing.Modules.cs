@@ -21,8 +21,20 @@ public partial class CharmKing
         MonoSingleton<SessionsDaysPlanningTracking>.Instance.Init(false);
         LocalNotificationManager.Init();
         OutOfMovesRvAssistant.Initialize();
+        if (_levelPassOffers == null && Instance.LevelPassOfferData != null)
+        {
+            _levelPassOffers = new LevelPassOfferDisplayClient(Instance.LevelPassOfferData);
+            _levelPassOffers.Init();
+        }
         IsGameReady = true;
     }
+
+    /// <summary>
+    /// The data of the offers shown at a passed level's end (the scene's); InitModules starts their
+    /// client, which lives as long as the game.
+    /// </summary>
+    public LevelPassOfferDisplayClientData LevelPassOfferData;
+    private static LevelPassOfferDisplayClient _levelPassOffers;
 
     /// <summary>
     /// Gives each boost the configured initial quantity the first time the player has the item.

@@ -188,6 +188,62 @@ namespace Game.Tests
             Assert.Null(game.Find("MapOfferButton"));
         }
 
+        /// <summary>
+        /// Level pass offers: at a won level's end the success dialog shows the config's offer
+        /// (an arrow for 15 gold, features.level_pass_offers); the player buys it, the gold is
+        /// spent and the arrow granted.
+        /// </summary>
+        [Fact]
+        public void AWonLevelShowsTheConfigsOfferAndItIsBoughtForGold()
+        {
+            Interact.SetHearts(ApiManager.MaxLives);
+            Interact.SetGold(50);
+            var arrows = Boost.GetQuantity(Boost.Type.IGBArrow);
+            WinALevel();
+
+            Shown("LevelPassOfferBanner(Clone)/RegularButton");
+            Assert.Equal("An arrow", game.Text("LevelPassOfferBanner(Clone)/Title"));
+            Assert.Equal("15", game.Text("LevelPassOfferBanner(Clone)/RegularButton/Cost"));
+            Tap("LevelPassOfferBanner(Clone)/RegularButton");
+            Assert.True(game.RunUntil(() => Boost.GetQuantity(Boost.Type.IGBArrow) == arrows + 1), "The arrow was not granted");
+            Assert.Equal(35, ApiManager.Instance.CurrencyBalance);
+
+            Tap(TheGame.EndButtons["LevelSuccess"]);
+            BackOnMapWithoutTheStartDialog();
+        }
+
+        /// <summary>Plays the current level from the map until one is won, up to the success dialog.</summary>
+        private void WinALevel()
+        {
+            for (int attempt = 0; attempt < 3; attempt++)
+            {
+                game.BackOnMap();
+                Tap("RegionLevelButton(Clone)/Level");
+                Tap("StartLevel/btn play/Btn_Play");
+                Tap("btn go/Btn_Go");
+                SessionAssistant.main.isAutoplay = true;
+                string end = null;
+                Assert.True(game.RunUntil(() => (end = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null)) != null, 300), "The level did not end");
+                if (end == "LevelSuccess") return;
+                Assert.True(game.RunUntil(() =>
+                {
+                    var shown = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null);
+                    if (shown != null) Tap(TheGame.EndButtons[shown]);
+                    return shown == null && game.OnMap;
+                }, 120), "The level's end did not lead back to the map");
+                BackOnMapWithoutTheStartDialog();
+            }
+            Assert.Fail("No level was won");
+        }
+
+        private void BackOnMapWithoutTheStartDialog()
+        {
+            game.BackOnMap();
+            game.Wait(1);
+            if (game.Find("StartLevel") != null) Tap("StartLevel/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("StartLevel") == null && game.OnMap), "The start dialog did not close");
+        }
+
         /// <summary>Taps the button at path once it is shown, a frame after the last tap (a button takes one tap a frame).</summary>
         private void Tap(string path)
         {
