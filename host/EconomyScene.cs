@@ -81,7 +81,62 @@ namespace Host
             watch.DescriptionText = Child<TextMeshProUGUI>(watch, "Description");
 
             LevelPassOffers();
+            Sales();
         }
+
+        /// <summary>
+        /// The sales: the dialog a sale opens in, the sale's skin (the served bundle
+        /// data/sales/sale_1_skin names: its product row with the buy button), the sale's map
+        /// button, and the map's surfacing point ("map"), where the config's trigger sale shows.
+        /// </summary>
+        static void Sales()
+        {
+            var dialog = Panel<SkinnableSaleDialog>("SkinnableSaleDialog");
+            Set(dialog, "zipLayout", Child<RectTransform>(dialog, "ZipLayout").gameObject);
+            Set(dialog, "assetBundleLayout", Child<RectTransform>(dialog, "Layout").gameObject);
+            foreach (var (field, name) in new[] { ("_buyButtonText", "BuyText"), ("_salePriceText", "Price"), ("_originalPriceText", "OldPrice"), ("_priceDifferenceText", "Off"), ("_timeLeftText", "TimeLeft"), ("_titleText", "Title") })
+            {
+                Set(dialog, field, Child<TextMeshProUGUI>(dialog, name));
+            }
+            Set(dialog, "_layoutObjects", new GameObject[0]);
+            Set(dialog, "_backgroundArtImageComponent", Child<Image>(dialog, "Background"));
+            Close(dialog, "TitleArea/Btn_X");
+
+            var skin = Blank<SkinnableSaleMultipleProductsCarousel>("SaleSkin");
+            skin.gameObject.AddComponent<RectTransform>();
+            skin.gameObject.AddComponent<SaleMapIconReference>();
+            var product = Child<SalePurchasableComponent>(skin, "Product1");
+            product._salePriceText = Child<TextMeshProUGUI>(product, "BtnBuy/Price");
+            Set(product, "_originalPriceText", Child<TextMeshProUGUI>(product, "OldPrice"));
+            Set(product, "_priceDifferenceText", Child<TextMeshProUGUI>(product, "Off"));
+            Set(product, "_goldValue", Child<TextMeshProUGUI>(product, "Gold"));
+            UnityEventTools.AddPersistentListener(Child<Button>(product, "BtnBuy").onClick, product.OnButtonClick);
+            skin.Products = new[] { product };
+            UnityEngine.StandIn.Player.RegisterPrefab(skin.gameObject);
+            var initializer = ScriptableObject.CreateInstance<GameEventBundleInitializer>();
+            initializer.PrefabReference = new AssetByGuidBundleReference { AssetBundleName = "sale_1_skin", AssetName = "SaleSkin", AssetType = typeof(GameObject) };
+            UnityEngine.StandIn.Player.RegisterAssetBundle("sale_1_skin", System.Text.Encoding.UTF8.GetBytes("sale_1_skin"),
+                new AssetBundle(new System.Collections.Generic.Dictionary<string, UnityEngine.Object> { { "BundleInitializer", initializer }, { "SaleSkin", skin.gameObject } }) { name = "sale_1_skin" });
+
+            var button = Blank<SaleMapButton>("SaleMapButton");
+            button.gameObject.AddComponent<RectTransform>();
+            Set(button, "ButtonImage", Child<Image>(button, "Icon"));
+            Set(button, "_timeLeftText", Child<TextMeshProUGUI>(button, "TimeLeft"));
+            Set(button, "ButtonLabel", Child<I2.Loc.Localize>(button, "Label").gameObject);
+            UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<FrameGatedButton>().onClick, button.OnButtonClick);
+            RegisterPrefab(button);
+            Bundle(saleButton.AssetBundleName, "assets/ui/map/SaleMapButton.prefab", button.gameObject);
+
+            // The map's surfacing point of sales, which names its placement.
+            saleSurfacingPoint = ScriptableObject.CreateInstance<SharedCore.StringScriptableObjectSignal>();
+            saleSurfacingPoint.name = "MapSaleSurfacingPoint";
+            Set(saleSurfacingPoint, "ConstantValue", true);
+            Set(saleSurfacingPoint, "ValueToBroadcast", "map");
+            mainMap.SaleSurfacingPointSignal = saleSurfacingPoint;
+        }
+
+        static SharedCore.StringScriptableObjectSignal saleSurfacingPoint;
+        static readonly AssetByGuidBundleReference saleButton = new AssetByGuidBundleReference { AssetBundleName = "ui_sale_button", AssetName = "SaleMapButton", AssetType = typeof(GameObject) };
 
         /// <summary>
         /// The offers at a passed level's end: their display data (its banner in the "ui_offers"
@@ -189,7 +244,8 @@ namespace Host
 
             // The sales, which the shop lists and the map shows; the map's flow pauses for them.
             var sales = Add<SkinnableSaleAssistant>("SkinnableSaleAssistant");
-            sales.SurfacingPointSignals = new SharedCore.StringScriptableObjectSignal[0];
+            sales.SurfacingPointSignals = new[] { saleSurfacingPoint };
+            sales.ButtonBundle = saleButton;
             sales.RequestSequencePause = mainMap.SurfacingPointPauseSignal;
             sales.RequestSequenceResume = mainMap.SurfacingPointResumeSignal;
 
@@ -198,6 +254,7 @@ namespace Host
             ui.Dialogs.Add(MapDialog("GetGoldDialog", "ShopScreenModified"));
             ui.Dialogs.Add(MapDialog("SettingsDialog", "Settings"));
             ui.Dialogs.Add(MapDialog("AdsUnavailable", "AdsUnavailable"));
+            ui.Dialogs.Add(MapDialog(SkinnableSaleAssistant.SkinnableSaleDialogName, "SkinnableSaleDialog"));
             ui.Dialogs.Add(MapDialog("RewardedVideoWatchDialog", "RewardedVideo_Watch"));
             // The Shop tab's screen is shown with the bars; the purchase's progress over the shop.
             if (GameObject.Find("/" + MainMenus) == null)

@@ -134,45 +134,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The Shop tab's gold shop: it lists the server's gold packs (data/packages.json, in the
-        /// config's order) at the store's prices; a pack bought is answered unpaid by the billing
-        /// stand-in, so no gold is granted and the pack stays for sale.
-        /// </summary>
-        [Fact]
-        public void AGoldPackBoughtInTheShopIsAnsweredUnpaidAndGrantsNoGold()
-        {
-            // The store's products, as the test's own call to the billing stand-in.
-            StoreStandIn.Products.Add(new ProductDescription("gold_pack_500", new ProductMetadata("$4.99", "500 gold", "A pack of gold", "USD", 4.99m)));
-            StoreStandIn.Products.Add(new ProductDescription("gold_pack_1200", new ProductMetadata("$9.99", "1200 gold", "A chest of gold", "USD", 9.99m)));
-            try
-            {
-                var gold = ApiManager.Instance.CurrencyBalance;
-                Tap("BarLayoutGroup/BtnShop");
-                Shown("ShopScreen/ScreenLayoutStretchFull (1)/SpaceItemParent/GoldItems/Container/BuyGold(Clone)2/BtnBuy");
-                Assert.Equal("$4.99", game.Text("BuyGold(Clone)1/BtnBuy/Price"));
-                Assert.Equal("500", game.Text("BuyGold(Clone)1/Amount"));
-                Assert.Equal("$9.99", game.Text("BuyGold(Clone)2/BtnBuy/Price"));
-                Assert.Equal("1200", game.Text("BuyGold(Clone)2/Amount"));
-
-                Tap("BuyGold(Clone)1/BtnBuy");
-                Shown("StandardDialog");
-                Assert.Equal("Oops!", game.Text("StandardDialog/CCLabelBMFontv2"));
-                Assert.Equal("The purchase did not go through.", game.Text("StandardDialog/CCLabelBMFontv2_1"));
-                Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
-                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
-                Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
-                Tap("StandardDialog/CCBFile/Btn_Ok");
-                Shown("BuyGold(Clone)1/BtnBuy");
-                Tap("BarLayoutGroup/BtnMap");
-                game.BackOnMap();
-            }
-            finally
-            {
-                StoreStandIn.Reset();
-            }
-        }
-
-        /// <summary>
         /// Rewarded video: the config offers a video for gold on the map from level 1, but with no
         /// video loaded (the ad services have none) the map shows no video offer.
         /// </summary>
@@ -208,8 +169,77 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => Boost.GetQuantity(Boost.Type.IGBArrow) == arrows + 1), "The arrow was not granted");
             Assert.Equal(35, ApiManager.Instance.CurrencyBalance);
 
-            Tap(TheGame.EndButtons["LevelSuccess"]);
-            BackOnMapWithoutTheStartDialog();
+            LeaveTheLevelsEnd();
+        }
+
+        /// <summary>
+        /// The gold shop and a sale, in one test since the store connects once (when the player
+        /// first opens a shop with the store's products there, the test's own call to the billing
+        /// stand-in) and the config's sale shows only once the store has its price.
+        /// The Shop tab lists the server's gold packs (data/packages.json, in the config's order)
+        /// at the store's prices; a pack bought is answered unpaid, no gold is granted and the pack
+        /// stays for sale. Back from a level, the map shows the config's sale
+        /// (features.persistent_sales, its skin served as data/sales/sale_1_skin, once per player);
+        /// the player takes its offer, which is answered unpaid too, and closes the sale.
+        /// </summary>
+        [Fact]
+        public void AGoldPackFromTheShopAndASaleOnTheMapAreAnsweredUnpaid()
+        {
+            StoreProducts();
+            try
+            {
+                var gold = ApiManager.Instance.CurrencyBalance;
+                Tap("BarLayoutGroup/BtnShop");
+                Shown("ShopScreen/ScreenLayoutStretchFull (1)/SpaceItemParent/GoldItems/Container/BuyGold(Clone)2/BtnBuy");
+                Assert.True(game.RunUntil(() => game.CurrentState is ShopScreenState && !GameFlowAssistant.main.TransitionInProgress));
+                Assert.Equal("$4.99", game.Text("BuyGold(Clone)1/BtnBuy/Price"));
+                Assert.Equal("500", game.Text("BuyGold(Clone)1/Amount"));
+                Assert.Equal("$9.99", game.Text("BuyGold(Clone)2/BtnBuy/Price"));
+                Assert.Equal("1200", game.Text("BuyGold(Clone)2/Amount"));
+
+                Tap("BuyGold(Clone)1/BtnBuy");
+                Unpaid();
+                Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
+                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
+                Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
+                Shown("BuyGold(Clone)1/BtnBuy");
+                Tap("BarLayoutGroup/BtnMap");
+                game.BackOnMap();
+
+                Interact.SetHearts(ApiManager.MaxLives);
+                PlayTheCurrentLevel();
+                LeaveTheLevelsEnd();
+                Shown("SkinnableSaleDialog/Layout/SaleSkin(Clone)/Product1/BtnBuy");
+                Assert.Equal("$2.99", game.Text("Product1/BtnBuy/Price"));
+                Tap("Product1/BtnBuy");
+                Unpaid();
+                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
+                Shown("SkinnableSaleDialog");
+                Tap("SkinnableSaleDialog/TitleArea/Btn_X");
+                BackOnMapWithoutTheStartDialog();
+                Assert.Null(game.Find("SkinnableSaleDialog"));
+            }
+            finally
+            {
+                StoreStandIn.Reset();
+            }
+        }
+
+        /// <summary>The purchase's answer, unpaid, and its message closed.</summary>
+        private void Unpaid()
+        {
+            Shown("StandardDialog");
+            Assert.Equal("Oops!", game.Text("StandardDialog/CCLabelBMFontv2"));
+            Assert.Equal("The purchase did not go through.", game.Text("StandardDialog/CCLabelBMFontv2_1"));
+            Tap("StandardDialog/CCBFile/Btn_Ok");
+        }
+
+        /// <summary>The store's products (the gold packs and the sale's pack), as the test's own call to the billing stand-in.</summary>
+        private static void StoreProducts()
+        {
+            StoreStandIn.Products.Add(new ProductDescription("gold_pack_500", new ProductMetadata("$4.99", "500 gold", "A pack of gold", "USD", 4.99m)));
+            StoreStandIn.Products.Add(new ProductDescription("gold_pack_1200", new ProductMetadata("$9.99", "1200 gold", "A chest of gold", "USD", 9.99m)));
+            StoreStandIn.Products.Add(new ProductDescription("sale_pack_800", new ProductMetadata("$2.99", "800 gold", "A sale of gold", "USD", 2.99m)));
         }
 
         /// <summary>Plays the current level from the map until one is won, up to the success dialog.</summary>
@@ -217,23 +247,44 @@ namespace Game.Tests
         {
             for (int attempt = 0; attempt < 3; attempt++)
             {
-                game.BackOnMap();
-                Tap("RegionLevelButton(Clone)/Level");
-                Tap("StartLevel/btn play/Btn_Play");
-                Tap("btn go/Btn_Go");
-                SessionAssistant.main.isAutoplay = true;
-                string end = null;
-                Assert.True(game.RunUntil(() => (end = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null)) != null, 300), "The level did not end");
-                if (end == "LevelSuccess") return;
-                Assert.True(game.RunUntil(() =>
-                {
-                    var shown = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null);
-                    if (shown != null) Tap(TheGame.EndButtons[shown]);
-                    return shown == null && game.OnMap;
-                }, 120), "The level's end did not lead back to the map");
-                BackOnMapWithoutTheStartDialog();
+                if (PlayTheCurrentLevel() == "LevelSuccess") return;
+                LeaveTheLevelsEnd();
             }
             Assert.Fail("No level was won");
+        }
+
+        /// <summary>
+        /// Plays the player's current level from the map (through the finished region's button to
+        /// the next region first, as a player goes on), up to its end dialog, whose name it returns.
+        /// </summary>
+        private string PlayTheCurrentLevel()
+        {
+            game.BackOnMap();
+            if (game.Find("RegionLevelButton(Clone)/Completed") != null)
+            {
+                Tap("RegionLevelButton(Clone)/Completed");
+                game.BackOnMap();
+            }
+            Tap("RegionLevelButton(Clone)/Level");
+            Tap("StartLevel/btn play/Btn_Play");
+            Tap("btn go/Btn_Go");
+            SessionAssistant.main.isAutoplay = true;
+            string end = null;
+            Assert.True(game.RunUntil(() => (end = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null)) != null, 300), "The level did not end");
+            return end;
+        }
+
+        /// <summary>Takes the end dialogs' buttons back to the map.</summary>
+        private void LeaveTheLevelsEnd()
+        {
+            string pressed = null;
+            Assert.True(game.RunUntil(() =>
+            {
+                var shown = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null);
+                if (shown != null && shown != pressed) game.Press(TheGame.EndButtons[pressed = shown]);
+                return shown == null && game.OnMap;
+            }, 120), "The level's end did not lead back to the map");
+            BackOnMapWithoutTheStartDialog();
         }
 
         private void BackOnMapWithoutTheStartDialog()
