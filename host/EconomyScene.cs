@@ -79,6 +79,108 @@ namespace Host
             UnityEventTools.AddPersistentListener(watch.ButtonNoThanks.onClick, watch.OnNoThanksButtonClick);
             watch.TitleText = Child<TextMeshProUGUI>(watch, "Title");
             watch.DescriptionText = Child<TextMeshProUGUI>(watch, "Description");
+
+            LevelPassOffers();
+            Sales();
+        }
+
+        /// <summary>
+        /// The sales: the dialog a sale opens in, the sale's skin (the served bundle
+        /// data/sales/sale_1_skin names: its product row with the buy button), the sale's map
+        /// button, and the map's surfacing point ("map"), where the config's trigger sale shows.
+        /// </summary>
+        static void Sales()
+        {
+            var dialog = Panel<SkinnableSaleDialog>("SkinnableSaleDialog");
+            Set(dialog, "zipLayout", Child<RectTransform>(dialog, "ZipLayout").gameObject);
+            Set(dialog, "assetBundleLayout", Child<RectTransform>(dialog, "Layout").gameObject);
+            foreach (var (field, name) in new[] { ("_buyButtonText", "BuyText"), ("_salePriceText", "Price"), ("_originalPriceText", "OldPrice"), ("_priceDifferenceText", "Off"), ("_timeLeftText", "TimeLeft"), ("_titleText", "Title") })
+            {
+                Set(dialog, field, Child<TextMeshProUGUI>(dialog, name));
+            }
+            Set(dialog, "_layoutObjects", new GameObject[0]);
+            Set(dialog, "_backgroundArtImageComponent", Child<Image>(dialog, "Background"));
+            Close(dialog, "TitleArea/Btn_X");
+
+            var skin = Blank<SkinnableSaleMultipleProductsCarousel>("SaleSkin");
+            skin.gameObject.AddComponent<RectTransform>();
+            skin.gameObject.AddComponent<SaleMapIconReference>();
+            var product = Child<SalePurchasableComponent>(skin, "Product1");
+            product._salePriceText = Child<TextMeshProUGUI>(product, "BtnBuy/Price");
+            Set(product, "_originalPriceText", Child<TextMeshProUGUI>(product, "OldPrice"));
+            Set(product, "_priceDifferenceText", Child<TextMeshProUGUI>(product, "Off"));
+            Set(product, "_goldValue", Child<TextMeshProUGUI>(product, "Gold"));
+            UnityEventTools.AddPersistentListener(Child<Button>(product, "BtnBuy").onClick, product.OnButtonClick);
+            skin.Products = new[] { product };
+            UnityEngine.StandIn.Player.RegisterPrefab(skin.gameObject);
+            var initializer = ScriptableObject.CreateInstance<GameEventBundleInitializer>();
+            initializer.PrefabReference = new AssetByGuidBundleReference { AssetBundleName = "sale_1_skin", AssetName = "SaleSkin", AssetType = typeof(GameObject) };
+            UnityEngine.StandIn.Player.RegisterAssetBundle("sale_1_skin", System.Text.Encoding.UTF8.GetBytes("sale_1_skin"),
+                new AssetBundle(new System.Collections.Generic.Dictionary<string, UnityEngine.Object> { { "BundleInitializer", initializer }, { "SaleSkin", skin.gameObject } }) { name = "sale_1_skin" });
+
+            var button = Blank<SaleMapButton>("SaleMapButton");
+            button.gameObject.AddComponent<RectTransform>();
+            Set(button, "ButtonImage", Child<Image>(button, "Icon"));
+            Set(button, "_timeLeftText", Child<TextMeshProUGUI>(button, "TimeLeft"));
+            Set(button, "ButtonLabel", Child<I2.Loc.Localize>(button, "Label").gameObject);
+            UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<FrameGatedButton>().onClick, button.OnButtonClick);
+            RegisterPrefab(button);
+            Bundle(saleButton.AssetBundleName, "assets/ui/map/SaleMapButton.prefab", button.gameObject);
+
+            // The map's surfacing point of sales, which names its placement.
+            saleSurfacingPoint = ScriptableObject.CreateInstance<SharedCore.StringScriptableObjectSignal>();
+            saleSurfacingPoint.name = "MapSaleSurfacingPoint";
+            Set(saleSurfacingPoint, "ConstantValue", true);
+            Set(saleSurfacingPoint, "ValueToBroadcast", "map");
+            mainMap.SaleSurfacingPointSignal = saleSurfacingPoint;
+        }
+
+        static SharedCore.StringScriptableObjectSignal saleSurfacingPoint;
+        static readonly AssetByGuidBundleReference saleButton = new AssetByGuidBundleReference { AssetBundleName = "ui_sale_button", AssetName = "SaleMapButton", AssetType = typeof(GameObject) };
+
+        /// <summary>
+        /// The offers at a passed level's end: their display data (its banner in the "ui_offers"
+        /// bundle) and the place on the success dialog that shows them.
+        /// </summary>
+        static void LevelPassOffers()
+        {
+            levelPassOffers = ScriptableObject.CreateInstance<LevelPassOfferDisplayClientData>();
+            levelPassOffers.RequestOffersForDisplay = "LevelPassOffers.RequestOffersForDisplay";
+            levelPassOffers.OfferBannerTemplate = new AssetByGuidBundleReference { AssetBundleName = "ui_offers", AssetName = "LevelPassOfferBanner", AssetType = typeof(GameObject) };
+            levelPassOffers.OfferCostTypeList = new RewardIconDataMap.KeySprite[0];
+            levelPassOffers.MaterialList = new LevelPassOfferDisplayClientData.KeyMaterial[0];
+
+            var banner = Blank<RewardOfferBanner>("LevelPassOfferBanner");
+            banner.gameObject.AddComponent<RectTransform>();
+            banner.gameObject.AddComponent<Animator>();
+            banner.RewardIcon = Child<Image>(banner, "RewardIcon");
+            banner.RewardIcon.gameObject.AddComponent<Button>();
+            banner.Title = Child<TextMeshProUGUI>(banner, "Title");
+            banner.RewardLabel = Child<TextMeshProUGUI>(banner, "RewardLabel");
+            banner.TimerLabel = Child<TextMeshProUGUI>(banner, "Timer/TimerLabel");
+            banner.DiscountLabelCallout = Child<RectTransform>(banner, "Discount").gameObject;
+            Child<TextMeshProUGUI>(banner, "Discount/Label");
+            banner.RarityLabelCallout = Child<RectTransform>(banner, "Rarity").gameObject;
+            Child<TextMeshProUGUI>(banner, "Rarity/Label");
+            banner.BannerBackgrounds = new Image[0];
+            banner.RegularOfferButton = OfferButton(banner, "RegularButton");
+            banner.DoubleOfferButton = OfferButton(banner, "DoubleButton");
+            UnityEngine.StandIn.Player.RegisterPrefab(banner.gameObject);
+            Bundle("ui_offers", "assets/ui/LevelPassOfferBanner.prefab", banner.gameObject);
+
+            var success = Resources.Load<GameObject>("LazyLoadUI/LevelSuccessLazyPrefab");
+            Child<OfferDisplay>(success.transform, "OfferDisplay").RequestOffersForDisplay = levelPassOffers.RequestOffersForDisplay;
+        }
+
+        static LevelPassOfferDisplayClientData levelPassOffers;
+
+        static RewardOfferBannerButton OfferButton(Component banner, string name)
+        {
+            var button = Child<RewardOfferBannerButton>(banner, name);
+            button.OfferButton = button.gameObject.AddComponent<Button>();
+            button.CostLabel = Child<TextMeshProUGUI>(button, "Cost");
+            button.CostIcon = Child<Image>(button, "CostIcon");
+            return button;
         }
 
         static readonly AssetByGuidBundleReference mapOffer = new AssetByGuidBundleReference { AssetBundleName = "ui_map_offer_button", AssetName = "MapOfferButton", AssetType = typeof(GameObject) };
@@ -90,7 +192,17 @@ namespace Host
         /// </summary>
         static void Shop(string name, GameObject template, bool dialog)
         {
-            var panel = Panel(name);
+            DialogPanel panel;
+            if (dialog) panel = Panel(name);
+            else
+            {
+                // The tab's screen flies in as the bottom bar changes tabs.
+                var screen = Panel<DialogPanelTweenAnimation>(name);
+                screen.Tween = screen.gameObject.AddComponent<RectTransformFlyInComponent>();
+                screen.Tween.Animation = AnimationCurve.Linear(0, 0, 1, 1);
+                Child<RectTransform>(screen, "BGArt");
+                panel = screen;
+            }
             var store = panel.gameObject.AddComponent<StoreIAP>();
             var layout = Child<RectTransform>(panel, "ScreenLayoutStretchFull (1)");
             store.scroller = layout.gameObject.AddComponent<ScrollRect>();
@@ -127,10 +239,13 @@ namespace Host
             // they ask for their icons), with the map's video offer button.
             var ads = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("AdService"));
             ads.name = "AdService";
+            // The level pass offers, whose client the game starts with its modules.
+            UnityEngine.Object.FindObjectOfType<CharmKing>().LevelPassOfferData = levelPassOffers;
 
             // The sales, which the shop lists and the map shows; the map's flow pauses for them.
             var sales = Add<SkinnableSaleAssistant>("SkinnableSaleAssistant");
-            sales.SurfacingPointSignals = new SharedCore.StringScriptableObjectSignal[0];
+            sales.SurfacingPointSignals = new[] { saleSurfacingPoint };
+            sales.ButtonBundle = saleButton;
             sales.RequestSequencePause = mainMap.SurfacingPointPauseSignal;
             sales.RequestSequenceResume = mainMap.SurfacingPointResumeSignal;
 
@@ -139,13 +254,21 @@ namespace Host
             ui.Dialogs.Add(MapDialog("GetGoldDialog", "ShopScreenModified"));
             ui.Dialogs.Add(MapDialog("SettingsDialog", "Settings"));
             ui.Dialogs.Add(MapDialog("AdsUnavailable", "AdsUnavailable"));
+            ui.Dialogs.Add(MapDialog(SkinnableSaleAssistant.SkinnableSaleDialogName, "SkinnableSaleDialog"));
             ui.Dialogs.Add(MapDialog("RewardedVideoWatchDialog", "RewardedVideo_Watch"));
             // The Shop tab's screen is shown with the bars; the purchase's progress over the shop.
-            ui.Dialogs.Add(new Dialog { Name = "ShopScreen", Panels = { "ShopScreen" }, IgnorePanels = { "MainMenuTopBar", "MainMenuBottomBar", "StandardDialog" } });
+            if (GameObject.Find("/" + MainMenus) == null)
+            {
+                Add<Canvas>(MainMenus).gameObject.tag = MainMenus;
+            }
+            ui.Dialogs.Add(new Dialog { Name = "ShopScreen", Panels = { "ShopScreen" }, UIRootTag = MainMenus, IgnorePanels = { "MainMenuTopBar", "MainMenuBottomBar", "StandardDialog" } });
             var progress = MapDialog("GetGoldInProgressDialog", "GetGoldInProgress");
             progress.IgnorePanels.AddRange(new[] { "ShopScreen", "ShopScreenModified" });
             ui.Dialogs.Add(progress);
         }
+
+        /// <summary>The canvas of the bottom bar's tab screens (UIMainMenus/ShopScreen/...).</summary>
+        const string MainMenus = "UIMainMenus";
 
         static Dialog MapDialog(string name, string panel)
         {

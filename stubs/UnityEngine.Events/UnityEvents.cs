@@ -13,9 +13,9 @@ namespace UnityEngine.Events
         [NonSerialized]
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
-        // The persistent calls set in the editor (an object and its method, with no argument, an int
-        // or a string set with the call, or the event's own argument): serialized, so a copy of a
-        // prefab calls the copy of its object, and called first.
+        // The persistent calls set in the editor (an object and its method, with no argument, a
+        // string or an int set with the call, or the event's own argument): serialized, so a copy of a prefab
+        // calls the copy of its object, and called first.
         [Serializable]
         internal class PersistentCall
         {
@@ -33,8 +33,8 @@ namespace UnityEngine.Events
             foreach (var call in persistentCalls.ToArray())
             {
                 if (!call.target) continue;
-                var (callTypes, callArguments) = call.hasIntArgument ? (new[] { typeof(int) }, new object[] { call.intArgument })
-                    : call.stringArgument != null ? (new[] { typeof(string) }, new object[] { call.stringArgument }) : (types ?? Type.EmptyTypes, arguments);
+                var (callTypes, callArguments) = call.stringArgument != null ? (new[] { typeof(string) }, new object[] { call.stringArgument })
+                    : call.hasIntArgument ? (new[] { typeof(int) }, new object[] { call.intArgument }) : (types ?? Type.EmptyTypes, arguments);
                 call.target.GetType().GetMethod(call.methodName, callTypes).Invoke(call.target, callArguments);
             }
         }
@@ -123,6 +123,7 @@ namespace UnityEditor.Events
             unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, stringArgument = argument });
         }
 
+        /// <summary>A call with the int argument set in the editor.</summary>
         public static void AddIntPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<int> call, int argument)
         {
             unityEvent.persistentCalls.Add(new UnityEngine.Events.UnityEventBase.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, hasIntArgument = true, intArgument = argument });
