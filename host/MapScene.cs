@@ -15,6 +15,7 @@ namespace Host
         static readonly AssetByGuidBundleReference mapUI = Ref("ui_map", "MapUI", typeof(GameObject));
         static readonly AssetByGuidBundleReference regionUI = Ref("ui_map_region_banner", "RegionTopBanner", typeof(GameObject));
         static readonly AssetByGuidBundleReference levelButton = Ref("ui_map_level_button", "RegionLevelButton", typeof(GameObject));
+        static readonly AssetByGuidBundleReference starFly = Ref("map_operations", "MainMap_StarFly", typeof(GameObject));
 
         /// <summary>
         /// The regions' metadata (in its bundle, made by GameStart): the localization source of
@@ -61,15 +62,23 @@ namespace Host
             Bundle(regionUI.AssetBundleName, "assets/ui/map/RegionTopBanner.prefab", Publish(banner));
 
             var button = Blank<RegionLevelButtonUI>("RegionLevelButton");
-            Set(button, "_levelButton", Child<UnityEngine.UI.Button>(button, "Level"));
-            Set(button, "_regionCompletedButton", Child<UnityEngine.UI.Button>(button, "Completed"));
-            Set(button, "_completeView", Child<Transform>(button, "CompleteView").gameObject);
-            Set(button, "_regularView", Child<Transform>(button, "RegularView").gameObject);
+            // The level button is part of the regular view, the region's completed button of the
+            // completed view: neither shows once every level is played (the no-levels view).
+            var completeView = Child<Transform>(button, "CompleteView");
+            var regularView = Child<Transform>(button, "RegularView");
+            Set(button, "_levelButton", Child<UnityEngine.UI.Button>(regularView, "Level"));
+            Set(button, "_regionCompletedButton", Child<UnityEngine.UI.Button>(completeView, "Completed"));
+            Set(button, "_completeView", completeView.gameObject);
+            Set(button, "_regularView", regularView.gameObject);
             Set(button, "_noLevelsView", Child<Transform>(button, "NoLevelsView").gameObject);
             Set(button, "_levelLabel", Child<TMPro.TextMeshProUGUI>(button, "LevelLabel"));
             button.AnimationParent = button.transform;
             button.RegionFXSourceRoot = button.transform;
             button.m_Animation = button.gameObject.AddComponent<Animation>();
+            // The level change clip shows the new level half way (its event).
+            var levelChange = new AnimationClip { name = button.LevelButton_LevelChange, length = 0.5f };
+            levelChange.AddEvent(new AnimationEvent { functionName = "OnAnimationTriggerUpdateLevelLabel", time = 0.25f });
+            button.m_Animation.AddClip(levelChange, levelChange.name);
             Bundle(levelButton.AssetBundleName, "assets/ui/map/RegionLevelButton.prefab", Publish(button));
 
             var map = Blank<MapUI>("MapUI");
@@ -79,6 +88,8 @@ namespace Host
             Set(map, "_regionUiContainer", Child<Transform>(map, "RegionUI").gameObject);
             map.syncIcon = Child<Animator>(map, "SyncIcon").gameObject;
             Bundle(mapUI.AssetBundleName, "assets/ui/map/MapUI.prefab", Publish(map, false));
+            // The operation that flies the stars of a won level to their targets on the map.
+            Bundle(starFly.AssetBundleName, "assets/map/MainMap_StarFly.prefab", Publish(Blank<FlyingObjectOnSceneOperation>("MainMap_StarFly")));
         }
 
         /// <summary>
@@ -97,6 +108,9 @@ namespace Host
             Set(regionNode, "_topIconPivot", Child<Transform>(regionNode, "TopIcon"));
             node.transform.SetParent(region.transform, false);
             node.SetActive(true);
+            // Claude's node, a target of the stars that a won level shoots on the map.
+            var claude = Child<ClaudeNode>(region, "ClaudeNode");
+            Set(claude, "_bubbleAnchor", Child<Transform>(claude, "BubbleAnchor"));
             Publish(region);
             var display = ScriptableObject.CreateInstance<RegionDisplayData>();
             display.RegionPrefab = region.gameObject;
@@ -108,13 +122,17 @@ namespace Host
         static void Create()
         {
             var regions = Add<RegionManager>("RegionManager");
+            regions.MainMap_StarFly = starFly;
             Set(regions, "_regionContainer", new GameObject("Regions"));
             Set(regions, "_defaultCamera", new GameObject("MapCamera").AddComponent<Camera>());
             Set(regions, "_defaultUltraWideCamera", new GameObject("MapCameraUltraWide").AddComponent<Camera>());
             Set(regions, "_metadataBundleRef", new AssetByGuidBundleReference { AssetBundleName = "regions_metadata", AssetName = "regions_metadata", AssetType = typeof(RegionsMetadata) });
             Set(regions, "_defaultRegionUiBundleRef", regionUI);
             Set(regions, "_defaultRegionLevelButtonBundleRef", levelButton);
-            Set(regions, "_flowPriorityData", ScriptableObject.CreateInstance<MapFlowPriorityData>());
+            // The map flow's priorities: each operation type's own value.
+            var priorities = ScriptableObject.CreateInstance<MapFlowPriorityData>();
+            Set(priorities, "_priorities", System.Enum.GetValues(typeof(MapFlowPriorityType)).Cast<MapFlowPriorityType>().Distinct().Select(type => new MapFlowPriorityData.Data { Type = type, Priority = (int)type }).ToList());
+            Set(regions, "_flowPriorityData", priorities);
             Add<MapConfig>("MapConfig");
 
             // The MapUI dialog's panel comes from its bundle (MainMapState loads it). The map and

@@ -907,7 +907,8 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 	/// </summary>
 	IEnumerator GameRoutine()
 	{
-
+		// A level quit while it waited for a move left the flag set.
+		IsWaitingForMove = false;
 		ControlAssistant.main.EnableAllInput(false);
 
 		yield return StartCoroutine(PreGameState());
@@ -1559,7 +1560,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 		SharedCore.Messenger.Broadcast(IBoostAdditionBehaviourEvents.OnRequestAdditionalBoost);
 		SharedCore.Messenger.Broadcast(IBoostAdditionBehaviourEvents.OnRequestAdditionalBoostIntro);
 		yield return null;
-		if (!Boost.AdditionalBag.Any())
+		if (!Boost.AdditionalBag.Any() && !_additionalBoostIntros.Any())
 		{
 			Debug.LogFormat("<color=blue> DoPostRegularBoostActivations No Rewards Quit </color>");
 			yield break;

@@ -170,18 +170,28 @@ namespace Game.Tests
 
         /// <summary>
         /// Plays the player's current level from the map as a player does: the level's button on
-        /// the map, then onStart on the start dialog (to pick boosts), Play, and Go on the
-        /// challenge dialog. The level plays itself (the game's autoplay) until an end dialog,
-        /// whose button leads back to the map; the start dialog the map then opens for the next
-        /// level is closed. Returns whether the level was won.
+        /// the map (a completed region's button first leads to the next region), then onStart on the start dialog (to pick boosts), Play, and Go on the
+        /// challenge dialog; once the board waits for the first move, onPlay (the player's own
+        /// moves). Then the level plays itself (the game's autoplay) until an end dialog, whose
+        /// button leads back to the map; the start dialog the map then opens for the next level
+        /// is closed. Returns whether the level was won.
         /// </summary>
-        public bool PlayLevel(Action onStart = null)
+        public bool PlayLevel(Action onStart = null, Action onPlay = null)
         {
             BackOnMap();
-            Press("RegionLevelButton(Clone)/Level");
+            SessionAssistant.main.isAutoplay = false;
+            // A completed region's button leads to the next region first.
+            if (Find("CompleteView/Completed") != null)
+            {
+                Press("CompleteView/Completed");
+                Assert.True(RunUntil(() => Find("RegularView/Level") != null && OnMap, 60), "The next region was not shown");
+            }
+            Press("RegionLevelButton(Clone)/RegularView/Level");
             onStart?.Invoke();
             Press("StartLevel/btn play/Btn_Play");
             Press("btn go/Btn_Go");
+            Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            onPlay?.Invoke();
             SessionAssistant.main.isAutoplay = true;
             bool won = false;
             Assert.True(RunUntil(() =>
