@@ -252,7 +252,10 @@ namespace Host
             var ui = UnityEngine.Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(MapDialog("GetLives", "GetLives"));
             ui.Dialogs.Add(MapDialog("GetGoldDialog", "ShopScreenModified"));
-            ui.Dialogs.Add(MapDialog("SettingsDialog", "Settings"));
+            // The settings open from the map and from the paused level too, which stays under them.
+            var settings = MapDialog("SettingsDialog", "Settings");
+            settings.IgnorePanels.AddRange(new[] { "Field", "Paused" });
+            ui.Dialogs.Add(settings);
             ui.Dialogs.Add(MapDialog("AdsUnavailable", "AdsUnavailable"));
             ui.Dialogs.Add(MapDialog(SkinnableSaleAssistant.SkinnableSaleDialogName, "SkinnableSaleDialog"));
             ui.Dialogs.Add(MapDialog("RewardedVideoWatchDialog", "RewardedVideo_Watch"));

@@ -254,24 +254,34 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Plays the player's current level from the map (through the finished region's button to
-        /// the next region first, as a player goes on), up to its end dialog, whose name it returns.
+        /// Plays the player's current level from the map (through a completed region's button to the
+        /// next region first), up to its end dialog, whose name it returns.
         /// </summary>
         private string PlayTheCurrentLevel()
         {
             game.BackOnMap();
-            if (game.Find("RegionLevelButton(Clone)/Completed") != null)
+            SessionAssistant.main.isAutoplay = false;
+            // A completed region's button leads to the next region first (the level button's
+            // views hold the two buttons, or they stand beside them).
+            var completed = game.Find("CompleteView/Completed") != null ? "CompleteView/Completed" : "RegionLevelButton(Clone)/Completed";
+            if (game.Find(completed) != null)
             {
-                Tap("RegionLevelButton(Clone)/Completed");
-                game.BackOnMap();
+                Tap(completed);
+                Assert.True(game.RunUntil(() => LevelButton() != null && game.OnMap, 60), "The next region was not shown");
             }
-            Tap("RegionLevelButton(Clone)/Level");
+            Tap(LevelButton() ?? "RegionLevelButton(Clone)/Level");
             Tap("StartLevel/btn play/Btn_Play");
             Tap("btn go/Btn_Go");
+            Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
             SessionAssistant.main.isAutoplay = true;
             string end = null;
             Assert.True(game.RunUntil(() => (end = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null)) != null, 300), "The level did not end");
             return end;
+        }
+
+        private string LevelButton()
+        {
+            return new[] { "RegularView/Level", "RegionLevelButton(Clone)/Level" }.FirstOrDefault(path => game.Find(path) != null);
         }
 
         /// <summary>Takes the end dialogs' buttons back to the map.</summary>
