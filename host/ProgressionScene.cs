@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using static Host.GameStart;
 
 namespace Host
@@ -43,11 +44,11 @@ namespace Host
             }
 
             // The styles metadata (in the build's "styles" bundle) and the style definitions the
-            // config's styles take: the default style and the one the shop sells.
+            // config's styles take.
             var metadata = ScriptableObject.CreateInstance<StylesMetadata>();
             metadata.LocalizationSourcePrefab = Publish(Blank<I2.Loc.LanguageSource>("StylesLocalization")).GetComponent<I2.Loc.LanguageSource>();
             metadata.StyleMetadata = new System.Collections.Generic.List<StyleMetadata>();
-            styles = new[] { "style_levels_default", "style_levels_sunglasses" }.Select(id =>
+            styles = new[] { "style_levels_default", "style_levels_sunglasses", "style_levels_crown" }.Select(id =>
             {
                 metadata.StyleMetadata.Add(new StyleMetadata { StyleId = id, LocalizationKeys = new StyleLocalization { Name = id.ToUpperInvariant(), UnlockMethod = "BUY", ReplacementKeys = new string[0] } });
                 var definition = ScriptableObject.CreateInstance<StyleDefinition>();
@@ -132,6 +133,19 @@ namespace Host
                 at = child;
             }
             return at.GetComponent<T>() ?? at.gameObject.AddComponent<T>();
+        }
+
+        /// <summary>A scroll list at path: its view, its viewport and the content it scrolls.</summary>
+        internal static ScrollRect Scroll(Component parent, string path)
+        {
+            var view = Path<RectTransform>(parent, path);
+            view.sizeDelta = new Vector2(600f, 1000f);
+            var scroll = view.gameObject.AddComponent<ScrollRect>();
+            scroll.viewport = Path<RectTransform>(view, "Viewport");
+            scroll.viewport.sizeDelta = view.sizeDelta;
+            scroll.content = Path<RectTransform>(scroll.viewport, "Content");
+            scroll.content.sizeDelta = new Vector2(600f, 2000f);
+            return scroll;
         }
 
         /// <summary>A button at path whose On Click calls the methods, as the editor sets it.</summary>

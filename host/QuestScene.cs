@@ -51,8 +51,7 @@ namespace Host
             // The dialog: the list of tiles, the cherry balance, the prize boxes' buttons, X.
             var quests = Panel<DialogPanel>("QuestDialog");
             var dialog = quests.gameObject.AddComponent<QuestDialog>();
-            dialog.scrollArea = Path<ScrollRect>(quests, "scroll_area");
-            dialog.scrollArea.content = Path<RectTransform>(quests, "scroll_area/Viewport/Content");
+            dialog.scrollArea = Scroll(quests, "scroll_area");
             dialog.scrollArea.content.gameObject.AddComponent<VerticalLayoutGroup>();
             dialog.scrollArea.content.gameObject.AddComponent<ContentSizeFitter>();
             dialog.questTile = dialog.QuestTileTemplate = Publish(tile);

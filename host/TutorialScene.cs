@@ -20,7 +20,7 @@ namespace Host
     internal static class TutorialScene
     {
         static readonly List<GameObject> steps = new List<GameObject>();
-        static TM.Desc level1, cherryTreeMap, cherryTree;
+        static TM.Desc level1, cherryTreeMap, cherryTree, taleMap, taleTasks, collectionsMap, collectionsScreen, levelUp, challenge;
 
         /// <summary>The area's part: the steps' prefabs (the scene itself is Create).</summary>
         internal static void Build()
@@ -30,6 +30,17 @@ namespace Host
             level1 = new TM.Desc { level = 1, steps = new List<TM.Step> { Step("1_1", TM.Interaction.Swap), Step("1_2", TM.Interaction.Button) } };
             cherryTreeMap = Desc(Step("CherryTree_1", TM.Interaction.Button));
             cherryTree = Desc(Step("CherryTreeShop_1", TM.Interaction.Button));
+            // The Tales: a tip, then the Tales tab, then the tale's book; in the tale, its task,
+            // then a tip.
+            taleMap = Desc(Step("TaleMap_1", TM.Interaction.Button), Step("TaleMap_2", TM.Interaction.UIButton), Step("TaleMap_3", TM.Interaction.UIButton));
+            taleTasks = Desc(Step("TaleTasks_1", TM.Interaction.UIButton), Step("TaleTasks_2", TM.Interaction.Button));
+            // The Collections: the tab, then a tip and the new style on its shelf; the level-up
+            // screen's block, its first card's claim and the next card.
+            collectionsMap = Desc(Step("CollectionsMap_1", TM.Interaction.UIButton));
+            collectionsScreen = Desc(Step("CollectionsScreen_1", TM.Interaction.Button), Step("CollectionsScreen_2", TM.Interaction.UIButton));
+            levelUp = Desc(Step("LevelUp_1", TM.Interaction.UIButton), Step("LevelUp_2", TM.Interaction.UIButton), Step("LevelUp_3", TM.Interaction.Button));
+            // The challenges: Claude, the tutorial's challenge tile, the challenge.
+            challenge = Desc(Step("Challenge_1", TM.Interaction.UIButton), Step("Challenge_2", TM.Interaction.UIButton), Step("Challenge_3", TM.Interaction.UIButton));
         }
 
         /// <summary>The scene's objects: TM and the tutorials' canvas.</summary>
@@ -40,8 +51,17 @@ namespace Host
             tm.preGameTutorials = new List<TM.Desc>();
             tm.cherryTreeTutorialMap = cherryTreeMap;
             tm.cherryTreeTutorial = cherryTree;
+            tm.TaleMapTutorial = taleMap;
+            tm.TaleTasksTutorial = taleTasks;
+            tm.ClaudeMapTutorial = collectionsMap;
+            tm.ClaudeCollectionScreenTutorial = collectionsScreen;
+            tm.ClaudeLevelUpTutorial = levelUp;
+            tm.ChallengeCloudTutorial = challenge;
             var canvas = Add<Canvas>("UITutorial");
             canvas.gameObject.tag = "UITutorial";
+            // The UI's width scaler, which a Tales step is shown under.
+            var scaler = Path<RectTransform>(GameObject.FindWithTag("UI").transform, "UI-WidthScaler");
+            scaler.gameObject.tag = "UI-WidthScaler";
         }
 
         static TM.Desc Desc(params TM.Step[] steps)
@@ -50,27 +70,45 @@ namespace Host
         }
 
         /// <summary>
-        /// A step's prefab, "NAME" with its content at CCBFile/NAME_content: the button a Button
-        /// step waits for, or the pointer of a swap.
+        /// A step's prefab, "NAME" with its content (and its animator) at CCBFile/NAME_content: the button a Button
+        /// step waits for, the pointer of a swap, or the hand pointing at what the player is to tap.
         /// </summary>
         static TM.Step Step(string name, TM.Interaction interaction)
         {
             var step = Blank<RectTransform>(name);
             step.gameObject.AddComponent<CanvasGroup>();
             var content = Path<RectTransform>(step, "CCBFile/" + name + "_content");
+            content.gameObject.AddComponent<Animator>();
             Path<TMPro.TextMeshProUGUI>(content, "CCLabelBMFontv2");
             if (interaction == TM.Interaction.Swap) Path<Animator>(content, "pointer finger/SwipeAnim/pointer_finger");
-            else Path<Button>(content, "btn/Btn_Ok_Ftf");
+            else if (interaction == TM.Interaction.Button) Path<Button>(content, "btn/Btn_Ok_Ftf");
+            else Path<RectTransform>(content, "pointing finger/FtfPointingHandAnim/arrow_ftf");
             steps.Add(Publish(step));
             return new TM.Step { prefab = step.gameObject, interaction = interaction };
         }
 
         /// <summary>
-        /// Not the scene's but the host's part as the player: it takes each tutorial step's
-        /// button once the step is shown.
+        /// Where the player taps for a step that points elsewhere than at a button of its own and
+        /// holds the map up until then: the Collections tab; on the collections screen, the style
+        /// that shows its "new" tag.
+        /// </summary>
+        static readonly Dictionary<string, Func<GameObject>> targets = new Dictionary<string, Func<GameObject>>
+        {
+            { "CollectionsMap_1", () => GameObject.Find("BtnCollections") },
+            { "CollectionsScreen_2", () => UnityEngine.Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().FirstOrDefault(spot => spot.transform.Find("NewTag")?.gameObject.activeSelf == true)?.gameObject },
+        };
+
+        /// <summary>
+        /// Not the scene's but the host's part as the player: it takes each tutorial step (its
+        /// button, or where it points), closes the quest dialog the map opens, and goes back to
+        /// the map from a tab a tutorial led it to.
         /// </summary>
         internal static void PlayAsHost()
         {
+            UIAssistant.onShowDialog += name =>
+            {
+                if (name == "QuestDialog") CharmKing.Instance.StartCoroutine(Tap("btn_x/Btn_X", () => GameObject.Find("QuestDialog")?.transform.Find("btn_x/Btn_X")?.gameObject));
+            };
             Messenger.AddListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, state =>
             {
                 if (!taking) CharmKing.Instance.StartCoroutine(TakeSteps());
@@ -82,17 +120,43 @@ namespace Host
         static IEnumerator TakeSteps()
         {
             taking = true;
+            float idle = 0f;
             while (true)
             {
                 yield return null;
-                var shown = steps.Select(step => GameObject.Find(step.name + "(Clone)")).FirstOrDefault(step => step != null);
-                var button = shown ? shown.GetComponentInChildren<Button>() : null;
-                if (button == null || shown.GetComponent<CanvasGroup>().alpha < 1f) continue;
-                yield return new WaitForSeconds(1f);
-                Console.WriteLine("host: the player takes the tutorial step " + shown.name);
-                button.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
-                yield return new WaitForSeconds(0.5f);
+                // A shown step that waits for the player here (a step of a flow that goes on in
+                // the background is left for later).
+                var shown = steps.Where(step => step.GetComponentInChildren<Button>(true) || targets.ContainsKey(step.name)).Select(step => GameObject.Find(step.name + "(Clone)"))
+                    .FirstOrDefault(step => step != null && step.GetComponent<CanvasGroup>().alpha >= 1f);
+                var name = shown ? shown.name.Replace("(Clone)", "") : null;
+                if (shown && shown.GetComponentInChildren<Button>())
+                {
+                    yield return Tap("the tutorial step " + name, () => shown.GetComponentInChildren<Button>().gameObject);
+                }
+                else if (shown && targets.ContainsKey(name))
+                {
+                    yield return Tap(name + "'s target", targets[name]);
+                }
+                else if (!shown && GameFlowAssistant.main.CurrentState is CollectionScreenState && !GameFlowAssistant.main.TransitionInProgress && (idle += Time.deltaTime) > 2f)
+                {
+                    yield return Tap("the Map tab", () => GameObject.Find("BtnMap"));
+                    idle = 0f;
+                }
             }
+        }
+
+        /// <summary>A tap a moment after the object shows (its click handlers, as a tap calls them).</summary>
+        static IEnumerator Tap(string what, Func<GameObject> find)
+        {
+            yield return new WaitForSeconds(1f);
+            var found = find();
+            if (found == null) yield break;
+            Console.WriteLine("host: the player takes " + what);
+            foreach (var handler in found.GetComponents<IPointerClickHandler>())
+            {
+                handler.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
+            }
+            yield return new WaitForSeconds(0.5f);
         }
     }
 }

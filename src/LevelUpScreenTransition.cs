@@ -10,7 +10,9 @@ public class LevelUpScreenTransition : CoroutineTransition
     }
 
     /// <summary>
-    /// No transition effect; both phases just wait one frame.
+    /// No transition effect; both phases just wait one frame. Back from the level-up screen, the
+    /// end lets the collections screen show once the level-up screen's animations are done (its
+    /// state waits for that message).
     /// </summary>
     protected override IEnumerator BeginCoroutine(State to, State from)
     {
@@ -20,5 +22,10 @@ public class LevelUpScreenTransition : CoroutineTransition
     protected override IEnumerator EndCoroutine(State to, State from)
     {
         yield return null;
+        if (from is LevelUpScreenState)
+        {
+            yield return UIAssistant.WaitWhileAnyTweenOrAnimations(false);
+            SharedCore.Messenger.Broadcast("CollectionsScreenState.ShowDialog");
+        }
     }
 }

@@ -7,8 +7,9 @@ using UnityEngine;
 
 /// <summary>
 /// Quest manager. It holds the player's active quests (saved in UserData.active_quests), updates
-/// the progress of the quests that follow the map (levels passed, stars of a region), chains a
-/// successor to a finished level or region quest, and pays the rewards of claimed quests.
+/// the progress of the quests that follow the map (levels passed, stars of a region), starts the
+/// level chain once the quest system is unlocked, chains a successor to a finished level or region
+/// quest, and pays the rewards of claimed quests.
 /// </summary>
 public class QM : MonoSingleton<QM>
 {
@@ -38,7 +39,14 @@ public class QM : MonoSingleton<QM>
     public void Init()
     {
         _quests.Clear();
-        foreach (UserData.Quest data in MonoSingleton<ApiManager>.Instance.UserData.active_quests)
+        UserData user = MonoSingleton<ApiManager>.Instance.UserData;
+        // Once the quest system is unlocked, the level chain starts with passing the levels of
+        // one objective from the current one.
+        if (Game3Utility.IsQuestSystemUnlocked() && !user.active_quests.Any(q => q.type == (int)QuestType.PassMaxLevel))
+        {
+            user.active_quests.Add(NewQuest(QuestType.PassMaxLevel, MonoSingleton<ApiManager>.Instance.CurrentLevel - 1 + MonoSingleton<Config>.Instance.GetQuestData(QuestType.PassMaxLevel).objective_count));
+        }
+        foreach (UserData.Quest data in user.active_quests)
         {
             _quests.Add(new Quest(data, MonoSingleton<Config>.Instance.GetQuestData((QuestType)data.type)));
         }
@@ -99,19 +107,24 @@ public class QM : MonoSingleton<QM>
         {
             return existing;
         }
+        var data = NewQuest(quest.type, special);
+        MonoSingleton<ApiManager>.Instance.UserData.active_quests.Add(data);
+        var successor = new Quest(data, MonoSingleton<Config>.Instance.GetQuestData(quest.type));
+        _quests.Add(successor);
+        return successor;
+    }
+
+    private static UserData.Quest NewQuest(QuestType type, int special)
+    {
         UserData user = MonoSingleton<ApiManager>.Instance.UserData;
-        var data = new UserData.Quest
+        return new UserData.Quest
         {
             id = user.active_quests.Count == 0 ? 1 : user.active_quests.Max(q => q.id) + 1,
-            type = (int)quest.type,
+            type = (int)type,
             special_data = special,
             isNew = 1,
             creation_date = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds()
         };
-        user.active_quests.Add(data);
-        var successor = new Quest(data, MonoSingleton<Config>.Instance.GetQuestData(quest.type));
-        _quests.Add(successor);
-        return successor;
     }
 
     public IEnumerator OpenDialogAndWait()

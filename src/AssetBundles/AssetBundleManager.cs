@@ -257,6 +257,11 @@ namespace AssetBundles
 						{
 							LoadAssetBundleSync(dependency, null, false);
 						}
+						// The bundle's initializers announce what it holds (such as a tale's chapters).
+						foreach (IBundleInitialize initializer in bundle.LoadAllAssets<IBundleInitialize>())
+						{
+							initializer.Initialize();
+						}
 					}
 				}
 				callbacks(bundle);

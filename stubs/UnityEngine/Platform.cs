@@ -147,6 +147,7 @@ namespace UnityEngine
         public Object LoadAsset(string name) => Find(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => (T)Find(name, typeof(T));
         public Object LoadAsset(string name, Type type) => Find(name, type);
+        public T[] LoadAllAssets<T>() where T : Object => assets.Values.OfType<T>().ToArray();
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
         {
             var request = new AssetBundleRequest { asset = Find(name, type) };

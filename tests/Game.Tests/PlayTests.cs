@@ -93,7 +93,8 @@ namespace Game.Tests
             }));
             UIAssistant.onShowDialog -= onShow;
             Assert.True(moves > 0);
-            Assert.Equal((level + 1).ToString(), shownWithStart);
+            // The map opens the next level's start dialog by itself while the Tales are locked.
+            if (!TalesManager.Instance.IsLevelUnlocked()) Assert.Equal((level + 1).ToString(), shownWithStart);
 
             // The next level is saved and the map shows it.
             Assert.Equal(level + 1, ApiManager.Instance.CurrentLevel);

@@ -28,8 +28,8 @@ namespace Game.Tests
         {
             var first = game.FirstLaunch.Split('\n').Select(line => line.Trim()).ToList();
             int level = first.IndexOf("host: state LevelGameplayState"), tutorial = first.FindIndex(line => line.EndsWith("\tTutorial")),
-                tip = first.IndexOf("host: the player takes the tutorial step 1_2(Clone)"), map = first.IndexOf("host: state MainMapState"),
-                tree = first.IndexOf("host: the player takes the tutorial step CherryTree_1(Clone)");
+                tip = first.IndexOf("host: the player takes the tutorial step 1_2"), map = first.IndexOf("host: state MainMapState"),
+                tree = first.IndexOf("host: the player takes the tutorial step CherryTree_1");
             Assert.True(level >= 0 && level < tutorial && tutorial < tip && tip < map && map < tree, game.FirstLaunch);
 
             Assert.Equal(new[] { "PreloadState", "MainMapState" }, game.States.Take(2));

@@ -72,43 +72,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Tales: the cutscene plays the selected sequence on each advance and exits after the
-        /// last one.
-        /// </summary>
-        [Fact]
-        public void CutsceneAdvancesThroughItsSequencesAndExitsAfterTheLast()
-        {
-            var cutscene = new GameObject("Chapter1");
-            var animator = new GameObject("Chapter1Animator").AddComponent<Animator>();
-            animator.transform.SetParent(cutscene.transform, false);
-            var controller = cutscene.AddComponent<CutsceneController>();
-            controller.SequenceSelectorMax = 2;
-            controller.InitializeSequenceSelector(1);
-            Assert.Equal(1, animator.GetInteger("SequenceSelector"));
-
-            bool exited = false;
-            Action onExit = () => exited = true;
-            Messenger.AddListener(CutsceneController.ForceSequenceExit, onExit);
-            try
-            {
-                controller.SequenceSelector++;
-                controller.TriggerAdvanceSequence();
-                Assert.Equal(2, animator.GetInteger("SequenceSelector"));
-                Assert.True(animator.GetBool("AdvanceSequence"));
-                Assert.False(exited);
-
-                controller.SequenceSelector++;
-                controller.TriggerAdvanceSequence();
-                Assert.True(exited);
-                Assert.True(animator.GetBool(CutsceneController.ForceSequenceExit));
-            }
-            finally
-            {
-                Messenger.RemoveListener(CutsceneController.ForceSequenceExit, onExit);
-            }
-        }
-
-        /// <summary>
         /// Star Tournament: the tournament's leaderboard (the game's wrapper over the SDK's
         /// TGStarTournamentLeaderboard, made from the event as the SDK hands it on) sends the
         /// player's score to Clerk on the game server, which ranks it among the players already
@@ -169,33 +132,6 @@ namespace Game.Tests
                 request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)Newtonsoft.Json.Linq.JObject.Parse(answer)["jwt"]);
                 Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
             }
-        }
-
-        /// <summary>
-        /// Quests: on the map, a "pass level 5" quest of a player now on level 6 is done, and
-        /// the next level quest of the chain is added; claiming it in the quest dialog pays the
-        /// config's reward and drops it.
-        /// </summary>
-        [Fact]
-        public void ADoneLevelQuestChainsTheNextAndPaysItsRewardWhenClaimed()
-        {
-            var player = new UserData { current_level = 6, currency_balance = 10 };
-            player.active_quests.Add(new UserData.Quest { id = 1, type = (int)QuestType.PassMaxLevel, special_data = 5 });
-            SignIn(player);
-            new GameObject("RewardAssistant").AddComponent<RewardAssistant>();
-            var quests = new GameObject("QM").AddComponent<QM>();
-
-            quests.Init();
-            var quest = quests.GetQuestById(1);
-            Assert.Equal(Quest.State.CLAIMED, quest.GetState());
-            var next = quests.GetQuestById(quest.successorId);
-            Assert.Equal(Quest.State.IN_PROGRESS, next.GetState());
-            Assert.Equal(10, next.specialData);
-
-            quests.ClaimQuest(quest);
-            Assert.Equal(15, ApiManager.Instance.CurrencyBalance);
-            Assert.Null(quests.GetQuestById(1));
-            Assert.Equal(new[] { next.data }, player.active_quests);
         }
 
         /// <summary>

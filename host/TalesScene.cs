@@ -1,0 +1,186 @@
+using System.Collections.Generic;
+using System.Linq;
+using SharedCore.FiniteStateMachine;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using static Host.GameStart;
+using static Host.ProgressionScene;
+
+namespace Host
+{
+    /// <summary>
+    /// What the "Game" scene holds for the Tales: the tale's gameplay state with its transitions
+    /// to and from the hub, the hub's dialog with its books, the loading screen, the tale's task UI
+    /// (Resources/TalesUI), the tutorials' manager, the flight of a won level's scroll, the tale's
+    /// bundles as config.json's features.tales names them (its data: the tale, its chapter and the
+    /// chapter's tasks; its assets: the chapter's cutscene) (art is a blank placeholder). The Tales
+    /// tab's button and TalesHubState are the bar's.
+    /// </summary>
+    internal static class TalesScene
+    {
+        const string MainMenus = "UIMainMenus";
+        static TaleGameplayState taleGameplay;
+        static TalesSceneUI sceneUI;
+
+        /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
+        internal static void Build()
+        {
+            CreateAssets();
+            InGameScene(Create);
+        }
+
+        static void CreateAssets()
+        {
+            taleGameplay = ScriptableObject.CreateInstance<TaleGameplayState>();
+            taleGameplay.name = "TaleGameplayState";
+            taleGameplay.Data.Message = "GameFlow.TaleGameplayState";
+
+            // The hub: a shelf of two books in its scroll list (a tale's book is the one at its
+            // hub position), and a template for more shelves.
+            var hub = Panel<TalesHubScreen>("TalesHub");
+            hub.gameObject.AddComponent<CanvasGroup>();
+            hub.Tween = hub.gameObject.AddComponent<RectTransformFlyInComponent>();
+            hub.Tween.Animation = AnimationCurve.Linear(0, 0, 1, 1);
+            hub.scrollArea = Scroll(hub, "ScrollArea");
+            hub.scrollCurve = AnimationCurve.Linear(0, 0, 1, 1);
+            GameObject Shelf(string name)
+            {
+                var shelf = Path<RectTransform>(hub.scrollArea.content, name);
+                for (int i = 0; i < 2; i++)
+                {
+                    var book = Path<TalesHubBook>(shelf, "Book" + i);
+                    book.gameObject.AddComponent<FrameGatedButton>();
+                    Set(book, "_bookImage", book.gameObject.AddComponent<Image>());
+                    Set(book, "_bookGoldImage", Path<Image>(book, "Gold"));
+                    Set(book, "_bookGoldScroll", Path<scrollMaterialSheen>(book, "Gold"));
+                    Set(book, "_animator", book.gameObject.AddComponent<Animator>());
+                    Set(book, "_downloadMeter", Path<Image>(book, "DownloadMeter"));
+                }
+                return shelf.gameObject;
+            }
+            hub.Shelves = new List<GameObject> { Shelf("Shelf0") };
+            hub.ShelfTemplate = Shelf("Shelf_template");
+            hub.ShelfTemplate.SetActive(false);
+            hub.ShelvesFooter = Path<RectTransform>(hub.scrollArea.content, "Footer");
+            Panel<DialogPanel>("LoadingTales");
+
+            // The tale's task UI: its texts, the scrolls and progress, the chapter's task buttons
+            // (the current task's spends its scrolls) and the way back to the hub.
+            var ui = Prefab<TalesUI>("TalesUI", false);
+            ui.gameObject.AddComponent<Canvas>();
+            ui.TaskUI = Path<RectTransform>(ui, "TaskUI").gameObject;
+            ui.TaskUiAnimation = ui.TaskUI.AddComponent<Animation>();
+            ui.DialogAnimator = Path<Animator>(ui, "Dialog");
+            ui.NarrationAnimator = Path<Animator>(ui, "Narration");
+            ui.CharacterName = Path<TMPro.TextMeshProUGUI>(ui, "Dialog/CharacterName");
+            ui.DialogText = Path<TMPro.TextMeshProUGUI>(ui, "Dialog/Text");
+            ui.NarrationText = Path<TMPro.TextMeshProUGUI>(ui, "Narration/Text");
+            ui.CaratGameObjects = new GameObject[0];
+            sceneUI = ui.gameObject.AddComponent<TalesSceneUI>();
+            sceneUI.ScrollsAmount = Path<TMPro.TextMeshProUGUI>(ui, "TopBar/Scrolls");
+            sceneUI.TaleProgress = Path<Scrollbar>(ui, "TopBar/Progress");
+            sceneUI.TaleProgressPercentLabel = Path<TMPro.TextMeshProUGUI>(ui, "TopBar/Progress/Percent");
+            sceneUI.NextChapterLabel = Path<TMPro.TextMeshProUGUI>(ui, "TopBar/NextChapter");
+            var back = Button(ui, "TopBar/Btn_BackToTalesHub", sceneUI.OnGoToTalesHubClicked);
+            ui.BackButton = back.gameObject.AddComponent<DialogButton>();
+            sceneUI.BackToHubButton = back.transform;
+            sceneUI.TaskButtonsRoot = Path<RectTransform>(ui.TaskUI.transform, "Tasks").gameObject;
+            sceneUI.ButtonGroup = sceneUI.TaskButtonsRoot.AddComponent<FrameGatedButtonGroup>();
+            sceneUI.Tooltip = Path<RectTransform>(ui.TaskUI.transform, "Tooltip").gameObject;
+            sceneUI.TooltipText = Path<TMPro.TextMeshProUGUI>(sceneUI.Tooltip.transform, "Text");
+            sceneUI.TaskButtons = Enumerable.Range(0, 4).Select(i =>
+            {
+                var task = Path<TaleTaskButton>(sceneUI.TaskButtonsRoot.transform, "TaskButton_" + i);
+                task.TileButton = task.GetComponent<FrameGatedButton>();
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(task.TileButton.onClick, task.OnButtonClick);
+                task.ButtonAnimator = task.gameObject.AddComponent<Animator>();
+                task.ScrollsAmount = Path<TMPro.TextMeshProUGUI>(task, "Scrolls");
+                task.TaskIcon = Path<Image>(task, "Icon");
+                task.Tooltip = Path<RectTransform>(task, "Tooltip").gameObject;
+                return task;
+            }).ToArray();
+            ui.gameObject.SetActive(true);
+            // A task's scroll, flying from the scrolls' counter to the task's button.
+            foreach (var fx in new[] { "TaleUIScrollIcon", "TaleUISpawnFx", "TaleUIImpactFx" })
+            {
+                Prefab<RectTransform>(fx);
+            }
+
+            // A won level's scroll, flying from the level's button to the Tales tab.
+            var scroll = Blank<FlyingObjectOnSceneOperation>("ScrollFlyOperation");
+            Bundle("tales_scroll_icon", "assets/tales/scrollicon.prefab", Publish(Blank<RectTransform>("ScrollIcon")));
+            Set(scroll, "flyingIconPrefabRef", new AssetByGuidBundleReference { AssetBundleName = "tales_scroll_icon", AssetName = "scrollicon", AssetType = typeof(GameObject) });
+            Bundle("tales_scroll_fly", "assets/tales/scrollflyoperation.prefab", Publish(scroll));
+
+            // The tale's bundles, which config.json's features.tales.tale_1 names (their bytes are
+            // their names): its assets, the chapter's cutscene (its controller and the animator
+            // that plays the chapter's sequences); its data, the tale, its chapter with three tasks
+            // (their buttons' icons), and the initializer that announces the chapter.
+            var cutscene = Blank<TalesCutsceneController>("Chapter1");
+            Path<Animator>(cutscene, "Chapter1Animator");
+            Path<Camera>(cutscene, "StoryCamera").gameObject.tag = "MainCamera";
+            Publish(cutscene);
+            Player.RegisterAssetBundle("tale_1_assets", System.Text.Encoding.UTF8.GetBytes("tale_1_assets"),
+                new AssetBundle(new Dictionary<string, Object> { { "assets/tales/chapter1.prefab", cutscene.gameObject } }) { name = "tale_1_assets" });
+            var common = ScriptableObject.CreateInstance<TaleCommonData>();
+            common.name = "tale_1";
+            common.StoryName = "Tale 1";
+            common.TaleOctopusIdentifier = 1;
+            common.HubBookSprite = QuestScene.Icon("tale_1_book");
+            common.HubPosition = 0;
+            common.PrerequisiteTaleIds = new int[0];
+            var chapter = ScriptableObject.CreateInstance<TaleChapterData>();
+            chapter.name = "chapter_0";
+            chapter.ChapterName = "Chapter1";
+            chapter.ChapterOctopusIdentifier = 0;
+            chapter.TaleCommonData = common;
+            chapter.BundledTalePrefab = new AssetByGuidBundleReference { AssetBundleName = "tale_1_assets", AssetName = "chapter1", AssetType = typeof(GameObject) };
+            var icon = new Texture2D(1, 1) { name = "task_icon" };
+            chapter.Sequences = Enumerable.Range(0, 3).Select(i => new TaleChapterData.SequenceData
+            {
+                SequenceSelector = i, ScrollCost = 1,
+                BundledTexture = new AssetByGuidBundleReference { AssetBundleName = "tale_1_data", AssetName = "task_icon", AssetType = typeof(Texture2D) },
+            }).ToArray();
+            var initializer = ScriptableObject.CreateInstance<TaleDataBundleInitialize>();
+            initializer.ChapterDataAssets = new[] { new AssetByGuidBundleReference { AssetBundleName = "tale_1_data", AssetName = "chapter_0", AssetType = typeof(TaleChapterData) } };
+            Player.RegisterAssetBundle("tale_1_data", System.Text.Encoding.UTF8.GetBytes("tale_1_data"), new AssetBundle(new Dictionary<string, Object>
+            {
+                { "assets/tales/tale_1.asset", common }, { "assets/tales/chapter_0.asset", chapter }, { "assets/tales/task_icon.png", icon }, { "assets/tales/initializer.asset", initializer },
+            }) { name = "tale_1_data" });
+        }
+
+        /// <summary>The objects in the Game scene: the dialogs, the tale's state and its transitions.</summary>
+        static void Create()
+        {
+            if (GameObject.Find("/" + MainMenus) == null)
+            {
+                Add<Canvas>(MainMenus).gameObject.tag = MainMenus;
+            }
+            var ui = Object.FindObjectOfType<UIAssistant>();
+            var bars = new List<string> { "MainMenuBottomBar", "MainMenuTopBar" };
+            ui.Dialogs.Add(new Dialog { Name = "TalesHub", Panels = { "TalesHub" }, UIRootTag = MainMenus, IgnorePanels = bars });
+            ui.Dialogs.Add(new Dialog { Name = "LoadingTales", Panels = { "LoadingTales" }, IgnorePanels = bars });
+
+            Add<TalesTutorials>("TalesTutorials");
+            // The scroll flies from the map's UI to the UI's bar: the cameras of both, as the
+            // scene holds them.
+            Object.FindObjectOfType<RegionManager>().DefaultScrollFlyingOperation = new AssetByGuidBundleReference { AssetBundleName = "tales_scroll_fly", AssetName = "scrollflyoperation", AssetType = typeof(GameObject) };
+            ui.UICamera = ui.UICamera ? ui.UICamera : Add<Camera>("UICamera");
+            if (!GameObject.FindWithTag("UIMapCamera"))
+            {
+                Add<Camera>("MapUICamera").gameObject.tag = "UIMapCamera";
+            }
+
+            var machine = Object.FindObjectOfType<FiniteStateMachine>();
+            var hub = machine.States.OfType<TalesHubState>().First();
+            var tales = Object.FindObjectOfType<TalesManager>();
+            tales.TalesGameplayState = taleGameplay;
+            Set(taleGameplay, "TalesHubState", hub);
+            Set(sceneUI, "TalesHubState", hub);
+            machine.States.Add(taleGameplay);
+            machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = hub, To = taleGameplay, Transition = ScriptableObject.CreateInstance<LoadingTalesTransition>() });
+            machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = taleGameplay, To = hub, Transition = ScriptableObject.CreateInstance<LoadingHubTransition>() });
+        }
+    }
+}

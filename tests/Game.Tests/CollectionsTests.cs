@@ -1,0 +1,91 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Interact = SyleRex.UITestTools.Interact;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J20, the Collections tab: its screen's wardrobe of styles (a style bought with gold, then
+    /// worn) and the level-up screen its level-up block leads to.
+    /// </summary>
+    [Collection("The game")]
+    public class CollectionsTests
+    {
+        private const string Crown = "style_levels_crown";
+        private readonly TheGame game;
+
+        public CollectionsTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>The Collections tab, from the map, up to its screen.</summary>
+        private void OpenCollections()
+        {
+            game.BackOnMap();
+            game.Press("BarLayoutGroup/BtnCollections");
+            Assert.True(game.RunUntil(() => game.CurrentState is CollectionScreenState && !GameFlowAssistant.main.TransitionInProgress && game.Find("CollectionsScreen/Wardrobe") != null), "The collections screen is not shown");
+        }
+
+        /// <summary>
+        /// The crown's spot on the wardrobe's shelf opens its info popup, whose price is the
+        /// config's; bought with gold, its chest opens and its reward screen is taken: the gold is
+        /// spent, the style owned and worn, and its spot shows it selected.
+        /// </summary>
+        [Fact]
+        public void AStyleBoughtWithGoldIsOwnedAndWornOnceItsChestIsOpened()
+        {
+            Interact.SetGold(100);
+            OpenCollections();
+            Assert.False(StylesAssistant.Instance.IsStyleOwned(Crown));
+            var spot = Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().Single(item => item.m_Style?.Id == Crown);
+            game.Press(spot.transform.parent.name + "/" + spot.name);
+            Assert.True(game.RunUntil(() => game.Find("StyleInfoPopup/BtnPurchase/Price") != null), "No info popup");
+            Assert.Equal("STYLE_LEVELS_CROWN", game.Text("StyleInfoPopup/Title"));
+            Assert.Equal("40", game.Text("StyleInfoPopup/BtnPurchase/Price"));
+
+            game.Press("StyleInfoPopup/BtnPurchase");
+            Assert.Equal(60, ApiManager.Instance.CurrencyBalance);
+            game.Press("PrizeBoxChestBronze/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
+            Assert.False(StylesAssistant.Instance.IsStyleOwned(Crown));
+            game.Press("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
+            Assert.True(game.RunUntil(() => StylesAssistant.Instance.IsStyleOwned(Crown)), "The style was not granted");
+            Assert.Equal(Crown, StylesAssistant.Instance.GetCurrentStyleId());
+            Assert.Equal(60, ApiManager.Instance.CurrencyBalance);
+            Assert.True(game.RunUntil(() => game.Find(spot.transform.parent.name + "/" + spot.name + "/SelectedTag") != null));
+
+            game.Press("BarLayoutGroup/BtnMap");
+            game.BackOnMap();
+        }
+
+        /// <summary>
+        /// The level-up block's button takes the player to the level-up screen, whose list holds a
+        /// card for each of the config's upgrades and is scrolled so that the current one (the
+        /// first not owned) sits in the middle of the view; its back button leads back to the
+        /// collections screen, shown once the level-up screen is gone.
+        /// </summary>
+        [Fact]
+        public void TheLevelUpScreenIsReachedFromTheCollectionsWithItsCurrentCardCentredAndLeftBack()
+        {
+            OpenCollections();
+            game.Press("CollectionsScreen/LevelUpBlock/BtnLevelUp");
+            Assert.True(game.RunUntil(() => game.CurrentState is LevelUpScreenState && !GameFlowAssistant.main.TransitionInProgress), "Not on the level-up screen");
+            Assert.True(game.RunUntil(() => game.Find("CollectionsScreen") == null && game.Find("ClaudeUpgradesScreen") != null));
+            game.Wait(1);
+            var cards = Object.FindObjectsOfType<LevelUpCard>().Where(card => card.Data != null).ToList();
+            Assert.Equal(new[] { "upgrade_1", "upgrade_2" }, cards.Select(card => card.Data.Id).OrderBy(id => id));
+            var current = cards.Single(card => card.Data.Id == "upgrade_1");
+            var view = (RectTransform)current.GetComponentInParent<UnityEngine.UI.ScrollRect>().viewport;
+            Assert.Equal(0f, view.InverseTransformPoint(current.transform.position).y, 1);
+
+            game.Press("ClaudeUpgradesScreen/AnimationParent/BtnBack");
+            Assert.True(game.RunUntil(() => game.CurrentState is CollectionScreenState && game.Find("CollectionsScreen") != null), "The collections screen is not back");
+            Assert.Null(game.Find("ClaudeUpgradesScreen"));
+            Assert.Equal(new[] { "CollectionScreenState", "LevelUpScreenState", "CollectionScreenState" }, game.States.Skip(game.States.Count - 3));
+
+            game.Press("BarLayoutGroup/BtnMap");
+            game.BackOnMap();
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System.Linq;
+using Xunit;
+using Interact = SyleRex.UITestTools.Interact;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J12, quests: once the quest system is unlocked, the level chain's quest waits in the
+    /// quest dialog; playing its level does it, its reward is claimed and the next one follows.
+    /// </summary>
+    [Collection("The game")]
+    public class QuestTests
+    {
+        private const string Tile = "QuestDialog/scroll_area/Viewport/Content/QuestTile 1";
+        private readonly TheGame game;
+
+        public QuestTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>The quest dialog from its map button, its first tile shown.</summary>
+        private void OpenQuests()
+        {
+            game.BackOnMap();
+            // The quests are reloaded from the profile, as the map's opening does.
+            Interact.RefreshAllQuests();
+            game.Press("MapUI/TopRightBlock/TopRightBlock/LayoutComponent/ButtonQuests");
+            Assert.True(game.RunUntil(() => game.Find(Tile + "/CCLabelBMFontv2") != null), "No quest is shown");
+            // The dialog takes taps once its tiles' intro (a done quest's, its successor's) is over.
+            Assert.True(game.RunUntil(() => game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The quest dialog stays busy");
+        }
+
+        private void CloseQuests()
+        {
+            Assert.True(game.RunUntil(() => game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The quest dialog stays busy");
+            game.Press("QuestDialog/btn_x/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("QuestDialog") == null));
+            game.BackOnMap();
+        }
+
+        /// <summary>
+        /// The chain's quest asks to pass the player's level (one level an objective, as the
+        /// config says); playing it (again if lost) does it: its tile offers the claim, which pays
+        /// the config's 5 gold and drops it, and the next quest asks for the next level.
+        /// </summary>
+        [Fact]
+        public void ALevelsQuestIsDoneByPlayingItAndItsRewardClaimedThenTheNextFollows()
+        {
+            game.BackOnMap();
+            int level = ApiManager.Instance.CurrentLevel;
+            OpenQuests();
+            Assert.Equal("Pass level " + level, game.Text(Tile + "/CCLabelBMFontv2"));
+            Assert.Equal("x5", game.Text(Tile + "/CCLabelBMFontv2_1"));
+            Assert.Equal(Quest.State.IN_PROGRESS, QM.Instance.GetActiveQuests().First().GetState());
+            CloseQuests();
+
+            Interact.SetHearts(ApiManager.MaxLives);
+            while (!game.PlayLevel())
+            {
+            }
+            OpenQuests();
+            Assert.Equal("Pass level " + level, game.Text(Tile + "/CCLabelBMFontv2"));
+            int gold = ApiManager.Instance.CurrencyBalance;
+            game.Press(Tile + "/btn_claim/Btn_Quests_Claim(Clone)");
+            Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 5), "The reward was not paid");
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<QuestTile>().Select(tile => tile.descriptionText.text).SequenceEqual(new[] { "Pass level " + (level + 1) })), "The next quest does not follow");
+            Assert.Equal(new[] { level + 1 }, QM.Instance.GetActiveQuests().Where(quest => quest.type == QuestType.PassMaxLevel).Select(quest => quest.specialData));
+            CloseQuests();
+        }
+    }
+}

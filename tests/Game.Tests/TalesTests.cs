@@ -1,0 +1,62 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Interact = SyleRex.UITestTools.Interact;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J19, the Tales: the Tales tab's hub shows the served tale's book; the book enters the tale,
+    /// whose chapter plays its cutscene, and a task bought with scrolls plays the next sequence.
+    /// </summary>
+    [Collection("The game")]
+    public class TalesTests
+    {
+        private readonly TheGame game;
+
+        public TalesTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// The tale (served as config.json's features.tales names its bundles) is on the hub's
+        /// first shelf; its book loads the chapter's cutscene at its first sequence, with the
+        /// chapter's first task to buy. Bought for its scroll, the task is done and the cutscene
+        /// advances to the next sequence. The tale's back button leads to the hub, and the Map tab
+        /// to the map.
+        /// </summary>
+        [Fact]
+        public void TheTalesTabOpensTheHubAndATalesChapterPlaysItsCutscene()
+        {
+            game.BackOnMap();
+            Interact.SetSCrollsAmount(5);
+            game.Press("BarLayoutGroup/BtnTales");
+            Assert.True(game.RunUntil(() => game.CurrentState is TalesHubState && !GameFlowAssistant.main.TransitionInProgress), "Not on the Tales hub");
+            Assert.NotNull(game.Find("TalesHub/ScrollArea/Viewport/Content/Shelf0/Book0"));
+            Assert.True(game.RunUntil(() => TalesManager.Instance.HasReachedHub()), "The hub did not open its books");
+
+            game.Press("Shelf0/Book0");
+            Assert.True(game.RunUntil(() => game.CurrentState is TaleGameplayState && !GameFlowAssistant.main.TransitionInProgress), "Not in the tale");
+            Assert.True(game.RunUntil(() => game.Find("TaskButton_0") != null), "No task");
+            var cutscene = Object.FindObjectOfType<TalesCutsceneController>();
+            var animator = cutscene.GetComponentInChildren<Animator>();
+            int task = TalesManager.Instance.CurrentTaleProgress.TaskId;
+            Assert.Equal(task, cutscene.SequenceSelector);
+            Assert.Equal(task, animator.GetInteger("SequenceSelector"));
+            Assert.Equal(2, cutscene.SequenceSelectorMax);
+
+            int scrolls = ApiManager.Instance.ScrollBalance;
+            game.Press("TaskButton_" + task);
+            Assert.True(game.RunUntil(() => animator.GetBool("AdvanceSequence")), "The cutscene did not advance");
+            Assert.Equal(task + 1, animator.GetInteger("SequenceSelector"));
+            Assert.Equal(task + 1, TalesManager.Instance.CurrentTaleProgress.TaskId);
+            Assert.Equal(scrolls - 1, ApiManager.Instance.ScrollBalance);
+
+            game.Press("TopBar/Btn_BackToTalesHub");
+            Assert.True(game.RunUntil(() => game.CurrentState is TalesHubState && !GameFlowAssistant.main.TransitionInProgress), "Not back on the hub");
+            game.Press("BarLayoutGroup/BtnMap");
+            game.BackOnMap();
+        }
+    }
+}
