@@ -1,0 +1,332 @@
+using System;
+using System.IO;
+using System.Linq;
+using Interact = SyleRex.UITestTools.Interact;
+using UnityEngine.Purchasing;
+using UnityEngine.Purchasing.Extension;
+using UnityEngine.Purchasing.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J07, J21, J23 and J24 from the map: the top bar's lives and gold, the lives refill, the
+    /// settings, and the texts of the lives timer and of a notification.
+    /// </summary>
+    [Collection("The game")]
+    public class EconomyTests
+    {
+        private const string Lives = "TopBarContainer/LivesCounter/IconLife/LivesAmountLabel";
+        private const string LivesTimer = "TopBarContainer/LivesCounter/LivesCounterLabel";
+        private const string Gold = "TopBarContainer/GoldCounter/GoldCounterLabel";
+
+        private readonly TheGame game;
+
+        public EconomyTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// Lives: the top bar counts the lives left and the time to the next one; a refill needs
+        /// the config's price in gold: without it the lives dialog's refill opens the gold shop,
+        /// with it the refill fills the lives and spends the gold.
+        /// </summary>
+        [Fact]
+        public void TheTopBarCountsTheLivesAndARefillIsBoughtForGold()
+        {
+            // From full lives, so that the next life is a whole period away.
+            Interact.SetHearts(ApiManager.MaxLives);
+            Interact.SetHearts(2);
+            Interact.SetGold(5);
+            Assert.Equal("2", game.Text(Lives));
+            Assert.Equal("5", game.Text(Gold));
+            Assert.Matches(@"^(29:5\d|30:00)$", game.Text(LivesTimer));
+
+            Tap("TopBarContainer/LivesCounter");
+            Shown("GetLives");
+            Assert.Equal("12", game.Text("Btn_Refill/Price"));
+            Tap("btn refill/Btn_Refill");
+            Shown("ShopScreenModified");
+            Assert.Equal("2", game.Text(Lives));
+            Tap("ShopScreenModified/TitleArea/Btn_X");
+
+            Interact.SetGold(50);
+            Tap("btn refill/Btn_Refill");
+            Assert.True(game.RunUntil(() => game.Find("GetLives") == null), "The lives dialog did not close");
+            Assert.Equal("5", game.Text(Lives));
+            Assert.Equal("38", game.Text(Gold));
+            Assert.Equal("Full", game.Text(LivesTimer));
+            Assert.True(ApiManager.IsLifeMaxedOut());
+            game.BackOnMap();
+        }
+
+        /// <summary>
+        /// Settings: the player switches music and sound off in the settings dialog (the top
+        /// bar's button); they are off in the game, off when the dialog opens again, and still off
+        /// at the next launch (the built host on a copy of the player's state).
+        /// </summary>
+        [Fact]
+        public void MusicAndSoundSwitchedOffInTheSettingsStayOffAtTheNextLaunch()
+        {
+            Tap("TopBarContainer/Btn_Settings");
+            Shown("Settings");
+            var music = game.Find("CCBFile_1/SettingsSwitch").GetComponent<Toggle>();
+            var sound = game.Find("CCBFile_2/SettingsSwitch").GetComponent<Toggle>();
+            Assert.True(music.isOn);
+            Assert.True(sound.isOn);
+            Tap("CCBFile_1/SettingsSwitch");
+            Tap("CCBFile_2/SettingsSwitch");
+            Assert.True(AudioAssistant.main.mute_music);
+            Assert.True(AudioAssistant.main.mute_sfx);
+            Tap("Settings/CCBFile/Btn_X");
+            game.BackOnMap();
+
+            Tap("TopBarContainer/Btn_Settings");
+            Shown("Settings");
+            Assert.False(game.Find("CCBFile_1/SettingsSwitch").GetComponent<Toggle>().isOn);
+            Assert.False(game.Find("CCBFile_2/SettingsSwitch").GetComponent<Toggle>().isOn);
+            Assert.True(game.Find("CCBFile_3/SettingsSwitch").GetComponent<Toggle>().isOn);
+
+            var copy = game.State + "-next";
+            try
+            {
+                Copy(game.State, copy);
+                var nextLaunch = TheGame.RunHost(copy);
+                Assert.Contains("host: music off, sound off", nextLaunch);
+            }
+            finally
+            {
+                Directory.Delete(copy, true);
+                Tap("CCBFile_1/SettingsSwitch");
+                Tap("CCBFile_2/SettingsSwitch");
+                Tap("Settings/CCBFile/Btn_X");
+                game.BackOnMap();
+            }
+            Assert.False(AudioAssistant.main.mute_music);
+        }
+
+        /// <summary>
+        /// The lives timer and its texts (data/I2Languages.json): with a life lost, the lives
+        /// dialog tells the time to the next life and the lives-full notification is scheduled
+        /// with its text; when the timer runs out the life is back on the top bar.
+        /// </summary>
+        [Fact]
+        public void TheLivesTimerAndTheLivesFullNotificationCarryTheirTextsAndTheLifeComesBack()
+        {
+            Interact.SetHearts(ApiManager.MaxLives);
+            Interact.SetHearts(ApiManager.MaxLives - 1);
+            var notification = UTNotifications.Manager.Instance.Scheduled[4];
+            Assert.Equal("Your lives are full again!", notification.Text);
+            Assert.InRange((notification.FireTime - DateTime.Now).TotalSeconds, ApiManager.NextLifeInSeconds - 10, ApiManager.NextLifeInSeconds);
+
+            Tap("TopBarContainer/LivesCounter");
+            Shown("GetLives");
+            Assert.Matches(@"^Next life in (29:5\d|30:00)$", game.Text("GetLives/LivesTimer"));
+            Tap("GetLives/CCBFile/Btn_X");
+            game.BackOnMap();
+
+            // The timer ticks a second at a time, a frame late at most.
+            game.Wait(ApiManager.NextLifeInSeconds * 1.05f);
+            Assert.Equal("5", game.Text(Lives));
+            Assert.Equal("Full", game.Text(LivesTimer));
+        }
+
+        /// <summary>
+        /// Rewarded video: the config offers a video for gold on the map from level 1, but with no
+        /// video loaded (the ad services have none) the map shows no video offer.
+        /// </summary>
+        [Fact]
+        public void WithNoVideoLoadedTheMapShowsNoVideoOffer()
+        {
+            var ads = SharedCore.AdService.Instance;
+            Assert.Equal(RewardType.gold, ads.GetMapOfferRewards()[0][0].Type);
+            Assert.True(ads.IsFeatureEnabled());
+            Assert.True(ApiManager.Instance.CurrentLevel >= ads.MapOfferUnlockLevel);
+            Assert.False(ads.IsRewardedVideoAvailable(SharedCore.AdSource.map_offer));
+            Assert.True(game.OnMap);
+            Assert.Null(game.Find("MapOfferButton"));
+        }
+
+        /// <summary>
+        /// Level pass offers: at a won level's end the success dialog shows the config's offer
+        /// (an arrow for 15 gold, features.level_pass_offers); the player buys it, the gold is
+        /// spent and the arrow granted.
+        /// </summary>
+        [Fact]
+        public void AWonLevelShowsTheConfigsOfferAndItIsBoughtForGold()
+        {
+            Interact.SetHearts(ApiManager.MaxLives);
+            Interact.SetGold(50);
+            var arrows = Boost.GetQuantity(Boost.Type.IGBArrow);
+            WinALevel();
+
+            Shown("LevelPassOfferBanner(Clone)/RegularButton");
+            Assert.Equal("An arrow", game.Text("LevelPassOfferBanner(Clone)/Title"));
+            Assert.Equal("15", game.Text("LevelPassOfferBanner(Clone)/RegularButton/Cost"));
+            Tap("LevelPassOfferBanner(Clone)/RegularButton");
+            Assert.True(game.RunUntil(() => Boost.GetQuantity(Boost.Type.IGBArrow) == arrows + 1), "The arrow was not granted");
+            Assert.Equal(35, ApiManager.Instance.CurrencyBalance);
+
+            LeaveTheLevelsEnd();
+        }
+
+        /// <summary>
+        /// The gold shop and a sale, in one test since the store connects once (when the player
+        /// first opens a shop with the store's products there, the test's own call to the billing
+        /// stand-in) and the config's sale shows only once the store has its price.
+        /// The Shop tab lists the server's gold packs (data/packages.json, in the config's order)
+        /// at the store's prices; a pack bought is answered unpaid, no gold is granted and the pack
+        /// stays for sale. Back from a level, the map shows the config's sale
+        /// (features.persistent_sales, its skin served as data/sales/sale_1_skin, once per player);
+        /// the player takes its offer, which is answered unpaid too, and closes the sale.
+        /// </summary>
+        [Fact]
+        public void AGoldPackFromTheShopAndASaleOnTheMapAreAnsweredUnpaid()
+        {
+            StoreProducts();
+            try
+            {
+                var gold = ApiManager.Instance.CurrencyBalance;
+                Tap("BarLayoutGroup/BtnShop");
+                Shown("ShopScreen/ScreenLayoutStretchFull (1)/SpaceItemParent/GoldItems/Container/BuyGold(Clone)2/BtnBuy");
+                Assert.True(game.RunUntil(() => game.CurrentState is ShopScreenState && !GameFlowAssistant.main.TransitionInProgress));
+                Assert.Equal("$4.99", game.Text("BuyGold(Clone)1/BtnBuy/Price"));
+                Assert.Equal("500", game.Text("BuyGold(Clone)1/Amount"));
+                Assert.Equal("$9.99", game.Text("BuyGold(Clone)2/BtnBuy/Price"));
+                Assert.Equal("1200", game.Text("BuyGold(Clone)2/Amount"));
+
+                Tap("BuyGold(Clone)1/BtnBuy");
+                Unpaid();
+                Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
+                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
+                Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
+                Shown("BuyGold(Clone)1/BtnBuy");
+                Tap("BarLayoutGroup/BtnMap");
+                game.BackOnMap();
+
+                Interact.SetHearts(ApiManager.MaxLives);
+                PlayTheCurrentLevel();
+                LeaveTheLevelsEnd();
+                Shown("SkinnableSaleDialog/Layout/SaleSkin(Clone)/Product1/BtnBuy");
+                Assert.Equal("$2.99", game.Text("Product1/BtnBuy/Price"));
+                Tap("Product1/BtnBuy");
+                Unpaid();
+                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
+                Shown("SkinnableSaleDialog");
+                Tap("SkinnableSaleDialog/TitleArea/Btn_X");
+                BackOnMapWithoutTheStartDialog();
+                Assert.Null(game.Find("SkinnableSaleDialog"));
+            }
+            finally
+            {
+                StoreStandIn.Reset();
+            }
+        }
+
+        /// <summary>The purchase's answer, unpaid, and its message closed.</summary>
+        private void Unpaid()
+        {
+            Shown("StandardDialog");
+            Assert.Equal("Oops!", game.Text("StandardDialog/CCLabelBMFontv2"));
+            Assert.Equal("The purchase did not go through.", game.Text("StandardDialog/CCLabelBMFontv2_1"));
+            Tap("StandardDialog/CCBFile/Btn_Ok");
+        }
+
+        /// <summary>The store's products (the gold packs and the sale's pack), as the test's own call to the billing stand-in.</summary>
+        private static void StoreProducts()
+        {
+            StoreStandIn.Products.Add(new ProductDescription("gold_pack_500", new ProductMetadata("$4.99", "500 gold", "A pack of gold", "USD", 4.99m)));
+            StoreStandIn.Products.Add(new ProductDescription("gold_pack_1200", new ProductMetadata("$9.99", "1200 gold", "A chest of gold", "USD", 9.99m)));
+            StoreStandIn.Products.Add(new ProductDescription("sale_pack_800", new ProductMetadata("$2.99", "800 gold", "A sale of gold", "USD", 2.99m)));
+        }
+
+        /// <summary>Plays the current level from the map until one is won, up to the success dialog.</summary>
+        private void WinALevel()
+        {
+            for (int attempt = 0; attempt < 3; attempt++)
+            {
+                if (PlayTheCurrentLevel() == "LevelSuccess") return;
+                LeaveTheLevelsEnd();
+            }
+            Assert.Fail("No level was won");
+        }
+
+        /// <summary>
+        /// Plays the player's current level from the map (through a completed region's button to the
+        /// next region first), up to its end dialog, whose name it returns.
+        /// </summary>
+        private string PlayTheCurrentLevel()
+        {
+            game.BackOnMap();
+            SessionAssistant.main.isAutoplay = false;
+            // A completed region's button leads to the next region first (the level button's
+            // views hold the two buttons, or they stand beside them).
+            var completed = game.Find("CompleteView/Completed") != null ? "CompleteView/Completed" : "RegionLevelButton(Clone)/Completed";
+            if (game.Find(completed) != null)
+            {
+                Tap(completed);
+                Assert.True(game.RunUntil(() => LevelButton() != null && game.OnMap, 60), "The next region was not shown");
+            }
+            Tap(LevelButton() ?? "RegionLevelButton(Clone)/Level");
+            Tap("StartLevel/btn play/Btn_Play");
+            Tap("btn go/Btn_Go");
+            Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            SessionAssistant.main.isAutoplay = true;
+            string end = null;
+            Assert.True(game.RunUntil(() => (end = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null)) != null, 300), "The level did not end");
+            return end;
+        }
+
+        private string LevelButton()
+        {
+            return new[] { "RegularView/Level", "RegionLevelButton(Clone)/Level" }.FirstOrDefault(path => game.Find(path) != null);
+        }
+
+        /// <summary>Takes the end dialogs' buttons back to the map.</summary>
+        private void LeaveTheLevelsEnd()
+        {
+            string pressed = null;
+            Assert.True(game.RunUntil(() =>
+            {
+                var shown = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null);
+                if (shown != null && shown != pressed) game.Press(TheGame.EndButtons[pressed = shown]);
+                return shown == null && game.OnMap;
+            }, 120), "The level's end did not lead back to the map");
+            BackOnMapWithoutTheStartDialog();
+        }
+
+        private void BackOnMapWithoutTheStartDialog()
+        {
+            game.BackOnMap();
+            game.Wait(1);
+            if (game.Find("StartLevel") != null) Tap("StartLevel/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("StartLevel") == null && game.OnMap), "The start dialog did not close");
+        }
+
+        /// <summary>Taps the button at path once it is shown, a frame after the last tap (a button takes one tap a frame).</summary>
+        private void Tap(string path)
+        {
+            game.Wait(0.1f);
+            game.Press(path);
+        }
+
+        private void Shown(string path)
+        {
+            Assert.True(game.RunUntil(() => game.Find(path) != null), path + " is not shown");
+            // Its Start runs in the next frame.
+            game.Wait(0.1f);
+        }
+
+        private static void Copy(string from, string to)
+        {
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+        }
+    }
+}
