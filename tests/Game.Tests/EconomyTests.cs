@@ -211,6 +211,7 @@ namespace Game.Tests
                 LeaveTheLevelsEnd();
                 Shown("SkinnableSaleDialog/Layout/SaleSkin(Clone)/Product1/BtnBuy");
                 Assert.Equal("$2.99", game.Text("Product1/BtnBuy/Price"));
+                gold = ApiManager.Instance.CurrencyBalance;
                 Tap("Product1/BtnBuy");
                 Unpaid();
                 Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
