@@ -300,7 +300,7 @@ namespace GameServerStandIn
                 var index = ranked.FindIndex(score => score.IdentityId == user);
                 if (parts.Length == 4 && parts[3] == "nearby")
                 {
-                    return Ok(Page(ranked, index < 0 ? null : ranked[index], index < 0 ? Enumerable.Empty<Score>() : ranked.Skip(Math.Max(0, index - count / 2)).Take(count)));
+                    return index < 0 ? Fail(404, NotFound, "ScoreNotFound", "No score of " + user + " on this board.") : Ok(Page(ranked, ranked[index], ranked.Skip(Math.Max(0, index - count / 2)).Take(count)));
                 }
                 if (parts.Length == 3)
                 {

@@ -1,0 +1,310 @@
+using System.Collections.Generic;
+using System.Linq;
+using SharedCore.FiniteStateMachine;
+using SyleRex.TG.Leaderboards;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.GameStart;
+using static Host.ProgressionScene;
+using EventType = LimitedTimeEventAssistant.EventType;
+
+namespace Host
+{
+    /// <summary>
+    /// What the "Game" scene holds for the tournaments (Star, Magic Match and Badge Collection)
+    /// and the Royal Tournament: the events' general data (their icon on a region's node, one
+    /// node each in the regions), the leagues' assistant with the served leagues bundle, the
+    /// badger assistant with the Badge Collection tournament's served bundle, the map's event
+    /// buttons, the leaderboard popups and announcements, the Royal Tournament's state with its
+    /// transitions, its region, stage button and level dialogs (art is a blank placeholder).
+    /// </summary>
+    internal static class TournamentsScene
+    {
+        static readonly AssetByGuidBundleReference nodeIcon = Ref("tournament_node_icon", "TournamentNodeIcon", typeof(GameObject));
+        static readonly AssetByGuidBundleReference defaultBadges = Ref("default_badges", "DefaultBadges", typeof(BadgeCollection));
+        static readonly string[] mapPanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" };
+        static readonly (EventType type, string button)[] buttons =
+        {
+            (EventType.StarTournamentEvent, "Btn_StarTournament"), (EventType.MagicMatchTournamentEvent, "Btn_MagicMatchTournament"),
+            (EventType.BadgeCollectionTournament, "Btn_BadgeCollectionTournament"), (EventType.RoyalTournamentEvent, "Btn_RoyalTournament"),
+        };
+        /// <summary>The leaderboard popups (dialog, its panel's class) and the announcements shown before the player is enrolled.</summary>
+        static readonly string[] announcements = { StarTournamentEventPopup.NOT_ENROLLED_LITERAL, MagicMatchTournamentEventPopup.NOT_ENROLLED_LITERAL, "PirateTournAnnouncement" };
+        static RoyalTournamentState royalTournament;
+        static LoadingScreenTransitionFromMainMapToRoyalTournament toRoyalTournament;
+
+        /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
+        internal static void Build()
+        {
+            CreateAssets();
+            InGameScene(Create);
+        }
+
+        static void CreateAssets()
+        {
+            // The icon an event puts on its region node: the target the stars of a won level fly
+            // to (its callout and hit animation).
+            var icon = Blank<RegionNodeIconBase>("TournamentNodeIcon");
+            icon.gameObject.AddComponent<RectTransform>();
+            Set(icon, "_fxRootGameobject", Path<Transform>(icon, "FxRoot"));
+            var callout = Path<RegionNodeIconCallout>(icon, "Callout");
+            callout.PlayCalloutListenerString = "TournamentNodeIcon.PlayCallout";
+            callout.CalloutObject = Path<TextMeshProUGUI>(callout, "Label").gameObject;
+            Path<Animator>(icon, "Animator").gameObject.AddComponent<RegionNodeAnimator>();
+            Bundle(nodeIcon.AssetBundleName, "assets/events/TournamentNodeIcon.prefab", Publish(icon));
+            // A node for each tournament shown on a node (its event's region_node_id), in each region.
+            foreach (var region in Regions())
+            {
+                foreach (var id in new[] { 8100, 8101, 8102 })
+                {
+                    var node = Path<RegionNode>(region.transform, "node_" + id);
+                    Set(node, "_id", id);
+                    Set(node, "_centralNodePivot", Path<Transform>(node, "Center"));
+                    Set(node, "_topIconPivot", Path<RectTransform>(node, "TopIcon"));
+                }
+            }
+
+            // The leagues' data, served as the config's features.leagues bundle.
+            var leagues = ScriptableObject.CreateInstance<LeagueData>();
+            leagues.LeagueInfoCollection = new List<LeagueData.LeagueInfo> { new LeagueData.LeagueInfo { Id = 1, NameLocalizationKey = "LEAGUE_1" }, new LeagueData.LeagueInfo { Id = 2, NameLocalizationKey = "LEAGUE_2" } };
+            Served("leagues_data", "TournamentLeagueData", leagues);
+
+            // The badges: the Badge Collection tournament's own (its served bundle) and the default ones.
+            var badge = Blank<PieceBadge>("Badge_shell");
+            badge.gameObject.AddComponent<Animator>();
+            badge.gameObject.AddComponent<SharedCore.RootTask>();
+            Publish(badge);
+            Served("badge_tournament_8102", "BadgeCollection", Badges(badge.gameObject));
+            Bundle(defaultBadges.AssetBundleName, "assets/events/DefaultBadges.asset", Badges(badge.gameObject));
+
+            // The leaderboard popups, the announcements and the map's buttons.
+            Leaderboard<StarTournamentEventPopup>(StarTournamentEventPopup.SHOW_LITERAL);
+            Leaderboard<MagicMatchTournamentEventPopup>(MagicMatchTournamentEventPopup.SHOW_LITERAL);
+            Leaderboard<BadgeCollectionTournamentEventPopup>("PirateTournEventPopup");
+            var royal = Leaderboard<RoyalTournamentEventPopup>(RoyalTournamentEventPopup.SHOW_LITERAL);
+            Button(royal, "btn lets go/Btn_LetsGo", royal.OnLetsGoButtonClicked);
+            foreach (var name in announcements)
+            {
+                var announcement = Panel<DialogPanel>(name);
+                Button(announcement, "btn x/Btn_X", announcement.Close);
+            }
+            EventButtons();
+
+            // The Royal Tournament's state, entered from the map and from its levels.
+            royalTournament = ScriptableObject.CreateInstance<RoyalTournamentState>();
+            royalTournament.name = "RoyalTournamentState";
+            royalTournament.Data.Message = "GameFlow.RoyalTournamentState";
+            Set(royalTournament, "LevelGameplayState", levelGameplay);
+            Set(royalTournament, "MainMapState", mainMap);
+            toRoyalTournament = ScriptableObject.CreateInstance<LoadingScreenTransitionFromMainMapToRoyalTournament>();
+            toRoyalTournament.TransitionTo = ProgressionType.RoyalTournament;
+        }
+
+        /// <summary>The regions' prefabs (in the bundles MapScene makes).</summary>
+        static IEnumerable<GameObject> Regions()
+        {
+            var baked = AssetBundle.LoadFromFile(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "baked_core"));
+            var served = AssetBundle.LoadFromMemory(System.Text.Encoding.UTF8.GetBytes("region2_bundle"));
+            var regions = new[] { baked, served }.SelectMany(bundle => bundle.LoadAllAssets<RegionDisplayData>()).Select(data => data.RegionPrefab).ToList();
+            baked.Unload(false);
+            served.Unload(false);
+            return regions;
+        }
+
+        static BadgeCollection Badges(GameObject badge)
+        {
+            var badges = ScriptableObject.CreateInstance<BadgeCollection>();
+            Set(badges, "Badges", new List<BadgeCollection.BadgePrefabNameAssociation> { new BadgeCollection.BadgePrefabNameAssociation { Name = "shell", BadgePrefab = badge } });
+            return badges;
+        }
+
+        /// <summary>A bundle the server serves (its bytes are its name), with the asset.</summary>
+        static void Served(string name, string assetName, Object asset)
+        {
+            UnityEngine.StandIn.Player.RegisterAssetBundle(name, System.Text.Encoding.UTF8.GetBytes(name),
+                new AssetBundle(new Dictionary<string, Object> { { assetName, asset } }) { name = name });
+        }
+
+        /// <summary>
+        /// A leaderboard popup: its spinner, X, and the list of the board's players (a row each,
+        /// the player's own pinned at the bottom) with their rank, name, score and reward.
+        /// </summary>
+        static T Leaderboard<T>(string name) where T : DialogPanel
+        {
+            var popup = Panel<T>(name);
+            Set(popup, "spinner", popup.gameObject.AddComponent<Animator>());
+            Button(popup, "btn x/Btn_X", popup.Close);
+            var view = Path<RectTransform>(popup, "Leaderboard");
+            view.sizeDelta = new Vector2(600f, 1000f);
+            view.gameObject.AddComponent<CanvasGroup>();
+            var scroll = view.gameObject.AddComponent<LeaderboardInfiniteScroll>();
+            scroll.viewport = Path<RectTransform>(view, "Viewport");
+            scroll.viewport.sizeDelta = view.sizeDelta;
+            scroll.content = Path<RectTransform>(scroll.viewport, "Content");
+            scroll.content.sizeDelta = new Vector2(600f, 1000f);
+            scroll.content.gameObject.AddComponent<VerticalLayoutGroup>();
+            Set(scroll, "template", Row());
+            Set(popup, "leaderboardScroll", scroll);
+            return popup;
+        }
+
+        static RoyalTournamentItemGeneral row;
+
+        /// <summary>A leaderboard's row: the player's variant and the others', the league dividers.</summary>
+        static RoyalTournamentItemGeneral Row()
+        {
+            if (row != null) return row;
+            row = Blank<RoyalTournamentItemGeneral>("LeaderboardRow");
+            // Its required RectTransform and LayoutElement.
+            row.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 100f);
+            row.GetComponent<LayoutElement>().preferredHeight = 100f;
+            Set(row, "you", RowItem(row, "You"));
+            Set(row, "notYou", RowItem(row, "NotYou"));
+            Set(row, "itemPromote", Path<Transform>(row, "Promote").gameObject);
+            Set(row, "itemDemote", Path<Transform>(row, "Demote").gameObject);
+            Publish(row);
+            return row;
+        }
+
+        static RoyalTournamentItem RowItem(Component parent, string name)
+        {
+            var item = Path<RoyalTournamentItem>(parent, name);
+            item.leagueIcons = Path<LeagueIcons>(item, "LeagueIcons");
+            item.leagueIcons.LeagueIconImage = Path<Image>(item.leagueIcons, "League");
+            item.leagueIcons.LeagueIconPromote = Path<Image>(item.leagueIcons, "Promote");
+            item.leagueIcons.LeagueIconDemote = Path<Image>(item.leagueIcons, "Demote");
+            Set(item, "userName", Path<TextMeshProUGUI>(item, "Name"));
+            Set(item, "score", Path<TextMeshProUGUI>(item, "Score"));
+            var rank = Path<RoyalTournamentRankView>(item, "Rank");
+            foreach (var (field, place) in new[] { ("firstPlace", "First"), ("secondPlace", "Second"), ("thirdPlace", "Third") })
+            {
+                Set(rank, field, Path<Transform>(rank, place).gameObject);
+            }
+            Set(rank, "text", Path<TextMeshProUGUI>(rank, "Number"));
+            Set(item, "rankView", rank);
+            var banner = Path<RoyalTournamentUserRewardBunner>(item, "Banner");
+            foreach (var place in new[] { "first", "second", "third" })
+            {
+                Set(banner, place, Path<Transform>(banner, place).gameObject);
+            }
+            Set(item, "rewardBunner", banner);
+            var reward = Path<RoyalTournamentItemReward>(item, "Reward");
+            foreach (var field in new[] { "GoldIcon", "UnlimitedLives", "Lives", "Cherries", "SuperCharmStar", "SuperArrowVolley", "ArrowVolley", "CharmBomb", "Arrow", "Enchanter", "Moves", "ChestBronze", "ChestSilver", "ChestGold" })
+            {
+                Set(reward, field, Path<Transform>(reward, field).gameObject);
+            }
+            foreach (var field in new[] { "CounterFirstPrize", "CounterSecondPrize", "CounterThirdPrize", "CounterGeneral" })
+            {
+                Set(reward, field, Path<TextMeshProUGUI>(reward, field));
+            }
+            Set(item, "rewardIcons", reward);
+            Set(item, "avatar", Path<Image>(item, "Avatar"));
+            Set(item, "ratioFitter", Path<AspectRatioFitter>(item, "Avatar"));
+            return item;
+        }
+
+        /// <summary>
+        /// The events' buttons in the map's UI, in its shared EventButtons container: each opens
+        /// its event's popup; the Royal Tournament's is the map's tournament button.
+        /// </summary>
+        static void EventButtons()
+        {
+            var bundle = AssetBundle.LoadFromFile(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "ui_map"));
+            var map = bundle.LoadAsset<GameObject>("MapUI").transform;
+            bundle.Unload(false);
+            var container = Path<MapUIEventButtons>(map, "EventButtons");
+            var added = new List<GameEventButtonBase>();
+            foreach (var (type, name) in buttons)
+            {
+                var go = Path<Transform>(container, name).gameObject;
+                go.AddComponent<FrameGatedButton>();
+                go.AddComponent<DialogButton>();
+                var button = go.AddComponent<GameEventButtonMapUI>();
+                button.EventType = type;
+                if (type == EventType.RoyalTournamentEvent) go.AddComponent<RTmapButton>();
+                added.Add(button);
+            }
+            container.EventButtons = (container.EventButtons ?? new GameEventButtonBase[0]).Concat(added).ToArray();
+        }
+
+        /// <summary>The objects in the Game scene.</summary>
+        static void Create()
+        {
+            var events = Object.FindObjectOfType<LimitedTimeEventAssistant>();
+            foreach (var type in new[] { EventType.StarTournamentEvent, EventType.MagicMatchTournamentEvent, EventType.BadgeCollectionTournament })
+            {
+                var data = ScriptableObject.CreateInstance<GeneralGameEventData>();
+                data.RegionNodeIcon = nodeIcon;
+                events.AddGeneralEventData(type, data);
+            }
+            Add<LeaguesAssistant>("LeaguesAssistant");
+            var badger = Object.FindObjectOfType<BadgerAssistant>() ?? Add<BadgerAssistant>("BadgerAssistant");
+            if (badger.DefaultBadgeCollection == null || !badger.DefaultBadgeCollection.IsValid()) badger.DefaultBadgeCollection = defaultBadges;
+
+            var ui = Object.FindObjectOfType<UIAssistant>();
+            foreach (var name in new[] { StarTournamentEventPopup.SHOW_LITERAL, MagicMatchTournamentEventPopup.SHOW_LITERAL, "PirateTournEventPopup", RoyalTournamentEventPopup.SHOW_LITERAL }.Concat(announcements))
+            {
+                ui.Dialogs.Add(MapDialog(name, name));
+            }
+            // The Royal Tournament's levels: the level's start and end dialogs.
+            ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentStartLevel", Panels = { "StartLevel" } });
+            ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentEndPassed", Panels = { "LevelSuccess" } });
+            ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentEndFailed", Panels = { "End_Failed" } });
+
+            // The Royal Tournament's state in the game flow, with its transitions to and from the
+            // map and its levels.
+            var machine = Object.FindObjectOfType<FiniteStateMachine>();
+            machine.States.Add(royalTournament);
+            Link(machine, mainMap, royalTournament, toRoyalTournament);
+            var toMap = ScriptableObject.CreateInstance<RoyalTournamentToMainMapTransition>();
+            toMap.MainMapState = ProgressionType.MainMap;
+            Link(machine, royalTournament, mainMap, toMap);
+            Link(machine, royalTournament, levelGameplay, ScriptableObject.CreateInstance<LoadingScreenTransition>());
+            Link(machine, levelGameplay, royalTournament, ScriptableObject.CreateInstance<LevelGameplayToRoyalTournamentTransition>());
+            Object.FindObjectOfType<SessionAssistant>().RoyalTournamentState = royalTournament;
+        }
+
+        /// <summary>
+        /// Not the scene's but the host's part as the player: it closes the tournaments' popups
+        /// the map shows (their X).
+        /// </summary>
+        internal static void PlayAsHost()
+        {
+            var popups = new[] { StarTournamentEventPopup.SHOW_LITERAL, MagicMatchTournamentEventPopup.SHOW_LITERAL, "PirateTournEventPopup", RoyalTournamentEventPopup.SHOW_LITERAL }.Concat(announcements).ToList();
+            UIAssistant.onShowDialog += name =>
+            {
+                if (popups.Contains(name)) CharmKing.Instance.StartCoroutine(Close(name));
+            };
+        }
+
+        static System.Collections.IEnumerator Close(string name)
+        {
+            yield return new WaitForSeconds(1f);
+            var button = GameObject.Find(name)?.transform.Find("btn x/Btn_X");
+            if (button == null || !button.gameObject.activeInHierarchy) yield break;
+            System.Console.WriteLine("host: the player closes " + name);
+            foreach (var handler in button.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
+            {
+                handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left });
+            }
+        }
+
+        static void Link(FiniteStateMachine machine, State from, State to, CoroutineTransition transition)
+        {
+            machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = from, To = to, Transition = transition });
+        }
+
+        static Dialog MapDialog(string name, string panel)
+        {
+            var dialog = new Dialog { Name = name, Panels = { panel } };
+            dialog.IgnorePanels.AddRange(mapPanels);
+            return dialog;
+        }
+
+        static AssetByGuidBundleReference Ref(string bundle, string name, System.Type type)
+        {
+            return new AssetByGuidBundleReference { AssetBundleName = bundle, AssetName = name, AssetType = type };
+        }
+    }
+}
