@@ -65,6 +65,18 @@ namespace Host
                 }
             }
 
+            // The stars a won level shoots at the map's targets (the events' node icons now
+            // among them) fly as an icon: the map's star flight gets one if it has none.
+            var operations = AssetBundle.LoadFromFile(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "map_operations"));
+            var starFly = operations.LoadAsset<GameObject>("MainMap_StarFly").GetComponent<FlyingObjectOnSceneOperation>();
+            operations.Unload(false);
+            var starIcon = (AssetByGuidBundleReference)typeof(FlyingObjectOnSceneOperation).GetField("flyingIconPrefabRef", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(starFly);
+            if (starIcon == null || !starIcon.IsValid())
+            {
+                Set(starFly, "flyingIconPrefabRef", Ref("map_star_icon", "MapStarIcon", typeof(GameObject)));
+                Bundle("map_star_icon", "assets/map/MapStarIcon.prefab", Publish(Blank<RectTransform>("MapStarIcon")));
+            }
+
             // The leagues' data, served as the config's features.leagues bundle.
             var leagues = ScriptableObject.CreateInstance<LeagueData>();
             leagues.LeagueInfoCollection = new List<LeagueData.LeagueInfo> { new LeagueData.LeagueInfo { Id = 1, NameLocalizationKey = "LEAGUE_1" }, new LeagueData.LeagueInfo { Id = 2, NameLocalizationKey = "LEAGUE_2" } };
@@ -99,6 +111,70 @@ namespace Host
             Set(royalTournament, "MainMapState", mainMap);
             toRoyalTournament = ScriptableObject.CreateInstance<LoadingScreenTransitionFromMainMapToRoyalTournament>();
             toRoyalTournament.TransitionTo = ProgressionType.RoyalTournament;
+            RoyalTournamentRegion();
+        }
+
+        static readonly AssetByGuidBundleReference royalRegion = Ref("royal_tournament_region", "RoyalTournamentRegion", typeof(GameObject));
+        static readonly AssetByGuidBundleReference stageButton = Ref("royal_tournament_stage_button", "RoyalTournamentStageButton", typeof(GameObject));
+        static readonly AssetByGuidBundleReference royalBanner = Ref("royal_tournament_banner", "RoyalTournamentBanner", typeof(GameObject));
+        static readonly AssetByGuidBundleReference royalBackground = Ref("royal_tournament_background", "RoyalTournamentBackground", typeof(TextAsset));
+        static readonly AssetByGuidBundleReference dockedButton = Ref("royal_tournament_docked_button", "RoyalTournamentDockedButton", typeof(GameObject));
+        static readonly AssetByGuidBundleReference backButton = Ref("royal_tournament_back_button", "RoyalTournamentBackButton", typeof(GameObject));
+        static readonly AssetByGuidBundleReference crownFly = Ref("royal_tournament_crown_fly", "RoyalTournamentCrownFly", typeof(GameObject));
+        static readonly AssetByGuidBundleReference scrollFly = Ref("royal_tournament_scroll_fly", "RoyalTournamentScrollFly", typeof(GameObject));
+
+        /// <summary>A flight's operation (in its bundle) with the icon it flies (in a bundle of its own).</summary>
+        static void Fly(AssetByGuidBundleReference operation, string icon)
+        {
+            var iconRef = Ref(operation.AssetBundleName + "_icon", icon, typeof(GameObject));
+            Bundle(iconRef.AssetBundleName, "assets/events/" + icon + ".prefab", Publish(Blank<RectTransform>(icon)));
+            var fly = Blank<FlyingObjectOnSceneOperation>(operation.AssetName);
+            Set(fly, "flyingIconPrefabRef", iconRef);
+            Bundle(operation.AssetBundleName, "assets/events/" + operation.AssetName + ".prefab", Publish(fly));
+        }
+
+        /// <summary>
+        /// The Royal Tournament's region (RegionManager's defaults): its prefab, the stage button
+        /// (its title the stage to play, its tap the stage's level), the banner the crowns fly
+        /// to, the level's background, its docked button on the map and its back button, and the
+        /// crown's flight.
+        /// </summary>
+        static void RoyalTournamentRegion()
+        {
+            var region = Blank<Canvas>("RoyalTournamentRegion");
+            Bundle(royalRegion.AssetBundleName, "assets/events/RoyalTournamentRegion.prefab", Publish(region));
+
+            var stage = Blank<RoyalTournamentStageButton>("RoyalTournamentStageButton");
+            stage.gameObject.AddComponent<RectTransform>();
+            stage.StageAnimator = stage.gameObject.AddComponent<Animator>();
+            stage.FXRoot = Path<Transform>(stage, "FXRoot");
+            stage.ScrollFlyDestination = Path<Transform>(stage, "ScrollFlyDestination");
+            var title = Path<TextMeshProUGUI>(stage, "Title");
+            stage.ButtonText = title.gameObject.AddComponent<LeaderboardMapButtonTitle>();
+            var localize = title.gameObject.AddComponent<I2.Loc.Localize>();
+            localize.mTerm = "RT_STAGE";
+            localize.LocalizeCallBack = new I2.Loc.EventCallback { Target = stage.ButtonText, MethodName = "OnLocalizeLevelNumber" };
+            Button(stage, "Btn_Play", stage.OnClick);
+            Bundle(stageButton.AssetBundleName, "assets/events/RoyalTournamentStageButton.prefab", Publish(stage));
+
+            var banner = Blank<RoyalTournamentRegionTopBanner>("RoyalTournamentBanner");
+            banner.gameObject.AddComponent<RectTransform>();
+            banner.CrownTarget = Path<Transform>(banner, "CrownTarget");
+            Bundle(royalBanner.AssetBundleName, "assets/events/RoyalTournamentBanner.prefab", Publish(banner));
+            Bundle(royalBackground.AssetBundleName, "assets/events/RoyalTournamentBackground.bytes", new TextAsset(new byte[0]) { name = "RoyalTournamentBackground" });
+
+            var docked = Blank<RectTransform>("RoyalTournamentDockedButton");
+            Path<Button>(docked, "Btn_RoyalTournament");
+            Bundle(dockedButton.AssetBundleName, "assets/events/RoyalTournamentDockedButton.prefab", Publish(docked));
+            var back = Blank<RoyalTournamentBackButton>("RoyalTournamentBackButton");
+            back.gameObject.AddComponent<RectTransform>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(back.GetComponent<FrameGatedButton>().onClick, back.OnButtonClick);
+            Bundle(backButton.AssetBundleName, "assets/events/RoyalTournamentBackButton.prefab", Publish(back));
+            // A won level's crown flies from the stage button to the banner, its scrolls to the
+            // banner's scroll target.
+            Path<FlyingTarget>(banner, "ScrollTarget").FlyingTargetName = "RoyalTournamentFlyingScrollTargetName";
+            Fly(crownFly, "RoyalTournamentCrown");
+            Fly(scrollFly, "RoyalTournamentScroll");
         }
 
         /// <summary>The regions' prefabs (in the bundles MapScene makes).</summary>
@@ -226,6 +302,11 @@ namespace Host
                 added.Add(button);
             }
             container.EventButtons = (container.EventButtons ?? new GameEventButtonBase[0]).Concat(added).ToArray();
+            // The docked icons, where the Royal Tournament puts its button (on the map) and its
+            // back button (in the tournament).
+            var docked = Path<DockedEventIcons>(map, "DockedEventIcons");
+            if (docked.IconsLeft == null) docked.IconsLeft = Path<RectTransform>(docked, "IconsLeft");
+            if (docked.IconsRight == null) docked.IconsRight = Path<RectTransform>(docked, "IconsRight");
         }
 
         /// <summary>The objects in the Game scene.</summary>
@@ -247,8 +328,9 @@ namespace Host
             {
                 ui.Dialogs.Add(MapDialog(name, name));
             }
-            // The Royal Tournament's levels: the level's start and end dialogs.
+            // The Royal Tournament's levels: the level's start, challenge and end dialogs.
             ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentStartLevel", Panels = { "StartLevel" } });
+            ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentChallengeDetails", Panels = { "ChallengeDetails" }, IgnorePanels = { "Field" }, LoadingType = UIAssistant.LoadingType.MANUAL, UnloadType = UIAssistant.UnloadBehaviour.ON });
             ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentEndPassed", Panels = { "LevelSuccess" } });
             ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentEndFailed", Panels = { "End_Failed" } });
 
@@ -263,6 +345,15 @@ namespace Host
             Link(machine, royalTournament, levelGameplay, ScriptableObject.CreateInstance<LoadingScreenTransition>());
             Link(machine, levelGameplay, royalTournament, ScriptableObject.CreateInstance<LevelGameplayToRoyalTournamentTransition>());
             Object.FindObjectOfType<SessionAssistant>().RoyalTournamentState = royalTournament;
+            var regions = Object.FindObjectOfType<RegionManager>();
+            Set(regions, "_defaultRoyalTournamentRegion", royalRegion);
+            Set(regions, "_defaultRoyalTournamentLevelButtonPrefab", stageButton);
+            Set(regions, "_defaultRoyalTournamentBannerPrefab", royalBanner);
+            Set(regions, "_defaultRoyalTournamentGameplayBackground", royalBackground);
+            Set(regions, "_defaultRoyalTournamentDockedUIButtonPrefab", dockedButton);
+            Set(regions, "_defaultRoyalTournamentDockedUIBackButtonPrefab", backButton);
+            regions.RoyalTournamentCrownFlyingOperation = crownFly;
+            regions.RoyalTournamentScrollFlyingOperation = scrollFly;
         }
 
         /// <summary>

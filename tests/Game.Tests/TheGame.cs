@@ -168,6 +168,13 @@ namespace Game.Tests
             { "LevelSuccess", "LevelSuccess/btn next/Btn_Next" }, { "OutOfMovesDialog", "OutOfMovesDialog/Button_GiveUp" }, { "End_Failed", "End_Failed/btn x/Btn_X" },
         };
 
+        /// <summary>The popups the map may show after a level, by their close button.</summary>
+        public static readonly List<string> MapPopups = new List<string>
+        {
+            "StarTournamentLeaderboard/btn x/Btn_X", "MagicMatchEventPopup/btn x/Btn_X", "PirateTournEventPopup/btn x/Btn_X", "RoyalTournamentLeaderboard/btn x/Btn_X",
+            "StarTournamentNoStars/btn x/Btn_X", "MagicMatchAnnouncement/btn x/Btn_X", "PirateTournAnnouncement/btn x/Btn_X",
+        };
+
         /// <summary>
         /// Plays the player's current level from the map as a player does: the level's button on
         /// the map (a completed region's button first leads to the next region), then onStart on the start dialog (to pick boosts), Play, and Go on the
@@ -202,7 +209,13 @@ namespace Game.Tests
                 Press(EndButtons[end]);
                 return end != "OutOfMovesDialog";
             }, 300), "The level did not end");
-            BackOnMap();
+            // The map may show popups after the level (an event's leaderboard): the player closes them.
+            Assert.True(RunUntil(() =>
+            {
+                var popup = MapPopups.FirstOrDefault(close => Find(close) != null);
+                if (popup != null) Press(popup);
+                return OnMap;
+            }, 120), "The game is not back on the map but at " + CurrentState?.name);
             Wait(1);
             if (Find("StartLevel") != null) Press("StartLevel/Btn_X");
             Assert.True(RunUntil(() => Find("StartLevel") == null && OnMap), "The start dialog did not close");

@@ -4,7 +4,6 @@ using System.Reflection;
 using AssetBundles;
 using SharedCore;
 using SyleRex.TG;
-using SyleRex.TG.Core.Model.Responses.Clerk;
 using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -69,69 +68,6 @@ namespace Game.Tests
         {
             yield return avatar.Walk(spline, 1, 2, Vector3.zero, Vector3.zero, 1f);
             done();
-        }
-
-        /// <summary>
-        /// Star Tournament: the tournament's leaderboard (the game's wrapper over the SDK's
-        /// TGStarTournamentLeaderboard, made from the event as the SDK hands it on) sends the
-        /// player's score to Clerk on the game server, which ranks it among the players already
-        /// on the board; the page around the player shows the rank.
-        /// </summary>
-        [Fact]
-        public void ATournamentScoreIsSentAndRankedAmongThePlayers()
-        {
-            var session = Synced();
-            var leaderboardId = Guid.NewGuid();
-            var gameEvent = GameEvent(7001, "star_tournament", leaderboardId.ToString());
-            PostRivalScore(session, leaderboardId, "7001", 12);
-
-            var leaderboard = new StarTournamentEvent.StarTournamentLeaderboardWrapper(gameEvent);
-            leaderboard.UpdateScore(9);
-            Assert.True(leaderboard.HaveUnsubmitedResult);
-            Assert.True(SdkSession.RunUntil(() => !leaderboard.HaveUnsubmitedResult), "The score was not sent");
-
-            TGLeaderboardUsersResponse<StarTournamentEvent.StarTournamentLeaderboardWrapper.UserData> page = null;
-            leaderboard.GetScores(scores => page = scores, exception => throw exception);
-            Assert.True(SdkSession.RunUntil(() => page != null), "No standings");
-            Assert.Equal(2, page.KeyUser.Rank);
-            Assert.Equal(9, page.KeyUser.Score);
-            Assert.Equal(new[] { 12, 9 }, page.Others.ConvertAll(user => user.Score));
-            Assert.Equal(2, leaderboard.GetCachedScores().KeyUser.Rank);
-        }
-
-        /// <summary>
-        /// A running game event as the SDK hands it on (read from the event's config).
-        /// </summary>
-        private static TGGameEvent GameEvent(int id, string name, string leaderboardId)
-        {
-            var now = DateTime.UtcNow;
-            var general = new Newtonsoft.Json.Linq.JObject
-            {
-                ["id"] = Node("number", id), ["name"] = Node("text", name), ["useDeviceTime"] = Node("boolean", false),
-                ["startDate"] = Node("text", now.AddDays(-1).ToString("o")), ["endDate"] = Node("text", now.AddDays(2).ToString("o"))
-            };
-            general["leaderboard"] = Node("text", leaderboardId);
-            var json = new Newtonsoft.Json.Linq.JObject { ["general"] = general };
-            return new TGGameEvent(new SyleRex.TG.Bundles.GameEventData(new SyleRex.TG.Json.JsonDotNetSerializer()
-                .Deserialize<SyleRex.TG.Bundles.Events.GameEvent>(json.ToString())), null, null);
-        }
-
-        private static Newtonsoft.Json.Linq.JObject Node(string type, object value) =>
-            new Newtonsoft.Json.Linq.JObject { ["Type"] = type, ["Value"] = Newtonsoft.Json.Linq.JToken.FromObject(value) };
-
-        /// <summary>
-        /// Another player, on another device, signs in to the game server and sends a score to the board.
-        /// </summary>
-        private static void PostRivalScore(SdkSession session, Guid leaderboardId, string eventId, int score)
-        {
-            using (var http = new System.Net.Http.HttpClient { BaseAddress = new Uri(session.Server.BaseUrl) })
-            {
-                var signIn = new Newtonsoft.Json.Linq.JObject { ["data"] = new Newtonsoft.Json.Linq.JObject { ["id"] = "lin:rival-" + Guid.NewGuid() }, ["applicationId"] = session.Settings.AppId };
-                var answer = http.PostAsync("identities", new System.Net.Http.StringContent(signIn.ToString())).Result.Content.ReadAsStringAsync().Result;
-                var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, "scores/" + leaderboardId + "?event=" + eventId + "&segment=&score=" + score) { Content = new System.Net.Http.StringContent("{}") };
-                request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)Newtonsoft.Json.Linq.JObject.Parse(answer)["jwt"]);
-                Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
-            }
         }
 
         /// <summary>

@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using EventType = LimitedTimeEventAssistant.EventType;
+using Interact = SyleRex.UITestTools.Interact;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J14 and J15, the tournaments the server serves (data/events): a won level's stars go to
+    /// the Star tournament's board on the server, which ranks the player, and its popup shows the
+    /// rank; the Royal Tournament is entered from its popup, its stage's level is won
+    /// there and the stage passed.
+    /// </summary>
+    [Collection("The game")]
+    public class TournamentTests
+    {
+        private const string StarBoard = "00008100-0000-4000-8000-000000008100";
+        private readonly TheGame game;
+
+        public TournamentTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// The player wins a level: its stars go to the Star tournament's board on the server,
+        /// which ranks the player's score, and the tournament's button on the map opens its
+        /// leaderboard, whose player's row shows that rank (first, a medal) and score.
+        /// </summary>
+        [Fact]
+        public void AWonLevelsStarsGoToTheStarTournamentsBoardWhoseRankThePopupShows()
+        {
+            game.BackOnMap();
+            int before = Score();
+            Interact.SetHearts(ApiManager.MaxLives);
+            while (!game.PlayLevel())
+            {
+            }
+            Assert.True(game.RunUntil(() => Score() > before), "The level's stars did not reach the board");
+
+            game.Press("MapUI/EventButtons/Btn_StarTournament");
+            const string row = "StarTournamentLeaderboard/Leaderboard/Viewport/Content/LeaderboardRow(Clone)/You";
+            Assert.True(game.RunUntil(() => game.Find(row + "/Rank/First") != null), "The player's row does not show the first rank");
+            Assert.Null(game.Find(row + "/Rank/Second"));
+            Assert.Equal(Score().ToString(), game.Text(row + "/Score"));
+            game.Press("StarTournamentLeaderboard/btn x/Btn_X");
+            game.BackOnMap();
+        }
+
+        /// <summary>The player's score on the Star tournament's board, as the server keeps it (0 when none).</summary>
+        private int Score()
+        {
+            var boards = GameServerStandIn.ServerState.Load(System.IO.Path.Combine(game.State, "server", "game-server.json")).Boards;
+            return boards.TryGetValue(StarBoard + "/8100/", out var board) ? board.Single(score => score.IdentityId == SyleRex.TG.TGApi.UserId).Value : 0;
+        }
+
+        /// <summary>
+        /// The Royal Tournament's button on the map opens its popup, whose Let's Go enters the
+        /// tournament (whose map takes the popup's place); its stage button shows the stage to
+        /// play and starts its level. The level won (played again if lost), the player is back in
+        /// the tournament with a crown: the stage is passed and the button shows the next one.
+        /// The back button leads to the map.
+        /// </summary>
+        [Fact]
+        public void TheRoyalTournamentIsEnteredFromItsPopupAndAWonLevelPassesItsStage()
+        {
+            game.BackOnMap();
+            var tournament = (RoyalTournamentEvent)LimitedTimeEventAssistant.Instance.GetFirstActiveEvent(EventType.RoyalTournamentEvent);
+            int stage = tournament.GetLastPassedLevel() + 1;
+            game.Press("MapUI/EventButtons/Btn_RoyalTournament");
+            game.Press("RoyalTournamentLeaderboard/btn lets go/Btn_LetsGo");
+            Assert.True(game.RunUntil(() => game.CurrentState is RoyalTournamentState && !GameFlowAssistant.main.TransitionInProgress), "The tournament was not entered");
+            // The tournament's map hides the popup.
+            Assert.True(game.RunUntil(() => game.Find("RoyalTournamentLeaderboard") == null));
+            const string button = "RoyalTournamentStageButton(Clone)";
+            Assert.True(game.RunUntil(() => game.Find(button + "/Title") != null), "No stage button");
+            Assert.Equal("STAGE " + stage, game.Text(button + "/Title"));
+
+            Interact.SetHearts(ApiManager.MaxLives);
+            while (!PlayStage(button))
+            {
+                Assert.Equal(stage - 1, tournament.GetLastPassedLevel());
+            }
+            Assert.Equal(stage, tournament.GetLastPassedLevel());
+            Assert.True(game.RunUntil(() => game.Find(button + "/Title")?.GetComponent<TMPro.TMP_Text>().text == "STAGE " + (stage + 1)), "The stage button does not show the next stage");
+
+            // The crown's flight over, the player goes back to the map.
+            Assert.True(game.RunUntil(() => !((RoyalTournamentState)game.CurrentState).IsBusy()), "The crown's flight does not end");
+            game.Press("RoyalTournamentBackButton(Clone)");
+            game.BackOnMap();
+        }
+
+        /// <summary>
+        /// Plays the stage from its button as a player does (the level's start and challenge
+        /// dialogs, then the level plays itself), back to the tournament; whether it was won.
+        /// </summary>
+        private bool PlayStage(string button)
+        {
+            game.Press(button + "/Btn_Play");
+            game.Press("StartLevel/btn play/Btn_Play");
+            game.Press("btn go/Btn_Go");
+            Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            SessionAssistant.main.isAutoplay = true;
+            bool won = false;
+            Assert.True(game.RunUntil(() =>
+            {
+                var end = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null);
+                if (end == null) return false;
+                won |= end == "LevelSuccess";
+                game.Press(TheGame.EndButtons[end]);
+                return end != "OutOfMovesDialog";
+            }, 300), "The level did not end");
+            Assert.True(game.RunUntil(() => game.CurrentState is RoyalTournamentState && !GameFlowAssistant.main.TransitionInProgress), "Not back in the tournament");
+            return won;
+        }
+    }
+
+    /// <summary>
+    /// The player at the shared game's start: the popups that the map shows as the game starts
+    /// (the served events' announcements, TheGame.MapPopups) are closed, as a player closes them,
+    /// until the map has settled once; the fixture waits for that settled map.
+    /// </summary>
+    internal static class LaunchPopups
+    {
+        private static bool settled;
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void CloseAtLaunch()
+        {
+            UIAssistant.onShowDialog += name =>
+            {
+                var close = TheGame.MapPopups.FirstOrDefault(path => path.StartsWith(name + "/"));
+                if (!settled && close != null) CharmKing.Instance.StartCoroutine(Close(close.Substring(name.Length + 1), name));
+            };
+        }
+
+        private static System.Collections.IEnumerator Close(string path, string name)
+        {
+            yield return new WaitForSeconds(1f);
+            var button = GameObject.Find(name)?.transform.Find(path);
+            if (button != null && button.gameObject.activeInHierarchy)
+            {
+                foreach (var handler in button.GetComponents<IPointerClickHandler>())
+                {
+                    handler.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+                }
+            }
+            yield return new WaitUntil(GameStart.Done);
+            settled = true;
+        }
+    }
+}
