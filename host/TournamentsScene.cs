@@ -212,13 +212,13 @@ namespace Host
             Set(popup, "spinner", popup.gameObject.AddComponent<Animator>());
             Button(popup, "btn x/Btn_X", popup.Close);
             var view = Path<RectTransform>(popup, "Leaderboard");
-            view.sizeDelta = new Vector2(600f, 1000f);
+            view.sizeDelta = new Vector2(600f, 400f);
             view.gameObject.AddComponent<CanvasGroup>();
             var scroll = view.gameObject.AddComponent<LeaderboardInfiniteScroll>();
             scroll.viewport = Path<RectTransform>(view, "Viewport");
             scroll.viewport.sizeDelta = view.sizeDelta;
             scroll.content = Path<RectTransform>(scroll.viewport, "Content");
-            scroll.content.sizeDelta = new Vector2(600f, 1000f);
+            scroll.content.sizeDelta = new Vector2(600f, 400f);
             scroll.content.gameObject.AddComponent<VerticalLayoutGroup>();
             Set(scroll, "template", Row());
             Set(popup, "leaderboardScroll", scroll);
@@ -324,7 +324,15 @@ namespace Host
             if (badger.DefaultBadgeCollection == null || !badger.DefaultBadgeCollection.IsValid()) badger.DefaultBadgeCollection = defaultBadges;
 
             var ui = Object.FindObjectOfType<UIAssistant>();
-            foreach (var name in new[] { StarTournamentEventPopup.SHOW_LITERAL, MagicMatchTournamentEventPopup.SHOW_LITERAL, "PirateTournEventPopup", RoyalTournamentEventPopup.SHOW_LITERAL }.Concat(announcements))
+            // The leaderboards are loaded when shown and unloaded once closed (each holds its rows).
+            foreach (var name in new[] { StarTournamentEventPopup.SHOW_LITERAL, MagicMatchTournamentEventPopup.SHOW_LITERAL, "PirateTournEventPopup", RoyalTournamentEventPopup.SHOW_LITERAL })
+            {
+                var dialog = MapDialog(name, name);
+                dialog.LoadingType = UIAssistant.LoadingType.MANUAL;
+                dialog.UnloadType = UIAssistant.UnloadBehaviour.ON;
+                ui.Dialogs.Add(dialog);
+            }
+            foreach (var name in announcements)
             {
                 ui.Dialogs.Add(MapDialog(name, name));
             }

@@ -55,7 +55,7 @@ namespace Game.Tests
         private int Score()
         {
             var boards = GameServerStandIn.ServerState.Load(System.IO.Path.Combine(game.State, "server", "game-server.json")).Boards;
-            return boards.TryGetValue(StarBoard + "/8100/", out var board) ? board.Single(score => score.IdentityId == SyleRex.TG.TGApi.UserId).Value : 0;
+            return boards.TryGetValue(StarBoard + "/8100/", out var board) ? board.SingleOrDefault(score => score.IdentityId == SyleRex.TG.TGApi.UserId)?.Value ?? 0 : 0;
         }
 
         /// <summary>
