@@ -29,7 +29,7 @@ namespace Host
             (EventType.StarTournamentEvent, "Btn_StarTournament"), (EventType.MagicMatchTournamentEvent, "Btn_MagicMatchTournament"),
             (EventType.BadgeCollectionTournament, "Btn_BadgeCollectionTournament"), (EventType.RoyalTournamentEvent, "Btn_RoyalTournament"),
         };
-        /// <summary>The leaderboard popups (dialog, its panel's class) and the announcements shown before the player is enrolled.</summary>
+        /// <summary>The announcements the popups show instead of the leaderboard before the player is enrolled.</summary>
         static readonly string[] announcements = { StarTournamentEventPopup.NOT_ENROLLED_LITERAL, MagicMatchTournamentEventPopup.NOT_ENROLLED_LITERAL, "PirateTournAnnouncement" };
         static RoyalTournamentState royalTournament;
         static LoadingScreenTransitionFromMainMapToRoyalTournament toRoyalTournament;
