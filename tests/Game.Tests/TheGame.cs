@@ -166,6 +166,8 @@ namespace Game.Tests
         public static readonly Dictionary<string, string> EndButtons = new Dictionary<string, string>
         {
             { "LevelSuccess", "LevelSuccess/btn next/Btn_Next" }, { "OutOfMovesDialog", "OutOfMovesDialog/Button_GiveUp" }, { "End_Failed", "End_Failed/btn x/Btn_X" },
+            // The events' dialogs the map then shows, closed (a Treasure Hunt dig is left, which asks first).
+            { "TreasureHuntConfirmExit", "TreasureHuntConfirmExit/Btn_Leave" }, { "TreasureHuntDialog", "TreasureHuntDialog/btn_x/Btn_X" }, { "TTEshopDialog", "TTEshopDialog/TTshop(Clone)/btn_x/Btn_X" },
         };
 
         /// <summary>
@@ -193,14 +195,15 @@ namespace Game.Tests
             Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
             onPlay?.Invoke();
             SessionAssistant.main.isAutoplay = true;
-            bool won = false;
+            bool won = false, ended = false;
             Assert.True(RunUntil(() =>
             {
                 var end = EndButtons.Keys.FirstOrDefault(panel => Find(panel) != null);
-                if (end == null) return false;
+                if (end == null) return ended && OnMap;
                 won |= end == "LevelSuccess";
+                ended |= end == "LevelSuccess" || end == "End_Failed";
                 Press(EndButtons[end]);
-                return end != "OutOfMovesDialog";
+                return false;
             }, 300), "The level did not end");
             BackOnMap();
             Wait(1);

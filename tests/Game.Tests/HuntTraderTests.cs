@@ -1,0 +1,125 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J17 and J18, the live events data/events serves from the start: the Treasure Hunt (a won
+    /// level gives a dig, and a dug tile its reward) and the Traveling Trader (badges won in a
+    /// level buy its chests in its shop). Both unlock at level 3.
+    /// </summary>
+    [Collection("The game")]
+    public class HuntTraderTests
+    {
+        private const string Hunt = "TreasureHuntDialog";
+        private const string Shop = "TTEshopDialog/TTshop(Clone)";
+        private const string LetsGo = "RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton";
+        private readonly TheGame game;
+
+        public HuntTraderTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// Once the hunt is unlocked, a won level gives a dig: the map shows the hunt with its
+        /// covered tiles claimable. The tapped tile is dug up (the dig is spent) and its chest
+        /// gives the tile's reward, 25 gold; the hunt then waits for the next dig.
+        /// </summary>
+        [Fact]
+        public void AWonLevelGivesADigAndTheDugTileGivesItsReward()
+        {
+            Assert.True(Enumerable.Range(0, 4).Any(_ => PlayLevelTo(Hunt)), "No dig was given");
+            var hunt = (TreasureHuntEvent)LimitedTimeEventAssistant.Instance.GetFirstActiveEvent(LimitedTimeEventAssistant.EventType.TreasureHunt);
+            var dialog = game.Find(Hunt).GetComponent<TreasureHuntDialog>();
+            Assert.True(game.RunUntil(() => dialog.ViewState == TreasureHuntState.Claimable), "The tiles are not claimable");
+            Assert.True(hunt.IsDigActive);
+            int tile = System.Array.IndexOf(hunt.Progress.UncoveredTiles, false), dug = hunt.GetCollected();
+            int gold = ApiManager.Instance.CurrencyBalance;
+
+            CherryTreeTests.Tap(game, Hunt + "/Tiles/Tile_" + tile);
+            Assert.True(hunt.Progress.UncoveredTiles[tile]);
+            Assert.False(hunt.IsDigActive);
+            CherryTreeTests.Tap(game, "PrizeBoxChestBronze/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
+            CherryTreeTests.Tap(game, LetsGo);
+            Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 25), "The tile's reward was not granted");
+            Assert.Equal(dug + 1, hunt.GetCollected());
+            Assert.True(game.RunUntil(() => game.Find(Hunt + "/btn_x/Btn_X") != null && dialog.ViewState == TreasureHuntState.Idle));
+
+            CherryTreeTests.Tap(game, Hunt + "/btn_x/Btn_X");
+            Settle();
+        }
+
+        /// <summary>
+        /// Once the trader is unlocked, the player claims its free chest in its shop (its map
+        /// button) and so takes part: the badges a won level's chips carry then pay for the next
+        /// chest, which the shop the map shows buys, giving its 50 gold; the one after is shown
+        /// as not yet affordable.
+        /// </summary>
+        [Fact]
+        public void BadgesWonInALevelBuyTheTradersChest()
+        {
+            game.BackOnMap();
+            for (int i = 0; i < 4 && TravelingTraderEvent.GetEvent() == null; i++) game.PlayLevel();
+            var trader = TravelingTraderEvent.GetEvent();
+            Assert.True(trader != null && trader.IsPreEnrollState, "The trader is not on");
+            CherryTreeTests.Tap(game, "MapUI/EventButtons/Btn_TravelingTrader-TTE");
+            CherryTreeTests.Tap(game, Shop + "/ModeFree/freeChest");
+            CherryTreeTests.Tap(game, LetsGo);
+            Assert.True(game.RunUntil(() => !trader.IsPreEnrollState && game.Find(Shop + "/ModeNormal") != null), "The free chest was not claimed");
+            CherryTreeTests.Tap(game, Shop + "/btn_x/Btn_X");
+
+            Assert.True(Enumerable.Range(0, 4).Any(_ => PlayLevelTo(Shop)), "No badges bought the chest");
+            int gold = ApiManager.Instance.CurrencyBalance;
+            CherryTreeTests.Tap(game, LetsGo);
+            Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 50), "The chest's gold was not granted");
+            Assert.Equal(2, trader.CurrentProgressData.CurrentChestId);
+            Assert.Equal(trader.CurrentProgressData.CollectedBadges + "/1000", game.Text(Shop + "/Currency"));
+            Assert.True(game.RunUntil(() => game.Find(Shop + "/ModeNormal/currentChest")?.GetComponent<TTchest>().currentState == "Disabled"), "The next chest is not shown as not affordable");
+            CherryTreeTests.Tap(game, Shop + "/btn_x/Btn_X");
+            Settle();
+        }
+
+        /// <summary>
+        /// Plays the player's level as TheGame.PlayLevel does, up to the map: true once the map
+        /// shows the panel (left open), false once it settles without it (the other dialogs it
+        /// shows are closed as PlayLevel closes them).
+        /// </summary>
+        private bool PlayLevelTo(string panel)
+        {
+            game.BackOnMap();
+            SessionAssistant.main.isAutoplay = false;
+            if (game.Find("CompleteView/Completed") != null)
+            {
+                game.Press("CompleteView/Completed");
+                Assert.True(game.RunUntil(() => game.Find("RegularView/Level") != null && game.OnMap, 60), "The next region was not shown");
+            }
+            game.Press("RegionLevelButton(Clone)/RegularView/Level");
+            game.Press("StartLevel/btn play/Btn_Play");
+            game.Press("btn go/Btn_Go");
+            Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            SessionAssistant.main.isAutoplay = true;
+            bool ended = false, shown = false;
+            Assert.True(game.RunUntil(() =>
+            {
+                if (ended && game.Find(panel) != null) return shown = true;
+                var end = TheGame.EndButtons.Keys.FirstOrDefault(open => game.Find(open) != null);
+                if (end == null) return ended && game.OnMap;
+                ended |= end == "LevelSuccess" || end == "End_Failed";
+                game.Press(TheGame.EndButtons[end]);
+                return false;
+            }, 300), "The level did not end");
+            if (!shown) Settle();
+            return shown;
+        }
+
+        /// <summary>Back on the settled map, with the start dialog it opens for the next level closed.</summary>
+        private void Settle()
+        {
+            game.BackOnMap();
+            game.Wait(1);
+            if (game.Find("StartLevel") != null) game.Press("StartLevel/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("StartLevel") == null && game.OnMap), "The start dialog did not close");
+        }
+    }
+}
