@@ -67,7 +67,7 @@ namespace Host
         static void TreasureHunt()
         {
             var dig = new AssetByGuidBundleReference { AssetBundleName = "treasure_hunt_dig", AssetName = "TreasureHuntDig", AssetType = typeof(GameObject) };
-            Bundle(dig.AssetBundleName, "assets/events/treasurehuntdig.prefab", Publish(Blank<RectTransform>("TreasureHuntDig")));
+            Bundle(dig.AssetBundleName, "assets/events/TreasureHuntDig.prefab", Publish(Blank<RectTransform>("TreasureHuntDig")));
             var dialog = Panel<TreasureHuntDialog>("TreasureHuntDialog");
             dialog.Tiles = Enumerable.Range(0, 20).Select(i =>
             {

@@ -139,8 +139,8 @@ public class TravelingTraderEvent : EventBaseAnnouncable, IBuffable, IPostLevelF
 
     /// <summary>
     /// Success stays false when chest is null or the balance is short. A purchase charges the cost,
-    /// zeroes the level-start snapshot the toast animates from, then advances the chest id and
-    /// saves.
+    /// zeroes the level-start snapshot the toast animates from, marks the chest bought, then
+    /// advances the chest id and saves.
     /// </summary>
     public ChestPurchaseResult TryBuyChest(ChestData chest)
     {
@@ -164,12 +164,12 @@ public class TravelingTraderEvent : EventBaseAnnouncable, IBuffable, IPostLevelF
             // Zeroed so the level-end toast starts from 0 after a purchase.
             LevelStartCachedCollectedBadges = 0;
 
+            result.ChestData = GetCurrentChestData();
+            result.ChestData.IsPurchased = true;
             // This should be after reward is given to apply badge count
             CurrentProgressData.CurrentChestId = GetNextChestId();
 
             MonoSingleton<ApiManager>.Instance.SaveLocal(true);
-            result.ChestData = GetCurrentChestData();
-            result.ChestData.IsPurchased = true;
             return result;
         }
         TTELog("Not enough currency to make purchase (have: " + CurrentProgressData.CollectedBadges + ", need: " + chest.Cost);

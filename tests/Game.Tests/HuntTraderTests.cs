@@ -74,8 +74,8 @@ namespace Game.Tests
             CherryTreeTests.Tap(game, LetsGo);
             Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 50), "The chest's gold was not granted");
             Assert.Equal(2, trader.CurrentProgressData.CurrentChestId);
-            Assert.Equal(trader.CurrentProgressData.CollectedBadges + "/1000", game.Text(Shop + "/Currency"));
-            Assert.True(game.RunUntil(() => game.Find(Shop + "/ModeNormal/currentChest")?.GetComponent<TTchest>().currentState == "Disabled"), "The next chest is not shown as not affordable");
+            Assert.True(game.RunUntil(() => game.Text(Shop + "/Currency") == trader.CurrentProgressData.CollectedBadges + "/1000"), "The shop does not show the next chest");
+            Assert.Equal("Disabled", game.Find(Shop + "/ModeNormal/currentChest").GetComponent<TTchest>().currentState);
             CherryTreeTests.Tap(game, Shop + "/btn_x/Btn_X");
             Settle();
         }
@@ -100,23 +100,33 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
             SessionAssistant.main.isAutoplay = true;
             bool ended = false, shown = false;
-            Assert.True(game.RunUntil(() =>
-            {
-                if (ended && game.Find(panel) != null) return shown = true;
-                var end = TheGame.EndButtons.Keys.FirstOrDefault(open => game.Find(open) != null);
-                if (end == null) return ended && game.OnMap;
-                ended |= end == "LevelSuccess" || end == "End_Failed";
-                game.Press(TheGame.EndButtons[end]);
-                return false;
-            }, 300), "The level did not end");
+            Close(() => (ended |= game.Find("LevelSuccess") != null || game.Find("End_Failed") != null) && (shown = game.Find(panel) != null), 300);
             if (!shown) Settle();
             return shown;
+        }
+
+        /// <summary>
+        /// Closes the dialogs the map shows (as PlayLevel closes them) until the condition holds or
+        /// the map is settled.
+        /// </summary>
+        private void Close(System.Func<bool> until, int seconds = 120)
+        {
+            Assert.True(game.RunUntil(() =>
+            {
+                if (until()) return true;
+                var open = TheGame.EndButtons.Keys.FirstOrDefault(dialog => game.Find(dialog) != null);
+                if (open == null) return game.OnMap;
+                game.Press(TheGame.EndButtons[open]);
+                // Until it goes, or leads to another.
+                game.RunUntil(() => game.Find(TheGame.EndButtons[open]) == null || TheGame.EndButtons.Keys.Any(other => other != open && game.Find(other) != null), 10);
+                return false;
+            }, seconds), "The map did not settle");
         }
 
         /// <summary>Back on the settled map, with the start dialog it opens for the next level closed.</summary>
         private void Settle()
         {
-            game.BackOnMap();
+            Close(() => false);
             game.Wait(1);
             if (game.Find("StartLevel") != null) game.Press("StartLevel/Btn_X");
             Assert.True(game.RunUntil(() => game.Find("StartLevel") == null && game.OnMap), "The start dialog did not close");

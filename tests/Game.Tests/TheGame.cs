@@ -203,6 +203,8 @@ namespace Game.Tests
                 won |= end == "LevelSuccess";
                 ended |= end == "LevelSuccess" || end == "End_Failed";
                 Press(EndButtons[end]);
+                // Until it goes, or leads to another.
+                RunUntil(() => Find(EndButtons[end]) == null || EndButtons.Keys.Any(open => open != end && Find(open) != null), 10);
                 return false;
             }, 300), "The level did not end");
             BackOnMap();
