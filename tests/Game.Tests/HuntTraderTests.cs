@@ -48,6 +48,9 @@ namespace Game.Tests
 
             CherryTreeTests.Tap(game, Hunt + "/btn_x/Btn_X");
             Settle();
+            // The hunt showed over the map and its bars, which stay.
+            Assert.NotNull(game.Find("MainMenuTopBar"));
+            Assert.NotNull(game.Find("MainMenuBottomBar"));
         }
 
         /// <summary>
