@@ -1,9 +1,13 @@
 using System;
 using IRT.Marshaller;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Net.Sylerex.Octopus.Apps
 {
+    /// <summary>
+    /// An event an event filter node waits for: the analytics (or local) event of that id.
+    /// </summary>
     [JsonConverter(typeof(EventFilter_JsonNetConverter))]
     public class EventFilter
     {
@@ -16,7 +20,9 @@ namespace Net.Sylerex.Octopus.Apps
         public string GetFullClassName() { return RTTI_FULLCLASSNAME; }
 
         public EventFilter() {}
+        public EventFilter(long id) { Id = id; }
 
+        public long Id { get; set; }
     }
 
     public class EventFilter_JsonNetConverter : JsonNetConverter<EventFilter>
@@ -24,13 +30,13 @@ namespace Net.Sylerex.Octopus.Apps
         public override void WriteJson(JsonWriter writer, EventFilter v, JsonSerializer serializer)
         {
             writer.WriteStartObject();
+            writer.WritePropertyName("id"); writer.WriteValue(v.Id);
             writer.WriteEndObject();
         }
 
         public override EventFilter ReadJson(JsonReader reader, Type objectType, EventFilter existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
-            reader.Skip();
-            return new EventFilter();
+            return new EventFilter(JObject.Load(reader)["id"].Value<long>());
         }
     }
 }

@@ -1,9 +1,14 @@
 using System;
 using IRT.Marshaller;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Net.Sylerex.Octopus.Apps
 {
+    /// <summary>
+    /// An action of a transform node: the flow variable named Variable takes the value of the
+    /// model's formula of that id.
+    /// </summary>
     [JsonConverter(typeof(FlowVariableAction_JsonNetConverter))]
     public class FlowVariableAction
     {
@@ -16,7 +21,10 @@ namespace Net.Sylerex.Octopus.Apps
         public string GetFullClassName() { return RTTI_FULLCLASSNAME; }
 
         public FlowVariableAction() {}
+        public FlowVariableAction(string variable, ushort formula) { Variable = variable; Formula = formula; }
 
+        public string Variable { get; set; }
+        public ushort Formula { get; set; }
     }
 
     public class FlowVariableAction_JsonNetConverter : JsonNetConverter<FlowVariableAction>
@@ -24,13 +32,15 @@ namespace Net.Sylerex.Octopus.Apps
         public override void WriteJson(JsonWriter writer, FlowVariableAction v, JsonSerializer serializer)
         {
             writer.WriteStartObject();
+            writer.WritePropertyName("variable"); writer.WriteValue(v.Variable);
+            writer.WritePropertyName("formula"); writer.WriteValue(v.Formula);
             writer.WriteEndObject();
         }
 
         public override FlowVariableAction ReadJson(JsonReader reader, Type objectType, FlowVariableAction existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
-            reader.Skip();
-            return new FlowVariableAction();
+            var jo = JObject.Load(reader);
+            return new FlowVariableAction(jo["variable"].Value<string>(), jo["formula"].Value<ushort>());
         }
     }
 }

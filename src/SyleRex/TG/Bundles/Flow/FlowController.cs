@@ -55,9 +55,8 @@ namespace SyleRex.TG.Bundles.Flow
             downloader = new FlowDownloader(fileStorageController, GetItemsToLoad);
             Load(new FlowControllerState(), true);
             traits.OnTraitChanged += TraitChanged;
-            var ids = new List<long>(State.FlowData.Keys);
-            ids.AddRange(downloader.CheckDownloadedFlows().Where(id => !ids.Contains(id)));
-            InitialLoad(ids);
+            downloader.CheckDownloadedFlows();
+            InitialLoad(loader.GetListOfCurrentBundleIds());
         }
 
         /// <summary>

@@ -155,9 +155,10 @@ namespace SyleRex.TG.Mediator.Flow
 
     /// <summary>
     /// The machine of a running flow. From its node it moves on along the node's output: a wait
-    /// holds for the wait interval, an event filter until an analytics event is raised, a filter
-    /// takes the first decision whose formula holds (else its default), and the end node ends the
-    /// flow. More transitions than the model allows end it too.
+    /// holds for the wait interval, an event filter until one of its events is raised (it takes
+    /// that event once), a filter takes the first decision whose formula holds (else its default),
+    /// a transform sets its variables to its formulas' values, and the end node ends the flow.
+    /// More transitions than the model allows end it too.
     /// </summary>
     public class FlowStateMachine : IVariablesStorage
     {
@@ -169,6 +170,8 @@ namespace SyleRex.TG.Mediator.Flow
         private readonly Dictionary<ushort, Node> nodes = new Dictionary<ushort, Node>();
         private float waited;
         private AnalyticsCustomVariables raisedEvent;
+        private long raisedEventId;
+        private bool eventTaken;
         private bool started;
 
         public FlowStateMachine(RuntimeFlow flow, ExpressionExecutor executor, float waitInterval)
@@ -226,6 +229,8 @@ namespace SyleRex.TG.Mediator.Flow
         public void EventWasRaised(long eventId, AnalyticsCustomVariables variables)
         {
             raisedEvent = variables;
+            raisedEventId = eventId;
+            eventTaken = false;
             Step();
             raisedEvent = null;
         }
@@ -270,18 +275,52 @@ namespace SyleRex.TG.Mediator.Flow
             {
                 case FlowNode.Start start: return new Transition(start.Value.Output);
                 case FlowNode.End _: return new Transition(State.CurrentNodeId);
-                case FlowNode.ActionTransform transform: return new Transition(transform.Value.Output);
+                case FlowNode.ActionTransform transform: Transform(transform.Value.Transformations); return new Transition(transform.Value.Output);
                 case FlowNode.ActionExecute execute: return new Transition(execute.Value.Output);
                 case FlowNode.ActionWait wait: return waited >= waitInterval ? new Transition(wait.Value.Output) : null;
-                case FlowNode.FilterEvent filter: return raisedEvent == null ? null : Decide(filter.Value.Decisions, filter.Value.Default);
+                case FlowNode.FilterEvent filter: return TakeEvent(filter.Value.Events) ? Decide(filter.Value.Decisions, filter.Value.Default) : null;
                 case FlowNode.FilterFormula filter: return Decide(filter.Value.Decisions, filter.Value.Default);
                 default: return null;
             }
         }
 
+        /// <summary>
+        /// Whether the raised event is one the filter waits for and no filter has taken yet.
+        /// </summary>
+        private bool TakeEvent(List<EventFilter> events)
+        {
+            if (raisedEvent == null || eventTaken || events == null || !events.Exists(filter => filter.Id == raisedEventId)) return false;
+            return eventTaken = true;
+        }
+
+        /// <summary>
+        /// Each action in turn sets its variable to its formula's value; a change is announced.
+        /// The value goes into the variable itself, which the game's view of the flow reads.
+        /// </summary>
+        private void Transform(List<FlowVariableAction> actions)
+        {
+            foreach (var action in actions ?? new List<FlowVariableAction>())
+            {
+                if (!flow.Model.Formulas.TryGetValue(action.Formula, out var formula)) continue;
+                var value = executor.EvaluateExpression(formula, Storages());
+                if (value == null || !State.Variables.TryGetValue(action.Variable, out var current) || current.Type != value.Type || current.Equals(value)) continue;
+                switch (current)
+                {
+                    case BoolVariable variable: variable.Value = ((BoolVariable)value).Value; break;
+                    case Int64Variable variable: variable.Value = ((Int64Variable)value).Value; break;
+                    case Float64Variable variable: variable.Value = ((Float64Variable)value).Value; break;
+                    case DateTimeVariable variable: variable.Value = ((DateTimeVariable)value).Value; break;
+                    case StringVariable variable: variable.Value = ((StringVariable)value).Value; break;
+                }
+                flow.RaiseVariableChanged(action.Variable);
+            }
+        }
+
+        private IVariablesStorage[] Storages() => raisedEvent == null ? new IVariablesStorage[] { this } : new IVariablesStorage[] { this, raisedEvent };
+
         private Transition Decide(List<FlowDecisionOutput> decisions, ushort fallback)
         {
-            var storages = raisedEvent == null ? new IVariablesStorage[] { this } : new IVariablesStorage[] { this, raisedEvent };
+            var storages = Storages();
             foreach (var decision in decisions ?? new List<FlowDecisionOutput>())
             {
                 if (flow.Model.Formulas.TryGetValue(decision.Formula, out var formula) && executor.EvaluatePredicateExpression(formula, storages))

@@ -1,0 +1,76 @@
+using System.Linq;
+using Xunit;
+using Interact = SyleRex.UITestTools.Interact;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J12, challenges: a tap on Claude on the map opens the challenges' popup, whose region
+    /// challenge (the config's, run by the SDK's flow the build ships) counts the levels won.
+    /// </summary>
+    [Collection("The game")]
+    public class ChallengeTests
+    {
+        private const string Tile = "ClaudeChallenge_Popup/scroll_area/Viewport/Content/ClaudeChallenge_Insert(Clone)";
+        private readonly TheGame game;
+
+        public ChallengeTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// The progress that a challenge's tile shows in Claude's popup (opened from Claude on the
+        /// map, then closed): the open challenge's, or the closed one's whose reward is left to
+        /// claim, told apart by their timer's text.
+        /// </summary>
+        private int Progress(string timer)
+        {
+            game.BackOnMap();
+            game.Press("ClaudeCloud(Clone)/Claude_holder/Btn_Claude");
+            Assert.True(game.RunUntil(() => game.Find(Tile) != null), "No challenge is shown");
+            var tile = UnityEngine.Object.FindObjectsOfType<ClaudeListInsert>().Single(insert => insert.titleSubTimerText.text == timer);
+            Assert.Equal("Challenge_LevelsWon_Title", tile.titleText.text);
+            var meter = tile.meterCountText.text;
+            game.Press("ClaudeChallenge_Popup/btn_x/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("ClaudeChallenge_Popup") == null), "The popup did not close");
+            game.BackOnMap();
+            return int.Parse(meter.Split('/')[0]);
+        }
+
+        /// <summary>
+        /// Up to a map entered in the region of levels 4 to 20: the first region's challenge is
+        /// then closed (the win of its last level brings the player back to the map, which closes
+        /// it) and the second region's is open.
+        /// </summary>
+        private void InTheSecondRegion()
+        {
+            Interact.SetHearts(ApiManager.MaxLives);
+            while (ApiManager.Instance.CurrentLevel < 5) game.PlayLevel();
+        }
+
+        /// <summary>A won level adds one to the open region challenge's progress.</summary>
+        [Fact]
+        public void AWonLevelProgressesTheRegionsChallenge()
+        {
+            InTheSecondRegion();
+            int progress = Progress("Challenge_Region_End");
+            while (!game.PlayLevel())
+            {
+            }
+            Assert.Equal(progress + 1, Progress("Challenge_Region_End"));
+        }
+
+        /// <summary>
+        /// The challenges' flow goes on at the next launch where it stood: the first region's
+        /// challenge holds the win of level 1 at the first launch beside that of level 2 (the
+        /// flow, which the build ships, was started afresh at each launch, losing its count).
+        /// </summary>
+        [Fact]
+        public void TheChallengesFlowKeepsItsCountFromTheFirstLaunch()
+        {
+            InTheSecondRegion();
+            Assert.Equal(2, Progress("Challenge_Region_Ended"));
+        }
+    }
+}
