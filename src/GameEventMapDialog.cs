@@ -142,6 +142,21 @@ public class GameEventMapDialog : DialogPanel {
         }
     }
 
+    // The progress meter tells when its animation is over and the dialog may be closed again.
+    protected override void OnEnable() {
+        base.OnEnable();
+        SharedCore.Messenger.AddListener(ChallengeEventEvents.OnMeterShowCloseButtons, ShowCloseButtons);
+    }
+
+    protected override void OnDisable() {
+        base.OnDisable();
+        SharedCore.Messenger.RemoveListener(ChallengeEventEvents.OnMeterShowCloseButtons, ShowCloseButtons);
+    }
+
+    void ShowCloseButtons() {
+        SetCloseButtonsVisible(true);
+    }
+
     public virtual void SetCloseButtonsVisible(bool isVisible) {
         for (int i = 0; i < CloseButtons.Length; i++) {
             if (CloseButtons[i] != null) {

@@ -162,10 +162,17 @@ namespace Game.Tests
             Assert.True(RunUntil(() => OnMap, 120), "The game is not back on the map but at " + CurrentState?.name);
         }
 
-        /// <summary>The end dialogs of a level, by their panel, with the button that leads on.</summary>
+        /// <summary>
+        /// The end dialogs of a level, and the popups the map shows after it (the live events'
+        /// and the chests and rewards they grant), by their panel, with the button that leads on.
+        /// </summary>
         public static readonly Dictionary<string, string> EndButtons = new Dictionary<string, string>
         {
             { "LevelSuccess", "LevelSuccess/btn next/Btn_Next" }, { "OutOfMovesDialog", "OutOfMovesDialog/Button_GiveUp" }, { "End_Failed", "End_Failed/btn x/Btn_X" },
+            { "StreakUI", "StreakUI/StreakEventPopup/Btn_X" }, { "StarChallengeDialog", "StarChallengeDialog/Btn_X" }, { "CharmBraceletDialog", "CharmBraceletDialog/Btn_X" },
+            { "LevelUpChallengeDialog", "LevelUpChallengeDialog/Btn_X" }, { "LevelUpChallengeRewardPreview", "LevelUpChallengeRewardPreview/btn_LetsGo" },
+            { "PrizeBoxChestBronze", "PrizeBoxChestBronze/LUC_PrizeBox_Appear/BtnClaim/BtnClaim" }, { "PrizeBoxChestSilver", "PrizeBoxChestSilver/LUC_PrizeBox_Appear/BtnClaim/BtnClaim" },
+            { "PrizeBoxChestGold", "PrizeBoxChestGold/LUC_PrizeBox_Appear/BtnClaim/BtnClaim" }, { "RewardPopup", "RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton" },
         };
 
         /// <summary>
@@ -173,7 +180,7 @@ namespace Game.Tests
         /// the map (a completed region's button first leads to the next region), then onStart on the start dialog (to pick boosts), Play, and Go on the
         /// challenge dialog; once the board waits for the first move, onPlay (the player's own
         /// moves). Then the level plays itself (the game's autoplay) until an end dialog, whose
-        /// button leads back to the map; the start dialog the map then opens for the next level
+        /// button leads back to the map (through the popups the map shows after the level); the start dialog the map then opens for the next level
         /// is closed. Returns whether the level was won.
         /// </summary>
         public bool PlayLevel(Action onStart = null, Action onPlay = null)
@@ -202,7 +209,12 @@ namespace Game.Tests
                 Press(EndButtons[end]);
                 return end != "OutOfMovesDialog";
             }, 300), "The level did not end");
-            BackOnMap();
+            Assert.True(RunUntil(() =>
+            {
+                var popup = EndButtons.Keys.FirstOrDefault(panel => Find(panel) != null);
+                if (popup != null) Press(EndButtons[popup]);
+                return popup == null && OnMap;
+            }, 120), "The game is not back on the map but at " + CurrentState?.name);
             Wait(1);
             if (Find("StartLevel") != null) Press("StartLevel/Btn_X");
             Assert.True(RunUntil(() => Find("StartLevel") == null && OnMap), "The start dialog did not close");

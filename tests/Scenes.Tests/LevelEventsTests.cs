@@ -40,28 +40,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Sunshine Streak: with the event on its map node, each won level the player starts on
-        /// the max level raises the streak the map shows, and a lost one ends it.
-        /// </summary>
-        [Fact]
-        public void WonMaxLevelsRaiseTheSunshineStreakAndALossEndsIt()
-        {
-            EventsTests.SignIn(new UserData { current_level = 30 });
-            EventsTests.AddContent();
-            new GameObject("ChallengeEventAssistant").AddComponent<ChallengeEventAssistant>();
-            var streak = (SunshineStreakEvent)(gameEvent = ShowOnRegionNode(GameEvent(7101, "SunshineStreak", new Json { ["unlock_level"] = Node("number", 10) })));
-            Assert.Same(streak, SunshineStreakEvent.GetActiveEvent());
-
-            PlayMaxLevel(true);
-            PlayMaxLevel(true);
-            Assert.Equal(2, SunshineStreakEvent.GetCurrentlyActiveStreak());
-            PlayMaxLevel(false);
-            Assert.Equal(0, SunshineStreakEvent.GetCurrentlyActiveStreak());
-            Assert.Equal(0, ApiManager.Instance.SunshineStreakProgress[7101].Streak);
-            Assert.Equal(32, ApiManager.Instance.CurrentLevel);
-        }
-
-        /// <summary>
         /// Treasure Hunt: a player who dug before wins a max level, which gives a dig; in the
         /// Treasure Hunt dialog the covered tiles are claimable, and tapping one digs it up and
         /// spends the dig; once uncovered, its chest gives the tile's reward.
@@ -181,19 +159,6 @@ namespace Game.Tests
             {
                 CharmKing.OnLevelPassedDetailed = passed;
             }
-        }
-
-        /// <summary>
-        /// A main-map level on the player's max level as SessionAssistant reports it: started,
-        /// then ended; a win moves the player on.
-        /// </summary>
-        private static void PlayMaxLevel(bool won)
-        {
-            Level.CurrentProgressionType = ProgressionType.MainMap;
-            LevelProfile.Main = new LevelProfile { level = ApiManager.Instance.CurrentLevel };
-            Messenger.Broadcast(SessionAssistantEvents.OnLevelStarted);
-            if (won) ApiManager.Instance.CurrentLevel++;
-            Messenger.Broadcast("SessionAssistant.LevelEndedEvent", won);
         }
 
         /// <summary>

@@ -1,0 +1,59 @@
+using System.Linq;
+using SyleRex.UITestTools;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J13, the level-based challenge events that data/events serves (unlocked at level 3): the
+    /// Sunshine Streak's button on the map shows its popup with the player's streak.
+    /// </summary>
+    [Collection("The game")]
+    public class ChallengeEventTests
+    {
+        private readonly TheGame game;
+
+        public ChallengeEventTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// Each level won in a row on the player's max level raises the Sunshine Streak its popup
+        /// shows; a lost (quit) level ends it. The popup closes back to the map with its bars.
+        /// </summary>
+        [Fact]
+        public void WonLevelsRaiseTheSunshineStreakOnItsPopupAndALossEndsIt()
+        {
+            game.BackOnMap();
+            Interact.SetHearts(ApiManager.MaxLives);
+            while (ApiManager.Instance.CurrentLevel < 3) game.PlayLevel();
+
+            Assert.False(game.PlayLevel(onPlay: () =>
+            {
+                game.Press("btn pause/Btn_Pause");
+                game.Press("Paused/btn quit/Btn_Quit");
+            }));
+            Assert.Equal(0, Streak());
+            Interact.SetHearts(ApiManager.MaxLives);
+            while (!game.PlayLevel()) Interact.SetHearts(ApiManager.MaxLives);
+            Assert.Equal(1, Streak());
+            Interact.SetHearts(ApiManager.MaxLives);
+            Assert.Equal(game.PlayLevel() ? 2 : 0, Streak());
+        }
+
+        /// <summary>The streak the Sunshine Streak's popup shows (none: its text asks for a win), opened from its map button and closed.</summary>
+        private int Streak()
+        {
+            game.Press("EventButtons/Btn_SunshineStreak");
+            var text = game.Text("StreakEventPopup/Description");
+            game.Press("StreakEventPopup/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("StreakUI") == null && game.OnMap), "The popup did not close");
+            Assert.NotNull(game.Find("MainMenuTopBar"));
+            Assert.NotNull(game.Find("MainMenuBottomBar"));
+            var number = new string(text.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray());
+            return number.Length == 0 ? 0 : int.Parse(number);
+        }
+    }
+}
