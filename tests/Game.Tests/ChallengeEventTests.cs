@@ -1,13 +1,14 @@
 using System.Linq;
 using SyleRex.UITestTools;
+using UnityEngine.UI;
 using Xunit;
 using Assert = Xunit.Assert;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// J13, the level-based challenge events that data/events serves (unlocked at level 3): the
-    /// Sunshine Streak's button on the map shows its popup with the player's streak.
+    /// J13, the level-based challenge events that data/events serves (unlocked at level 3): their
+    /// buttons on the map show their dialogs, with the progress a won level brings.
     /// </summary>
     [Collection("The game")]
     public class ChallengeEventTests
@@ -41,6 +42,32 @@ namespace Game.Tests
             Assert.Equal(1, Streak());
             Interact.SetHearts(ApiManager.MaxLives);
             Assert.Equal(game.PlayLevel() ? 2 : 0, Streak());
+        }
+
+        /// <summary>
+        /// The stars of a won level go to the Star Challenge (through ChallengeEventAssistant),
+        /// whose dialog, opened from its map button, fills its meter with them.
+        /// </summary>
+        [Fact]
+        public void AWonLevelsStarsFillTheStarChallengesMeter()
+        {
+            game.BackOnMap();
+            Interact.SetHearts(ApiManager.MaxLives);
+            while (ApiManager.Instance.CurrentLevel < 3) game.PlayLevel();
+            var before = Meter();
+            while (!game.PlayLevel()) Interact.SetHearts(ApiManager.MaxLives);
+            Assert.True(Meter() > before, "The meter did not fill");
+        }
+
+        /// <summary>The Star Challenge's meter, on its dialog opened from its map button (once the meter has filled), which is closed.</summary>
+        private float Meter()
+        {
+            game.Press("EventButtons/Btn_StarChallenge");
+            game.Wait(2);
+            var size = game.Find("StarChallengeDialog/ProgressMeter/ProgressBar").GetComponent<Scrollbar>().size;
+            game.Press("StarChallengeDialog/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("StarChallengeDialog") == null && game.OnMap), "The dialog did not close");
+            return size;
         }
 
         /// <summary>The streak the Sunshine Streak's popup shows (none: its text asks for a win), opened from its map button and closed.</summary>
