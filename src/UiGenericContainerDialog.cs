@@ -56,7 +56,7 @@ public class UiGenericContainerDialog : DialogPanel
 
         myPopupContent = gameObject.InstantiateChild(uiPrefab, preDisableInjectedPrefab);
 
-        screenParams = myPopupContent.GetComponentInChildren<SkinnableDialogParams>();
+        screenParams = myPopupContent.GetComponentInChildren<SkinnableDialogParams>(true);
         // Without SkinnableDialogParams, ShowScreen skips forwarding and the close hookup.
         if (screenParams == null)
         {

@@ -1,0 +1,88 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J16, the event maps that data/events serves: an event's map entered from its button on the
+    /// map, its level played there and won, and the reward that the won level earns.
+    /// </summary>
+    [Collection("The game")]
+    public class EventMapTests
+    {
+        private readonly TheGame game;
+
+        public EventMapTests(TheGame game)
+        {
+            this.game = game;
+        }
+
+        /// <summary>
+        /// The Skinnable LTLE (unlocked at level 3): its button opens its announcement, which
+        /// closes over the map and its bars; its Let's Go enters the event's map, whose first
+        /// level, won, earns the step reward (50 gold, reached at level index 1) in a chest on the
+        /// event map, which then starts the next level; back on the map from the event's top bar.
+        /// </summary>
+        [Fact]
+        public void AWonEventLevelEarnsTheRewardOfItsStepOnTheEventMap()
+        {
+            while (ApiManager.Instance.CurrentLevel < 3) game.PlayLevel();
+            game.BackOnMap();
+            var sltle = (SkinnableLimitedTimeLevelEvent)LimitedTimeEventAssistant.Instance.GetEvent(8204);
+
+            Tap("EventButtons/Btn_SkinableLimitedTimeLevelEvent-SLTLE");
+            Tap("SLTLE_Announcement(Clone)/PopupContents/TitleArea/Btn_X/button_x");
+            Assert.True(game.RunUntil(() => game.Find("SLTLEannounceDialog") == null && game.Find("MapUI") != null && game.Find("MainMenuTopBar") != null && game.Find("MainMenuBottomBar") != null), "The map's bars are not shown");
+
+            Tap("EventButtons/Btn_SkinableLimitedTimeLevelEvent-SLTLE");
+            Tap("SLTLE_Announcement(Clone)/PopupContents/BGGreen/BgRed/btn_Play On/Btn_CB_PlayOn");
+            Assert.True(game.RunUntil(() => game.CurrentState is SLTLEMapState && !GameFlowAssistant.main.TransitionInProgress), "Not on the event's map");
+            Assert.True(sltle.HasEnteredLTLE);
+            int gold = ApiManager.Instance.CurrencyBalance;
+
+            Tap("NodeIcon1/SLTLENode(Clone)");
+            Assert.True(Play(), "The event's level was not won");
+            Assert.True(game.RunUntil(() => game.CurrentState is SLTLEMapState && !GameFlowAssistant.main.TransitionInProgress), "Not back on the event's map");
+            Assert.Equal(2, ApiManager.Instance.GetLTLECurrentLevel(8204));
+            Tap("PrizeBoxChestBronze/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
+            Tap("PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
+            Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 50), "The step's reward was not granted");
+            Assert.True(game.RunUntil(() => sltle.GetRewardClaimedStatus(0) == LTLE.LTLERewardState.AWARDED), "The step's reward was not marked claimed");
+            Assert.Equal(LTLE.LTLERewardState.STANDBY, sltle.GetRewardClaimedStatus(1));
+
+            // The event map starts its next level: the player closes its start dialog and goes back.
+            Tap("StartLevel/Btn_X");
+            Tap("SLTLEopUI(Clone)/BackButton");
+            game.BackOnMap();
+        }
+
+        /// <summary>
+        /// Plays the level whose start dialog is shown as TheGame.PlayLevel does (Play, Go, then
+        /// the game's autoplay), taking the end dialogs' buttons; returns whether it was won.
+        /// </summary>
+        private bool Play()
+        {
+            SessionAssistant.main.isAutoplay = false;
+            game.Press("StartLevel/btn play/Btn_Play");
+            game.Press("btn go/Btn_Go");
+            Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            SessionAssistant.main.isAutoplay = true;
+            bool won = false;
+            Assert.True(game.RunUntil(() =>
+            {
+                var end = System.Linq.Enumerable.FirstOrDefault(TheGame.EndButtons.Keys, panel => game.Find(panel) != null);
+                if (end == null) return false;
+                won |= end == "LevelSuccess";
+                game.Press(TheGame.EndButtons[end]);
+                return end != "OutOfMovesDialog";
+            }, 300), "The level did not end");
+            return won;
+        }
+
+        private void Tap(string path)
+        {
+            game.Wait(0.3f);
+            game.Press(path);
+        }
+    }
+}
