@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// A Button that takes at most one click per frame across all gated buttons, and none while a
 /// lock is registered, while a group above it refuses, or (IsOnceClickButton) after its first
-/// click until RequestClickStatusReset.
+/// click until RequestClickStatusReset or until it is shown again.
 /// </summary>
 public class FrameGatedButton : Button
 {
@@ -47,6 +47,11 @@ public class FrameGatedButton : Button
     }
 
     public void RequestClickStatusReset()
+    {
+        _clickedOnce = false;
+    }
+
+    private void OnEnable()
     {
         _clickedOnce = false;
     }

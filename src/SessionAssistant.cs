@@ -2326,8 +2326,8 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 
 	/// <summary>
 	/// Royal tournament levels keep both star counts at 0, so they never grant stars. Event
-	/// progress moves ahead only on cloudy climb, or on a skinnable event level that is the event's
-	/// current level.
+	/// progress moves ahead only on cloudy climb, or on a Kings Challenge or skinnable event level
+	/// that is the event's current level.
 	/// </summary>
 	private void YouWinForEvent(LevelProfile level)
 	{
@@ -2351,7 +2351,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 			
 			if (currentProgression == ProgressionType.CloudyClimb || 
 				currentProgression == ProgressionType.SkinnableCloudyClimb ||
-				(currentProgression == ProgressionType.SkinnableLimitedTimeLevelEvent && level.level == ApiManager.Instance.GetLTLECurrentLevel(currentEvent.Id)))
+				((currentProgression == ProgressionType.SkinnableLimitedTimeLevelEvent || currentProgression == ProgressionType.LimitedTimeEvent) && level.level == ApiManager.Instance.GetLTLECurrentLevel(currentEvent.Id)))
 			{
 				LTLEMapUI.PlayProgress = true;// notify LTLE map that return from this event should scroll map to next level
 				ApiManager.Instance.SetLTLECurrentLevel(currentEvent.Id, level.level + 1);

@@ -57,6 +57,49 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The Kings Challenge (one level): its announcement's Let's Go shows its map, whose level,
+        /// won, moves the event on (its current level passes its last) and leads back to the map;
+        /// the event's map, shown again, plays the win and gives the event's chest (100 gold),
+        /// then its 3-star chest or the announcement of that bonus.
+        /// </summary>
+        [Fact]
+        public void AWonKingsChallengeLevelMovesTheEventOnAndItsMapGivesTheChest()
+        {
+            game.BackOnMap();
+            var kings = (LimitedTimeLevelEvent)LimitedTimeEventAssistant.Instance.GetEvent(8201);
+            Assert.False(kings.IsAllLevelsCompleted());
+
+            Tap("EventButtons/Btn_KingsChallenge");
+            Tap("LTLEAnnouncementPopup/btn_LetsGo/Btn_LTLE_PrizeBox_LetsGo");
+            Tap("LTLE_LevelSelectPathway_10Nodes/level icon/LTLELevelButton(Clone)");
+            Assert.True(Play(), "The event's level was not won");
+            game.BackOnMap();
+            Assert.True(kings.IsAllLevelsCompleted());
+            int gold = ApiManager.Instance.CurrencyBalance;
+
+            Tap("EventButtons/Btn_KingsChallenge");
+            Tap("LTLEAnnouncementPopup/btn_LetsGo/Btn_LTLE_PrizeBox_LetsGo");
+            Tap("PrizeBoxChestBronze/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
+            Tap("PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
+            Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 100), "The event's chest was not granted");
+            Assert.True(game.RunUntil(() => kings.IsClaimed()), "The chest was not marked claimed");
+            // Then the 3-star chest (all the level's stars won) or the announcement of that bonus.
+            Assert.True(game.RunUntil(() => game.Find("PrizeBoxChestSilver") != null || game.Find("LTLEAnnouncementPopup") != null), "No 3-star chest or bonus");
+            if (game.Find("PrizeBoxChestSilver") != null)
+            {
+                Tap("PrizeBoxChestSilver/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
+                Tap("PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
+                Assert.True(game.RunUntil(() => kings.IsEventCompleted()), "The event was not completed");
+            }
+            else
+            {
+                Tap("LTLEAnnouncementPopup/btn_x/Btn_X");
+            }
+            Tap("LTLEMap/btn back/Btn_Back_SEGF");
+            game.BackOnMap();
+        }
+
+        /// <summary>
         /// Plays the level whose start dialog is shown as TheGame.PlayLevel does (Play, Go, then
         /// the game's autoplay), taking the end dialogs' buttons; returns whether it was won.
         /// </summary>
