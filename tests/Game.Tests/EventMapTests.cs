@@ -36,14 +36,17 @@ namespace Game.Tests
 
             Tap("EventButtons/Btn_SkinableLimitedTimeLevelEvent-SLTLE");
             Tap("SLTLE_Announcement(Clone)/PopupContents/BGGreen/BgRed/btn_Play On/Btn_CB_PlayOn");
-            Assert.True(game.RunUntil(() => game.CurrentState is SLTLEMapState && !GameFlowAssistant.main.TransitionInProgress), "Not on the event's map");
-            Assert.True(sltle.HasEnteredLTLE);
-            int gold = ApiManager.Instance.CurrencyBalance;
-
-            Tap("NodeIcon1/SLTLENode(Clone)");
-            Assert.True(Play(), "The event's level was not won");
+            // A lost level leads back to the event's map: the player tries again.
+            do
+            {
+                Assert.True(game.RunUntil(() => game.CurrentState is SLTLEMapState && !GameFlowAssistant.main.TransitionInProgress), "Not on the event's map");
+                Assert.True(sltle.HasEnteredLTLE);
+                Tap("NodeIcon1/SLTLENode(Clone)");
+            }
+            while (!Play());
             Assert.True(game.RunUntil(() => game.CurrentState is SLTLEMapState && !GameFlowAssistant.main.TransitionInProgress), "Not back on the event's map");
             Assert.Equal(2, ApiManager.Instance.GetLTLECurrentLevel(8204));
+            int gold = ApiManager.Instance.CurrencyBalance;
             Tap("PrizeBoxChestBronze/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
             Tap("PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
             Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 50), "The step's reward was not granted");
@@ -69,10 +72,15 @@ namespace Game.Tests
             var kings = (LimitedTimeLevelEvent)LimitedTimeEventAssistant.Instance.GetEvent(8201);
             Assert.False(kings.IsAllLevelsCompleted());
 
-            Tap("EventButtons/Btn_KingsChallenge");
-            Tap("LTLEAnnouncementPopup/btn_LetsGo/Btn_LTLE_PrizeBox_LetsGo");
-            Tap("LTLE_LevelSelectPathway_10Nodes/level icon/LTLELevelButton(Clone)");
-            Assert.True(Play(), "The event's level was not won");
+            // A lost level leads back to the map too: the player tries again.
+            do
+            {
+                game.BackOnMap();
+                Tap("EventButtons/Btn_KingsChallenge");
+                Tap("LTLEAnnouncementPopup/btn_LetsGo/Btn_LTLE_PrizeBox_LetsGo");
+                Tap("LTLE_LevelSelectPathway_10Nodes/level icon/LTLELevelButton(Clone)");
+            }
+            while (!Play());
             game.BackOnMap();
             Assert.True(kings.IsAllLevelsCompleted());
             int gold = ApiManager.Instance.CurrencyBalance;
