@@ -128,6 +128,10 @@ namespace Host
             UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<FrameGatedButton>().onClick, button.OnButtonClick);
             RegisterPrefab(button);
             Bundle(saleButton.AssetBundleName, "assets/ui/map/SaleMapButton.prefab", button.gameObject);
+            // The map's docked icons, where the sale's button is spawned (shared: find or create).
+            var docked = ProgressionScene.Path<DockedEventIcons>(QuestScene.MapButtons().root, "DockedEventIcons");
+            docked.IconsLeft = docked.IconsLeft ?? ProgressionScene.Path<RectTransform>(docked, "IconsLeft");
+            docked.IconsRight = docked.IconsRight ?? ProgressionScene.Path<RectTransform>(docked, "IconsRight");
 
             // The map's surfacing point of sales, which names its placement.
             saleSurfacingPoint = ScriptableObject.CreateInstance<SharedCore.StringScriptableObjectSignal>();

@@ -87,9 +87,109 @@ namespace Host
             map.gameObject.AddComponent<RectTransformFlyInComponent>();
             Set(map, "_regionUiContainer", Child<Transform>(map, "RegionUI").gameObject);
             map.syncIcon = Child<Animator>(map, "SyncIcon").gameObject;
+            World(map);
             Bundle(mapUI.AssetBundleName, "assets/ui/map/MapUI.prefab", Publish(map, false));
             // The operation that flies the stars of a won level to their targets on the map.
             Bundle(starFly.AssetBundleName, "assets/map/MainMap_StarFly.prefab", Publish(Blank<FlyingObjectOnSceneOperation>("MainMap_StarFly")));
+        }
+
+        /// <summary>
+        /// The map's world (Map with its camera, its regions' level dots and the avatar), part of
+        /// the MapUI panel: it is shown with the map, and as it shows the quests start from the
+        /// player's profile (Map) and the avatar walks to a won level's successor (MapAvatarMovement).
+        /// Each region's path runs through its level buttons (baked as the editor's tool bakes it)
+        /// and on to the next region's first button.
+        /// </summary>
+        static void World(Component mapUI)
+        {
+            var world = Child<Map>(mapUI, "Map");
+            var camera = Child<Camera>(world, "MapCamera");
+            camera.gameObject.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+            camera.gameObject.AddComponent<ProCamera2DPanAndZoomCK>();
+            camera.gameObject.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DCinematics>();
+            var mapCamera = camera.gameObject.AddComponent<MapCamera>();
+            Set(mapCamera, "_camera", camera);
+            Set(world, "_mapCamera", mapCamera);
+            Set(world, "_mapState", mainMap);
+            var regions = Child<MapRegionAssistant>(world, "Regions");
+            Set(world, "_mapRegionAssistant", regions);
+            var second = MapRegion(regions, 2, 4, 20, null);
+            MapRegion(regions, 1, 1, 3, second.buttons[0].transform);
+            Set(world, "levelDotLockedPrefab", Dot("LevelDot_Locked"));
+            Set(world, "levelDotActivePrefab", Dot("LevelDot_Active"));
+            Set(world, "levelDotUnlockedPrefab", Dot("LevelDot_Unlocked"));
+            Set(world, "levelDotUnlockedGoldPrefab", Dot("LevelDot_UnlockedGold"));
+            Set(world, "levelDotActiveStreakPrefab", new AssetByGuidBundleReference[0]);
+
+            var movement = Child<MapAvatarMovement>(world, "AvatarMovement");
+            Set(world, "_mapAvatarMovement", movement);
+            var avatar = Blank<MapAvatar>("MapAvatar");
+            avatar.gameObject.AddComponent<AvatarSplineWalker>();
+            avatar.gameObject.AddComponent<Animator>();
+            Set(movement, "_avatarPrefab", Publish(avatar));
+            var stack = Blank<MapAvatarStack>("MapAvatarStack");
+            stack.avatars = Child<Transform>(stack, "Avatars");
+            stack.expandBox = Child<Transform>(stack, "ExpandBox");
+            Set(movement, "_avatarStackPrefab", Publish(stack));
+            movement.prefablevelDotActivation = Dot("LevelDot_Activation");
+            movement.prefablevelDotAwarded = Dot("LevelDot_Awarded");
+            movement.prefablevelDotAwardedGold = Dot("LevelDot_AwardedGold");
+            // The map's surfacing point (the sales'), with the map state's pause and resume requests.
+            movement.MapSurfacingPointSignal = movement.gameObject.AddComponent<FlowSignalComponent>();
+            Set(movement.MapSurfacingPointSignal, "RequestPauseInSequenceSignal", mainMap.SurfacingPointPauseSignal);
+            Set(movement.MapSurfacingPointSignal, "RequestResumeSequenceSignal", mainMap.SurfacingPointResumeSignal);
+            avatarSurfacingPoint = movement.MapSurfacingPointSignal;
+        }
+
+        static FlowSignalComponent avatarSurfacingPoint;
+
+        /// <summary>
+        /// A region of the map's world: its level buttons (Buttons/1, ...) in a row, the path
+        /// through them (to next, the next region's first button) and a blank background.
+        /// </summary>
+        static MapRegion MapRegion(Component regions, int id, int first, int last, Transform next)
+        {
+            // Active while its path is baked (the tool walks the active buttons).
+            var region = new GameObject("Region" + id);
+            region.transform.localPosition = new Vector3(2f * (first - 1), 0f, 0f);
+            var buttons = new System.Collections.Generic.List<MapLevelButton>();
+            var row = Child<Transform>(region.transform, "Buttons");
+            for (int level = first; level <= last; level++)
+            {
+                var button = Child<MapLevelButton>(row, level.ToString());
+                button.transform.localPosition = new Vector3(2f * (level - first), level % 2, 0f);
+                button.level = level;
+                button.AvatarPosition = button.gameObject;
+                buttons.Add(button);
+            }
+            region.AddComponent<SplineTools>();
+            var markers = region.AddComponent<RegionMarkerList>();
+            markers.NextRegionFirstNode = next;
+            markers.AutoInitMarkers();
+            region.SetActive(false);
+            region.transform.SetParent(regions.transform, true);
+            var map = region.AddComponent<MapRegion>();
+            map.id = id;
+            map.buttons = buttons;
+            map.markers = markers;
+            // Wide enough that the camera never hides it (its blank background is never unloaded).
+            map.leftLimit = -1000f;
+            map.rightLimit = 1000f;
+            map.centerPos = buttons[buttons.Count / 2].transform.position;
+            map.backgroundSpriteRenderer = Child<SpriteRenderer>(region.transform, "Background");
+            map.backgroundSpriteRenderer.sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+            region.SetActive(true);
+            return map;
+        }
+
+        /// <summary>A level dot (its number, its stars) in a bundle of its own.</summary>
+        static AssetByGuidBundleReference Dot(string name)
+        {
+            var dot = Blank<LevelDotHelper>(name);
+            dot.LevelNodeNumber = Child<TMPro.TextMeshPro>(dot, "Number");
+            Child<ScoreStarFromMemory>(Child<Transform>(dot, "stars node"), "LevelStars").gameObject.AddComponent<Animator>();
+            Bundle("map_" + name.ToLower(), "assets/map/" + name + ".prefab", Publish(dot));
+            return Ref("map_" + name.ToLower(), name, typeof(GameObject));
         }
 
         /// <summary>
@@ -134,6 +234,8 @@ namespace Host
             Set(priorities, "_priorities", System.Enum.GetValues(typeof(MapFlowPriorityType)).Cast<MapFlowPriorityType>().Distinct().Select(type => new MapFlowPriorityData.Data { Type = type, Priority = (int)type }).ToList());
             Set(regions, "_flowPriorityData", priorities);
             Add<MapConfig>("MapConfig");
+            // The avatar's surfacing point is the map's sale surfacing point.
+            Set(avatarSurfacingPoint, "_signal", mainMap.SaleSurfacingPointSignal);
 
             // The MapUI dialog's panel comes from its bundle (MainMapState loads it). The map and
             // its two bars are shown together: none of them hides the others.

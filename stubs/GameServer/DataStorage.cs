@@ -15,7 +15,7 @@ namespace GameServerStandIn
     /// Serves the files of the data folder the way the SDK asks for them, relative to the
     /// application's folder:
     /// - "cfg2/": the config bundle: "manifest.json" (also zipped, "manifest.json.zip"), "config.json" (data/config.json, with every
-    ///   data/levels/region_R/level_N.plist added as the binary levels.core_path.region_R.level_N)
+    ///   data/levels/region_R/level_N.plist added as the binary levels.core_path.region_R.level_N, in level order)
     ///   and the levels, each zipped as "levels/region_R/level_N.zip", and the files that the
     ///   config's own binaries name by their Location;
     /// - "&lt;kind&gt;/&lt;kind&gt;.json" (flows, experiments, events): that list file of the data folder,
@@ -95,7 +95,7 @@ namespace GameServerStandIn
             foreach (var region in Directory.Exists(levels) ? Directory.GetDirectories(levels, "region_*").OrderBy(name => name) : Enumerable.Empty<string>())
             {
                 var regionName = Path.GetFileName(region);
-                foreach (var level in Directory.GetFiles(region, "level_*.plist").OrderBy(name => name))
+                foreach (var level in Directory.GetFiles(region, "level_*.plist").OrderBy(name => int.Parse(Path.GetFileNameWithoutExtension(name).Substring("level_".Length))))
                 {
                     var levelName = Path.GetFileNameWithoutExtension(level);
                     var location = "levels/" + regionName + "/" + levelName + ".zip";

@@ -178,9 +178,11 @@ namespace Game.Tests
         /// stand-in) and the config's sale shows only once the store has its price.
         /// The Shop tab lists the server's gold packs (data/packages.json, in the config's order)
         /// at the store's prices; a pack bought is answered unpaid, no gold is granted and the pack
-        /// stays for sale. Back from a level, the map shows the config's sale
-        /// (features.persistent_sales, its skin served as data/sales/sale_1_skin, once per player);
-        /// the player takes its offer, which is answered unpaid too, and closes the sale.
+        /// stays for sale. Back on the map, at its surfacing point (the avatar's, as the map shows),
+        /// the map shows the config's sale (features.persistent_sales, its skin served as
+        /// data/sales/sale_1_skin, once per player); the player takes its offer, which is answered
+        /// unpaid too, and closes the sale; the sale stays on the map as its docked button, which
+        /// opens it again.
         /// </summary>
         [Fact]
         public void AGoldPackFromTheShopAndASaleOnTheMapAreAnsweredUnpaid()
@@ -204,11 +206,6 @@ namespace Game.Tests
                 Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
                 Shown("BuyGold(Clone)1/BtnBuy");
                 Tap("BarLayoutGroup/BtnMap");
-                game.BackOnMap();
-
-                Interact.SetHearts(ApiManager.MaxLives);
-                PlayTheCurrentLevel();
-                LeaveTheLevelsEnd();
                 Shown("SkinnableSaleDialog/Layout/SaleSkin(Clone)/Product1/BtnBuy");
                 Assert.Equal("$2.99", game.Text("Product1/BtnBuy/Price"));
                 gold = ApiManager.Instance.CurrencyBalance;
@@ -216,6 +213,12 @@ namespace Game.Tests
                 Unpaid();
                 Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
                 Shown("SkinnableSaleDialog");
+                Tap("SkinnableSaleDialog/TitleArea/Btn_X");
+                BackOnMapWithoutTheStartDialog();
+                Assert.Null(game.Find("SkinnableSaleDialog"));
+
+                Tap("DockedEventIcons/IconsRight/SaleMapButton(Clone)");
+                Shown("SkinnableSaleDialog/Layout/SaleSkin(Clone)/Product1/BtnBuy");
                 Tap("SkinnableSaleDialog/TitleArea/Btn_X");
                 BackOnMapWithoutTheStartDialog();
                 Assert.Null(game.Find("SkinnableSaleDialog"));

@@ -23,8 +23,6 @@ namespace Game.Tests
         private void OpenQuests()
         {
             game.BackOnMap();
-            // The quests are reloaded from the profile, as the map's opening does.
-            Interact.RefreshAllQuests();
             game.Press("MapUI/TopRightBlock/TopRightBlock/LayoutComponent/ButtonQuests");
             Assert.True(game.RunUntil(() => game.Find(Tile + "/CCLabelBMFontv2") != null), "No quest is shown");
             // The dialog takes taps once its tiles' intro (a done quest's, its successor's) is over.
@@ -50,6 +48,13 @@ namespace Game.Tests
             game.BackOnMap();
             int level = ApiManager.Instance.CurrentLevel;
             OpenQuests();
+            // The chain started as the map first showed: a quest of a level passed since waits for its claim.
+            while (game.Text(Tile + "/CCLabelBMFontv2") != "Pass level " + level)
+            {
+                var passed = game.Text(Tile + "/CCLabelBMFontv2");
+                game.Press(Tile + "/btn_claim/Btn_Quests_Claim(Clone)");
+                Assert.True(game.RunUntil(() => game.Find(Tile + "/CCLabelBMFontv2") != null && game.Text(Tile + "/CCLabelBMFontv2") != passed && game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The passed level's quest was not claimed");
+            }
             Assert.Equal("Pass level " + level, game.Text(Tile + "/CCLabelBMFontv2"));
             Assert.Equal("x5", game.Text(Tile + "/CCLabelBMFontv2_1"));
             Assert.Equal(Quest.State.IN_PROGRESS, QM.Instance.GetActiveQuests().First().GetState());

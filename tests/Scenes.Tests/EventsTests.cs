@@ -34,44 +34,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Map: a region's level markers become its spline path, and the avatar walks it from
-        /// level 1 to level 2.
-        /// </summary>
-        [Fact]
-        public void AvatarWalksTheRegionPathToTheNextLevel()
-        {
-            var region = new GameObject("Region1");
-            region.AddComponent<SplineTools>();
-            var markers = region.AddComponent<RegionMarkerList>();
-            var positions = new[] { new Vector3(0f, 0f, 0f), new Vector3(3f, 1f, 0f), new Vector3(6f, 0f, 0f) };
-            for (int i = 0; i < positions.Length; i++)
-            {
-                var level = new GameObject("Level" + (i + 1));
-                level.AddComponent<MapLevelButton>();
-                level.transform.SetParent(region.transform, false);
-                level.transform.localPosition = positions[i];
-            }
-            markers.AutoInitMarkers();
-            Assert.Equal(7, markers.WaySpline.ControlPointCount);
-
-            var avatar = new GameObject("Avatar").AddComponent<AvatarSplineWalker>();
-            bool done = false;
-            avatar.StartCoroutine(Walk(avatar, markers.WaySpline, () => done = true));
-            Player.RunFrames(15);
-            Assert.False(done);
-            Assert.InRange(avatar.transform.position.x, 0.1f, 2.9f);
-            Assert.True(Player.RunUntil(() => done, 120));
-            Assert.Equal(3f, avatar.transform.position.x, 3);
-            Assert.Equal(1f, avatar.transform.position.y, 3);
-        }
-
-        private static System.Collections.IEnumerator Walk(AvatarSplineWalker avatar, BezierSpline spline, Action done)
-        {
-            yield return avatar.Walk(spline, 1, 2, Vector3.zero, Vector3.zero, 1f);
-            done();
-        }
-
-        /// <summary>
         /// Star Tournament: the tournament's leaderboard (the game's wrapper over the SDK's
         /// TGStarTournamentLeaderboard, made from the event as the SDK hands it on) sends the
         /// player's score to Clerk on the game server, which ranks it among the players already
