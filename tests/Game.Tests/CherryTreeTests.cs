@@ -86,6 +86,8 @@ namespace Game.Tests
 
             Tap(game, "MapUI/TopRightBlock/TopRightBlock/LayoutComponent/ButtonQuests");
             Assert.True(game.RunUntil(() => game.Find("QuestDialog/CCLabelBMFontv2_1") != null));
+            // The dialog takes taps once its tiles' intro (a quest done by the levels played) is over.
+            Assert.True(game.RunUntil(() => game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The quest dialog stays busy");
             Assert.Equal("25", game.Text("QuestDialog/CCLabelBMFontv2_1"));
             Assert.Equal("20", game.Text("QuestDialog/btn_buy_box_bitty/Btn_Quests_BuyBox/CCLabelBMFontv2"));
             Tap(game, "QuestDialog/btn_buy_box_bitty/Btn_Quests_BuyBox");
@@ -99,7 +101,11 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Find("BuyBittyBoxDialog") == null && game.Find("RewardPopup") == null));
             Assert.Equal("5", game.Text("QuestDialog/CCLabelBMFontv2_1"));
 
+            Assert.True(game.RunUntil(() => game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The quest dialog stays busy");
             Tap(game, "QuestDialog/btn_x/Btn_X");
+            // A quest done by the levels played and left unclaimed is warned of; the player closes anyway.
+            Assert.True(game.RunUntil(() => game.Find("QuestDialog") == null || game.Find("StandardDialog") != null));
+            if (game.Find("StandardDialog") != null) Tap(game, "StandardDialog/CCBFile/Btn_Ok");
             Assert.True(game.RunUntil(() => game.Find("QuestDialog") == null && game.Find("MapUI") != null));
             game.BackOnMap();
         }

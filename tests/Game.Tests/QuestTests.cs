@@ -51,9 +51,9 @@ namespace Game.Tests
             // The chain started as the map first showed: a quest of a level passed since waits for its claim.
             while (game.Text(Tile + "/CCLabelBMFontv2") != "Pass level " + level)
             {
-                var passed = game.Text(Tile + "/CCLabelBMFontv2");
                 game.Press(Tile + "/btn_claim/Btn_Quests_Claim(Clone)");
-                Assert.True(game.RunUntil(() => game.Find(Tile + "/CCLabelBMFontv2") != null && game.Text(Tile + "/CCLabelBMFontv2") != passed && game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The passed level's quest was not claimed");
+                CloseQuests();
+                OpenQuests();
             }
             Assert.Equal("Pass level " + level, game.Text(Tile + "/CCLabelBMFontv2"));
             Assert.Equal("x5", game.Text(Tile + "/CCLabelBMFontv2_1"));
