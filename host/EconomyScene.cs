@@ -13,8 +13,8 @@ namespace Host
     /// the lives refill and the settings button, the gold shop (the Shop tab's screen and the
     /// GetGoldDialog, both StoreIAP lists of gold packs), the purchase's progress dialog, the
     /// settings dialog, the map's video offer with its dialogs, the level pass offers at a won
-    /// level's end, and the sales with their dialog, skin and map button (art is a blank
-    /// placeholder).
+    /// level's end, and the sales with their dialog, skin and map button, docked in the map's
+    /// DockedEventIcons (art is a blank placeholder).
     /// </summary>
     internal static class EconomyScene
     {

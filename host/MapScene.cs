@@ -8,7 +8,7 @@ namespace Host
     /// What the "Game" scene holds for the map: the region manager with the references the scene
     /// hands it, the map's config, its dialogs and bars, and the bundles they load: region 1
     /// baked into the build (baked_core), the region's banner and level button, the MapUI panel
-    /// (art is a blank placeholder).
+    /// with the map's world (Map, its level dots and the avatar) (art is a blank placeholder).
     /// </summary>
     internal static class MapScene
     {
