@@ -13,8 +13,8 @@ namespace Host
     /// the lives refill and the settings button, the gold shop (the Shop tab's screen and the
     /// GetGoldDialog, both StoreIAP lists of gold packs), the purchase's progress dialog, the
     /// settings dialog, the map's video offer with its dialogs, the level pass offers at a won
-    /// level's end, and the sales with their dialog, skin and map button (art is a blank
-    /// placeholder).
+    /// level's end, and the sales with their dialog, skin and map button, docked in the map's
+    /// DockedEventIcons (art is a blank placeholder).
     /// </summary>
     internal static class EconomyScene
     {
@@ -128,6 +128,10 @@ namespace Host
             UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<FrameGatedButton>().onClick, button.OnButtonClick);
             RegisterPrefab(button);
             Bundle(saleButton.AssetBundleName, "assets/ui/map/SaleMapButton.prefab", button.gameObject);
+            // The map's docked icons, where the sale's button is spawned (shared: find or create).
+            var docked = ProgressionScene.Path<DockedEventIcons>(QuestScene.MapButtons().root, "DockedEventIcons");
+            docked.IconsLeft = docked.IconsLeft ?? ProgressionScene.Path<RectTransform>(docked, "IconsLeft");
+            docked.IconsRight = docked.IconsRight ?? ProgressionScene.Path<RectTransform>(docked, "IconsRight");
 
             // The map's surfacing point of sales, which names its placement.
             saleSurfacingPoint = ScriptableObject.CreateInstance<SharedCore.StringScriptableObjectSignal>();

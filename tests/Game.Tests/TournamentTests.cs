@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using Host;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using EventType = LimitedTimeEventAssistant.EventType;
 using Interact = SyleRex.UITestTools.Interact;
@@ -12,8 +10,8 @@ namespace Game.Tests
     /// <summary>
     /// J14 and J15, the tournaments the server serves (data/events): a won level's stars go to
     /// the Star tournament's board on the server, which ranks the player, and its popup shows the
-    /// rank; the Royal Tournament is entered from its popup, its stage's level is won
-    /// there and the stage passed.
+    /// rank; the Royal Tournament is entered from its popup, its stage's level is won there and
+    /// the stage passed.
     /// </summary>
     [Collection("The game")]
     public class TournamentTests
@@ -36,11 +34,14 @@ namespace Game.Tests
         {
             game.BackOnMap();
             int before = Score();
-            Interact.SetHearts(ApiManager.MaxLives);
-            while (!game.PlayLevel())
+            // The tournament counts the levels won past its unlock level (3): the player wins
+            // levels until one's stars reach the board.
+            for (int tries = 0; ; tries++)
             {
+                Assert.True(tries < 8, "No won level's stars reached the board");
+                Interact.SetHearts(ApiManager.MaxLives);
+                if (game.PlayLevel() && game.RunUntil(() => Score() > before, 10)) break;
             }
-            Assert.True(game.RunUntil(() => Score() > before), "The level's stars did not reach the board");
 
             game.Press("MapUI/EventButtons/Btn_StarTournament");
             const string row = "StarTournamentLeaderboard/Leaderboard/Viewport/Content/LeaderboardRow(Clone)/You";
@@ -59,15 +60,21 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The Royal Tournament's button on the map opens its popup, whose Let's Go enters the
-        /// tournament (whose map takes the popup's place); its stage button shows the stage to
-        /// play and starts its level. The level won (played again if lost), the player is back in
+        /// The Royal Tournament (open from level 3, which the player reaches first) has its button
+        /// on the map, which opens its popup, whose Let's Go enters the tournament (whose map
+        /// takes the popup's place); its stage button shows the stage to play and starts its level. The level won (played again if lost), the player is back in
         /// the tournament with a crown: the stage is passed and the button shows the next one.
         /// The back button leads to the map.
         /// </summary>
         [Fact]
         public void TheRoyalTournamentIsEnteredFromItsPopupAndAWonLevelPassesItsStage()
         {
+            // The tournament opens at level 3.
+            while (ApiManager.Instance.CurrentLevel < 3)
+            {
+                Interact.SetHearts(ApiManager.MaxLives);
+                game.PlayLevel();
+            }
             game.BackOnMap();
             var tournament = (RoyalTournamentEvent)LimitedTimeEventAssistant.Instance.GetFirstActiveEvent(EventType.RoyalTournamentEvent);
             int stage = tournament.GetLastPassedLevel() + 1;
@@ -105,52 +112,18 @@ namespace Game.Tests
             game.Press("btn go/Btn_Go");
             Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
             SessionAssistant.main.isAutoplay = true;
-            bool won = false;
+            bool won = false, ended = false;
             Assert.True(game.RunUntil(() =>
             {
                 var end = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null);
-                if (end == null) return false;
+                if (end == null) return ended && game.CurrentState is RoyalTournamentState && !GameFlowAssistant.main.TransitionInProgress;
                 won |= end == "LevelSuccess";
+                ended |= end == "LevelSuccess" || end == "End_Failed";
                 game.Press(TheGame.EndButtons[end]);
-                return end != "OutOfMovesDialog";
-            }, 300), "The level did not end");
-            Assert.True(game.RunUntil(() => game.CurrentState is RoyalTournamentState && !GameFlowAssistant.main.TransitionInProgress), "Not back in the tournament");
+                game.RunUntil(() => game.Find(TheGame.EndButtons[end]) == null, 10);
+                return false;
+            }, 300), "The level did not end back in the tournament");
             return won;
-        }
-    }
-
-    /// <summary>
-    /// The player at the shared game's start: the popups that the map shows as the game starts
-    /// (the served events' announcements, TheGame.MapPopups) are closed, as a player closes them,
-    /// until the map has settled once; the fixture waits for that settled map.
-    /// </summary>
-    internal static class LaunchPopups
-    {
-        private static bool settled;
-
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void CloseAtLaunch()
-        {
-            UIAssistant.onShowDialog += name =>
-            {
-                var close = TheGame.MapPopups.FirstOrDefault(path => path.StartsWith(name + "/"));
-                if (!settled && close != null) CharmKing.Instance.StartCoroutine(Close(close.Substring(name.Length + 1), name));
-            };
-        }
-
-        private static System.Collections.IEnumerator Close(string path, string name)
-        {
-            yield return new WaitForSeconds(1f);
-            var button = GameObject.Find(name)?.transform.Find(path);
-            if (button != null && button.gameObject.activeInHierarchy)
-            {
-                foreach (var handler in button.GetComponents<IPointerClickHandler>())
-                {
-                    handler.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
-                }
-            }
-            yield return new WaitUntil(GameStart.Done);
-            settled = true;
         }
     }
 }
