@@ -187,6 +187,8 @@ namespace Host
         {
             var dot = Blank<LevelDotHelper>(name);
             dot.LevelNodeNumber = Child<TMPro.TextMeshPro>(dot, "Number");
+            // Its charms' previews (none), which a level of the Charm Bracelet looks up.
+            dot.Data = ScriptableObject.CreateInstance<LevelDotHelperData>();
             Child<ScoreStarFromMemory>(Child<Transform>(dot, "stars node"), "LevelStars").gameObject.AddComponent<Animator>();
             Bundle("map_" + name.ToLower(), "assets/map/" + name + ".prefab", Publish(dot));
             return Ref("map_" + name.ToLower(), name, typeof(GameObject));

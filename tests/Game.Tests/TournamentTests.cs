@@ -42,6 +42,7 @@ namespace Game.Tests
                 Interact.SetHearts(ApiManager.MaxLives);
                 if (game.PlayLevel() && game.RunUntil(() => Score() > before, 10)) break;
             }
+            Settle();
 
             game.Press("MapUI/EventButtons/Btn_StarTournament");
             const string row = "StarTournamentLeaderboard/Leaderboard/Viewport/Content/LeaderboardRow(Clone)/You";
@@ -50,6 +51,26 @@ namespace Game.Tests
             Assert.Equal(Score().ToString(), game.Text(row + "/Score"));
             game.Press("StarTournamentLeaderboard/btn x/Btn_X");
             game.BackOnMap();
+        }
+
+        /// <summary>
+        /// Back on the settled map: the avatar has walked on and the popups the map shows then
+        /// (the events' announcements, some only once the walk is over) are closed.
+        /// </summary>
+        private void Settle()
+        {
+            for (int quiet = 0; quiet < 3; quiet++)
+            {
+                Assert.True(game.RunUntil(() =>
+                {
+                    var popup = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null);
+                    if (popup == null) return game.OnMap && !MapAvatarMovement.Instance.IsAnimating;
+                    game.Press(TheGame.EndButtons[popup]);
+                    quiet = 0;
+                    return false;
+                }, 120), "The map does not settle");
+                game.Wait(1);
+            }
         }
 
         /// <summary>The player's score on the Star tournament's board, as the server keeps it (0 when none).</summary>
@@ -75,7 +96,7 @@ namespace Game.Tests
                 Interact.SetHearts(ApiManager.MaxLives);
                 game.PlayLevel();
             }
-            game.BackOnMap();
+            Settle();
             var tournament = (RoyalTournamentEvent)LimitedTimeEventAssistant.Instance.GetFirstActiveEvent(EventType.RoyalTournamentEvent);
             int stage = tournament.GetLastPassedLevel() + 1;
             game.Press("MapUI/EventButtons/Btn_RoyalTournament");
