@@ -208,6 +208,12 @@ namespace Host
             var events = Object.FindObjectOfType<LimitedTimeEventAssistant>();
             events.AddGeneralEventData(LimitedTimeEventAssistant.EventType.TreasureHunt, huntData);
             events.AddGeneralEventData(LimitedTimeEventAssistant.EventType.TravelingTrader, traderData);
+            // The trader's entry in the events' public data, which a quit level's are-you-sure asks for.
+            var challenges = Object.FindObjectOfType<ChallengeEventAssistant>();
+            var publicData = ScriptableObject.CreateInstance<EventsPublicData>();
+            Set(publicData, "_eventType", LimitedTimeEventAssistant.EventType.TravelingTrader);
+            var field = typeof(ChallengeEventAssistant).GetField("_eventsData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            field.SetValue(challenges, ((EventsPublicData[])field.GetValue(challenges)).Append(publicData).ToArray());
             TraderSkinBundle();
         }
 
