@@ -157,6 +157,17 @@ namespace Host
             Click(Button(paused, "btn resume/Btn_Resume"), paused.OnResumeButtonClick);
             Click(Button(paused, "btn quit/Btn_Quit"), paused.OnQuitButtonClick);
             Click(Button(paused, "btn options/Btn_Options"), paused.OnSettingsButtonClick);
+            // Asked on quit while an event has points at stake: its icons, play on, or quit.
+            var sure = Panel<ChallengeAreYouSureDialog>(ChallengeAreYouSureDialog.AreYouSureDialogName);
+            var icon = ProgressionScene.Blank<AreYouSureIconObject>("AreYouSureIcon");
+            Set(icon, "IconSprite", ProgressionScene.Path<UnityEngine.UI.Image>(icon, "Icon"));
+            Set(icon, "Counter", ProgressionScene.Path<TMPro.TextMeshProUGUI>(icon, "Counter"));
+            Set(icon, "EventNameLabel", ProgressionScene.Path<TMPro.TextMeshProUGUI>(icon, "EventName"));
+            Set(sure, "_areYouSureIconPrefab", ProgressionScene.Publish(icon));
+            Set(sure, "_areYouSureIconGridParent", ProgressionScene.Path<Transform>(sure, "Icons"));
+            Set(sure, "_layoutRectTransforms", new RectTransform[0]);
+            Click(Button(sure, "btn play/Btn_Play"), sure.OnPlayOnClick);
+            Click(Button(sure, "btn quit/Btn_Quit"), sure.OnCloseClick);
         }
 
         static GameObject storm, slotOverlay;
@@ -233,6 +244,7 @@ namespace Host
             // The challenge dialog loads when the level shows it and goes when it closes: the level
             // waits for it to be shown, which it hears of only once the panel has loaded.
             ui.Dialogs.Add(new Dialog { Name = "PausedDialog", Panels = { "Paused" }, IgnorePanels = { "Field" } });
+            ui.Dialogs.Add(new Dialog { Name = ChallengeAreYouSureDialog.AreYouSureDialogName, Panels = { ChallengeAreYouSureDialog.AreYouSureDialogName }, IgnorePanels = { "Field" } });
             var content = UnityEngine.Object.FindObjectOfType<ContentAssistant>();
             boardItems.ForEach(item => content.ResourceItems.Add(new ContentAssistant.ContentAssistantItem(item, "Board")));
             UnityEngine.Object.FindObjectOfType<SessionAssistant>().chipInfos.Add(new SessionAssistant.ChipInfo { name = "CharmBomb", contentName = "CharmBomb" });

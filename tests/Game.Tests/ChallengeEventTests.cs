@@ -33,8 +33,7 @@ namespace Game.Tests
 
             Assert.False(game.PlayLevel(onPlay: () =>
             {
-                game.Press("btn pause/Btn_Pause");
-                game.Press("Paused/btn quit/Btn_Quit");
+                game.QuitLevel();
             }));
             Assert.Equal(0, Streak());
             Interact.SetHearts(ApiManager.MaxLives);

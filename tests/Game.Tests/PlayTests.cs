@@ -175,16 +175,14 @@ namespace Game.Tests
                 game.Press("btn pause/Btn_Pause");
                 game.Press("Paused/btn resume/Btn_Resume");
                 Assert.True(game.RunUntil(() => game.Find("Paused") == null && SessionAssistant.main.IsWaitingForMove));
-                game.Press("btn pause/Btn_Pause");
-                game.Press("Paused/btn quit/Btn_Quit");
+                game.QuitLevel();
                 game.Press("End_Failed/btn replay/Btn_Replay");
                 game.Press("StartLevel/btn play/Btn_Play");
                 game.Press("btn go/Btn_Go");
                 Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level was not replayed");
                 Assert.Equal(new[] { "LevelGameplayState", "LevelGameplayState" }, game.States.Skip(game.States.Count - 2));
                 Assert.Equal(LevelProfile.Main.limit, SessionAssistant.main.movesCount);
-                game.Press("btn pause/Btn_Pause");
-                game.Press("Paused/btn quit/Btn_Quit");
+                game.QuitLevel();
             }));
             Assert.Equal(level, ApiManager.Instance.CurrentLevel);
         }
@@ -230,8 +228,7 @@ namespace Game.Tests
                 Assert.True(lightBack, "The storm's light was not put back");
                 Assert.True(bolts, "No bolt struck");
                 Assert.Equal(0, storm.CurrentChargeCount);
-                game.Press("btn pause/Btn_Pause");
-                game.Press("Paused/btn quit/Btn_Quit");
+                game.QuitLevel();
             });
         }
 

@@ -156,6 +156,18 @@ namespace Game.Tests
             return found.GetComponent<TMPro.TMP_Text>()?.text ?? found.GetComponent<UnityEngine.UI.Text>().text;
         }
 
+        /// <summary>
+        /// Quits the level from its pause dialog, as the player does, also on the are-you-sure that
+        /// the game asks first while an event has points at stake.
+        /// </summary>
+        public void QuitLevel()
+        {
+            Press("btn pause/Btn_Pause");
+            Press("Paused/btn quit/Btn_Quit");
+            Wait(1);
+            if (Find(ChallengeAreYouSureDialog.AreYouSureDialogName) != null) Press(ChallengeAreYouSureDialog.AreYouSureDialogName + "/btn quit/Btn_Quit");
+        }
+
         /// <summary>Waits until the game is back on the map, settled.</summary>
         public void BackOnMap()
         {
