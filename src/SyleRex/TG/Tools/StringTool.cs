@@ -19,10 +19,12 @@ namespace SyleRex.TG.Tools
 		private const char URL_SEPARATOR = '/';
 		private const string CharsPool = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 		/// <summary>
-		/// Every method clears this shared buffer first, so calls are neither reentrant nor
-		/// thread-safe. An argument whose ToString calls back into this class corrupts the result.
+		/// Every method clears this buffer first, so calls are not reentrant: an argument whose
+		/// ToString calls back into this class corrupts the result. Each thread has its own (the
+		/// SDK logs from its background saves too).
 		/// </summary>
-		private static readonly StringBuilder stringBuilder = new StringBuilder();
+		[System.ThreadStatic] private static StringBuilder threadBuilder;
+		private static StringBuilder stringBuilder => threadBuilder ??= new StringBuilder();
 
 		/// <summary>
 		/// Matches [' together with any whitespace around it.
