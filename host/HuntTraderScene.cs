@@ -217,6 +217,31 @@ namespace Host
             TraderSkinBundle();
         }
 
+        /// <summary>
+        /// The host's part as the player: it closes the events' dialogs the map shows (a Treasure
+        /// Hunt dig left, which asks first, is left).
+        /// </summary>
+        internal static void PlayAsHost()
+        {
+            var close = new System.Collections.Generic.Dictionary<string, string> { { "TreasureHuntDialog", "btn_x/Btn_X" }, { "TreasureHuntConfirmExit", "Btn_Leave" }, { TravelingTraderEvent.UI_SHOW, "TTshop(Clone)/btn_x/Btn_X" } };
+            UIAssistant.onShowDialog += name =>
+            {
+                if (close.TryGetValue(name, out var button)) CharmKing.Instance.StartCoroutine(Tap(name, button));
+            };
+        }
+
+        static System.Collections.IEnumerator Tap(string dialog, string path)
+        {
+            GameObject target;
+            while ((target = GameObject.Find(dialog)?.transform.Find(path)?.gameObject) == null || !target.activeInHierarchy || UIAssistant.animationCount > 0)
+            {
+                yield return null;
+            }
+            yield return null;
+            System.Console.WriteLine("host: the player presses " + dialog + "/" + path);
+            target.GetComponent<Button>().onClick.Invoke();
+        }
+
         /// <summary>A region's prefab, from its bundle (in the streaming assets, or served: by its bytes).</summary>
         static Transform Region(string bundleName, string served, string asset)
         {
