@@ -19,6 +19,8 @@ public class EventAnnouncementsManager
     /// </summary>
     public static IEnumerator ShowEventAnnouncementWhileActive(LimitedTimeEventAssistant.EventBase eventToDisplay)
     {
+        // One announcement at a time: the map's opening dialogs and its flow's show the same ones.
+        while (IsShowing) yield return null;
         bool wait = true;
         ShowEventAnnouncement(eventToDisplay, () =>
         {
@@ -33,6 +35,8 @@ public class EventAnnouncementsManager
 
     public static IEnumerator ShowEventAnnouncementWhileActive(LimitedTimeEventAssistant.EventType eventType)
     {
+        // One announcement at a time: the map's opening dialogs and its flow's show the same ones.
+        while (IsShowing) yield return null;
         bool wait = true;
         ShowEventAnnouncement(eventType, () =>
         {

@@ -169,7 +169,7 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => Boost.GetQuantity(Boost.Type.IGBArrow) == arrows + 1), "The arrow was not granted");
             Assert.Equal(35, ApiManager.Instance.CurrencyBalance);
 
-            LeaveTheLevelsEnd();
+            game.BackOnMap();
         }
 
         /// <summary>
@@ -214,13 +214,13 @@ namespace Game.Tests
                 Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
                 Shown("SkinnableSaleDialog");
                 Tap("SkinnableSaleDialog/TitleArea/Btn_X");
-                BackOnMapWithoutTheStartDialog();
+                game.BackOnMap();
                 Assert.Null(game.Find("SkinnableSaleDialog"));
 
                 Tap("DockedEventIcons/IconsRight/SaleMapButton(Clone)");
                 Shown("SkinnableSaleDialog/Layout/SaleSkin(Clone)/Product1/BtnBuy");
                 Tap("SkinnableSaleDialog/TitleArea/Btn_X");
-                BackOnMapWithoutTheStartDialog();
+                game.BackOnMap();
                 Assert.Null(game.Find("SkinnableSaleDialog"));
             }
             finally
@@ -252,7 +252,7 @@ namespace Game.Tests
             for (int attempt = 0; attempt < 3; attempt++)
             {
                 if (PlayTheCurrentLevel() == "LevelSuccess") return;
-                LeaveTheLevelsEnd();
+                game.BackOnMap();
             }
             Assert.Fail("No level was won");
         }
@@ -286,27 +286,6 @@ namespace Game.Tests
         private string LevelButton()
         {
             return new[] { "RegularView/Level", "RegionLevelButton(Clone)/Level" }.FirstOrDefault(path => game.Find(path) != null);
-        }
-
-        /// <summary>Takes the end dialogs' buttons back to the map.</summary>
-        private void LeaveTheLevelsEnd()
-        {
-            string pressed = null;
-            Assert.True(game.RunUntil(() =>
-            {
-                var shown = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null);
-                if (shown != null && shown != pressed) game.Press(TheGame.EndButtons[pressed = shown]);
-                return shown == null && game.OnMap;
-            }, 120), "The level's end did not lead back to the map");
-            BackOnMapWithoutTheStartDialog();
-        }
-
-        private void BackOnMapWithoutTheStartDialog()
-        {
-            game.BackOnMap();
-            game.Wait(1);
-            if (game.Find("StartLevel") != null) Tap("StartLevel/Btn_X");
-            Assert.True(game.RunUntil(() => game.Find("StartLevel") == null && game.OnMap), "The start dialog did not close");
         }
 
         /// <summary>Taps the button at path once it is shown, a frame after the last tap (a button takes one tap a frame).</summary>

@@ -47,7 +47,7 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Find(Hunt + "/btn_x/Btn_X") != null && dialog.ViewState == TreasureHuntState.Idle));
 
             CherryTreeTests.Tap(game, Hunt + "/btn_x/Btn_X");
-            Settle();
+            game.BackOnMap();
             // The hunt showed over the map and its bars, which stay.
             Assert.NotNull(game.Find("MainMenuTopBar"));
             Assert.NotNull(game.Find("MainMenuBottomBar"));
@@ -80,7 +80,7 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Text(Shop + "/Currency") == trader.CurrentProgressData.CollectedBadges + "/1000"), "The shop does not show the next chest");
             Assert.Equal("Disabled", game.Find(Shop + "/ModeNormal/currentChest").GetComponent<TTchest>().currentState);
             CherryTreeTests.Tap(game, Shop + "/btn_x/Btn_X");
-            Settle();
+            game.BackOnMap();
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace Game.Tests
             SessionAssistant.main.isAutoplay = true;
             bool ended = false, shown = false;
             Close(() => (ended |= game.Find("LevelSuccess") != null || game.Find("End_Failed") != null) && (shown = game.Find(panel) != null), 300);
-            if (!shown) Settle();
+            if (!shown) game.BackOnMap();
             return shown;
         }
 
@@ -124,15 +124,6 @@ namespace Game.Tests
                 game.RunUntil(() => game.Find(TheGame.EndButtons[open]) == null || TheGame.EndButtons.Keys.Any(other => other != open && game.Find(other) != null), 10);
                 return false;
             }, seconds), "The map did not settle");
-        }
-
-        /// <summary>Back on the settled map, with the start dialog it opens for the next level closed.</summary>
-        private void Settle()
-        {
-            Close(() => false);
-            game.Wait(1);
-            if (game.Find("StartLevel") != null) game.Press("StartLevel/Btn_X");
-            Assert.True(game.RunUntil(() => game.Find("StartLevel") == null && game.OnMap), "The start dialog did not close");
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Game.Tests
         {
             Assert.True(game.RunUntil(() => game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The quest dialog stays busy");
             game.Press("QuestDialog/btn_x/Btn_X");
-            Assert.True(game.RunUntil(() => game.Find("QuestDialog") == null));
+            // With another quest done and unclaimed the game asks first (the next claim takes it).
             game.BackOnMap();
         }
 

@@ -56,7 +56,7 @@ namespace Game.Tests
             Application.logMessageReceived += (condition, stackTrace, type) => { lock (Log) Log.Add(type + ": " + condition); };
             Messenger.AddListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, state => States.Add(state.name));
             Server = GameStart.Start(State);
-            Assert.True(RunUntil(GameStart.Done, 120), "The game did not settle on the map");
+            Assert.True(RunUntil(() => OnMap, 120), "The game did not settle on the map");
         }
 
         public void Dispose()
@@ -87,8 +87,22 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The game is on the map, settled (its opening sequence has run).</summary>
-        public bool OnMap => GameStart.Done();
+        private int settledSince = -1;
+
+        /// <summary>
+        /// The game is on the map, settled (its opening sequence has run, the avatar has walked),
+        /// with no dialog or animation shown for a second of frames (the map's screens follow one
+        /// another a frame or two apart).
+        /// </summary>
+        public bool OnMap
+        {
+            get
+            {
+                if (!GameStart.Done() || UIAssistant.main.CurrentDialog != null || UIAssistant.animationCount > 0) settledSince = -1;
+                else if (settledSince < 0) settledSince = Time.frameCount;
+                return settledSince >= 0 && Time.frameCount - settledSince >= 60;
+            }
+        }
 
         public State CurrentState => GameFlowAssistant.main.CurrentState;
 
@@ -168,10 +182,21 @@ namespace Game.Tests
             if (Find(ChallengeAreYouSureDialog.AreYouSureDialogName) != null) Press(ChallengeAreYouSureDialog.AreYouSureDialogName + "/btn quit/Btn_Quit");
         }
 
-        /// <summary>Waits until the game is back on the map, settled.</summary>
+        /// <summary>
+        /// Waits until the game is back on the map, settled, taking as the player does the end
+        /// dialogs and the popups the map shows (EndButtons) on the way.
+        /// </summary>
         public void BackOnMap()
         {
-            Assert.True(RunUntil(() => OnMap, 120), "The game is not back on the map but at " + CurrentState?.name);
+            Assert.True(RunUntil(() =>
+            {
+                var open = EndButtons.Keys.FirstOrDefault(panel => Find(panel) != null);
+                if (open == null) return OnMap;
+                Press(EndButtons[open]);
+                // Until it goes, or leads to another.
+                RunUntil(() => Find(EndButtons[open]) == null || EndButtons.Keys.Any(other => other != open && Find(other) != null), 10);
+                return false;
+            }, 120), "The game is not back on the map but at " + CurrentState?.name + ", dialog " + UIAssistant.main.CurrentDialogName);
         }
 
         /// <summary>
@@ -189,6 +214,9 @@ namespace Game.Tests
             { "PrizeBoxChestGold", "PrizeBoxChestGold/LUC_PrizeBox_Appear/BtnClaim/BtnClaim" }, { "RewardPopup", "RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton" },
             { "StarTournamentLeaderboard", "StarTournamentLeaderboard/btn x/Btn_X" }, { "MagicMatchEventPopup", "MagicMatchEventPopup/btn x/Btn_X" },
             { "PirateTournEventPopup", "PirateTournEventPopup/btn x/Btn_X" }, { "RoyalTournamentLeaderboard", "RoyalTournamentLeaderboard/btn x/Btn_X" },
+            // The message box (closing the quests with one done and unclaimed asks first), the quests
+            // and the start dialog that the map opens for the next level after the avatar's walk, closed.
+            { "StandardDialog", "StandardDialog/CCBFile/Btn_Ok" }, { "QuestDialog", "QuestDialog/btn_x/Btn_X" }, { "StartLevel", "StartLevel/Btn_X" },
         };
 
         /// <summary>
@@ -196,8 +224,8 @@ namespace Game.Tests
         /// the map (a completed region's button first leads to the next region), then onStart on the start dialog (to pick boosts), Play, and Go on the
         /// challenge dialog; once the board waits for the first move, onPlay (the player's own
         /// moves). Then the level plays itself (the game's autoplay) until an end dialog, whose
-        /// button leads back to the map (through the popups the map shows after the level); the start dialog the map then opens for the next level
-        /// is closed. Returns whether the level was won.
+        /// button leads back to the map (through the popups the map shows after the level, and the
+        /// start dialog it then opens for the next level, closed). Returns whether the level was won.
         /// </summary>
         public bool PlayLevel(Action onStart = null, Action onPlay = null)
         {
@@ -219,19 +247,16 @@ namespace Game.Tests
             bool won = false, ended = false;
             Assert.True(RunUntil(() =>
             {
-                var end = EndButtons.Keys.FirstOrDefault(panel => Find(panel) != null);
-                if (end == null) return ended && OnMap;
-                won |= end == "LevelSuccess";
-                ended |= end == "LevelSuccess" || end == "End_Failed";
-                Press(EndButtons[end]);
-                // Until it goes, or leads to another.
-                RunUntil(() => Find(EndButtons[end]) == null || EndButtons.Keys.Any(open => open != end && Find(open) != null), 10);
-                return false;
+                won |= Find("LevelSuccess") != null;
+                ended |= won || Find("End_Failed") != null;
+                if (!ended && Find("OutOfMovesDialog") != null)
+                {
+                    Press(EndButtons["OutOfMovesDialog"]);
+                    RunUntil(() => Find("OutOfMovesDialog") == null, 10);
+                }
+                return ended;
             }, 300), "The level did not end");
             BackOnMap();
-            Wait(1);
-            if (Find("StartLevel") != null) Press("StartLevel/Btn_X");
-            Assert.True(RunUntil(() => Find("StartLevel") == null && OnMap), "The start dialog did not close");
             return won;
         }
     }
