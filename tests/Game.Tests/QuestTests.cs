@@ -11,7 +11,13 @@ namespace Game.Tests
     [Collection("The game")]
     public class QuestTests
     {
-        private const string Tile = "QuestDialog/scroll_area/Viewport/Content/QuestTile 1";
+        /// <summary>The shown quest tile (its path) whose text is the given one, or else with a claim offered.</summary>
+        private string Tile(string text, bool claimable = false)
+        {
+            var tile = UnityEngine.Object.FindObjectsOfType<QuestTile>().FirstOrDefault(shown => shown.gameObject.activeInHierarchy
+                && (claimable ? shown.descriptionText.text != text && shown.btnClaim.activeInHierarchy : shown.descriptionText.text == text));
+            return tile == null ? null : "QuestDialog/scroll_area/Viewport/Content/" + tile.name;
+        }
         private readonly TheGame game;
 
         public QuestTests(TheGame game)
@@ -19,12 +25,12 @@ namespace Game.Tests
             this.game = game;
         }
 
-        /// <summary>The quest dialog from its map button, its first tile shown.</summary>
+        /// <summary>The quest dialog from its map button, its tiles shown.</summary>
         private void OpenQuests()
         {
             game.BackOnMap();
             game.Press("MapUI/TopRightBlock/TopRightBlock/LayoutComponent/ButtonQuests");
-            Assert.True(game.RunUntil(() => game.Find(Tile + "/CCLabelBMFontv2") != null), "No quest is shown");
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<QuestTile>().Any(tile => tile.gameObject.activeInHierarchy)), "No quest is shown");
             // The dialog takes taps once its tiles' intro (a done quest's, its successor's) is over.
             Assert.True(game.RunUntil(() => game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The quest dialog stays busy");
         }
@@ -49,14 +55,15 @@ namespace Game.Tests
             int level = ApiManager.Instance.CurrentLevel;
             OpenQuests();
             // The chain started as the map first showed: a quest of a level passed since waits for its claim.
-            while (game.Text(Tile + "/CCLabelBMFontv2") != "Pass level " + level)
+            string quest = "Pass level " + level, done;
+            while ((done = Tile(quest, true)) != null)
             {
-                game.Press(Tile + "/btn_claim/Btn_Quests_Claim(Clone)");
+                game.Press(done + "/btn_claim/Btn_Quests_Claim(Clone)");
                 CloseQuests();
                 OpenQuests();
             }
-            Assert.Equal("Pass level " + level, game.Text(Tile + "/CCLabelBMFontv2"));
-            Assert.Equal("x5", game.Text(Tile + "/CCLabelBMFontv2_1"));
+            Assert.NotNull(Tile(quest));
+            Assert.Equal("x5", game.Text(Tile(quest) + "/CCLabelBMFontv2_1"));
             Assert.Equal(Quest.State.IN_PROGRESS, QM.Instance.GetActiveQuests().First().GetState());
             CloseQuests();
 
@@ -65,9 +72,9 @@ namespace Game.Tests
             {
             }
             OpenQuests();
-            Assert.Equal("Pass level " + level, game.Text(Tile + "/CCLabelBMFontv2"));
+            Assert.NotNull(Tile(quest));
             int gold = ApiManager.Instance.CurrencyBalance;
-            game.Press(Tile + "/btn_claim/Btn_Quests_Claim(Clone)");
+            game.Press(Tile(quest) + "/btn_claim/Btn_Quests_Claim(Clone)");
             Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 5), "The reward was not paid");
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<QuestTile>().Select(tile => tile.descriptionText.text).SequenceEqual(new[] { "Pass level " + (level + 1) })), "The next quest does not follow");
             Assert.Equal(new[] { level + 1 }, QM.Instance.GetActiveQuests().Where(quest => quest.type == QuestType.PassMaxLevel).Select(quest => quest.specialData));
