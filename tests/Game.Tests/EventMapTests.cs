@@ -108,6 +108,40 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The Skinnable Cloudy Climb (unlocked at level 3), the climb the main map leads to: its
+        /// button opens its announcement, whose Let's Go enters the event's map; its first level,
+        /// won, moves the climb on, and the map shows it (level 1 completed, level 2 unlocked)
+        /// and starts the next level; back on the map from the event's top bar.
+        /// </summary>
+        [Fact]
+        public void AWonCloudyClimbLevelMovesTheClimbOnOnItsMap()
+        {
+            while (ApiManager.Instance.CurrentLevel < 3) game.PlayLevel();
+            game.BackOnMap();
+            var scc = LimitedTimeEventAssistant.Instance.GetEvent(8203);
+            Assert.Equal(1, ApiManager.Instance.GetLTLECurrentLevel(8203));
+
+            Tap("EventButtons/Btn_SkinableCloudyClimb-SCC");
+            Tap("Gingerbread_Announcement(Clone)/PopupContents/BGGreen/BgRed/btn_Play On/Btn_CB_PlayOn");
+            // A lost level leads back to the event's map, the climb from its start: the player tries again.
+            do
+            {
+                Assert.True(game.RunUntil(() => game.CurrentState is SCCMapState && !GameFlowAssistant.main.TransitionInProgress), "Not on the event's map");
+                Tap("NodeIcon1/GingerbreadNode(Clone)");
+            }
+            while (!Play());
+            Assert.True(game.RunUntil(() => game.CurrentState is SCCMapState && !GameFlowAssistant.main.TransitionInProgress), "Not back on the event's map");
+            Assert.Equal(2, ApiManager.Instance.GetLTLECurrentLevel(8203));
+            Assert.True(game.RunUntil(() => game.Find("StartLevel") != null), "The next level was not started");
+            Assert.True(game.Find("NodeIcon1/GingerbreadNode(Clone)").GetComponent<Animator>().GetBool("LevelCompleted"));
+            Assert.True(game.Find("NodeIcon2/GingerbreadNode(Clone)").GetComponent<Animator>().GetBool("LevelUnlocked"));
+
+            Tap("StartLevel/Btn_X");
+            Tap("GingerbreadopUI(Clone)/BackButton");
+            game.BackOnMap();
+        }
+
+        /// <summary>
         /// Plays the level whose start dialog is shown as TheGame.PlayLevel does (Play, Go, then
         /// the game's autoplay), taking the end dialogs' buttons; returns whether it was won.
         /// </summary>
