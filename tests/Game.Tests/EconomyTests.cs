@@ -181,8 +181,8 @@ namespace Game.Tests
         /// stays for sale. Back on the map, at its surfacing point (the avatar's, as the map shows),
         /// the map shows the config's sale (features.persistent_sales, its skin served as
         /// data/sales/sale_1_skin, once per player); the player takes its offer, which is answered
-        /// unpaid too, and closes the sale; the sale stays on the map as its docked button, which
-        /// opens it again.
+        /// unpaid too, as is one the store pays whose receipt cannot be verified, and closes the
+        /// sale; the sale stays on the map as its docked button, which opens it again.
         /// </summary>
         [Fact]
         public void AGoldPackFromTheShopAndASaleOnTheMapAreAnsweredUnpaid()
@@ -211,6 +211,12 @@ namespace Game.Tests
                 gold = ApiManager.Instance.CurrencyBalance;
                 Tap("Product1/BtnBuy");
                 Unpaid();
+                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
+                // Paid by the store, its receipt cannot be verified (the stand-in has no store key).
+                StoreStandIn.Pay = true;
+                Tap("Product1/BtnBuy");
+                Unpaid();
+                Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
                 Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
                 Shown("SkinnableSaleDialog");
                 Tap("SkinnableSaleDialog/TitleArea/Btn_X");

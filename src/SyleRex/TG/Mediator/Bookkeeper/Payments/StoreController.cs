@@ -107,7 +107,7 @@ namespace SyleRex.TG.Mediator.Bookkeeper.Payments
 
             // This local function is the success callback passed above. Analytics is sent before
             // onSuccess, so the event goes out even if onSuccess throws, and onSuccess only runs
-            // for a purchase that verifies.
+            // for a purchase that verifies; one that does not fails with its reason.
             void GetFakePayment(PurchaseEventArgs args)
             {
                 var paymentVerificationResult = paymentsValidator.VerifyPurchase(args, package.Package.Id.Id, package.Package.AnchorCost);
@@ -116,6 +116,7 @@ namespace SyleRex.TG.Mediator.Bookkeeper.Payments
                     SubmitPurchaseAnalyticsEvent(paymentVerificationResult.Payment, package, analyticsData);
                     onSuccess?.Invoke(args, paymentVerificationResult.Payment);
                 }
+                else onFail?.Invoke(paymentVerificationResult.Exception);
             }
         }
 
