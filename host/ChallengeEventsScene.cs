@@ -15,7 +15,7 @@ namespace Host
     /// Bracelet, Level Up Challenge, Sunshine Streak): their general event data (the region
     /// node icon), a node of their own in each region, their buttons in the map's shared
     /// EventButtons, and their dialogs (the streak popup, the Level Up Challenge's dialog and
-    /// chest preview, the Charm Bracelet's dialog, the Star Challenge's dialog) with what their
+    /// chest preview, the Charm Bracelet's dialog and level-end toast, the Star Challenge's dialog) with what their
     /// code reads (art is a blank placeholder).
     /// </summary>
     internal static class ChallengeEventsScene
@@ -27,6 +27,7 @@ namespace Host
         };
 
         static GameObject charmCount;
+        static CharmBraceletLevelEndTask charmsLevelEnd;
 
         static readonly AssetByGuidBundleReference nodeIcon = new AssetByGuidBundleReference { AssetBundleName = "challenge_event_node", AssetName = "ChallengeEventNode", AssetType = typeof(GameObject) };
 
@@ -113,6 +114,24 @@ namespace Host
                 slot.icon = QuestScene.Icon(slot.target);
                 slot.prefab = Publish(Blank<Animator>(slot.target));
             }
+
+            // The level-end task of the charms a won level brought, with its toast over the
+            // canvas (their count, the bracelet's progress): it fills at its clip's start and
+            // goes at its end.
+            var toast = Blank<CharmBraceletToast>("CharmBraceletToast");
+            toast.gameObject.AddComponent<RectTransform>();
+            toast.icon = Path<Image>(toast, "Icon");
+            toast.progressBar = Path<Slider>(toast, "ProgressBar");
+            toast.label = Path<TMPro.TextMeshProUGUI>(toast, "Label");
+            toast.calloutNumber = Path<TMPro.TextMeshProUGUI>(toast, "CalloutNumber");
+            toast.gameObject.AddComponent<ChipAnimationEvent>();
+            var toastClip = new AnimationClip { name = "CharmBraceletToast", length = 2f };
+            toastClip.AddEvent(new AnimationEvent { functionName = nameof(CharmBraceletToast.StartAnimating), time = 0.1f });
+            toastClip.AddEvent(new AnimationEvent { functionName = "DestroySelf", time = 1.9f });
+            toast.gameObject.AddComponent<Animation>().clip = toastClip;
+            Bundle("charm_bracelet_toast", "assets/events/CharmBraceletToast.prefab", Publish(toast));
+            charmsLevelEnd = ScriptableObject.CreateInstance<CharmBraceletLevelEndTask>();
+            charmsLevelEnd.CharmBraceletToastReference = new AssetByGuidBundleReference { AssetBundleName = "charm_bracelet_toast", AssetName = "CharmBraceletToast", AssetType = typeof(GameObject) };
         }
 
         /// <summary>
@@ -194,7 +213,7 @@ namespace Host
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Path<FrameGatedButton>(panel, path).onClick, button.CloseDialog);
         }
 
-        /// <summary>The objects in the Game scene: the events' general data, the charm count's pool and the dialogs over the map.</summary>
+        /// <summary>The objects in the Game scene: the events' general data, the charm count's pool, the field's level-end task and the dialogs over the map.</summary>
         static void Create()
         {
             var assistant = Object.FindObjectOfType<LimitedTimeEventAssistant>();
@@ -207,6 +226,7 @@ namespace Host
             var pool = new GameObject("MatchCountCharmBraceletAnim").AddComponent<ObjectPool>();
             pool.prefab = charmCount;
             pool.transform.SetParent(Object.FindObjectOfType<ObjectPoolManager>().transform, false);
+            Object.FindObjectOfType<FieldAssistant>().LevelEndDialogTasks.Add(charmsLevelEnd);
             var ui = Object.FindObjectOfType<UIAssistant>();
             foreach (var (name, panel) in new[] { ("StreakEventPopup", "StreakUI"), ("StarChallengeDialog", "StarChallengeDialog"), ("LevelUpChallengeDialog", "LevelUpChallengeDialog"),
                 ("LevelUpChallengeRewardPreview", "LevelUpChallengeRewardPreview"), ("CharmBraceletDialog", "CharmBraceletDialog") })

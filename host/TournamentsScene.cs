@@ -16,7 +16,8 @@ namespace Host
     /// and the Royal Tournament: the events' general data (their icon on a region's node, one
     /// node each in the regions), the leagues' assistant with the served leagues bundle, the
     /// badger assistant with the Badge Collection tournament's served bundle, the map's event
-    /// buttons, the leaderboard popups and announcements, the Royal Tournament's state with its
+    /// buttons, the leaderboard popups and announcements, the field's level-end tasks with their
+    /// toasts, the Royal Tournament's state with its
     /// transitions, its region, stage button and level dialogs (art is a blank placeholder).
     /// </summary>
     internal static class TournamentsScene
@@ -32,6 +33,8 @@ namespace Host
         /// <summary>The announcements the popups show instead of the leaderboard before the player is enrolled.</summary>
         static readonly string[] announcements = { StarTournamentEventPopup.NOT_ENROLLED_LITERAL, MagicMatchTournamentEventPopup.NOT_ENROLLED_LITERAL, "PirateTournAnnouncement" };
         static RoyalTournamentState royalTournament;
+        static MagicMatchLevelEndTask magicMatchLevelEnd;
+        static BadgeCollectionLevelEndTask badgesLevelEnd;
         static LoadingScreenTransitionFromMainMapToRoyalTournament toRoyalTournament;
 
         /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
@@ -102,6 +105,18 @@ namespace Host
                 Button(announcement, "btn x/Btn_X", announcement.Close);
             }
             EventButtons();
+
+            // The level-end tasks of the points a level brought (Magic Match's, Badge
+            // Collection's), each with its toast over the canvas: it counts at its clip's start,
+            // and goes at its end (the Badge Collection's, once counted).
+            var magicMatch = Toast<MagicMatchLevelEndToast>("MagicMatchLevelEndToast", nameof(MagicMatchLevelEndToast.StartAnimating), "DestroySelf");
+            magicMatch.label = Path<TextMeshProUGUI>(magicMatch, "Label");
+            magicMatchLevelEnd = ScriptableObject.CreateInstance<MagicMatchLevelEndTask>();
+            magicMatchLevelEnd.MagicMatchToastReference = Toast(magicMatch);
+            var badges = Toast<BadgeCollectionLevelEndToast>("BadgeCollectionLevelEndToast", nameof(BadgeCollectionLevelEndToast.StartToastSound), nameof(BadgeCollectionLevelEndToast.StartAnimating));
+            badges.label = Path<TextMeshProUGUI>(badges, "Label");
+            badgesLevelEnd = ScriptableObject.CreateInstance<BadgeCollectionLevelEndTask>();
+            badgesLevelEnd.BadgeCollectionToastReference = Toast(badges);
 
             // The Royal Tournament's state, entered from the map and from its levels.
             royalTournament = ScriptableObject.CreateInstance<RoyalTournamentState>();
@@ -175,6 +190,27 @@ namespace Host
             Path<FlyingTarget>(banner, "ScrollTarget").FlyingTargetName = "RoyalTournamentFlyingScrollTargetName";
             Fly(crownFly, "RoyalTournamentCrown");
             Fly(scrollFly, "RoyalTournamentScroll");
+        }
+
+        /// <summary>A level-end toast with its clip, whose events (the first at its start, the second at its end) it takes.</summary>
+        static T Toast<T>(string name, string start, string end) where T : Component
+        {
+            var toast = Blank<T>(name);
+            toast.gameObject.AddComponent<RectTransform>();
+            toast.gameObject.AddComponent<ChipAnimationEvent>();
+            var clip = new AnimationClip { name = name, length = 2f };
+            clip.AddEvent(new AnimationEvent { functionName = start, time = 0.1f });
+            clip.AddEvent(new AnimationEvent { functionName = end, time = 1.9f });
+            toast.gameObject.AddComponent<Animation>().clip = clip;
+            return toast;
+        }
+
+        /// <summary>The toast in a bundle of its own.</summary>
+        static AssetByGuidBundleReference Toast(Component toast)
+        {
+            var reference = Ref(toast.name.ToLowerInvariant(), toast.name, typeof(GameObject));
+            Bundle(reference.AssetBundleName, "assets/events/" + toast.name + ".prefab", Publish(toast));
+            return reference;
         }
 
         /// <summary>The regions' prefabs (in the bundles MapScene makes).</summary>
@@ -320,6 +356,7 @@ namespace Host
                 events.AddGeneralEventData(type, data);
             }
             Add<LeaguesAssistant>("LeaguesAssistant");
+            Object.FindObjectOfType<FieldAssistant>().LevelEndDialogTasks.AddRange(new ILevelEndTask[] { magicMatchLevelEnd, badgesLevelEnd });
             var badger = Object.FindObjectOfType<BadgerAssistant>() ?? Add<BadgerAssistant>("BadgerAssistant");
             if (badger.DefaultBadgeCollection == null || !badger.DefaultBadgeCollection.IsValid()) badger.DefaultBadgeCollection = defaultBadges;
 

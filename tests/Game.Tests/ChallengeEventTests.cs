@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using SyleRex.UITestTools;
 using UnityEngine.UI;
@@ -56,6 +57,53 @@ namespace Game.Tests
             var before = Meter();
             while (!game.PlayLevel()) Interact.SetHearts(ApiManager.MaxLives);
             Assert.True(Meter() > before, "The meter did not fill");
+        }
+
+        /// <summary>
+        /// The charms of the bracelet's current charm (a target of the player's first levels,
+        /// which every level holds) that a won level's board brings go to the Charm Bracelet at
+        /// the level's end (the field's level-end task), whose toast counts them: the bracelet's
+        /// dialog, opened from its map button, then counts them too.
+        /// </summary>
+        [Fact]
+        public void AWonLevelsCharmsProgressTheCharmBracelet()
+        {
+            game.BackOnMap();
+            Interact.SetHearts(ApiManager.MaxLives);
+            while (ApiManager.Instance.CurrentLevel < 3) game.PlayLevel();
+            var before = Bracelet();
+            string callout = null;
+            IEnumerator Watch()
+            {
+                while (true)
+                {
+                    callout = UnityEngine.Object.FindObjectOfType<CharmBraceletToast>()?.calloutNumber.text ?? callout;
+                    yield return null;
+                }
+            }
+            var watch = CharmKing.Instance.StartCoroutine(Watch());
+            for (int i = 0; i < 4 && callout == null; i++)
+            {
+                Interact.SetHearts(ApiManager.MaxLives);
+                game.PlayLevel();
+            }
+            CharmKing.Instance.StopCoroutine(watch);
+            Assert.True(callout != null, "No won level's charms were counted");
+            Assert.Equal((before.charm, before.count + int.Parse(callout.TrimStart('+'))), Bracelet());
+        }
+
+        /// <summary>
+        /// The Charm Bracelet's current charm and count, on its dialog opened from its map button
+        /// (once its bar has filled), which is closed.
+        /// </summary>
+        private (string charm, int count) Bracelet()
+        {
+            game.Press("EventButtons/Btn_CharmBracelet");
+            Assert.True(game.RunUntil(() => game.Find("CharmBraceletDialog/Btn_X") != null && UIAssistant.animationCount == 0), "The bracelet's dialog did not show its X");
+            var shown = (game.Find("progressUI/charmIcon").GetComponent<Image>().sprite.name, int.Parse(game.Text("progressUI/counterAmount")));
+            game.Press("CharmBraceletDialog/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("CharmBraceletDialog") == null && game.OnMap), "The dialog did not close");
+            return shown;
         }
 
         /// <summary>The Star Challenge's meter, on its dialog opened from its map button (once the meter has filled), which is closed.</summary>
