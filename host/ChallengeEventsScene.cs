@@ -15,8 +15,8 @@ namespace Host
     /// Bracelet, Level Up Challenge, Sunshine Streak): their general event data (the region
     /// node icon), a node of their own in each region, their buttons in the map's shared
     /// EventButtons, and their dialogs (the streak popup, the Level Up Challenge's dialog and
-    /// chest preview, the Charm Bracelet's dialog and level-end toast, the Star Challenge's dialog) with what their
-    /// code reads (art is a blank placeholder).
+    /// chest preview, the Charm Bracelet's dialog and level-end toast, the Star Challenge's
+    /// dialog) with what their code reads (art is a blank placeholder).
     /// </summary>
     internal static class ChallengeEventsScene
     {

@@ -17,8 +17,8 @@ namespace Host
     /// node each in the regions), the leagues' assistant with the served leagues bundle, the
     /// badger assistant with the Badge Collection tournament's served bundle, the map's event
     /// buttons, the leaderboard popups and announcements, the field's level-end tasks with their
-    /// toasts, the Royal Tournament's state with its
-    /// transitions, its region, stage button and level dialogs (art is a blank placeholder).
+    /// toasts, the Royal Tournament's state with its transitions, its region, stage button and
+    /// level dialogs (art is a blank placeholder).
     /// </summary>
     internal static class TournamentsScene
     {
