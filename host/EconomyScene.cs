@@ -14,7 +14,7 @@ namespace Host
     /// GetGoldDialog, both StoreIAP lists of gold packs), the purchase's progress dialog, the
     /// settings dialog, the map's video offer with its dialogs, the level pass offers at a won
     /// level's end, and the sales with their dialog, skin and map button, docked in the map's
-    /// DockedEventIcons (art is a blank placeholder).
+    /// DockedEventIcons with the buttons of a bought sale's deliveries (art is a blank placeholder).
     /// </summary>
     internal static class EconomyScene
     {
@@ -117,8 +117,11 @@ namespace Host
             UnityEngine.StandIn.Player.RegisterPrefab(skin.gameObject);
             var initializer = ScriptableObject.CreateInstance<GameEventBundleInitializer>();
             initializer.PrefabReference = new AssetByGuidBundleReference { AssetBundleName = "sale_1_skin", AssetName = "SaleSkin", AssetType = typeof(GameObject) };
+            var saleData = ScriptableObject.CreateInstance<SkinnableSaleData>();
+            saleData.DeliveryAssets = new AssetByGuidBundleReference { AssetBundleName = "sale_1_skin", AssetName = "DeliveryData", AssetType = typeof(SkinnableDeliveryData) };
+            initializer.AdditionalDataObject = saleData;
             UnityEngine.StandIn.Player.RegisterAssetBundle("sale_1_skin", System.Text.Encoding.UTF8.GetBytes("sale_1_skin"),
-                new AssetBundle(new System.Collections.Generic.Dictionary<string, UnityEngine.Object> { { "BundleInitializer", initializer }, { "SaleSkin", skin.gameObject } }) { name = "sale_1_skin" });
+                new AssetBundle(new System.Collections.Generic.Dictionary<string, UnityEngine.Object> { { "BundleInitializer", initializer }, { "SaleSkin", skin.gameObject }, { "DeliveryData", Deliveries() } }) { name = "sale_1_skin" });
 
             var button = Blank<SaleMapButton>("SaleMapButton");
             button.gameObject.AddComponent<RectTransform>();
@@ -139,6 +142,44 @@ namespace Host
             Set(saleSurfacingPoint, "ConstantValue", true);
             Set(saleSurfacingPoint, "ValueToBroadcast", "map");
             mainMap.SaleSurfacingPointSignal = saleSurfacingPoint;
+        }
+
+        /// <summary>
+        /// The deliveries of a bought sale's package (its drips), as the sale's bundle holds them:
+        /// the map button each package docks, claimable once a drip is due, else opening the info
+        /// dialog (in the DripInfoDialog container) with the time to the next.
+        /// </summary>
+        static SkinnableDeliveryData Deliveries()
+        {
+            var button = Blank<DeliveryMapButton>("DripMapButton");
+            button.gameObject.AddComponent<RectTransform>();
+            button.ButtonViewsList = new[]
+            {
+                new DeliveryMapButton.ButtonStateToGameObject { state = DeliveryState.Claimable, go = Child<RectTransform>(button, "Claimable").gameObject },
+                new DeliveryMapButton.ButtonStateToGameObject { state = DeliveryState.Claimed, go = Child<RectTransform>(button, "Waiting").gameObject },
+            };
+            button.UIComponents = new ModularUIComponent[] { Timer(button) };
+            UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<FrameGatedButton>().onClick, button.OnButtonClick);
+            RegisterPrefab(button);
+
+            var info = Blank<DeliveryInfoDialog>("DripInfo");
+            info.gameObject.AddComponent<RectTransform>();
+            info.UIComponents = new ModularUIComponent[] { Timer(info) };
+            UnityEventTools.AddPersistentListener(Child<FrameGatedButton>(info, "Btn_X").onClick, info.CloseDialog);
+            RegisterPrefab(info);
+            Panel<UiGenericContainerDialog>(UIAssistantScreens.DripInfoDialog);
+
+            var deliveries = ScriptableObject.CreateInstance<SkinnableDeliveryData>();
+            deliveries.PrefabDripMapButton = button.gameObject;
+            deliveries.PrefabDripInfoDialog = info.gameObject;
+            return deliveries;
+        }
+
+        static DeliveryTimer Timer(Component parent)
+        {
+            var timer = Child<DeliveryTimer>(parent, "Timer");
+            Set(timer, "_timer", Child<TextMeshProUGUI>(timer, "Text"));
+            return timer;
         }
 
         static SharedCore.StringScriptableObjectSignal saleSurfacingPoint;
@@ -264,6 +305,7 @@ namespace Host
             ui.Dialogs.Add(settings);
             ui.Dialogs.Add(MapDialog("AdsUnavailable", "AdsUnavailable"));
             ui.Dialogs.Add(MapDialog(SkinnableSaleAssistant.SkinnableSaleDialogName, "SkinnableSaleDialog"));
+            ui.Dialogs.Add(MapDialog(UIAssistantScreens.DripInfoDialog, UIAssistantScreens.DripInfoDialog));
             ui.Dialogs.Add(MapDialog("RewardedVideoWatchDialog", "RewardedVideo_Watch"));
             // The Shop tab's screen is shown with the bars; the purchase's progress over the shop.
             if (GameObject.Find("/" + MainMenus) == null)

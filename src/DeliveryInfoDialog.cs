@@ -19,7 +19,7 @@ public class DeliveryInfoDialog : SkinnableDialogParams {
     /// call, so a second close does not run it again.
     /// </summary>
     public void CloseDialog() {
-        UIAssistant.Instance.HideDialog(DialogName, false, true);
+        UIAssistant.Instance.HideDialog(UIAssistantScreens.DripInfoDialog, false, true);
         if (null != _onClosed) {
             _onClosed();
             _onClosed = null;

@@ -180,6 +180,7 @@ public partial class SkinnableSaleAssistant : MonoBehaviour
         if (d.Assets.PrefabDripMapButton == null) Debug.LogError($"{TAG_DRIPSALES}Can't load or instantiate buttonPrefab. AssetBundle is not assigned. PackageId: {d.PackageId}");
         var dripMapIcon = new InjectableDripIcon(d, null, d.Assets.PrefabDripMapButton, 2000L, dripChannel);
         SharedCore.Messenger.Broadcast("MessengerEvents.DockedEventIconsAddDockedEventIcon_InjectableIcon_DockedIconsSide", (InjectableIconBase)dripMapIcon, DockedIconsSide.Right);
+        _dripButtons[d.PackageId] = dripMapIcon;
       } else UnityEngine.Debug.LogError($"{TAG_DRIPSALES}Drip has no skindata: {d.PackageId}");
       dripChannel++;
     }

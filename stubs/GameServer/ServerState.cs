@@ -1,4 +1,4 @@
-// Stands in for the game's server: the players, saves, inventories, leaderboards and notifications it keeps, written to a file.
+// Stands in for the game's server: the players, saves, inventories, purchases, deliveries, leaderboards and notifications it keeps, written to a file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,6 +74,30 @@ namespace GameServerStandIn
         public Dictionary<string, ItemBucket> Buckets = new Dictionary<string, ItemBucket>();
         public Dictionary<string, JToken> Traits = new Dictionary<string, JToken>();
         public int AnalyticsEvents;
+        /// <summary>
+        /// The billing transactions taken for a purchase, each once.
+        /// </summary>
+        public List<string> Transactions = new List<string>();
+        /// <summary>
+        /// The units the packages bought deliver, each due at its time until it is collected.
+        /// </summary>
+        public List<DueUnit> Deliveries = new List<DueUnit>();
+    }
+
+    public class DueUnit
+    {
+        public string Package;
+        /// <summary>
+        /// The package's delivery this unit is of; one that does not cumulate keeps only its latest due unit.
+        /// </summary>
+        public int Line;
+        public bool Cumulate;
+        public DateTime When;
+        /// <summary>
+        /// "app:item".
+        /// </summary>
+        public string Item;
+        public int Amount;
     }
 
     public class ItemBucket

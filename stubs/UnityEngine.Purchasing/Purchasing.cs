@@ -1,4 +1,4 @@
-// Stands in for Unity IAP (UnityEngine.Purchasing): a billing stand-in whose only store has no products and takes no payment.
+// Stands in for Unity IAP (UnityEngine.Purchasing): a billing stand-in whose only store has no products and takes no payment unless a test pays.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -293,6 +293,12 @@ namespace UnityEngine.Purchasing.StandIn
         public static readonly List<ProductDescription> Products = new List<ProductDescription>();
         public static bool Pay;
         public static string ReceiptPayload = string.Empty;
+        /// <summary>
+        /// The transactions this store was paid for: transaction id -> the product's store id and
+        /// the time. The receipt validator and the server stand-in check a receipt against it.
+        /// </summary>
+        public static readonly System.Collections.Concurrent.ConcurrentDictionary<string, (string Product, DateTime At)> PaidTransactions =
+            new System.Collections.Concurrent.ConcurrentDictionary<string, (string Product, DateTime At)>();
 
         private IStoreCallback callback;
 
@@ -317,7 +323,9 @@ namespace UnityEngine.Purchasing.StandIn
         {
             if (Pay)
             {
-                callback.OnPurchaseSucceeded(product.storeSpecificId, ReceiptPayload, Guid.NewGuid().ToString("N"));
+                var transaction = Guid.NewGuid().ToString("N");
+                PaidTransactions[transaction] = (product.storeSpecificId, DateTime.UtcNow);
+                callback.OnPurchaseSucceeded(product.storeSpecificId, ReceiptPayload, transaction);
             }
             else
             {

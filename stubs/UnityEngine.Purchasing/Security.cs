@@ -1,4 +1,4 @@
-// Stands in for Unity IAP's receipt validation (UnityEngine.Purchasing.Security): no signing keys here, so no receipt validates.
+// Stands in for Unity IAP's receipt validation (UnityEngine.Purchasing.Security): no signing keys here; a receipt validates when the billing stand-in was paid for it.
 using System;
 
 namespace UnityEngine.Purchasing.Security
@@ -53,12 +53,30 @@ namespace UnityEngine.Purchasing.Security
 
     public class CrossPlatformValidator
     {
-        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { }
+        private readonly string appBundleId;
 
-        /// <summary>The stand-in holds no store key or certificate to check a signature with, so every receipt is refused.</summary>
+        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId)
+        {
+            this.appBundleId = appBundleId;
+        }
+
+        /// <summary>
+        /// The stand-in holds no store key or certificate: a receipt is valid when the billing
+        /// stand-in was paid for its transaction (StoreStandIn.PaidTransactions); any other is refused.
+        /// </summary>
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)
         {
-            throw new IAPSecurityException("The receipt's signature cannot be checked: no store key or certificate.");
+            var receipt = Newtonsoft.Json.Linq.JObject.Parse(unityIAPReceipt);
+            var transaction = (string)receipt["TransactionID"];
+            if (transaction == null || !StandIn.StoreStandIn.PaidTransactions.TryGetValue(transaction, out var paid))
+            {
+                throw new IAPSecurityException("The store was not paid for this receipt.");
+            }
+            if ((string)receipt["Store"] == AppleAppStore.Name)
+            {
+                return new IPurchaseReceipt[] { new AppleInAppPurchaseReceipt { productID = paid.Product, transactionID = transaction, originalTransactionIdentifier = transaction, purchaseDate = paid.At, originalPurchaseDate = paid.At, quantity = 1 } };
+            }
+            return new IPurchaseReceipt[] { new GooglePlayReceipt { productID = paid.Product, transactionID = transaction, purchaseToken = transaction, packageName = appBundleId, purchaseDate = paid.At, purchaseState = GooglePurchaseState.Purchased } };
         }
     }
 }

@@ -20,6 +20,8 @@ namespace Game.Tests
         private const string Lives = "TopBarContainer/LivesCounter/IconLife/LivesAmountLabel";
         private const string LivesTimer = "TopBarContainer/LivesCounter/LivesCounterLabel";
         private const string Gold = "TopBarContainer/GoldCounter/GoldCounterLabel";
+        /// <summary>The bookkeeper's gold item ("app:item"), which the server's packages give.</summary>
+        private const string GoldItem = "b6805f06-c049-4475-88b8-100b580b3ba4:99f5061e-5bd8-6d30-2efa-ff1ff7de22cb";
 
         private readonly TheGame game;
 
@@ -181,11 +183,11 @@ namespace Game.Tests
         /// stays for sale. Back on the map, at its surfacing point (the avatar's, as the map shows),
         /// the map shows the config's sale (features.persistent_sales, its skin served as
         /// data/sales/sale_1_skin, once per player); the player takes its offer, which is answered
-        /// unpaid too, as is one the store pays whose receipt cannot be verified, and closes the
-        /// sale; the sale stays on the map as its docked button, which opens it again.
+        /// unpaid too, and closes the sale; the sale stays on the map as its docked button, which
+        /// opens it again. There the store is paid: the pack's gold and its deliveries.
         /// </summary>
         [Fact]
-        public void AGoldPackFromTheShopAndASaleOnTheMapAreAnsweredUnpaid()
+        public void AGoldPackFromTheShopIsAnsweredUnpaidAndASalePaidByTheStoreDeliversItsGold()
         {
             StoreProducts();
             try
@@ -212,12 +214,6 @@ namespace Game.Tests
                 Tap("Product1/BtnBuy");
                 Unpaid();
                 Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
-                // Paid by the store, its receipt cannot be verified (the stand-in has no store key).
-                StoreStandIn.Pay = true;
-                Tap("Product1/BtnBuy");
-                Unpaid();
-                Assert.False(BerryStoreAssistant.main.InPurchaseFlow);
-                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
                 Shown("SkinnableSaleDialog");
                 Tap("SkinnableSaleDialog/TitleArea/Btn_X");
                 game.BackOnMap();
@@ -225,9 +221,24 @@ namespace Game.Tests
 
                 Tap("DockedEventIcons/IconsRight/SaleMapButton(Clone)");
                 Shown("SkinnableSaleDialog/Layout/SaleSkin(Clone)/Product1/BtnBuy");
-                Tap("SkinnableSaleDialog/TitleArea/Btn_X");
-                game.BackOnMap();
+
+                // Paid by the store (the test's own call to the billing stand-in): the server takes
+                // the receipt and grants the pack, whose package delivers 100 gold a day; the first
+                // delivery, due at once, docks its button on the map and is collected on the server.
+                var held = game.Server.Held(GoldItem);
+                StoreStandIn.Pay = true;
+                Tap("Product1/BtnBuy");
+                Shown("StandardDialog");
+                Assert.Equal("The purchase went through.", game.Text("StandardDialog/CCLabelBMFontv2"));
+                Tap("StandardDialog/CCBFile/Btn_Ok");
+                Assert.Equal(gold + 800, ApiManager.Instance.CurrencyBalance);
+                Assert.True(game.RunUntil(() => game.Server.Held(GoldItem) == held + 800), "The server did not grant the pack");
                 Assert.Null(game.Find("SkinnableSaleDialog"));
+                Tap("DockedEventIcons/IconsRight/DripMapButton(Clone)");
+                Shown("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
+                Assert.True(game.RunUntil(() => game.Server.Held(GoldItem) == held + 900), "The delivery was not collected");
+                Tap("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
+                game.BackOnMap();
             }
             finally
             {
