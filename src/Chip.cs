@@ -386,7 +386,9 @@ public class Chip : MonoBehaviour
         var cc = collectableChip;
         if (cc && !cc.isGooEffected && !cc.isJarAffected && !cc.isIndirectType)
         {
-            SessionAssistant.main.IncrementCollectionCount(cc.type, cc.GetCollectionValue());
+            // The bracelet's charm counts at least 1 a piece, target of the level or not (as
+            // Game3Utility.CalculateCollectionCountOfCharmBraceletForDisplay shows it).
+            SessionAssistant.main.IncrementCollectionCount(cc.type, cc.type == SessionAssistant.CurrentBraceletCharmType ? Mathf.Max(cc.GetCollectionValue(), 1) : cc.GetCollectionValue());
         }
     }
 

@@ -61,9 +61,10 @@ namespace Game.Tests
 
         /// <summary>
         /// The charms of the bracelet's current charm (a target of the player's first levels,
-        /// which every level holds) that a won level's board brings go to the Charm Bracelet at
-        /// the level's end (the field's level-end task), whose toast counts them: the bracelet's
-        /// dialog, opened from its map button, then counts them too.
+        /// which every level holds) that a won level's board brings (the player first matches
+        /// them, since the game's autoplay goes for the level's own targets) go to the Charm
+        /// Bracelet at the level's end (the field's level-end task), whose toast counts them: the
+        /// bracelet's dialog, opened from its map button, then counts them too.
         /// </summary>
         [Fact]
         public void AWonLevelsCharmsProgressTheCharmBracelet()
@@ -85,11 +86,34 @@ namespace Game.Tests
             for (int i = 0; i < 4 && callout == null; i++)
             {
                 Interact.SetHearts(ApiManager.MaxLives);
-                game.PlayLevel();
+                game.PlayLevel(onPlay: MatchTheCharm);
             }
             CharmKing.Instance.StopCoroutine(watch);
             Assert.True(callout != null, "No won level's charms were counted");
             Assert.Equal((before.charm, before.count + int.Parse(callout.TrimStart('+'))), Bracelet());
+        }
+
+        /// <summary>
+        /// The player's own swipes: one that matches the bracelet's charm where the board has one
+        /// (else any), until a charm is counted.
+        /// </summary>
+        private void MatchTheCharm()
+        {
+            for (int i = 0; i < 5 && SessionAssistant.TemporaryCharmCollectionCount == 0; i++)
+            {
+                var moves = SessionAssistant.main.FindMoves();
+                var move = moves.FirstOrDefault(m => m.solution.id == (int)SessionAssistant.CurrentBraceletCharmType) ?? moves.First();
+                var direction = move.to.x > move.from.x ? Interact.SwipeCellClass.SwipeDirection.Right : move.to.x < move.from.x ? Interact.SwipeCellClass.SwipeDirection.Left
+                    : move.to.y > move.from.y ? Interact.SwipeCellClass.SwipeDirection.Top : Interact.SwipeCellClass.SwipeDirection.Down;
+                bool swiped = false;
+                IEnumerator Swipe()
+                {
+                    yield return Interact.SwipeCell(move.from.x + 1, move.from.y + 1, direction);
+                    swiped = true;
+                }
+                CharmKing.Instance.StartCoroutine(Swipe());
+                Assert.True(game.RunUntil(() => swiped && SessionAssistant.main.IsWaitingForMove), "The board did not settle");
+            }
         }
 
         /// <summary>
