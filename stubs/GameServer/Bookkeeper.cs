@@ -208,12 +208,9 @@ namespace GameServerStandIn
 
             public override PaymentService.OutValidate Validate(Caller ctx, Payment payment)
             {
-                if (Paid(ctx, payment) != null)
-                {
-                    return new PaymentService.OutValidate.PaymentValidationResult(new PaymentValidationResult.PaymentValid(new PaymentValid(StoreOf(payment), payment.Id)));
-                }
                 gameServer.Log("GameServer: payment " + payment.Id?.Id + " is not paid");
-                return new PaymentService.OutValidate.PaymentValidationResult(new PaymentValidationResult.PaymentInvalid(new PaymentInvalid("not paid", StoreOf(payment), payment.Id)));
+                var store = payment is ApplePayment ? Store.AppStore : payment is AmazonPayment ? Store.AmazonMarketplace : Store.GooglePlay;
+                return new PaymentService.OutValidate.PaymentValidationResult(new PaymentValidationResult.PaymentInvalid(new PaymentInvalid("not paid", store, payment.Id)));
             }
 
             /// <summary>

@@ -103,12 +103,10 @@ namespace Game.Tests
             {
                 var moves = SessionAssistant.main.FindMoves();
                 var move = moves.FirstOrDefault(m => m.solution.id == (int)SessionAssistant.CurrentBraceletCharmType) ?? moves.First();
-                var direction = move.to.x > move.from.x ? Interact.SwipeCellClass.SwipeDirection.Right : move.to.x < move.from.x ? Interact.SwipeCellClass.SwipeDirection.Left
-                    : move.to.y > move.from.y ? Interact.SwipeCellClass.SwipeDirection.Top : Interact.SwipeCellClass.SwipeDirection.Down;
                 bool swiped = false;
                 IEnumerator Swipe()
                 {
-                    yield return Interact.SwipeCell(move.from.x + 1, move.from.y + 1, direction);
+                    yield return Interact.SwipeCell(move.from.x + 1, move.from.y + 1, PlayTests.Direction(move));
                     swiped = true;
                 }
                 CharmKing.Instance.StartCoroutine(Swipe());

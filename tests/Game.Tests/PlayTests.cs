@@ -133,7 +133,7 @@ namespace Game.Tests
             return false;
         }
 
-        private static Interact.SwipeCellClass.SwipeDirection Direction(Move move) =>
+        internal static Interact.SwipeCellClass.SwipeDirection Direction(Move move) =>
             move.to.x > move.from.x ? Interact.SwipeCellClass.SwipeDirection.Right : move.to.x < move.from.x ? Interact.SwipeCellClass.SwipeDirection.Left
             : move.to.y > move.from.y ? Interact.SwipeCellClass.SwipeDirection.Top : Interact.SwipeCellClass.SwipeDirection.Down;
 
