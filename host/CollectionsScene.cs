@@ -10,7 +10,8 @@ namespace Host
 {
     /// <summary>
     /// What the "Game" scene holds for the Collections tab: its screen (the styles' wardrobe with
-    /// its shelves, and the level-up block), the style's info popup that buys it, the question
+    /// its shelves, and the level-up block), the style's info popup that buys it, the map's popup
+    /// of a style for sale from the player's level, the question
     /// asked on leaving while an upgrade waits, the level-up screen with its cards and its state,
     /// and the bundles of their prefabs (art is a blank placeholder). The tab's button and
     /// CollectionScreenState are the bar's.
@@ -125,6 +126,15 @@ namespace Host
             var close = Button(info, "btn_x/Btn_X");
             UnityEditor.Events.UnityEventTools.AddStringPersistentListener(close.onClick, close.gameObject.AddComponent<DialogButton>().CloseDialog, "StyleInfoPopup");
 
+            // A style for sale from the player's level, shown on the map: its icon and texts, Go
+            // (to the Collections tab) and X.
+            var newStyle = Panel<NewStyleAvailablePopup>("NewStyleAvailablePopup");
+            Set(newStyle, "_styleIcon", Path<Image>(newStyle, "Icon"));
+            Set(newStyle, "_styleTitleLabel", Path<TMPro.TextMeshProUGUI>(newStyle, "Title"));
+            Set(newStyle, "_styleDescriptionLabel", Path<TMPro.TextMeshProUGUI>(newStyle, "Description"));
+            Button(newStyle, "BtnGo", newStyle.OnButtonClick_Go);
+            Button(newStyle, "btn_x/Btn_X", newStyle.OnButtonClick_X);
+
             // The question a tab's button asks on the way out while an upgrade waits: level up, or leave.
             var sure = Panel<CollectionsAreYouSure>("CollectionsAreYouSure");
             sure.IsTakeUserToLevelUpState = true;
@@ -188,6 +198,7 @@ namespace Host
             ui.Dialogs.Add(new Dialog { Name = LevelUpScreenState.DialogName, Panels = { LevelUpScreenState.DialogName }, UIRootTag = MainMenus, IgnorePanels = bars.ToList() });
             // The popup shows over the screen it is opened from.
             ui.Dialogs.Add(new Dialog { Name = "StyleInfoPopup", Panels = { "StyleInfoPopup" }, IgnorePanels = bars.Append("CollectionsScreen").ToList() });
+            ui.Dialogs.Add(new Dialog { Name = "NewStyleAvailablePopup", Panels = { "NewStyleAvailablePopup" }, IgnorePanels = bars.Append("MapUI").ToList() });
             ui.Dialogs.Add(new Dialog { Name = "CollectionsAreYouSure", Panels = { "CollectionsAreYouSure" }, IgnorePanels = bars.Concat(new[] { "CollectionsScreen", LevelUpScreenState.DialogName }).ToList() });
 
             Set(Object.FindObjectOfType<LevelUpManager>(), "_rewardUpgrades", upgradeData);

@@ -135,6 +135,8 @@ namespace Host
                 chest.title = Path<TMPro.TextMeshProUGUI>(chest, "Title");
                 var button = chest.gameObject.AddComponent<FrameGatedButton>();
                 if (slot == "freeChest") UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, shop.OnClaimFreeChest);
+                // A chest to buy previews its rewards.
+                else UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, chest.ShowRewardPreview);
                 Set(shop, slot, chest);
             }
             var close = Path<FrameGatedButton>(shop, "btn_x/Btn_X");

@@ -7,8 +7,9 @@ namespace Host
     /// <summary>
     /// What the "Game" scene holds for the map: the region manager with the references the scene
     /// hands it, the map's config, its dialogs and bars, and the bundles they load: region 1
-    /// baked into the build (baked_core), the region's banner and level button, the MapUI panel
-    /// with the map's world (Map, its level dots and the avatar) (art is a blank placeholder).
+    /// baked into the build (baked_core), the region's banner (a tap lists the regions) and level
+    /// button, the MapUI panel with the map's world (Map, its level dots and the avatar) (art is a
+    /// blank placeholder).
     /// </summary>
     internal static class MapScene
     {
@@ -48,9 +49,10 @@ namespace Host
             // Region 1, baked; region 2 in its own bundle, which the server serves (the file
             // data/levels/region_2/region2_bundle names it) and the game downloads when the
             // player gets there.
-            Bundle("baked_core", "assets/regions/region1_data.asset", Region(1));
+            // Each with the region's thumbnail (blank), which the regions' list shows.
+            Bundle("baked_core", new System.Collections.Generic.Dictionary<string, Object> { { "assets/regions/region1_data.asset", Region(1) }, { "assets/regions/region1_thumbnail.jpg.bytes", new TextAsset(new byte[0]) } });
             UnityEngine.StandIn.Player.RegisterAssetBundle("region2_bundle", System.Text.Encoding.UTF8.GetBytes("region2_bundle"),
-                new AssetBundle(new System.Collections.Generic.Dictionary<string, Object> { { "assets/regions/region2_data.asset", Region(2) } }) { name = "region2_bundle" });
+                new AssetBundle(new System.Collections.Generic.Dictionary<string, Object> { { "assets/regions/region2_data.asset", Region(2) }, { "assets/regions/region2_thumbnail.jpg.bytes", new TextAsset(new byte[0]) } }) { name = "region2_bundle" });
 
             // The region's banner and level button, and the MapUI panel they are spawned in.
             var banner = Blank<RegionTopBanner>("RegionTopBanner");
@@ -59,6 +61,9 @@ namespace Host
             banner._progressScrollBar = Child<AnimatedProgressBar>(banner, "Progress");
             Set(banner._progressScrollBar, "_scrollbar", banner._progressScrollBar.gameObject.AddComponent<UnityEngine.UI.Scrollbar>());
             Set(banner, "_animation", banner.gameObject.AddComponent<Animation>());
+            // A tap on the banner opens the list of the regions.
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(banner.gameObject.AddComponent<FrameGatedButton>().onClick, banner.OnBannerClicked);
+            RegionList();
             Bundle(regionUI.AssetBundleName, "assets/ui/map/RegionTopBanner.prefab", Publish(banner));
 
             var button = Blank<RegionLevelButtonUI>("RegionLevelButton");
@@ -142,6 +147,40 @@ namespace Host
         }
 
         static FlowSignalComponent avatarSurfacingPoint;
+
+        /// <summary>
+        /// The regions' list that the banner opens (Resources/LazyLoadUI): its scroll of region
+        /// rows (a row: the region's name, its levels, its number, its icon and a view for each
+        /// state) and X.
+        /// </summary>
+        static void RegionList()
+        {
+            var panel = GameStart.Prefab<RegionListDialogUI>("LazyLoadUI/RegionListDialogLazyPrefab", false);
+            panel.gameObject.AddComponent<RectTransform>();
+            var view = Child<RectTransform>(panel, "Scroll");
+            view.gameObject.SetActive(false);
+            var scroll = view.gameObject.AddComponent<RegionListInfiniteScroll>();
+            scroll.viewport = Child<RectTransform>(scroll, "Viewport");
+            scroll.viewport.sizeDelta = new Vector2(600f, 1000f);
+            scroll.content = Child<RectTransform>(scroll.viewport, "Content");
+            scroll.content.gameObject.AddComponent<UnityEngine.UI.VerticalLayoutGroup>();
+            var row = Blank<RegionListItemGeneral>("RegionListItem");
+            var height = row.GetComponent<UnityEngine.UI.LayoutElement>();
+            height.preferredHeight = 200f;
+            Set(row, "_layoutElement", height);
+            row.gameObject.AddComponent<JpegBytesGenericLoader>();
+            row.RegionIcons = new[] { Child<UnityEngine.UI.Image>(row, "Icon") };
+            Set(row, "_regionNames", new TMPro.TMP_Text[] { Child<TMPro.TextMeshProUGUI>(row, "Name") });
+            Set(row, "_regionLevelsRanges", new TMPro.TMP_Text[] { Child<TMPro.TextMeshProUGUI>(row, "Range") });
+            Set(row, "_regionNumbers", new TMPro.TMP_Text[] { Child<TMPro.TextMeshProUGUI>(row, "Number") });
+            row.Views = System.Enum.GetValues(typeof(RegionState)).Cast<RegionState>()
+                .Select(state => new RegionListItemGeneral.RegionViewStateToGameObject { State = state, View = Child<RectTransform>(row, state.ToString()).gameObject }).ToList();
+            Set(scroll, "template", Publish(row).GetComponent<RegionListItemGeneral>());
+            Set(panel, "leaderboardInfiniteScroll", scroll);
+            view.gameObject.SetActive(true);
+            var close = Child<DialogButton>(Child<RectTransform>(panel, "btn x"), "Btn_X");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(close.GetComponent<FrameGatedButton>().onClick, close.CloseDialog);
+        }
 
         /// <summary>
         /// A region of the map's world: its level buttons (Buttons/1, ...) in a row, the path
@@ -243,6 +282,7 @@ namespace Host
             // its two bars are shown together: none of them hides the others.
             var ui = Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "MapUI", Panels = { "MapUI" }, BundledAssetReference = mapUI, LoadingType = UIAssistant.LoadingType.MANUAL_ASSETBUNDLE });
+            ui.Dialogs.Add(new Dialog { Name = "RegionListDialog", Panels = { "RegionListDialog" }, IgnorePanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" } });
             var map = new[] { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" };
             foreach (var dialog in ui.Dialogs.Where(dialog => map.Contains(dialog.Name)))
             {

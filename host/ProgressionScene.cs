@@ -8,9 +8,9 @@ namespace Host
 {
     /// <summary>
     /// What the "Game" scene holds for rewards and progression: the reward assistant with the
-    /// dialogs it shows (the reward screen, the darkener, the chests), the styles assistant with
-    /// its styles metadata bundle, the emotes, the level-up manager and the navigation targets
-    /// (art is a blank placeholder).
+    /// dialogs it shows (the reward screen, the darkener, the chests, a reward's preview), the
+    /// styles assistant with its styles metadata bundle, the emotes, the level-up manager and the
+    /// navigation targets (art is a blank placeholder).
     /// </summary>
     internal static class ProgressionScene
     {
@@ -38,6 +38,16 @@ namespace Host
             reward.IconPrefab = Publish(item).GetComponent<GenericRewardItem>();
             Button(reward, "PopupContents/OnLetsGoButton/BtnOnLetsGoButton", reward.OnLetsGoButtonClick);
             Panel<DarkenerUI>(DarkenerUI.DialogName);
+            // The preview of a reward to come (a chest's, a challenge's): its title, its gold and
+            // its other rewards' count, and X.
+            var preview = Panel<GenericRewardPreviewDialog>(UIAssistantScreens.GenericRewardPreview);
+            preview.DialogName = UIAssistantScreens.GenericRewardPreview;
+            preview.DialogTitle = Path<TMPro.TextMeshProUGUI>(preview, "Title");
+            preview.GoldBlock = Path<RectTransform>(preview, "Gold").gameObject;
+            preview.GoldCounter = Path<TMPro.TextMeshProUGUI>(preview, "Gold/Counter");
+            preview.AdditionalRewardBlock = Path<RectTransform>(preview, "Additional").gameObject;
+            preview.AdditionalRewardTitle = Path<TMPro.TextMeshProUGUI>(preview, "Additional/Title");
+            Button(preview, "btn x/Btn_X", preview.OnCloseButtonClick);
             foreach (var chest in new[] { PrizeBoxType.PrizeBoxChestBronze, PrizeBoxType.PrizeBoxChestSilver, PrizeBoxType.PrizeBoxChestGold })
             {
                 Chest(chest.ToString(), "LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
@@ -68,6 +78,8 @@ namespace Host
             var ui = Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "GenericRewardDialog", Panels = { "RewardPopup" } });
             ui.Dialogs.Add(new Dialog { Name = DarkenerUI.DialogName, Panels = { DarkenerUI.DialogName } });
+            // Shown over the map and the dialog it is opened from (the trader's shop), which stay.
+            ui.Dialogs.Add(new Dialog { Name = UIAssistantScreens.GenericRewardPreview, Panels = { UIAssistantScreens.GenericRewardPreview }, IgnorePanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar", TravelingTraderEvent.UI_SHOW } });
             foreach (var chest in new[] { PrizeBoxType.PrizeBoxChestBronze, PrizeBoxType.PrizeBoxChestSilver, PrizeBoxType.PrizeBoxChestGold })
             {
                 ui.Dialogs.Add(new Dialog { Name = chest.ToString(), Panels = { chest.ToString() } });

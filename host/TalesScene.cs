@@ -11,8 +11,10 @@ namespace Host
 {
     /// <summary>
     /// What the "Game" scene holds for the Tales: the tale's gameplay state with its transitions
-    /// to and from the hub, the hub's dialog with its books, the loading screen, the tale's task UI
-    /// (Resources/TalesUI), the tutorials' manager, the flight of a won level's scroll, the tale's
+    /// to and from the hub and out to the tabs (over the tale's screenshot, which the screenshot
+    /// helper's bundle renders), the hub's dialog with its books, the loading screen, the tale's
+    /// task UI (Resources/TalesUI) with the earn-scrolls dialog, the stay-tuned dialog, the
+    /// tutorials' manager, the flight of a won level's scroll, the tale's
     /// bundles as config.json's features.tales names them (its data: the tale, its chapter and the
     /// chapter's tasks; its assets: the chapter's cutscene) (art is a blank placeholder). The Tales
     /// tab's button and TalesHubState are the bar's.
@@ -22,6 +24,7 @@ namespace Host
         const string MainMenus = "UIMainMenus";
         static TaleGameplayState taleGameplay;
         static TalesSceneUI sceneUI;
+        static readonly AssetByGuidBundleReference screenshootHelper = new AssetByGuidBundleReference { AssetBundleName = "tales_screenshoot_helper", AssetName = "screenshoothelper", AssetType = typeof(GameObject) };
 
         /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
         internal static void Build()
@@ -35,6 +38,8 @@ namespace Host
             taleGameplay = ScriptableObject.CreateInstance<TaleGameplayState>();
             taleGameplay.name = "TaleGameplayState";
             taleGameplay.Data.Message = "GameFlow.TaleGameplayState";
+            // The Tales tab stands for the tale too (the bar's toggle on the way out of it).
+            MenuScene.talesButton.States.Add(taleGameplay);
 
             // The hub: a shelf of two books in its scroll list (a tale's book is the one at its
             // hub position), and a template for more shelves.
@@ -64,6 +69,14 @@ namespace Host
             hub.ShelfTemplate.SetActive(false);
             hub.ShelvesFooter = Path<RectTransform>(hub.scrollArea.content, "Footer");
             Panel<DialogPanel>("LoadingTales");
+            // A task without the scrolls it costs: X back to the tale, Let's Go to the map to
+            // earn them; every tale done: Stay Tuned, closed by either button.
+            var earn = Panel<EarnScrollsDialog>("EarnScrollsDialog");
+            Button(earn, "btn x/Btn_X", earn.OnCloseButtonClick);
+            Button(earn, "btn lets go/Btn_LetsGo", earn.OnLetsGoButtonClick);
+            var stayTuned = Panel<StayTunedDialog>("StayTunedDialog");
+            Button(stayTuned, "btn x/Btn_X", stayTuned.OnCloseButtonClick);
+            Button(stayTuned, "btn lets go/Btn_LetsGo", stayTuned.OnLetsGoButtonClick);
 
             // The tale's task UI: its texts, the scrolls and progress, the chapter's task buttons
             // (the current task's spends its scrolls) and the way back to the hub.
@@ -106,6 +119,17 @@ namespace Host
             {
                 Prefab<RectTransform>(fx);
             }
+
+            // The way out of a tale to a tab: the tale's last frame, rendered by the screenshot
+            // helper (the tales' manager spawns it from its bundle) onto the screenshot dialog's
+            // plane, which the tab's screen then slides over.
+            var helper = Blank<SharedCore.Environment.Display.RenderScreenToMaterial>("ScreenshootHelper");
+            helper.targetMaterial = new Material((Shader)null);
+            Bundle(screenshootHelper.AssetBundleName, "assets/tales/screenshoothelper.prefab", Publish(helper));
+            var screenshoot = Panel<TalesScreenShootDialog>(UIAssistantScreens.TalesScreenshoot);
+            screenshoot.Tween = screenshoot.gameObject.AddComponent<RectTransformFlyInComponent>();
+            screenshoot.Tween.Animation = AnimationCurve.Linear(0, 0, 1, 1);
+            screenshoot.ScreenshootPlane = Path<RectTransform>(screenshoot, "ScreenshootPlane").gameObject;
 
             // A won level's scroll, flying from the level's button to the Tales tab.
             var scroll = Blank<FlyingObjectOnSceneOperation>("ScrollFlyOperation");
@@ -161,6 +185,8 @@ namespace Host
             var bars = new List<string> { "MainMenuBottomBar", "MainMenuTopBar" };
             ui.Dialogs.Add(new Dialog { Name = "TalesHub", Panels = { "TalesHub" }, UIRootTag = MainMenus, IgnorePanels = bars });
             ui.Dialogs.Add(new Dialog { Name = "LoadingTales", Panels = { "LoadingTales" }, IgnorePanels = bars });
+            ui.Dialogs.Add(new Dialog { Name = "EarnScrollsDialog", Panels = { "EarnScrollsDialog" }, IgnorePanels = bars });
+            ui.Dialogs.Add(new Dialog { Name = "StayTunedDialog", Panels = { "StayTunedDialog" }, IgnorePanels = bars.Concat(new[] { "TalesHub" }).ToList() });
 
             Add<TalesTutorials>("TalesTutorials");
             // The scroll flies from the map's UI to the UI's bar: the cameras of both, as the
@@ -176,11 +202,22 @@ namespace Host
             var hub = machine.States.OfType<TalesHubState>().First();
             var tales = Object.FindObjectOfType<TalesManager>();
             tales.TalesGameplayState = taleGameplay;
+            tales.ScreenshootHelper = screenshootHelper;
             Set(taleGameplay, "TalesHubState", hub);
             Set(sceneUI, "TalesHubState", hub);
             machine.States.Add(taleGameplay);
             machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = hub, To = taleGameplay, Transition = ScriptableObject.CreateInstance<LoadingTalesTransition>() });
             machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = taleGameplay, To = hub, Transition = ScriptableObject.CreateInstance<LoadingHubTransition>() });
+            // The bar's tabs, shown in a tale past its first task, leave it as the hub's tabs do
+            // (the tabs' transitions know the tale's state: leaving it they slide over its screenshot).
+            foreach (var link in MenuScene.Navigation)
+            {
+                Set(link.Value, "TaleGameplayState", taleGameplay);
+                if (link.Key.Item1 == hub) machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = taleGameplay, To = link.Key.Item2, Transition = link.Value });
+            }
+            // On the way to the map, its loading screen shows the map under it and stays until the map is reached.
+            ui.Dialogs.Single(dialog => dialog.Name == "MapUI").IgnorePanels.Add("LoadingMap");
+            ui.Dialogs.Add(new Dialog { Name = UIAssistantScreens.TalesScreenshoot, Panels = { UIAssistantScreens.TalesScreenshoot }, UIRootTag = MainMenus, IgnorePanels = bars });
         }
     }
 }

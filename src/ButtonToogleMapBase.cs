@@ -127,14 +127,14 @@ public class ButtonToogleMapBase : ButtonToogle
 
         UpdateVisuals();
 
-        Messenger.AddListener<State>("MessengerEvents.GameFlowAssistant.OnStateChanged_State", OnStateChanged);
+        Messenger.AddListener<State>("MessengerEvents.FiniteStateMachine.OnStateChanged_State", OnStateChanged);
     }
 
     protected override void OnDisable()
     {
         base.OnDisable();
 
-        Messenger.RemoveListener<State>("MessengerEvents.GameFlowAssistant.OnStateChanged_State", OnStateChanged);
+        Messenger.RemoveListener<State>("MessengerEvents.FiniteStateMachine.OnStateChanged_State", OnStateChanged);
     }
 
     protected override void OnDestroy()

@@ -63,7 +63,7 @@ public class LevelUpManager : MonoService<LevelUpManager>
 
     private void OnEnable()
     {
-        Messenger.AddListener<State>("MessengerEvents.GameFlowAssistant.OnStateChanged_State", OnStateChanged);
+        Messenger.AddListener<State>("MessengerEvents.FiniteStateMachine.OnStateChanged_State", OnStateChanged);
 
         StartCoroutine(WaitAndGetUpgrades());
 
@@ -72,7 +72,7 @@ public class LevelUpManager : MonoService<LevelUpManager>
     private void OnDisable()
     {
 
-        Messenger.RemoveListener<State>("MessengerEvents.GameFlowAssistant.OnStateChanged_State", OnStateChanged);
+        Messenger.RemoveListener<State>("MessengerEvents.FiniteStateMachine.OnStateChanged_State", OnStateChanged);
 
         Messenger.RemoveListener("ApiManager.OnConfigUpdated", GetAndCacheConfigUpgrades);
 

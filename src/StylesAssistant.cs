@@ -99,7 +99,7 @@ public class StylesAssistant : MonoService<StylesAssistant>
         Messenger.AddListener(EnteredCollectionsScreen, OnEnteredCollectionsScreen);
         StartCoroutine(Initialize());
         Messenger.AddListener("MessengerEvents.MainMapStateSceduleMapOperations", ScheduleMapTutorialOperation);
-        Messenger.AddListener<SharedCore.FiniteStateMachine.State>("MessengerEvents.GameFlowAssistant.OnStateChanged_State", TryShowNewStyleAvailablePopup);
+        Messenger.AddListener<SharedCore.FiniteStateMachine.State>("MessengerEvents.FiniteStateMachine.OnStateChanged_State", TryShowNewStyleAvailablePopup);
 
 
     }
@@ -107,7 +107,7 @@ public class StylesAssistant : MonoService<StylesAssistant>
     {
         Messenger.RemoveListener<AssetByGuidBundleReference>(StyleAvailable, LoadStyleDefinitionFromAssetBundle);
         Messenger.RemoveListener("MessengerEvents.MainMapStateSceduleMapOperations", ScheduleMapTutorialOperation);
-        Messenger.RemoveListener<SharedCore.FiniteStateMachine.State>("MessengerEvents.GameFlowAssistant.OnStateChanged_State", TryShowNewStyleAvailablePopup);
+        Messenger.RemoveListener<SharedCore.FiniteStateMachine.State>("MessengerEvents.FiniteStateMachine.OnStateChanged_State", TryShowNewStyleAvailablePopup);
         Messenger.RemoveListener(EnteredCollectionsScreen, OnEnteredCollectionsScreen);
         base.OnDestroy();
     }

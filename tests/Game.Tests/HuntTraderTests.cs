@@ -57,7 +57,7 @@ namespace Game.Tests
         /// Once the trader is unlocked, the player claims its free chest in its shop (its map
         /// button) and so takes part: the badges a won level's chips carry then pay for the next
         /// chest, which the shop the map shows buys, giving its 50 gold; the one after is shown
-        /// as not yet affordable.
+        /// as not yet affordable, and its tap previews its rewards.
         /// </summary>
         [Fact]
         public void BadgesWonInALevelBuyTheTradersChest()
@@ -79,6 +79,12 @@ namespace Game.Tests
             Assert.Equal(2, trader.CurrentProgressData.CurrentChestId);
             Assert.True(game.RunUntil(() => game.Text(Shop + "/Currency") == trader.CurrentProgressData.CollectedBadges + "/1000"), "The shop does not show the next chest");
             Assert.Equal("Disabled", game.Find(Shop + "/ModeNormal/currentChest").GetComponent<TTchest>().currentState);
+            // The chest previews its rewards (its 100 gold, told as a range), back to the shop.
+            CherryTreeTests.Tap(game, Shop + "/ModeNormal/currentChest");
+            Assert.True(game.RunUntil(() => game.Find("GenericRewardPreviewPopup/Gold/Counter") != null), "No preview");
+            Assert.Equal("95-105", game.Text("GenericRewardPreviewPopup/Gold/Counter"));
+            CherryTreeTests.Tap(game, "GenericRewardPreviewPopup/btn x/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("GenericRewardPreviewPopup") == null && game.Find(Shop + "/btn_x/Btn_X") != null), "Not back in the shop");
             CherryTreeTests.Tap(game, Shop + "/btn_x/Btn_X");
             game.BackOnMap();
         }

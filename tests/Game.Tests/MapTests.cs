@@ -6,7 +6,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// J02, the map's world: the player's avatar stands on the current level's dot and, after a
-    /// won level, walks the map's path to the next level's dot as the map shows again.
+    /// won level, walks the map's path to the next level's dot as the map shows again; the
+    /// region's banner lists the regions.
     /// </summary>
     [Collection("The game")]
     public class MapTests
@@ -37,6 +38,23 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => On(level + 1) && !MapAvatarMovement.Instance.IsAnimating, 60), "The avatar did not walk to the next level's dot");
             Assert.NotNull(game.Find("Buttons/" + (level + 1) + "/LevelDot_Active(Clone)"));
             Assert.NotNull(game.Find("Buttons/" + level + "/LevelDot_Unlocked(Clone)") ?? game.Find("Buttons/" + level + "/LevelDot_UnlockedGold(Clone)"));
+            game.BackOnMap();
+        }
+
+        /// <summary>
+        /// A tap on the region's banner opens the list of the regions, each row with its name and
+        /// levels; X closes it, back on the map.
+        /// </summary>
+        [Fact]
+        public void TheRegionsBannerListsTheRegions()
+        {
+            game.BackOnMap();
+            game.Press("RegionTopBanner(Clone)");
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<RegionListItemGeneral>().Any(row => row.CurrentRegionId == 2)), "No list of the regions");
+            var rows = UnityEngine.Object.FindObjectsOfType<RegionListItemGeneral>().Where(row => row.CurrentRegionId > 0).ToDictionary(row => row.CurrentRegionId);
+            Assert.Equal("Meadow Path", rows[1].transform.Find("Name").GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal("Levels 4-20", rows[2].transform.Find("Range").GetComponent<TMPro.TMP_Text>().text);
+            game.Press("RegionListDialog/btn x/Btn_X");
             game.BackOnMap();
         }
 

@@ -23,8 +23,10 @@ namespace Game.Tests
         /// The tale (served as config.json's features.tales names its bundles) is on the hub's
         /// first shelf; its book loads the chapter's cutscene at its first sequence, with the
         /// chapter's first task to buy. Bought for its scroll, the task is done and the cutscene
-        /// advances to the next sequence. The tale's back button leads to the hub, and the Map tab
-        /// to the map.
+        /// advances to the next sequence. The tale's back button leads to the hub. Back in the tale
+        /// (past its first task, with the bar) without scrolls, the next task asks the player to
+        /// earn them: X leaves the player in the tale, Let's Go leads to the map (sliding over
+        /// the tale's screenshot) and the start of its next level.
         /// </summary>
         [Fact]
         public void TheTalesTabOpensTheHubAndATalesChapterPlaysItsCutscene()
@@ -55,7 +57,17 @@ namespace Game.Tests
 
             game.Press("TopBar/Btn_BackToTalesHub");
             Assert.True(game.RunUntil(() => game.CurrentState is TalesHubState && !GameFlowAssistant.main.TransitionInProgress), "Not back on the hub");
-            game.Press("BarLayoutGroup/BtnMap");
+
+            Interact.SetSCrollsAmount(0);
+            game.Press("Shelf0/Book0");
+            Assert.True(game.RunUntil(() => game.CurrentState is TaleGameplayState && !GameFlowAssistant.main.TransitionInProgress && game.Find("TaskButton_0") != null), "Not back in the tale");
+            game.Press("TaskButton_" + (task + 1));
+            game.Press("EarnScrollsDialog/btn x/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("EarnScrollsDialog") == null) && game.CurrentState is TaleGameplayState, "Not left in the tale");
+            game.Press("TaskButton_" + (task + 1));
+            game.Press("EarnScrollsDialog/btn lets go/Btn_LetsGo");
+            bool screenshot = false;
+            Assert.True(game.RunUntil(() => (screenshot |= game.Find("TalesScreenshoot") != null) && game.CurrentState is MainMapState && game.Find("StartLevel") != null, 60), "Not on the map's next level");
             game.BackOnMap();
         }
     }
