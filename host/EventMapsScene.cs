@@ -22,7 +22,7 @@ namespace Host
     {
         static readonly EventType[] types = { EventType.KingsChallenge, EventType.CloudyClimb, EventType.SkinnableCloudyClimb, EventType.SkinnableLimitedTimeLevelEvent };
         static readonly string[] overMap = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" };
-        static readonly string[] popups = { "LTLEAnnouncementPopup", "CloudyClimbAnnouncementPopup", "SCCannounceDialog", "SLTLEannounceDialog", "SCCresetProgressPopup", "LTLECompletedDialog", "CloudyClimbCompletedDialog" };
+        static readonly string[] popups = { "LTLEAnnouncementPopup", "CloudyClimbAnnouncementPopup", "SCCannounceDialog", "SLTLEannounceDialog", "SCCresetProgressPopup", "LTLECompletedDialog", "CloudyClimbCompletedDialog", GameEventButtonMapUI.EventLevelNotReachedDialogName };
         static SCCMapState scc;
         static SLTLEMapState sltle;
         static LTLEMapState ltle;
@@ -119,6 +119,12 @@ namespace Host
                 var close = Path<DialogButton>(Button(panel, "btn_x/Btn_X"), "");
                 UnityEditor.Events.UnityEventTools.AddPersistentListener(close.GetComponent<FrameGatedButton>().onClick, close.CloseDialog);
             }
+            // What a locked event's button shows: the level the event unlocks at (its term's text), X.
+            var notReached = Panel<LevelNotReachedDialog>(GameEventButtonMapUI.EventLevelNotReachedDialogName);
+            notReached.LevelStringStatic = Path<TMPro.TextMeshProUGUI>(notReached, "LevelStringStatic");
+            notReached.LevelStringDynamic = Path<TMPro.TextMeshProUGUI>(notReached, "LevelStringDynamic");
+            var closeNotReached = Path<DialogButton>(Button(notReached, "btn_x/Btn_X"), "");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(closeNotReached.GetComponent<FrameGatedButton>().onClick, closeNotReached.CloseDialog);
             // The skinnable events' popups: containers for the popup their skin holds.
             foreach (var container in new[] { "SCCannounceDialog", "SLTLEannounceDialog", "SCCresetProgressPopup" })
             {

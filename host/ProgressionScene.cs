@@ -36,6 +36,15 @@ namespace Host
             item.AmountLabel = Path<TMPro.TextMeshProUGUI>(item, "RewardContainer/Counter");
             item.Icons = new RewardItemIcon[0];
             reward.IconPrefab = Publish(item).GetComponent<GenericRewardItem>();
+            // A golden charm's own item, which the screen loads from its bundle for that reward.
+            for (int i = 0; i <= 6; i++)
+            {
+                var charm = Blank<GenericRewardItem>("golden_charm_" + i);
+                charm.AmountLabel = Path<TMPro.TextMeshProUGUI>(charm, "RewardContainer/Counter");
+                charm.Icons = new RewardItemIcon[0];
+                Bundle(charm.name.ToLowerInvariant(), "assets/ui/rewards/" + charm.name + ".prefab", Publish(charm));
+                Set(reward, charm.name, new AssetByGuidBundleReference { AssetBundleName = charm.name.ToLowerInvariant(), AssetName = charm.name, AssetType = typeof(GameObject) });
+            }
             Button(reward, "PopupContents/OnLetsGoButton/BtnOnLetsGoButton", reward.OnLetsGoButtonClick);
             Panel<DarkenerUI>(DarkenerUI.DialogName);
             foreach (var chest in new[] { PrizeBoxType.PrizeBoxChestBronze, PrizeBoxType.PrizeBoxChestSilver, PrizeBoxType.PrizeBoxChestGold })

@@ -32,6 +32,14 @@ namespace Host
         };
         /// <summary>The announcements the popups show instead of the leaderboard before the player is enrolled.</summary>
         static readonly string[] announcements = { StarTournamentEventPopup.NOT_ENROLLED_LITERAL, MagicMatchTournamentEventPopup.NOT_ENROLLED_LITERAL, "PirateTournAnnouncement" };
+        /// <summary>
+        /// Each tournament's (in the order of buttons) leaderboard, recap (an ended one's board),
+        /// the rank's reward popup the recap shows and the preview of a row's reward.
+        /// </summary>
+        static readonly string[] leaderboards = { StarTournamentEventPopup.SHOW_LITERAL, MagicMatchTournamentEventPopup.SHOW_LITERAL, "PirateTournEventPopup", RoyalTournamentEventPopup.SHOW_LITERAL };
+        static readonly string[] recaps = { "StarTournamentLeaderboardRecap", UIAssistantScreens.MagicMatchTournamentLeaderboardRecap, UIAssistantScreens.BadgeCollectionTournamentLeaderboardRecap, "RoyalTournamentLeaderboardRecap" };
+        static readonly string[] rankRewards = { "StarTournamentRewardPopup", "MagicMatchRewardPopup", "PirateTournRewardPopup", "RoyalTournamentRewardPopup" };
+        static readonly string[] previews = { UIAssistantScreens.StarTournamentRewardPreview, UIAssistantScreens.MagicMatchTournamentRewardPreview, UIAssistantScreens.BadgeCollectionTournamentRewardPreview, "RoyalTournamentRewardPreview" };
         static RoyalTournamentState royalTournament;
         static MagicMatchLevelEndTask magicMatchLevelEnd;
         static BadgeCollectionLevelEndTask badgesLevelEnd;
@@ -94,11 +102,39 @@ namespace Host
             Bundle(defaultBadges.AssetBundleName, "assets/events/DefaultBadges.asset", Badges(badge.gameObject));
 
             // The leaderboard popups, the announcements and the map's buttons.
-            Leaderboard<StarTournamentEventPopup>(StarTournamentEventPopup.SHOW_LITERAL);
-            Leaderboard<MagicMatchTournamentEventPopup>(MagicMatchTournamentEventPopup.SHOW_LITERAL);
-            Leaderboard<BadgeCollectionTournamentEventPopup>("PirateTournEventPopup");
-            var royal = Leaderboard<RoyalTournamentEventPopup>(RoyalTournamentEventPopup.SHOW_LITERAL);
+            Leaderboard<StarTournamentEventPopup>(StarTournamentEventPopup.SHOW_LITERAL, EventType.StarTournamentEvent);
+            Leaderboard<MagicMatchTournamentEventPopup>(MagicMatchTournamentEventPopup.SHOW_LITERAL, EventType.MagicMatchTournamentEvent);
+            Leaderboard<BadgeCollectionTournamentEventPopup>("PirateTournEventPopup", EventType.BadgeCollectionTournament);
+            var royal = Leaderboard<RoyalTournamentEventPopup>(RoyalTournamentEventPopup.SHOW_LITERAL, EventType.RoyalTournamentEvent);
             Button(royal, "btn lets go/Btn_LetsGo", royal.OnLetsGoButtonClicked);
+            // An ended tournament's recap (its final board) and the rank's reward popup it shows
+            // on closing, before the reward's chest.
+            Leaderboard<StarTournamentRecapPopup>(recaps[0], EventType.StarTournamentEvent);
+            Leaderboard<MagicMatchTournamentRecapPopup>(recaps[1], EventType.MagicMatchTournamentEvent);
+            Leaderboard<BadgeCollectionTournamentRecapPopup>(recaps[2], EventType.BadgeCollectionTournament);
+            Leaderboard<RoyalTournamentRecapPopup>(recaps[3], EventType.RoyalTournamentEvent);
+            foreach (var name in rankRewards)
+            {
+                var reward = Panel<DialogPanel>(name);
+                reward.gameObject.AddComponent<LeaderboardRewardRank>();
+                var close = Path<DialogButton>(Button(reward, "btn x/Btn_X"), "");
+                UnityEditor.Events.UnityEventTools.AddStringPersistentListener(close.GetComponent<FrameGatedButton>().onClick, close.CloseDialog, name);
+            }
+            // The rank reward's preview that a leaderboard row's chest opens: the rank, the chest,
+            // the gold and the other rewards, X.
+            foreach (var name in previews)
+            {
+                var preview = Panel<LeaderboardRewardPreviewDialog>(name);
+                preview.DialogName = name;
+                preview.DialogTitle = Path<TextMeshProUGUI>(preview, "Title");
+                preview.ChestImage = Path<RawImage>(preview, "Chest");
+                preview.ChestBronze = preview.ChestSilver = preview.ChestGold = new Texture2D(1, 1);
+                preview.GoldBlock = Path<Transform>(preview, "Gold").gameObject;
+                preview.GoldCounter = Path<TextMeshProUGUI>(preview, "Gold/Counter");
+                preview.AdditionalRewardBlock = Path<Transform>(preview, "Additional").gameObject;
+                preview.AdditionalRewardTitle = Path<TextMeshProUGUI>(preview, "Additional/Title");
+                Button(preview, "btn x/Btn_X", preview.OnCloseButtonClick);
+            }
             foreach (var name in announcements)
             {
                 var announcement = Panel<DialogPanel>(name);
@@ -242,7 +278,7 @@ namespace Host
         /// A leaderboard popup: its spinner, X, and the list of the board's players (a row each,
         /// the player's own pinned at the bottom) with their rank, name, score and reward.
         /// </summary>
-        static T Leaderboard<T>(string name) where T : DialogPanel
+        static T Leaderboard<T>(string name, EventType type) where T : DialogPanel
         {
             var popup = Panel<T>(name);
             Set(popup, "spinner", popup.gameObject.AddComponent<Animator>());
@@ -256,18 +292,16 @@ namespace Host
             scroll.content = Path<RectTransform>(scroll.viewport, "Content");
             scroll.content.sizeDelta = new Vector2(600f, 400f);
             scroll.content.gameObject.AddComponent<VerticalLayoutGroup>();
-            Set(scroll, "template", Row());
+            Set(scroll, "template", Row(type));
             Set(popup, "leaderboardScroll", scroll);
             return popup;
         }
 
-        static RoyalTournamentItemGeneral row;
-
-        /// <summary>A leaderboard's row: the player's variant and the others', the league dividers.</summary>
-        static RoyalTournamentItemGeneral Row()
+        /// <summary>A leaderboard's row of the tournament: the player's variant and the others', the league dividers.</summary>
+        static RoyalTournamentItemGeneral Row(EventType type)
         {
-            if (row != null) return row;
-            row = Blank<RoyalTournamentItemGeneral>("LeaderboardRow");
+            var row = Blank<RoyalTournamentItemGeneral>("LeaderboardRow");
+            row.TournamentType = type;
             // Its required RectTransform and LayoutElement.
             row.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 100f);
             row.GetComponent<LayoutElement>().preferredHeight = 100f;
@@ -310,6 +344,7 @@ namespace Host
             {
                 Set(reward, field, Path<TextMeshProUGUI>(reward, field));
             }
+            Button(reward, "", reward.OnRewardIconClicked);
             Set(item, "rewardIcons", reward);
             Set(item, "avatar", Path<Image>(item, "Avatar"));
             Set(item, "ratioFitter", Path<AspectRatioFitter>(item, "Avatar"));
@@ -362,16 +397,23 @@ namespace Host
 
             var ui = Object.FindObjectOfType<UIAssistant>();
             // The leaderboards are loaded when shown and unloaded once closed (each holds its rows).
-            foreach (var name in new[] { StarTournamentEventPopup.SHOW_LITERAL, MagicMatchTournamentEventPopup.SHOW_LITERAL, "PirateTournEventPopup", RoyalTournamentEventPopup.SHOW_LITERAL })
+            foreach (var name in leaderboards.Concat(recaps))
             {
                 var dialog = MapDialog(name, name);
                 dialog.LoadingType = UIAssistant.LoadingType.MANUAL;
                 dialog.UnloadType = UIAssistant.UnloadBehaviour.ON;
                 ui.Dialogs.Add(dialog);
             }
-            foreach (var name in announcements)
+            foreach (var name in announcements.Concat(rankRewards))
             {
                 ui.Dialogs.Add(MapDialog(name, name));
+            }
+            // A reward's preview over the tournament's leaderboard or recap.
+            for (int i = 0; i < previews.Length; i++)
+            {
+                var dialog = MapDialog(previews[i], previews[i]);
+                dialog.IgnorePanels.AddRange(new[] { leaderboards[i], recaps[i] });
+                ui.Dialogs.Add(dialog);
             }
             // The Royal Tournament's levels: the level's start, challenge and end dialogs.
             ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentStartLevel", Panels = { "StartLevel" } });

@@ -63,12 +63,17 @@ namespace Game.Tests
         /// The Kings Challenge (one level): its announcement's Let's Go shows its map, whose level,
         /// won, moves the event on (its current level passes its last) and leads back to the map;
         /// the event's map, shown again, plays the win and gives the event's chest (100 gold),
-        /// then its 3-star chest or the announcement of that bonus.
+        /// then its 3-star chest or the announcement of that bonus. The Cloudy Climb beside it,
+        /// not yet unlocked, tells the level that opens it.
         /// </summary>
         [Fact]
         public void AWonKingsChallengeLevelMovesTheEventOnAndItsMapGivesTheChest()
         {
             game.BackOnMap();
+            // The Cloudy Climb beside it opens at level 100 (data/events/8202): its button says so.
+            Tap("EventButtons/Btn_CloudyClimb");
+            Assert.Equal("Reach level 100 to play", game.Text("EventLevelNotReachedDialog/LevelStringDynamic"));
+            Tap("EventLevelNotReachedDialog/btn_x/Btn_X");
             var kings = (LimitedTimeLevelEvent)LimitedTimeEventAssistant.Instance.GetEvent(8201);
             Assert.False(kings.IsAllLevelsCompleted());
 

@@ -27,7 +27,8 @@ namespace Game.Tests
         /// <summary>
         /// The player wins a level: its stars go to the Star tournament's board on the server,
         /// which ranks the player's score, and the tournament's button on the map opens its
-        /// leaderboard, whose player's row shows that rank (first, a medal) and score.
+        /// leaderboard, whose player's row shows that rank (first, a medal) and score, and the
+        /// rank's reward chest, whose preview shows its gold.
         /// </summary>
         [Fact]
         public void AWonLevelsStarsGoToTheStarTournamentsBoardWhoseRankThePopupShows()
@@ -49,6 +50,11 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Find(row + "/Rank/First") != null), "The player's row does not show the first rank");
             Assert.Null(game.Find(row + "/Rank/Second"));
             Assert.Equal(Score().ToString(), game.Text(row + "/Score"));
+            // The rank's reward is a chest: a tap on it previews the gold it holds.
+            int gold = LimitedTimeEventAssistant.Instance.GetEvent(EventType.StarTournamentEvent).GetCurentRewardPackPair().Value.Rewards[0].Amount;
+            game.Press(row + "/Reward");
+            Assert.Equal((gold - 5) + "-" + (gold + 5), game.Text("StarTournamentRewardPreview/Gold/Counter"));
+            game.Press("StarTournamentRewardPreview/btn x/Btn_X");
             game.Press("StarTournamentLeaderboard/btn x/Btn_X");
             game.BackOnMap();
         }
