@@ -79,6 +79,8 @@ namespace Host
             levelUp.ProgressMeter = Meter(levelUp, EventType.LevelUpChallenge);
             levelUp.TextTargetsToReward = Path<TMPro.TextMeshProUGUI>(levelUp, "TextTargetsToReward");
             levelUp.TextTargetsToRewardCompleted = Path<TMPro.TextMeshProUGUI>(levelUp, "TextTargetsToRewardCompleted");
+            levelUp.I2TargetPluralKey = "LevelUpChallenge_TargetPlural";
+            levelUp.I2TargetSingularKey = "LevelUpChallenge_TargetSingular";
             Button(levelUp, "Btn_X", levelUp.OnCloseClick);
 
             // The Level Up Challenge's chest preview: the level to reach, the chest, Let's Go.
@@ -135,14 +137,15 @@ namespace Host
         }
 
         /// <summary>
-        /// A node of each event in each region's prefab (region 1 in the build, region 2 in its
-        /// bundle), whose id the event's config names.
+        /// A node of each event in each region's prefab (region 1 in the build, regions 2 and 3 in
+        /// their bundles), whose id the event's config names.
         /// </summary>
         static void RegionNodes()
         {
             var core = AssetBundle.LoadFromFile(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "baked_core"));
             var region2 = AssetBundle.LoadFromMemory(System.Text.Encoding.UTF8.GetBytes("region2_bundle"));
-            foreach (var region in new[] { core.LoadAsset<RegionDisplayData>("region1_data"), region2.LoadAsset<RegionDisplayData>("region2_data") })
+            var region3 = AssetBundle.LoadFromMemory(System.Text.Encoding.UTF8.GetBytes("region3_bundle"));
+            foreach (var region in new[] { core.LoadAsset<RegionDisplayData>("region1_data"), region2.LoadAsset<RegionDisplayData>("region2_data"), region3.LoadAsset<RegionDisplayData>("region3_data") })
             {
                 foreach (var id in events.Values)
                 {
@@ -156,6 +159,7 @@ namespace Host
             }
             core.Unload(false);
             region2.Unload(false);
+            region3.Unload(false);
         }
 
         /// <summary>
@@ -201,7 +205,8 @@ namespace Host
             Set(meter, "ProgressBar", bar);
             Set(meter, "ProgressBarFillCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
             meter.ChestAnimators = Enumerable.Range(0, 3).Select(i => Path<Animator>(meter, "ProgressBar/Chest" + i)).ToArray();
-            meter.TitleTypeToLocalizationKey = new List<ChallengeTypePair> { new ChallengeTypePair { ChallengeType = type, value = type + "_Counter" } };
+            // The counter's term for each challenge it may show (the dialogs share their event).
+            meter.TitleTypeToLocalizationKey = new[] { EventType.StarChallenge, EventType.LevelUpChallenge }.Select(challenge => new ChallengeTypePair { ChallengeType = challenge, value = challenge + "_Counter" }).ToList();
             meter.TargetsCounter = Path<TMPro.TextMeshProUGUI>(meter, "TargetsCounter");
             return meter;
         }

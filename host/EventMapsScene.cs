@@ -14,9 +14,9 @@ namespace Host
     /// Cloudy Climb, Skinnable LTLE): their buttons in the map's EventButtons, their announcement
     /// popups, the Kings Challenge and Cloudy Climb map screens with their level buttons, back
     /// button and timer, the skinnable events' skin bundles (their data, announcement, map canvas
-    /// with its level nodes and top bar, map button), and the event-map states of the game flow
-    /// with their transitions, handed to SessionAssistant and LimitedTimeEventAssistant (art is a
-    /// blank placeholder).
+    /// with its level nodes and top bar, map button), their bundled reminders, and the event-map
+    /// states of the game flow with their transitions, handed to SessionAssistant and
+    /// LimitedTimeEventAssistant (art is a blank placeholder).
     /// </summary>
     internal static class EventMapsScene
     {
@@ -27,6 +27,7 @@ namespace Host
         static SLTLEMapState sltle;
         static LTLEMapState ltle;
         static GameObject rewardItem;
+        static readonly AssetByGuidBundleReference notifications = new AssetByGuidBundleReference { AssetBundleName = "event_notifications", AssetName = "EventNotifications", AssetType = typeof(BundledNotificationsData) };
 
         /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
         internal static void Build()
@@ -45,6 +46,8 @@ namespace Host
                 Set(state, "LevelGameplayState", levelGameplay);
                 Set(state, "MainMapState", mainMap);
             }
+
+            Notifications();
 
             // The events' buttons in the map's EventButtons (appended to the buttons already there).
             var buttons = EventButtons();
@@ -166,10 +169,38 @@ namespace Host
             sltleSkin.Publish();
         }
 
+        /// <summary>
+        /// The events' bundled reminders (the skinnable events', which have no schedule of their
+        /// own in the code): 2 and 8 hours, 1 and 2 days before the event's end, each a language
+        /// term with its time.
+        /// </summary>
+        static void Notifications()
+        {
+            var data = ScriptableObject.CreateInstance<BundledNotificationsData>();
+            foreach (var (type, id, group, terms) in new[]
+            {
+                (EventType.SkinnableCloudyClimb, 700, 17, new[] { "LN_CC_1", "LN_CC_2", "LN_CC_3", "LN_CC_4" }),
+                (EventType.SkinnableLimitedTimeLevelEvent, 750, 18, new[] { "LN_LTLE_2_HOUR", "LN_LTLE_8_HOUR", "LN_LTLE_24_HOUR", "LN_LTLE_48_HOUR" }),
+            })
+            {
+                var collection = ScriptableObject.CreateInstance<NotificationCollection>();
+                collection.EventType = type;
+                collection.GroupId = group;
+                collection.Collection = new[] { 120, 480, 1440, 2880 }.Select((minutes, i) => new NotificationCollection.NotificationData
+                {
+                    Id = id + i, Minutes = minutes, Group = group, LocKey = terms[i],
+                    LocTimeReplaceChars = i < 2 ? "{[HOUR_COUNT]}" : "{[DAY_COUNT]}", DisplayInHours = i < 2, DisplayInDays = i >= 2,
+                }).ToList();
+                data.Notifications.Add(collection);
+            }
+            Bundle(notifications.AssetBundleName, "assets/events/EventNotifications.asset", data);
+        }
+
         /// <summary>The objects in the Game scene.</summary>
         static void Create()
         {
             var events = Object.FindObjectOfType<LimitedTimeEventAssistant>();
+            events.EventNotificationsDataAssetRef = notifications;
             foreach (var type in types)
             {
                 events.AddGeneralEventData(type, ScriptableObject.CreateInstance<GeneralGameEventData>());

@@ -30,7 +30,7 @@ namespace Host
         static void CreateAssets()
         {
             // The events' nodes in each region, and the icons they show there.
-            foreach (var region in new[] { Region("baked_core", null, "region1_data"), Region("region2_bundle", "region2_bundle", "region2_data") })
+            foreach (var region in new[] { Region("baked_core", null, "region1_data"), Region("region2_bundle", "region2_bundle", "region2_data"), Region("region3_bundle", "region3_bundle", "region3_data") })
             {
                 foreach (var id in new[] { 17, 18 })
                 {

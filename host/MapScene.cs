@@ -26,7 +26,7 @@ namespace Host
             var source = Blank<I2.Loc.LanguageSource>("RegionsLocalization");
             Publish(source);
             metadata.LocalizationSourcePrefab = source;
-            Set(metadata, "_regions", new System.Collections.Generic.List<RegionsMetadata.Metadata> { new RegionsMetadata.Metadata { RegionId = 1, TitleLocalizationKey = "region_1_title" }, new RegionsMetadata.Metadata { RegionId = 2, TitleLocalizationKey = "region_2_title" } });
+            Set(metadata, "_regions", new System.Collections.Generic.List<RegionsMetadata.Metadata> { new RegionsMetadata.Metadata { RegionId = 1, TitleLocalizationKey = "region_1_title" }, new RegionsMetadata.Metadata { RegionId = 2, TitleLocalizationKey = "region_2_title" }, new RegionsMetadata.Metadata { RegionId = 3, TitleLocalizationKey = "region_3_title" } });
         }
 
         /// <summary>The prefabs and dialogs the map needs, registered before the scenes load.</summary>
@@ -45,12 +45,14 @@ namespace Host
             mainMap.SurfacingPointPauseSignal = Signal("SurfacingPointPause");
             mainMap.SurfacingPointResumeSignal = Signal("SurfacingPointResume");
 
-            // Region 1, baked; region 2 in its own bundle, which the server serves (the file
-            // data/levels/region_2/region2_bundle names it) and the game downloads when the
-            // player gets there.
+            // Region 1, baked; regions 2 and 3 each in its own bundle, which the server serves
+            // (the file data/levels/region_N/regionN_bundle names it) and the game downloads when
+            // the player gets there.
             Bundle("baked_core", "assets/regions/region1_data.asset", Region(1));
             UnityEngine.StandIn.Player.RegisterAssetBundle("region2_bundle", System.Text.Encoding.UTF8.GetBytes("region2_bundle"),
                 new AssetBundle(new System.Collections.Generic.Dictionary<string, Object> { { "assets/regions/region2_data.asset", Region(2) } }) { name = "region2_bundle" });
+            UnityEngine.StandIn.Player.RegisterAssetBundle("region3_bundle", System.Text.Encoding.UTF8.GetBytes("region3_bundle"),
+                new AssetBundle(new System.Collections.Generic.Dictionary<string, Object> { { "assets/regions/region3_data.asset", Region(3) } }) { name = "region3_bundle" });
 
             // The region's banner and level button, and the MapUI panel they are spawned in.
             var banner = Blank<RegionTopBanner>("RegionTopBanner");
@@ -113,7 +115,8 @@ namespace Host
             Set(world, "_mapState", mainMap);
             var regions = Child<MapRegionAssistant>(world, "Regions");
             Set(world, "_mapRegionAssistant", regions);
-            var second = MapRegion(regions, 2, 4, 20, null);
+            var third = MapRegion(regions, 3, 21, 40, null);
+            var second = MapRegion(regions, 2, 4, 20, third.buttons[0].transform);
             MapRegion(regions, 1, 1, 3, second.buttons[0].transform);
             Set(world, "levelDotLockedPrefab", Dot("LevelDot_Locked"));
             Set(world, "levelDotActivePrefab", Dot("LevelDot_Active"));

@@ -16,14 +16,17 @@ namespace Host
     /// and the Royal Tournament: the events' general data (their icon on a region's node, one
     /// node each in the regions), the leagues' assistant with the served leagues bundle, the
     /// badger assistant with the Badge Collection tournament's served bundle, the map's event
-    /// buttons, the leaderboard popups and announcements, the field's level-end tasks with their
-    /// toasts, the Royal Tournament's state with its transitions, its region, stage button and
-    /// level dialogs (art is a blank placeholder).
+    /// buttons, the leaderboard popups (with the player's league) and announcements, the leagues'
+    /// popup, the field's level-end tasks with their toasts, the points callout and sounds, the
+    /// Royal Tournament's state with its transitions, its region, stage button and level dialogs
+    /// (art is a blank placeholder).
     /// </summary>
     internal static class TournamentsScene
     {
         static readonly AssetByGuidBundleReference nodeIcon = Ref("tournament_node_icon", "TournamentNodeIcon", typeof(GameObject));
         static readonly AssetByGuidBundleReference defaultBadges = Ref("default_badges", "DefaultBadges", typeof(BadgeCollection));
+        static readonly AssetByGuidBundleReference pointsCallout = Ref("event_icon_callout", "EventIconCallout", typeof(GameObject));
+        static readonly AssetByGuidBundleReference eventSounds = Ref("event_audio", "EventAudio", typeof(GameObject));
         static readonly string[] mapPanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" };
         static readonly (EventType type, string button)[] buttons =
         {
@@ -85,18 +88,23 @@ namespace Host
             leagues.LeagueInfoCollection = new List<LeagueData.LeagueInfo> { new LeagueData.LeagueInfo { Id = 1, NameLocalizationKey = "LEAGUE_1" }, new LeagueData.LeagueInfo { Id = 2, NameLocalizationKey = "LEAGUE_2" } };
             Served("leagues_data", "TournamentLeagueData", leagues);
 
-            // The badges: the Badge Collection tournament's own (its served bundle) and the default ones.
+            // The badges: the Badge Collection tournament's own (its served bundle) and the default
+            // ones; the badge's animator controller leads its clearance to the state "Cleared".
             var badge = Blank<PieceBadge>("Badge_shell");
-            badge.gameObject.AddComponent<Animator>();
+            badge.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
+            {
+                transitions = new[] { new AnimatorTransition { trigger = PieceBadge.AnimatorTrigger_StartClearance, to = PieceBadge.AnimatorState_Cleared } },
+            };
             badge.gameObject.AddComponent<SharedCore.RootTask>();
             Publish(badge);
             Served("badge_tournament_8102", "BadgeCollection", Badges(badge.gameObject));
             Bundle(defaultBadges.AssetBundleName, "assets/events/DefaultBadges.asset", Badges(badge.gameObject));
 
-            // The leaderboard popups, the announcements and the map's buttons.
-            Leaderboard<StarTournamentEventPopup>(StarTournamentEventPopup.SHOW_LITERAL);
-            Leaderboard<MagicMatchTournamentEventPopup>(MagicMatchTournamentEventPopup.SHOW_LITERAL);
-            Leaderboard<BadgeCollectionTournamentEventPopup>("PirateTournEventPopup");
+            // The leaderboard popups (the tournaments' with their league), the announcements and the map's buttons.
+            League(Leaderboard<StarTournamentEventPopup>(StarTournamentEventPopup.SHOW_LITERAL));
+            League(Leaderboard<MagicMatchTournamentEventPopup>(MagicMatchTournamentEventPopup.SHOW_LITERAL));
+            League(Leaderboard<BadgeCollectionTournamentEventPopup>("PirateTournEventPopup"));
+            LeaguePopup();
             var royal = Leaderboard<RoyalTournamentEventPopup>(RoyalTournamentEventPopup.SHOW_LITERAL);
             Button(royal, "btn lets go/Btn_LetsGo", royal.OnLetsGoButtonClicked);
             foreach (var name in announcements)
@@ -105,6 +113,16 @@ namespace Host
                 Button(announcement, "btn x/Btn_X", announcement.Close);
             }
             EventButtons();
+
+            // The points callout (its number, gone at its clip's end) that a level's points pop
+            // up on the board, and the events' sounds.
+            var points = Blank<MagicMatchCallOut>("EventIconCallout");
+            points.numberText = Path<TextMeshPro>(points, "Number");
+            var pointsClip = new AnimationClip { name = "EventIconCallout", length = 1f };
+            pointsClip.AddEvent(new AnimationEvent { functionName = nameof(MagicMatchCallOut.KillObject), time = 0.9f });
+            points.gameObject.AddComponent<Animation>().clip = pointsClip;
+            Bundle(pointsCallout.AssetBundleName, "assets/events/EventIconCallout.prefab", Publish(points));
+            Bundle(eventSounds.AssetBundleName, "assets/events/EventAudio.prefab", Publish(Blank<Transform>("EventAudio")));
 
             // The level-end tasks of the points a level brought (Magic Match's, Badge
             // Collection's), each with its toast over the canvas: it counts at its clip's start,
@@ -217,10 +235,10 @@ namespace Host
         static IEnumerable<GameObject> Regions()
         {
             var baked = AssetBundle.LoadFromFile(System.IO.Path.Combine(AssetBundles.AssetBundleManager.GetStreamingAssetsPath(), "baked_core"));
-            var served = AssetBundle.LoadFromMemory(System.Text.Encoding.UTF8.GetBytes("region2_bundle"));
-            var regions = new[] { baked, served }.SelectMany(bundle => bundle.LoadAllAssets<RegionDisplayData>()).Select(data => data.RegionPrefab).ToList();
+            var served = new[] { "region2_bundle", "region3_bundle" }.Select(name => AssetBundle.LoadFromMemory(System.Text.Encoding.UTF8.GetBytes(name))).ToList();
+            var regions = served.Prepend(baked).SelectMany(bundle => bundle.LoadAllAssets<RegionDisplayData>()).Select(data => data.RegionPrefab).ToList();
             baked.Unload(false);
-            served.Unload(false);
+            served.ForEach(bundle => bundle.Unload(false));
             return regions;
         }
 
@@ -259,6 +277,31 @@ namespace Host
             Set(scroll, "template", Row());
             Set(popup, "leaderboardScroll", scroll);
             return popup;
+        }
+
+        /// <summary>A tournament popup's league ribbon: the player's league (its name and icon), whose button shows the leagues.</summary>
+        static void League<T>(TournamentPopup<T> popup) where T : TournamentBaseEvent
+        {
+            var ribbon = Path<LeagueRibbonScript>(popup, "LeagueRibbon");
+            ribbon.leagueText = Path<TextMeshProUGUI>(ribbon, "LeagueText");
+            ribbon.leagueIcon = Path<Image>(ribbon, "LeagueIcon");
+            popup.LeagueRibbonObject = ribbon.gameObject;
+            Button(ribbon, "Btn_LeagueInfo", popup.OnLeagueInfoButtonPressed);
+        }
+
+        /// <summary>The leagues' popup: a badge (name, icon) for each league in its scroll list, X.</summary>
+        static void LeaguePopup()
+        {
+            var leagues = Panel<LeagueDialog>(LeagueDialog.DialogName);
+            leagues.ScrollRectForRanks = Scroll(leagues, "Ranks");
+            leagues.ContentTransform = leagues.ScrollRectForRanks.content;
+            var badge = Blank<LeagueBadge>("LeagueBadge");
+            badge.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(600f, 200f);
+            badge.BadgeText = Path<TextMeshProUGUI>(badge, "Name");
+            badge.LeagueImage = Path<Image>(badge, "Icon");
+            leagues.ContentPrefab = Publish(badge);
+            var close = Path<DialogButton>(Button(leagues, "btn x/Btn_X"), "");
+            UnityEditor.Events.UnityEventTools.AddStringPersistentListener(close.GetComponent<FrameGatedButton>().onClick, close.ClosePopup, LeagueDialog.DialogName);
         }
 
         static RoyalTournamentItemGeneral row;
@@ -349,6 +392,8 @@ namespace Host
         static void Create()
         {
             var events = Object.FindObjectOfType<LimitedTimeEventAssistant>();
+            events.DefaultEventIconCalloutBundleGuid = pointsCallout;
+            events.DefaultEventAudioPrefabBundleGuid = eventSounds;
             foreach (var type in new[] { EventType.StarTournamentEvent, EventType.MagicMatchTournamentEvent, EventType.BadgeCollectionTournament })
             {
                 var data = ScriptableObject.CreateInstance<GeneralGameEventData>();
@@ -373,6 +418,8 @@ namespace Host
             {
                 ui.Dialogs.Add(MapDialog(name, name));
             }
+            // The leagues' popup, over a tournament's popup.
+            ui.Dialogs.Add(new Dialog { Name = LeagueDialog.DialogName, Panels = { LeagueDialog.DialogName }, LoadingType = UIAssistant.LoadingType.MANUAL, UnloadType = UIAssistant.UnloadBehaviour.ON });
             // The Royal Tournament's levels: the level's start, challenge and end dialogs.
             ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentStartLevel", Panels = { "StartLevel" } });
             ui.Dialogs.Add(new Dialog { Name = "RoyalTournamentChallengeDetails", Panels = { "ChallengeDetails" }, IgnorePanels = { "Field" }, LoadingType = UIAssistant.LoadingType.MANUAL, UnloadType = UIAssistant.UnloadBehaviour.ON });

@@ -49,7 +49,8 @@ public abstract class TournamentPopup<T> : DialogPanel where T : TournamentBaseE
 
     /// <summary>
     /// Returns -1 when no base event is set. Static fields of a generic class are separate for each
-    /// T, so this value is shared only by popups of the same T.
+    /// T: SetLeagueThresholds also sets the event of TournamentPopup&lt;TournamentBaseEvent&gt;,
+    /// whose value the league ribbon and the league dialog read.
     /// </summary>
     public static int CachedLeagueId {
         get {
@@ -101,7 +102,7 @@ public abstract class TournamentPopup<T> : DialogPanel where T : TournamentBaseE
 
     public void SetLeagueThresholds(TournamentBaseEvent info)
     {
-        _baseTournamentEvent = info;
+        _baseTournamentEvent = TournamentPopup<TournamentBaseEvent>._baseTournamentEvent = info;
 
         // The ribbon lookup is done once and then reused.
         if(ribbon == null)

@@ -54,6 +54,31 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A player whose save is at the hunt's unlock level (3) without having met it on the map
+        /// (a new player's save set to it on the server) meets it at the next launch: with the 20
+        /// main-path levels left that its tiles need, the hunt is on and the map shows it (the
+        /// host's run, as the player, closes it). (The shared player met the hunt on the map
+        /// after winning level 2, where its unlock gives a dig whatever the levels left.)
+        /// </summary>
+        [Fact]
+        public void ASavedPlayerAtTheUnlockLevelMeetsTheHunt()
+        {
+            var state = game.State + "-hunt";
+            try
+            {
+                Assert.Contains("host: at state MainMapState, exit", TheGame.RunHost(state));
+                var saved = GameServerStandIn.ServerState.Load(System.IO.Path.Combine(state, "server", "game-server.json"));
+                saved.Players.Values.Single().Vault["current_level"] = 3;
+                saved.Save();
+                Assert.Contains("host: the player presses TreasureHuntDialog/btn_x/Btn_X", TheGame.RunHost(state));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(state, true);
+            }
+        }
+
+        /// <summary>
         /// Once the trader is unlocked, the player claims its free chest in its shop (its map
         /// button) and so takes part: the badges a won level's chips carry then pay for the next
         /// chest, which the shop the map shows buys, giving its 50 gold; the one after is shown

@@ -8,15 +8,16 @@ using Interact = SyleRex.UITestTools.Interact;
 namespace Game.Tests
 {
     /// <summary>
-    /// J14 and J15, the tournaments the server serves (data/events): a won level's stars go to
-    /// the Star tournament's board on the server, which ranks the player, and its popup shows the
-    /// rank; the Royal Tournament is entered from its popup, its stage's level is won there and
-    /// the stage passed.
+    /// J14 and J15, the tournaments the server serves (data/events): a won level's stars and
+    /// badges go to the Star and Badge Collection tournaments' boards on the server, which rank
+    /// the player, and their popups show the rank and score, and the player's league; the Royal
+    /// Tournament is entered from its popup, its stage's level is won there and the stage passed.
     /// </summary>
     [Collection("The game")]
     public class TournamentTests
     {
-        private const string StarBoard = "00008100-0000-4000-8000-000000008100";
+        private const string StarBoard = "00008100-0000-4000-8000-000000008100/8100/";
+        private const string BadgeBoard = "00008102-0000-4000-8000-000000008102/8102/";
         private readonly TheGame game;
 
         public TournamentTests(TheGame game)
@@ -27,20 +28,22 @@ namespace Game.Tests
         /// <summary>
         /// The player wins a level: its stars go to the Star tournament's board on the server,
         /// which ranks the player's score, and the tournament's button on the map opens its
-        /// leaderboard, whose player's row shows that rank (first, a medal) and score.
+        /// leaderboard, whose player's row shows that rank (first, a medal) and score, and whose
+        /// ribbon the player's league, whose button shows the leagues. The badges the won levels'
+        /// chips carried go to the Badge Collection's board, whose popup shows their score.
         /// </summary>
         [Fact]
         public void AWonLevelsStarsGoToTheStarTournamentsBoardWhoseRankThePopupShows()
         {
             game.BackOnMap();
-            int before = Score();
-            // The tournament counts the levels won past its unlock level (3): the player wins
-            // levels until one's stars reach the board.
+            int before = Score(StarBoard), badges = Score(BadgeBoard);
+            // The tournaments count the levels won past their unlock level (3): the player wins
+            // levels until one's stars, and the badges of one, reach the boards.
             for (int tries = 0; ; tries++)
             {
-                Assert.True(tries < 8, "No won level's stars reached the board");
+                Assert.True(tries < 8, "No won level's stars and badges reached the boards");
                 Interact.SetHearts(ApiManager.MaxLives);
-                if (game.PlayLevel() && game.RunUntil(() => Score() > before, 10)) break;
+                if (game.PlayLevel() && game.RunUntil(() => Score(StarBoard) > before && Score(BadgeBoard) > badges, 10)) break;
             }
             Settle();
 
@@ -48,8 +51,19 @@ namespace Game.Tests
             const string row = "StarTournamentLeaderboard/Leaderboard/Viewport/Content/LeaderboardRow(Clone)/You";
             Assert.True(game.RunUntil(() => game.Find(row + "/Rank/First") != null), "The player's row does not show the first rank");
             Assert.Null(game.Find(row + "/Rank/Second"));
-            Assert.Equal(Score().ToString(), game.Text(row + "/Score"));
+            Assert.Equal(Score(StarBoard).ToString(), game.Text(row + "/Score"));
+            var tournament = (TournamentBaseEvent)LimitedTimeEventAssistant.Instance.GetFirstActiveEvent(EventType.StarTournamentEvent);
+            var league = LeaguesAssistant.Instance.GetLeagueInfo(tournament.GetCachedLeagueId());
+            Assert.True(game.RunUntil(() => game.Find("StarTournamentLeaderboard/LeagueRibbon/LeagueText")?.GetComponent<TMPro.TMP_Text>().text == I2.Loc.LocalizationManager.GetTermTranslation(league.NameLocalizationKey)), "The ribbon does not show the player's league");
+            game.Press("StarTournamentLeaderboard/LeagueRibbon/Btn_LeagueInfo");
+            Assert.True(game.RunUntil(() => game.Find("LeaguePopup/Ranks/Viewport/Content/LeagueBadge(Clone)/Name") != null), "The leagues are not shown");
+            game.Press("LeaguePopup/btn x/Btn_X");
             game.Press("StarTournamentLeaderboard/btn x/Btn_X");
+            game.BackOnMap();
+
+            game.Press("MapUI/EventButtons/Btn_BadgeCollectionTournament");
+            Assert.True(game.RunUntil(() => game.Find("PirateTournEventPopup/Leaderboard/Viewport/Content/LeaderboardRow(Clone)/You/Score")?.GetComponent<TMPro.TMP_Text>().text == Score(BadgeBoard).ToString()), "The player's row does not show the badges' score");
+            game.Press("PirateTournEventPopup/btn x/Btn_X");
             game.BackOnMap();
         }
 
@@ -73,11 +87,11 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The player's score on the Star tournament's board, as the server keeps it (0 when none).</summary>
-        private int Score()
+        /// <summary>The player's score on a tournament's board, as the server keeps it (0 when none).</summary>
+        private int Score(string key)
         {
             var boards = GameServerStandIn.ServerState.Load(System.IO.Path.Combine(game.State, "server", "game-server.json")).Boards;
-            return boards.TryGetValue(StarBoard + "/8100/", out var board) ? board.SingleOrDefault(score => score.IdentityId == SyleRex.TG.TGApi.UserId)?.Value ?? 0 : 0;
+            return boards.TryGetValue(key, out var board) ? board.SingleOrDefault(score => score.IdentityId == SyleRex.TG.TGApi.UserId)?.Value ?? 0 : 0;
         }
 
         /// <summary>
