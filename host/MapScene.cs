@@ -144,8 +144,9 @@ namespace Host
         static FlowSignalComponent avatarSurfacingPoint;
 
         /// <summary>
-        /// A region of the map's world: its level buttons (Buttons/1, ...) in a row, the path
-        /// through them (to next, the next region's first button) and a blank background.
+        /// A region of the map's world: its level buttons (Buttons/1, ...) in a row, each opening
+        /// its level when tapped, the path through them (to next, the next region's first button)
+        /// and a blank background.
         /// </summary>
         static MapRegion MapRegion(Component regions, int id, int first, int last, Transform next)
         {
@@ -160,6 +161,8 @@ namespace Host
                 button.transform.localPosition = new Vector3(2f * (level - first), level % 2, 0f);
                 button.level = level;
                 button.AvatarPosition = button.gameObject;
+                // A tap on the dot: the map's touch sends the dot OnTouchUp.
+                UnityEditor.Events.UnityEventTools.AddStringPersistentListener(button.gameObject.AddComponent<UnityEngine.UI.Button>().onClick, button.SendMessage, "OnTouchUp");
                 buttons.Add(button);
             }
             region.AddComponent<SplineTools>();
@@ -248,6 +251,40 @@ namespace Host
             {
                 dialog.IgnorePanels.AddRange(map.Where(name => name != dialog.Name));
             }
+        }
+
+        /// <summary>
+        /// Not the scene's but the host's part as the player: on the map it takes the message
+        /// box's OK (a served config that adds levels asks so before the map reloads).
+        /// </summary>
+        internal static void PlayAsHost()
+        {
+            UIAssistant.onShowDialog += name =>
+            {
+                if (name == "StandardDialog" && GameFlowAssistant.main.CurrentState is MainMapState) CharmKing.Instance.StartCoroutine(TakeOk());
+            };
+        }
+
+        static System.Collections.IEnumerator TakeOk()
+        {
+            UnityEngine.UI.Button ok = null;
+            while (ok == null || !ok.gameObject.activeInHierarchy || UIAssistant.animationCount > 0)
+            {
+                yield return null;
+                ok = GameObject.Find("StandardDialog")?.transform.Find("CCBFile/Btn_Ok")?.GetComponent<UnityEngine.UI.Button>();
+            }
+            System.Console.WriteLine("host: the player presses OK on the message box");
+            ok.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left });
+        }
+
+        /// <summary>What the map's region UI shows: its banner's region and levels, and its level button.</summary>
+        internal static string Shown()
+        {
+            var regions = MonoService<RegionManager>.Instance;
+            string Text(GameObject parent, string path) => parent?.transform.Find(path)?.GetComponent<TMPro.TMP_Text>().text;
+            var level = regions.CurrentLevelButton?.transform.Find("RegularView/Level");
+            return "the region banner '" + Text(regions.CurrentBannerUI, "Name") + "' (" + Text(regions.CurrentBannerUI, "Range") + "), "
+                + (level != null && level.gameObject.activeInHierarchy ? "the level button " + Text(regions.CurrentLevelButton, "LevelLabel") : "no level button");
         }
 
         /// <summary>A signal asset (the map state's surfacing point and its pause and resume requests).</summary>

@@ -302,6 +302,9 @@ public class MainMapState : CoroutineConcreteState,IFlowQueueOperator
 
 	protected override IEnumerator ReenterCoroutine()
 	{
+		// A config that waits (the end-of-content box's) is applied first, so that the region
+		// picked below is one of its regions.
+		ApiManager.CheckConfigUpdates();
 		yield return new WaitUntil( () => RegionManager.IsInit );
 		
 		// If the displayable region is not loaded, previous regions are unloaded and it is loaded.

@@ -110,7 +110,8 @@ namespace UnityEngine.StandIn
             if (method == null) return false;
             try
             {
-                method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { value });
+                // A message method that is a coroutine runs as one, as Unity runs it.
+                if (method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { value }) is IEnumerator routine && target is MonoBehaviour owner) StartCoroutine(owner, routine, name);
             }
             catch (TargetInvocationException e)
             {

@@ -1,12 +1,15 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 using Interact = SyleRex.UITestTools.Interact;
+using ServerState = GameServerStandIn.ServerState;
 
 namespace Game.Tests
 {
     /// <summary>
     /// J02, the map's world: the player's avatar stands on the current level's dot and, after a
-    /// won level, walks the map's path to the next level's dot as the map shows again.
+    /// won level, walks the map's path to the next level's dot as the map shows again; a level's
+    /// dot opens its level; the region's banner and level button are the player's region's.
     /// </summary>
     [Collection("The game")]
     public class MapTests
@@ -21,7 +24,7 @@ namespace Game.Tests
         /// <summary>
         /// Before the level the avatar stands on its dot (the active one); after the win it ends
         /// on the next level's dot, which is now the active one, while the won level's dot shows
-        /// it passed.
+        /// it passed, and a tap on it opens the level's start dialog.
         /// </summary>
         [Fact]
         public void AfterAWonLevelTheAvatarWalksToTheNextLevelsDot()
@@ -38,6 +41,31 @@ namespace Game.Tests
             Assert.NotNull(game.Find("Buttons/" + (level + 1) + "/LevelDot_Active(Clone)"));
             Assert.NotNull(game.Find("Buttons/" + level + "/LevelDot_Unlocked(Clone)") ?? game.Find("Buttons/" + level + "/LevelDot_UnlockedGold(Clone)"));
             game.BackOnMap();
+
+            // The passed level is played again from its dot: a tap opens its start dialog.
+            game.Press("Buttons/" + level);
+            Assert.True(game.RunUntil(() => game.Find("StartLevel") != null && LevelProfile.Main.level == level), "The dot did not open its level");
+            game.BackOnMap();
+        }
+
+        /// <summary>
+        /// J02 and J26: a returning player whose level is in region 2 (the server's save at level 5,
+        /// the device folder empty: the built host on a state folder of its own) starts on the
+        /// build's config, which holds region 1 only; the served config comes and its message box
+        /// reloads the map, which then shows region 2's banner and the player's level on its
+        /// level button.
+        /// </summary>
+        [Fact]
+        public void AReturningPlayerInRegionTwoGetsItsBannerAndLevelButtonOnceTheServedConfigComes()
+        {
+            var state = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+            var save = ServerState.Load(Path.Combine(game.State, "server", "game-server.json"));
+            save.Players.Values.Single().Vault["current_level"] = 5;
+            save.File = Path.Combine(Directory.CreateDirectory(Path.Combine(state, "server")).FullName, "game-server.json");
+            save.Save();
+            var output = TheGame.RunHost(state);
+            Directory.Delete(state, true);
+            Assert.Contains("host: the map shows the region banner 'Crystal Hills' (4-20), the level button 5", output);
         }
 
         /// <summary>The player's avatar stands on the dot of level.</summary>
