@@ -18,7 +18,7 @@ namespace Host
     /// </summary>
     internal static class LevelScene
     {
-        static GameObject border, matchCount;
+        static GameObject border, matchCount, streak, starParticle, superCharmStar;
 
         /// <summary>The prefabs and dialogs a level needs, registered before the scenes load.</summary>
         /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
@@ -31,7 +31,16 @@ namespace Host
         static void CreateAssets()
         {
             // The board's prefabs, which ContentAssistant loads from Resources by category.
-            Prefab<Slot>("Board/SlotEmpty").gameObject.AddComponent<SlotGravity>();
+            var slot = Prefab<Slot>("Board/SlotEmpty");
+            slot.gameObject.AddComponent<SlotGravity>();
+            // The overlay that dims the slot while a booster aims at other slots (blank clips).
+            var overlay = new GameObject("SlotOverlay").AddComponent<OverlayController>();
+            overlay.transform.SetParent(slot.transform, false);
+            overlay.overlay = new GameObject("Overlay", typeof(Animation));
+            overlay.overlay.transform.SetParent(overlay.transform, false);
+            overlay.overlay.SetActive(false);
+            overlay.showAnimName = "Show";
+            overlay.hideAnimName = "Hide";
             for (int id = 0; id < Chip.chipTypes.Length; id++)
             {
                 var chip = Prefab<Chip>("Board/SimpleChip" + Chip.chipTypes[id]);
@@ -46,6 +55,11 @@ namespace Host
             Prefab<SpriteRenderer>("Effects/ShuffleSmokeBurst");
             matchCount = Prefab<Transform>("Effects/MatchCountAnim").gameObject;
             new GameObject("Text", typeof(TextMeshPro)).transform.SetParent(matchCount.transform, false);
+            // The match meter's effects: the streak its star shoots, the particle where it hits, the
+            // super charm star.
+            streak = Prefab<Animator>("Effects/MatchMeterStreak").gameObject;
+            starParticle = Prefab<Transform>("Effects/BonusStarEnchantParticle").gameObject;
+            superCharmStar = Prefab<Animator>("Effects/SuperCharmStar").gameObject;
             Dialogs.Add("ShuffleBanner");
             Prefab<BadgerAssistant>("BadgerAssistant");
             Bundle("ui_gameplay", "assets/ui/gamesuccessbanner.prefab", Prefab<RectTransform>("GameSuccessBanner").gameObject);
@@ -145,9 +159,12 @@ namespace Host
             }
 
             // The pools the level takes its effects from, children of the pool manager.
-            var pool = new GameObject("MatchCountAnim").AddComponent<ObjectPool>();
-            pool.prefab = matchCount;
-            pool.transform.SetParent(UnityEngine.Object.FindObjectOfType<ObjectPoolManager>().transform, false);
+            foreach (var (name, prefab) in new[] { ("MatchCountAnim", matchCount), ("Streak", streak), ("SuperstarStreak", streak), ("BonusStarEnchantParticle", starParticle) })
+            {
+                var pool = new GameObject(name).AddComponent<ObjectPool>();
+                pool.prefab = prefab;
+                pool.transform.SetParent(UnityEngine.Object.FindObjectOfType<ObjectPoolManager>().transform, false);
+            }
 
             var session = Add<SessionAssistant>("SessionAssistant");
             session.LevelGameplayState = levelGameplay;
@@ -181,8 +198,17 @@ namespace Host
             fieldLoad.fieldBackgroundImage.transform.SetParent(canvas.transform, false);
             var meter = canvas.AddComponent<MatchMeter>();
             meter.slider = canvas.AddComponent<Slider>();
+            // The meter counts to 100, full.
+            meter.slider.maxValue = 100f;
             meter.StarHoverParent = meter.StarBurst = new GameObject("Star", typeof(RectTransform)).GetComponent<RectTransform>();
             meter.StarBurst.SetParent(canvas.transform, false);
+            // Its animator, and its star (a super charm star takes its place while the booster
+            // aims), from where the streaks fly.
+            canvas.AddComponent<Animator>();
+            meter.starHolder = meter.star = meter.StarBurst.gameObject;
+            meter.star.AddComponent<Animator>();
+            meter.superCharmStarPrefab = superCharmStar;
+            meter.streakHolder = canvas;
             canvas.SetActive(true);
         }
     }

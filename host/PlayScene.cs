@@ -7,8 +7,8 @@ namespace Host
 {
     /// <summary>
     /// What the "Game" scene holds around a level's play: the start dialog with its Play and X
-    /// buttons and pre-game boost tiles, and the challenge dialog the level opens with (art is a
-    /// blank placeholder).
+    /// buttons and pre-game boost tiles, the challenge dialog the level opens with, and the first
+    /// try multiplier's tutorial (art is a blank placeholder).
     /// </summary>
     internal static class PlayScene
     {
@@ -47,6 +47,12 @@ namespace Host
             FieldTopUi();
             EndDialogs();
             Storm();
+
+            // The first try multiplier's tutorial, which the map shows once it is unlocked: its
+            // button closes it.
+            var firstTry = Panel<DialogPanel>("FirstTry_FTUE");
+            var gotIt = Button(firstTry, "btn ok/Btn_Ok");
+            Click(gotIt, gotIt.gameObject.AddComponent<DialogButton>().CloseCurrentDialog);
         }
 
         /// <summary>The board items a pre-game boost or an in-game booster is, by the names ContentAssistant hands them out under.</summary>
@@ -95,6 +101,10 @@ namespace Host
                 charmBomb.spawnEffect = spawn;
                 charmBomb.streakEffect = streak;
                 charmBomb.destroyEffect = Effect<Transform>("CharmBombDestroy");
+                // A piece as the board's simple pieces are (after the bomb, its logic): its
+                // SimpleChip and its "piece" visual, which the bomb's streaks reach.
+                bomb.gameObject.AddComponent<SimpleChip>();
+                new GameObject("piece").transform.SetParent(bomb.transform, false);
             }
         }
 
@@ -257,6 +267,7 @@ namespace Host
             superStorm.UiParentContainer = superStorm.transform;
             Add<BuffAssistant>("BuffAssistant");
             Add<FirstTryMultiplierAssistant>("FirstTryMultiplierAssistant");
+            ui.Dialogs.Add(new Dialog { Name = "FirstTry_FTUE", Panels = { "FirstTry_FTUE" }, IgnorePanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" } });
             ui.Dialogs.Add(new Dialog { Name = ChallengeDetailsDialog.DetailsDialogName, Panels = { "ChallengeDetails" }, IgnorePanels = { "Field" }, LoadingType = UIAssistant.LoadingType.MANUAL, UnloadType = UIAssistant.UnloadBehaviour.ON });
         }
     }

@@ -100,14 +100,15 @@ namespace Host
 
         /// <summary>
         /// Not the scene's but the host's part as the player: it takes each tutorial step (its
-        /// button, or where it points), closes the quest dialog the map opens, and goes back to
-        /// the map from a tab a tutorial led it to.
+        /// button, or where it points), closes the quest dialog the map opens and the first try's
+        /// tip, and goes back to the map from a tab a tutorial led it to.
         /// </summary>
         internal static void PlayAsHost()
         {
             UIAssistant.onShowDialog += name =>
             {
                 if (name == "QuestDialog") CharmKing.Instance.StartCoroutine(Tap("btn_x/Btn_X", () => GameObject.Find("QuestDialog")?.transform.Find("btn_x/Btn_X")?.gameObject));
+                if (name == "FirstTry_FTUE") CharmKing.Instance.StartCoroutine(Tap("the first try's tip", () => GameObject.Find("FirstTry_FTUE")?.transform.Find("btn ok/Btn_Ok")?.gameObject));
             };
             Messenger.AddListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, state =>
             {

@@ -188,17 +188,27 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J05: a charged storm (its unlock is a reward that grants the charges) strikes the board
-        /// at the level's start: the storm's backdrop flashes its lightning and puts its light
-        /// back, its bolts strike, and the charges are spent.
+        /// J05: the storm is unlocked by the first level-up's reward (the config's upgrade, granted
+        /// as its claim grants it) with its charges full. At the start of a level not tried
+        /// before it strikes the board: the storm's backdrop flashes its lightning and puts its
+        /// light back, its bolts strike, and the charges are spent; the level won at its first try
+        /// charges it again, by the first try's multiplier (1 charge, twice).
         /// </summary>
         [Fact]
-        public void AChargedStormStrikesAtTheLevelsStartWithItsLightningAndSpendsItsCharges()
+        public void TheFirstLevelUpUnlocksTheStormWhichStrikesAtTheLevelsStartAndAFirstTryWinChargesItTwice()
         {
             game.BackOnMap();
-            Interact.SetHearts(5);
+            // A level not tried before (the one after a won level) past level 5, whose win spends
+            // the moves left (the storm charges at a level's end only once its moves are spent).
+            bool won;
+            do
+            {
+                Interact.SetHearts(5);
+                won = game.PlayLevel();
+            }
+            while (!won || ApiManager.Instance.CurrentLevel <= 5);
             var storm = MonoService<SuperStormAssistant>.Instance;
-            MonoService<RewardAssistant>.Instance.GrantReward(new RewardData { Type = RewardType.superstorm_unlock, Amount = 1 });
+            MonoService<RewardAssistant>.Instance.GrantRewards(MonoService<LevelUpManager>.Instance.GetConfigUpgrades().First(upgrade => upgrade.Id == "upgrade_1").Rewards, true, true);
             Assert.True(storm.IsSuperStormActive);
             bool flashed = false, bolts = false, lightBack = true;
             float? light = null;
@@ -221,14 +231,53 @@ namespace Game.Tests
                 }
             }
             var watch = CharmKing.Instance.StartCoroutine(Watch());
-            game.PlayLevel(onPlay: () =>
+            Assert.True(game.PlayLevel(onPlay: () =>
             {
                 CharmKing.Instance.StopCoroutine(watch);
                 Assert.True(flashed, "The storm's backdrop did not flash");
                 Assert.True(lightBack, "The storm's light was not put back");
                 Assert.True(bolts, "No bolt struck");
                 Assert.Equal(0, storm.CurrentChargeCount);
-                game.QuitLevel();
+                // Played on for gold until won.
+                Interact.SetGold(100);
+                SessionAssistant.main.isAutoplay = true;
+                while (game.RunUntil(() => game.Find("OutOfMovesDialog") != null || game.Find("LevelSuccess") != null, 300) && game.Find("LevelSuccess") == null) game.Press("ICONS_GROUP/Btn_PlayOn");
+            }));
+            Assert.Equal(2, storm.CurrentChargeCount);
+        }
+
+        /// <summary>
+        /// J05 on the board: the charm bomb, the super volley and the super charm star (unlocked at
+        /// levels 3, 5 and 6), each taken from its button and used on the board (the suites'
+        /// scripted use where it wants a slot), are spent; the board settles after each and the
+        /// level goes on to its end.
+        /// </summary>
+        [Fact]
+        public void TheCharmBombSuperVolleyAndSuperCharmStarAreUsedOnTheBoardAndTheLevelEnds()
+        {
+            game.BackOnMap();
+            while (ApiManager.Instance.CurrentLevel < 6)
+            {
+                Interact.SetHearts(5);
+                game.PlayLevel();
+            }
+            Interact.SetHearts(5);
+            var boosters = new[] { Boost.Type.IGBCharmBomb, Boost.Type.IGBSuperVolley, Boost.Type.IGBSuperCharmStar };
+            foreach (var booster in boosters) Run(Interact.SetBoostersAmount(booster, 1));
+            void Settled() => Assert.True(game.RunUntil(() => BoosterButton.boosterActiveLogic == null && SessionAssistant.main.IsWaitingForMove), "The board did not settle");
+            // The bomb and the star aim at a piece the level does not target (the level goes on).
+            Berry.Utils.int2 Aim() => Slot.all.First(slot => slot.chip && slot.chip.collectableChip && !LevelProfile.Main.IsTarget(slot.chip.collectableChip)).coord;
+            game.PlayLevel(onPlay: () =>
+            {
+                game.Press("Boosts/Btn_Boost_CharmBomb");
+                Run(Interact.ApplyIGBCharmBomb(Aim().x + 1, Aim().y + 1));
+                Settled();
+                game.Press("Boosts/Btn_Boost_SuperVolley");
+                Settled();
+                game.Press("Boosts/Btn_Boost_SuperCharmStar");
+                Run(Interact.ApplyIGBSuperCharmStar(Aim().x + 1, Aim().y + 1));
+                Settled();
+                Assert.All(boosters, booster => Assert.Equal(0, ApiManager.Instance.GetItemQuantity(Boost.GetID(booster))));
             });
         }
 

@@ -217,6 +217,8 @@ namespace Game.Tests
             // The message box (closing the quests with one done and unclaimed asks first), the quests
             // and the start dialog that the map opens for the next level after the avatar's walk, closed.
             { "StandardDialog", "StandardDialog/CCBFile/Btn_Ok" }, { "QuestDialog", "QuestDialog/btn_x/Btn_X" }, { "StartLevel", "StartLevel/Btn_X" },
+            // Leaving the Collections while a level-up waits asks first: the player leaves.
+            { "CollectionsAreYouSure", "CollectionsAreYouSure/BtnNoThanks" },
         };
 
         /// <summary>
