@@ -35,11 +35,20 @@ namespace UnityEngine
         public AnimatorControllerParameterType type { get; set; }
     }
 
-    /// <summary>The host's stand-in for a controller asset: its clips (a state plays the clip of its name) and its parameters.</summary>
+    /// <summary>A controller's transition: its trigger, set in the state from (in any state when from is null), leads to the state to.</summary>
+    public class AnimatorTransition
+    {
+        public string from { get; set; }
+        public string trigger { get; set; }
+        public string to { get; set; }
+    }
+
+    /// <summary>The host's stand-in for a controller asset: its clips (a state plays the clip of its name), its parameters and its transitions.</summary>
     public class RuntimeAnimatorController : Object
     {
         public virtual AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         public virtual AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
+        public virtual AnimatorTransition[] transitions { get; set; } = new AnimatorTransition[0];
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -109,8 +118,16 @@ namespace UnityEngine
         public float GetFloat(int id) => Get<float>(id);
         public void SetFloat(string name, float value) => values[StringToHash(name)] = value;
         public void SetFloat(int id, float value) => values[id] = value;
-        public void SetTrigger(string name) => values[StringToHash(name)] = true;
-        public void SetTrigger(int id) => values[id] = true;
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetTrigger(int id)
+        {
+            values[id] = true;
+            // A transition of the controller that the trigger takes from the current state: it is used up, the state entered.
+            var transition = runtimeAnimatorController?.transitions.FirstOrDefault(t => StringToHash(t.trigger) == id && (t.from == null || StringToHash(t.from) == stateHash));
+            if (transition == null) return;
+            values.Remove(id);
+            Play(transition.to);
+        }
         public void ResetTrigger(string name) => values.Remove(StringToHash(name));
         public void ResetTrigger(int id) => values.Remove(id);
 
