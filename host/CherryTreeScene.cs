@@ -9,8 +9,9 @@ namespace Host
     /// <summary>
     /// What the "Game" scene holds for the Cherry Tree: its button on the map, the tree's dialog
     /// with its shop module and the texts that looks up, the prize boxes bought with cherries
-    /// (their buy dialogs and chest dialogs), and the object flying collectibles are placed under
-    /// (art is a blank placeholder).
+    /// (their buy dialogs and chest dialogs), the object flying collectibles are placed under, and
+    /// the top bar's cherry counter with the flight of a won level's cherry to it (art is a blank
+    /// placeholder).
     /// </summary>
     internal static class CherryTreeScene
     {
@@ -64,6 +65,12 @@ namespace Host
             var layout = QuestScene.MapButtons();
             var treeButton = Path<CherryTreeMapButton>(layout, "ButtonCherryTree");
             Button(treeButton, "", treeButton.OnButtonClick);
+
+            // A won level's cherry, flying from the level's button to the top bar's cherry counter.
+            var fly = Blank<FlyingObjectOnSceneOperation>("CherryFlyOperation");
+            Bundle("cherry_icon", "assets/cherrytree/cherryicon.prefab", Publish(Blank<RectTransform>("CherryIcon")));
+            Set(fly, "flyingIconPrefabRef", new AssetByGuidBundleReference { AssetBundleName = "cherry_icon", AssetName = "cherryicon", AssetType = typeof(GameObject) });
+            Bundle("cherry_fly", "assets/cherrytree/cherryflyoperation.prefab", Publish(fly));
         }
 
         /// <summary>The objects in the Game scene.</summary>
@@ -83,6 +90,16 @@ namespace Host
             }
             // Where collectibles fly from (the cherry's bump when it is picked).
             Add<RectTransform>("FlyingCollectible_parent").transform.SetParent(GameObject.FindWithTag("UI").transform, false);
+
+            // The top bar's cherry counter: the balance, and its icon, where a won level's cherry
+            // flies to (the tree's flying target) and a picked one is bumped.
+            var counter = Path<CherryCounterTopBar>(Path<RectTransform>(Resources.Load<GameObject>("LazyLoadUI/MainMenuTopBarLazyPrefab").transform, "TopBarContainer"), "CherryCounter");
+            counter.CherryIconTransform = Path<Image>(counter, "IconCherry").transform;
+            Path<TMPro.TextMeshProUGUI>(counter, "CherryCounterLabel").gameObject.AddComponent<ItemCounter>().itemType = ItemCounter.ItemType.Cherry;
+            var tree = Object.FindObjectOfType<CherryTree>();
+            tree.CherryFlyOperation = new AssetByGuidBundleReference { AssetBundleName = "cherry_fly", AssetName = "cherryflyoperation", AssetType = typeof(GameObject) };
+            tree.FlyingTargetName = "CherryCounter";
+            counter.CherryIconTransform.gameObject.AddComponent<FlyingTarget>().FlyingTargetName = tree.FlyingTargetName;
         }
     }
 }

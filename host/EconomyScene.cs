@@ -298,7 +298,11 @@ namespace Host
 
             var ui = UnityEngine.Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(MapDialog("GetLives", "GetLives"));
-            ui.Dialogs.Add(MapDialog("GetGoldDialog", "ShopScreenModified"));
+            // The gold shop opens where gold is short and keeps that screen under it, shown as it
+            // closes: the Collections tab's style popup, the lives refill, the start dialog, the field.
+            var getGold = MapDialog("GetGoldDialog", "ShopScreenModified");
+            getGold.IgnorePanels.AddRange(new[] { "CollectionsScreen", "StyleInfoPopup", "GetLives", "StartLevel", "Field", "OutOfMovesDialog" });
+            ui.Dialogs.Add(getGold);
             // The settings open from the map and from the paused level too, which stays under them.
             var settings = MapDialog("SettingsDialog", "Settings");
             settings.IgnorePanels.AddRange(new[] { "Field", "Paused" });

@@ -70,7 +70,12 @@ namespace Host
             var ui = Prefab<TalesUI>("TalesUI", false);
             ui.gameObject.AddComponent<Canvas>();
             ui.TaskUI = Path<RectTransform>(ui, "TaskUI").gameObject;
-            ui.TaskUiAnimation = ui.TaskUI.AddComponent<Animation>();
+            // The task UI's hide animation ends by disabling the UI, which the sequence's state
+            // shows again, refreshed.
+            ui.TaskUiAnimation = ui.gameObject.AddComponent<Animation>();
+            var hide = new AnimationClip { name = "TalesTaskUIHide", length = 0.25f };
+            hide.AddEvent(new AnimationEvent { functionName = nameof(TalesSceneUI.OnDisableDialog), time = 0.2f });
+            ui.TaskUiAnimation.AddClip(hide, hide.name);
             ui.DialogAnimator = Path<Animator>(ui, "Dialog");
             ui.NarrationAnimator = Path<Animator>(ui, "Narration");
             ui.CharacterName = Path<TMPro.TextMeshProUGUI>(ui, "Dialog/CharacterName");
@@ -118,7 +123,13 @@ namespace Host
             // that plays the chapter's sequences); its data, the tale, its chapter with three tasks
             // (their buttons' icons), and the initializer that announces the chapter.
             var cutscene = Blank<TalesCutsceneController>("Chapter1");
-            Path<Animator>(cutscene, "Chapter1Animator");
+            // Its controller: a bought task advances the sequence (from any state), whose state
+            // shows the task UI once it has played.
+            Path<Animator>(cutscene, "Chapter1Animator").runtimeAnimatorController = new RuntimeAnimatorController
+            {
+                states = new[] { new AnimatorState { name = "Sequence", behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<ShowTalesTaskUi>() } } },
+                transitions = new[] { new AnimatorTransition { trigger = "AdvanceSequence", to = "Sequence" } },
+            };
             Path<Camera>(cutscene, "StoryCamera").gameObject.tag = "MainCamera";
             Publish(cutscene);
             Player.RegisterAssetBundle("tale_1_assets", System.Text.Encoding.UTF8.GetBytes("tale_1_assets"),

@@ -46,6 +46,8 @@ namespace UnityEngine
     /// <summary>The host's stand-in for a controller asset: its clips (a state plays the clip of its name), its parameters and its transitions.</summary>
     public class RuntimeAnimatorController : Object
     {
+        /// <summary>The states that have behaviours, entered and left as the animator changes state.</summary>
+        public virtual AnimatorState[] states { get; set; } = new AnimatorState[0];
         public virtual AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         public virtual AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
         public virtual AnimatorTransition[] transitions { get; set; } = new AnimatorTransition[0];
@@ -138,9 +140,12 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, 0f);
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
+            foreach (var behaviour in Behaviours()) behaviour.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0);
             stateHash = stateNameHash;
             stateStart = Time.time - normalizedTime * (StateClip()?.length ?? 0f) / speed;
+            foreach (var behaviour in Behaviours()) behaviour.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
         }
+        StateMachineBehaviour[] Behaviours() => runtimeAnimatorController?.states.FirstOrDefault(s => StringToHash(s.name) == stateHash)?.behaviours ?? new StateMachineBehaviour[0];
         public void Rebind() => values.Clear();
         public void Update(float deltaTime) => stateStart -= deltaTime;
         AnimationClip StateClip() => runtimeAnimatorController?.animationClips.FirstOrDefault(c => StringToHash(c.name) == stateHash);
@@ -155,6 +160,13 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    /// <summary>A controller's state: its name and its behaviours (OnStateExit as the animator leaves it, OnStateEnter as it enters it).</summary>
+    public class AnimatorState
+    {
+        public string name { get; set; }
+        public StateMachineBehaviour[] behaviours { get; set; } = new StateMachineBehaviour[0];
     }
 
     public sealed class AnimationState

@@ -72,6 +72,20 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A won level's cherry flies from the level's button to the top bar's cherry counter,
+        /// which shows the balance it was granted to.
+        /// </summary>
+        [Fact]
+        public void AWonLevelsCherryReachesTheTopBarsCounter()
+        {
+            game.BackOnMap();
+            int cherries = ApiManager.Instance.CherryBalance;
+            while (!game.PlayLevel()) Interact.SetHearts(ApiManager.MaxLives);
+            Assert.True(game.RunUntil(() => ApiManager.Instance.CherryBalance == cherries + 1), "No cherry for the won level");
+            Assert.Equal((cherries + 1).ToString(), game.Text("TopBarContainer/CherryCounter/CherryCounterLabel"));
+        }
+
+        /// <summary>
         /// From the quest dialog (its button on the map), the player buys a bitty box: its price
         /// in cherries is taken once its chest is opened and its reward screen taken, which grants
         /// the box's reward (10 gold or an arrow, as the config's sets say).

@@ -30,18 +30,24 @@ namespace Game.Tests
 
         /// <summary>
         /// The crown's spot on the wardrobe's shelf opens its info popup, whose price is the
-        /// config's; bought with gold, its chest opens and its reward screen is taken: the gold is
-        /// spent, the style owned and worn, and its spot shows it selected.
+        /// config's; short of gold, the purchase opens the gold shop, and the screen is back once
+        /// the shop is closed; bought with gold, its chest opens and its reward screen is taken:
+        /// the gold is spent, the style owned and worn, and its spot shows it selected.
         /// </summary>
         [Fact]
         public void AStyleBoughtWithGoldIsOwnedAndWornOnceItsChestIsOpened()
         {
-            Interact.SetGold(100);
+            Interact.SetGold(10);
             OpenCollections();
             Assert.False(StylesAssistant.Instance.IsStyleOwned(Crown));
             var spot = Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().Single(item => item.m_Style?.Id == Crown);
             game.Press(spot.transform.parent.name + "/" + spot.name);
             Assert.True(game.RunUntil(() => game.Find("StyleInfoPopup/BtnPurchase/Price") != null), "No info popup");
+            // Short of gold, the purchase opens the gold shop, which gives the screen back when closed.
+            game.Press("StyleInfoPopup/BtnPurchase");
+            game.Press("ShopScreenModified/TitleArea/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("ShopScreenModified") == null && game.Find("CollectionsScreen/Wardrobe") != null && game.Find("StyleInfoPopup/BtnPurchase") != null), "The collections screen is not back");
+            Interact.SetGold(100);
             Assert.Equal("STYLE_LEVELS_CROWN", game.Text("StyleInfoPopup/Title"));
             Assert.Equal("40", game.Text("StyleInfoPopup/BtnPurchase/Price"));
 

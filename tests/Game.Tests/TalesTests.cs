@@ -23,8 +23,8 @@ namespace Game.Tests
         /// The tale (served as config.json's features.tales names its bundles) is on the hub's
         /// first shelf; its book loads the chapter's cutscene at its first sequence, with the
         /// chapter's first task to buy. Bought for its scroll, the task is done and the cutscene
-        /// advances to the next sequence. The tale's back button leads to the hub, and the Map tab
-        /// to the map.
+        /// advances to the next sequence, whose state shows the task UI again with the next task
+        /// to buy. The tale's back button leads to the hub, and the Map tab to the map.
         /// </summary>
         [Fact]
         public void TheTalesTabOpensTheHubAndATalesChapterPlaysItsCutscene()
@@ -48,10 +48,17 @@ namespace Game.Tests
 
             int scrolls = ApiManager.Instance.ScrollBalance;
             game.Press("TaskButton_" + task);
-            Assert.True(game.RunUntil(() => animator.GetBool("AdvanceSequence")), "The cutscene did not advance");
+            Assert.True(game.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Sequence")), "The cutscene did not advance");
             Assert.Equal(task + 1, animator.GetInteger("SequenceSelector"));
             Assert.Equal(task + 1, TalesManager.Instance.CurrentTaleProgress.TaskId);
             Assert.Equal(scrolls - 1, ApiManager.Instance.ScrollBalance);
+            // Once the sequence has played, the task UI shows the next task to buy.
+            bool Ready(int id) => game.Find("TaskButton_" + id)?.GetComponent<TaleTaskButton>().ButtonState == TaleButtonState.Ready;
+            Assert.True(game.RunUntil(() => Ready(task + 1)), "The next task is not ready");
+            game.Press("TaskButton_" + (task + 1));
+            Assert.True(game.RunUntil(() => Ready(task + 2)), "The next task was not bought");
+            Assert.Equal(task + 2, TalesManager.Instance.CurrentTaleProgress.TaskId);
+            Assert.Equal(scrolls - 2, ApiManager.Instance.ScrollBalance);
 
             game.Press("TopBar/Btn_BackToTalesHub");
             Assert.True(game.RunUntil(() => game.CurrentState is TalesHubState && !GameFlowAssistant.main.TransitionInProgress), "Not back on the hub");
