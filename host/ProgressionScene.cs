@@ -48,7 +48,7 @@ namespace Host
             var metadata = ScriptableObject.CreateInstance<StylesMetadata>();
             metadata.LocalizationSourcePrefab = Publish(Blank<I2.Loc.LanguageSource>("StylesLocalization")).GetComponent<I2.Loc.LanguageSource>();
             metadata.StyleMetadata = new System.Collections.Generic.List<StyleMetadata>();
-            styles = new[] { "style_levels_default", "style_levels_sunglasses", "style_levels_crown" }.Select(id =>
+            styles = new[] { "style_levels_default", "style_levels_sunglasses", "style_levels_crown", "style_levels_bowtie", "style_levels_scarf", "style_levels_cape" }.Select(id =>
             {
                 metadata.StyleMetadata.Add(new StyleMetadata { StyleId = id, LocalizationKeys = new StyleLocalization { Name = id.ToUpperInvariant(), UnlockMethod = "BUY", ReplacementKeys = new string[0] } });
                 var definition = ScriptableObject.CreateInstance<StyleDefinition>();

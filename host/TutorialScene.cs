@@ -90,12 +90,12 @@ namespace Host
         /// <summary>
         /// Where the player taps for a step that points elsewhere than at a button of its own and
         /// holds the map up until then: the Collections tab; on the collections screen, the style
-        /// that shows its "new" tag.
+        /// whose icon shows its "new" mark.
         /// </summary>
         static readonly Dictionary<string, Func<GameObject>> targets = new Dictionary<string, Func<GameObject>>
         {
             { "CollectionsMap_1", () => GameObject.Find("BtnCollections") },
-            { "CollectionsScreen_2", () => UnityEngine.Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().FirstOrDefault(spot => spot.transform.Find("NewTag")?.gameObject.activeSelf == true)?.gameObject },
+            { "CollectionsScreen_2", () => UnityEngine.Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().FirstOrDefault(spot => spot.transform.Find("IconRoot/StyleIcon/NewStyle")?.gameObject.activeSelf == true)?.gameObject },
         };
 
         /// <summary>

@@ -148,7 +148,7 @@ namespace UnityEngine.StandIn
             if (value == null) return null;
             if (map.TryGetValue(value, out var mapped)) return mapped;
             var type = value.GetType();
-            if (value is Object || value is string || value is Delegate || type.IsValueType) return value;
+            if (value is Object || value is string || value is Delegate || (type.IsValueType && (type.IsPrimitive || type.IsEnum || type.Assembly == stubs))) return value;
             if (value is Array array)
             {
                 var copy = Array.CreateInstance(type.GetElementType(), array.Length);
@@ -172,8 +172,9 @@ namespace UnityEngine.StandIn
             }
             if (value is IEnumerable) return map[value] = Activator.CreateInstance(type, value);
             if (!Serializable(type)) return value;
+            // A serializable struct is copied too: its references inside the tree are remapped.
             var instance = Create(type);
-            map[value] = instance;
+            if (!type.IsValueType) map[value] = instance;
             CopyFields(value, instance, map);
             return instance;
         }

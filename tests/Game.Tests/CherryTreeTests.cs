@@ -86,15 +86,17 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// From the quest dialog (its button on the map), the player buys a bitty box: its price
-        /// in cherries is taken once its chest is opened and its reward screen taken, which grants
-        /// the box's reward (10 gold or an arrow, as the config's sets say).
+        /// A player one cherry short of a bitty box's 20 wins a level (twenty won levels would earn
+        /// them all): from the quest dialog (its button on the map), the player buys the box: its
+        /// price in cherries is taken once its chest is opened and its reward screen taken, which
+        /// grants the box's reward (10 gold or an arrow, as the config's sets say).
         /// </summary>
         [Fact]
         public void APrizeBoxIsBoughtWithCherriesAndGivesItsReward()
         {
             game.BackOnMap();
-            Interact.SetCherries(25);
+            Interact.SetCherries(19);
+            while (!game.PlayLevel()) Interact.SetHearts(ApiManager.MaxLives);
             int gold = ApiManager.Instance.CurrencyBalance;
             long? arrows = Boost.GetQuantity(Boost.Type.IGBArrow);
 
@@ -102,18 +104,18 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Find("QuestDialog/CCLabelBMFontv2_1") != null));
             // The dialog takes taps once its tiles' intro (a quest done by the levels played) is over.
             Assert.True(game.RunUntil(() => game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The quest dialog stays busy");
-            Assert.Equal("25", game.Text("QuestDialog/CCLabelBMFontv2_1"));
+            Assert.Equal("20", game.Text("QuestDialog/CCLabelBMFontv2_1"));
             Assert.Equal("20", game.Text("QuestDialog/btn_buy_box_bitty/Btn_Quests_BuyBox/CCLabelBMFontv2"));
             Tap(game, "QuestDialog/btn_buy_box_bitty/Btn_Quests_BuyBox");
             Tap(game, "BuyBittyBoxDialog/Dialog/btn_buy_box_fancy/Btn_Quests_BuyBox");
             Tap(game, "PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Appear/BtnClaim/BtnClaim");
             Assert.True(game.RunUntil(() => game.Find("RewardPopup/PopupContents/RewardRow0/RewardPopupItem") != null), "No reward screen");
-            Assert.Equal(25, ApiManager.Instance.CherryBalance);
+            Assert.Equal(20, ApiManager.Instance.CherryBalance);
             Tap(game, "RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
-            Assert.True(game.RunUntil(() => ApiManager.Instance.CherryBalance == 5), "The price was not taken");
+            Assert.True(game.RunUntil(() => ApiManager.Instance.CherryBalance == 0), "The price was not taken");
             Assert.True(ApiManager.Instance.CurrencyBalance == gold + 10 || Boost.GetQuantity(Boost.Type.IGBArrow) == arrows + 1, "No reward");
             Assert.True(game.RunUntil(() => game.Find("BuyBittyBoxDialog") == null && game.Find("RewardPopup") == null));
-            Assert.Equal("5", game.Text("QuestDialog/CCLabelBMFontv2_1"));
+            Assert.Equal("0", game.Text("QuestDialog/CCLabelBMFontv2_1"));
 
             Assert.True(game.RunUntil(() => game.Find("QuestDialog").GetComponent<QuestDialog>().IsButtonsClickable()), "The quest dialog stays busy");
             Tap(game, "QuestDialog/btn_x/Btn_X");

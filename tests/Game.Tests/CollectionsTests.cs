@@ -66,15 +66,23 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The level-up block's button takes the player to the level-up screen, whose list holds a
+        /// Two more of the wardrobe's styles, rewarded (not the crown, which the other test buys),
+        /// make the four owned styles of the first upgrade: the level-up block shows its level-up
+        /// view, and its button takes the player to the level-up screen, whose list holds a
         /// card for each of the config's upgrades and is scrolled so that the current one (the
-        /// first not owned) sits in the middle of the view; its back button leads back to the
-        /// collections screen, shown once the level-up screen is gone.
+        /// first not owned) sits in the middle of the view; its claim gives its 20 gold on the
+        /// reward screen; the back button leads back to the collections screen, shown once the
+        /// level-up screen is gone.
         /// </summary>
         [Fact]
         public void TheLevelUpScreenIsReachedFromTheCollectionsWithItsCurrentCardCentredAndLeftBack()
         {
             OpenCollections();
+            foreach (var id in Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().Select(spot => spot.m_Style?.Id).Where(id => id != null && id != Crown && !StylesAssistant.Instance.IsStyleOwned(id)).Take(2).ToList())
+            {
+                StylesAssistant.Instance.RewardStyle(id);
+            }
+            Assert.True(game.RunUntil(() => game.Find("CollectionsScreen/LevelUpBlock/LevelUpView") != null), "No level-up");
             game.Press("CollectionsScreen/LevelUpBlock/BtnLevelUp");
             Assert.True(game.RunUntil(() => game.CurrentState is LevelUpScreenState && !GameFlowAssistant.main.TransitionInProgress), "Not on the level-up screen");
             Assert.True(game.RunUntil(() => game.Find("CollectionsScreen") == null && game.Find("ClaudeUpgradesScreen") != null));
@@ -84,6 +92,11 @@ namespace Game.Tests
             var current = cards.Single(card => card.Data.Id == "upgrade_1");
             var view = (RectTransform)current.GetComponentInParent<UnityEngine.UI.ScrollRect>().viewport;
             Assert.Equal(0f, view.InverseTransformPoint(current.transform.position).y, 1);
+            int gold = ApiManager.Instance.CurrencyBalance;
+            game.Press("LevelUpCard(Clone)/ButtonClaim");
+            game.Press("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
+            // The screen takes taps again once it has moved on to the next card.
+            Assert.True(game.RunUntil(() => !current.GetComponentInParent<LevelUpDialog>().PendingClaim && ApiManager.Instance.CurrencyBalance == gold + 20 && LevelUpManager.Instance.ReceivedUpgrades.SequenceEqual(new[] { "upgrade_1" })), "The upgrade was not claimed");
 
             game.Press("ClaudeUpgradesScreen/AnimationParent/BtnBack");
             Assert.True(game.RunUntil(() => game.CurrentState is CollectionScreenState && game.Find("CollectionsScreen") != null), "The collections screen is not back");
