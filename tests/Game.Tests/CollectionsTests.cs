@@ -30,18 +30,24 @@ namespace Game.Tests
 
         /// <summary>
         /// The crown's spot on the wardrobe's shelf opens its info popup, whose price is the
-        /// config's; bought with gold, its chest opens and its reward screen is taken: the gold is
-        /// spent, the style owned and worn, and its spot shows it selected.
+        /// config's; short of gold, the purchase opens the gold shop, and the screen is back once
+        /// the shop is closed; bought with gold, its chest opens and its reward screen is taken:
+        /// the gold is spent, the style owned and worn, and its spot shows it selected.
         /// </summary>
         [Fact]
         public void AStyleBoughtWithGoldIsOwnedAndWornOnceItsChestIsOpened()
         {
-            Interact.SetGold(100);
+            Interact.SetGold(10);
             OpenCollections();
             Assert.False(StylesAssistant.Instance.IsStyleOwned(Crown));
             var spot = Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().Single(item => item.m_Style?.Id == Crown);
             game.Press(spot.transform.parent.name + "/" + spot.name);
             Assert.True(game.RunUntil(() => game.Find("StyleInfoPopup/BtnPurchase/Price") != null), "No info popup");
+            // Short of gold, the purchase opens the gold shop, which gives the screen back when closed.
+            game.Press("StyleInfoPopup/BtnPurchase");
+            game.Press("ShopScreenModified/TitleArea/Btn_X");
+            Assert.True(game.RunUntil(() => game.Find("ShopScreenModified") == null && game.Find("CollectionsScreen/Wardrobe") != null && game.Find("StyleInfoPopup/BtnPurchase") != null), "The collections screen is not back");
+            Interact.SetGold(100);
             Assert.Equal("STYLE_LEVELS_CROWN", game.Text("StyleInfoPopup/Title"));
             Assert.Equal("40", game.Text("StyleInfoPopup/BtnPurchase/Price"));
 
@@ -60,15 +66,23 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The level-up block's button takes the player to the level-up screen, whose list holds a
+        /// Two more of the wardrobe's styles, rewarded (not the crown, which the other test buys),
+        /// make the four owned styles of the first upgrade: the level-up block shows its level-up
+        /// view, and its button takes the player to the level-up screen, whose list holds a
         /// card for each of the config's upgrades and is scrolled so that the current one (the
-        /// first not owned) sits in the middle of the view; its back button leads back to the
-        /// collections screen, shown once the level-up screen is gone.
+        /// first not owned) sits in the middle of the view; its claim gives its 20 gold on the
+        /// reward screen and unlocks the storm; the back button leads back to the collections screen, shown once the
+        /// level-up screen is gone.
         /// </summary>
         [Fact]
         public void TheLevelUpScreenIsReachedFromTheCollectionsWithItsCurrentCardCentredAndLeftBack()
         {
             OpenCollections();
+            foreach (var id in Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().Select(spot => spot.m_Style?.Id).Where(id => id != null && id != Crown && !StylesAssistant.Instance.IsStyleOwned(id)).Take(2).ToList())
+            {
+                StylesAssistant.Instance.RewardStyle(id);
+            }
+            Assert.True(game.RunUntil(() => game.Find("CollectionsScreen/LevelUpBlock/LevelUpView") != null), "No level-up");
             game.Press("CollectionsScreen/LevelUpBlock/BtnLevelUp");
             Assert.True(game.RunUntil(() => game.CurrentState is LevelUpScreenState && !GameFlowAssistant.main.TransitionInProgress), "Not on the level-up screen");
             Assert.True(game.RunUntil(() => game.Find("CollectionsScreen") == null && game.Find("ClaudeUpgradesScreen") != null));
@@ -78,6 +92,12 @@ namespace Game.Tests
             var current = cards.Single(card => card.Data.Id == "upgrade_1");
             var view = (RectTransform)current.GetComponentInParent<UnityEngine.UI.ScrollRect>().viewport;
             Assert.Equal(0f, view.InverseTransformPoint(current.transform.position).y, 1);
+            int gold = ApiManager.Instance.CurrencyBalance;
+            game.Press("LevelUpCard(Clone)/ButtonClaim");
+            game.Press("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
+            // The screen takes taps again once it has moved on to the next card.
+            Assert.True(game.RunUntil(() => !current.GetComponentInParent<LevelUpDialog>().PendingClaim && ApiManager.Instance.CurrencyBalance == gold + 20 && LevelUpManager.Instance.ReceivedUpgrades.SequenceEqual(new[] { "upgrade_1" })), "The upgrade was not claimed");
+            Assert.True(MonoService<SuperStormAssistant>.Instance.IsSuperStormActive, "The storm is not unlocked");
 
             game.Press("ClaudeUpgradesScreen/AnimationParent/BtnBack");
             Assert.True(game.RunUntil(() => game.CurrentState is CollectionScreenState && game.Find("CollectionsScreen") != null), "The collections screen is not back");
