@@ -144,6 +144,24 @@ namespace Host
             mainMap.SaleSurfacingPointSignal = saleSurfacingPoint;
         }
 
+        /// <summary>The host's part as the player: the sale the map shows is closed.</summary>
+        internal static void PlayAsHost()
+        {
+            UIAssistant.onShowDialog += name =>
+            {
+                if (name == "SkinnableSaleDialog") CharmKing.Instance.StartCoroutine(CloseSale());
+            };
+        }
+
+        static System.Collections.IEnumerator CloseSale()
+        {
+            yield return new WaitForSeconds(1f);
+            var close = GameObject.Find("SkinnableSaleDialog")?.transform.Find("TitleArea/Btn_X");
+            if (close == null || !close.gameObject.activeInHierarchy) yield break;
+            Console.WriteLine("host: the player closes SkinnableSaleDialog");
+            close.GetComponent<FrameGatedButton>().onClick.Invoke();
+        }
+
         /// <summary>
         /// The deliveries of a bought sale's package (its drips), as the sale's bundle holds them:
         /// the map button each package docks, claimable once a drip is due, else opening the info

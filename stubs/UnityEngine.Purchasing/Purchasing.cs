@@ -1,8 +1,10 @@
-// Stands in for Unity IAP (UnityEngine.Purchasing): a billing stand-in whose only store has no products and takes no payment unless a test pays.
+// Stands in for Unity IAP (UnityEngine.Purchasing): a billing stand-in whose only store sells the products of its catalogue and takes no payment unless a test pays.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -284,13 +286,18 @@ namespace UnityEngine.Purchasing
 namespace UnityEngine.Purchasing.StandIn
 {
     /// <summary>
-    /// Not Unity's API: the store behind StandardPurchasingModule. By default it has no products
-    /// and takes no payment, so initialisation fails with NoProductsAvailable and a purchase with
-    /// PurchasingUnavailable. Only a test's own call may fill Products or set Pay.
+    /// Not Unity's API: the store behind StandardPurchasingModule. It sells the products of its
+    /// catalogue and takes no payment, so a purchase fails with PurchasingUnavailable. Only a
+    /// test's own call may set Pay.
     /// </summary>
     public class StoreStandIn : IStore
     {
-        public static readonly List<ProductDescription> Products = new List<ProductDescription>();
+        /// <summary>
+        /// The catalogue's file, the server's packages (data/packages.json, which the host names): each
+        /// store id of a package is a product at the package's anchor price (anchorCost in cents, anchorCurrency).
+        /// Without it the store has no products, and initialisation fails with NoProductsAvailable.
+        /// </summary>
+        public static string Catalogue;
         public static bool Pay;
         public static string ReceiptPayload = string.Empty;
         /// <summary>
@@ -304,7 +311,6 @@ namespace UnityEngine.Purchasing.StandIn
 
         public static void Reset()
         {
-            Products.Clear();
             Pay = false;
             ReceiptPayload = string.Empty;
         }
@@ -316,7 +322,29 @@ namespace UnityEngine.Purchasing.StandIn
 
         public void RetrieveProducts(ReadOnlyCollection<ProductDefinition> products)
         {
-            callback.OnProductsRetrieved(Products.Where(p => products.Any(d => d.storeSpecificId == p.storeSpecificId)).ToList());
+            callback.OnProductsRetrieved(Products().Where(p => products.Any(d => d.storeSpecificId == p.storeSpecificId)).ToList());
+        }
+
+        private static IEnumerable<ProductDescription> Products()
+        {
+            if (Catalogue == null || !File.Exists(Catalogue)) yield break;
+            foreach (var package in JArray.Parse(File.ReadAllText(Catalogue)))
+            {
+                var price = (decimal)package["anchorCost"] / 100;
+                var currency = (string)package["anchorCurrency"];
+                foreach (var id in ((JObject)package["storeID"]).Properties())
+                {
+                    yield return new ProductDescription((string)id.Value, new ProductMetadata(PriceString(price, currency), (string)package["name"], string.Empty, currency, price));
+                }
+            }
+        }
+
+        /// <summary>The price with its currency's symbol (that of the country the ISO code starts with), else with the code.</summary>
+        private static string PriceString(decimal price, string currency)
+        {
+            var region = CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(culture => new RegionInfo(culture.Name))
+                .FirstOrDefault(r => r.ISOCurrencySymbol == currency && currency.StartsWith(r.TwoLetterISORegionName));
+            return (region != null ? region.CurrencySymbol : currency + " ") + price.ToString("0.00", CultureInfo.InvariantCulture);
         }
 
         public void Purchase(ProductDefinition product, string developerPayload)

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Interact = SyleRex.UITestTools.Interact;
-using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 using UnityEngine.Purchasing.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -175,21 +173,18 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The gold shop and a sale, in one test since the store connects once (when the player
-        /// first opens a shop with the store's products there, the test's own call to the billing
-        /// stand-in) and the config's sale shows only once the store has its price.
-        /// The Shop tab lists the server's gold packs (data/packages.json, in the config's order)
-        /// at the store's prices; a pack bought is answered unpaid, no gold is granted and the pack
-        /// stays for sale. Back on the map, at its surfacing point (the avatar's, as the map shows),
-        /// the map shows the config's sale (features.persistent_sales, its skin served as
-        /// data/sales/sale_1_skin, once per player); the player takes its offer, which is answered
-        /// unpaid too, and closes the sale; the sale stays on the map as its docked button, which
-        /// opens it again. There the store is paid: the pack's gold and its deliveries.
+        /// The gold shop and a sale, with the billing stand-in's own catalogue (data/packages.json's
+        /// store ids at their packages' prices). The Shop tab lists the server's gold packs (in the
+        /// config's order) at the store's prices; a pack bought is answered unpaid, no gold is granted
+        /// and the pack stays for sale. The config's sale (features.persistent_sales, its skin served
+        /// as data/sales/sale_1_skin, once per player), which the map showed at launch once the store
+        /// had its price, stays on the map as its docked button: it opens the sale with its pack's gold
+        /// and price; the offer taken is answered unpaid too. There the store is paid (the test's own
+        /// call to the billing stand-in): the pack's gold and its deliveries.
         /// </summary>
         [Fact]
         public void AGoldPackFromTheShopIsAnsweredUnpaidAndASalePaidByTheStoreDeliversItsGold()
         {
-            StoreProducts();
             try
             {
                 var gold = ApiManager.Instance.CurrencyBalance;
@@ -208,9 +203,13 @@ namespace Game.Tests
                 Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
                 Shown("BuyGold(Clone)1/BtnBuy");
                 Tap("BarLayoutGroup/BtnMap");
+                game.BackOnMap();
+
+                Tap("DockedEventIcons/IconsRight/SaleMapButton(Clone)");
                 Shown("SkinnableSaleDialog/Layout/SaleSkin(Clone)/Product1/BtnBuy");
                 Assert.Equal("$2.99", game.Text("Product1/BtnBuy/Price"));
-                gold = ApiManager.Instance.CurrencyBalance;
+                Assert.Equal("800 gold", game.Text("Product1/Gold"));
+                Assert.Equal("50% off", game.Text("Product1/Off"));
                 Tap("Product1/BtnBuy");
                 Unpaid();
                 Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
@@ -253,14 +252,6 @@ namespace Game.Tests
             Assert.Equal("Oops!", game.Text("StandardDialog/CCLabelBMFontv2"));
             Assert.Equal("The purchase did not go through.", game.Text("StandardDialog/CCLabelBMFontv2_1"));
             Tap("StandardDialog/CCBFile/Btn_Ok");
-        }
-
-        /// <summary>The store's products (the gold packs and the sale's pack), as the test's own call to the billing stand-in.</summary>
-        private static void StoreProducts()
-        {
-            StoreStandIn.Products.Add(new ProductDescription("gold_pack_500", new ProductMetadata("$4.99", "500 gold", "A pack of gold", "USD", 4.99m)));
-            StoreStandIn.Products.Add(new ProductDescription("gold_pack_1200", new ProductMetadata("$9.99", "1200 gold", "A chest of gold", "USD", 9.99m)));
-            StoreStandIn.Products.Add(new ProductDescription("sale_pack_800", new ProductMetadata("$2.99", "800 gold", "A sale of gold", "USD", 2.99m)));
         }
 
         /// <summary>Plays the current level from the map until one is won, up to the success dialog.</summary>

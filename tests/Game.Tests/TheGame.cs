@@ -56,7 +56,8 @@ namespace Game.Tests
             Application.logMessageReceived += (condition, stackTrace, type) => { lock (Log) Log.Add(type + ": " + condition); };
             Messenger.AddListener<State>(MessengerEvents.GameFlowAssistant.OnStateChanged_State, state => States.Add(state.name));
             Server = GameStart.Start(State);
-            Assert.True(RunUntil(() => OnMap, 120), "The game did not settle on the map");
+            // At this launch the map shows the served sale (EndButtons).
+            BackOnMap();
         }
 
         public void Dispose()
@@ -214,6 +215,8 @@ namespace Game.Tests
             { "PrizeBoxChestGold", "PrizeBoxChestGold/LUC_PrizeBox_Appear/BtnClaim/BtnClaim" }, { "RewardPopup", "RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton" },
             { "StarTournamentLeaderboard", "StarTournamentLeaderboard/btn x/Btn_X" }, { "MagicMatchEventPopup", "MagicMatchEventPopup/btn x/Btn_X" },
             { "PirateTournEventPopup", "PirateTournEventPopup/btn x/Btn_X" }, { "RoyalTournamentLeaderboard", "RoyalTournamentLeaderboard/btn x/Btn_X" },
+            // The served sale, which the map shows once the store has its price, closed.
+            { "SkinnableSaleDialog", "SkinnableSaleDialog/TitleArea/Btn_X" },
             // The message box (closing the quests with one done and unclaimed asks first), the quests
             // and the start dialog that the map opens for the next level after the avatar's walk, closed.
             { "StandardDialog", "StandardDialog/CCBFile/Btn_Ok" }, { "QuestDialog", "QuestDialog/btn_x/Btn_X" }, { "StartLevel", "StartLevel/Btn_X" },
