@@ -135,6 +135,7 @@ namespace Host
             popup.RewardsRoot = Path<Transform>(popup, "PopupContents/FlavorImage");
             popup.RewardPrefab = rewardItem;
             popup.AnnouncementTargetDescripion = Path<TMPro.TextMeshProUGUI>(popup, "PopupContents/Description");
+            Term(popup.AnnouncementTargetDescripion, "SCC_Description_Progress");
             popup.Timer = Timer(popup, "PopupContents/BGGreen/ScrollBG/Timer", EventType.SkinnableCloudyClimb);
             popup.LetsGoButton = Button(popup, "PopupContents/BGGreen/BgRed/btn_Play On/Btn_CB_PlayOn", popup.OnOkButtonClicked);
             popup.CloseButton = Button(popup, "PopupContents/TitleArea/Btn_X/button_x", popup.OnCloseClick);
@@ -152,6 +153,7 @@ namespace Host
             sltlePopup.RewardsRoot = Path<Transform>(sltlePopup, "PopupContents/FlavorImage");
             sltlePopup.RewardPrefab = rewardItem;
             sltlePopup.AnnouncementTargetDescripion = Path<TMPro.TextMeshProUGUI>(sltlePopup, "PopupContents/Description");
+            Term(sltlePopup.AnnouncementTargetDescripion, "SLTLE_Description_Progress");
             sltlePopup.Timer = Timer(sltlePopup, "PopupContents/BGGreen/ScrollBG/Timer", EventType.SkinnableLimitedTimeLevelEvent);
             sltlePopup.LetsGoButton = Button(sltlePopup, "PopupContents/BGGreen/BgRed/btn_Play On/Btn_CB_PlayOn", sltlePopup.OnOkButtonClicked);
             sltlePopup.CloseButton = Button(sltlePopup, "PopupContents/TitleArea/Btn_X/button_x", sltlePopup.OnCloseClick);
@@ -226,6 +228,18 @@ namespace Host
                 if (name == "SCCannounceDialog" || name == "SLTLEannounceDialog") CharmKing.Instance.StartCoroutine(Close(name, "PopupContents/TitleArea/Btn_X/button_x"));
                 if (name == "LTLEAnnouncementPopup" || name == "CloudyClimbAnnouncementPopup") CharmKing.Instance.StartCoroutine(Close(name, "btn_x/Btn_X"));
             };
+        }
+
+        /// <summary>
+        /// The term of an announcement's description, held by its Localize, which the dialog reads
+        /// and fills with the event's level count; the component itself is off, so that it does not
+        /// put the unfilled term back when the popup shows.
+        /// </summary>
+        static void Term(TMPro.TextMeshProUGUI description, string term)
+        {
+            var localize = description.gameObject.AddComponent<I2.Loc.Localize>();
+            localize.mTerm = term;
+            localize.enabled = false;
         }
 
         static System.Collections.IEnumerator Close(string dialog, string path)

@@ -22,15 +22,15 @@ namespace Game.Tests
         /// <summary>
         /// The progress that a challenge's tile shows in Claude's popup (opened from Claude on the
         /// map, then closed): the open challenge's, or the closed one's whose reward is left to
-        /// claim, told apart by their timer's text.
+        /// claim, told apart by their timer's text (its end).
         /// </summary>
         private int Progress(string timer)
         {
             game.BackOnMap();
             game.Press("ClaudeCloud(Clone)/Claude_holder/Btn_Claude");
             Assert.True(game.RunUntil(() => game.Find(Tile) != null), "No challenge is shown");
-            var tile = UnityEngine.Object.FindObjectsOfType<ClaudeListInsert>().Single(insert => insert.titleSubTimerText.text == timer);
-            Assert.Equal("Challenge_LevelsWon_Title", tile.titleText.text);
+            var tile = UnityEngine.Object.FindObjectsOfType<ClaudeListInsert>().Single(insert => insert.titleSubTimerText.text.EndsWith(timer));
+            Assert.Equal("Win Levels", tile.titleText.text);
             var meter = tile.meterCountText.text;
             game.Press("ClaudeChallenge_Popup/btn_x/Btn_X");
             Assert.True(game.RunUntil(() => game.Find("ClaudeChallenge_Popup") == null), "The popup did not close");
@@ -54,11 +54,11 @@ namespace Game.Tests
         public void AWonLevelProgressesTheRegionsChallenge()
         {
             InTheSecondRegion();
-            int progress = Progress("Challenge_Region_End");
+            int progress = Progress("levels left in this region");
             while (!game.PlayLevel())
             {
             }
-            Assert.Equal(progress + 1, Progress("Challenge_Region_End"));
+            Assert.Equal(progress + 1, Progress("levels left in this region"));
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Game.Tests
         public void TheChallengesFlowKeepsItsCountFromTheFirstLaunch()
         {
             InTheSecondRegion();
-            Assert.Equal(2, Progress("Challenge_Region_Ended"));
+            Assert.Equal(2, Progress("This region's challenge is over"));
         }
     }
 }

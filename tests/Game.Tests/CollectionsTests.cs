@@ -42,7 +42,7 @@ namespace Game.Tests
             var spot = Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().Single(item => item.m_Style?.Id == Crown);
             game.Press(spot.transform.parent.name + "/" + spot.name);
             Assert.True(game.RunUntil(() => game.Find("StyleInfoPopup/BtnPurchase/Price") != null), "No info popup");
-            Assert.Equal("STYLE_LEVELS_CROWN", game.Text("StyleInfoPopup/Title"));
+            Assert.Equal("Crown", game.Text("StyleInfoPopup/Title"));
             Assert.Equal("40", game.Text("StyleInfoPopup/BtnPurchase/Price"));
 
             game.Press("StyleInfoPopup/BtnPurchase");

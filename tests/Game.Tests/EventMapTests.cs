@@ -31,6 +31,10 @@ namespace Game.Tests
             var sltle = (SkinnableLimitedTimeLevelEvent)LimitedTimeEventAssistant.Instance.GetEvent(8204);
 
             Tap("EventButtons/Btn_SkinableLimitedTimeLevelEvent-SLTLE");
+            // Its description, the skin's term with the event's level count.
+            Assert.True(game.RunUntil(() => game.Find("SLTLE_Announcement(Clone)/PopupContents/Description") != null));
+            game.Wait(0.3f);
+            Assert.Equal("Beat all 2 levels to win the prizes!", game.Text("SLTLE_Announcement(Clone)/PopupContents/Description"));
             Tap("SLTLE_Announcement(Clone)/PopupContents/TitleArea/Btn_X/button_x");
             Assert.True(game.RunUntil(() => game.Find("SLTLEannounceDialog") == null && game.Find("MapUI") != null && game.Find("MainMenuTopBar") != null && game.Find("MainMenuBottomBar") != null), "The map's bars are not shown");
 
