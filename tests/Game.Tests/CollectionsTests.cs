@@ -48,7 +48,7 @@ namespace Game.Tests
             game.Press("ShopScreenModified/TitleArea/Btn_X");
             Assert.True(game.RunUntil(() => game.Find("ShopScreenModified") == null && game.Find("CollectionsScreen/Wardrobe") != null && game.Find("StyleInfoPopup/BtnPurchase") != null), "The collections screen is not back");
             Interact.SetGold(100);
-            Assert.Equal("STYLE_LEVELS_CROWN", game.Text("StyleInfoPopup/Title"));
+            Assert.Equal("Crown", game.Text("StyleInfoPopup/Title"));
             Assert.Equal("40", game.Text("StyleInfoPopup/BtnPurchase/Price"));
 
             game.Press("StyleInfoPopup/BtnPurchase");
