@@ -106,6 +106,34 @@ namespace Host
             Add<LevelUpManager>("LevelUpManager");
         }
 
+        /// <summary>
+        /// Not the scene's but the host's part as the player: it claims a chest a reward shows and
+        /// takes the reward screen's button.
+        /// </summary>
+        internal static void PlayAsHost()
+        {
+            var buttons = new[] { PrizeBoxType.PrizeBoxChestBronze, PrizeBoxType.PrizeBoxChestSilver, PrizeBoxType.PrizeBoxChestGold }
+                .ToDictionary(chest => chest.ToString(), chest => chest + "/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
+            buttons["GenericRewardDialog"] = "RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton";
+            UIAssistant.onShowPopup += name =>
+            {
+                if (buttons.TryGetValue(name, out var button)) CharmKing.Instance.StartCoroutine(Tap(button));
+            };
+        }
+
+        static System.Collections.IEnumerator Tap(string path)
+        {
+            var names = path.Split('/');
+            GameObject target;
+            while ((target = GameObject.Find(names[0])?.transform.Find(string.Join("/", names.Skip(1)))?.gameObject) == null || !target.activeInHierarchy || UIAssistant.animationCount > 0)
+            {
+                yield return null;
+            }
+            yield return null;
+            System.Console.WriteLine("host: the player presses " + path);
+            target.GetComponent<Button>().onClick.Invoke();
+        }
+
         /// <summary>A chest dialog: its claim button does what the chest's opening animation does (claim, show the reward, hide).</summary>
         internal static PrizeBoxDialog Chest(string name, string claim)
         {

@@ -492,15 +492,17 @@ namespace Host
 
         /// <summary>
         /// Not the scene's but the host's part as the player: it closes the tournaments' popups
-        /// the map shows (their X).
+        /// the map shows (their X), and an ended tournament's recap and its rank's reward popup.
         /// </summary>
         internal static void PlayAsHost()
         {
-            var popups = new[] { StarTournamentEventPopup.SHOW_LITERAL, MagicMatchTournamentEventPopup.SHOW_LITERAL, "PirateTournEventPopup", RoyalTournamentEventPopup.SHOW_LITERAL }.Concat(announcements).ToList();
-            UIAssistant.onShowDialog += name =>
+            var popups = new[] { StarTournamentEventPopup.SHOW_LITERAL, MagicMatchTournamentEventPopup.SHOW_LITERAL, "PirateTournEventPopup", RoyalTournamentEventPopup.SHOW_LITERAL }.Concat(announcements).Concat(recaps).Concat(rankRewards).ToList();
+            System.Action<string> close = name =>
             {
                 if (popups.Contains(name)) CharmKing.Instance.StartCoroutine(Close(name));
             };
+            UIAssistant.onShowDialog += close;
+            UIAssistant.onShowPopup += close;
         }
 
         static System.Collections.IEnumerator Close(string name)
