@@ -255,11 +255,9 @@ namespace Host
         {
             var names = path.Split('/');
             GameObject target = null;
-            while ((target = GameObject.Find(names[0])?.transform.Find(string.Join("/", names.Skip(1)))?.gameObject) == null || !target.activeInHierarchy || UIAssistant.animationCount > 0)
-            {
-                yield return null;
-            }
-            yield return null;
+            // Pressed in the frame it is seen shown: a dialog shown over it in between hides it.
+            do yield return null;
+            while ((target = GameObject.Find(names[0])?.transform.Find(string.Join("/", names.Skip(1)))?.gameObject) == null || !target.activeInHierarchy || UIAssistant.animationCount > 0);
             System.Console.WriteLine("host: the player presses " + path);
             target.GetComponent<Button>().onClick.Invoke();
         }

@@ -235,11 +235,9 @@ namespace Host
         static System.Collections.IEnumerator Tap(string dialog, string path)
         {
             GameObject target;
-            while ((target = GameObject.Find(dialog)?.transform.Find(path)?.gameObject) == null || !target.activeInHierarchy || UIAssistant.animationCount > 0)
-            {
-                yield return null;
-            }
-            yield return null;
+            // Pressed in the frame it is seen shown: a dialog shown over it in between hides it.
+            do yield return null;
+            while ((target = GameObject.Find(dialog)?.transform.Find(path)?.gameObject) == null || !target.activeInHierarchy || UIAssistant.animationCount > 0);
             System.Console.WriteLine("host: the player presses " + dialog + "/" + path);
             target.GetComponent<Button>().onClick.Invoke();
         }

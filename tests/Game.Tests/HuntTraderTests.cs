@@ -57,8 +57,9 @@ namespace Game.Tests
         /// A player whose save is at the hunt's unlock level (3) without having met it on the map
         /// (a new player's save set to it on the server) meets it at the next launch: with the 20
         /// main-path levels left that its tiles need, the hunt is on and the map shows it (the
-        /// host's run, as the player, closes it). (The shared player met the hunt on the map
-        /// after winning level 2, where its unlock gives a dig whatever the levels left.)
+        /// host's run, as the player, closes it and the other events' popups, and settles on the
+        /// map). (The shared player met the hunt on the map after winning level 2, where its
+        /// unlock gives a dig whatever the levels left.)
         /// </summary>
         [Fact]
         public void ASavedPlayerAtTheUnlockLevelMeetsTheHunt()
@@ -70,7 +71,9 @@ namespace Game.Tests
                 var saved = GameServerStandIn.ServerState.Load(System.IO.Path.Combine(state, "server", "game-server.json"));
                 saved.Players.Values.Single().Vault["current_level"] = 3;
                 saved.Save();
-                Assert.Contains("host: the player presses TreasureHuntDialog/btn_x/Btn_X", TheGame.RunHost(state));
+                var log = TheGame.RunHost(state);
+                Assert.Contains("host: the player presses TreasureHuntDialog/btn_x/Btn_X", log);
+                Assert.Contains("host: at state MainMapState, exit", log);
             }
             finally
             {
