@@ -441,12 +441,14 @@ namespace Host
             if (badger.DefaultBadgeCollection == null || !badger.DefaultBadgeCollection.IsValid()) badger.DefaultBadgeCollection = defaultBadges;
 
             var ui = Object.FindObjectOfType<UIAssistant>();
-            // The leaderboards are loaded when shown and unloaded once closed (each holds its rows).
+            // The leaderboards are loaded when shown and unloaded once closed (each holds its rows);
+            // a recap stays, so that shown again after a dialog shown over it, it shows the ended
+            // tournament it keeps (TournamentPopup.ShowScreen), not the live one.
             foreach (var name in leaderboards.Concat(recaps))
             {
                 var dialog = MapDialog(name, name);
                 dialog.LoadingType = UIAssistant.LoadingType.MANUAL;
-                dialog.UnloadType = UIAssistant.UnloadBehaviour.ON;
+                dialog.UnloadType = recaps.Contains(name) ? UIAssistant.UnloadBehaviour.OFF : UIAssistant.UnloadBehaviour.ON;
                 ui.Dialogs.Add(dialog);
             }
             foreach (var name in announcements.Concat(rankRewards))

@@ -20,8 +20,8 @@ namespace GameServerStandIn
     ///   config's own binaries name by their Location;
     /// - "&lt;kind&gt;/&lt;kind&gt;.json" (flows, experiments, events): that list file of the data folder,
     ///   or an empty list;
-    /// - "&lt;folder&gt;/manifest.json": a manifest of the files of that data folder, which are served
-    ///   as they are.
+    /// - "&lt;folder&gt;/manifest.json" (also zipped, "manifest.json.zip", which the SDK asks for first): a
+    ///   manifest of the files of that data folder, which are served as they are.
     /// </summary>
     public class DataStorage
     {
@@ -51,7 +51,8 @@ namespace GameServerStandIn
             {
                 return GameServer.Reply.Bytes(Encoding.UTF8.GetBytes("[]"));
             }
-            if (parts[parts.Length - 1] == "manifest.json" && !File.Exists(file))
+            var zipped = parts[parts.Length - 1] == "manifest.json.zip";
+            if ((zipped || parts[parts.Length - 1] == "manifest.json") && !File.Exists(file))
             {
                 var bundle = Path.GetDirectoryName(file);
                 if (!Directory.Exists(bundle))
@@ -61,7 +62,8 @@ namespace GameServerStandIn
                 var files = Directory.GetFiles(bundle, "*", SearchOption.AllDirectories)
                     .ToDictionary(name => Path.GetRelativePath(bundle, name).Replace('\\', '/'), File.ReadAllBytes);
                 var version = Directory.GetFiles(bundle, "*", SearchOption.AllDirectories).Max(name => new DateTimeOffset(File.GetLastWriteTimeUtc(name)).ToUnixTimeSeconds());
-                return GameServer.Reply.Bytes(Manifest(version, files));
+                var manifest = Manifest(version, files);
+                return GameServer.Reply.Bytes(zipped ? Zip("manifest.json", manifest, DateTimeOffset.FromUnixTimeSeconds(version).UtcDateTime) : manifest);
             }
             return File.Exists(file) ? GameServer.Reply.Bytes(File.ReadAllBytes(file)) : null;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -71,6 +72,37 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Find("PirateTournEventPopup/Leaderboard/Viewport/Content/LeaderboardRow(Clone)/You/Score")?.GetComponent<TMPro.TMP_Text>().text == Score(BadgeBoard).ToString()), "The player's row does not show the badges' score");
             game.Press("PirateTournEventPopup/btn x/Btn_X");
             game.BackOnMap();
+        }
+
+        /// <summary>
+        /// A returning player on a new device (the server's save only) who entered the ended Star
+        /// tournament (8104) and keeps a score on its board, at level 2 (no live event's popup at
+        /// launch): the map shows the tournament's recap, whose X brings the rank's reward, a chest
+        /// the player claims. (The events' files come during the first launch; come after the
+        /// map's parse of the events, they are read at the second.)
+        /// </summary>
+        [Fact]
+        public void AReturningPlayerWhoEnteredAnEndedTournamentGetsItsRecapAndTheRanksReward()
+        {
+            var state = game.State + "-ended";
+            try
+            {
+                var save = GameServerStandIn.ServerState.Load(Path.Combine(game.State, "server", "game-server.json"));
+                var player = save.Players.Values.Single();
+                player.Vault["current_level"] = 2;
+                player.Vault["leaderboardEventProgress"]["8104"]["DidEnterTournament"] = true;
+                player.Vault["leaderboardEventProgress"]["8104"]["IsFinished"] = false;
+                save.Boards["00008104-0000-4000-8000-000000008104/8104/"] = new() { new GameServerStandIn.Score { IdentityId = player.Id, Value = 100, UserData = new Newtonsoft.Json.Linq.JObject() } };
+                save.File = Path.Combine(Directory.CreateDirectory(Path.Combine(state, "server")).FullName, "game-server.json");
+                save.Save();
+                var output = TheGame.RunHost(state) + TheGame.RunHost(state);
+                Assert.Contains("host: the player closes StarTournamentLeaderboardRecap", output);
+                Assert.Contains("host: the player presses PrizeBoxChestGold/LUC_PrizeBox_Appear/BtnClaim/BtnClaim", output);
+            }
+            finally
+            {
+                Directory.Delete(state, true);
+            }
         }
 
         /// <summary>
