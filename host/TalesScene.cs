@@ -148,10 +148,12 @@ namespace Host
             // (their buttons' icons), and the initializer that announces the chapter.
             var cutscene = Blank<TalesCutsceneController>("Chapter1");
             // Its controller: a bought task advances the sequence (from any state), whose state
-            // shows the task UI once it has played.
+            // shows the task UI once it has played (past the task UI's hide clip, which the advance plays).
+            var showTasks = ScriptableObject.CreateInstance<ShowTalesTaskUi>();
+            showTasks.Delay = 0.5f;
             Path<Animator>(cutscene, "Chapter1Animator").runtimeAnimatorController = new RuntimeAnimatorController
             {
-                states = new[] { new AnimatorState { name = "Sequence", behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<ShowTalesTaskUi>() } } },
+                states = new[] { new AnimatorState { name = "Sequence", behaviours = new StateMachineBehaviour[] { showTasks } } },
                 transitions = new[] { new AnimatorTransition { trigger = "AdvanceSequence", to = "Sequence" } },
             };
             Path<Camera>(cutscene, "StoryCamera").gameObject.tag = "MainCamera";

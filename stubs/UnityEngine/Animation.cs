@@ -86,6 +86,7 @@ namespace UnityEngine
     /// <summary>Keeps parameters and the state last played; a state's clip (by name in the controller) gives its length.</summary>
     public class Animator : Behaviour
     {
+        static readonly List<Animator> inStates = new List<Animator>();
         readonly Dictionary<int, object> values = new Dictionary<int, object>();
         int stateHash;
         float stateStart;
@@ -144,6 +145,17 @@ namespace UnityEngine
             stateHash = stateNameHash;
             stateStart = Time.time - normalizedTime * (StateClip()?.length ?? 0f) / speed;
             foreach (var behaviour in Behaviours()) behaviour.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
+            if (Behaviours().Length > 0 && !inStates.Contains(this)) inStates.Add(this);
+        }
+
+        /// <summary>Calls OnStateUpdate of the behaviours of each active animator's state, as its frame does.</summary>
+        internal static void UpdateStates()
+        {
+            foreach (var animator in inStates.ToArray())
+            {
+                if (!animator) inStates.Remove(animator);
+                else if (animator.isActiveAndEnabled) foreach (var behaviour in animator.Behaviours()) behaviour.OnStateUpdate(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+            }
         }
         StateMachineBehaviour[] Behaviours() => runtimeAnimatorController?.states.FirstOrDefault(s => StringToHash(s.name) == stateHash)?.behaviours ?? new StateMachineBehaviour[0];
         public void Rebind() => values.Clear();

@@ -357,6 +357,7 @@ namespace UnityEngine.StandIn
             CallAll("FixedUpdate", false);
             CallAll("Update", false);
             Animation.CallEvents();
+            Animator.UpdateStates();
             RunInvokes();
             ResumeCoroutines(false);
             CallAll("LateUpdate", false);

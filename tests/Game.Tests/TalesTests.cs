@@ -24,7 +24,7 @@ namespace Game.Tests
         /// first shelf; its book loads the chapter's cutscene at its first sequence, with the
         /// chapter's first task to buy. Bought for its scroll, the task is done and the cutscene
         /// advances to the next sequence, whose state shows the task UI again with the next task
-        /// to buy. The tale's back button leads to the hub. Back in the tale without scrolls, the
+        /// to buy, and it stays shown. The tale's back button leads to the hub. Back in the tale without scrolls, the
         /// next task asks the player to earn them: X leaves the player in the tale, Let's Go leads
         /// to the map (sliding over the tale's screenshot) and the start of its next level.
         /// </summary>
@@ -57,6 +57,9 @@ namespace Game.Tests
             // Once the sequence has played, the task UI shows the next task to buy.
             bool Ready(int id) => game.Find("TaskButton_" + id)?.GetComponent<TaleTaskButton>().ButtonState == TaleButtonState.Ready;
             Assert.True(game.RunUntil(() => Ready(task + 1)), "The next task is not ready");
+            // It stays shown until the player buys it.
+            game.Wait(1);
+            Assert.True(Ready(task + 1), "The next task did not stay shown");
             game.Press("TaskButton_" + (task + 1));
             Assert.True(game.RunUntil(() => Ready(task + 2)), "The next task was not bought");
             Assert.Equal(task + 2, TalesManager.Instance.CurrentTaleProgress.TaskId);
