@@ -78,7 +78,13 @@ namespace Host
             Set(button, "_completeView", completeView.gameObject);
             Set(button, "_regularView", regularView.gameObject);
             Set(button, "_noLevelsView", Child<Transform>(button, "NoLevelsView").gameObject);
-            Set(button, "_levelLabel", Child<TMPro.TextMeshProUGUI>(button, "LevelLabel"));
+            // The label's text is its Localize's term with the level for {0}; the component is off,
+            // so that it does not put the unfilled term back.
+            var label = Child<TMPro.TextMeshProUGUI>(button, "LevelLabel");
+            var term = label.gameObject.AddComponent<I2.Loc.Localize>();
+            term.mTerm = "## Level {0} ##";
+            term.enabled = false;
+            Set(button, "_levelLabel", label);
             button.AnimationParent = button.transform;
             button.RegionFXSourceRoot = button.transform;
             button.m_Animation = button.gameObject.AddComponent<Animation>();
@@ -98,6 +104,13 @@ namespace Host
             Bundle(mapUI.AssetBundleName, "assets/ui/map/MapUI.prefab", Publish(map, false));
             // The operation that flies the stars of a won level to their targets on the map.
             Bundle(starFly.AssetBundleName, "assets/map/MainMap_StarFly.prefab", Publish(Blank<FlyingObjectOnSceneOperation>("MainMap_StarFly")));
+
+            // The quit dialog that the back key shows on the map: quit (an Android device's only) and X.
+            var quit = GameStart.Prefab<DialogPanel>("LazyLoadUI/QuitGameDialogLazyPrefab", false);
+            var exit = Child<DialogButton>(Child<RectTransform>(quit, "btn quit"), "Btn_Quit");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(exit.GetComponent<FrameGatedButton>().onClick, exit.ExitAppAndroid);
+            var close = Child<DialogButton>(Child<RectTransform>(quit, "btn x"), "Btn_X");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(close.GetComponent<FrameGatedButton>().onClick, close.CloseDialog);
         }
 
         /// <summary>
@@ -289,6 +302,7 @@ namespace Host
             var ui = Object.FindObjectOfType<UIAssistant>();
             ui.Dialogs.Add(new Dialog { Name = "MapUI", Panels = { "MapUI" }, BundledAssetReference = mapUI, LoadingType = UIAssistant.LoadingType.MANUAL_ASSETBUNDLE });
             ui.Dialogs.Add(new Dialog { Name = "RegionListDialog", Panels = { "RegionListDialog" }, IgnorePanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" } });
+            ui.Dialogs.Add(new Dialog { Name = "QuitGameDialog", Panels = { "QuitGameDialog" }, IgnorePanels = { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" } });
             var map = new[] { "MapUI", "MainMenuTopBar", "MainMenuBottomBar" };
             foreach (var dialog in ui.Dialogs.Where(dialog => map.Contains(dialog.Name)))
             {
@@ -327,7 +341,7 @@ namespace Host
             string Text(GameObject parent, string path) => parent?.transform.Find(path)?.GetComponent<TMPro.TMP_Text>().text;
             var level = regions.CurrentLevelButton?.transform.Find("RegularView/Level");
             return "the region banner '" + Text(regions.CurrentBannerUI, "Name") + "' (" + Text(regions.CurrentBannerUI, "Range") + "), "
-                + (level != null && level.gameObject.activeInHierarchy ? "the level button " + Text(regions.CurrentLevelButton, "LevelLabel") : "no level button");
+                + (level != null && level.gameObject.activeInHierarchy ? "the level button '" + Text(regions.CurrentLevelButton, "LevelLabel") + "'" : "no level button");
         }
 
         /// <summary>A signal asset (the map state's surfacing point and its pause and resume requests).</summary>

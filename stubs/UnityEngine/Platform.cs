@@ -1,4 +1,4 @@
-// Stands in for Unity's platform services: Screen, Input (no touches, no keys), SystemInfo, Cursor, AndroidJava*, AssetBundle, Analytics, Profiler.
+// Stands in for Unity's platform services: Screen, Input (no touches; no keys but the one a test's Player.PressKey presses), SystemInfo, Cursor, AndroidJava*, AssetBundle, Analytics, Profiler.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,7 +49,9 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
         public static bool GetKey(KeyCode key) => false;
         public static bool GetKey(string name) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => key == pressed && Time.frameCount == pressedFrame;
+        internal static KeyCode pressed;
+        internal static int pressedFrame = -1;
         public static bool GetKeyDown(string name) => false;
         public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetKeyUp(string name) => false;

@@ -451,6 +451,13 @@ namespace UnityEngine.StandIn
             return condition();
         }
 
+        /// <summary>Presses key (Input.GetKeyDown): it is down for the next frame only.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.pressed = key;
+            Input.pressedFrame = Time.frameCount + 1;
+        }
+
         /// <summary>Destroys every object and clears the stand-in's static state.</summary>
         public static void Reset()
         {

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// J02, the map's world: the player's avatar stands on the current level's dot and, after a
     /// won level, walks the map's path to the next level's dot as the map shows again; a level's
     /// dot opens its level; the region's banner and level button are the player's region's, and the
-    /// banner lists the regions.
+    /// banner lists the regions; the back key shows the quit dialog.
     /// </summary>
     [Collection("The game")]
     public class MapTests
@@ -42,6 +42,8 @@ namespace Game.Tests
             Assert.NotNull(game.Find("Buttons/" + (level + 1) + "/LevelDot_Active(Clone)"));
             Assert.NotNull(game.Find("Buttons/" + level + "/LevelDot_Unlocked(Clone)") ?? game.Find("Buttons/" + level + "/LevelDot_UnlockedGold(Clone)"));
             game.BackOnMap();
+            // The level button shows it too (a region's last level leads to the completed view instead).
+            if (game.Find("RegionLevelButton(Clone)/RegularView/Level") != null) Assert.Equal("Level " + (level + 1), game.Text("RegionLevelButton(Clone)/LevelLabel"));
 
             // The passed level is played again from its dot: a tap opens its start dialog.
             game.Press("Buttons/" + level);
@@ -66,7 +68,7 @@ namespace Game.Tests
             save.Save();
             var output = TheGame.RunHost(state);
             Directory.Delete(state, true);
-            Assert.Contains("host: the map shows the region banner 'Crystal Hills' (4-20), the level button 5", output);
+            Assert.Contains("host: the map shows the region banner 'Crystal Hills' (4-20), the level button 'Level 5'", output);
         }
 
         /// <summary>
@@ -84,6 +86,18 @@ namespace Game.Tests
             Assert.Equal("Levels 4-20", rows[2].transform.Find("Range").GetComponent<TMPro.TMP_Text>().text);
             game.Press("RegionListDialog/btn x/Btn_X");
             game.BackOnMap();
+        }
+
+        /// <summary>The back key on the map shows the quit dialog; its X closes it, back on the map.</summary>
+        [Fact]
+        public void TheBackKeyOnTheMapShowsTheQuitDialog()
+        {
+            game.BackOnMap();
+            UnityEngine.StandIn.Player.PressKey(UnityEngine.KeyCode.Escape);
+            Assert.True(game.RunUntil(() => game.Find("QuitGameDialog/btn quit/Btn_Quit") != null), "The back key showed no quit dialog");
+            game.Press("QuitGameDialog/btn x/Btn_X");
+            game.BackOnMap();
+            Assert.NotNull(game.Find("MapUI"));
         }
 
         /// <summary>The player's avatar stands on the dot of level.</summary>

@@ -98,13 +98,13 @@ namespace Game.Tests
             UIAssistant.onShowDialog -= onShow;
             Assert.True(moves > 0);
             // The map opens the next level's start dialog by itself while the Tales are locked.
-            if (!TalesManager.Instance.IsLevelUnlocked()) Assert.Equal((level + 1).ToString(), shownWithStart);
+            if (!TalesManager.Instance.IsLevelUnlocked()) Assert.Equal("Level " + (level + 1), shownWithStart);
 
             // The next level is saved and the map shows it.
             Assert.Equal(level + 1, ApiManager.Instance.CurrentLevel);
             Assert.True(UserData.GetStarCount(level) >= 1, "No star was earned");
             Assert.True(game.RunUntil(() => (int)ServerState.Load(Path.Combine(game.State, "server", "game-server.json")).Players[SyleRex.TG.TGApi.UserId].Vault["current_level"] == level + 1), "The next level was not saved");
-            Assert.Equal((level + 1).ToString(), game.Text("RegionLevelButton(Clone)/LevelLabel"));
+            Assert.Equal("Level " + (level + 1), game.Text("RegionLevelButton(Clone)/LevelLabel"));
         }
 
         /// <summary>The piece at (x, y), or -1, with the pieces of a swap exchanged.</summary>
