@@ -88,7 +88,8 @@ namespace Host
 
         /// <summary>
         /// The sales: the dialog a sale opens in, the sale's skin (the served bundle
-        /// data/sales/sale_1_skin names: its product row with the buy button), the sale's map
+        /// data/sales/sale_1_skin names: its product row with the buy button, and the rows the Shop
+        /// tab and the gold dialog list it with), the sale's map
         /// button, and the map's surfacing point ("map"), where the config's trigger sale shows.
         /// </summary>
         static void Sales()
@@ -104,24 +105,19 @@ namespace Host
             Set(dialog, "_backgroundArtImageComponent", Child<Image>(dialog, "Background"));
             Close(dialog, "TitleArea/Btn_X");
 
-            var skin = Blank<SkinnableSaleMultipleProductsCarousel>("SaleSkin");
-            skin.gameObject.AddComponent<RectTransform>();
+            var skin = SaleProducts("SaleSkin", false);
             skin.gameObject.AddComponent<SaleMapIconReference>();
-            var product = Child<SalePurchasableComponent>(skin, "Product1");
-            product._salePriceText = Child<TextMeshProUGUI>(product, "BtnBuy/Price");
-            Set(product, "_originalPriceText", Child<TextMeshProUGUI>(product, "OldPrice"));
-            Set(product, "_priceDifferenceText", Child<TextMeshProUGUI>(product, "Off"));
-            Set(product, "_goldValue", Child<TextMeshProUGUI>(product, "Gold"));
-            UnityEventTools.AddPersistentListener(Child<Button>(product, "BtnBuy").onClick, product.OnButtonClick);
-            skin.Products = new[] { product };
-            UnityEngine.StandIn.Player.RegisterPrefab(skin.gameObject);
             var initializer = ScriptableObject.CreateInstance<GameEventBundleInitializer>();
             initializer.PrefabReference = new AssetByGuidBundleReference { AssetBundleName = "sale_1_skin", AssetName = "SaleSkin", AssetType = typeof(GameObject) };
             var saleData = ScriptableObject.CreateInstance<SkinnableSaleData>();
             saleData.DeliveryAssets = new AssetByGuidBundleReference { AssetBundleName = "sale_1_skin", AssetName = "DeliveryData", AssetType = typeof(SkinnableDeliveryData) };
+            // The sale as the shops list it: the Shop tab's insert and the gold dialog's.
+            saleData.PrefabMapShopSaleInsert = new AssetByGuidBundleReference { AssetBundleName = "sale_1_skin", AssetName = "ShopSaleInsert", AssetType = typeof(GameObject) };
+            saleData.PrefabMapModShopSaleInsert = new AssetByGuidBundleReference { AssetBundleName = "sale_1_skin", AssetName = "ModShopSaleInsert", AssetType = typeof(GameObject) };
             initializer.AdditionalDataObject = saleData;
             UnityEngine.StandIn.Player.RegisterAssetBundle("sale_1_skin", System.Text.Encoding.UTF8.GetBytes("sale_1_skin"),
-                new AssetBundle(new System.Collections.Generic.Dictionary<string, UnityEngine.Object> { { "BundleInitializer", initializer }, { "SaleSkin", skin.gameObject }, { "DeliveryData", Deliveries() } }) { name = "sale_1_skin" });
+                new AssetBundle(new System.Collections.Generic.Dictionary<string, UnityEngine.Object> { { "BundleInitializer", initializer }, { "SaleSkin", skin.gameObject }, { "DeliveryData", Deliveries() },
+                    { "ShopSaleInsert", SaleProducts("ShopSaleInsert", true).gameObject }, { "ModShopSaleInsert", SaleProducts("ModShopSaleInsert", true).gameObject } }) { name = "sale_1_skin" });
 
             var button = Blank<SaleMapButton>("SaleMapButton");
             button.gameObject.AddComponent<RectTransform>();
@@ -142,6 +138,27 @@ namespace Host
             Set(saleSurfacingPoint, "ConstantValue", true);
             Set(saleSurfacingPoint, "ValueToBroadcast", "map");
             mainMap.SaleSurfacingPointSignal = saleSurfacingPoint;
+        }
+
+        /// <summary>
+        /// A row of the sale's products (the sale dialog's skin, a shop's insert): its product
+        /// with its prices, its gold and its buy button. The dialog shows its skin; an insert is
+        /// shown as the shop takes it.
+        /// </summary>
+        static SkinnableSaleMultipleProductsCarousel SaleProducts(string name, bool shown)
+        {
+            var products = Blank<SkinnableSaleMultipleProductsCarousel>(name);
+            products.gameObject.AddComponent<RectTransform>();
+            var product = Child<SalePurchasableComponent>(products, "Product1");
+            product._salePriceText = Child<TextMeshProUGUI>(product, "BtnBuy/Price");
+            Set(product, "_originalPriceText", Child<TextMeshProUGUI>(product, "OldPrice"));
+            Set(product, "_priceDifferenceText", Child<TextMeshProUGUI>(product, "Off"));
+            Set(product, "_goldValue", Child<TextMeshProUGUI>(product, "Gold"));
+            UnityEventTools.AddPersistentListener(Child<Button>(product, "BtnBuy").onClick, product.OnButtonClick);
+            products.Products = new[] { product };
+            UnityEngine.StandIn.Player.RegisterPrefab(products.gameObject);
+            products.gameObject.SetActive(shown);
+            return products;
         }
 
         /// <summary>The host's part as the player: the sale the map shows is closed.</summary>
@@ -251,7 +268,8 @@ namespace Host
         static readonly AssetByGuidBundleReference mapOffer = new AssetByGuidBundleReference { AssetBundleName = "ui_map_offer_button", AssetName = "MapOfferButton", AssetType = typeof(GameObject) };
 
         /// <summary>
-        /// A gold shop panel: its StoreIAP list of the BuyGold packs in its container, the
+        /// A gold shop panel: its StoreIAP list of the BuyGold packs in its container (with the
+        /// sale's insert, the dialog's the modified shop's), the
         /// spinner shown while the store connects and the close button. A dialog closes after a
         /// purchase; the tab's screen stays and shows why it could not connect.
         /// </summary>
@@ -274,6 +292,7 @@ namespace Host
             store.SaleInsertParent = Child<RectTransform>(layout, "SpaceItemParent/GoldItems/Container");
             store.SaleInsertParent.parent.gameObject.AddComponent<RectTransform>();
             store.IapTemplatePrefabs = new[] { template };
+            if (dialog) store.SaleInjectType = SkinnableSaleAssistant.InjectType.ModShop;
             store.LoadingSpinnerContainer = Child<RectTransform>(panel, "Connecting").gameObject;
             store.ConnectingText = Child<TextMeshProUGUI>(store.LoadingSpinnerContainer.transform, "ConnectingText");
             store.ShowPreviousOnSuccessOrFail = dialog;

@@ -179,7 +179,8 @@ namespace Game.Tests
         /// and the pack stays for sale. The config's sale (features.persistent_sales, its skin served
         /// as data/sales/sale_1_skin, once per player), which the map showed at launch once the store
         /// had its price, stays on the map as its docked button: it opens the sale with its pack's gold
-        /// and price; the offer taken is answered unpaid too. There the store is paid (the test's own
+        /// and price; the offer taken is answered unpaid too (so is the sale that the Shop tab and the
+        /// gold dialog list, taken from the shop). There the store is paid (the test's own
         /// call to the billing stand-in): the pack's gold and its deliveries.
         /// </summary>
         [Fact]
@@ -202,7 +203,20 @@ namespace Game.Tests
                 Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
                 Assert.Empty(SyleRex.TG.TGPayments.LocalPurchaseHistory);
                 Shown("BuyGold(Clone)1/BtnBuy");
+                // The sale is listed there, and in the gold dialog (the top bar's gold), with its price
+                // and gold; taken from the shop, it is answered unpaid.
+                Assert.Equal("$2.99", game.Text("Container/ShopSaleInsert _sale0/Product1/BtnBuy/Price"));
+                Assert.Equal("800 gold", game.Text("Container/ShopSaleInsert _sale0/Product1/Gold"));
+                Tap("ShopSaleInsert _sale0/Product1/BtnBuy");
+                Unpaid();
+                Assert.Equal(gold, ApiManager.Instance.CurrencyBalance);
                 Tap("BarLayoutGroup/BtnMap");
+                game.BackOnMap();
+                Tap("TopBarContainer/GoldCounter");
+                Shown("ShopScreenModified/ScreenLayoutStretchFull (1)/SpaceItemParent/GoldItems/Container/ModShopSaleInsert _sale0/Product1/BtnBuy");
+                Assert.Equal("$2.99", game.Text("ModShopSaleInsert _sale0/Product1/BtnBuy/Price"));
+                Assert.Equal("800 gold", game.Text("ModShopSaleInsert _sale0/Product1/Gold"));
+                Tap("ShopScreenModified/TitleArea/Btn_X");
                 game.BackOnMap();
 
                 Tap("DockedEventIcons/IconsRight/SaleMapButton(Clone)");
