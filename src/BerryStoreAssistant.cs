@@ -60,6 +60,9 @@ public class BerryStoreAssistant : MonoSingleton<BerryStoreAssistant>
     {
         yield return new WaitUntil(() => ApiManager.IsInit);
         DoStoreInitialize();
+        // A new player has no packages until the backend's load after login: try again then.
+        yield return new WaitUntil(() => SyleRex.TG.Mediator.BackendController.State == SyleRex.TG.Mediator.BackendControllerStateEnum.CompletelySynced);
+        DoStoreInitialize();
     }
 
     private void OnSetPurchaseSurfacePoint(int surfacePoint)

@@ -31,6 +31,17 @@ namespace Game.Tests
             Assert.True(game.OnMap);
         }
 
+        /// <summary>
+        /// J09: the new player's first map shows the served sale (the host closes it), as the next
+        /// launches do: the store was started again once the server's packages came in.
+        /// </summary>
+        [Fact]
+        public void ANewPlayersFirstMapShowsTheSale()
+        {
+            var map = game.FirstLaunch.IndexOf("host: state MainMapState");
+            Assert.True(map >= 0 && game.FirstLaunch.IndexOf("host: the player closes SkinnableSaleDialog", map) > map, game.FirstLaunch);
+        }
+
         [Fact]
         public void TheSamePlayerSignsInAgainWithTheSaveAndTheServersConfig()
         {
