@@ -187,7 +187,7 @@ namespace Host
             Add<CherryTree>("CherryTree");
             Add<OutOfMovesAssistant>("OutOfMovesAssistant");
             Add<Camera>("GameCamera").gameObject.AddComponent<GameCamera>();
-            Add<TargetAreaIcons>("TargetAreaIcons").icons = Enum.GetValues(typeof(CollectionType)).Cast<CollectionType>().Select(type => new TargetAreaIconData { type = type }).ToList();
+            Add<TargetAreaIcons>("TargetAreaIcons").icons = Enum.GetValues(typeof(CollectionType)).Cast<CollectionType>().Select(type => new TargetAreaIconData { type = type, sprite = QuestScene.Icon(type.ToString()) }).ToList();
 
             // The field's canvas: its background and the match meter.
             var canvas = new GameObject("UIField");

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using static Host.GameStart;
@@ -7,7 +8,7 @@ namespace Host
 {
     /// <summary>
     /// What the "Game" scene holds around a level's play: the start dialog with its Play and X
-    /// buttons and pre-game boost tiles, the challenge dialog the level opens with, and the first
+    /// buttons, pre-game boost tiles and the level's targets, the challenge dialog the level opens with, and the first
     /// try multiplier's tutorial (art is a blank placeholder).
     /// </summary>
     internal static class PlayScene
@@ -35,6 +36,7 @@ namespace Host
             Tile(start, "btn_PreGameBoost_Slot1/Btn_PreGameBoost_3Moves", Boost.Type.PGB3Moves);
             Tile(start, "btn_PreGameBoost_Slot2/Btn_PreGameBoost_EnchanterWand", Boost.Type.PGBMagicWand);
             Tile(start, "btn_PreGameBoost_Slot3/Btn_PreGameBoost_ArrowVolley", Boost.Type.PGBArrowVolley);
+            Targets(start, "Targets", "Target{0}/Target{0}");
 
             // The challenge dialog that opens the level: Go closes it and the level begins.
             var challenge = Panel<ChallengeDetailsDialog>("ChallengeDetails");
@@ -161,6 +163,9 @@ namespace Host
             var failed = Resources.Load<GameObject>("LazyLoadUI/End_FailedLazyPrefab").transform;
             var replay = Button(failed, "btn replay/Btn_Replay");
             Click(replay, replay.gameObject.AddComponent<DialogButton>().SessionRestart);
+            // The failed level's targets, each with its pass/fail icon (its animator told whether the target was reached).
+            Targets(failed, "CCBFile/TargetsPassFail", "Target{0}").targetPassFailIcons = new[] { "", "_1", "_2", "_3" }
+                .Select(n => Node(failed, "CCBFile/TargetsPassFail/CCBFile" + n + "/Pass_Fail_Icons").gameObject.AddComponent<Animator>().gameObject).ToList();
 
             // The pause dialog: resume, quit (the level is lost), options.
             var paused = Panel<PausedDialog>("Paused");
@@ -207,6 +212,20 @@ namespace Host
             var tile = Button(start, "PreGameBoosts/" + path).gameObject.AddComponent<PreGameBoostButton>();
             tile.boostType = type;
             tile.checkmark = Node(tile, "pgb_tile_checkmark").gameObject;
+        }
+
+        /// <summary>
+        /// A level's targets at path under the dialog (TargetArea, whose animator's "N Targets" state
+        /// shows the first N): the four targets' icons at image ({0} the target's number), blank
+        /// until the level's targets set them; no pass/fail icons.
+        /// </summary>
+        static TargetArea Targets(Component dialog, string path, string image)
+        {
+            var area = Node(dialog, path).gameObject.AddComponent<TargetArea>();
+            area.gameObject.AddComponent<Animator>();
+            area.targetImages = Enumerable.Range(1, 4).Select(i => Node(area, string.Format(image, i)).gameObject.AddComponent<UnityEngine.UI.Image>()).ToList();
+            area.targetPassFailIcons = new System.Collections.Generic.List<GameObject>();
+            return area;
         }
 
         /// <summary>A dialog panel in Resources/LazyLoadUI with the component.</summary>

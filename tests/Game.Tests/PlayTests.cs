@@ -60,6 +60,10 @@ namespace Game.Tests
                 // The +3 moves tile goes into the bag and is checked.
                 game.Press("btn_PreGameBoost_Slot1/Btn_PreGameBoost_3Moves");
                 Assert.NotNull(game.Find("Btn_PreGameBoost_3Moves/pgb_tile_checkmark"));
+                // The dialog shows the level's targets: their number (the animator's state) and each one's icon.
+                var targets = LevelProfile.Main.GetCollectionTargets();
+                Assert.True(game.Find("StartLevel/Targets")?.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(targets.Count + " Targets") == true, "The start dialog shows no targets");
+                Assert.Equal(targets.Select(target => target.type.ToString()), targets.Select((target, i) => game.Find($"Targets/Target{i + 1}/Target{i + 1}").GetComponent<UnityEngine.UI.Image>().sprite?.name));
             }, () =>
             {
                 // The boost was spent and added its moves before the first move.
@@ -176,6 +180,10 @@ namespace Game.Tests
                 game.Press("Paused/btn resume/Btn_Resume");
                 Assert.True(game.RunUntil(() => game.Find("Paused") == null && SessionAssistant.main.IsWaitingForMove));
                 game.QuitLevel();
+                // The failed dialog's targets: each one's pass/fail icon is told whether it was reached.
+                var passFail = LevelProfile.Main.GetCollectionTargets().Select((target, i) => (target, icon: game.Find("TargetsPassFail/CCBFile" + (i > 0 ? "_" + i : "") + "/Pass_Fail_Icons")?.GetComponent<Animator>()));
+                Assert.True(game.RunUntil(() => passFail.All(p => p.icon && p.icon.GetBool("Init"))), "The targets' pass/fail icons were not set");
+                Assert.All(passFail, p => Assert.Equal(SessionAssistant.main.GetCollectionCount(p.target.type) >= p.target.count, p.icon.GetBool("Complete")));
                 game.Press("End_Failed/btn replay/Btn_Replay");
                 game.Press("StartLevel/btn play/Btn_Play");
                 game.Press("btn go/Btn_Go");
