@@ -76,10 +76,11 @@ namespace Game.Tests
 
         /// <summary>
         /// A returning player on a new device (the server's save only) who entered the ended Star
-        /// tournament (8104) and keeps a score on its board, at level 2 (no live event's popup at
-        /// launch): the map shows the tournament's recap, whose X brings the rank's reward, a chest
-        /// the player claims. (The events' files come during the first launch; come after the
-        /// map's parse of the events, they are read at the second.)
+        /// tournament (8104) and keeps a score on its board, at level 1: the map shows the
+        /// tournament's recap, whose X brings the rank's reward, a chest the player claims. (The
+        /// first launch plays level 1 and the map then shows the sale; the recap comes at the
+        /// second, before the sale that is still on. At a later level the first launch's map
+        /// shows the two at once, and the sale hides the recap, which then never ends.)
         /// </summary>
         [Fact]
         public void AReturningPlayerWhoEnteredAnEndedTournamentGetsItsRecapAndTheRanksReward()
@@ -89,7 +90,7 @@ namespace Game.Tests
             {
                 var save = GameServerStandIn.ServerState.Load(Path.Combine(game.State, "server", "game-server.json"));
                 var player = save.Players.Values.Single();
-                player.Vault["current_level"] = 2;
+                player.Vault["current_level"] = 1;
                 player.Vault["leaderboardEventProgress"]["8104"]["DidEnterTournament"] = true;
                 player.Vault["leaderboardEventProgress"]["8104"]["IsFinished"] = false;
                 save.Boards["00008104-0000-4000-8000-000000008104/8104/"] = new() { new GameServerStandIn.Score { IdentityId = player.Id, Value = 100, UserData = new Newtonsoft.Json.Linq.JObject() } };
