@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SharedCore;
 using SyleRex.TG;
+using SyleRex.TG.Mediator;
 using UnityEngine;
 
 /// <summary>
@@ -61,7 +62,7 @@ public class BerryStoreAssistant : MonoSingleton<BerryStoreAssistant>
         yield return new WaitUntil(() => ApiManager.IsInit);
         DoStoreInitialize();
         // A new player has no packages until the backend's load after login: try again then.
-        yield return new WaitUntil(() => SyleRex.TG.Mediator.BackendController.State == SyleRex.TG.Mediator.BackendControllerStateEnum.CompletelySynced);
+        yield return new WaitUntil(() => BackendController.State == BackendControllerStateEnum.CompletelySynced);
         DoStoreInitialize();
     }
 

@@ -180,8 +180,8 @@ namespace Game.Tests
         /// as data/sales/sale_1_skin, once per player), which the map showed at launch once the store
         /// had its price, stays on the map as its docked button: it opens the sale with its pack's gold
         /// and price; the offer taken is answered unpaid too (so is the sale that the Shop tab and the
-        /// gold dialog list, taken from the shop). There the store is paid (the test's own
-        /// call to the billing stand-in): the pack's gold and its deliveries.
+        /// gold dialog list, taken from the shop). There the store is paid (the test's own call to
+        /// the billing stand-in): the pack's gold and its deliveries.
         /// </summary>
         [Fact]
         public void AGoldPackFromTheShopIsAnsweredUnpaidAndASalePaidByTheStoreDeliversItsGold()

@@ -24,9 +24,10 @@ namespace Game.Tests
         /// first shelf; its book loads the chapter's cutscene at its first sequence, with the
         /// chapter's first task to buy. Bought for its scroll, the task is done and the cutscene
         /// advances to the next sequence, whose state shows the task UI again with the next task
-        /// to buy, and it stays shown. The tale's back button leads to the hub. Back in the tale without scrolls, the
-        /// next task asks the player to earn them: X leaves the player in the tale, Let's Go leads
-        /// to the map (sliding over the tale's screenshot) and the start of its next level.
+        /// to buy, and it stays shown. The tale's back button leads to the hub. Back in the tale
+        /// without scrolls, the next task asks the player to earn them: X leaves the player in the
+        /// tale, Let's Go leads to the map (sliding over the tale's screenshot) and the start of its
+        /// next level.
         /// </summary>
         [Fact]
         public void TheTalesTabOpensTheHubAndATalesChapterPlaysItsCutscene()
