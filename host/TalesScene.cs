@@ -148,13 +148,15 @@ namespace Host
             // (their buttons' icons), and the initializer that announces the chapter.
             var cutscene = Blank<TalesCutsceneController>("Chapter1");
             // Its controller: a bought task advances the sequence (from any state), whose state
-            // shows the task UI once it has played (past the task UI's hide clip, which the advance plays).
+            // shows the task UI once it has played (past the task UI's hide clip, which the advance plays);
+            // past the last sequence, ForceSequenceExit leads to the exit state, which ends the chapter.
             var showTasks = ScriptableObject.CreateInstance<ShowTalesTaskUi>();
             showTasks.Delay = 0.5f;
             Path<Animator>(cutscene, "Chapter1Animator").runtimeAnimatorController = new RuntimeAnimatorController
             {
-                states = new[] { new AnimatorState { name = "Sequence", behaviours = new StateMachineBehaviour[] { showTasks } } },
-                transitions = new[] { new AnimatorTransition { trigger = "AdvanceSequence", to = "Sequence" } },
+                states = new[] { new AnimatorState { name = "Sequence", behaviours = new StateMachineBehaviour[] { showTasks } },
+                    new AnimatorState { name = "ExitState", behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<CutsceneControllerExit>() } } },
+                transitions = new[] { new AnimatorTransition { trigger = "AdvanceSequence", to = "Sequence" }, new AnimatorTransition { trigger = CutsceneController.ForceSequenceExit, to = "ExitState" } },
             };
             Path<Camera>(cutscene, "StoryCamera").gameObject.tag = "MainCamera";
             Publish(cutscene);

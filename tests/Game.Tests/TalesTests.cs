@@ -27,7 +27,9 @@ namespace Game.Tests
         /// to buy, and it stays shown. The tale's back button leads to the hub. Back in the tale
         /// without scrolls, the next task asks the player to earn them: X leaves the player in the
         /// tale, Let's Go leads to the map (sliding over the tale's screenshot) and the start of its
-        /// next level.
+        /// next level. With the scrolls it costs, the chapter's last task (the tale's last) ends the
+        /// tale: the player is led to the hub, the tale complete, where Stay Tuned tells that every
+        /// tale is done.
         /// </summary>
         [Fact]
         public void TheTalesTabOpensTheHubAndATalesChapterPlaysItsCutscene()
@@ -79,6 +81,21 @@ namespace Game.Tests
             game.Press("EarnScrollsDialog/btn lets go/Btn_LetsGo");
             bool screenshot = false;
             Assert.True(game.RunUntil(() => (screenshot |= game.Find("TalesScreenshoot") != null) && game.CurrentState is MainMapState && game.Find("StartLevel") != null, 60), "Not on the map's next level");
+            game.BackOnMap();
+
+            Interact.SetSCrollsAmount(2);
+            game.Press("BarLayoutGroup/BtnTales");
+            Assert.True(game.RunUntil(() => game.CurrentState is TaleGameplayState && !GameFlowAssistant.main.TransitionInProgress && game.Find("TaskButton_0") != null), "Not back in the tale");
+            game.Press("TaskButton_" + (task + 2));
+            Assert.True(game.RunUntil(() => game.CurrentState is TalesHubState && !GameFlowAssistant.main.TransitionInProgress, 60), "The last task did not lead to the hub");
+            Assert.True(TalesManager.Instance.CurrentTaleProgress.TaleComplete, "The tale is not complete");
+            Assert.Equal(0, ApiManager.Instance.ScrollBalance);
+            game.Press("StayTunedDialog/btn x/Btn_X");
+            // The Tales tab led straight into the tale, which leaves the bar's map tab on: the way
+            // back goes through the Shop tab.
+            game.Press("BarLayoutGroup/BtnShop");
+            Assert.True(game.RunUntil(() => game.CurrentState is ShopScreenState && !GameFlowAssistant.main.TransitionInProgress), "Not in the shop");
+            game.Press("BarLayoutGroup/BtnMap");
             game.BackOnMap();
         }
     }
