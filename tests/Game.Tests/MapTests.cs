@@ -52,23 +52,25 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J02 and J26: a returning player whose level is in region 2 (the server's save at level 5,
-        /// the device folder empty: the built host on a state folder of its own) starts on the
-        /// build's config, which holds region 1 only; the served config comes and its message box
-        /// reloads the map, which then shows region 2's banner and the player's level on its
-        /// level button.
+        /// J02 and J26: a returning player (the server's save, the device folder empty: the built
+        /// host on a state folder of its own) starts on the build's config, which holds region 1
+        /// only. At level 2 the map shows region 1's banner by its title; at level 5, in region 2,
+        /// the served config comes and its message box reloads the map, which then shows region 2's
+        /// banner. The level button shows the player's level.
         /// </summary>
-        [Fact]
-        public void AReturningPlayerInRegionTwoGetsItsBannerAndLevelButtonOnceTheServedConfigComes()
+        [Theory]
+        [InlineData(2, "'Meadow Path' (1-3)")]
+        [InlineData(5, "'Crystal Hills' (4-20)")]
+        public void AReturningPlayerGetsItsRegionsBannerAndLevelButton(int level, string banner)
         {
             var state = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
             var save = ServerState.Load(Path.Combine(game.State, "server", "game-server.json"));
-            save.Players.Values.Single().Vault["current_level"] = 5;
+            save.Players.Values.Single().Vault["current_level"] = level;
             save.File = Path.Combine(Directory.CreateDirectory(Path.Combine(state, "server")).FullName, "game-server.json");
             save.Save();
             var output = TheGame.RunHost(state);
             Directory.Delete(state, true);
-            Assert.Contains("host: the map shows the region banner 'Crystal Hills' (4-20), the level button 'Level 5'", output);
+            Assert.Contains("host: the map shows the region banner " + banner + ", the level button 'Level " + level + "'", output);
         }
 
         /// <summary>
