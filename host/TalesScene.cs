@@ -68,7 +68,11 @@ namespace Host
             hub.ShelfTemplate = Shelf("Shelf_template");
             hub.ShelfTemplate.SetActive(false);
             hub.ShelvesFooter = Path<RectTransform>(hub.scrollArea.content, "Footer");
-            Panel<DialogPanel>("LoadingTales");
+            // The loading screen (its show clips blank), which the Tales tab slides in on its way into a started tale.
+            var loading = Panel<LoadingTalesDialog>("LoadingTales");
+            loading.gameObject.AddComponent<Animation>();
+            loading.Tween = loading.gameObject.AddComponent<RectTransformFlyInComponent>();
+            loading.Tween.Animation = AnimationCurve.Linear(0, 0, 1, 1);
             // A task without the scrolls it costs: X back to the tale, Let's Go to the map to
             // earn them; every tale done: Stay Tuned, closed by either button.
             var earn = Panel<EarnScrollsDialog>("EarnScrollsDialog");
@@ -224,11 +228,13 @@ namespace Host
             machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = hub, To = taleGameplay, Transition = ScriptableObject.CreateInstance<LoadingTalesTransition>() });
             machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = taleGameplay, To = hub, Transition = ScriptableObject.CreateInstance<LoadingHubTransition>() });
             // The bar's tabs, shown in a tale past its first task, leave it as the hub's tabs do
-            // (the tabs' transitions know the tale's state: leaving it they slide over its screenshot).
+            // (the tabs' transitions know the tale's state: leaving it they slide over its screenshot);
+            // the Tales tab leads into a started tale as it leads to the hub (its screen is then LoadingTales).
             foreach (var link in MenuScene.Navigation)
             {
                 Set(link.Value, "TaleGameplayState", taleGameplay);
                 if (link.Key.Item1 == hub) machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = taleGameplay, To = link.Key.Item2, Transition = link.Value });
+                if (link.Key.Item2 == hub) machine.Transitions.Add(new FiniteStateMachine.TransitionLink { From = link.Key.Item1, To = taleGameplay, Transition = link.Value });
             }
             // On the way to the map, its loading screen shows the map under it and stays until the map is reached.
             ui.Dialogs.Single(dialog => dialog.Name == "MapUI").IgnorePanels.Add("LoadingMap");

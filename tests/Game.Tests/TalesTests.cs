@@ -29,7 +29,7 @@ namespace Game.Tests
         /// tale, Let's Go leads to the map (sliding over the tale's screenshot) and the start of its
         /// next level. With the scrolls it costs, the chapter's last task (the tale's last) ends the
         /// tale: the player is led to the hub, the tale complete, where Stay Tuned tells that every
-        /// tale is done.
+        /// tale is done, and the map tab leads back to the map.
         /// </summary>
         [Fact]
         public void TheTalesTabOpensTheHubAndATalesChapterPlaysItsCutscene()
@@ -91,11 +91,8 @@ namespace Game.Tests
             Assert.True(TalesManager.Instance.CurrentTaleProgress.TaleComplete, "The tale is not complete");
             Assert.Equal(0, ApiManager.Instance.ScrollBalance);
             game.Press("StayTunedDialog/btn x/Btn_X");
-            // The Tales tab led straight into the tale, which leaves the bar's map tab on: the way
-            // back goes through the Shop tab.
-            game.Press("BarLayoutGroup/BtnShop");
-            Assert.True(game.RunUntil(() => game.CurrentState is ShopScreenState && !GameFlowAssistant.main.TransitionInProgress), "Not in the shop");
             game.Press("BarLayoutGroup/BtnMap");
+            Assert.True(game.RunUntil(() => game.CurrentState is MainMapState && !GameFlowAssistant.main.TransitionInProgress), "The map tab did not lead to the map");
             game.BackOnMap();
         }
     }
