@@ -68,7 +68,8 @@ namespace Host
             hub.ShelfTemplate = Shelf("Shelf_template");
             hub.ShelfTemplate.SetActive(false);
             hub.ShelvesFooter = Path<RectTransform>(hub.scrollArea.content, "Footer");
-            // The loading screen (its show clips blank), which the Tales tab slides in on its way into a started tale.
+            // The loading screen (its show clips blank), which the Tales tab slides in on its way
+            // into a started tale.
             var loading = Panel<LoadingTalesDialog>("LoadingTales");
             loading.gameObject.AddComponent<Animation>();
             loading.Tween = loading.gameObject.AddComponent<RectTransformFlyInComponent>();

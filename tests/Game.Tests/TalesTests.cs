@@ -27,9 +27,10 @@ namespace Game.Tests
         /// to buy, and it stays shown. The tale's back button leads to the hub. Back in the tale
         /// without scrolls, the next task asks the player to earn them: X leaves the player in the
         /// tale, Let's Go leads to the map (sliding over the tale's screenshot) and the start of its
-        /// next level. With the scrolls it costs, the chapter's last task (the tale's last) ends the
-        /// tale: the player is led to the hub, the tale complete, where Stay Tuned tells that every
-        /// tale is done, and the map tab leads back to the map.
+        /// next level. From the map the Tales tab leads back into the started tale; with the scrolls
+        /// it costs, the chapter's last task (the tale's last) ends the tale: the player is led to
+        /// the hub, the tale complete, where Stay Tuned tells that every tale is done, and the map
+        /// tab leads back to the map.
         /// </summary>
         [Fact]
         public void TheTalesTabOpensTheHubAndATalesChapterPlaysItsCutscene()
