@@ -298,8 +298,8 @@ namespace Host
             else if (end >= 0f && Time.time >= end)
             {
                 end = -1f;
-                if (State != null) animator.Play(State, 0);
-                if (Event != null) SendMessage(Event);
+                if (!string.IsNullOrEmpty(State)) animator.Play(State, 0);
+                if (!string.IsNullOrEmpty(Event)) SendMessage(Event);
             }
         }
     }

@@ -12,7 +12,8 @@ namespace Host
     /// message box (StandardDialog) that every area shows its errors in; the Social tab's screen
     /// (SocialScreenDialog on the main menus' canvas, with its messages list and the Facebook
     /// Connect button); the friend pickers for sending lives and asking for them, with the
-    /// requests' sender; and the notification permission prompt (art is a blank placeholder).
+    /// requests' sender; and the asks at a level's end: the notification permission prompt,
+    /// play with friends and the rating (art is a blank placeholder).
     /// </summary>
     internal static class SocialScene
     {
@@ -53,6 +54,19 @@ namespace Host
             permission.gameObject.AddComponent<DialogPanel>();
             AddListener.AddPersistentListener(Child<Button>(permission, "CCBFile/Btn_Ok").onClick, permission.RegisterNotifications);
             AddListener.AddPersistentListener(Child<Button>(permission, "CCBFile/Btn_X").onClick, permission.SendNotificationPermissionRefusal);
+
+            // The other asks at a won level's end: to play with friends (Login signs in, No Thanks
+            // goes back) and to rate the game (Rate opens the store's page).
+            var friends = Prefab<DialogPanel>("LazyLoadUI/PlayWithFriendsLazyPrefab", false);
+            var login = Child<DialogButton>(friends, "btn_login/Btn_PWF_Login");
+            AddListener.AddPersistentListener(login.GetComponent<FrameGatedButton>().onClick, login.PlayWithFriendsFBSignIn);
+            var noThanks = Child<DialogButton>(friends, "btn_no_thanks/Btn_PWF_NoThanks");
+            AddListener.AddPersistentListener(noThanks.GetComponent<FrameGatedButton>().onClick, noThanks.CloseDialog);
+            var review = Prefab<DialogPanel>("LazyLoadUI/Review_DialogLazyPrefab", false);
+            var rate = Child<DialogButton>(review, "CCBFile/Btn_Rate");
+            AddListener.AddPersistentListener(rate.GetComponent<FrameGatedButton>().onClick, rate.OpenStore);
+            var later = Child<DialogButton>(review, "CCBFile_1/Btn_NoThanks");
+            AddListener.AddPersistentListener(later.GetComponent<FrameGatedButton>().onClick, later.CloseDialog);
         }
 
         /// <summary>
@@ -150,6 +164,8 @@ namespace Host
             {
                 ui.Dialogs.Add(new Dialog { Name = name, Panels = { name } });
             }
+            ui.Dialogs.Add(new Dialog { Name = "PlayWithFriendsDialog", Panels = { "PlayWithFriends" } });
+            ui.Dialogs.Add(new Dialog { Name = "ReviewDialog", Panels = { "Review_Dialog" } });
         }
 
         /// <summary>The object at path under parent (made as needed), with the component.</summary>

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -10,7 +12,8 @@ namespace Game.Tests
     /// J02, the map's world: the player's avatar stands on the current level's dot and, after a
     /// won level, walks the map's path to the next level's dot as the map shows again; a level's
     /// dot opens its level; the region's banner and level button are the player's region's, and the
-    /// banner lists the regions; the back key shows the quit dialog.
+    /// banner lists the regions; the back key shows the quit dialog; after a won level 10 a player
+    /// not signed in is asked to play with friends on the way back.
     /// </summary>
     [Collection("The game")]
     public class MapTests
@@ -49,6 +52,39 @@ namespace Game.Tests
             game.Press("Buttons/" + level);
             Assert.True(game.RunUntil(() => game.Find("StartLevel") != null && LevelProfile.Main.level == level), "The dot did not open its level");
             game.BackOnMap();
+        }
+
+        /// <summary>
+        /// J22 on the way back to the map: a player not signed in to Facebook who wins level 10
+        /// (again from its dot, once passed) is asked to play with friends; No Thanks leads on to
+        /// the map.
+        /// </summary>
+        [Fact]
+        public void AfterAWonLevelTenAPlayerNotSignedInIsAskedToPlayWithFriends()
+        {
+            while (ApiManager.Instance.CurrentLevel <= 10)
+            {
+                Interact.SetHearts(ApiManager.MaxLives);
+                game.PlayLevel();
+            }
+            var shown = new List<string>();
+            Action<string> record = shown.Add;
+            UIAssistant.onShowDialog += record;
+            try
+            {
+                do
+                {
+                    Interact.SetHearts(ApiManager.MaxLives);
+                }
+                while (!game.PlayLevel(button: "Buttons/10"));
+            }
+            finally
+            {
+                UIAssistant.onShowDialog -= record;
+            }
+
+            Assert.Contains("PlayWithFriendsDialog", shown);
+            Assert.False(FacebookAssistant.Instance.IsInitializedAndLoggedIn());
         }
 
         /// <summary>

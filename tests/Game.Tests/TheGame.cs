@@ -220,6 +220,8 @@ namespace Game.Tests
             // The message box (closing the quests with one done and unclaimed asks first), the quests
             // and the start dialog that the map opens for the next level after the avatar's walk, closed.
             { "StandardDialog", "StandardDialog/CCBFile/Btn_Ok" }, { "QuestDialog", "QuestDialog/btn_x/Btn_X" }, { "StartLevel", "StartLevel/Btn_X" },
+            // The asks after a won level 10 and 20 (play with friends, rate the game), declined.
+            { "PlayWithFriends", "PlayWithFriends/btn_no_thanks/Btn_PWF_NoThanks" }, { "Review_Dialog", "Review_Dialog/CCBFile_1/Btn_NoThanks" },
         };
 
         /// <summary>
@@ -229,8 +231,9 @@ namespace Game.Tests
         /// moves). Then the level plays itself (the game's autoplay) until an end dialog, whose
         /// button leads back to the map (through the popups the map shows after the level, and the
         /// start dialog it then opens for the next level, closed). Returns whether the level was won.
+        /// A passed level is played again from its dot, given as button.
         /// </summary>
-        public bool PlayLevel(Action onStart = null, Action onPlay = null)
+        public bool PlayLevel(Action onStart = null, Action onPlay = null, string button = "RegionLevelButton(Clone)/RegularView/Level")
         {
             BackOnMap();
             SessionAssistant.main.isAutoplay = false;
@@ -240,7 +243,7 @@ namespace Game.Tests
                 Press("CompleteView/Completed");
                 Assert.True(RunUntil(() => Find("RegularView/Level") != null && OnMap, 60), "The next region was not shown");
             }
-            Press("RegionLevelButton(Clone)/RegularView/Level");
+            Press(button);
             onStart?.Invoke();
             Press("StartLevel/btn play/Btn_Play");
             Press("btn go/Btn_Go");
