@@ -258,7 +258,8 @@ namespace Game.Tests
         /// J05 on the board: the charm bomb, the super volley and the super charm star (unlocked at
         /// levels 3, 5 and 6), each taken from its button and used on the board (the suites'
         /// scripted use where it wants a slot), are spent; the board settles after each and the
-        /// level goes on to its end.
+        /// level goes on to its end. A booster may meet the level's targets (the bomb clears a
+        /// whole colour); those left are then used in the next level.
         /// </summary>
         [Fact]
         public void TheCharmBombSuperVolleyAndSuperCharmStarAreUsedOnTheBoardAndTheLevelEnds()
@@ -269,24 +270,42 @@ namespace Game.Tests
                 Interact.SetHearts(5);
                 game.PlayLevel();
             }
-            Interact.SetHearts(5);
             var boosters = new[] { Boost.Type.IGBCharmBomb, Boost.Type.IGBSuperVolley, Boost.Type.IGBSuperCharmStar };
             foreach (var booster in boosters) Run(Interact.SetBoostersAmount(booster, 1));
-            void Settled() => Assert.True(game.RunUntil(() => BoosterButton.boosterActiveLogic == null && SessionAssistant.main.IsWaitingForMove), "The board did not settle");
-            // The bomb and the star aim at a piece the level does not target (the level goes on).
-            Berry.Utils.int2 Aim() => Slot.all.First(slot => slot.chip && slot.chip.collectableChip && !LevelProfile.Main.IsTarget(slot.chip.collectableChip)).coord;
-            game.PlayLevel(onPlay: () =>
+            bool Left(Boost.Type booster) => ApiManager.Instance.GetItemQuantity(Boost.GetID(booster)) > 0;
+            // Whether the board waits for a move again once the booster is done, or the level is over.
+            bool Settled()
             {
-                game.Press("Boosts/Btn_Boost_CharmBomb");
-                Run(Interact.ApplyIGBCharmBomb(Aim().x + 1, Aim().y + 1));
-                Settled();
-                game.Press("Boosts/Btn_Boost_SuperVolley");
-                Settled();
-                game.Press("Boosts/Btn_Boost_SuperCharmStar");
-                Run(Interact.ApplyIGBSuperCharmStar(Aim().x + 1, Aim().y + 1));
-                Settled();
-                Assert.All(boosters, booster => Assert.Equal(0, ApiManager.Instance.GetItemQuantity(Boost.GetID(booster))));
-            });
+                Assert.True(game.RunUntil(() => BoosterButton.boosterActiveLogic == null && (SessionAssistant.main.IsWaitingForMove || SessionAssistant.RecentlyPlayedLevelState != SessionAssistant.GameOverState.None)), "The board did not settle");
+                return SessionAssistant.main.IsWaitingForMove;
+            }
+            // The bomb and the star aim at a piece the level does not target.
+            Berry.Utils.int2 Aim() => Slot.all.First(slot => slot.chip && slot.chip.collectableChip && !LevelProfile.Main.IsTarget(slot.chip.collectableChip)).coord;
+            for (int level = 0; level < 3 && boosters.Any(Left); level++)
+            {
+                Interact.SetHearts(5);
+                game.PlayLevel(onPlay: () =>
+                {
+                    if (Left(Boost.Type.IGBCharmBomb))
+                    {
+                        game.Press("Boosts/Btn_Boost_CharmBomb");
+                        Run(Interact.ApplyIGBCharmBomb(Aim().x + 1, Aim().y + 1));
+                        if (!Settled()) return;
+                    }
+                    if (Left(Boost.Type.IGBSuperVolley))
+                    {
+                        game.Press("Boosts/Btn_Boost_SuperVolley");
+                        if (!Settled()) return;
+                    }
+                    if (Left(Boost.Type.IGBSuperCharmStar))
+                    {
+                        game.Press("Boosts/Btn_Boost_SuperCharmStar");
+                        Run(Interact.ApplyIGBSuperCharmStar(Aim().x + 1, Aim().y + 1));
+                        Settled();
+                    }
+                });
+            }
+            Assert.All(boosters, booster => Assert.Equal(0, ApiManager.Instance.GetItemQuantity(Boost.GetID(booster))));
         }
 
         private static int TGConfigPrice() => SyleRex.TG.TGConfig.GetInt("general.item_prices.end_game_extra_moves");

@@ -123,6 +123,12 @@ namespace Game.Tests
             return true;
         }
 
+        /// <summary>The game's last states and errors, and its dialog, for a failure's message.</summary>
+        public string Recent()
+        {
+            lock (Log) return string.Join(" | ", Log.Where(line => line.Contains("[STATE]") || line.StartsWith("Error") || line.StartsWith("Exception")).TakeLast(8).Select(line => line.Length > 300 ? line.Substring(0, 300) : line)) + " | dialog " + UIAssistant.main.CurrentDialogName;
+        }
+
         /// <summary>Runs frames for some seconds of the game's time.</summary>
         public void Wait(float seconds)
         {
@@ -247,7 +253,7 @@ namespace Game.Tests
             onStart?.Invoke();
             Press("StartLevel/btn play/Btn_Play");
             Press("btn go/Btn_Go");
-            Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move: " + Recent());
             onPlay?.Invoke();
             SessionAssistant.main.isAutoplay = true;
             bool won = false, ended = false;
@@ -261,7 +267,7 @@ namespace Game.Tests
                     RunUntil(() => Find("OutOfMovesDialog") == null, 10);
                 }
                 return ended;
-            }, 300), "The level did not end");
+            }, 300), "The level did not end: " + Recent());
             BackOnMap();
             return won;
         }
