@@ -138,6 +138,11 @@ namespace Host
             Set(saleSurfacingPoint, "ConstantValue", true);
             Set(saleSurfacingPoint, "ValueToBroadcast", "map");
             mainMap.SaleSurfacingPointSignal = saleSurfacingPoint;
+            // The Tales hub's (SurfacePoint.Tales), which TalesScene gives TalesManager.
+            talesSurfacingPoint = ScriptableObject.CreateInstance<SharedCore.StringScriptableObjectSignal>();
+            talesSurfacingPoint.name = "TalesSaleSurfacingPoint";
+            Set(talesSurfacingPoint, "ConstantValue", true);
+            Set(talesSurfacingPoint, "ValueToBroadcast", "tales");
         }
 
         /// <summary>
@@ -217,7 +222,7 @@ namespace Host
             return timer;
         }
 
-        static SharedCore.StringScriptableObjectSignal saleSurfacingPoint;
+        internal static SharedCore.StringScriptableObjectSignal saleSurfacingPoint, talesSurfacingPoint;
         static readonly AssetByGuidBundleReference saleButton = new AssetByGuidBundleReference { AssetBundleName = "ui_sale_button", AssetName = "SaleMapButton", AssetType = typeof(GameObject) };
 
         /// <summary>
@@ -328,7 +333,7 @@ namespace Host
 
             // The sales, which the shop lists and the map shows; the map's flow pauses for them.
             var sales = Add<SkinnableSaleAssistant>("SkinnableSaleAssistant");
-            sales.SurfacingPointSignals = new[] { saleSurfacingPoint };
+            sales.SurfacingPointSignals = new[] { saleSurfacingPoint, talesSurfacingPoint };
             sales.ButtonBundle = saleButton;
             sales.RequestSequencePause = mainMap.SurfacingPointPauseSignal;
             sales.RequestSequenceResume = mainMap.SurfacingPointResumeSignal;

@@ -223,6 +223,7 @@ namespace Host
             var tales = Object.FindObjectOfType<TalesManager>();
             tales.TalesGameplayState = taleGameplay;
             tales.ScreenshootHelper = screenshootHelper;
+            tales.TaleSurfacingPointSignal = EconomyScene.talesSurfacingPoint;
             Set(taleGameplay, "TalesHubState", hub);
             Set(sceneUI, "TalesHubState", hub);
             machine.States.Add(taleGameplay);

@@ -29,8 +29,8 @@ namespace Game.Tests
         /// tale, Let's Go leads to the map (sliding over the tale's screenshot) and the start of its
         /// next level. From the map the Tales tab leads back into the started tale; with the scrolls
         /// it costs, the chapter's last task (the tale's last) ends the tale: the player is led to
-        /// the hub, the tale complete, where Stay Tuned tells that every tale is done, and the map
-        /// tab leads back to the map.
+        /// the hub, the tale complete, where Stay Tuned tells that every tale is done (closed, the
+        /// sales hear the hub's surfacing point), and the map tab leads back to the map.
         /// </summary>
         [Fact]
         public void TheTalesTabOpensTheHubAndATalesChapterPlaysItsCutscene()
@@ -91,7 +91,9 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.CurrentState is TalesHubState && !GameFlowAssistant.main.TransitionInProgress, 60), "The last task did not lead to the hub");
             Assert.True(TalesManager.Instance.CurrentTaleProgress.TaleComplete, "The tale is not complete");
             Assert.Equal(0, ApiManager.Instance.ScrollBalance);
+            int logged = game.Log.Count;
             game.Press("StayTunedDialog/btn x/Btn_X");
+            Assert.Contains(game.Log.Skip(logged), line => line.Contains("[Trigger Sale] OnSurfacingPointSignaled tales"));
             game.Press("BarLayoutGroup/BtnMap");
             Assert.True(game.RunUntil(() => game.CurrentState is MainMapState && !GameFlowAssistant.main.TransitionInProgress), "The map tab did not lead to the map");
             game.BackOnMap();
