@@ -28,7 +28,7 @@ namespace Host
             steps.Clear();
             // Level 1: a swap the pointer shows, then a tip its button closes.
             level1 = new TM.Desc { level = 1, steps = new List<TM.Step> { Step("1_1", TM.Interaction.Swap), Step("1_2", TM.Interaction.Button) } };
-            cherryTreeMap = Desc(Step("CherryTree_1", TM.Interaction.Button));
+            cherryTreeMap = Desc(Step("CherryTree_1", TM.Interaction.Button, true));
             cherryTree = Desc(Step("CherryTreeShop_1", TM.Interaction.Button));
             // The Tales: a tip, then the Tales tab, then the tale's book; in the tale, its task,
             // then a tip.
@@ -36,11 +36,11 @@ namespace Host
             taleTasks = Desc(Step("TaleTasks_1", TM.Interaction.UIButton), Step("TaleTasks_2", TM.Interaction.Button));
             // The Collections: the tab, then a tip and the new style on its shelf; the level-up
             // screen's block, its first card's claim and the next card.
-            collectionsMap = Desc(Step("CollectionsMap_1", TM.Interaction.UIButton));
-            collectionsScreen = Desc(Step("CollectionsScreen_1", TM.Interaction.Button), Step("CollectionsScreen_2", TM.Interaction.UIButton));
-            levelUp = Desc(Step("LevelUp_1", TM.Interaction.UIButton), Step("LevelUp_2", TM.Interaction.UIButton), Step("LevelUp_3", TM.Interaction.Button));
+            collectionsMap = Desc(Step("CollectionsMap_1", TM.Interaction.UIButton, true));
+            collectionsScreen = Desc(Step("CollectionsScreen_1", TM.Interaction.Button, true), Step("CollectionsScreen_2", TM.Interaction.UIButton, true));
+            levelUp = Desc(Step("LevelUp_1", TM.Interaction.UIButton, true), Step("LevelUp_2", TM.Interaction.UIButton, true), Step("LevelUp_3", TM.Interaction.Button, true));
             // The challenges: Claude, the tutorial's challenge tile, the challenge.
-            challenge = Desc(Step("Challenge_1", TM.Interaction.UIButton), Step("Challenge_2", TM.Interaction.UIButton), Step("Challenge_3", TM.Interaction.UIButton));
+            challenge = Desc(Step("Challenge_1", TM.Interaction.UIButton, true), Step("Challenge_2", TM.Interaction.UIButton, true), Step("Challenge_3", TM.Interaction.UIButton, true));
         }
 
         /// <summary>The scene's objects: TM and the tutorials' canvas.</summary>
@@ -71,9 +71,11 @@ namespace Host
 
         /// <summary>
         /// A step's prefab, "NAME" with its content (and its animator) at CCBFile/NAME_content: the button a Button
-        /// step waits for, the pointer of a swap, or the hand pointing at what the player is to tap.
+        /// step waits for, the pointer of a swap, or the hand pointing at what the player is to tap;
+        /// a step whose code spotlights its target also holds a BackgroundDarkener (darkened), blank:
+        /// its hole and its four blockers, which the code moves and UIAssistant switches.
         /// </summary>
-        static TM.Step Step(string name, TM.Interaction interaction)
+        static TM.Step Step(string name, TM.Interaction interaction, bool darkened = false)
         {
             var step = Blank<RectTransform>(name);
             step.gameObject.AddComponent<CanvasGroup>();
@@ -83,6 +85,15 @@ namespace Host
             if (interaction == TM.Interaction.Swap) Path<Animator>(content, "pointer finger/SwipeAnim/pointer_finger");
             else if (interaction == TM.Interaction.Button) Path<Button>(content, "btn/Btn_Ok_Ftf");
             else Path<RectTransform>(content, "pointing finger/FtfPointingHandAnim/arrow_ftf");
+            if (darkened)
+            {
+                var darkener = Path<BackgroundDarkener>(step, "BackgroundDarkener");
+                darkener.holeRectTransform = Path<RectTransform>(darkener, "Hole");
+                darkener.top = Path<RectTransform>(darkener, "Top");
+                darkener.bottom = Path<RectTransform>(darkener, "Bottom");
+                darkener.left = Path<RectTransform>(darkener, "Left");
+                darkener.right = Path<RectTransform>(darkener, "Right");
+            }
             steps.Add(Publish(step));
             return new TM.Step { prefab = step.gameObject, interaction = interaction };
         }

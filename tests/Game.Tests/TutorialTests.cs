@@ -20,8 +20,9 @@ namespace Game.Tests
         /// <summary>
         /// The new player (the first launch) gets level 1's tutorial: its swap, which the level's
         /// move does, then its tip, whose button the player takes; back on the map, the Cherry
-        /// Tree (unlocked at level 2) shows its map tutorial, which is recorded once taken. At the
-        /// next launch (this process) the game starts on the map and shows neither.
+        /// Tree (unlocked at level 2) shows its map tutorial, which is recorded once taken, and the
+        /// Collections tab's step finds its darkener to spotlight the tab. At the next launch
+        /// (this process) the game starts on the map and shows neither.
         /// </summary>
         [Fact]
         public void TheFirstLevelsTutorialIsShownToANewPlayerAndNotAgainAtTheNextLaunch()
@@ -31,6 +32,7 @@ namespace Game.Tests
                 tip = first.IndexOf("host: the player takes the tutorial step 1_2"), map = first.IndexOf("host: state MainMapState"),
                 tree = first.IndexOf("host: the player takes the tutorial step CherryTree_1");
             Assert.True(level >= 0 && level < tutorial && tutorial < tip && tip < map && map < tree, game.FirstLaunch);
+            Assert.True(first.Contains("host: the player takes CollectionsMap_1's target") && !first.Contains("Error: Can't get darkenerComponent component"), game.FirstLaunch);
 
             Assert.Equal(new[] { "PreloadState", "MainMapState" }, game.States.Take(2));
             Assert.True(ApiManager.Instance.IsCherryModuleMapTutorialDisplayed);
