@@ -222,7 +222,8 @@ namespace Host
             return timer;
         }
 
-        internal static SharedCore.StringScriptableObjectSignal saleSurfacingPoint, talesSurfacingPoint;
+        static SharedCore.StringScriptableObjectSignal saleSurfacingPoint;
+        internal static SharedCore.StringScriptableObjectSignal talesSurfacingPoint;
         static readonly AssetByGuidBundleReference saleButton = new AssetByGuidBundleReference { AssetBundleName = "ui_sale_button", AssetName = "SaleMapButton", AssetType = typeof(GameObject) };
 
         /// <summary>
