@@ -35,10 +35,15 @@ namespace Host
             taleMap = Desc(Step("TaleMap_1", TM.Interaction.Button), Step("TaleMap_2", TM.Interaction.UIButton), Step("TaleMap_3", TM.Interaction.UIButton));
             taleTasks = Desc(Step("TaleTasks_1", TM.Interaction.UIButton), Step("TaleTasks_2", TM.Interaction.Button));
             // The Collections: the tab, then a tip and the new style on its shelf; the level-up
-            // screen's block, its first card's claim and the next card.
+            // screen's block, its first card's claim and a tip on that card's progress.
             collectionsMap = Desc(Step("CollectionsMap_1", TM.Interaction.UIButton, true));
             collectionsScreen = Desc(Step("CollectionsScreen_1", TM.Interaction.Button, true), Step("CollectionsScreen_2", TM.Interaction.UIButton, true));
             levelUp = Desc(Step("LevelUp_1", TM.Interaction.UIButton, true), Step("LevelUp_2", TM.Interaction.UIButton, true), Step("LevelUp_3", TM.Interaction.Button, true));
+            // The level-up screen waits until that tip is hidden (src/LevelUpDialog.cs:456): its OK hides it.
+            var tip = levelUp.steps[2].prefab;
+            tip.AddComponent<MessageListenDisable>().listenMessage = "LevelUp_3.Ok";
+            var ok = tip.GetComponentInChildren<Button>(true);
+            UnityEditor.Events.UnityEventTools.AddStringPersistentListener(ok.onClick, ok.gameObject.AddComponent<MessengerBroadcaster>().Broadcast, "LevelUp_3.Ok");
             // The challenges: Claude, the tutorial's challenge tile, the challenge.
             challenge = Desc(Step("Challenge_1", TM.Interaction.UIButton, true), Step("Challenge_2", TM.Interaction.UIButton, true), Step("Challenge_3", TM.Interaction.UIButton, true));
         }
@@ -101,18 +106,22 @@ namespace Host
         /// <summary>
         /// Where the player taps for a step that points elsewhere than at a button of its own and
         /// holds the map up until then: the Collections tab; on the collections screen, the style
-        /// whose icon shows its "new" mark.
+        /// whose icon shows its "new" mark, then the level-up block's button; on the level-up
+        /// screen, the claim of the upgrade to claim.
         /// </summary>
         static readonly Dictionary<string, Func<GameObject>> targets = new Dictionary<string, Func<GameObject>>
         {
             { "CollectionsMap_1", () => GameObject.Find("BtnCollections") },
             { "CollectionsScreen_2", () => UnityEngine.Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().FirstOrDefault(spot => spot.transform.Find("IconRoot/StyleIcon/NewStyle")?.gameObject.activeSelf == true)?.gameObject },
+            { "LevelUp_1", () => GameObject.Find("UIMainMenus/CollectionsScreen/LevelUpBlock/BtnLevelUp") },
+            { "LevelUp_2", () => UnityEngine.Object.FindObjectsOfType<LevelUpCard>().FirstOrDefault(card => card.Data != null && card.Data == LevelUpManager.Instance.GetCurrentThresholdData())?.transform.Find("ButtonClaim")?.gameObject },
         };
 
         /// <summary>
         /// Not the scene's but the host's part as the player: it takes each tutorial step (its
         /// button, or where it points), closes the quest dialog the map opens and the first try's
-        /// tip, and goes back to the map from a tab a tutorial led it to.
+        /// tip, and goes back to the map from a tab a tutorial led it to (from the level-up screen,
+        /// once its tutorial is over, by its back button to the collections screen).
         /// </summary>
         internal static void PlayAsHost()
         {
@@ -153,6 +162,10 @@ namespace Host
                 {
                     yield return Tap("the Map tab", () => GameObject.Find("BtnMap"));
                     idle = 0f;
+                }
+                else if (!shown && GameFlowAssistant.main.CurrentState is LevelUpScreenState && !GameFlowAssistant.main.TransitionInProgress && !LevelUpManager.Instance.IsFTUE)
+                {
+                    yield return Tap("the level-up screen's back button", () => GameObject.Find("UIMainMenus/ClaudeUpgradesScreen/AnimationParent/BtnBack"));
                 }
             }
         }

@@ -67,10 +67,11 @@ namespace Game.Tests
 
         /// <summary>
         /// Two more of the wardrobe's styles, rewarded (not the crown, which the other test buys),
-        /// make the four owned styles of the first upgrade: the level-up block shows its level-up
+        /// make the four owned styles of the second upgrade (the first launch's level-up tutorial
+        /// claimed the first): the level-up block shows its level-up
         /// view, and its button takes the player to the level-up screen, whose list holds a
         /// card for each of the config's upgrades and is scrolled so that the current one (the
-        /// first not owned) sits in the middle of the view; its claim gives its 20 gold on the
+        /// first not owned) sits in the middle of the view; its claim gives its 5 cherries on the
         /// reward screen and unlocks the storm; the back button leads back to the collections screen, shown once the
         /// level-up screen is gone.
         /// </summary>
@@ -89,14 +90,15 @@ namespace Game.Tests
             game.Wait(1);
             var cards = Object.FindObjectsOfType<LevelUpCard>().Where(card => card.Data != null).ToList();
             Assert.Equal(new[] { "upgrade_1", "upgrade_2" }, cards.Select(card => card.Data.Id).OrderBy(id => id));
-            var current = cards.Single(card => card.Data.Id == "upgrade_1");
+            var current = cards.Single(card => card.Data.Id == "upgrade_2");
             var view = (RectTransform)current.GetComponentInParent<UnityEngine.UI.ScrollRect>().viewport;
             Assert.Equal(0f, view.InverseTransformPoint(current.transform.position).y, 1);
-            int gold = ApiManager.Instance.CurrencyBalance;
-            game.Press("LevelUpCard(Clone)/ButtonClaim");
+            int cherries = ApiManager.Instance.CherryBalance;
+            // The cards go by one name, and the claimed one's button is still there: the current card's claim is tapped.
+            foreach (var handler in current.transform.Find("ButtonClaim").GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
             game.Press("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
             // The screen takes taps again once it has moved on to the next card.
-            Assert.True(game.RunUntil(() => !current.GetComponentInParent<LevelUpDialog>().PendingClaim && ApiManager.Instance.CurrencyBalance == gold + 20 && LevelUpManager.Instance.ReceivedUpgrades.SequenceEqual(new[] { "upgrade_1" })), "The upgrade was not claimed");
+            Assert.True(game.RunUntil(() => !current.GetComponentInParent<LevelUpDialog>().PendingClaim && ApiManager.Instance.CherryBalance == cherries + 5 && LevelUpManager.Instance.ReceivedUpgrades.SequenceEqual(new[] { "upgrade_1", "upgrade_2" })), "The upgrade was not claimed");
             Assert.True(MonoService<SuperStormAssistant>.Instance.IsSuperStormActive, "The storm is not unlocked");
 
             game.Press("ClaudeUpgradesScreen/AnimationParent/BtnBack");

@@ -196,7 +196,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J05: the storm is unlocked by the first level-up's reward (the config's upgrade, granted
+        /// J05: the storm is unlocked by the second level-up's reward (the config's upgrade, granted
         /// as its claim grants it) with its charges full. At the start of a level not tried
         /// before it strikes the board: the storm's backdrop flashes its lightning and puts its
         /// light back, its bolts strike, and the charges are spent; the level won at its first try
@@ -216,7 +216,7 @@ namespace Game.Tests
             }
             while (!won || ApiManager.Instance.CurrentLevel <= 5);
             var storm = MonoService<SuperStormAssistant>.Instance;
-            MonoService<RewardAssistant>.Instance.GrantRewards(MonoService<LevelUpManager>.Instance.GetConfigUpgrades().First(upgrade => upgrade.Id == "upgrade_1").Rewards, true, true);
+            MonoService<RewardAssistant>.Instance.GrantRewards(MonoService<LevelUpManager>.Instance.GetConfigUpgrades().First(upgrade => upgrade.Id == "upgrade_2").Rewards, true, true);
             Assert.True(storm.IsSuperStormActive);
             bool flashed = false, bolts = false, lightBack = true;
             float? light = null;

@@ -20,8 +20,10 @@ namespace Game.Tests
         /// <summary>
         /// The new player (the first launch) gets level 1's tutorial: its swap, which the level's
         /// move does, then its tip, whose button the player takes; back on the map, the Cherry
-        /// Tree (unlocked at level 2) shows its map tutorial, which is recorded once taken, and the
-        /// Collections tab's step finds its darkener to spotlight the tab. At the next launch
+        /// Tree (unlocked at level 2) shows its map tutorial, which is recorded once taken, the
+        /// Collections tab's step finds its darkener to spotlight the tab, and after the collections
+        /// screen's steps the level-up tutorial is taken (the block, the first upgrade's claim, the
+        /// tip on its progress) and the upgrade received. At the next launch
         /// (this process) the game starts on the map and shows neither.
         /// </summary>
         [Fact]
@@ -33,6 +35,9 @@ namespace Game.Tests
                 tree = first.IndexOf("host: the player takes the tutorial step CherryTree_1");
             Assert.True(level >= 0 && level < tutorial && tutorial < tip && tip < map && map < tree, game.FirstLaunch);
             Assert.True(first.Contains("host: the player takes CollectionsMap_1's target") && !first.Contains("Error: Can't get darkenerComponent component"), game.FirstLaunch);
+            int screen = first.IndexOf("host: the player takes CollectionsScreen_2's target"), block = first.IndexOf("host: the player takes LevelUp_1's target"),
+                claim = first.IndexOf("host: the player takes LevelUp_2's target"), progress = first.IndexOf("host: the player takes the tutorial step LevelUp_3");
+            Assert.True(screen >= 0 && screen < block && block < claim && claim < progress && LevelUpManager.Instance.ReceivedUpgrades.Contains("upgrade_1"), game.FirstLaunch);
 
             Assert.Equal(new[] { "PreloadState", "MainMapState" }, game.States.Take(2));
             Assert.True(ApiManager.Instance.IsCherryModuleMapTutorialDisplayed);
