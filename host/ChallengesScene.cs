@@ -16,15 +16,16 @@ namespace Host
 {
     /// <summary>
     /// What the "Game" scene holds for the challenges: the challenge assistant with the region
-    /// challenges' provider and its tiles, Claude's state controller with Claude's cloud (which
-    /// each region's Claude node shows on the map, and a tap on it opens the challenges), the
-    /// challenges' popup ("ClaudeChallenge_Popup") and the local event manager that tells the
-    /// SDK's flows of each change of the game flow's state. The build ships the flows of
-    /// data/flows, which the challenges of the config run on (art is a blank placeholder).
+    /// challenges' provider and its tiles and the tutorial challenge's provider and its tile,
+    /// Claude's state controller with Claude's cloud (which each region's Claude node shows on
+    /// the map, and a tap on it opens the challenges), the challenges' popup
+    /// ("ClaudeChallenge_Popup") and the local event manager that tells the SDK's flows of each
+    /// change of the game flow's state. The build ships the flows of data/flows, which the
+    /// challenges of the config run on (art is a blank placeholder).
     /// </summary>
     internal static class ChallengesScene
     {
-        static GameObject cloud, tile, comingSoon;
+        static GameObject cloud, tile, unlockTile, comingSoon;
 
         /// <summary>The area's part: its assets, and its objects in the Game scene.</summary>
         internal static void Build()
@@ -58,9 +59,31 @@ namespace Host
             claude.gameObject.AddComponent<Animation>().clip = strike;
             cloud = Publish(claude);
 
-            // A challenge's tile: its texts, its progress bar with the goals' dividers, its prize,
-            // and its Go and Claim buttons.
-            var insert = Blank<ClaudeListInsert>("ClaudeChallenge_Insert");
+            tile = Tile("ClaudeChallenge_Insert");
+            // The tutorial's challenge has a tile of its own, made as the region challenges'.
+            unlockTile = Tile("UnlockTutorialChallengeTile");
+            // A region without challenges shows one that is coming soon.
+            comingSoon = Publish(Blank<RectTransform>("ComingSoonChallenge_Insert"));
+
+            // The popup: the list of tiles, the node Claude is shown at, Claude's charge, X.
+            var popup = Panel<ClaudeMapDialog>("ClaudeChallenge_Popup");
+            var scroll = Scroll(popup, "scroll_area");
+            scroll.content.gameObject.AddComponent<VerticalLayoutGroup>();
+            popup.scrollRoot = scroll.content;
+            Set(popup, "_scrollRect", scroll);
+            popup.claudeNode = Path<Transform>(popup, "ClaudeNode");
+            popup.ClaudesRenderCamera = Path<Camera>(popup, "ClaudeNode/ClaudesRenderCamera");
+            popup.chargeText = Path<TMPro.TextMeshProUGUI>(popup, "Charge");
+            Button(popup, "btn_x/Btn_X", popup.OnExitButton);
+        }
+
+        /// <summary>
+        /// A challenge's tile: its texts, its progress bar with the goals' dividers, its prize,
+        /// and its Go and Claim buttons.
+        /// </summary>
+        static GameObject Tile(string name)
+        {
+            var insert = Blank<ClaudeListInsert>(name);
             insert.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(600f, 200f);
             insert.background = insert.gameObject.AddComponent<Image>();
             insert.titleText = Path<TMPro.TextMeshProUGUI>(insert, "Title");
@@ -77,20 +100,7 @@ namespace Host
             insert.prizeIcon = Path<Image>(insert, "ProgressBar/PrizeIcon");
             insert.goButton = Button(insert, "btn_go/Btn_Go", insert.OnGoButtonPressed).transform.parent.gameObject;
             insert.claimButton = Button(insert, "btn_claim/Btn_Claim", insert.OnClaimButtonPressed).transform.parent.gameObject;
-            tile = Publish(insert);
-            // A region without challenges shows one that is coming soon.
-            comingSoon = Publish(Blank<RectTransform>("ComingSoonChallenge_Insert"));
-
-            // The popup: the list of tiles, the node Claude is shown at, Claude's charge, X.
-            var popup = Panel<ClaudeMapDialog>("ClaudeChallenge_Popup");
-            var scroll = Scroll(popup, "scroll_area");
-            scroll.content.gameObject.AddComponent<VerticalLayoutGroup>();
-            popup.scrollRoot = scroll.content;
-            Set(popup, "_scrollRect", scroll);
-            popup.claudeNode = Path<Transform>(popup, "ClaudeNode");
-            popup.ClaudesRenderCamera = Path<Camera>(popup, "ClaudeNode/ClaudesRenderCamera");
-            popup.chargeText = Path<TMPro.TextMeshProUGUI>(popup, "Charge");
-            Button(popup, "btn_x/Btn_X", popup.OnExitButton);
+            return Publish(insert);
         }
 
         /// <summary>The objects in the Game scene.</summary>
@@ -114,8 +124,10 @@ namespace Host
             var regions = Path<RegionChallengeProvider>(challenges.transform, "RegionChallengeProvider");
             regions.ChallengeTilePrefab = tile;
             regions.ComingSoonChallengeTilePrefab = comingSoon;
+            var tutorial = Path<TutorialChallengeProvider>(challenges.transform, "TutorialChallengeProvider");
+            tutorial.UnlockChallengeTutorialPrefab = unlockTile;
             var assistant = challenges.AddComponent<ChallengeAssistant>();
-            Set(assistant, "_challengeProviders", new List<UnityEngine.Object> { regions });
+            Set(assistant, "_challengeProviders", new List<UnityEngine.Object> { regions, tutorial });
             var level = new GuidReference();
             Set(level, "_guid", levelGameplay.Data.UniqueId.ToString());
             Set(assistant, "_referenceSnapshotStates", new List<GuidReference> { level });

@@ -129,7 +129,10 @@ namespace Host
             {
                 yield return null;
             }
-            yield return null;
+            // A moment after it shows, as a player reads it (the challenges' tutorial, which waits
+            // for its tile's reward screen to close, misses one closed within 0.7 s of the claim:
+            // src/ChallengeSystem/ChallengeAssistant.cs:613-628).
+            yield return new WaitForSeconds(1f);
             System.Console.WriteLine("host: the player presses " + path);
             target.GetComponent<Button>().onClick.Invoke();
         }

@@ -101,18 +101,23 @@ namespace Host
         /// <summary>
         /// Where the player taps for a step that points elsewhere than at a button of its own and
         /// holds the map up until then: the Collections tab; on the collections screen, the style
-        /// whose icon shows its "new" mark.
+        /// whose icon shows its "new" mark; Claude on the map, then in his popup the tutorial
+        /// challenge's Claim, then the tile's button (its Go, or Claim once a goal is reached).
         /// </summary>
         static readonly Dictionary<string, Func<GameObject>> targets = new Dictionary<string, Func<GameObject>>
         {
             { "CollectionsMap_1", () => GameObject.Find("BtnCollections") },
             { "CollectionsScreen_2", () => UnityEngine.Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().FirstOrDefault(spot => spot.transform.Find("IconRoot/StyleIcon/NewStyle")?.gameObject.activeSelf == true)?.gameObject },
+            { "Challenge_1", () => GameObject.Find("Claude_holder")?.transform.Find("Btn_Claude")?.gameObject },
+            { "Challenge_2", () => GameObject.Find("UnlockTutorialChallengeTile(Clone)")?.transform.Find("btn_claim/Btn_Claim")?.gameObject },
+            { "Challenge_3", () => GameObject.Find("ClaudeChallenge_Insert(Clone)")?.GetComponentInChildren<Button>()?.gameObject },
         };
 
         /// <summary>
         /// Not the scene's but the host's part as the player: it takes each tutorial step (its
         /// button, or where it points), closes the quest dialog the map opens and the first try's
-        /// tip, and goes back to the map from a tab a tutorial led it to.
+        /// tip, and goes back to the map from a tab a tutorial led it to, and from the challenges'
+        /// popup the challenges' tutorial leaves open.
         /// </summary>
         internal static void PlayAsHost()
         {
@@ -153,6 +158,10 @@ namespace Host
                 {
                     yield return Tap("the Map tab", () => GameObject.Find("BtnMap"));
                     idle = 0f;
+                }
+                else if (!shown && UIAssistant.main.CurrentDialogName == "ClaudeChallenge_Popup" && UIAssistant.main.CurrentPopup == null && !ChallengeSystem.ChallengeAssistant.isChallengeTutorialActive)
+                {
+                    yield return Tap("the challenges' X", () => GameObject.Find("ClaudeChallenge_Popup")?.transform.Find("btn_x/Btn_X")?.gameObject);
                 }
             }
         }

@@ -64,13 +64,15 @@ namespace Game.Tests
         /// <summary>
         /// The challenges' flow goes on at the next launch where it stood: the first region's
         /// challenge holds the win of level 1 at the first launch beside that of level 2 (the
-        /// flow, which the build ships, was started afresh at each launch, losing its count).
+        /// flow, which the build ships, was started afresh at each launch, losing its count), as
+        /// the game reports it when the challenge ends. (Its closed tile is not listed: its one
+        /// reward in reach was claimed in the challenges' tutorial at the first launch.)
         /// </summary>
         [Fact]
         public void TheChallengesFlowKeepsItsCountFromTheFirstLaunch()
         {
             InTheSecondRegion();
-            Assert.Equal(2, Progress("This region's challenge is over"));
+            Assert.Contains(game.Log, line => line.Contains("with name: ChallengeAction") && line.Contains("action_type : 2\n") && line.Contains("challenge_id : re_1_1") && line.Contains("\nprogress : 2\n"));
         }
     }
 }

@@ -21,8 +21,10 @@ namespace Game.Tests
         /// The new player (the first launch) gets level 1's tutorial: its swap, which the level's
         /// move does, then its tip, whose button the player takes; back on the map, the Cherry
         /// Tree (unlocked at level 2) shows its map tutorial, which is recorded once taken, and the
-        /// Collections tab's step finds its darkener to spotlight the tab. At the next launch
-        /// (this process) the game starts on the map and shows neither.
+        /// Collections tab's step finds its darkener to spotlight the tab. Before the Cherry Tree's,
+        /// the challenges' tutorial (unlocked at level 2) is taken through its three steps: Claude,
+        /// the tutorial challenge's tile claimed, the region challenge's tile. At the next launch
+        /// (this process) the game starts on the map and shows none of them.
         /// </summary>
         [Fact]
         public void TheFirstLevelsTutorialIsShownToANewPlayerAndNotAgainAtTheNextLaunch()
@@ -33,6 +35,8 @@ namespace Game.Tests
                 tree = first.IndexOf("host: the player takes the tutorial step CherryTree_1");
             Assert.True(level >= 0 && level < tutorial && tutorial < tip && tip < map && map < tree, game.FirstLaunch);
             Assert.True(first.Contains("host: the player takes CollectionsMap_1's target") && !first.Contains("Error: Can't get darkenerComponent component"), game.FirstLaunch);
+            var challenge = new[] { 1, 2, 3 }.Select(step => first.IndexOf("host: the player takes Challenge_" + step + "'s target")).ToList();
+            Assert.True(map < challenge[0] && challenge[0] < challenge[1] && challenge[1] < challenge[2] && challenge[2] < tree, game.FirstLaunch);
 
             Assert.Equal(new[] { "PreloadState", "MainMapState" }, game.States.Take(2));
             Assert.True(ApiManager.Instance.IsCherryModuleMapTutorialDisplayed);
