@@ -64,8 +64,10 @@ namespace Host
                 }
             }
 
-            // The bar: a dialog panel holding the toggle group of the five tab buttons.
+            // The bar: a dialog panel holding the toggle group of the five tab buttons, with its canvas
+            // (a tale's tutorial step sorts it under the tale's UI).
             var bar = Prefab<MainMenuBottomBarController>("LazyLoadUI/MainMenuBottomBarLazyPrefab", false);
+            bar.gameObject.AddComponent<Canvas>();
             var group = Child<ButtonToogleGroup>(Child<Transform>(bar, "BottomBarContainer"), "BarLayoutGroup");
             bar.BottomBarToogle = group;
 

@@ -152,16 +152,30 @@ namespace Host
             // that plays the chapter's sequences); its data, the tale, its chapter with three tasks
             // (their buttons' icons), and the initializer that announces the chapter.
             var cutscene = Blank<TalesCutsceneController>("Chapter1");
-            // Its controller: a bought task advances the sequence (from any state), whose state
-            // shows the task UI once it has played (past the task UI's hide clip, which the advance plays);
-            // past the last sequence, ForceSequenceExit leads to the exit state, which ends the chapter.
+            // Its controller: the chapter opens in its default state, SequenceController (the name
+            // TalesCutsceneController knows), which requests the tale's task tutorial (TaleTasks_1, at
+            // the task to buy); a bought task advances the sequence, whose state shows the task UI once
+            // it has played (past the task UI's hide clip, which the advance plays). The first advance
+            // (from the opening: the first task's sequence, in a new tale) also requests the tutorial's
+            // tip (TaleTasks_2), the next ones (from any state) do not; TalesTutorials shows them once.
+            // Past the last sequence, ForceSequenceExit leads to the exit state, which ends the chapter.
             var showTasks = ScriptableObject.CreateInstance<ShowTalesTaskUi>();
             showTasks.Delay = 0.5f;
+            ShowTalesTutorial Tutorial(int step)
+            {
+                var tutorial = ScriptableObject.CreateInstance<ShowTalesTutorial>();
+                tutorial.TutorialId = step;
+                tutorial.Delay = 0.5f;
+                return tutorial;
+            }
             Path<Animator>(cutscene, "Chapter1Animator").runtimeAnimatorController = new RuntimeAnimatorController
             {
-                states = new[] { new AnimatorState { name = "Sequence", behaviours = new StateMachineBehaviour[] { showTasks } },
+                states = new[] { new AnimatorState { name = "SequenceController", behaviours = new StateMachineBehaviour[] { Tutorial(0) } },
+                    new AnimatorState { name = "FirstSequence", behaviours = new StateMachineBehaviour[] { showTasks, Tutorial(1) } },
+                    new AnimatorState { name = "Sequence", behaviours = new StateMachineBehaviour[] { showTasks } },
                     new AnimatorState { name = "ExitState", behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<CutsceneControllerExit>() } } },
-                transitions = new[] { new AnimatorTransition { trigger = "AdvanceSequence", to = "Sequence" }, new AnimatorTransition { trigger = CutsceneController.ForceSequenceExit, to = "ExitState" } },
+                transitions = new[] { new AnimatorTransition { from = "SequenceController", trigger = "AdvanceSequence", to = "FirstSequence" },
+                    new AnimatorTransition { trigger = "AdvanceSequence", to = "Sequence" }, new AnimatorTransition { trigger = CutsceneController.ForceSequenceExit, to = "ExitState" } },
             };
             Path<Camera>(cutscene, "StoryCamera").gameObject.tag = "MainCamera";
             Publish(cutscene);

@@ -46,7 +46,7 @@ namespace UnityEngine
     /// <summary>The host's stand-in for a controller asset: its clips (a state plays the clip of its name), its parameters and its transitions.</summary>
     public class RuntimeAnimatorController : Object
     {
-        /// <summary>The states that have behaviours, entered and left as the animator changes state.</summary>
+        /// <summary>The states that have behaviours, entered and left as the animator changes state; the first is the default state.</summary>
         public virtual AnimatorState[] states { get; set; } = new AnimatorState[0];
         public virtual AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         public virtual AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
@@ -96,6 +96,12 @@ namespace UnityEngine
         public bool isInitialized => runtimeAnimatorController != null;
         public AnimatorControllerParameter[] parameters => runtimeAnimatorController?.parameters ?? new AnimatorControllerParameter[0];
         public bool IsInTransition(int layerIndex) => false;
+
+        // As Unity's, it enters its controller's default state (the first of its states) as it is enabled.
+        void OnEnable()
+        {
+            if (runtimeAnimatorController?.states.Length > 0) Play(runtimeAnimatorController.states[0].name);
+        }
 
         // FNV-1a over the name: a stable id per name, as Unity's hash is.
         public static int StringToHash(string name)

@@ -22,9 +22,10 @@ namespace Game.Tests
         /// <summary>
         /// The tale (served as config.json's features.tales names its bundles) is on the hub's
         /// first shelf; its book loads the chapter's cutscene at its first sequence, with the
-        /// chapter's first task to buy. Bought for its scroll, the task is done and the cutscene
-        /// advances to the next sequence, whose state shows the task UI again with the next task
-        /// to buy, and it stays shown. The tale's back button leads to the hub. Back in the tale
+        /// chapter's first task to buy, which the tale's task tutorial shows first. Bought for its
+        /// scroll, the task is done and the cutscene advances to the next sequence, whose state
+        /// shows the task UI again with the next task to buy, which stays shown, and the tutorial's
+        /// tip, whose OK the player takes. The tale's back button leads to the hub. Back in the tale
         /// without scrolls, the next task asks the player to earn them: X leaves the player in the
         /// tale, Let's Go leads to the map (sliding over the tale's screenshot) and the start of its
         /// next level. From the map the Tales tab leads back into the started tale; with the scrolls
@@ -45,6 +46,14 @@ namespace Game.Tests
             game.Press("Shelf0/Book0");
             Assert.True(game.RunUntil(() => game.CurrentState is TaleGameplayState && !GameFlowAssistant.main.TransitionInProgress), "Not in the tale");
             Assert.True(game.RunUntil(() => game.Find("TaskButton_0") != null), "No task");
+            // The tale's task tutorial: a step, once shown, waits for the player, who reads it first.
+            bool Shown(string step)
+            {
+                bool shown = game.RunUntil(() => game.Find(step + "(Clone)")?.GetComponent<CanvasGroup>().alpha >= 1f);
+                game.Wait(1);
+                return shown;
+            }
+            Assert.True(Shown("TaleTasks_1"), "The tale's task tutorial did not show the first task");
             var cutscene = Object.FindObjectOfType<TalesCutsceneController>();
             var animator = cutscene.GetComponentInChildren<Animator>();
             int task = TalesManager.Instance.CurrentTaleProgress.TaskId;
@@ -54,13 +63,17 @@ namespace Game.Tests
 
             int scrolls = ApiManager.Instance.ScrollBalance;
             game.Press("TaskButton_" + task);
-            Assert.True(game.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Sequence")), "The cutscene did not advance");
+            Assert.True(game.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("FirstSequence")), "The cutscene did not advance");
             Assert.Equal(task + 1, animator.GetInteger("SequenceSelector"));
             Assert.Equal(task + 1, TalesManager.Instance.CurrentTaleProgress.TaskId);
             Assert.Equal(scrolls - 1, ApiManager.Instance.ScrollBalance);
             // Once the sequence has played, the task UI shows the next task to buy.
             bool Ready(int id) => game.Find("TaskButton_" + id)?.GetComponent<TaleTaskButton>().ButtonState == TaleButtonState.Ready;
             Assert.True(game.RunUntil(() => Ready(task + 1)), "The next task is not ready");
+            // With it, the tutorial's tip, whose OK the player takes.
+            Assert.True(Shown("TaleTasks_2"), "The tale's task tutorial did not show its tip");
+            game.Press("TaleTasks_2(Clone)/CCBFile/TaleTasks_2_content/btn/Btn_Ok_Ftf");
+            Assert.True(game.RunUntil(() => game.Find("TaleTasks_2(Clone)") == null && !TalesTutorials.Instance.IsActive) && TalesManager.Instance.VaultData.IsTalesTutorialDisplayed, "The tale's task tutorial was not taken");
             // It stays shown until the player buys it.
             game.Wait(1);
             Assert.True(Ready(task + 1), "The next task did not stay shown");
