@@ -20,6 +20,7 @@ namespace Host
     internal static class TutorialScene
     {
         static readonly List<GameObject> steps = new List<GameObject>();
+        static List<TM.Desc> preGame, inGame;
         static TM.Desc level1, cherryTreeMap, cherryTree, taleMap, taleTasks, collectionsMap, collectionsScreen, levelUp, challenge;
 
         /// <summary>The area's part: the steps' prefabs (the scene itself is Create).</summary>
@@ -28,6 +29,10 @@ namespace Host
             steps.Clear();
             // Level 1: a swap the pointer shows, then a tip its button closes.
             level1 = new TM.Desc { level = 1, steps = new List<TM.Step> { Step("1_1", TM.Interaction.Swap), Step("1_2", TM.Interaction.Button) } };
+            // The boosts', at each one's unlock level (data/config.json's features.boosts): on the
+            // start dialog the pre-game boost, then Play; on the board the booster, then its use.
+            preGame = new List<TM.Desc> { BoostTutorial(2, 1, TM.Interaction.UIButton), BoostTutorial(3, 1, TM.Interaction.UIButton), BoostTutorial(4, 1, TM.Interaction.UIButton) };
+            inGame = new List<TM.Desc> { level1, BoostTutorial(2, 3, TM.Interaction.UseBoost), BoostTutorial(3, 3, TM.Interaction.UseBoost), BoostTutorial(5, 1, TM.Interaction.UseBoost), BoostTutorial(6, 1, TM.Interaction.UseBoost) };
             cherryTreeMap = Desc(Step("CherryTree_1", TM.Interaction.Button, true));
             cherryTree = Desc(Step("CherryTreeShop_1", TM.Interaction.Button));
             // The Tales: a tip, then the Tales tab, then the tale's book; in the tale, its task,
@@ -47,8 +52,8 @@ namespace Host
         internal static void Create()
         {
             var tm = Add<TM>("TM");
-            tm.inGameTutorials = new List<TM.Desc> { level1 };
-            tm.preGameTutorials = new List<TM.Desc>();
+            tm.inGameTutorials = inGame.ToList();
+            tm.preGameTutorials = preGame.ToList();
             tm.cherryTreeTutorialMap = cherryTreeMap;
             tm.cherryTreeTutorial = cherryTree;
             tm.TaleMapTutorial = taleMap;
@@ -67,6 +72,15 @@ namespace Host
         static TM.Desc Desc(params TM.Step[] steps)
         {
             return new TM.Desc { steps = steps.ToList() };
+        }
+
+        /// <summary>
+        /// A boost's tutorial at level, its steps named LEVEL_N from N = first (as the suites name a
+        /// level's steps): the boost selected, then the step that waits for its play or use.
+        /// </summary>
+        static TM.Desc BoostTutorial(int level, int first, TM.Interaction then)
+        {
+            return new TM.Desc { level = level, steps = new List<TM.Step> { Step(level + "_" + first, TM.Interaction.SelectBoost), Step(level + "_" + (first + 1), then) } };
         }
 
         /// <summary>

@@ -296,9 +296,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => LevelButton() != null && game.OnMap, 60), "The next region was not shown");
             }
             Tap(LevelButton() ?? "RegionLevelButton(Clone)/Level");
-            Tap("StartLevel/btn play/Btn_Play");
-            Tap("btn go/Btn_Go");
-            Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            game.StartLevel();
             SessionAssistant.main.isAutoplay = true;
             string end = null;
             Assert.True(game.RunUntil(() => (end = TheGame.EndButtons.Keys.FirstOrDefault(panel => game.Find(panel) != null)) != null, 300), "The level did not end");

@@ -132,9 +132,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => game.Find("RegularView/Level") != null && game.OnMap, 60), "The next region was not shown");
             }
             game.Press("RegionLevelButton(Clone)/RegularView/Level");
-            game.Press("StartLevel/btn play/Btn_Play");
-            game.Press("btn go/Btn_Go");
-            Assert.True(game.RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move");
+            game.StartLevel();
             SessionAssistant.main.isAutoplay = true;
             bool ended = false, shown = false;
             Close(() => (ended |= game.Find("LevelSuccess") != null || game.Find("End_Failed") != null) && (shown = game.Find(panel) != null), 300);

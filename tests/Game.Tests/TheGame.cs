@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -230,11 +231,74 @@ namespace Game.Tests
             { "PlayWithFriends", "PlayWithFriends/btn_no_thanks/Btn_PWF_NoThanks" }, { "Review_Dialog", "Review_Dialog/CCBFile_1/Btn_NoThanks" },
         };
 
+        /// <summary>The pre-game boosts' tiles on the start dialog and the boosters' buttons on the field, by their names.</summary>
+        private static readonly Dictionary<Boost.Type, string> BoostButtons = new Dictionary<Boost.Type, string>
+        {
+            { Boost.Type.PGB3Moves, "Btn_PreGameBoost_3Moves" }, { Boost.Type.PGBMagicWand, "Btn_PreGameBoost_EnchanterWand" }, { Boost.Type.PGBArrowVolley, "Btn_PreGameBoost_ArrowVolley" },
+            { Boost.Type.IGBArrow, "Boosts/Btn_Boost_Arrow" }, { Boost.Type.IGBCharmBomb, "Boosts/Btn_Boost_CharmBomb" }, { Boost.Type.IGBSuperVolley, "Boosts/Btn_Boost_SuperVolley" }, { Boost.Type.IGBSuperCharmStar, "Boosts/Btn_Boost_SuperCharmStar" },
+        };
+
+        /// <summary>The suites' scripted use on a slot (x, y from 1) of the boosters that wait for one (the super volley's button is its use).</summary>
+        private static readonly Dictionary<Boost.Type, Func<int, int, IEnumerator>> BoosterUses = new Dictionary<Boost.Type, Func<int, int, IEnumerator>>
+        {
+            { Boost.Type.IGBArrow, (x, y) => SyleRex.UITestTools.Interact.ApplyIGBArrow(x, y) }, { Boost.Type.IGBCharmBomb, (x, y) => SyleRex.UITestTools.Interact.ApplyIGBCharmBomb(x, y) }, { Boost.Type.IGBSuperCharmStar, (x, y) => SyleRex.UITestTools.Interact.ApplyIGBSuperCharmStar(x, y) },
+        };
+
+        /// <summary>The tutorial steps the player took since this process started the game, in order.</summary>
+        public readonly List<string> Steps = new List<string>();
+
+        /// <summary>
+        /// Starts the level whose start dialog is shown as a player does: onStart (to pick boosts),
+        /// Play, and Go on the challenge dialog, until the board waits for the first move. At a
+        /// boost's unlock level its tutorial shows once (until the game records it shown; a
+        /// pre-game boost's only at the player's level), and the player takes each step once it
+        /// waits: on the start dialog the boost's tile (unless one is picked), then Play; on the
+        /// board the booster's button, then its use on a piece the level does not target (a booster
+        /// can meet the targets).
+        /// </summary>
+        public void StartLevel(Action onStart = null)
+        {
+            int level = LevelProfile.Main.level;
+            var tutorials = (level == ApiManager.Instance.CurrentLevel ? Boost.availablePGBs.Concat(Boost.availableIGBs) : Boost.availableIGBs)
+                .Where(boost => JALDATIX.Config.Instance.GetBoostUnlockLevel(boost) == level && !Game3Utility.GetIsBoostTutorialDisplayed(boost)).ToList();
+            onStart?.Invoke();
+            if (!tutorials.Any(Boost.availablePGBs.Contains)) Press("StartLevel/btn play/Btn_Play");
+            foreach (var boost in tutorials.Where(Boost.availablePGBs.Contains))
+            {
+                if (PreGameBoostButton.bag.Count == 0) Step(() => Press(BoostButtons[boost]));
+                Step(() => Press("StartLevel/btn play/Btn_Play"));
+            }
+            Press("btn go/Btn_Go");
+            foreach (var booster in tutorials.Where(Boost.availableIGBs.Contains))
+            {
+                Step(() => Press(BoostButtons[booster]));
+                if (BoosterUses.ContainsKey(booster)) Step(() =>
+                {
+                    var aim = Slot.all.First(slot => slot.chip && slot.chip.collectableChip && !LevelProfile.Main.IsTarget(slot.chip.collectableChip)).coord;
+                    CharmKing.Instance.StartCoroutine(BoosterUses[booster](aim.x + 1, aim.y + 1));
+                });
+            }
+            Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move: " + Recent());
+        }
+
+        /// <summary>
+        /// Once the next tutorial step is shown and waits for the player (faded in on the
+        /// tutorials' canvas, the UI taking taps), the player does what it asks.
+        /// </summary>
+        private void Step(Action take)
+        {
+            string shown = null;
+            Assert.True(RunUntil(() => ControlAssistant.main.UIinputEnabled() && (shown = GameObject.FindWithTag("UITutorial").transform.Cast<Transform>().FirstOrDefault(step => step.GetComponent<CanvasGroup>().alpha >= 1f)?.name.Replace("(Clone)", "")) != null && shown != Steps.LastOrDefault()), "No tutorial step waits: " + Recent());
+            Steps.Add(shown);
+            take();
+        }
+
         /// <summary>
         /// Plays the player's current level from the map as a player does: the level's button on
-        /// the map (a completed region's button first leads to the next region), then onStart on the start dialog (to pick boosts), Play, and Go on the
-        /// challenge dialog; once the board waits for the first move, onPlay (the player's own
-        /// moves). Then the level plays itself (the game's autoplay) until an end dialog, whose
+        /// the map (a completed region's button first leads to the next region), then StartLevel
+        /// (onStart to pick boosts, Play, Go, the boosts' tutorials); once the board waits for the
+        /// first move, onPlay (the player's own moves). Then the level plays itself (the game's
+        /// autoplay) until an end dialog, whose
         /// button leads back to the map (through the popups the map shows after the level, and the
         /// start dialog it then opens for the next level, closed). Returns whether the level was won.
         /// A passed level is played again from its dot, given as button.
@@ -250,10 +314,7 @@ namespace Game.Tests
                 Assert.True(RunUntil(() => Find("RegularView/Level") != null && OnMap, 60), "The next region was not shown");
             }
             Press(button);
-            onStart?.Invoke();
-            Press("StartLevel/btn play/Btn_Play");
-            Press("btn go/Btn_Go");
-            Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move: " + Recent());
+            StartLevel(onStart);
             onPlay?.Invoke();
             SessionAssistant.main.isAutoplay = true;
             bool won = false, ended = false;

@@ -1,11 +1,12 @@
 using System.Linq;
 using Xunit;
+using Interact = SyleRex.UITestTools.Interact;
 
 namespace Game.Tests
 {
     /// <summary>
     /// J28, tutorials: the steps TM holds show on the "UITutorial" canvas, wait for the player,
-    /// and are recorded once done.
+    /// and are recorded once done; J03 and J05, the boosts' tutorials.
     /// </summary>
     [Collection("The game")]
     public class TutorialTests
@@ -39,6 +40,22 @@ namespace Game.Tests
             Assert.DoesNotContain(game.Log, line => line.Contains("Tutorial MAP show step") || line.EndsWith("\tTutorial"));
             game.BackOnMap();
             Assert.Empty(UnityEngine.GameObject.FindWithTag("UITutorial").transform.Cast<UnityEngine.Transform>());
+        }
+
+        /// <summary>
+        /// Levels 2 and 3 each unlock a pre-game boost and a booster (features.boosts), and show
+        /// their tutorials, which the player takes (TheGame.StartLevel): on the start dialog the
+        /// boost, then Play; on the board the booster, then its use.
+        /// </summary>
+        [Fact]
+        public void ThePreGameBoostsAndTheBoostersTutorialsShowAtTheirUnlockLevelsAndAreTaken()
+        {
+            while (ApiManager.Instance.CurrentLevel <= 3)
+            {
+                Interact.SetHearts(ApiManager.MaxLives);
+                game.PlayLevel();
+            }
+            Assert.Equal(new[] { "2_1", "2_2", "2_3", "2_4", "3_1", "3_2", "3_3", "3_4" }, game.Steps.Where(step => step.StartsWith("2_") || step.StartsWith("3_")));
         }
     }
 }
