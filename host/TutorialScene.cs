@@ -40,15 +40,17 @@ namespace Host
             taleMap = Desc(Step("TaleMap_1", TM.Interaction.Button), Step("TaleMap_2", TM.Interaction.UIButton), Step("TaleMap_3", TM.Interaction.UIButton));
             taleTasks = Desc(Step("TaleTasks_1", TM.Interaction.UIButton), Step("TaleTasks_2", TM.Interaction.Button));
             // The Collections: the tab, then a tip and the new style on its shelf; the level-up
-            // screen's block, its first card's claim and a tip on that card's progress.
+            // screen's block, its first card's claim, a tip on that card's progress and one on the next card's.
             collectionsMap = Desc(Step("CollectionsMap_1", TM.Interaction.UIButton, true));
             collectionsScreen = Desc(Step("CollectionsScreen_1", TM.Interaction.Button, true), Step("CollectionsScreen_2", TM.Interaction.UIButton, true));
-            levelUp = Desc(Step("LevelUp_1", TM.Interaction.UIButton, true), Step("LevelUp_2", TM.Interaction.UIButton, true), Step("LevelUp_3", TM.Interaction.Button, true));
-            // The level-up screen waits until that tip is hidden (src/LevelUpDialog.cs:456): its OK hides it.
-            var tip = levelUp.steps[2].prefab;
-            tip.AddComponent<MessageListenDisable>().listenMessage = "LevelUp_3.Ok";
-            var ok = tip.GetComponentInChildren<Button>(true);
-            UnityEditor.Events.UnityEventTools.AddStringPersistentListener(ok.onClick, ok.gameObject.AddComponent<MessengerBroadcaster>().Broadcast, "LevelUp_3.Ok");
+            levelUp = Desc(Step("LevelUp_1", TM.Interaction.UIButton, true), Step("LevelUp_2", TM.Interaction.UIButton, true), Step("LevelUp_3", TM.Interaction.Button, true), Step("LevelUp_4", TM.Interaction.Button, true));
+            // The level-up screen waits until each tip is hidden (src/LevelUpDialog.cs:456, 464): its OK hides it.
+            foreach (var tip in levelUp.steps.Skip(2).Select(step => step.prefab))
+            {
+                tip.AddComponent<MessageListenDisable>().listenMessage = tip.name + ".Ok";
+                var ok = tip.GetComponentInChildren<Button>(true);
+                UnityEditor.Events.UnityEventTools.AddStringPersistentListener(ok.onClick, ok.gameObject.AddComponent<MessengerBroadcaster>().Broadcast, tip.name + ".Ok");
+            }
             // The challenges: Claude, the tutorial's challenge tile, the challenge.
             challenge = Desc(Step("Challenge_1", TM.Interaction.UIButton, true), Step("Challenge_2", TM.Interaction.UIButton, true), Step("Challenge_3", TM.Interaction.UIButton, true));
         }

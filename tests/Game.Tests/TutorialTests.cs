@@ -24,10 +24,10 @@ namespace Game.Tests
         /// Tree (unlocked at level 2) shows its map tutorial, which is recorded once taken, the
         /// Collections tab's step finds its darkener to spotlight the tab, and after the collections
         /// screen's steps the level-up tutorial is taken (the block, the first upgrade's claim, the
-        /// tip on its progress) and the upgrade received. Before the Cherry Tree's, the challenges'
-        /// tutorial (unlocked at level 2) is taken through its three steps: Claude, the tutorial
-        /// challenge's tile claimed, the region challenge's tile. At the next launch (this process)
-        /// the game starts on the map and shows none of them.
+        /// tips on its progress and the next card's) and the upgrade received. Before the Cherry
+        /// Tree's, the challenges' tutorial (unlocked at level 2) is taken through its three steps:
+        /// Claude, the tutorial challenge's tile claimed, the region challenge's tile. At the next
+        /// launch (this process) the game starts on the map and shows none of them.
         /// </summary>
         [Fact]
         public void TheFirstLevelsTutorialIsShownToANewPlayerAndNotAgainAtTheNextLaunch()
@@ -39,8 +39,9 @@ namespace Game.Tests
             Assert.True(level >= 0 && level < tutorial && tutorial < tip && tip < map && map < tree, game.FirstLaunch);
             Assert.True(first.Contains("host: the player takes CollectionsMap_1's target") && !first.Contains("Error: Can't get darkenerComponent component"), game.FirstLaunch);
             int screen = first.IndexOf("host: the player takes CollectionsScreen_2's target"), block = first.IndexOf("host: the player takes LevelUp_1's target"),
-                claim = first.IndexOf("host: the player takes LevelUp_2's target"), progress = first.IndexOf("host: the player takes the tutorial step LevelUp_3");
-            Assert.True(screen >= 0 && screen < block && block < claim && claim < progress && LevelUpManager.Instance.ReceivedUpgrades.Contains("upgrade_1"), game.FirstLaunch);
+                claim = first.IndexOf("host: the player takes LevelUp_2's target"), progress = first.IndexOf("host: the player takes the tutorial step LevelUp_3"),
+                next = first.IndexOf("host: the player takes the tutorial step LevelUp_4");
+            Assert.True(screen >= 0 && screen < block && block < claim && claim < progress && progress < next && LevelUpManager.Instance.ReceivedUpgrades.Contains("upgrade_1"), game.FirstLaunch);
             var challenge = new[] { 1, 2, 3 }.Select(step => first.IndexOf("host: the player takes Challenge_" + step + "'s target")).ToList();
             Assert.True(map < challenge[0] && challenge[0] < challenge[1] && challenge[1] < challenge[2] && challenge[2] < tree, game.FirstLaunch);
 
