@@ -167,7 +167,7 @@ namespace Host
             }
         }
 
-        /// <summary>A level-up card: its labels, its progress slider, its chest and claim button.</summary>
+        /// <summary>A level-up card: its labels, its progress slider, its chest, claim button and state clips.</summary>
         static LevelUpCard Card(string name)
         {
             var card = Blank<LevelUpCard>(name);
@@ -180,8 +180,19 @@ namespace Host
             Set(card, "_sliderHandleLabel", Path<TMPro.TextMeshProUGUI>(slider, "Handle/Value"));
             Set(card, "_tapMessageLabel", Path<TMPro.TextMeshProUGUI>(card, "TapMessage"));
             Set(card, "_chestVisual", Path<Image>(card, "Chest"));
-            Set(card, "_animations", card.gameObject.AddComponent<Animation>());
-            Button(card, "ButtonClaim", card.ClaimUpgrade);
+            var animation = card.gameObject.AddComponent<Animation>();
+            Set(card, "_animations", animation);
+            // Its clips (blank, of no length) by the names that it plays: its claim is shown while it is claimable (its
+            // idle, and the end of the transition from in progress), hidden in its other states and the transition from
+            // claimable (the claim's); the intro and the tap leave it, hidden at first (the coming-soon card plays only its intro).
+            Button(card, "ButtonClaim", card.ClaimUpgrade).gameObject.SetActive(false);
+            foreach (var field in new[] { "_intro_Anim", "_locked_Idle", "_inProgress_Idle", "_inProgress_Transition", "_claimable_Idle", "_claimable_Transition", "_completed_Idle", "_tap_Anim" })
+            {
+                var clip = new AnimationClip { name = field.Trim('_') };
+                if (!field.EndsWith("_Anim")) clip.SetCurve("ButtonClaim", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0f, field == "_claimable_Idle" || field == "_inProgress_Transition" ? 1f : 0f)));
+                animation.AddClip(clip, clip.name);
+                Set(card, field, clip.name);
+            }
             return Publish(card).GetComponent<LevelUpCard>();
         }
 

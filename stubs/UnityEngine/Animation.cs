@@ -1,4 +1,4 @@
-// Stands in for Unity's animation and particle types: plain components that keep their state (nothing is animated).
+// Stands in for Unity's animation and particle types: plain components that keep their state (a legacy clip animates only objects' m_IsActive).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,6 +11,7 @@ namespace UnityEngine
     public class AnimationClip : Motion
     {
         readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
+        readonly List<(string path, Type type, string property, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
         public float length { get; set; }
         public AnimationEvent[] events
         {
@@ -18,6 +19,16 @@ namespace UnityEngine
             set { clipEvents.Clear(); clipEvents.AddRange(value ?? new AnimationEvent[0]); }
         }
         public void AddEvent(AnimationEvent evt) => clipEvents.Add(evt);
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) => curves.Add((relativePath, type, propertyName, curve));
+
+        /// <summary>Sets the objects under root (by their paths) active as its m_IsActive curves are at the time, clamped to its length.</summary>
+        internal void SampleAnimation(GameObject root, float time)
+        {
+            foreach (var (path, _, _, curve) in curves.Where(c => c.type == typeof(GameObject) && c.property == "m_IsActive"))
+            {
+                root.transform.Find(path)?.gameObject.SetActive(curve.Evaluate(Mathf.Clamp(time, 0f, length)) > 0.5f);
+            }
+        }
     }
 
     /// <summary>A call that a clip makes at its time: the method of that name on the animated object's components.</summary>
@@ -197,8 +208,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Legacy animation: clips by name; a clip plays for its length (scaled by its state's speed),
-    /// calling its events as it passes them; the default clip plays when the component is enabled
-    /// (playAutomatically).
+    /// setting what its curves animate as it starts and each frame, and calling its events as it
+    /// passes them; the default clip plays when the component is enabled (playAutomatically).
     /// </summary>
     public sealed class Animation : Behaviour
     {
@@ -216,7 +227,7 @@ namespace UnityEngine
             if (playAutomatically) Play();
         }
 
-        /// <summary>Calls the events that the playing clips have passed since the last frame.</summary>
+        /// <summary>Samples the playing clips at their time and calls the events that they have passed since the last frame.</summary>
         internal static void CallEvents()
         {
             foreach (var animation in running.ToArray())
@@ -228,6 +239,7 @@ namespace UnityEngine
                     continue;
                 }
                 var at = (Time.time - animation.playStart) * state.speed + state.time;
+                state.clip.SampleAnimation(animation.gameObject, at);
                 foreach (var evt in state.clip.events.Where(evt => evt.time >= animation.eventsUpTo && evt.time < at))
                 {
                     animation.gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
@@ -257,6 +269,7 @@ namespace UnityEngine
             playing = animation;
             playStart = Time.time;
             eventsUpTo = 0f;
+            this[animation].clip.SampleAnimation(gameObject, this[animation].time);
             if (!running.Contains(this)) running.Add(this);
             return true;
         }

@@ -71,7 +71,7 @@ namespace Game.Tests
         /// claimed the first): the level-up block shows its level-up
         /// view, and its button takes the player to the level-up screen, whose list holds a
         /// card for each of the config's upgrades and is scrolled so that the current one (the
-        /// first not owned) sits in the middle of the view; its claim gives its 5 cherries on the
+        /// first not owned) sits in the middle of the view and alone shows its claim, which gives its 5 cherries on the
         /// reward screen and unlocks the storm; the back button leads back to the collections screen, shown once the
         /// level-up screen is gone.
         /// </summary>
@@ -94,7 +94,8 @@ namespace Game.Tests
             var view = (RectTransform)current.GetComponentInParent<UnityEngine.UI.ScrollRect>().viewport;
             Assert.Equal(0f, view.InverseTransformPoint(current.transform.position).y, 1);
             int cherries = ApiManager.Instance.CherryBalance;
-            // The cards go by one name, and the claimed one's button is still there: the current card's claim is tapped.
+            // The cards go by one name: the received card shows no claim, the current card's is shown and tapped.
+            Assert.Equal(new[] { false, true }, cards.OrderBy(card => card.Data.Id).Select(card => card.transform.Find("ButtonClaim").gameObject.activeInHierarchy));
             foreach (var handler in current.transform.Find("ButtonClaim").GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
             game.Press("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
             // The screen takes taps again once it has moved on to the next card.
