@@ -254,7 +254,8 @@ namespace Game.Tests
         /// pre-game boost's only at the player's level), and the player takes each step once it
         /// waits: on the start dialog the boost's tile (unless one is picked), then Play; on the
         /// board the booster's button, then its use on a piece the level does not target (a booster
-        /// can meet the targets).
+        /// can meet the targets: the charm bomb clears a colour and the cascades follow, and the
+        /// level may then be won before the first move, waiting for none).
         /// </summary>
         public void StartLevel(Action onStart = null)
         {
@@ -278,7 +279,7 @@ namespace Game.Tests
                     CharmKing.Instance.StartCoroutine(BoosterUses[booster](aim.x + 1, aim.y + 1));
                 });
             }
-            Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove), "The level does not wait for a move: " + Recent());
+            Assert.True(RunUntil(() => SessionAssistant.main.IsWaitingForMove || tutorials.Any(Boost.availableIGBs.Contains) && SessionAssistant.RecentlyPlayedLevelState == SessionAssistant.GameOverState.Succeeded), "The level does not wait for a move: " + Recent());
         }
 
         /// <summary>
