@@ -171,7 +171,7 @@ public class AmbientSoundManager2D
                 {
                     // Created only once. Redefining a live loop reuses its source and only fades
                     // volume and pan.
-                    Source = _audioManager.ShotHandle(_definition.ClipName, _definition.Volume, 0, 1.0f, true, panLocation: _definition.PanLocation);
+                    Source = _audioManager.ShotHandle(_definition.ClipName, 0f, 0, 1.0f, true, panLocation: _definition.PanLocation);
                 }
 
                 Fader.StartVolumeFade(_definition.Volume, _definition.FadeToDuration);
