@@ -308,7 +308,7 @@ public class ApiManager : MonoSingleton<ApiManager>
         }
 
         string forcedVersion;
-        if (config.TryGetString(_forcedVersionUpdateConfigKey, out forcedVersion))
+        if (config.TryGetString(_forcedVersionUpdateConfigKey, out forcedVersion) && !String.IsNullOrEmpty(forcedVersion))
         {
             var tgMinimum = forcedVersion;
             isBehindForcedVersion = CharmKing.AppVersion == tgMinimum || !CompareSemanticVersions(CharmKing.AppVersion, tgMinimum);
