@@ -172,6 +172,10 @@ public class AspectScalarCurve : MonoBehaviour
 			{
 			if (OrthoCam == null)
 				{
+				OrthoCam = GetComponent<Camera>(); // for camera sizing mode only...
+				}
+			if (OrthoCam == null)
+				{
 				Log.Error("AspectScalarCurve On Camera, missing Camera reference");
 				// Disabling the component stops the error from repeating every frame.
 				enabled = false;
