@@ -56,14 +56,15 @@ public class AvatarSplineWalker : MonoBehaviour
 		int indexFrom = ConvertToSplinePoint(fromSplinePoint);
 		int indexTo = ConvertToSplinePoint(toSplinePoint);
 
-		indexFrom = ClampSplinePoint(indexFrom);
-		indexTo = ClampSplinePoint(indexTo);
-		
 		if (!Spline || Spline.ControlPointCount == 0)
 		{
 			Debug.LogError("[AvatarSplineWalker] Spline == " + Spline + " " + (Spline ? Spline.ControlPointCount : -1));
 			yield break;
 		}
+
+		indexFrom = ClampSplinePoint(indexFrom);
+		indexTo = ClampSplinePoint(indexTo);
+		
 		yield return StartCoroutine(MoveAvatar(Spline, indexFrom, indexTo, offsetStart, offsetEnd, duration, onSuccess, onFail));
 	}
 	
@@ -156,7 +157,7 @@ public class AvatarSplineWalker : MonoBehaviour
 
 	public void SetPositionXY(Transform go, Vector3 pos)
 	{
-		go.position = new Vector3(pos.x, pos.y, go.localPosition.z);
+		go.position = new Vector3(pos.x, pos.y, go.position.z);
 	}
 	
 	private Vector3 GetAvatarOffset(Vector3 parkingOffsetFrom, Vector3 parkingOffsetTo, float progress)
