@@ -645,7 +645,10 @@ public class BadgeCollectionTournament : TournamentBaseEvent, IBuffable, IPostLe
         _leaderboard.GetScores(result =>
         {
             // The rank is recorded before the caller's success handler runs.
-            OnRankUpdated(result.KeyUser.Rank);
+            if (result.KeyUser != null)
+            {
+                OnRankUpdated(result.KeyUser.Rank);
+            }
             onSuccess(result);
         }, onFail);
     }
