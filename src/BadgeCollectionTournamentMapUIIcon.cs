@@ -77,7 +77,10 @@ public class BadgeCollectionTournamentMapUIIcon : MonoBehaviour {
 		_repeats          = repeats;
 		_pendingAnimation = _pointsGained > 0;
 
-		PlayStarsFX();
+		if (isActiveAndEnabled)
+		{
+			PlayStarsFX();
+		}
 	}
 
 	private void PlayStarsFX()
