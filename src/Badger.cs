@@ -305,7 +305,9 @@ public class Badger
 
     public void UnregisterBadge()
     {
-        Messenger.Broadcast("BadgerEvents.OnBadgerDestroyed");
+        Messenger.RemoveListener("BadgeEvents.OnRequestActiveBadgers", RegisterWithBadgeAssistant);
+        Messenger.RemoveListener("BadgeEvents.ResetBadgeSpawnCount", ResetBadgeSpawnCount);
+        Messenger.Broadcast("BadgerEvents.OnBadgerDestroyed", this);
     }
 
     void RegisterWithBadgeAssistant()

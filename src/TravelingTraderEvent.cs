@@ -294,6 +294,10 @@ public class TravelingTraderEvent : EventBaseAnnouncable, IBuffable, IPostLevelF
         Messenger.RemoveListener<SessionAssistant.GameOverState>("SessionAssistantEvents.WinLossDeterminedEvent", WinLossDeterminedEvent);
         Messenger.RemoveListener("ChallengeAreYouSureDialog.RequestAreYouSureBroadcastEvent", ReactToAreYouSureBroadcast);
         InstantBuffHandler.RemoveListener(InstantBuffTypeName, OnInstantBuffApplied);
+        if (_badger != null)
+        {
+            _badger.UnregisterBadge();
+        }
     }
 
     #endregion
