@@ -217,7 +217,7 @@ public static class BookkeeperDeliveryHelper
         {
             return TimeSpan.Zero;
         }
-        return endDelivery - DateTime.Now;
+        return endDelivery - DateTime.UtcNow;
     }
 
     /// <summary>
