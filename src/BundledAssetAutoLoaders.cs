@@ -29,7 +29,8 @@ public class BundledAssetAutoLoader_Prefab : BundledAssetAutoLoader<GameObject>
         _instantiatedGameObject.transform.parent = Parent;
         if (SetPositionAndRotation)
         {
-            _instantiatedGameObject.transform.SetPositionAndRotation(LocalPosition, Quaternion.Euler(LocalRotation));
+            _instantiatedGameObject.transform.localPosition = LocalPosition;
+            _instantiatedGameObject.transform.localRotation = Quaternion.Euler(LocalRotation);
         }
     }
 
@@ -110,6 +111,7 @@ public class BundledAssetAutoLoader_Image : BundledAssetAutoLoader<Texture2D>
 
     protected override void UnloadAsset()
     {
+        if (TargetImage.sprite != null) Destroy(TargetImage.sprite);
         TargetImage.sprite = null;
     }
 }
@@ -129,11 +131,20 @@ public class BundledAssetAutoLoader_ImageAsBytes : BundledAssetAutoLoader<TextAs
 
         Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         TargetImage.sprite = sprite;
+        _createdTexture = texture;
+        _createdSprite = sprite;
     }
+
+    private Texture2D _createdTexture;
+    private Sprite _createdSprite;
 
     protected override void UnloadAsset()
     {
         TargetImage.sprite = null;
+        if (_createdSprite != null) Destroy(_createdSprite);
+        if (_createdTexture != null) Destroy(_createdTexture);
+        _createdSprite = null;
+        _createdTexture = null;
     }
 }
 
