@@ -99,8 +99,13 @@ public class ButtonToogleGroup : MonoBehaviour
     {
         if (toogle != null)
         {
+            int oldButton = CurrentToogleId();
+            bool wasToogled = toogle.isToogled;
             toogle.ToogleOnAsDefaultButton();
-            OnToogleButtonClicked(GroupID, toogle.ToogleID);
+            if (!wasToogled && OnToogleChanged != null)
+            {
+                OnToogleChanged(oldButton, toogle.ToogleID);
+            }
         }
     }
 
