@@ -264,9 +264,12 @@ public class CKPurchaserIAP : MonoBehaviour,ISerializationCallbackReceiver
                     if (rewardIcon != null)
                     {
                         var itemText = "x" + delta;
-                        itemText = MonoService<RewardAssistant>
-                            .Instance
-                            .GetItemDescriptionForReward(rewardType, delta, SuffixLocalizationKey);
+                        if (MonoService<RewardAssistant>.Instance != null)
+                        {
+                            itemText = MonoService<RewardAssistant>
+                                .Instance
+                                .GetItemDescriptionForReward(rewardType, delta, SuffixLocalizationKey);
+                        }
 
                         rewardIcon.SetItemPlusIcon(rewardType, delta, itemText, icon);
                         // Setting transform.parent keeps the world transform, so local scale and
