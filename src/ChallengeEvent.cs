@@ -34,6 +34,7 @@ public class ChallengeEvent : EventBaseAnnouncable, IPostLevelFlowClient {
 	protected const string intervalRoot = "intervals";
 
 	protected List<ChallengeEventInterval> intervals = new List<ChallengeEventInterval>();
+	private bool _areYouSureListenerAdded;
 
 	public ChallengeEvent(TGBaseGameEvent gameEvent) : base(gameEvent) {
 		ParseIntervalValues(gameEvent);
@@ -41,6 +42,7 @@ public class ChallengeEvent : EventBaseAnnouncable, IPostLevelFlowClient {
 		    MonoService<ChallengeEventAssistant>.Instance.HasEventAreYouSureDataForEventType(GetEventType())) {
 			Messenger.AddListener("ChallengeAreYouSureDialog.RequestAreYouSureBroadcastEvent",
 			ReactToAreYouSureBroadcast);
+			_areYouSureListenerAdded = true;
 		}
 		AddAllListeners();
 	}
@@ -68,6 +70,11 @@ public class ChallengeEvent : EventBaseAnnouncable, IPostLevelFlowClient {
 
 	protected virtual void RemoveAllListeners() {
 		TGConfig.OnGameEventClosed -= OnGameEventClosed;
+		if (_areYouSureListenerAdded) {
+			Messenger.RemoveListener("ChallengeAreYouSureDialog.RequestAreYouSureBroadcastEvent",
+			ReactToAreYouSureBroadcast);
+			_areYouSureListenerAdded = false;
+		}
 	}
 
 	public override void BroadcastEventFinish() {
