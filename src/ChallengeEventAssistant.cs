@@ -149,7 +149,7 @@ public class ChallengeEventAssistant : MonoService<ChallengeEventAssistant>
         {
             var userData = ApiManager.Instance.UserData;
             var charmEvent = LimitedTimeEventAssistant.Instance.GetEvent(LimitedTimeEventAssistant.EventType.CharmBracelet) as ChallengeEvent;
-            var charmValid = charmEvent.IsPendingActiveEvent;
+            var charmValid = charmEvent != null && charmEvent.IsPendingActiveEvent;
 
             if (!charmValid)
             {
@@ -237,7 +237,7 @@ public class ChallengeEventAssistant : MonoService<ChallengeEventAssistant>
         {
             _levelCharmCache[levelId].Add(activeCharm, false);
             var index = CharmKingLevel.StandardPieceNames.IndexOf(activeCharm);
-            _levelCharmCache[levelId][activeCharm] = level.pieceTypes.Length > index ? level.pieceTypes[index] : false;
+            _levelCharmCache[levelId][activeCharm] = index >= 0 && level.pieceTypes.Length > index ? level.pieceTypes[index] : false;
 
             //Handle the weird jelly to honey case
             if (!string.IsNullOrEmpty(activeCharm) && activeCharm == "piece_honey")
