@@ -75,7 +75,7 @@ namespace ChallengeSystem
 			return newData.ClaimData[claimIdx].Reward;
 		}
 
-		public int? SetChallengeClaimStatus(Challenge challenge, int claimIdx = 1)
+		public int? SetChallengeClaimStatus(Challenge challenge, int claimIdx = -1)
 		{
 			CachedChallengeData challengeData = GetOrAddChallengeClaimTracking(challenge);
 			if (claimIdx >= challengeData.ClaimData.Count)
@@ -122,7 +122,7 @@ namespace ChallengeSystem
 			List<RewardVisual> visuals = challenge.RewardVisuals;
 			// The loop runs up to the shortest of these lists, so a mismatch between config and
 			// cache leaves the extra entries as they were.
-			for (int i = 0; i < Mathf.Min(challenge.RewardData.Count, newData.ClaimData.Count, unlockStatuses.Count, goals.Count, claimStatuses.Count); i++)
+			for (int i = 0; i < Mathf.Min(challenge.RewardData.Count, newData.ClaimData.Count, unlockStatuses.Count, goals.Count, claimStatuses.Count, visuals.Count); i++)
 			{
 				newData.ClaimData[i].Claimable = unlockStatuses[i];
 				// Claimed is overwritten with the challenge's own status, which replaces what was
