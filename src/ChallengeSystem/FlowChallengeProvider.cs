@@ -32,6 +32,12 @@ namespace ChallengeSystem
 			SharedCore.Messenger.AddListener("ApiManager.OnConfigMutationsUpdated", UpdateChallenges);
 		}
 
+		void OnDestroy()
+		{
+			SharedCore.Messenger.RemoveListener("ApiManager.OnConfigUpdated", UpdateChallenges);
+			SharedCore.Messenger.RemoveListener("ApiManager.OnConfigMutationsUpdated", UpdateChallenges);
+		}
+
 		public abstract void UpdateChallenges();
 
 		/// <summary>
