@@ -66,9 +66,9 @@ namespace ChallengeSystem
 			{
 				switch (cachedChallenge.ChallengeId)
 				{
-					// Only closed cached entries with exactly this id are rebuilt. Any other
-					// closed id is skipped.
-					case "PlayALevelMockChallenge":
+					// Only closed cached entries whose id starts with this name are rebuilt. Any
+					// other closed id is skipped.
+					case string id when id.StartsWith("PlayALevelMockChallenge", StringComparison.Ordinal):
 						retVal.Add(PlayALevelMockChallenge.CreateClosed(ChallengeTilePrefab, "asdf", GetClaimedStatus, ClaimChallengeReward));
 						break;
 					default:
