@@ -28,13 +28,14 @@ namespace ChallengeSystem {
 			ChallengeParsedData challengeData,
 			Func<Challenge, int, System.Collections.Generic.IEnumerable<RewardData>> claimChallengeRewardDelegate)
 			: base(challengeData, claimChallengeRewardDelegate, "foo") {
-			// Progress counts every level start from construction on, whether or not the challenge
-			// is active.
-			Messenger.AddListener(SessionAssistantEvents.OnLevelStarted, ReactToPlayLevel);
+			// Progress counts level starts only while the challenge is active; the listener is
+			// registered on activation.
 		}
 
 		~PlayALevelMockChallenge() {
-			Messenger.RemoveListener(SessionAssistantEvents.OnLevelStarted, ReactToPlayLevel);
+			if (_isActive) {
+				Messenger.RemoveListener(SessionAssistantEvents.OnLevelStarted, ReactToPlayLevel);
+			}
 		}
 
 		#endregion
@@ -137,11 +138,17 @@ namespace ChallengeSystem {
 
 		public override bool Activate(ChallengeUserDataController.CachedChallengeData cachedChallengeData) {
 			// Cached data is ignored and activation always succeeds.
+			if (!_isActive) {
+				Messenger.AddListener(SessionAssistantEvents.OnLevelStarted, ReactToPlayLevel);
+			}
 			_isActive = true;
 			return _isActive;
 		}
 
 		public override void Deactivate() {
+			if (_isActive) {
+				Messenger.RemoveListener(SessionAssistantEvents.OnLevelStarted, ReactToPlayLevel);
+			}
 			_isActive = false;
 		}
 
@@ -164,6 +171,9 @@ namespace ChallengeSystem {
 			// Reaching the goal deactivates the challenge before raising completion, so listeners
 			// see it as inactive.
 			if (progress >= _goals.Max()) {
+				if (_isActive) {
+					Messenger.RemoveListener(SessionAssistantEvents.OnLevelStarted, ReactToPlayLevel);
+				}
 				_isActive = false;
 				InvokeOnChallengeCompleted();
 			}
