@@ -140,6 +140,7 @@ namespace ChallengeSystem {
 
                     ChallengeProvider.challenges.Remove(existingChallenge);
                     CreateAvaialableChallenge(parsedData);
+                    continue;
                 }
 
                 // Check if the Flow has changed, if it has, we need to create a new challenge
