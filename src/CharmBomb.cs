@@ -176,6 +176,12 @@ public class CharmBomb : IBomb, IAnimateChip
 
         Destroy(streak);
 
+        if (!s.chip)
+        {
+            streakCount--;
+            yield break;
+        }
+
         // The top block over the target is crushed before the chip itself.
         if (s.chip.slot && s.chip.slot.blockTop)
         {
@@ -195,7 +201,10 @@ public class CharmBomb : IBomb, IAnimateChip
         yield return tileEffectRoutine;
 
         FieldAssistant.main.BlockCrush(s.coord, false, null, false, false, true);
-        s.chip.DestroyChip(false, true, false);
+        if (s.chip)
+        {
+            s.chip.DestroyChip(false, true, false);
+        }
 
         streakCount--;
     }
