@@ -227,7 +227,8 @@ public class CharmBraceletChallengeDialog : DialogPanel
   /// </summary>
   private void ClaimCallback(int intervalId)
   {
-    if (intervalId < CharmSlotContents.Count)
+    var charmCount = OrderedCharmSlotContents.Count;
+    if (intervalId < charmCount)
     {
       UnlockCharm(OrderedCharmSlotContents[intervalId].instance);
     }
@@ -237,7 +238,7 @@ public class CharmBraceletChallengeDialog : DialogPanel
     AnimationsPlaying = false;
     UpdateCollectedVisual();
 
-    if (intervalId == CharmSlotContents.Count) //Last Reward Collected, all Charms Collected
+    if (intervalId == charmCount) //Last Reward Collected, all Charms Collected
     {
       UpdateViewToCompletedState();
       MonoSingleton<ApiManager>.Instance.UserData.ClearCharmBracelet();
