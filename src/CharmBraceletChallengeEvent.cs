@@ -198,7 +198,7 @@ public class CharmBraceletEvent : ChallengeEvent, IBuffable
         if (buff == InstantBuffTypeName)
         {
             // Example: for "piece_honey" the name is the buff name followed by "_honey".
-            name = buff + CurrentCharmKey.Replace("piece", string.Empty);
+            name = buff + CurrentCharmKey?.Replace("piece", string.Empty);
             return true;
         }
 

@@ -25,7 +25,7 @@ public class EventsPublicData_CharmBracelet : EventsPublicData {
         }
 
         if (_sprites.Length > 0) {
-            Log.Error($"Tried to get EventsPublicData_CharmBracelet sprite for event id {eventBase.Id} but did not have sprite for reward visual {charmName.ToString()}. Used first sprite as placeholder.");
+            Log.Error($"Tried to get EventsPublicData_CharmBracelet sprite for event id {eventBase.Id} but did not have sprite for reward visual {charmName}. Used first sprite as placeholder.");
             return _sprites[0].Sprite;
         }
         
