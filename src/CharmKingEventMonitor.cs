@@ -406,7 +406,7 @@ public abstract class CharmKingEventMonitor : EventMonitor
         Add(EventKey_AppVersion, Application.version);
         Add(EventKey_EventId, GetEventId);
         Add(EventKey_EventName, EventName);
-        Add(EventKey_LeagueSegment, EventKey_LeagueSegment);
+        Add(EventKey_LeagueSegment, TournamentSegmentId);
         Add(EventKey_PlatformId, (string) null);
         Add(EventKey_LanguageId, ISOLanguageMap.GetLanguageCode(Application.systemLanguage.ToString()));
         // Only the Hours component of the offset is sent, so an offset of +5:30 is reported as 5.
@@ -627,7 +627,7 @@ public abstract class CharmKingEventMonitor : EventMonitor
                     .Instance.localEvents.Events.Where(
                         localEvent => localEvent.Value.AppliesToLevel(LevelProfile.Main)
                                       && localEvent.Value.IsActive && localEvent.Value.IsEligible()	
-                                      && _mainPathEventTypes.Contains((int) Enum.Parse(typeof(LimitedTimeEventAssistant.EventType), localEvent.Value.Type))
+                                      && IsMainPathEventType(localEvent.Value.Type)
                     );
                 // With no matching event the property returns null, not "{}".
                 if (!activeEvents.Any())
@@ -677,6 +677,18 @@ public abstract class CharmKingEventMonitor : EventMonitor
         }
     }
     
+    private static bool IsMainPathEventType(string type)
+    {
+        try
+        {
+            return _mainPathEventTypes.Contains((int) Enum.Parse(typeof(LimitedTimeEventAssistant.EventType), type));
+        }
+        catch
+        {
+            return false;
+        }
+    }
+
     /// <summary>
     /// These numbers are written as JSON keys by the buff summaries, so changing one changes the
     /// data that is sent.
