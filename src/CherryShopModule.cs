@@ -112,7 +112,7 @@ public class CherryShopModule : MonoBehaviour
     {
         if (_tutorialCoroutine != null)
         {
-            StopCoroutine(_tutorialCoroutine);
+            CharmKing.Instance.StopCoroutine(_tutorialCoroutine);
             _tutorialCoroutine = null;
             CherryTreeTutorial.FinishTutorial();
         }
