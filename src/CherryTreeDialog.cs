@@ -170,7 +170,7 @@ public class CherryTreeDialog : MonoBehaviour
     IEnumerator OnPickRoutine()
     {
         // Input stays off for the whole flight. The non-bonus path turns it back on after 0.6s. On
-        // the bonus path only ShowBonusFlow does, inside its reward branch.
+        // the bonus path only ShowBonusFlow does.
         ControlAssistant.main.EnableAllInput(false);
 
         int harvested = CherryTree.instance.HarvestsToday;
@@ -202,7 +202,7 @@ public class CherryTreeDialog : MonoBehaviour
                 
                 SetImagesWhite(cherryIcon);
 
-                Vector3 targetPos = cherryTarget.localPosition + (Vector3.right * 30);
+                Vector3 targetPos = Vector3.right * 30;
 
                 GameObject impactVfx = null;
                 impactVfx = CherryCounterTopBar.m.ImpactPrefab;
@@ -310,7 +310,7 @@ public class CherryTreeDialog : MonoBehaviour
         var bonusRewards = GetBonusRewards();
         if(bonusRewards == null || !bonusRewards.Any())
         {
-
+            ControlAssistant.main.EnableAllInput();
         }
         else
         {
