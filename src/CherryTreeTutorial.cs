@@ -112,7 +112,7 @@ public class CherryTreeTutorial : MonoBehaviour
                         yield return null;
                         Messenger.Broadcast(CherryTree.OnUpdateCherryTimer);
                         
-                        ControlAssistant.main.EnableUIInput();
+                        ControlAssistant.main.DisableUIInput();
                     }
                     break;
             }
