@@ -1054,7 +1054,7 @@ public class ClaudeListInsert : MonoBehaviour
         int rVal = 0;
         // Finds the first goal the progress has not passed. Example: goals [0,5,15] and progress 5
         // stops at index 1, because 5 > 5 is false.
-        for(; rVal < goals.Count && prog > goals[rVal]; rVal++)
+        for(; rVal < goals.Count - 1 && prog > goals[rVal]; rVal++)
         {
 
         }
