@@ -69,6 +69,8 @@ public class ClaudeRenderAssistant : MonoSingleton<ClaudeRenderAssistant>
         if (!myRenderTexture && myRenderCam)
         {
             myRenderTexture = new RenderTexture(renderTextureSize, renderTextureSize, 24, RenderTextureFormat.ARGB32);
+
+            myRenderCam.targetTexture = myRenderTexture;
         }
 
         Active = false;
