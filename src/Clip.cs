@@ -12,15 +12,17 @@ public class Clip
     }
 
     /// <summary>
-    /// Both operators call Equals on the left operand, so that operand must not be null.
+    /// Both operators compare with Equals; a null operand equals only another null.
     /// </summary>
     public static bool operator ==(Clip a, Clip b)
     {
+        if (ReferenceEquals(a, null))
+            return ReferenceEquals(b, null);
         return a.Equals(b);
     }
     public static bool operator !=(Clip a, Clip b)
     {
-        return !a.Equals(b);
+        return !(a == b);
     }
     /// <summary>
     /// Two clips are equal when their names match; the AnimationClip reference is not compared.
@@ -33,6 +35,6 @@ public class Clip
     }
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return name == null ? 0 : name.GetHashCode();
     }
 }
