@@ -87,9 +87,8 @@ public class CloudMessageBubble : MonoBehaviour
     [Button]
     public void ShowMessage(string message)
     {
-        // The label is found once, from whichever bubble is active at the first call, and is
-        // cached after that.
-        if (!_messageLabel)
+        // The label is found from the active bubble and cached until the active bubble changes.
+        if (!_messageLabel || !_messageLabel.transform.IsChildOf(_activeBubble.transform))
         {
             _messageLabel = _activeBubble.GetComponent<TMPro.TextMeshProUGUI>();
             if (!_messageLabel)
@@ -139,12 +138,17 @@ public class CloudMessageBubble : MonoBehaviour
 
     public void HideMessage()
     {
-        // The bubble is deactivated only after the outro finishes, so this needs both an Animation
-        // component and an outro name.
+        // With an Animation component and an outro name, the bubble is deactivated only after the
+        // outro finishes; otherwise it is deactivated at once.
         if (_animations && !string.IsNullOrEmpty(_outroAnimName))
         {
             _animations.Play(_outroAnimName);
             StartCoroutine(WaitOutroFinish());
+        }
+        else
+        {
+            SetBubbleActive(false);
+            showingBubble = false;
         }
     }
 

@@ -93,6 +93,7 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) => children[index];
+        public bool IsChildOf(Transform parent) { for (var t = this; t != null; t = t.parentTransform) if (t == parent) return true; return false; }
         public Transform Find(string n)
         {
             var current = this;
