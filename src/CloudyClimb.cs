@@ -65,7 +65,7 @@ public class CloudyClimb : MonoSingleton<CloudyClimb>
 
     public IEnumerator ShowEventDialogWhileActive(LimitedTimeLevelEvent currentEvent)
     {
-        ObservableValue<bool> eventScreenBlocker = new ObservableValue<bool>(true);
+        ObservableValue<bool> eventScreenBlocker = new ObservableValue<bool>(currentEvent.GetEventType() == LimitedTimeEventAssistant.EventType.CloudyClimb);
 
         if (currentEvent.GetEventType() == LimitedTimeEventAssistant.EventType.CloudyClimb)
         {
