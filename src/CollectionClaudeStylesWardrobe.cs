@@ -326,7 +326,7 @@ public class CollectionClaudeStylesWardrobe : MonoBehaviour
                     if (found || (!string.IsNullOrEmpty(targetStyleId) && shelf.ContainsStyle(targetStyleId)))
                     {
                         GameObject item = GetSpotWithStyle(targetStyleId);
-                        RectTransform target = item.transform as RectTransform;
+                        RectTransform target = item ? item.transform as RectTransform : null;
                         return target;
                     }
                 }
