@@ -51,6 +51,7 @@ public class CollectionsMapTutorial : MonoBehaviour
         if ((tutorials == null) || (tutorials.steps == null) || (tutorials.steps.Count < 1))
         {
             Log.Error("Can't start Collections map tutorial. Steps collections is empty or null");
+            ControlAssistant.main.EnableUIInput(true);
             yield break;
         }
                 
@@ -60,6 +61,7 @@ public class CollectionsMapTutorial : MonoBehaviour
         if (_instantiatedPrefab == null)
         {
             Log.Error("Can't start spawn _tutorialStepVisual prefab");
+            ControlAssistant.main.EnableUIInput(true);
             yield break;
         }
 
