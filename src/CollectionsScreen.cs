@@ -200,7 +200,7 @@ public class CollectionsScreen : DialogPanelTweenAnimation
 		StylesWardrobe.ScrollToDesiredStyle(true, "style_levels_default");
 
 		var slot = StylesWardrobe.ScrollToDesiredStyle(false, st.Id);
-		CollectionsClaudeStyleShelfItem item = slot.GetComponentInChildren<CollectionsClaudeStyleShelfItem>();
+		CollectionsClaudeStyleShelfItem item = slot != null ? slot.GetComponentInChildren<CollectionsClaudeStyleShelfItem>() : null;
 		if (item)
 		{
 			// Show the slot locked with the new tag before animating it open.
