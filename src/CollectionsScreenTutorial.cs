@@ -51,6 +51,7 @@ public class CollectionsScreenTutorial : MonoBehaviour
         if ((tutorials == null) || (tutorials.steps == null) || (tutorials.steps.Count < 1))
         {
             Log.Error("Can't start Collections map tutorial. Steps collections is empty or null");
+            ControlAssistant.main.EnableUIInput(true);
             IsTutorialActive = false;
             yield break;
         }
