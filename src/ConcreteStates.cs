@@ -220,6 +220,11 @@ public class RoyalTournamentState : OffPathRegionBaseState
         // The region is loaded first, so the bars and map UI appear over a region that is already
         // shown.
         yield return base.EnterStateCoroutine(from);
+        if (_currentTournament == null)
+        {
+            ControlAssistant.main.EnableUIInput();
+            yield break;
+        }
         UIAssistant.Instance.HideDialog("MainMenuBottomBar");
         UIAssistant.Instance.ShowDialog("MainMenuTopBar");
         UIAssistant.Instance.ShowDialog("MapUI", true, false);
