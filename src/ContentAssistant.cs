@@ -183,7 +183,7 @@ public class ContentAssistant : MonoBehaviour
 		{
 			// Whichever separator comes last wins, so mixed '/' and '\\' paths work. For
 			// "UI/Popups/Shop" the last '/' is at index 9, giving the name "Shop".
-			int num = Mathf.Max(0, resourceItem.itemPath.LastIndexOf('/'));
+			int num = resourceItem.itemPath.LastIndexOf('/');
 			num = Mathf.Max(num, resourceItem.itemPath.LastIndexOf('\\'));
 			resourceItem.itemName = resourceItem.itemPath.Substring(num + 1);
 			resourceContent.Add(resourceItem.itemName, resourceItem);
@@ -621,7 +621,7 @@ public class ContentAssistant : MonoBehaviour
 		{
 			GameObject item = resourceContent[key].item;
 			resourceContent[key].item = null;
-			Resources.UnloadAsset(item);
+			Resources.UnloadUnusedAssets();
 		}
 	}
 
