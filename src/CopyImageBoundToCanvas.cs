@@ -54,11 +54,11 @@ public class CopyImageBoundToCanvas : MonoBehaviour
                 float ratioInRam = width / height;
                 if (ratioInRam > fileRatio)
                 {
-                    width = height / fileRatio;
+                    width = height * fileRatio;
                 }
                 else
                 {
-                    height = width * fileRatio;
+                    height = width / fileRatio;
                 }
             }
             else
