@@ -70,7 +70,7 @@ public class DialogPanel : MonoBehaviour
         {
             if (_isPlaying != value)
             {
-                if (_isPlaying)
+                if (value)
                 {
                     ControlAssistant.main.DisableUIInput();
                 }
@@ -155,7 +155,7 @@ public class DialogPanel : MonoBehaviour
 
     public void SetVisible(bool visible, bool immediate = false, string dialog = "", params object[] screenInput)
     {
-        dialog = string.Empty;
+        dialog = dialog ?? string.Empty;
         // Does nothing when already in the requested state, so repeated calls do not restart
         // clips.
         if (gameObject.activeSelf == visible) return;
