@@ -33,6 +33,10 @@ public class EmbedStreakUi : MonoBehaviour
 
 	void OnEnable()
 	{
+		if(GuidObjectSpawner == null)
+		{
+			GuidObjectSpawner = gameObject.GetComponentInChildren<AssetByGuidSpawnObject>();
+		}
 		// Captured on every enable; the streak area is only shown when ApiManager reports this
 		// same level.
 		popupLevelID = LevelProfile.Main.level;
