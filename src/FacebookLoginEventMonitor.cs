@@ -70,6 +70,7 @@ public class FacebookLoginEventMonitor : CharmKingEventMonitor<FacebookLoginEven
 
                 PlayerPrefs.SetString("FbGenderKey", Gender);
                 CharmKingExtensions.Gender = Gender;
+                Add(EventKey_Gender, Gender);
             }
             else
             {
