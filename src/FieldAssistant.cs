@@ -844,7 +844,7 @@ public class FieldAssistant : MonoBehaviour
         var chipInfo = SessionAssistant.main.chipInfos.Find(pu => pu.name == powerup);
         if (chipInfo == null)
             return null;
-        id = Mathf.Clamp(id, 0, Chip.colors.Length);
+        id = Mathf.Clamp(id, 0, Chip.colors.Length - 1);
         GameObject chipGO = GetItem(chipInfo.contentName +
                                     (chipInfo.color ? Chip.chipTypes[id] : string.Empty));
         chipGO.transform.position = position;
@@ -875,7 +875,7 @@ public class FieldAssistant : MonoBehaviour
         var chipInfo = SessionAssistant.main.chipInfos.Find(pu => pu.name == powerup);
         if (chipInfo == null)
             return null;
-        id = Mathf.Clamp(id, 0, Chip.colors.Length);
+        id = Mathf.Clamp(id, 0, Chip.colors.Length - 1);
         GameObject chipGO = GetItem(chipInfo.contentName + (chipInfo.color ? Chip.chipTypes[id] : string.Empty));
         chipGO.transform.position = position;
         chipGO.name = chipInfo.contentName + (chipInfo.color ? Chip.chipTypes[id] : string.Empty);
@@ -1030,7 +1030,7 @@ public class FieldAssistant : MonoBehaviour
         List<Slot> swappableSlots = slot.chip.logic.GetSwappableSlots();
         foreach (var otherSlot in swappableSlots)
         {
-            if (slot.chip && crb.IsSwappableWith(otherSlot.chip))
+            if (otherSlot.chip && crb.IsSwappableWith(otherSlot.chip))
             {
                 return true;
             }
