@@ -28,7 +28,7 @@ public class FirstTryMultiplierText : MonoBehaviour
 	private void OnEnable()
 	{
 		var cachedMultiplier = MonoSingleton<FirstTryMultiplierAssistant>.Instance.CachedMultiplier;
-		var multiplier = (float) cachedMultiplier;
+		var multiplier = 1f;
 		if (_rewardType != RewardType.undefined)
 		{
 			if (_valueType == EValueType.BUFFED)
