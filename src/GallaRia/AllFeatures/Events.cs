@@ -593,7 +593,7 @@ namespace GallaRia.AllFeatures
 			yield return Interact.ObsoleteWaitClickAndDelay(btn_startLevelClose);
 			// After the fourth Next, the start dialog is closed and the level is reopened by
 			// tapping a node on the event map.
-			yield return Interact.ObsoleteWaitClickAndDelay("GingerbreadCanvas(Clone)/EventMap/LevelNodes/Nodes/NodeIcon4/GingerbreadNode(Clone)");
+			yield return Interact.ObsoleteWaitClickAndDelay("GingerbreadCanvas(Clone)/EventMap/LevelNodes/Nodes/NodeIcon5/GingerbreadNode(Clone)");
 
 			yield return StartLevel();
 			yield return Interact.CompleteLevelAfterSeconds();
@@ -1018,10 +1018,10 @@ namespace GallaRia.AllFeatures
 			// the start. It is yielded only after the click.
 			soundWaiter1 = AsyncCheck.CheckSoundPlaying("chest_animation", 20);
 			yield return Interact.ObsoleteWaitClickAndDelay("UI/PrizeBoxChestBronze/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
-			Check.AnimatorStateStarted("UI/PrizeBoxChestBronze", "LUC_PrizeBoxAnimAppear");
+			yield return Check.AnimatorStateStarted("UI/PrizeBoxChestBronze", "LUC_PrizeBoxAnimAppear");
 			yield return soundWaiter1;
 
-			Wait.ObjectEnabled("UI/RewardPopup/PopupContents/RewardRow0/RewardPopupItem(Clone)/RewardContainer/IconArrow");
+			yield return Wait.ObjectEnabled("UI/RewardPopup/PopupContents/RewardRow0/RewardPopupItem(Clone)/RewardContainer/IconArrow");
 			yield return Interact.ObsoleteWaitClickAndDelay("UI/RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
 			yield return Interact.ObsoleteWaitClickAndDelay("UI/LTLEAnnouncementPopup/btn_x/Btn_X");
 			// The darkener must be gone before the map behind it is searched for the second prize
@@ -1040,7 +1040,7 @@ namespace GallaRia.AllFeatures
 			yield return Wait.ObjectEnabled("UI/PrizeBoxChestSilver/LUC_PrizeBox_Appear/BtnClaim/BtnClaim", 30);
 			soundWaiter1 = AsyncCheck.CheckSoundPlaying("chest_animation", 20);
 			yield return Interact.ObsoleteWaitClickAndDelay("UI/PrizeBoxChestSilver/LUC_PrizeBox_Appear/BtnClaim/BtnClaim");
-			Check.AnimatorStateStarted("UI/PrizeBoxChestBronze", "LUC_PrizeBoxAnimAppear");
+			yield return Check.AnimatorStateStarted("UI/PrizeBoxChestSilver", "LUC_PrizeBoxAnimAppear");
 			yield return soundWaiter1;
 			yield return Interact.ObsoleteWaitClickAndDelay("UI/RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
 			yield return Interact.ObsoleteWaitClickAndDelay("UIMap/LTLEMap/btn back/Btn_Back_SEGF");
