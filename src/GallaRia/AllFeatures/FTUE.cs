@@ -232,6 +232,7 @@ namespace GallaRia.AllFeatures
             yield return StartLevel();
             // The tutorial is played through without checks here, only so that a retry can be
             // tested next.
+            yield return Wait.ObjectEnabled("UITutorial/4_1(Clone)/CCBFile/4_1_content/speech bubble/SpeechBubble/avatar_king", 20f, false);
             yield return Interact.SwipeCell(3, 4, Interact.SwipeCellClass.SwipeDirection.Right);
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/4_2(Clone)/CCBFile/4_2_content/btn/Btn_Ok_Ftf");
             yield return Interact.ObsoleteWaitClickAndDelay("UITutorial/4_3(Clone)/CCBFile/4_3_content/btn/Btn_Ok_Ftf");
