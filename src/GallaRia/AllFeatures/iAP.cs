@@ -238,10 +238,10 @@ namespace GallaRia.AllFeatures
 			
 			
             yield return Interact.ObsoleteWaitClickAndDelay(btn_getLivesRefil);
-            yield return Interact.ObsoleteWaitClickAndDelay(btn_shopPopBuyBtn2);
+            yield return Interact.ObsoleteWaitClickAndDelay(btn_shopPopBuyBtn1);
             yield return CheckDialogSuccess();
             yield return Wait.ObjectEnabled("UI/GetLives/backbox_dialog_green");
-            // Pack 2 bought from zero leaves 16 gold.
+            // Pack 1 bought from zero leaves 16 gold.
             Check.TextMeshProEquals("UI/GetLives/CCLabelBMFontv2_2", "16");
             yield return Interact.ObsoleteWaitClickAndDelay(btn_getLivesRefil);
             // 16 - 10 = 6, so a refill costs 10 gold. In C25652 and C25655 the same refill takes
