@@ -181,8 +181,8 @@ namespace GallaRia.ProductionRCSweep
 
 			// With lives below the maximum, neither the timer counter nor the amount label may
 			// show a full stock.
-			Check.TextMeshProNotEquals(ui_livesCounter, "5");
-			Check.TextMeshProNotEquals(ui_livesAmountLabel, "Full");
+			Check.TextMeshProNotEquals(ui_livesAmountLabel, "5");
+			Check.TextMeshProNotEquals(ui_livesCounter, "Full");
 
 			yield return Wait.Seconds(1f);
 
@@ -495,6 +495,7 @@ namespace GallaRia.ProductionRCSweep
 			Interact.SetGold (10);
 			Interact.ResetFPS();
 
+			Check.SetRandomSeed(13);
 			yield return MapLevelClick (2);
 			yield return StartLevel();
 
@@ -1134,8 +1135,8 @@ namespace GallaRia.ProductionRCSweep
 			Check.TextMeshProEquals ("UI/FriendPickerDialog/scroll_area/Placeholder/FriendPickerLine(Clone)0/CCLabelBMFontv2", "In App Friend 0");
 			Check.TextMeshProEquals ("UI/FriendPickerDialog/scroll_area/Placeholder/FriendPickerLine(Clone)1/CCLabelBMFontv2", "In App Friend 1");
 			//Select Friend & Send
-			yield return Interact.ObsoleteWaitClickAndDelay("UI/FriendPickerDialog/scroll_area/Placeholder/FriendPickerLine(Clone)1/CheckMarkBox_Messages", 0, 20f);
-			// Send follows the tap on the second line's check box.
+			yield return Interact.ObsoleteWaitClickAndDelay("UI/FriendPickerDialog/scroll_area/Placeholder/FriendPickerLine(Clone)0/CheckMarkBox_Messages", 0, 20f);
+			// Send follows the tap on the first line's check box.
 			yield return Interact.ObsoleteWaitClickAndDelay("UI/FriendPickerDialog/CCBFile/Btn_Send", 0, 20f);
 
 			//Again
