@@ -235,6 +235,8 @@ namespace GallaRia.ProductionRCSweep
             yield return MapLevelClick(10);
             yield return Interact.ObsoleteWaitClickAndDelay("UI/StartLevel/PreGameBoosts/btn_PreGameBoost_Slot1/Btn_PreGameBoost_3Moves(Clone)");
             yield return Interact.ObsoleteWaitClickAndDelay("UI/Buy_boost_3moves/btn refill/Btn_10_Gold");
+            yield return CheckDialogOfflineInternet();
+            yield return Interact.ObsoleteWaitClickAndDelay(btn_standardDialogOk);
 
             yield return Wait.Seconds(1);
 
