@@ -433,15 +433,17 @@ public class Game3Utility
     public static Vector3 CalculateCenterOfChips(List<Chip> chips)
     {
         Vector3 center = Vector3.zero;
+        int count = 0;
         foreach (Chip chip in chips)
         {
             // Unity's bool conversion also treats destroyed chips as absent.
             if (chip)
             {
                 center += chip.transform.position;
+                count++;
             }
         }
-        return center / chips.Count;
+        return count > 0 ? center / count : center;
     }
 
     /// <summary>
