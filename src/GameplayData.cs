@@ -247,6 +247,10 @@ public class GameplayData
         Target2StrengthCollected = null;
         Target3StrengthCollected = null;
         Target4StrengthCollected = null;
+        Target1BlockType = null;
+        Target2BlockType = null;
+        Target3BlockType = null;
+        Target4BlockType = null;
 
         PreGameBoostsUsed = null;
     }
