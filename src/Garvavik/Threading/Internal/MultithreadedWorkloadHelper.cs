@@ -28,6 +28,7 @@ namespace Garvavik.Threading.Internal
             // Rounded up so every item is covered; e.g. 100 items over 6 packages gives batches of
             // 17, the last holding 15.
             int batchSize = (int)Mathf.Ceil( (float)workLoad.Length / (float)maxPackages );
+            maxPackages = Mathf.CeilToInt( (float)workLoad.Length / (float)batchSize );
 
             ThreadWorkDistribution<T>[] workDistributions = new ThreadWorkDistribution<T>[maxPackages];
 
