@@ -201,6 +201,11 @@ public class GenericRewardDialog : DialogPanel {
 			{
 				gameObject.transform.SetParent(root.transform, false);
 			}
+			else
+			{
+				Debug.LogError("item == null. Can't load golden charm prefab of type: " + reward.Type);
+				return;
+			}
 		}
 		else
 		{
