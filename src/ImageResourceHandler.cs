@@ -36,6 +36,18 @@ public class ImageResourceHandler : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        if (!string.IsNullOrEmpty(MessageToLoad))
+        {
+            Messenger.RemoveListener(MessageToLoad, AsyncContentLoad);
+        }
+        if (!string.IsNullOrEmpty(MessageToUnload))
+        {
+            Messenger.RemoveListener(MessageToUnload, UnloadAsset);
+        }
+    }
+
     private void OnEnable()
     {
         if (string.IsNullOrEmpty(MessageToLoad))
