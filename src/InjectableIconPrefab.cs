@@ -29,7 +29,11 @@ public class InjectableIconPrefab : InjectableIconBase
         _id = id;
     }
 
-    public virtual Action OnButtonClick { get; protected set; }
+    public virtual Action OnButtonClick
+    {
+        get { return base.OnButtonClick; }
+        protected set { base.OnButtonClick = value; }
+    }
 
     public override GameObject SpawnVisual(Transform root)
     {
