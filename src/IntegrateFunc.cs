@@ -46,8 +46,8 @@ public class IntegrateFunc
     {
         // InverseLerp clamps, so x outside the range maps to the first or last sample.
         float t = Mathf.InverseLerp(_from, _to, x);
-        int right = (int)((t * _values.Length));
-        int left = (int)((t * _values.Length) + 0.5f);
+        int right = (int)((t * (_values.Length - 1)));
+        int left = right + 1;
 
         if (right >= _values.Length)
             return Total;
@@ -55,7 +55,7 @@ public class IntegrateFunc
         if (left == right || left >= _values.Length)
             return _values[right];
         
-        float lerp = Mathf.InverseLerp(right, left, t * _values.Length);
+        float lerp = Mathf.InverseLerp(right, left, t * (_values.Length - 1));
         return _values[right] * (1f - lerp) + _values[left] * lerp;
     }
 }
