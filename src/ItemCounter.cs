@@ -203,6 +203,7 @@ public class ItemCounter : MonoBehaviour
 	{
 		refreshDict[ItemType.CollectedTarget]();
 		refreshDict[ItemType.RequiredTarget]();
+		refreshDict[ItemType.CollectedSlashRequired]();
 	}
 
 	/// <summary>
