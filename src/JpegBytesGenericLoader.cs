@@ -15,6 +15,8 @@ public class JpegBytesGenericLoader : MonoBehaviour
     private SpriteRenderer _spriteRenderer;
     private Image _uiImage;
     private bool _restoreImageAfterSaveUnload;
+    private Sprite _loadedSprite;
+    private TextAsset _loadedSpriteBytes;
 
     void OnEnable()
     {
@@ -24,6 +26,11 @@ public class JpegBytesGenericLoader : MonoBehaviour
     void OnDisable()
     {
         this.UnloadAndHideImage();
+    }
+
+    void OnDestroy()
+    {
+        this.ReleaseLoadedSprite();
     }
 
     void OnValidate()
@@ -75,6 +82,21 @@ public class JpegBytesGenericLoader : MonoBehaviour
         {
             return null;
         }
+        // The sprite of these bytes is kept (ManualLoad's caller may still show it), so it is
+        // shown again instead of loading another copy.
+        if (_loadedSprite && _loadedSpriteBytes == _jpegBytes)
+        {
+            this.FindSpriteOwner();
+            if (_spriteRenderer)
+            {
+                _spriteRenderer.sprite = _loadedSprite;
+            }
+            else if (_uiImage)
+            {
+                _uiImage.sprite = _loadedSprite;
+            }
+            return _loadedSprite;
+        }
 
         // The start and end labels must match, so both are built from the same asset name.
         RegionManager.BenchmarkStart(string.Format("JpegBytes: {0}", _jpegBytes.name));
@@ -93,6 +115,7 @@ public class JpegBytesGenericLoader : MonoBehaviour
             }
         }
         Sprite sprite = this.SetTexture(texture);
+        _loadedSpriteBytes = _jpegBytes;
 
         RegionManager.BenchmarkEnd(string.Format("JpegBytes: {0}", _jpegBytes.name));
 
@@ -103,12 +126,14 @@ public class JpegBytesGenericLoader : MonoBehaviour
     {
         // Pivot is centred at 100 pixels per unit, so a 512x256 texture becomes a 5.12x2.56 unit
         // sprite.
+        this.ReleaseLoadedSprite();
         Sprite sprite = Sprite.Create(
             texture,
             new Rect(0, 0, texture.width, texture.height),
             new Vector2(.5f, .5f),
             100.0f
         );
+        _loadedSprite = sprite;
 
         this.FindSpriteOwner();
         if (_spriteRenderer)
@@ -133,6 +158,27 @@ public class JpegBytesGenericLoader : MonoBehaviour
         {
             _uiImage.sprite = null;
         }
+    }
+
+    private void ReleaseLoadedSprite()
+    {
+        if (!_loadedSprite)
+        {
+            _loadedSprite = null;
+            return;
+        }
+        Texture2D oldTexture = _loadedSprite.texture;
+        if (Application.isPlaying)
+        {
+            Destroy(_loadedSprite);
+            if (oldTexture) Destroy(oldTexture);
+        }
+        else
+        {
+            DestroyImmediate(_loadedSprite);
+            if (oldTexture) DestroyImmediate(oldTexture);
+        }
+        _loadedSprite = null;
     }
 
     /// <summary>
