@@ -30,6 +30,9 @@ public class JpegImageLoader : MonoBehaviour
 
     public bool shrinkOnLowEndDevice = false;
 
+    private Texture2D loadedTexture;
+    private Sprite loadedSprite;
+
     protected virtual void OnEnable()
     {
         // In the Windows or macOS editor outside play mode, nothing loads unless
@@ -76,7 +79,7 @@ public class JpegImageLoader : MonoBehaviour
         texture = null;
     }
 
-    protected void SetTexture(Texture2D texture)
+    protected void SetTexture(Texture2D texture, bool ownsTexture = true)
     {
         Image titleImage = titleScreenImage;
         if (titleImage == null)
@@ -111,7 +114,13 @@ public class JpegImageLoader : MonoBehaviour
 
                 UnityEngine.Debug.LogFormat("<color=green>JPEG LOADER</color>");
                 UnityEngine.Debug.LogFormat("JPEG shrink texture," + texture.name + " w,h=" + texture.width + "," + texture.height + " to " + msbOnlyWidth + "," + height);
+                Texture2D originalTexture = texture;
                 texture = this.ScaleTexture(texture, msbOnlyWidth, height);
+                if (ownsTexture)
+                {
+                    ReleaseObject(originalTexture);
+                }
+                ownsTexture = true;
 
                 sw.Stop();
                 UnityEngine.Debug.LogWarning("JPEG shrink time taken =" + sw.Elapsed.TotalSeconds);
@@ -120,9 +129,11 @@ public class JpegImageLoader : MonoBehaviour
 
         // Without an Image the texture goes onto the renderer's material. Reading .material gives
         // this renderer its own material instance.
+        this.ReleaseLoaded();
+        this.loadedTexture = ownsTexture ? texture : null;
         if (titleImage != null)
         {
-            titleImage.sprite = Sprite.Create(
+            this.loadedSprite = titleImage.sprite = Sprite.Create(
                 texture,
                 new Rect(0, 0, texture.width, texture.height),
                 new Vector2(.5f, .5f),
@@ -196,13 +207,42 @@ public class JpegImageLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears only the Image sprite. A texture placed on a renderer material is left in place.
+    /// Clears the Image sprite and releases the sprite and texture this loader made. A texture
+    /// placed on a renderer material is left in place.
     /// </summary>
     protected void CleanUp()
     {
         if (titleScreenImage)
         {
             titleScreenImage.sprite = null;
+        }
+        if (this.loadedSprite != null)
+        {
+            this.ReleaseLoaded();
+        }
+    }
+
+    private void ReleaseLoaded()
+    {
+        ReleaseObject(this.loadedSprite);
+        ReleaseObject(this.loadedTexture);
+        this.loadedSprite = null;
+        this.loadedTexture = null;
+    }
+
+    private static void ReleaseObject(UnityEngine.Object obj)
+    {
+        if (obj == null)
+        {
+            return;
+        }
+        if (Application.isPlaying)
+        {
+            Destroy(obj);
+        }
+        else
+        {
+            DestroyImmediate(obj);
         }
     }
 }

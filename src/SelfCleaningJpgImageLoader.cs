@@ -3,7 +3,7 @@ using UnityEngine;
 public class SelfCleaningJpgImageLoader : JpegImageLoader
 {
     /// <summary>
-    /// Replaces the base OnDisable. Both only clear the Image sprite.
+    /// Replaces the base OnDisable. Both call CleanUp.
     /// </summary>
     void OnDisable()
     {

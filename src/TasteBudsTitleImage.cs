@@ -31,7 +31,8 @@ public class TasteBudsTitleImage : JpegImageLoader
             }
         }
 
-        this.SetTexture(_texture);
+        // A kept static texture is shared by every instance, so the loader must not release it.
+        this.SetTexture(_texture, this.IsCleanItself);
 
         // Releasing the static reference makes the next load decode again. The sprite already
         // built still holds the texture.
