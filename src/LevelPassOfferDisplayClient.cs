@@ -233,7 +233,7 @@ public class LevelPassOfferDisplayClient : OfferDisplayClientBase
 		// maxOfferLimit is the start index of the removal, so it must be zero or more, and zero
 		// drops every offer. Example: 5 offers with a limit of 3 removes 2 and keeps the first 3
 		// in sorted order.
-		if (viableOffers.Count > maxOfferLimit)
+		if (maxOfferLimit >= 0 && viableOffers.Count > maxOfferLimit)
 		{
 			int startIndex = maxOfferLimit;
 			int count = viableOffers.Count - startIndex;
@@ -407,7 +407,7 @@ public class LevelPassOfferDisplayClient : OfferDisplayClientBase
 		var vault = ApiManager.Instance.UserData.LevelPassOfferCooldownVaultData;
 		// Offers never recorded as shown or bought have no vault entry, so their cooldowns are
 		// skipped.
-		if(vault.ContainsKey(offer.Id))
+		if(vault.ContainsKey(offer.Id) && offer.Cooldowns != null)
 		{
 			// An offer is blocked when any one cooldown entry is fully active, meaning every
 			// condition set in that entry (values above zero) holds at once. Level counts use the
@@ -743,6 +743,8 @@ public class LevelPassOfferDisplayClient : OfferDisplayClientBase
 				if (offer != null)
 				{
 					PopulateRewards((TGConfigNode)child, offer);
+					if (offer.Reward == null)
+						continue;
 
 					// A negative sort group, including the -1 default when the key is absent,
 					// falls back to the client default.
