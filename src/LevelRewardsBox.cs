@@ -138,11 +138,10 @@ public class LevelRewardsBox : MonoBehaviour
                 // One delegate is cached per listener key so the same instance can be removed
                 // later in CleanupAnims; a fresh lambda would not match on removal.
                 _animActions[key] = () => { PlayItemsAnimations(key); };
-            }
             
-            // Two AnimData entries sharing a listener add the same delegate twice, so that
-            // listener fires more than once.
-            Messenger.AddListener(key, _animActions[key]);
+                // Two AnimData entries sharing a listener register the delegate only once.
+                Messenger.AddListener(key, _animActions[key]);
+            }
         }
     }
 
@@ -155,6 +154,8 @@ public class LevelRewardsBox : MonoBehaviour
         {
             Messenger.RemoveListener(action.Key, action.Value);
         }
+
+        _animActions.Clear();
     }
 
     public void PlayItemsAnimations(string listener)
