@@ -736,7 +736,7 @@ public static class LocalNotificationManager
         break;
 
       case LimitedTimeEventAssistant.EventType.CharmBracelet:
-        ClearNotificationGroup(CBEventStartID, CBEventTotalCount);
+        ClearNotificationGroup(CBEventStartID, TreasureHuntEventStartID - CBEventStartID);
         break;
       
       case LimitedTimeEventAssistant.EventType.CloudyClimb:
@@ -748,33 +748,34 @@ public static class LocalNotificationManager
         break;
       
       case LimitedTimeEventAssistant.EventType.TreasureHunt:
-        ClearNotificationGroup(TreasureHuntEventStartID, TreasureHuntEventTotalCount);
+        // Multi-day reminders can use ids past the first four, so the whole reserved range is cleared.
+        ClearNotificationGroup(TreasureHuntEventStartID, RoyalTournamentEventStartID - TreasureHuntEventStartID);
         break;
       
       case LimitedTimeEventAssistant.EventType.RoyalTournamentEvent:
-        ClearNotificationGroup(RoyalTournamentEventStartID, RoyalTournamentEventTotalCount);
+        ClearNotificationGroup(RoyalTournamentEventStartID, StarTournamentEventStartID - RoyalTournamentEventStartID);
         break;
       
       case LimitedTimeEventAssistant.EventType.StarTournamentEvent:
-        ClearNotificationGroup(StarTournamentEventStartID, StarTournamentEventTotalCount);
+        ClearNotificationGroup(StarTournamentEventStartID, UnlimitedLivesRefillStartId - StarTournamentEventStartID);
         break;
       
       case LimitedTimeEventAssistant.EventType.SunshineStreak:
-        ClearNotificationGroup(StreakEventStartID, StreakEventTotalCount);
+        ClearNotificationGroup(StreakEventStartID, MagicMatchEventStartID - StreakEventStartID);
         break;
       
       case LimitedTimeEventAssistant.EventType.MagicMatchTournamentEvent:
-        ClearNotificationGroup(MagicMatchEventStartID, MagicMatchEventTotalCount);
+        ClearNotificationGroup(MagicMatchEventStartID, BadgeCollectionEventStartID - MagicMatchEventStartID);
         break;
       
       // BadgeCollection Cancel Event
       case LimitedTimeEventAssistant.EventType.BadgeCollectionTournament:
-        ClearNotificationGroup(BadgeCollectionEventStartID, BadgeCollectionEventTotalCount);
+        ClearNotificationGroup(BadgeCollectionEventStartID, TravelingTraderEventStartID - BadgeCollectionEventStartID);
         break;
       
       // TravelingTrader Cancel Event
       case LimitedTimeEventAssistant.EventType.TravelingTrader:
-        ClearNotificationGroup(TravelingTraderEventStartID, TravelingTraderEventTotalCount);
+        ClearNotificationGroup(TravelingTraderEventStartID, TravelingTraderEventStartID - BadgeCollectionEventStartID);
         break;
     }
   }
