@@ -705,8 +705,9 @@ public class MagicMatchTournament : TournamentBaseEvent, IBuffable, IPostLevelFl
 
     public override void UpdateScore(int score)
     {
-        // Needs the leaderboard to exist.
-        _leaderboard.UpdateScore(score);
+        // Sent only when the leaderboard exists.
+        if (_leaderboard != null)
+            _leaderboard.UpdateScore(score);
     }
     
     
@@ -783,8 +784,9 @@ public class MagicMatchTournament : TournamentBaseEvent, IBuffable, IPostLevelFl
 
         _leaderboard.GetScores((result) =>
         {
-            // The rank is updated before onSuccess runs, and the result must contain KeyUser.
-            OnRankUpdated(result.KeyUser.Rank);
+            // The rank is updated before onSuccess runs, when the result contains KeyUser.
+            if (result.KeyUser != null)
+                OnRankUpdated(result.KeyUser.Rank);
             onSuccess(result);
         }, onFail);
     }
