@@ -61,7 +61,7 @@ public class MagicMatchTournamentMapUIIcon : MonoBehaviour
 
     private void PlayStarsFX()
     {
-        if (_pendingAnimation)
+        if (_pendingAnimation && gameObject.activeInHierarchy)
         {
             PlayStarTournamentGainAnimation(_pointsGained, _repeats);
         }
