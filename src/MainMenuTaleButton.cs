@@ -50,7 +50,10 @@ public class MainMenuTaleButton : ButtonToogleMapBase
     /// </summary>
     public bool IsVisibleConditionsMet()
     {
-        MonoService<TalesManager>.Instance.UpdateCalloutState();
+        if (MonoService<TalesManager>.Instance)
+        {
+            MonoService<TalesManager>.Instance.UpdateCalloutState();
+        }
 
         return MonoService<TalesManager>.Instance && MonoService<TalesManager>.Instance.FeatureEnabled && (MonoService<TalesManager>.Instance.IsTaleCalloutActive() || IsInTutorial() || MonoService<TalesManager>.Instance.CanShowPreUnlockCallouts());
     }
