@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,13 +16,20 @@ public class ManualDialogLoader : MonoBehaviour
 	{
 		Log.Message("AWAKE FROM THE DEEP!   " + GetType());
 
-		// UIAssistant.main must already exist during this Awake.
+		// Loading waits until UIAssistant.main exists.
 		var parentCanvas = GameObject.FindWithTag(ParentCanvasTag);
 
 		if (parentCanvas != null)
-			StartCoroutine(UIAssistant.main.DoLoadDialogsSync(parentCanvas.transform, this.Panels, SendPanelLoadEvent));
+			StartCoroutine(LoadWhenReady(parentCanvas.transform));
 		else
 			Debug.LogError("parentCanvas is null!!    ParentCanvasTag=" + ParentCanvasTag);
+	}
+
+	private IEnumerator LoadWhenReady(Transform parent)
+	{
+		while (UIAssistant.main == null)
+			yield return null;
+		yield return StartCoroutine(UIAssistant.main.DoLoadDialogsSync(parent, this.Panels, SendPanelLoadEvent));
 	}
 
 	void ui_off()
