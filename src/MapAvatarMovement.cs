@@ -353,6 +353,8 @@ public class MapAvatarMovement : MonoService<MapAvatarMovement>
     {
         if ((SessionAssistant.main && SessionAssistant.main.isPlaying) || MonoService<TalesManager>.Instance.IsPlayingTale)
         {
+            // Waits one frame so the caller has stored the handle before it is cleared.
+            yield return null;
             // Clears the handle so a later Refresh or star increase can start the screens again.
             _mapProgressionScreenCoroutine = null;
             yield break;
