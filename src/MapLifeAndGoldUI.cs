@@ -26,6 +26,7 @@ public class MapLifeAndGoldUI : MonoBehaviour
         {
             // Retries once ApiManager exists.
             StartCoroutine(CounterUpdateRoutine());
+            return;
         }
 
         var hasUnlimitedLives = MonoSingleton<ApiManager>.Instance.UnlimitedLivesActive();
