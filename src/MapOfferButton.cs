@@ -343,6 +343,8 @@ public class MapOfferButton : MonoBehaviour
         {
             if (!_showClaimDialog)
             {
+                GiveRewardToUser();
+                Messenger.Broadcast("AdService.RewardedVideoWatched");
                 TryCallOnComplete();
             }
 
