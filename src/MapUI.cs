@@ -40,6 +40,7 @@ public class MapUI : MonoBehaviour
 
     void OnEnable()
     {
+        updateSync = null;
 		Refresh();
         Messenger.Broadcast("MessengerEvents.UIOnMapUIShown");
 	}
@@ -140,8 +141,9 @@ public class MapUI : MonoBehaviour
     {
         bool active = MonoService<FacebookAssistant>.Instance.ActiveSyncCount> 0;
         syncIcon.SetActive(active);
-        // Only one watcher routine runs at a time, and none starts while the map is inactive.
-        if (updateSync == null && gameObject.activeInHierarchy)
+        // Only one watcher routine runs at a time, and none starts while the map is inactive or
+        // no sync runs (a routine that ends at once would leave its finished handle set).
+        if (active && updateSync == null && gameObject.activeInHierarchy)
         {
             updateSync = StartCoroutine(UpdateSyncIconRoutine());
         }
