@@ -86,6 +86,7 @@ namespace Match3Editor
 					l.lastSaveDataStr = levelDataStr;
 				}
 			} catch (System.Exception e) {
+				l = null;
 				MonoSingleton<MessageAssistant>.Instance.ShowDialog ("Error when reading file: " + dataPath + "\n\nError: " + e, MessageT.Error);
 			}
 
