@@ -207,8 +207,9 @@ namespace Match3Editor
                 Layer layer = layersByGameType[level.type].Find(l => l.name == level.config.pieceLayer);
 
                 // The scroll view is placed under the level's piece layer line.
+                int scrollIdx = itemScrollObject.transform.GetSiblingIndex();
                 int idx = layer.line.transform.GetSiblingIndex();
-                itemScrollObject.transform.SetSiblingIndex(idx + 1);
+                itemScrollObject.transform.SetSiblingIndex(idx + (scrollIdx > idx ? 1 : 0));
 
                 UpdateItemScrollContent(type, level.config.pieceLayer);
             }
