@@ -249,7 +249,9 @@ namespace Match3Editor
 
         public void CloseActiveLevel()
         {
-            CloseLevel(GetActiveLevel());
+            var activeLevel = GetActiveLevel();
+            if (activeLevel == null) return;
+            CloseLevel(activeLevel);
         }
         public void CloseLevel(Level level)
         {
@@ -281,7 +283,11 @@ namespace Match3Editor
                     case CloseLevelDialogue.State.Cancel:
                         yield break;
                     case CloseLevelDialogue.State.Save:
+                        var previousActiveLevel = GetActiveLevel();
+                        if (previousActiveLevel != level) SwitchLevel(level);
                         yield return StartCoroutine(SaveRoutine(false));
+                        if (previousActiveLevel != null && previousActiveLevel != level && levels.Contains(previousActiveLevel))
+                            SwitchLevel(previousActiveLevel);
                         if (string.IsNullOrEmpty(level.lastSaveDataStr))
                             yield break;
                         break;
