@@ -66,7 +66,7 @@ namespace Match3Editor
 			if (forced || (parentLevel.IsLayerEditable (layer) && (layer == baseLayer || isLayerContainsItem (baseLayer)))) {
 				// Removing first keeps one entry per layer; the replacement is appended, which
 				// changes list order for LayerEqualityCheck.
-				RemoveItem (layer);
+				RemoveItem (layer, forced);
 				layers.Add (new TileLayer (layer, itemCode));
 			}
 		}
