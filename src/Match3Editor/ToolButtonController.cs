@@ -17,8 +17,8 @@ namespace Match3Editor
 		// Update is called once per frame
 		void Update ()
 		{
-			// Polled every frame; only the active tool's button is interactable.
-			button.interactable = ToolboxAssistant.Instance.activeTool == controlTool;
+			// Polled every frame; every button except the active tool's is interactable.
+			button.interactable = ToolboxAssistant.Instance.activeTool != controlTool;
 		}
 	}
 }
