@@ -202,7 +202,8 @@ namespace Match3Editor
             }
 
             // Update
-            var item = MonoSingleton<ItemAssistant>.Instance.GetItemByCode(brush, MonoSingleton<LevelAssistant>.Instance.GetActiveLevel().type);
+            var activeLevel = MonoSingleton<LevelAssistant>.Instance.GetActiveLevel();
+            var item = activeLevel == null ? null : MonoSingleton<ItemAssistant>.Instance.GetItemByCode(brush, activeLevel.type);
             // An empty or unknown brush code leaves the panel empty.
             if (item != null)
             {
