@@ -203,12 +203,13 @@ public class MessagesDialog : MonoBehaviour, IEnhancedScrollerDelegate
 		}
 		else
 		{
+			offsetedDataIndex -= offset;
 			cellView = (MessagesTile)scroller.GetCellView(prefab, dataIndex.ToString());
 		}
 
-		if (dataIndex < MonoSingleton<ApiManager>.Instance.UserData.cachedRequests.Count)
+		if (offsetedDataIndex >= 0 && offsetedDataIndex < MonoSingleton<ApiManager>.Instance.UserData.cachedRequests.Count)
 		{
-			cellView.data= MonoSingleton<ApiManager>.Instance.UserData.cachedRequests[dataIndex];
+			cellView.data= MonoSingleton<ApiManager>.Instance.UserData.cachedRequests[offsetedDataIndex];
 		}
 		else
 		{
