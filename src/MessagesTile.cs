@@ -50,8 +50,8 @@ public class MessagesTile : EnhancedScrollerCellView
 		{
 			avatar.IsPlayer = false;
 			avatar.friendPlaceholder = avatarKing;
-			// name here is this GameObject's name.
-			messageText.text = I2.Loc.ScriptLocalization.PRIZE_BOX_LIFE_GIFT_TEXT.Replace("{[NAME]}", name);
+			// name here is the request's sender name.
+			messageText.text = I2.Loc.ScriptLocalization.PRIZE_BOX_LIFE_GIFT_TEXT.Replace("{[NAME]}", data.Name);
 		}
 		else if(data != null)
 		{
