@@ -62,6 +62,8 @@ public class MultiResolutionCameraFixer : MonoBehaviour
         {
             toDo = false;
 
+            GetComponent<Camera>().orthographicSize = oldOrthoSize;
+
             SetScreenLetterBox();
         }
 
