@@ -30,14 +30,23 @@ namespace Net.Sylerex.Services.Fingerprint {
 
 
         /// <summary>
-        /// Equals and GetHashCode are not overridden, so a dictionary keyed by IdentityId matches
-        /// keys by reference, not by Guid.
+        /// Equals and GetHashCode compare the Guid, so a dictionary keyed by IdentityId matches
+        /// keys by Guid, not by reference.
         /// </summary>
         public Guid Value { get; set; }
 
         public override string ToString() {
             var unpackStr = Uri.EscapeDataString(Value.ToString());
             return "IdentityId#" + unpackStr;
+        }
+
+        public override bool Equals(object obj) {
+            var other = obj as IdentityId;
+            return other != null && Value.Equals(other.Value);
+        }
+
+        public override int GetHashCode() {
+            return Value.GetHashCode();
         }
 
         /// <summary>

@@ -64,8 +64,7 @@ namespace Net.Sylerex.Services.Fingerprint {
         }
 
         /// <summary>
-        /// IdentityId keys compare by reference. A lookup therefore needs the very instance that
-        /// was inserted; a separately parsed id with the same Guid does not match.
+        /// IdentityId keys compare by Guid, so a separately parsed id with the same Guid matches.
         /// </summary>
         public Dictionary<IdentityId, IdentitySecret> Keys { get; set; }
         public List<AliasIdLink> History { get; set; }
@@ -133,8 +132,8 @@ namespace Net.Sylerex.Services.Fingerprint {
             Dictionary<IdentityId, IdentitySecret> __keys = new Dictionary<IdentityId, IdentitySecret>();
             foreach (Newtonsoft.Json.Linq.JProperty item in ((Newtonsoft.Json.Linq.JObject)o["keys"]).Properties()){
                 var ser = serializer.Deserialize<IdentitySecret>(item.Value.CreateReader());
-                // IdentityId.From throws on a malformed name. Because keys compare by reference,
-                // Add does not fail when two names carry the same Guid.
+                // IdentityId.From throws on a malformed name. Because keys compare by Guid,
+                // Add throws when two names carry the same Guid.
                 __keys.Add(IdentityId.From(item.Name), ser);
             }
             List<AliasIdLink> __history = new List<AliasIdLink>();
