@@ -239,9 +239,9 @@ namespace Net.Sylerex.Services.Vortex
 				writer.WritePropertyName("datetimes");
 				writer.WriteStartObject();
 				foreach (var pair in v.Datetimes) {
-					// Local times use TsuDefault, Utc and Unspecified ones TszDefault; ReadJson
+					// Utc times use TsuDefault, Local and Unspecified ones TszDefault; ReadJson
 					// parses with Tsz only.
-					writer.WritePropertyName(pair.Key.ToString()); writer.WriteValue(pair.Value.ToString(pair.Value.Kind == DateTimeKind.Local ? JsonNetTimeFormats.TsuDefault : JsonNetTimeFormats.TszDefault));
+					writer.WritePropertyName(pair.Key.ToString()); writer.WriteValue(pair.Value.ToString(pair.Value.Kind == DateTimeKind.Utc ? JsonNetTimeFormats.TsuDefault : JsonNetTimeFormats.TszDefault));
 				}
 				writer.WriteEndObject();
 			}
@@ -256,7 +256,7 @@ namespace Net.Sylerex.Services.Vortex
 			}
 			writer.WritePropertyName("timezone"); writer.WriteValue(v.Timezone);
 			writer.WritePropertyName("appVersion"); writer.WriteValue(v.AppVersion);
-			writer.WritePropertyName("eventAt"); writer.WriteValue(v.EventAt.ToString(v.EventAt.Kind == DateTimeKind.Local ? JsonNetTimeFormats.TsuDefault : JsonNetTimeFormats.TszDefault));
+			writer.WritePropertyName("eventAt"); writer.WriteValue(v.EventAt.ToString(v.EventAt.Kind == DateTimeKind.Utc ? JsonNetTimeFormats.TsuDefault : JsonNetTimeFormats.TszDefault));
 			{
 				writer.WritePropertyName("int4s");
 				writer.WriteStartObject();
