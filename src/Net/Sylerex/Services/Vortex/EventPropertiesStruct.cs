@@ -139,8 +139,8 @@ namespace Net.Sylerex.Services.Vortex
 				writer.WritePropertyName("datetimes");
 				writer.WriteStartObject();
 				foreach (var pair in v.Datetimes) {
-					// Local times get TsuDefault, all others TszDefault; reading back uses Tsz.
-					writer.WritePropertyName(pair.Key.ToString()); writer.WriteValue(pair.Value.ToString(pair.Value.Kind == DateTimeKind.Local ? JsonNetTimeFormats.TsuDefault : JsonNetTimeFormats.TszDefault));
+					// Utc times get TsuDefault, all others TszDefault; reading back uses Tsz.
+					writer.WritePropertyName(pair.Key.ToString()); writer.WriteValue(pair.Value.ToString(pair.Value.Kind == DateTimeKind.Utc ? JsonNetTimeFormats.TsuDefault : JsonNetTimeFormats.TszDefault));
 				}
 				writer.WriteEndObject();
 			}
