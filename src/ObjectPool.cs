@@ -66,6 +66,8 @@ public class ObjectPool : MonoBehaviour
 
 	protected Coroutine _initialize;
 
+	private bool _multiFrameFillFinished;
+
 	private const float MaxSizeImpact = 10;
 
 	protected Action<ObjectPool> onCancelAction;
@@ -260,7 +262,11 @@ public class ObjectPool : MonoBehaviour
 		// Does nothing while any coroutine stored in _initialize runs, including a bundle load.
 		if (_initialize == null) {
 			if (_instances == null || _instances.Count < startSize) {
-				_initialize = StartCoroutine(MultiFrameInitializeCoroutine(pausePredicate));
+				_multiFrameFillFinished = false;
+				Coroutine routine = StartCoroutine(MultiFrameInitializeCoroutine(pausePredicate));
+				if (!_multiFrameFillFinished) {
+					_initialize = routine;
+				}
 			}
 		}
 	}
@@ -310,6 +316,7 @@ public class ObjectPool : MonoBehaviour
 
 		// The manager waits for LoadPercent to reach 1 before moving to the next pool.
 		LoadPercent = 1.0f;
+		_multiFrameFillFinished = true;
 		_initialize = null;
 	}
 
