@@ -122,6 +122,7 @@ public class PerformanceMonitor : MonoBehaviour
         _initializationTimestamp = Time.realtimeSinceStartup;
 
         m_LastInterval = Time.realtimeSinceStartup;
+        _lastUpdateTimestamp = Time.realtimeSinceStartup;
 
         m_Frames = 0;
 
