@@ -47,7 +47,7 @@ public class PlaySound : StateMachineBehaviour {
 			_delayed = false;
 			string SoundToPlayOnStateEnter = SoundToPlay(animator);
 			if (loop && !loopAllowDuplicates && null != MonoService<AudioAssistant>.Instance.isLoopingSoundPlaying(SoundToPlayOnStateEnter)) return;
-			MySound = MonoService<AudioAssistant>.Instance.ShotHandle(SoundToPlayOnStateEnter, volume, 0, pitch, loop, startDelay);
+			MySound = MonoService<AudioAssistant>.Instance.ShotHandle(SoundToPlayOnStateEnter, volume, 0, pitch, loop, startDelay, durationThenStop);
 		}
 	}
 
@@ -56,7 +56,7 @@ public class PlaySound : StateMachineBehaviour {
 		if(PlayOnExit){
 			string SoundToPlayOnStateExit = SoundToPlay(animator);
 			if (loop && !loopAllowDuplicates && null != MonoService<AudioAssistant>.Instance.isLoopingSoundPlaying(SoundToPlayOnStateExit)) return;
-			MySound = MonoService<AudioAssistant>.Instance.ShotHandle(SoundToPlayOnStateExit, volume, 0, pitch, loop, startDelay);
+			MySound = MonoService<AudioAssistant>.Instance.ShotHandle(SoundToPlayOnStateExit, volume, 0, pitch, loop, startDelay, durationThenStop);
         }
         else if (killLoopOnStateExit && null != MySound)
         {
