@@ -89,7 +89,8 @@ public class PreEnrollAnnouncePopup : MonoBehaviour
 
         //Best to call this here or in any other early point
         //We cannot rely on start event in this tournament, so preemptively we call this function
-        evt.UpdateConfigValues(leagueInfo.Id);
+        if (leagueInfo != null)
+            evt.UpdateConfigValues(leagueInfo.Id);
 
         // Row i shows RewardPacks[i], which is rank i + 1. RewardPacks must hold at least as many
         // packs as there are rows.
