@@ -206,11 +206,11 @@ public class QuestDialog : MonoBehaviour
 		else
 		{
 			// Example: cached {A,B,C} and now {A,C,D} gives removed {B} and added {D}. Both are
-			// non-empty, so tiles are rebuilt. If either set is empty, existing tiles are only
+			// non-empty, so tiles are rebuilt. If both sets are empty, existing tiles are only
 			// refreshed.
 			List<Quest> list = _activeQuestsCached.Except(_activeQuests).ToList();
 			List<Quest> list2 = _activeQuests.Except(_activeQuestsCached).ToList();
-			if (!list.Any() || !list2.Any())
+			if (!list.Any() && !list2.Any())
 			{
 				foreach (QuestTile tile in _tiles)
 				{
@@ -421,6 +421,10 @@ public class QuestDialog : MonoBehaviour
 			cherryIcon.SetActive(value: true);
 			yield return MonoSingleton<CharmKing>.Instance.StartCoroutine(SmoothMove(cherryIcon.transform, cherryIcon.transform.localPosition, cherryCounterIcon.transform.localPosition, 0.5f));
 			UnityEngine.Object.Destroy(cherryIcon.gameObject);
+			MonoSingleton<global::QM>.Instance.ClaimQuest(quest);
+		}
+		else
+		{
 			MonoSingleton<global::QM>.Instance.ClaimQuest(quest);
 		}
 		yield return null;
