@@ -73,7 +73,7 @@ public class RectTransformCameraTween : RectTransformFlyInComponent
             t += Time.deltaTime / Duration;
             yield return null;
         }
-        PushOtherUi(to);
+        PushOtherUi(to - _rectTransform.localPosition);
         _rectTransform.localPosition = to;
         _tweenRoutine = null;
         ActiveTweens--;
