@@ -34,6 +34,7 @@ public class RectTransformFlyInComponent : MonoBehaviour
     protected Canvas _canvas;
 
     protected IEnumerator _tweenRoutine;
+    private Action _onFinished;
 
     protected bool _inited = false;
 
@@ -58,6 +59,11 @@ public class RectTransformFlyInComponent : MonoBehaviour
         {
             ActiveTweens--;
             _tweenRoutine = null;
+            ControlAssistant.main.EnableUIInput(true);
+            var finished = _onFinished;
+            _onFinished = null;
+            if (finished != null)
+                finished();
         }
 
         if (_inited)
@@ -136,6 +142,7 @@ public class RectTransformFlyInComponent : MonoBehaviour
                     }
                 }
             }
+            _onFinished = onFinished;
             _tweenRoutine = DoTween(_outside, inside, onFinished);
             StartCoroutine(_tweenRoutine);
         }
@@ -144,8 +151,8 @@ public class RectTransformFlyInComponent : MonoBehaviour
     protected virtual IEnumerator DoTween(Vector3 from, Vector3 to, Action onFinished)
     {
 
-        // UI input stays off for the whole tween and comes back only when the tween runs to its
-        // end.
+        // UI input stays off for the whole tween and comes back when the tween runs to its
+        // end or its object is disabled.
         ControlAssistant.main.EnableUIInput(false);
         ActiveTweens++;
         float t = 0;
@@ -172,7 +179,10 @@ public class RectTransformFlyInComponent : MonoBehaviour
         // Released only after the final push, so its position is settled before IsAffectedByPush
         // clears.
         if (PushDialog)
+        {
             PushDialog.PushFinished(PushDialog, from);
+            PushDialog = null;
+        }
 
         ActiveTweens--;
         ControlAssistant.main.EnableUIInput(true);
