@@ -30,6 +30,11 @@ public class RegionEventIndicator : MonoBehaviour
     /// instance instead of spawning a second one.
     /// </summary>
     private Dictionary<GameObject, GameObject> _spawnedIndicators = new Dictionary<GameObject, GameObject>();
+    /// <summary>
+    /// Number of queued applies per prefab that have not run yet. A remove clears the count so
+    /// those applies do nothing when they run.
+    /// </summary>
+    private Dictionary<GameObject, int> _pendingApplies = new Dictionary<GameObject, int>();
 
     private void Awake()
     {
@@ -101,6 +106,9 @@ public class RegionEventIndicator : MonoBehaviour
 
     private void ApplyIndicator(GameObject prefab, string introAnimName)
     {
+        int pending;
+        _pendingApplies.TryGetValue(prefab, out pending);
+        _pendingApplies[prefab] = pending + 1;
         OperationInputLockAdapter op = new OperationInputLockAdapter(new CoroutineFlowOperation(
             DoApplication(gameObject, prefab, introAnimName),
             RegionManager.GetFlowPriority(ApplyFlowPriority),
@@ -126,6 +134,17 @@ public class RegionEventIndicator : MonoBehaviour
         {
             yield break;
         }
+
+        int pendingCount;
+        if (!_pendingApplies.TryGetValue(prefab, out pendingCount) || pendingCount <= 0)
+        {
+            yield break;
+        }
+
+        if (pendingCount == 1)
+            _pendingApplies.Remove(prefab);
+        else
+            _pendingApplies[prefab] = pendingCount - 1;
 
         if (_spawnedIndicators.ContainsKey(prefab) == false)
         {
@@ -180,6 +199,7 @@ public class RegionEventIndicator : MonoBehaviour
 
     private void RemoveIndicator(GameObject prefab, string animOutName)
     {
+        _pendingApplies.Remove(prefab);
         if (_spawnedIndicators.ContainsKey(prefab) == false)
         {
             return;
@@ -205,11 +225,15 @@ public class RegionEventIndicator : MonoBehaviour
     IEnumerator PlayOutroAndDestroy(GameObject go, string animOutName)
     {
         yield return new WaitForSeconds(RemoveIndicatorDelay);
+        if (!go)
+        {
+            yield break;
+        }
         if(!string.IsNullOrEmpty(animOutName))
         {
             Animation anim = go.GetComponent<Animation>();
             anim.Play(animOutName);
-            yield return new WaitWhile(() => anim.isPlaying);
+            yield return new WaitWhile(() => anim && anim.isPlaying);
         }
 
         Destroy(go);
