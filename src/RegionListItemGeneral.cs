@@ -73,7 +73,10 @@ public class RegionListItemGeneral : MonoBehaviour
         }
 
         string langKeyValue = "LOC_LEVELS: {0}";
-        I2.Loc.LocalizationManager.TryGetTermTranslation(_levelsRangeLocKey, out langKeyValue);
+        if (I2.Loc.LocalizationManager.TryGetTermTranslation(_levelsRangeLocKey, out string translatedValue))
+        {
+            langKeyValue = translatedValue;
+        }
         // The single {0} is widened to {0}-{1} so both ends fit, e.g. "Levels: {0}" with 21 and 40
         // gives "Levels: 21-40".
         langKeyValue = langKeyValue.Replace("{0}", "{0}-{1}");
