@@ -1179,7 +1179,7 @@ public class RegionManager : MonoService<RegionManager>
     public void ShowRegion(int id, bool loadIfNeeded = true)
     {
         // Ids are clamped into 1..MaxRegionId: with 12 regions, 0 becomes 1 and 15 becomes 12. Ids
-        // inside the range that are missing from config are passed on as they are.
+        // inside the range that are missing from config are logged and ignored.
         if (id < 1)
         {
             RmLogWarning("ShowRegion with bad id=" + id + " defaulting to 1");
@@ -1193,6 +1193,11 @@ public class RegionManager : MonoService<RegionManager>
         }
 
         var regionDefinition = GetRegionDefinition(id);
+        if (regionDefinition == null)
+        {
+            RmLogError("Can't show region, missing definition for ID: " + id);
+            return;
+        }
         ShowRegion(regionDefinition, loadIfNeeded);
     }
 
