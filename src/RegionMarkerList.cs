@@ -173,7 +173,7 @@ public class RegionMarkerList : MonoBehaviour
             lastCurveNormal = NextRegionFirstNode.parent.position - parentPos;
         }
 
-        Vector3 lastPos = OrderedLevelMarkers[0].localPosition;
+        Vector3 lastPos = OrderedLevelMarkers[0].position - parentPos;
         int lPoints = OrderedLevelMarkers.Length;
 
         Vector3 lastSmoothTangent = Vector3.zero;
