@@ -1,6 +1,7 @@
 using I2.Loc;
 using Sirenix.OdinInspector;
 using System.Collections;
+using System.Collections.Generic;
 using SharedCore;
 using UnityEngine;
 
@@ -23,6 +24,18 @@ public class RegionNodeIconCallout: MonoBehaviour
     private TMPro.TextMeshProUGUI _label;
 
     private WaitForSeconds _waitForAnim;
+
+    // Callouts that arrive while the node is inactive.
+    private readonly Queue<(int points, int repeats)> _pendingCallouts = new Queue<(int points, int repeats)>();
+
+    private void OnEnable()
+    {
+        while (_pendingCallouts.Count > 0)
+        {
+            var pending = _pendingCallouts.Dequeue();
+            StartCoroutine(DoPlayCalloutAnimation(pending.points, pending.repeats));
+        }
+    }
 
     private void Awake()
     {
@@ -79,6 +92,12 @@ public class RegionNodeIconCallout: MonoBehaviour
         {
             points *= repeats;
             repeats = 1;
+        }
+
+        if (!gameObject.activeInHierarchy)
+        {
+            _pendingCallouts.Enqueue((points, repeats));
+            return;
         }
 
         StartCoroutine(DoPlayCalloutAnimation(points, repeats));
