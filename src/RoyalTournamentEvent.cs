@@ -418,7 +418,9 @@ public class RoyalTournamentEvent : TournamentBaseEvent, IBuffable
     {
         leaderboard.GetScores(result =>
         {
-            OnRankUpdated(result.KeyUser.Rank);
+            if (result.KeyUser != null) {
+                OnRankUpdated(result.KeyUser.Rank);
+            }
             onSuccess(result);
         }, onFail);
     }
@@ -594,8 +596,8 @@ public class RoyalTournamentEvent : TournamentBaseEvent, IBuffable
             return;
         }
         
-        var startPoint = RegionManager.Instance.CurrentLevelButton.transform;
         var crownLevelButton = RegionManager.Instance.CurrentLevelButton;
+        var startPoint = crownLevelButton != null ? crownLevelButton.transform : null;
         // Starts the flight from the stage button's FXRoot when it exists, and otherwise from the
         // button's own transform.
         if (crownLevelButton != null) {
