@@ -98,6 +98,10 @@ public class RoyalTournamentLevelButtonUI  : MonoBehaviour
     {
         // Depends on Init having read the template and placeholder from a Localize term on the
         // label.
+        if (_locDefaultText == null || string.IsNullOrEmpty(_locLevelNum))
+        {
+            return;
+        }
         _levelLabel.text = _locDefaultText.Replace(_locLevelNum, ApiManager.Instance.CurrentLevel.ToString());
         _levelLabel.gameObject.SetActive(true);
     }
