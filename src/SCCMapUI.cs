@@ -190,8 +190,19 @@ public class SCCMapUI : SkinnableDialogParams
     public void Close()
     {
         Log.Message("SCCMapUI  Close()");
-        // This stops any running sequence first, even when closing is not set afterwards.
+        // This stops any running sequence first and releases what a stopped progress sequence
+        // holds; showing the map again starts the sequence anew.
         StopAllCoroutines();
+        if (_pathwayRoutine != null)
+        {
+            if (LTLEMapUI.PlayProgress)
+            {
+                SetActiveForRewardSequence(true);
+                AudioAssistant.main.TurnMusicUp();
+                Messenger.Broadcast("MessengerEvents.ControlAssistantUnlockMapButtonInput");
+            }
+            _pathwayRoutine = null;
+        }
         if (!closing && _pathwayRoutine == null)
         {
             if (!ControlAssistant.IsMapButtonInputLocked)
