@@ -122,7 +122,7 @@ public class SEMapUI : MonoBehaviour
 				button.Refresh (currentLevel);
 		}
 
-		if (!PlayProgress) 
+		if (!PlayProgress && MonoSingleton<SEM>.Instance.Is3StarClaimed ()) 
 		{
 			animatorPathway.Play (PlayStarEarned ? "Completed" : "Completed 3 star prize");
 		}
