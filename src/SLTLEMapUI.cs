@@ -185,6 +185,13 @@ public class SLTLEMapUI : SkinnableDialogParams
 
 		StopAllCoroutines();
 
+		if (_pathwayRoutine != null)
+		{
+			SetActiveForRewardSequence(true);
+			Messenger.Broadcast("MessengerEvents.ControlAssistantUnlockMapButtonInput");
+			_pathwayRoutine = null;
+		}
+
 		if (!closing &&
 		    _pathwayRoutine == null &&
 		    !ControlAssistant.IsMapButtonInputLocked)
