@@ -146,15 +146,18 @@ using UnityEngine;
 
         public void ClaimRewards(bool is3Star)
         {
-            string boost = GetPrize(is3Star, 1);
-            int boostQuantity = GetPrizeAmount(is3Star, 1);
-            // The "5_gold" prize is granted as 5 of the "seeds" item rather than as gold.
-            if (boost == "5_gold")
+            for (int prizeId = 1; prizeId <= 3; prizeId++)
             {
-                boost = "seeds";
-                boostQuantity = 5;
+                string boost = GetPrize(is3Star, prizeId);
+                int boostQuantity = GetPrizeAmount(is3Star, prizeId);
+                // The "5_gold" prize is granted as 5 of the "seeds" item rather than as gold.
+                if (boost == "5_gold")
+                {
+                    boost = "seeds";
+                    boostQuantity = 5;
+                }
+                ApiManager.Instance.IncreaseItemQuantity(boost, boostQuantity);
             }
-            ApiManager.Instance.IncreaseItemQuantity(boost, boostQuantity);
             ApiManager.Instance.SaveLocal(false);
             ItemCounter.RefreshAll();
         }
