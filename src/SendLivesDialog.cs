@@ -119,6 +119,8 @@ public class SendLivesDialog : FriendSelectionDialog
 			}
         }
         
+        // Yield once so OnSend has stored this routine before the guard is cleared.
+        yield return null;
         sendingRoutine = null;
 	}
 }
