@@ -74,7 +74,7 @@ namespace SharedCore
         public string ProductioKeyIOS = "YOUR_IRONSOURCE_IOS_APP_KEY";
 
         private HashSet<AdSource> loadMonitors = new HashSet<AdSource>();
-        private List<AdNetworkMetadata> adNetworkPriorities;
+        private List<AdNetworkMetadata> adNetworkPriorities = new List<AdNetworkMetadata>();
         private NiceDictionary<string, FacebookRewardedVideoAdWrapper> facebookRewardedVideoAds;
 
         public AdSourcePlacementAssociation[] FacebookPlacementKeysAndroid;
@@ -996,6 +996,10 @@ namespace SharedCore
                 // The handler is attached before the show, so the reward callback always finds it.
                 MonoSingleton<AdService>.Instance.OnRewardUser += onComplete;
                 MonoSingleton<AdService>.Instance.WatchVideo(placementId);
+                if (!watchingAdNow)
+                {
+                    MonoSingleton<AdService>.Instance.OnRewardUser -= onComplete;
+                }
             }
         }
         public static bool watchingAdNow = false;
@@ -1209,7 +1213,7 @@ namespace SharedCore
             // A reward is paid only if RewardedVideoAdRewardedEvent set _rewardedOk before this
             // close arrives. Facebook fires Complete, which rewards, before DidClose, so the order
             // holds for both networks. The handlers are cleared after they run, so each one runs
-            // once. A close without a reward leaves them attached.
+            // once. A close without a reward clears them as well.
             if (_rewardedOk || IsForceEnableAds)
             {
                 _rewardedOk = false;
@@ -1220,6 +1224,7 @@ namespace SharedCore
                     OnRewardUser = null;
                 }
             }
+            OnRewardUser = null;
 
             if (MonoSingleton<ApiManager>.HasInstance())
             {
