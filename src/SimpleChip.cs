@@ -132,6 +132,7 @@ public class SimpleChip : IChipLogic, IAnimateChip
 		} else {
 			if (cc && !cc.isGooEffected && chip.solution != null && !chip.solution.isMatchCountAnimPlayed && chip.solution.chips.Count > 0) {
 				FieldAssistant.main.ShowMatchCountCharmBraceletAnim (Game3Utility.CalculateCenterOfChips (chip.solution.chips), Game3Utility.CalculateCollectionCountOfCharmBraceletForDisplay (chip.solution.chips));
+				chip.solution.isMatchCountAnimPlayed = true;
 			}
 
 			if (chip.solution != null && !chip.solution.IsSpecialMatch () && !chip.solution.isMatchSFXPlayed) {
