@@ -80,6 +80,7 @@ public class SkinnableLimitedTimeLevelEvent : EventBaseAnnouncable
     public override void Cleanup()
     {
         base.Cleanup();
+        CharmKing.OnLevelPassedDetailed -= OnLevelCompleted;
         
         // Removes the same three Messenger listeners the constructor added.
         SharedCore.Messenger.RemoveListener(SessionAssistantEvents.OnLevelStarted, OnLevelStarted);
@@ -527,6 +528,7 @@ public class SkinnableLimitedTimeLevelEvent : EventBaseAnnouncable
     {
         // Built once; later spawns broadcast the same icon instance.
         if (InjectableEventIconAssetBundle != null) return;
+        if (SkinnedData == null) return;
         AssetByGuidBundleReference prefab = SkinnedData.MyBundledButtonPrefab;
         InjectableEventIconAssetBundle = new InjectableEventIconAssetBundle(() =>
         {
@@ -544,6 +546,7 @@ public class SkinnableLimitedTimeLevelEvent : EventBaseAnnouncable
     protected virtual void SpawnInjectableEventIcon()
     {
         InitInjectableEventIcon();
+        if (InjectableEventIconAssetBundle == null) return;
         SharedCore.Messenger.Broadcast<InjectableIconBase, DockedIconsSide>(
             "MessengerEvents.DockedEventIconsAddDockedEventIcon_InjectableIcon_DockedIconsSide",
             InjectableEventIconAssetBundle, DockedIconsSide.Left);
