@@ -576,6 +576,11 @@ public partial class SkinnableSaleAssistant : MonoBehaviour
 
     public override IEnumerable<RewardData> Rewards {
       get {
+        if (TgEvent == null) {
+          List<RewardData> configRewards = new List<RewardData>();
+          RewardData.TryGetRewardsListFromConfig(configPath + "rewards.0", ref configRewards, 999);
+          return configRewards;
+        }
         List<RewardData> results = TgEvent.Rewards.FirstOrDefault();
         return results;
       }
