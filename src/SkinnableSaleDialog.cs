@@ -108,7 +108,14 @@ public class SkinnableSaleDialog : SkinableSaleBaseDialog
             // Returns before lastInitSaleId is updated, so the next Initialize tries again.
             return false;
           }
+          bool wasSetupDone = this.SetupDone;
+          this.SetupDone = false;
           this.LoadAssetBundle(currentSale);
+          bool loaded = this.SetupDone;
+          this.SetupDone = loaded || wasSetupDone;
+          // A bundle sale whose prefab did not load is not recorded, so the next Initialize tries again.
+          if (currentSale.UsesAssetBundle && !loaded)
+            return false;
           this.assetBundleLayout.SetActive(currentSale.UsesAssetBundle);
           this.zipLayout.SetActive(!currentSale.UsesAssetBundle);
           this.lastInitSaleId = currentSale.SaleId;
