@@ -42,10 +42,16 @@ public class SoundClipFader : MonoBehaviour
     {
         // Starts a fade only for values that already differ from the inspector targets.
         if (this.Source.volume != this.FadeToVolume)
+        {
             this._volumeFadeStartTime = UnityEngine.Time.time;
+            this._fadeStartVolume = this.Source.volume;
+        }
 
         if (this.Source.panStereo != this.FadeToPan)
+        {
             this._panFadeStartTime = UnityEngine.Time.time;
+            this._fadeStartPan = this.Source.panStereo;
+        }
     }
 
     private void GetDependencies(bool forceReinit = false)
