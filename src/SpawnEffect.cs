@@ -192,7 +192,8 @@ public class SpawnEffect : MonoBehaviour
     private void RecycleObject(GameObject target)
     {
         target.Recycle();
-        result = null;
+        if (result == target)
+            result = null;
     }
 
 }
