@@ -44,7 +44,7 @@ public class StarTournamentEvent : TournamentBaseEvent, IBuffable, IPostLevelFlo
 
         public TGLeaderboardUsersResponse<UserData> GetCachedScores()
         {
-            return ConvertResponse(leaderboard.GetCachedScores());
+            return ConvertResponse(leaderboard?.GetCachedScores());
         }
 
         public void SetName(string meFirstName)
@@ -459,7 +459,10 @@ public class StarTournamentEvent : TournamentBaseEvent, IBuffable, IPostLevelFlo
         leaderboard.GetScores(result =>
         {
             // The stored rank is refreshed before the caller's callback runs.
-            OnRankUpdated(result.KeyUser.Rank);
+            if (result.KeyUser != null)
+            {
+                OnRankUpdated(result.KeyUser.Rank);
+            }
             onSuccess(result);
         }, onFail);
     }
@@ -487,7 +490,7 @@ public class StarTournamentEvent : TournamentBaseEvent, IBuffable, IPostLevelFlo
 
     public override int GetNumParticipants()
     {
-        return leaderboard.GetCachedScores().Others.Count;
+        return leaderboard?.GetCachedScores().Others?.Count ?? 0;
     }
 
     public override string CurrentSegment()
