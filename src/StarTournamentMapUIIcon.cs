@@ -76,6 +76,10 @@ public class StarTournamentMapUIIcon : MonoBehaviour
         _currentAnimationName = AnimationForStarNames[starsGained - 1];
         var animationLenght = _starFXAnimation[_currentAnimationName].length;
 
+        // A coroutine cannot start on an inactive object, so the request stays pending for OnEnable.
+        if (!gameObject.activeInHierarchy)
+            return;
+
         StartCoroutine(PlayAnimationRepeats(_currentAnimationName, animationLenght, repeats));
 
         // Cleared only after the coroutine has actually started.
