@@ -260,8 +260,8 @@ public class SuperStorm : MonoBehaviour
             claude.SetActive(false);
         }
 
-        int numThunderFX = thunderTargets.Count;
-        int numChipsToZap = boltTargets.Count;
+        int numThunderFX = thunderTargets != null ? thunderTargets.Count : 0;
+        int numChipsToZap = boltTargets != null ? boltTargets.Count : 0;
 
         // At least one pass runs even with no targets, so the pacing and delays still play out;
         // null slots are skipped in the loop.
