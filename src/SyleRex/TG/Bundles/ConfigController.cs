@@ -120,8 +120,8 @@ namespace SyleRex.TG.Bundles
         {
             if (settings.Bundles.DontLoadRemoteBundles) return;
 
-            // The flag is set in LoadRemoteConfig and cleared in its error handler or on an
-            // updated result.
+            // The flag is set in LoadRemoteConfig and cleared in its error handler or when the
+            // loader succeeds.
             if (downloadIsProcessing) return;
 
             // The callback runs only when the loader reports an update. It marks the bundle as
@@ -445,7 +445,12 @@ namespace SyleRex.TG.Bundles
         {
             // The recursion is bounded: RepairConfig consumes Old, so a second failure ends in
             // LoadDefaultConfig.
-            if (RepairConfig()) LoadCurrentConfig(false);
+            if (RepairConfig())
+            {
+                currentManifest = null;
+                currentConfig = null;
+                LoadCurrentConfig(false);
+            }
             else LoadDefaultConfig();
         }
 
@@ -489,9 +494,9 @@ namespace SyleRex.TG.Bundles
             bundleLoader.OnSuccess += (updated) =>
             {
                 ConfigDebug.Log("ConfigController:: TGBundle config files success! " + (updated ? "Updated." : "Not updated."));
+                downloadIsProcessing = false;
                 if (updated)
                 {
-                    downloadIsProcessing = false;
                     callback?.Invoke();
                 }
             };
@@ -676,7 +681,7 @@ namespace SyleRex.TG.Bundles
         {
             GetBinaryAsString(path, s =>
             {
-                T obj = JsonConvert.DeserializeObject<T>(s, jsonSettings);
+                T obj = s == null ? null : JsonConvert.DeserializeObject<T>(s, jsonSettings);
                 callback(obj);
             });
         }
@@ -685,7 +690,7 @@ namespace SyleRex.TG.Bundles
         {
             GetBinary(path, bytes =>
             {
-                string s = Encoding.UTF8.GetString(bytes);
+                string s = bytes == null ? null : Encoding.UTF8.GetString(bytes);
                 callback(s);
             });
         }
