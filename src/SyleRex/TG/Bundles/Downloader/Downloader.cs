@@ -46,7 +46,7 @@ namespace SyleRex.TG.Bundles.Downloader
                         throw new IOException(message);
                     }
 
-                    using (var ms = new MemoryStream(totalBytes))
+                    using (var ms = new MemoryStream(Math.Max(totalBytes, 0)))
                     {
                         using (var stream = response.GetResponseStream())
                         {
@@ -62,7 +62,7 @@ namespace SyleRex.TG.Bundles.Downloader
                         // GetBuffer returns the whole backing array without copying; its length
                         // matches the payload only while the stream holds no more than the
                         // capacity set from ContentLength.
-                        result = ms.GetBuffer();
+                        result = totalBytes >= 0 ? ms.GetBuffer() : ms.ToArray();
                     }
                 }
 
