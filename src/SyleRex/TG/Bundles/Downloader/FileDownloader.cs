@@ -160,6 +160,12 @@ namespace SyleRex.TG.Bundles.Downloader
                 catch (Exception ex)
                 {
                     onFail?.Invoke(ex);
+                    currentNumberOfDownloads--;
+                    if (currentNumberOfDownloads < maxNumberOfSimultaneousDownloads && waitingDownloadsQueue.Count > 0)
+                    {
+                        Action action = waitingDownloadsQueue.Dequeue();
+                        action();
+                    }
                     yield break;
                 }
 
