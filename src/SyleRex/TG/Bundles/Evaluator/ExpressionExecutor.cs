@@ -91,9 +91,9 @@ namespace SyleRex.TG.Bundles.Evaluator
                 case ConditionType.ConditionalExpression:
                     var ternaryExp = (TernaryExpression) node;
                     var test = ComputeNode(ternaryExp.Test, valueStorage);
-                    var c = ComputeNode(ternaryExp.Consequent, valueStorage);
-                    var a = ComputeNode(ternaryExp.Alternate, valueStorage);
-                    return ExpressionsHelper.GetBool(test) ? c : a;
+                    return ExpressionsHelper.GetBool(test)
+                        ? ComputeNode(ternaryExp.Consequent, valueStorage)
+                        : ComputeNode(ternaryExp.Alternate, valueStorage);
                 case ConditionType.MemberExpression:
                 {
                     MemberExpression bExp = (MemberExpression) node;
