@@ -55,6 +55,14 @@ namespace SyleRex.TG.Bundles.Evaluator
                         return false;
                     }
 
+                    foreach (var arg in fExp.Arguments)
+                    {
+                        if (!ExpressionBasedOnlyOnTraits(arg))
+                        {
+                            return false;
+                        }
+                    }
+
                     break;
             }
 
