@@ -180,7 +180,8 @@ namespace SyleRex.TG.Bundles
 
             data.Participation = ParticipationEnum.Participate;
             data.ParticipationStartTime = IndependentClock.ReliableNow;
-            // The same draw picks the variant by walking cumulative distributions. With 0.5 and
+            rnd /= data.Experiment.General.Exposure;
+            // The draw, rescaled to the exposed range, picks the variant by walking cumulative distributions. With 0.5 and
             // 0.5, a draw of 0.7 skips the first (0.7 - 0.5 = 0.2) and lands in the second. If no
             // variant matches, VariantId keeps its previous value.
             for (int i = 0; i < data.Experiment.Variants.Count; i++) {
