@@ -646,6 +646,11 @@ namespace SyleRex.TG.Bundles
 			}
 
 			ParticipationEnum oldParticipation = data.Participation;
+			if ( oldParticipation == ParticipationEnum.Participate )
+			{
+				data.Participation = ParticipationEnum.NotParticipate;
+				this.UpdateTarget( data );
+			}
 			data.Participation = participation ? ParticipationEnum.Participate : ParticipationEnum.NotParticipate;
 			data.VariantId = variantId;
 			data.SegmentId = segmentId;
@@ -657,6 +662,7 @@ namespace SyleRex.TG.Bundles
 
 			if ( participation )
 			{
+				this.UpdateTarget( data );
 				this.ProcessActivatedExperiment( data, oldParticipation != ParticipationEnum.Participate );
 			}
 		}
