@@ -81,7 +81,7 @@ namespace SyleRex.TG.Bundles {
             if (State.Version < VERSION_WITH_RELATIVE_PATHES) {
                 // After Migrate, loadResult holds the migration's result rather than the first
                 // load's, so this branch depends on how the migration ended.
-                if (loadResult.Result != LoadingResultEnum.Success) {
+                if (loadResult.Result == LoadingResultEnum.Success) {
                     // An empty state gets another migration attempt before paths are converted.
                     if (State.Files.Count == 0 && State.FilesBeingDownloaded.Count == 0)
                         Migrate();
