@@ -27,10 +27,11 @@ namespace SyleRex.TG.Bundles.Flow {
 
         // возвращает can participate, устанавливает needSave, в случае true его необходимо обязательно сохранить
         public bool UsedEventsAndTraitsAreExists(RuntimeFlow flowData, ref bool needSave) {
-            // The check reruns only when the analytics version changed or was never recorded. The
+            // The check reruns when the analytics version changed or was never recorded, or while the
+            // flow is marked UsedTraitsOrEventsDoNotExist. The
             // version is stored before the loop, so a false result must be kept by the caller as
             // UsedTraitsOrEventsDoNotExist, or the next call with the same version returns true.
-            if (flowData.SerializedData.CheckedWithAnalyticsVersion != analyticsSettings.Version || flowData.SerializedData.CheckedWithAnalyticsVersion == null) {  
+            if (flowData.SerializedData.CheckedWithAnalyticsVersion != analyticsSettings.Version || flowData.SerializedData.CheckedWithAnalyticsVersion == null || flowData.SerializedData.StateEnum == FlowStateEnum.UsedTraitsOrEventsDoNotExist) {  
                 flowData.SerializedData.CheckedWithAnalyticsVersion = analyticsSettings.Version;
                 needSave = true;
                 var eventsIds = FlowHelper.GetAllUsedEvents(flowData.Model);
@@ -44,7 +45,7 @@ namespace SyleRex.TG.Bundles.Flow {
                 return false;
             }
 
-            if (flowData.SerializedData.CheckedWithTraitsVersion != traitsController.Version || flowData.SerializedData.CheckedWithTraitsVersion == null) {
+            if (flowData.SerializedData.CheckedWithTraitsVersion != traitsController.Version || flowData.SerializedData.CheckedWithTraitsVersion == null || flowData.SerializedData.StateEnum == FlowStateEnum.UsedTraitsOrEventsDoNotExist) {
                 flowData.SerializedData.CheckedWithTraitsVersion = traitsController.Version;
                 needSave = true;
                 var traitsIds = FlowHelper.GetAllExpressionMembers(flowData.Model);
