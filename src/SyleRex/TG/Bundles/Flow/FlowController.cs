@@ -169,6 +169,7 @@ namespace SyleRex.TG.Bundles.Flow
                     {
                         var bundledModel = BaseTransportFactory.JsonNet.Unmarshal<FlowModel>(bundledFlow.Content);
                         ModelUpdated(runtimeData, bundledModel.UpdatedAt);
+                        loaded = bundledModel;
 
                         RemoveFiles(id);
                         runtimeData.SetNewModel(bundledModel, null, true);
