@@ -726,7 +726,7 @@ namespace SyleRex.TG.Bundles.GameEvents
                 if(data.Participation == ParticipationEnum.Participate)
                     ApplyMutations(data);
             }
-            PastDueEvents.Add(data.GameEventId, data);
+            PastDueEvents[data.GameEventId] = data;
         }
 
         private void ProcessActiveGameEvent(GameEventData data, bool isNew)
