@@ -51,7 +51,7 @@ namespace SyleRex.TG.Core.Environment
 
         public EnvironmentEnum EnvironmentType
         {
-            get { return EnvironmentEnum.CUSTOM; }
+            get { return EnvironmentEnum.Custom; }
         }
     }
 }

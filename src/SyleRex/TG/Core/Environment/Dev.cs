@@ -52,7 +52,7 @@ namespace SyleRex.TG.Core.Environment
 
         public EnvironmentEnum EnvironmentType
         {
-            get { return EnvironmentEnum.DEVELOPMENT; }
+            get { return EnvironmentEnum.Sandbox; }
         }
     }
 }

@@ -52,7 +52,7 @@ namespace SyleRex.TG.Core.Environment
 
         public EnvironmentEnum EnvironmentType
         {
-            get { return EnvironmentEnum.PRODUCTION; }
+            get { return EnvironmentEnum.Live; }
         }
     }
 }
