@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Globalization;
 using SyleRex.TG.Core.Net;
 using SyleRex.TG.Core.Model.Responses.Clerk;
 using System.Collections.Generic;
@@ -33,11 +34,11 @@ public class UpdateLeaderboardScoreRequest : BaseRequestWithJWT<UpdateLeaderboar
 			// DateTime of Unspecified kind is treated as local time by ToUniversalTime.
 			if (endDate.HasValue)
 			{
-				this.endDate = endDate.Value.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+				this.endDate = endDate.Value.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
 			}
 			if (startDate.HasValue)
 			{
-				this.startDate = startDate.Value.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+				this.startDate = startDate.Value.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
 			}
 		}
 

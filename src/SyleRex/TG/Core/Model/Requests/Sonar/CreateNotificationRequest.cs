@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using SyleRex.TG.Core.Net;
 using System.Collections.Generic;
 using SyleRex.TG.Core.Model.Responses.Sonar;
@@ -61,7 +62,7 @@ namespace SyleRex.TG.Core.Model.Requests.Sonar
                     Data = data;
                     // Converted to UTC. The literal ".0Z[UTC]" follows whole seconds, so
                     // sub-second parts are never sent.
-                    SendAfter = $"{time.ToUniversalTime():yyyy-MM-ddTHH:mm:ss.0Z[UTC]}";
+                    SendAfter = time.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.0Z[UTC]", CultureInfo.InvariantCulture);
                     CollapseId = collapseId;
                     // The recipients list is copied, so the caller's later changes do not reach
                     // the body. A null list throws here from the List constructor.
