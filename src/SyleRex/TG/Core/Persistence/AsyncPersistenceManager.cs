@@ -65,12 +65,20 @@ namespace SyleRex.TG.Core.Persistence
                 {
                     if (File.Exists(dataPath))
                     {
-                        var data = File.ReadAllText(dataPath);
+                        T state;
+                        try
+                        {
+                            var data = File.ReadAllText(dataPath);
 
-                        if (key != null)
-                            data = Cryptography.Decrypt(data, key);
+                            if (key != null)
+                                data = Cryptography.Decrypt(data, key);
 
-                        var state = json.Deserialize<T>(data);
+                            state = json.Deserialize<T>(data);
+                        }
+                        catch (Exception)
+                        {
+                            state = defVal;
+                        }
 
                         MainThreadDispatcher.Enqueue(() =>
                         {
