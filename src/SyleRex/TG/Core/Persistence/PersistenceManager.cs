@@ -112,12 +112,16 @@ namespace SyleRex.TG.Core.Persistence
 		{
 			try
 			{
-				File.WriteAllText(path, serialized);
+				File.WriteAllText(path + ".tmp", serialized);
+				if (File.Exists(path))
+					File.Replace(path + ".tmp", path, null);
+				else
+					File.Move(path + ".tmp", path);
 			}
 			catch (Exception exception)
 			{
-				// remove file on error (delete empty file)
-				File.Delete(path);
+				// remove temporary file on error (existing file is kept)
+				File.Delete(path + ".tmp");
 				// These logs, like every FlowDebug error here, appear only when Flow errors are
 				// enabled through TGDebug.Init. Until then, save failures are reported only
 				// through RaiseWriteOnDiskFailed.
