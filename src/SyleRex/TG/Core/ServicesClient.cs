@@ -88,7 +88,7 @@ namespace SyleRex.TG.Core
                             // invoked, and the queued actions stay in the list.
                             foreach (var action in waitingForIdentity)
                             {
-                                action.Invoke();
+                                action?.Invoke();
                             }
                             waitingForIdentity.Clear();
                         }, fail =>
