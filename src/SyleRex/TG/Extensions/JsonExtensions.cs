@@ -23,7 +23,7 @@ namespace SyleRex.TG.Extensions
 			{
 				// Only recurses where both sides hold objects; a non-object on either side
 				// replaces the target value, and an array is replaced whole, not merged.
-				if (to[fromPair.Key] != null && to[fromPair.Key] is JObject)
+				if (to[fromPair.Key] != null && to[fromPair.Key] is JObject && fromPair.Value is JObject)
 				{
 					DeepImpose(to[fromPair.Key] as JObject, fromPair.Value as JObject);
 				}
