@@ -159,6 +159,10 @@ namespace SyleRex.TG.General.Context
             MeasureController.Measure("SavedContexts", () =>
             {
                 foreach (var savedContext in savedContexts) {
+                    ContextValue current;
+                    if (savedContext.Key.StartsWith("$Device.") && storage.System.TryGetValue(savedContext.Key, out current) && current.Value != null) {
+                        continue;  // keep freshly read device values
+                    }
                     try {
                         SetSystemContext(savedContext.Key, savedContext.Value.Value);
                     } catch (Exception e) {
