@@ -146,8 +146,8 @@ namespace SyleRex.TG.Leaderboards
 
 		protected virtual TemplateWrapper<T> RecycleMostTopElement()
 		{
-			// Takes the view that shows currentEndIndex, using its index modulo the pool size.
-			var toRecycle = views[currentEndIndex % views.Length];
+			// Takes the view that shows currentEndIndex, the last view in sibling order.
+			var toRecycle = Array.Find(views, v => v.RectTransform.GetSiblingIndex() == views.Length - (loadTemplate != null ? 0 : 1));
 			toRecycle.RectTransform.SetSiblingIndex(loadTemplate != null ? 1 : 0);
 			// Moving a row to the top pushes the others down one slot. The content shift undoes
 			// that. Example: row 120 and spacing 10 shift it by 130.
@@ -182,8 +182,8 @@ namespace SyleRex.TG.Leaderboards
 
 		protected virtual TemplateWrapper<T> RecycleMostBottomElement()
 		{
-			// Takes the view that shows currentBeingIndex, using its index modulo the pool size.
-			var toRecycle = views[currentBeingIndex % views.Length];
+			// Takes the view that shows currentBeingIndex, the first view in sibling order.
+			var toRecycle = Array.Find(views, v => v.RectTransform.GetSiblingIndex() == (loadTemplate != null ? 1 : 0));
 
 			toRecycle.RectTransform.SetSiblingIndex(views.Length);
 			MoveContent(-itemHeight - layout.spacing);
@@ -242,8 +242,11 @@ namespace SyleRex.TG.Leaderboards
 			activeElements = 0;
 			currentBeingIndex = 0;
 			currentEndIndex = 0;
-			loadingEndElement.gameObject.SetActive(false);
-			loadingBeginElement.gameObject.SetActive(false);
+			if (loadTemplate != null)
+			{
+				loadingEndElement.gameObject.SetActive(false);
+				loadingBeginElement.gameObject.SetActive(false);
+			}
 			beginExpandingInProgress = false;
 			endExpandingInProgress = false;
 		}
