@@ -154,9 +154,9 @@ namespace SyleRex.TG.Mediator
                 // nesting is rebuilt there and not in root.
                 if (type.IsSimple())
                     WriteValue(name, value, publicJobject, globalPath.Clone(), false, jsonSerializer);
-                else if (type.IsArrayOrList())
+                else if (value != null && type.IsArrayOrList())
                     WriteArray(name, value, links, publicJobject, current, ignored, publicJobject, globalPath.Clone(), false, true);
-                else if (type.IsDictionary())
+                else if (value != null && type.IsDictionary())
                     WriteDictionary(type, name, value, links, publicJobject, current, ignored, publicJobject, globalPath.Clone(), false, true);
                 else
                     WriteComplexPublicValue(name, globalPath.Clone(), links, value, publicJobject, ignored, publicJobject, false);
@@ -286,15 +286,15 @@ namespace SyleRex.TG.Mediator
                 if (element.Value == null)
                     continue;
 
-                // If the target is an object but the source value isn't, the cast gives null and
-                // is passed down to the recursive call.
+                // If the target is an object but the source value isn't, the source value
+                // replaces it.
                 var toObject = to[element.Key] as JObject;
-                if (toObject != null)
+                if (toObject != null && element.Value is JObject)
                     DeepImpose(toObject, element.Value as JObject);
                 else
                 {
                     var toArray = to[element.Key] as JArray;
-                    if (toArray != null)
+                    if (toArray != null && element.Value is JArray)
                         DeepImposeArray(toArray, element.Value as JArray);
                     else
                         to[element.Key] = element.Value;
@@ -305,12 +305,11 @@ namespace SyleRex.TG.Mediator
         #region Write
 
         /// <summary>
-        /// Goes only up to to.Count; extra items in from are not added, and from must have at least
-        /// as many items as to.
+        /// Goes only up to the shorter of the two counts; extra items in from are not added.
         /// </summary>
         private void DeepImposeArray(JArray to, JArray from)
         {
-            for (var i = 0; i < to.Count; i++)
+            for (var i = 0; i < to.Count && i < from.Count; i++)
             {
                 if (from[i] == null)
                     continue;

@@ -184,15 +184,14 @@ namespace SyleRex.TG.Mediator
 
         /// <summary>
         /// Merges from into to. Nested objects are merged key by key, and any other token replaces
-        /// what to holds. When to holds a JObject but from holds a non-object value at the same
-        /// key, the cast throws.
+        /// what to holds, also when to holds a JObject but from holds a non-object value.
         /// </summary>
         public override void DeepImpose(JObject to, JObject from)
         {
             foreach (var kvp in from)
             {
                 var t = to[kvp.Key];
-                if (t is JObject)
+                if (t is JObject && kvp.Value is JObject)
                     DeepImpose((JObject) to[kvp.Key], (JObject) kvp.Value);
                 else
                     to[kvp.Key] = kvp.Value;
