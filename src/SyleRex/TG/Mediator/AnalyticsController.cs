@@ -12,6 +12,7 @@ using SyleRex.TG.Mediator.Utils;
 using SyleRex.TG.Tools;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using SyleRex.TG.General.Traits;
 using Debug = SyleRex.TG.Core.AnalyticsDebug;
 
@@ -209,8 +210,8 @@ namespace SyleRex.TG.Mediator
         {
             vortexEvent.AddIntAttribute("timezone", TimeUtils.UtcOffsetMinutes);
             vortexEvent.AddStringAttribute("app_version", appVersion);
-            vortexEvent.AddStringAttribute("event_at", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"));
-            vortexEvent.AddStringAttribute("event_date", DateTime.UtcNow.ToString("yyyy-MM-dd"));
+            vortexEvent.AddStringAttribute("event_at", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+            vortexEvent.AddStringAttribute("event_date", DateTime.UtcNow.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             vortexEvent.AddRawBoolAttribute("online", InternetConnectionChecker.Instance.IsOnline);
             vortexEvent.AddIntAttribute("device_days", telemetryController.TotalDaysPlayedDevice);
             vortexEvent.AddIntAttribute("device_sessions", telemetryController.TotalSessionsPlayed);
@@ -281,7 +282,7 @@ namespace SyleRex.TG.Mediator
                 return;
             }
             // Round-trip format with seven fraction digits and the UTC offset, such as +02:00.
-            string str = value.Value.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz");
+            string str = value.Value.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
             SetValue(attribute, str);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using SyleRex.TG.Bundles;
 using SyleRex.TG.Core;
 using SyleRex.TG.Core.Exceptions;
@@ -264,8 +265,8 @@ namespace SyleRex.TG.Mediator.Analytics
         {
             @event.SetIntAttribute("timezone", TimeUtils.UtcOffsetMinutes);
             @event.SetStringAttribute("app_version", appVersion);
-            @event.SetStringAttribute("event_at", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"));
-            @event.SetStringAttribute("event_date", DateTime.UtcNow.ToString("yyyy-MM-dd"));
+            @event.SetStringAttribute("event_at", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+            @event.SetStringAttribute("event_date", DateTime.UtcNow.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             @event.SetBoolAttribute("online", InternetConnectionChecker.Instance.IsOnline);
             @event.SetIntAttribute("device_days", telemetryController.ActiveDaysCount);
             @event.SetIntAttribute("device_sessions", telemetryController.SessionsCount);

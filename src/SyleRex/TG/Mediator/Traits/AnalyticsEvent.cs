@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 using SyleRex.TG.Core.Model.Responses.Vortex;
 using SyleRex.TG.General;
@@ -127,7 +128,7 @@ namespace SyleRex.TG.Mediator.Analytics
             // Round-trip style with seven fraction digits and the offset kept, e.g.
             // 2024-01-02T03:04:05.1234567+03:00; the offset comes from the value's Kind, so local
             // and UTC times format differently.
-            string formattedValue = value.Value.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz");
+            string formattedValue = value.Value.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
             SetValue(columnName, formattedValue);
         }
 
