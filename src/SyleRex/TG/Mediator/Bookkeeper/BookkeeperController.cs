@@ -608,8 +608,10 @@ namespace SyleRex.TG.Mediator.Bookkeeper
 			},
 			ex =>
 			{
-				HandleRequestException(ex, collectible);
-				collectible.OnFail?.Invoke(ex);
+				if (!HandleRequestException(ex, collectible))
+				{
+					collectible.OnFail?.Invoke(ex);
+				}
 			});
 		}
 
