@@ -242,10 +242,17 @@ namespace SyleRex.TG.Mediator.Bookkeeper.Inventory.Extensions
 					return false;
 				}
 
-				if (unit.Amount < item.Amount)
+				// Earlier entries for the same unit count towards the amount needed.
+				var needed = item.Amount;
+				for (int j = 0; j < units.Count; j++)
+				{
+					if (units[j] == unit) needed += goods[j].Amount;
+				}
+
+				if (unit.Amount < needed)
 				{
 					BookkeeperDebug.LogError("InventoryController:: Can't dispose item \"{0}\" from inventory, becase it have less amount ({1}) than needed ({2}).",
-						item.Item.Id.ToString(), unit.Amount.ToString(), item.Amount.ToString());
+						item.Item.Id.ToString(), unit.Amount.ToString(), needed.ToString());
 					return false;
 				}
 
