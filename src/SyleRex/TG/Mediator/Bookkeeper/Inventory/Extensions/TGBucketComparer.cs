@@ -15,7 +15,7 @@ namespace SyleRex.TG.Mediator.Bookkeeper.Inventory.Extensions
         	{
         		var sourceBucket = sourceBuckets[i];
         		var targetBucket = Array.Find(targetBuckets, b => b.Id == sourceBucket.Id);
-        		if (!Equals(sourceBucket, targetBucket)) return false;
+        		if (targetBucket == null || !Equals(sourceBucket, targetBucket)) return false;
         	}
         	
         	return true;
