@@ -66,7 +66,7 @@ namespace SyleRex.TG.Mediator
             }
 
             var value = memberInfo.TryGetValue(rootObject);
-            // links holds every complex object already visited; meeting one again means a cycle,
+            // links holds the complex objects being walked; meeting one again means a cycle,
             // and the member is skipped so the recursion stops.
             if (value != null && links.Contains(value))
             {
@@ -191,6 +191,8 @@ namespace SyleRex.TG.Mediator
                     var membersInfo = type.GetFieldsAndProperies();
                     foreach (var member in membersInfo)
                         GetJson(value, member, links, root, innerJObject, ignored, publicJobject, globalPath.Clone(), expandRecursive, isParentPublic);
+
+                    links.Remove(value);
                 }
                 else
                 {

@@ -130,6 +130,8 @@ namespace SyleRex.TG.Mediator
                 {
                     GetJson(objectValue, childMemberInfo, links, root, newObject, ignored, publicJobject, globalPath, expandRecursive);
                 }
+
+                links.Remove(objectValue);
             }
             else if (expandRecursive)
             {
@@ -361,7 +363,7 @@ namespace SyleRex.TG.Mediator
             {
                 var path = pathes[i];
 
-                var targetObj = (JObject) root[path];
+                var targetObj = root[path] != null && root[path].Type != JTokenType.Null ? (JObject) root[path] : null;
 
                 if (targetObj == null || targetObj.Type == JTokenType.Null)
                 {

@@ -84,9 +84,7 @@ namespace SyleRex.TG.Mediator {
 
             var value = memberInfo.TryGetValue(rootObject);
 
-            // A value equal to one already visited is skipped, which breaks cycles. links is never
-            // emptied, so an instance reachable through two members is written only under the
-            // first.
+            // A value equal to one still being walked is skipped, which breaks cycles.
             if (value != null && links.Contains(value)) {
                 FlowDebug.LogWarning("PlayerProfileExtentions:: Recursive in types" + type.Name);
                 return;
@@ -149,6 +147,8 @@ namespace SyleRex.TG.Mediator {
                 foreach (var f in fields) {
                     GetJson(value, f, links, root, typeObject, ignored, publicJobject, expandRecursive);
                 }
+
+                links.Remove(value);
             } else {
                 if (expandRecursive) {
                     // Example: leaf hp under stats becomes root key "$e.stats.hp".
