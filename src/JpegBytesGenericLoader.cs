@@ -86,16 +86,7 @@ public class JpegBytesGenericLoader : MonoBehaviour
         // shown again instead of loading another copy.
         if (_loadedSprite && _loadedSpriteBytes == _jpegBytes)
         {
-            this.FindSpriteOwner();
-            if (_spriteRenderer)
-            {
-                _spriteRenderer.sprite = _loadedSprite;
-            }
-            else if (_uiImage)
-            {
-                _uiImage.sprite = _loadedSprite;
-            }
-            return _loadedSprite;
+            return this.ShowSprite(_loadedSprite);
         }
 
         // The start and end labels must match, so both are built from the same asset name.
@@ -135,6 +126,11 @@ public class JpegBytesGenericLoader : MonoBehaviour
         );
         _loadedSprite = sprite;
 
+        return this.ShowSprite(sprite);
+    }
+
+    private Sprite ShowSprite(Sprite sprite)
+    {
         this.FindSpriteOwner();
         if (_spriteRenderer)
         {
