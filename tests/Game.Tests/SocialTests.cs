@@ -22,7 +22,7 @@ namespace Game.Tests
         /// <summary>
         /// On the Social tab a player not signed in to Facebook presses Login: the SDK's log-in
         /// fails, the game's error dialog says so, and the player stays signed out with no friends
-        /// and the Login button still shown.
+        /// and the Login button still shown; a life then won at full lives is listed as sent by the King.
         /// </summary>
         [Fact]
         public void ConnectingToFacebookFromTheSocialTabFailsAndLeavesNoFriends()
@@ -43,6 +43,12 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Find("StandardDialog") == null, 10), "The error did not close");
             Assert.NotNull(game.Find("LoginButton/Btn_Login"));
             Assert.Null(game.Find("SocialScreen/Messages/ButtonArea/BtnSendLives"));
+
+            // A life won at full lives waits in the messages, under the Login row, as the King's gift.
+            Interact.SetHearts(ApiManager.MaxLives);
+            MonoService<RewardAssistant>.Instance.GrantRewards(new[] { new RewardData(RewardType.life, 1) });
+            Assert.True(game.RunUntil(() => game.Find("scroll_area/1/Description") != null, 10), "The gift is not listed");
+            Assert.Equal("King sent you a life!", game.Text("scroll_area/1/Description"));
 
             game.Press("BarLayoutGroup/BtnMap");
             game.BackOnMap();
