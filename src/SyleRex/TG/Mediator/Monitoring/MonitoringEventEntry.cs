@@ -51,9 +51,12 @@ namespace SyleRex.TG.Mediator.Monitoring
 			id.text = currentId.ToString();
 			entryName.text = gameEvent.GameEvent.Name;
 			participationText.text = GetParticipationText(gameEvent.Participation);
-			// Setting isOn raises onValueChanged when the state changes. That calls
-			// ChangeEventParticipation, which sends the shown state to the controller.
+			// Setting isOn raises onValueChanged when the state changes, so the listener is
+			// detached meanwhile and the shown state is not sent to the controller.
+			toggle.interactable = true;
+			toggle.onValueChanged.RemoveListener(ChangeEventParticipation);
 			toggle.isOn = gameEvent.Participation == ParticipationEnum.Participate;
+			toggle.onValueChanged.AddListener(ChangeEventParticipation);
 			startDate.text = gameEvent.GameEvent.StartDate.ToShortDateString();
 			endDate.text = gameEvent.GameEvent.EndDate.ToShortDateString();
 			minVersion.text = gameEvent.GameEvent.MinVersion;
@@ -68,7 +71,9 @@ namespace SyleRex.TG.Mediator.Monitoring
 			id.text = currentId.ToString();
 			entryName.text = preparingEvent.Name;
 			toggle.interactable = false;
+			toggle.onValueChanged.RemoveListener(ChangeEventParticipation);
 			toggle.isOn = false;
+			toggle.onValueChanged.AddListener(ChangeEventParticipation);
 			startDate.text = preparingEvent.StartDate.ToShortDateString();
 			endDate.text = preparingEvent.EndDate.ToShortDateString();
 			minVersion.text = preparingEvent.MinVersion;
