@@ -90,6 +90,8 @@ namespace SyleRex.TG.Mediator.Monitoring
 			}
 
 			participationText.text = MonitoringEventEntry.GetParticipationText(data.Participation);
+			toggle.interactable = true;
+			applyChangesButton.interactable = true;
 			toggle.isOn = data.Participation == ParticipationEnum.Participate;
 			// The baseline is read from the toggle after it has been set.
 			currentParticipation = toggle.isOn;
@@ -97,8 +99,8 @@ namespace SyleRex.TG.Mediator.Monitoring
 		}
 
 		/// <summary>
-		/// For an experiment not yet running, the dropdowns show names only and participation is
-		/// locked off. The current fields and both lists are not updated.
+		/// For an experiment not yet running, the dropdowns show names only, and participation and
+		/// Apply are locked off. The current fields and both lists are not updated.
 		/// </summary>
 		public void SetExperimentValues(Experiment preparingExperiment)
 		{
@@ -120,6 +122,7 @@ namespace SyleRex.TG.Mediator.Monitoring
 
 			toggle.isOn = false;
 			toggle.interactable = false;
+			applyChangesButton.interactable = false;
 
 			controlButtons.gameObject.SetActive(false);
 		}
