@@ -133,7 +133,7 @@ namespace SyleRex.TG.Mediator.Monitoring
         protected ConfigTreeNode CreateNode(Transform parent)
         {
             var node = pool.GetObject<ConfigTreeNode>();
-            node.transform.SetParent(parent);
+            node.transform.SetParent(parent, false);
             node.transform.SetAsLastSibling();
             spawnedObjects.Add(node);
             return node;
