@@ -215,6 +215,12 @@ namespace SyleRex.TG.Mediator.Payments
 
         public void Purchase(string id, Action<PurchaseEventArgs> onSucess, Action<TGPaymentFailException> onFail)
         {
+            if (LastStore == null)
+            {
+                BuyProductID(id, onSucess, onFail);
+                return;
+            }
+
             TGIap iap = LastStore.IAPs.Find(x => x.Id == id);
             if (iap != null)
             {
