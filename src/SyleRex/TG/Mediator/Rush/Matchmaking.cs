@@ -122,13 +122,13 @@ namespace SyleRex.TG.Mediator.Rush
 			switch (state)
 			{
 				case MatchmakingState.Canceled:
-					new RushException("Can't cancel already canceled matchmaking.");
+					throw new RushException("Can't cancel already canceled matchmaking.");
 					break;
 				case MatchmakingState.Found:
-					new RushException("Can't cancel ready matchmaking.");
+					throw new RushException("Can't cancel ready matchmaking.");
 					break;
 				case MatchmakingState.Failed:
-					new RushException("Can't cancel failed matchmaking.");
+					throw new RushException("Can't cancel failed matchmaking.");
 					break;
 			}
 
