@@ -115,8 +115,7 @@ namespace SyleRex.TG.Mediator.Rush
 			{
 				if (outConnect is RoomService.OutConnect.CommonFailure fail)
 				{
-					if (onFail != null)
-						ExceptionDuringConnecting(onFail, new CommonFailureRushException(fail.Value.Message, fail.Value.Code));
+					ExceptionDuringConnecting(onFail, new CommonFailureRushException(fail.Value.Message, fail.Value.Code));
 				}
 				else
 				{
