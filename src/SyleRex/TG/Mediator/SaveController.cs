@@ -362,6 +362,8 @@ namespace SyleRex.TG.Mediator {
                     currentSize += itemSize;
                 }
             }
+            // Keys are deleted in the last batch, after every put before it was accepted.
+            currentUpdate.Delete.Data.AddRange(sourceUpdate.Delete.Data);
             if (currentUpdate.Put.Data.Count > 0) {
                 result.Add(currentUpdate);
             }
