@@ -1196,7 +1196,7 @@ namespace SyleRex.TG
             // instead of an error.
             GetBinary(path, bytes =>
             {
-                string value = System.Text.Encoding.UTF8.GetString(bytes);
+                string value = bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
                 callback.Invoke(value);
             });
         }
@@ -1233,7 +1233,7 @@ namespace SyleRex.TG
             // default settings.
             GetBinaryAsString(path, s =>
             {
-                T value = JsonConvert.DeserializeObject<T>(s, settings);
+                T value = s == null ? null : JsonConvert.DeserializeObject<T>(s, settings);
                 callback.Invoke(value);
             });
         }
