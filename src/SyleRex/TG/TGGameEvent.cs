@@ -379,7 +379,7 @@ namespace SyleRex.TG
 		{
 			GetBinary(path, (bytes) =>
 				{
-					var strValue = System.Text.Encoding.UTF8.GetString(bytes);
+					var strValue = bytes != null ? System.Text.Encoding.UTF8.GetString(bytes) : null;
 					if (callback != null)
 						callback(strValue);
 				});
@@ -404,7 +404,7 @@ namespace SyleRex.TG
 		{
 			GetBinaryAsString(path, (s) =>
 				{
-                    var deserialized = JsonConvert.DeserializeObject<T>(s);
+                    var deserialized = s != null ? JsonConvert.DeserializeObject<T>(s, settings) : null;
 					callback(deserialized);
 				});
 		}
@@ -419,7 +419,7 @@ namespace SyleRex.TG
 						callback(defval);
 					else
 					{
-                        var deserialized = JsonConvert.DeserializeObject<T>(s);
+                        var deserialized = JsonConvert.DeserializeObject<T>(s, settings);
 						callback(deserialized);
 					}
 				});
