@@ -238,9 +238,9 @@ namespace SyleRex.UITestTools
         
             var screenshotFullPath = screenshotDirectoryPath + Path.DirectorySeparatorChar + screenShotName;
 
-            if (!Directory.Exists(screenshotDirectoryPath))
+            if (!Directory.Exists(GetScreenshotDiskPath(screenshotDirectoryPath)))
             {
-                Directory.CreateDirectory(screenshotDirectoryPath);
+                Directory.CreateDirectory(GetScreenshotDiskPath(screenshotDirectoryPath));
             }
         
             // Resources.Load needs forward slashes, hence the replace. referenceName is appended
@@ -269,7 +269,7 @@ namespace SyleRex.UITestTools
 
             PlayModeTestRunner.IsTestUIEnabled = true;
 
-            var screenshotBytes = File.ReadAllBytes(screenshotFullPath);
+            var screenshotBytes = File.ReadAllBytes(GetScreenshotDiskPath(screenshotFullPath));
 
             var camera = UITestUtils.FindAnyGameObject<Camera>();
 
@@ -335,9 +335,9 @@ namespace SyleRex.UITestTools
             // disk.
             Assert.GreaterOrEqual(actualTreshold, treshold, screenshotCompareError);
             UnityEngine.Object.DestroyImmediate(screenshotTexture, true);
-            File.Delete(screenshotFullPath);
+            File.Delete(GetScreenshotDiskPath(screenshotFullPath));
             // Prunes only the subfolders of the Screenshots folder, never the folder itself.
-            MakeScreenshotAndCompareClass.ClearScreenshotsEmptyFolders(screenFolder);
+            MakeScreenshotAndCompareClass.ClearScreenshotsEmptyFolders(GetScreenshotDiskPath(screenFolder));
         }
 
         private class ResetScreenshotFailFlagGenerator : ShowHelperBase
@@ -2165,6 +2165,16 @@ namespace SyleRex.UITestTools
             var screenshotPath = sb.ToString();
             return screenshotPath;
         }
+
+        /// <summary>
+        /// Returns where a path given to CaptureScreenshot actually lies on disk.
+        /// </summary>
+        private static string GetScreenshotDiskPath(string path)
+        {
+            return Application.isMobilePlatform
+                ? Application.persistentDataPath + Path.DirectorySeparatorChar + path
+                : path;
+        }
         
         private class MakeScreenshot : ShowHelperBase
         {
@@ -2179,9 +2189,9 @@ namespace SyleRex.UITestTools
         {
             var screenshotPath = GenerateScreenshotDirectoryPath();
             
-            if (!Directory.Exists(screenshotPath))
+            if (!Directory.Exists(GetScreenshotDiskPath(screenshotPath)))
             {
-                Directory.CreateDirectory(screenshotPath);
+                Directory.CreateDirectory(GetScreenshotDiskPath(screenshotPath));
             }
             
             name = TestScreenshotTools.GenerateScreenshotName(name);
