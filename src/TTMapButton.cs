@@ -39,7 +39,9 @@ public class TTMapButton : MonoBehaviour {
 		Messenger.AddListener(UpdateButtonProgress, OnUpdateProgressLabel);
 		// DoSetup has to run first because it is what instantiates mapButton.
 		DoSetup();
-		anim = mapButton.GetComponent<Animation>();
+		if (mapButton != null) {
+			anim = mapButton.GetComponent<Animation>();
+		}
 	}
 	public void OnDisable(){
 		Messenger.RemoveListener("TTMapButtonPressed", OnTTMapButtonPressed);
