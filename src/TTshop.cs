@@ -34,6 +34,7 @@ public class TTshop : SkinnableDialogParams {
 	[SerializeField]
 	private TTchest freeChest;
 	private TTchest flyingChest;
+	private GameObject flyingChestCopy;
 	public FrameGatedButton myXbutton;
 
 	public List<ChestVisualData> ChestVisualPrefabs;
@@ -95,6 +96,11 @@ public class TTshop : SkinnableDialogParams {
 		}
 		// Ends any fill or chest flight mid-way. The next OnEnable starts a fresh flow.
 		StopAllCoroutines();
+		if (flyingChestCopy != null) {
+			Destroy(flyingChestCopy);
+			flyingChestCopy = null;
+			nextChest.chest.gameObject.SetActive(true);
+		}
 
 	}
 		
@@ -129,16 +135,16 @@ public class TTshop : SkinnableDialogParams {
 			return;
 		}
 			
+		if (currentChestData == null) {
+			Log.Error ("TTE shop CurrentChestData is null");
+			return;
+		}
+
 		// The mode follows the current chest's cost.
 		ModeNormal.SetActive (currentChestData.Cost > 0);
 		ModeFree.SetActive (currentChestData.Cost <= 0);
 
 		var cashFunds = TTevent.CurrentProgressData.CollectedBadges;
-
-		if (currentChestData == null) {
-			Log.Error ("TTE shop CurrentChestData is null");
-			return;
-		}
 
 		//update shop
 
@@ -190,6 +196,7 @@ public class TTshop : SkinnableDialogParams {
 		GameObject toChest = this.currentChest.chest.gameObject;
 		GameObject flyChest = Instantiate(fromChest, fromChest.transform.position, fromChest.transform.rotation) as GameObject;
 		flyChest.transform.SetParent(nextChest.transform, false);
+		flyingChestCopy = flyChest;
 
 		currentChest.chest.SetState(currentChest.chest.animHide);
 
@@ -229,6 +236,7 @@ public class TTshop : SkinnableDialogParams {
 		flyChest.transform.position = endPos;
 		flyChest.transform.localScale = endScale;
 		Destroy(flyChest);
+		flyingChestCopy = null;
 
 		// After the purchase currentChestData returns the following chest, so the current slot
 		// takes over the former next chest.
