@@ -128,7 +128,7 @@ public class TaleData : ScriptableObject
 
             for (var chapterIdentifier = 0; chapterIdentifier < _taleData.Length; chapterIdentifier++)
             {
-                usedNextChapterIdentifiers.Add(GetNextChapterIdx(chapterIdentifier));
+                usedNextChapterIdentifiers.Add(_taleData[chapterIdentifier].NextChapterIdentifier);
             }
 
             for (var chapterIdx = 0; chapterIdx < _taleData.Length; chapterIdx++)
