@@ -228,6 +228,7 @@ public class TalePreviewPopup : DialogPanel
 
     IEnumerator UpdateDownloadProgress(TGBinaryStatus binary)
     {
+        int taleId = currentTaleId;
         ProgressBar.size = 0;
         ShowDownloadInProgress();
         if (waitForSeconds == null)
@@ -247,11 +248,11 @@ public class TalePreviewPopup : DialogPanel
         }
 
         // Marked downloaded before the refresh, so UpdatePopupState sees the final state.
-        MonoService<TalesManager>.Instance.MarkTaleDownloaded(currentTaleId);
+        MonoService<TalesManager>.Instance.MarkTaleDownloaded(taleId);
         
-        Debug.Log($"Tale {currentTaleId} asset bundle download finished");
+        Debug.Log($"Tale {taleId} asset bundle download finished");
 
-        SendTaleDownloadFinishedEvent(currentTaleId);
+        SendTaleDownloadFinishedEvent(taleId);
         
         DownloadProgress = 1f;
         CurrentlyDownloadingTale = null;
