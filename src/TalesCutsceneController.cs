@@ -38,7 +38,7 @@ public class TalesCutsceneController : CutsceneController
 
 	/// <summary>
 	/// Start calls this, but it is public. The guard makes the broadcast and the font load happen
-	/// only once per instance, even after a later disable and re-enable.
+	/// only once per instance; a later re-enable loads the fonts again in OnEnable.
 	/// </summary>
 	public void Initialize()
 	{
@@ -68,6 +68,14 @@ public class TalesCutsceneController : CutsceneController
 					}
 				}
 			}
+		}
+	}
+
+	private void OnEnable()
+	{
+		if (this._initialized && this.LanguageFontAssociations != null && this.LanguageFontAssociations.Length > 0 && MonoService<CkFontLoader>.HasInstance())
+		{
+			MonoService<CkFontLoader>.Instance.LoadAuxiliaryLanguageFontAssociations(this.LanguageFontAssociations, true);
 		}
 	}
 
