@@ -238,11 +238,12 @@ public class TalesTutorials : MonoSingleton<TalesTutorials>
     
     private void OnHubShown(string menu)
     {
-        // Only TalesHub sets the flag, but the listener is removed on the first call whatever the
-        // menu name.
+        // Only TalesHub sets the flag and removes the listener.
         if (menu == "TalesHub")
+        {
             _onTaleButtonClicked = true;
-        Messenger.RemoveListener<string>("MainMenuBottomBarController.OnMainMenuScreenShow", OnHubShown);
+            Messenger.RemoveListener<string>("MainMenuBottomBarController.OnMainMenuScreenShow", OnHubShown);
+        }
     }
 
     private void OnGoToTales(int taleId)
