@@ -402,11 +402,15 @@ public abstract class TournamentBaseEvent : EventBaseAnnouncable
 		// shown then. It only rebuilds from config when either cache is empty.
 		if( IsPastDueEvent() )
 		{
-			RewardPacks = eventSaveData.CachedRewardPacks;
-			Rewards = eventSaveData.CachedRewards;
+			var cachedRewardPacks = eventSaveData.CachedRewardPacks;
+			var cachedRewards = eventSaveData.CachedRewards;
 
-			if( RewardPacks != null && RewardPacks.Count > 0 && Rewards != null && Rewards.Count > 0 )
+			if( cachedRewardPacks != null && cachedRewardPacks.Count > 0 && cachedRewards != null && cachedRewards.Count > 0 )
+			{
+				RewardPacks = cachedRewardPacks;
+				Rewards = cachedRewards;
 				return;
+			}
 
 			if( DidEnterTournament() )
 			{
