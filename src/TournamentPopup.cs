@@ -200,7 +200,7 @@ public abstract class TournamentPopup<T> : DialogPanel where T : TournamentBaseE
 
         if (rewardsPack.Value.Rewards.Count > 0) 
         {
-            LeaderboardRewardRank.CurrentRank = (_tournamentEvent.CurrentRank.HasValue ? _baseTournamentEvent.CurrentRank.Value : 0);
+            LeaderboardRewardRank.CurrentRank = (_baseTournamentEvent.CurrentRank.HasValue ? _baseTournamentEvent.CurrentRank.Value : 0);
             UIAssistant.Instance.ShowPopup(GetRewardDialogName());
             // LeaderboardRewardRank resets CurrentRank to -1 when its popup is disabled. That
             // reset is the signal that the player has dismissed it.
