@@ -375,7 +375,7 @@ public class TreasureHuntEvent : ChallengeEvent
 
     public bool IsAllCharmsCollected()
     {
-        return CharmsCollected() == CharmsTypesAmount();
+        return !GetCharmsTargets().Any();
     }
 
     public bool IsFTUE()
