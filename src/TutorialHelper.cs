@@ -121,7 +121,7 @@ public class TutorialHelper : MonoBehaviour
 		Vector3[] v = new Vector3[4];
 		target_rect.GetWorldCorners(v);
 		
-		Bounds b = new Bounds();
+		Bounds b = new Bounds(v[0], Vector3.zero);
 		b.Encapsulate(v[0]);
 		b.Encapsulate(v[1]);
 		b.Encapsulate(v[2]);
@@ -138,7 +138,7 @@ public class TutorialHelper : MonoBehaviour
 		overlay_rig.GetComponent<RectTransform>().GetWorldCorners(vr);
 		Vector3 Rp = vr[0];
 		
-		Bounds bz = new Bounds();
+		Bounds bz = new Bounds(Lp, Vector3.zero);
 		bz.Encapsulate(Lp);
 		bz.Encapsulate(Rp);
 		
