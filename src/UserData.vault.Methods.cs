@@ -69,9 +69,9 @@ public partial class UserData
 
             if (deviceContext.EndOfContentReachedDate_Player > DateTime.MinValue)
             {
-                // Only moves forward, when the trait already holds a date and this device's date
-                // is the same or later.
-                if (TGTraits.GameActivity.EndOfContentReachedDate_Player != null && deviceContext.EndOfContentReachedDate_Player >= TGTraits.GameActivity.EndOfContentReachedDate_Player)
+                // Only moves forward: set when the trait holds no date yet, or when this device's
+                // date is the same or later.
+                if (TGTraits.GameActivity.EndOfContentReachedDate_Player == null || deviceContext.EndOfContentReachedDate_Player >= TGTraits.GameActivity.EndOfContentReachedDate_Player)
                 {
                     TGTraits.GameActivity.EndOfContentReachedDate_Player = deviceContext.EndOfContentReachedDate_Player;
                     TGTraits.GameActivity.AtEndOfContent_Player = deviceContext.AtEndOfContent_Player;
