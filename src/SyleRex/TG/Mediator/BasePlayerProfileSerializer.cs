@@ -83,7 +83,7 @@ namespace SyleRex.TG.Mediator
 		public JObject GetJson(IPlayerProfile playerProfile, out JObject ignored)
 		{
 			var root = new JObject();
-			var links = new HashSet<object>();
+			var links = new HashSet<object>(ObjectReferenceComparer.Instance);
 			ignored = new JObject();
 
 			JObject publicJObject = new JObject();

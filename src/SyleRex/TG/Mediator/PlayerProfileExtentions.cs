@@ -84,7 +84,7 @@ namespace SyleRex.TG.Mediator {
 
             var value = memberInfo.TryGetValue(rootObject);
 
-            // A value equal to one still being walked is skipped, which breaks cycles.
+            // An instance still being walked is skipped, which breaks cycles.
             if (value != null && links.Contains(value)) {
                 FlowDebug.LogWarning("PlayerProfileExtentions:: Recursive in types" + type.Name);
                 return;
@@ -194,7 +194,7 @@ namespace SyleRex.TG.Mediator {
 
                     var slice = new JObject();
                     foreach (DictionaryEntry o in (IDictionary)obj) {
-                        slice.Add(o.Key.ToString(), JToken.FromObject(o.Value));
+                        slice.Add(o.Key.ToString(), o.Value != null ? JToken.FromObject(o.Value) : null);
                         currentSliceSize++;
                         if (currentSliceSize == sliceSize) {
                             root[keyBase + currentSliceIndex] = slice;
@@ -216,7 +216,7 @@ namespace SyleRex.TG.Mediator {
                 
                 var arraySlice = new JArray();
                 foreach (var o in (ICollection)obj) {
-                    var v = JToken.FromObject(o);
+                    var v = o != null ? JToken.FromObject(o) : null;
 
                     arraySlice.Add(v);
                     currentSliceSize++;
@@ -264,7 +264,7 @@ namespace SyleRex.TG.Mediator {
                     var key = EXPAND_DICTIONARY_PREFIX + GetFullPath(path, name) + ".";
 
                     foreach (DictionaryEntry o in (IDictionary)obj) {
-                        root[key + o.Key] = JToken.FromObject(o.Value);
+                        root[key + o.Key] = o.Value != null ? JToken.FromObject(o.Value) : null;
                     }
 
                     return true;
@@ -329,7 +329,7 @@ namespace SyleRex.TG.Mediator {
         /// </summary>
         public static JObject GetJson(this IPlayerProfile playerProfile, out JObject ignored) {
             var result = new JObject();
-            var links = new HashSet<object>();
+            var links = new HashSet<object>(ObjectReferenceComparer.Instance);
             ignored = new JObject();
             var publicJobject = new JObject();
 
@@ -638,8 +638,8 @@ namespace SyleRex.TG.Mediator {
         }
 
         /// <summary>
-        /// Reference identity, so Rewrite tracks each instance separately even when a type
-        /// overrides Equals.
+        /// Reference identity, so Rewrite and GetJson track each instance separately even when a
+        /// type overrides Equals.
         /// </summary>
         private class ObjectReferenceComparer : BaseSingleton<ObjectReferenceComparer>, IEqualityComparer<object> {
             public bool Equals(object x, object y) {
