@@ -104,6 +104,11 @@ namespace Game.Tests
             int gold = ApiManager.Instance.CurrencyBalance;
             CherryTreeTests.Tap(game, LetsGo);
             Assert.True(game.RunUntil(() => ApiManager.Instance.CurrencyBalance == gold + 50), "The chest's gold was not granted");
+            // Closed while the next chest flies to the current slot, and opened again, the shop shows the next chest.
+            Assert.True(game.RunUntil(() => game.Find(Shop + "/ModeNormal/nextChest/TTchestVisual(Clone)(Clone)") != null), "No chest flies");
+            game.Press(Shop + "/btn_x/Btn_X");
+            CherryTreeTests.Tap(game, "MapUI/EventButtons/Btn_TravelingTrader-TTE");
+            Assert.True(game.RunUntil(() => game.Find(Shop + "/ModeNormal/nextChest/TTchestVisual(Clone)") != null), "The next chest is not shown");
             Assert.Equal(2, trader.CurrentProgressData.CurrentChestId);
             Assert.True(game.RunUntil(() => game.Text(Shop + "/Currency") == trader.CurrentProgressData.CollectedBadges + "/1000"), "The shop does not show the next chest");
             Assert.Equal("Disabled", game.Find(Shop + "/ModeNormal/currentChest").GetComponent<TTchest>().currentState);
