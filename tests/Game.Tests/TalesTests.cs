@@ -38,14 +38,23 @@ namespace Game.Tests
         {
             game.BackOnMap();
             Interact.SetSCrollsAmount(5);
+            // The map's Tales tutorial: its tip taken, it waits for the hub, also when the player opens the Collections first.
+            TalesTutorials.Instance.TryToShowMapTutorial();
+            Assert.True(Shown("TaleMap_1"), "The map's Tales tutorial did not show");
+            game.Press("TaleMap_1(Clone)/CCBFile/TaleMap_1_content/btn/Btn_Ok_Ftf");
+            Assert.True(Shown("TaleMap_2"), "The map's Tales tutorial did not point at the Tales tab");
+            game.Press("BarLayoutGroup/BtnCollections");
+            Assert.True(game.RunUntil(() => game.CurrentState is CollectionScreenState && !GameFlowAssistant.main.TransitionInProgress), "Not on the collections");
             game.Press("BarLayoutGroup/BtnTales");
             Assert.True(game.RunUntil(() => game.CurrentState is TalesHubState && !GameFlowAssistant.main.TransitionInProgress), "Not on the Tales hub");
             Assert.NotNull(game.Find("TalesHub/ScrollArea/Viewport/Content/Shelf0/Book0"));
             Assert.True(game.RunUntil(() => TalesManager.Instance.HasReachedHub()), "The hub did not open its books");
+            Assert.True(game.RunUntil(() => game.Find("TaleMap_3(Clone)") != null), "The map's Tales tutorial did not point at the book");
 
             game.Press("Shelf0/Book0");
             Assert.True(game.RunUntil(() => game.CurrentState is TaleGameplayState && !GameFlowAssistant.main.TransitionInProgress), "Not in the tale");
             Assert.True(game.RunUntil(() => game.Find("TaskButton_0") != null), "No task");
+            Assert.True(game.RunUntil(() => game.Find("TaleMap_3(Clone)") == null), "The map's Tales tutorial did not end at the book");
             // The tale's task tutorial: a step, once shown, waits for the player, who reads it first.
             bool Shown(string step)
             {
