@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J25, analytics: a level played from the map goes from the game's level monitor through
+    /// Analytics: a level played from the map goes from the game's level monitor through
     /// DataAssistant to its processors (the log's line here); the SDK's own telemetry, a session
     /// start at each launch, reaches the server stand-in.
     /// </summary>

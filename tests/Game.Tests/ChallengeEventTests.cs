@@ -8,7 +8,7 @@ using Assert = Xunit.Assert;
 namespace Game.Tests
 {
     /// <summary>
-    /// J13, the level-based challenge events that data/events serves (unlocked at level 3): their
+    /// The level-based challenge events that data/events serves (unlocked at level 3): their
     /// buttons on the map show their dialogs, with the progress a won level brings.
     /// </summary>
     [Collection("The game")]

@@ -5,7 +5,7 @@ using Interact = SyleRex.UITestTools.Interact;
 namespace Game.Tests
 {
     /// <summary>
-    /// J12, challenges: a tap on Claude on the map opens the challenges' popup, whose region
+    /// Challenges: a tap on Claude on the map opens the challenges' popup, whose region
     /// challenge (the config's, run by the SDK's flow the build ships) counts the levels won.
     /// </summary>
     [Collection("The game")]

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J11 and J28, the Cherry Tree: its button on the map opens the tree, whose first opening
+    /// The Cherry Tree: its button on the map opens the tree, whose first opening
     /// shows the tree's tutorial; a picked cherry goes to the balance; prize boxes are bought
     /// with cherries.
     /// </summary>

@@ -6,7 +6,7 @@ using Interact = SyleRex.UITestTools.Interact;
 namespace Game.Tests
 {
     /// <summary>
-    /// J20, the Collections tab: its screen's wardrobe of styles (a style bought with gold, then
+    /// The Collections tab: its screen's wardrobe of styles (a style bought with gold, then
     /// worn) and the level-up screen its level-up block leads to.
     /// </summary>
     [Collection("The game")]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J27, content download: what the build does not hold comes from the server when the player
+    /// Content download: what the build does not hold comes from the server when the player
     /// gets there; a bundle comes with the bundles it depends on.
     /// </summary>
     [Collection("The game")]

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J07, J21, J23 and J24 from the map: the top bar's lives and gold, the lives refill, the
+    /// From the map: the top bar's lives and gold, the lives refill, the
     /// settings, and the texts of the lives timer and of a notification.
     /// </summary>
     [Collection("The game")]

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J16, the event maps that data/events serves: an event's map entered from its button on the
+    /// The event maps that data/events serves: an event's map entered from its button on the
     /// map, its level played there and won, and the reward that the won level earns.
     /// </summary>
     [Collection("The game")]

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J17 and J18, the live events data/events serves from the start: the Treasure Hunt (a won
+    /// The live events data/events serves from the start: the Treasure Hunt (a won
     /// level gives a dig, and a dug tile its reward) and the Traveling Trader (badges won in a
     /// level buy its chests in its shop). Both unlock at level 3.
     /// </summary>

@@ -7,7 +7,7 @@ using ServerState = GameServerStandIn.ServerState;
 namespace Game.Tests
 {
     /// <summary>
-    /// J01 and J26, the start: the game's first launch (the built host in a child process, a new
+    /// The start: the game's first launch (the built host in a child process, a new
     /// player) and the next one (the host's game in this process, on the same state folder).
     /// </summary>
     [Collection("The game")]
@@ -32,7 +32,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J09: the new player's first map shows the served sale (the host closes it), as the next
+        /// The new player's first map shows the served sale (the host closes it), as the next
         /// launches do: the store was started again once the server's packages came in.
         /// </summary>
         [Fact]

@@ -9,7 +9,7 @@ using ServerState = GameServerStandIn.ServerState;
 namespace Game.Tests
 {
     /// <summary>
-    /// J02, the map's world: the player's avatar stands on the current level's dot and, after a
+    /// The map's world: the player's avatar stands on the current level's dot and, after a
     /// won level, walks the map's path to the next level's dot as the map shows again; a level's
     /// dot opens its level; the region's banner and level button are the player's region's, and the
     /// banner lists the regions; the back key shows the quit dialog; after a won level 10 a player
@@ -55,7 +55,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J22 on the way back to the map: a player not signed in to Facebook who wins level 10
+        /// On the way back to the map: a player not signed in to Facebook who wins level 10
         /// (again from its dot, once passed) is asked to play with friends; No Thanks leads on to
         /// the map.
         /// </summary>
@@ -88,7 +88,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J02 and J26: a returning player (the server's save, the device folder empty: the built
+        /// A returning player (the server's save, the device folder empty: the built
         /// host on a state folder of its own) starts on the build's config, which holds region 1
         /// only. At level 2 the map shows region 1's banner by its title; at level 5, in region 2,
         /// the served config comes and its message box reloads the map, which then shows region 2's

@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// J02-J06 from the map: the bottom bar's tabs, starting a level from its button with
+    /// From the map: the bottom bar's tabs, starting a level from its button with
     /// pre-game boosts, playing it with boosters, running out of moves, buying moves and winning.
     /// </summary>
     [Collection("The game")]
@@ -142,7 +142,7 @@ namespace Game.Tests
             : move.to.y > move.from.y ? Interact.SwipeCellClass.SwipeDirection.Top : Interact.SwipeCellClass.SwipeDirection.Down;
 
         /// <summary>
-        /// J04 and J06 on the board: a swipe that matches clears its pieces, refills the board,
+        /// On the board: a swipe that matches clears its pieces, refills the board,
         /// scores and spends a move; one that matches nothing goes back and costs nothing. The
         /// pause dialog resumes the level or quits it (lost); the failed dialog's replay starts the
         /// level again (the game flow enters its state again from itself), and the lost level
@@ -196,7 +196,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J05: the storm is unlocked by the second level-up's reward (the config's upgrade, granted
+        /// The storm is unlocked by the second level-up's reward (the config's upgrade, granted
         /// as its claim grants it) with its charges full. At the start of a level not tried
         /// before it strikes the board: the storm's backdrop flashes its lightning and puts its
         /// light back, its bolts strike, and the charges are spent; the level won at its first try
@@ -255,7 +255,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// J05 on the board: the charm bomb, the super volley and the super charm star (unlocked at
+        /// On the board: the charm bomb, the super volley and the super charm star (unlocked at
         /// levels 3, 5 and 6), each taken from its button and used on the board (the suites'
         /// scripted use where it wants a slot), are spent; the board settles after each and the
         /// level goes on to its end. A booster may meet the level's targets (the bomb clears a

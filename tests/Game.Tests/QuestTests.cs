@@ -5,7 +5,7 @@ using Interact = SyleRex.UITestTools.Interact;
 namespace Game.Tests
 {
     /// <summary>
-    /// J12, quests: once the quest system is unlocked, the level chain's quest waits in the
+    /// Quests: once the quest system is unlocked, the level chain's quest waits in the
     /// quest dialog; playing its level does it, its reward is claimed and the next one follows.
     /// </summary>
     [Collection("The game")]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J22 and J23 from the map: the Social tab and its Facebook sign-in (the SDK never signs in),
+    /// From the map: the Social tab and its Facebook sign-in (the SDK never signs in),
     /// and the local notification that tells the player the lives are full again.
     /// </summary>
     [Collection("The game")]

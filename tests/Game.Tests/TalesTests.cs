@@ -6,7 +6,7 @@ using Interact = SyleRex.UITestTools.Interact;
 namespace Game.Tests
 {
     /// <summary>
-    /// J19, the Tales: the Tales tab's hub shows the served tale's book; the book enters the tale,
+    /// The Tales: the Tales tab's hub shows the served tale's book; the book enters the tale,
     /// whose chapter plays its cutscene, and a task bought with scrolls plays the next sequence.
     /// </summary>
     [Collection("The game")]

@@ -9,7 +9,7 @@ using Interact = SyleRex.UITestTools.Interact;
 namespace Game.Tests
 {
     /// <summary>
-    /// J14 and J15, the tournaments the server serves (data/events): a won level's stars and
+    /// The tournaments the server serves (data/events): a won level's stars and
     /// badges go to the Star and Badge Collection tournaments' boards on the server, which rank
     /// the player, and their popups show the rank and score, and the player's league; the Royal
     /// Tournament is entered from its popup, its stage's level is won there and the stage passed.

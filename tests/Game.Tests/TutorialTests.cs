@@ -5,8 +5,8 @@ using Interact = SyleRex.UITestTools.Interact;
 namespace Game.Tests
 {
     /// <summary>
-    /// J28, tutorials: the steps TM holds show on the "UITutorial" canvas, wait for the player,
-    /// and are recorded once done; J03 and J05, the boosts' tutorials.
+    /// Tutorials: the steps TM holds show on the "UITutorial" canvas, wait for the player,
+    /// and are recorded once done; the boosts' tutorials.
     /// </summary>
     [Collection("The game")]
     public class TutorialTests
