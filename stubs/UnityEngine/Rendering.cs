@@ -69,7 +69,7 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 size { get; set; } = Vector2.one;
-        internal override Vector3 LocalSize => sprite == null ? Vector3.zero : (Vector3)sprite.bounds.size;
+        internal override Vector3 LocalSize => sprite == null ? Vector3.zero : sprite.bounds.size;
     }
 
     public class MeshRenderer : Renderer { }

@@ -91,7 +91,7 @@ namespace Game.Tests
             var cards = Object.FindObjectsOfType<LevelUpCard>().Where(card => card.Data != null).ToList();
             Assert.Equal(new[] { "upgrade_1", "upgrade_2" }, cards.Select(card => card.Data.Id).OrderBy(id => id));
             var current = cards.Single(card => card.Data.Id == "upgrade_2");
-            var view = (RectTransform)current.GetComponentInParent<UnityEngine.UI.ScrollRect>().viewport;
+            var view = current.GetComponentInParent<UnityEngine.UI.ScrollRect>().viewport;
             Assert.Equal(0f, view.InverseTransformPoint(current.transform.position).y, 1);
             int cherries = ApiManager.Instance.CherryBalance;
             // The cards go by one name: the received card shows no claim, the current card's is shown and tapped.
