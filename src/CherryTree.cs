@@ -276,9 +276,9 @@ public class CherryTree : MonoSingleton<CherryTree>
     public void SetLastCherryTreeResetTime(bool saveProfile)
     {
         DateTime time = DateTimeNow;
-        DateTime time2 = time.Date;
-        ApiManager.Instance.LastCherryTreeResetTime = time2;
-		ApiManager.Instance.NextCherryTreeResetTime = time2.AddDays(1).Date;
+        DateTime today = time.Date;
+        ApiManager.Instance.LastCherryTreeResetTime = today;
+		ApiManager.Instance.NextCherryTreeResetTime = today.AddDays(1).Date;
         if(saveProfile)
             ApiManager.Instance.SaveLocal(false, 0);
     }

@@ -239,20 +239,20 @@ public class ClaudeMapDialog : DialogPanel
             IEnumerable<ChallengeSystem.Challenge> challenges = MonoSingleton<ChallengeSystem.ChallengeAssistant>.Instance.GetAllChallenges();
 
 
-            List<Challenge> challenges2 = new List<Challenge>();
+            List<Challenge> sortedChallenges = new List<Challenge>();
             foreach (var item in challenges)
             {
-                challenges2.Add(item);
+                sortedChallenges.Add(item);
             }
             //bring challenges to front
-            challenges2.Sort(
+            sortedChallenges.Sort(
                     (a, b) => (a.SortOrder + GetSortMod(a)).CompareTo(b.SortOrder + GetSortMod(b))
                 );
-            foreach (ChallengeSystem.Challenge ch2 in challenges2)
+            foreach (ChallengeSystem.Challenge challenge in sortedChallenges)
             {
-                if (ch2.ChallengeTilePrefab != null)
+                if (challenge.ChallengeTilePrefab != null)
                 {
-                    GameObject spaceInsert = GameObject.Instantiate(ch2.ChallengeTilePrefab, this.scrollRoot) as GameObject;
+                    GameObject spaceInsert = GameObject.Instantiate(challenge.ChallengeTilePrefab, this.scrollRoot) as GameObject;
                     if (spaceInsert != null)
                     {
                         ClaudeListInsert im = spaceInsert.GetComponent<ClaudeListInsert>();
@@ -260,7 +260,7 @@ public class ClaudeMapDialog : DialogPanel
                         {
                             spaceInsert.SetActive(true);
 
-                            im.SetChallengeInfo(ch2, this.GetSortMod(ch2));
+                            im.SetChallengeInfo(challenge, this.GetSortMod(challenge));
 
                             numSpawned++;
                             list.Add(im);
@@ -271,7 +271,7 @@ public class ClaudeMapDialog : DialogPanel
                 else
                 {
                     // A challenge without a tile prefab is skipped, not shown.
-                    Log.Error("challenge " + ch2.Id + " is missing ChallengeTile, cannot inject into Claude/Challenge Ui");
+                    Log.Error("challenge " + challenge.Id + " is missing ChallengeTile, cannot inject into Claude/Challenge Ui");
                 }
             }
             list = null;

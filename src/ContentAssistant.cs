@@ -183,9 +183,9 @@ public class ContentAssistant : MonoBehaviour
 		{
 			// Whichever separator comes last wins, so mixed '/' and '\\' paths work. For
 			// "UI/Popups/Shop" the last '/' is at index 9, giving the name "Shop".
-			int num = resourceItem.itemPath.LastIndexOf('/');
-			num = Mathf.Max(num, resourceItem.itemPath.LastIndexOf('\\'));
-			resourceItem.itemName = resourceItem.itemPath.Substring(num + 1);
+			int lastSeparator = resourceItem.itemPath.LastIndexOf('/');
+			lastSeparator = Mathf.Max(lastSeparator, resourceItem.itemPath.LastIndexOf('\\'));
+			resourceItem.itemName = resourceItem.itemPath.Substring(lastSeparator + 1);
 			resourceContent.Add(resourceItem.itemName, resourceItem);
 		}
 		// The streaming assets location is registered before the manager initializes.
@@ -638,7 +638,7 @@ public class ContentAssistant : MonoBehaviour
 		if (categories != null)
 		{
 			int i = 0;
-			for (int num = categories.Length; i < num; i++)
+			for (int count = categories.Length; i < count; i++)
 			{
 				LoadResourceCategory(categories[i]);
 			}
@@ -670,7 +670,7 @@ public class ContentAssistant : MonoBehaviour
 		if (categories != null)
 		{
 			int i = 0;
-			for (int num = categories.Length; i < num; i++)
+			for (int count = categories.Length; i < count; i++)
 			{
 				UnloadResourceCategory(categories[i], false);
 			}

@@ -212,15 +212,15 @@ public class DockedEventIcons : MonoBehaviour
 
 	private void Sort()
 	{
-		int num = 0;
+		int siblingIndex = 0;
 		// A lower Priority gets a lower sibling index. OrderBy is stable, so equal priorities keep
 		// dictionary order. Destroyed objects are skipped without taking an index.
 		foreach (KeyValuePair<InjectableIconBase, GameObject> item in _eventIcons.OrderBy((KeyValuePair<InjectableIconBase, GameObject> eventIcon) => eventIcon.Key.Priority))
 		{
 			if (!(item.Value == null))
 			{
-				item.Value.transform.SetSiblingIndex(num);
-				num++;
+				item.Value.transform.SetSiblingIndex(siblingIndex);
+				siblingIndex++;
 			}
 		}
 	}

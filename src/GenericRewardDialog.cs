@@ -144,9 +144,9 @@ public class GenericRewardDialog : DialogPanel {
 		{
 			// Three icons per row, so rewards 0-2 go to row 0 and reward 4 goes to row 1. The list
 			// must fit in Rows.Length * 3 slots.
-			int num = j / 3;
-			this.Rows[num].SetActive(true);
-			this.SpawnCorrectRewardIcon(this.Rows[num], reward[j]);
+			int row = j / 3;
+			this.Rows[row].SetActive(true);
+			this.SpawnCorrectRewardIcon(this.Rows[row], reward[j]);
 		}
 	}
 

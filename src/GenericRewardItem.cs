@@ -35,13 +35,13 @@ public class GenericRewardItem : MonoBehaviour {
 			if (this.Icons[i].RewardIcon != null)
 			{
 				RewardItemIcon rewardItemIcon = this.Icons[i];
-				RewardType type2 = rewardItemIcon.Type;
-				bool flag = type2 == this._type;
-				rewardItemIcon.RewardIcon.SetActive(flag);
+				RewardType iconType = rewardItemIcon.Type;
+				bool isRewardType = iconType == this._type;
+				rewardItemIcon.RewardIcon.SetActive(isRewardType);
 				// If the icon's text has the "{X}" placeholder, the amount is written into it and
 				// the shared AmountLabel is hidden. For example, "{X} lives" with 5 becomes "5
 				// lives". The placeholder is gone after this, so the text keeps that first amount.
-				if (flag && rewardItemIcon.UseCustomAmountLabel)
+				if (isRewardType && rewardItemIcon.UseCustomAmountLabel)
 				{
 					TextMeshProUGUI textMeshProUGUI = rewardItemIcon.RewardIcon.GetComponent<TextMeshProUGUI>();
 					if (textMeshProUGUI == null)

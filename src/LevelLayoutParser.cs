@@ -229,10 +229,10 @@ public static class LevelLayoutParser
         {
             return (bool)value;
         }
-        bool flag;
-        if (bool.TryParse(value.ToString(), out flag))
+        bool parsed;
+        if (bool.TryParse(value.ToString(), out parsed))
         {
-            return flag;
+            return parsed;
         }
         return ToInt(value) != 0;
     }

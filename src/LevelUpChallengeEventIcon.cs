@@ -57,9 +57,9 @@ public class LevelUpChallengeEventIcon : MonoBehaviour
         // The term must contain a {..} placeholder. Without one, IndexOf gives -1 and Substring
         // throws. For example, "Level {N}" yields "{N}", which Refresh replaces with the chest
         // level.
-        int num = _locDefaultText.IndexOf("{");
-        int num2 = _locDefaultText.IndexOf("}");
-        _locLevelNum = _locDefaultText.Substring(num, num2 - num + 1);
+        int openBrace = _locDefaultText.IndexOf("{");
+        int closeBrace = _locDefaultText.IndexOf("}");
+        _locLevelNum = _locDefaultText.Substring(openBrace, closeBrace - openBrace + 1);
         Refresh();
     }
 

@@ -207,8 +207,8 @@ namespace ChallengeSystem
 			var regionNumber = -1;
 			if (match.Groups.Count > 1)
 			{
-				var num = match.Groups[1].Value;
-				if (!int.TryParse(num, out regionNumber))
+				var regionDigits = match.Groups[1].Value;
+				if (!int.TryParse(regionDigits, out regionNumber))
 				{
 					regionNumber = -1;
 				}

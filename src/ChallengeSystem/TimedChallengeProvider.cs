@@ -107,11 +107,11 @@ namespace ChallengeSystem {
             }
 
             foreach (var challengeVar in challengesNode) {
-                string challengeConfigPath2 = $"{challengeConfigPath}.{challengeVar.Name}";
-                var parsedData = ParseChallengeConfig(challengeConfigPath2);
+                string challengePath = $"{challengeConfigPath}.{challengeVar.Name}";
+                var parsedData = ParseChallengeConfig(challengePath);
 
                 if (String.IsNullOrEmpty(parsedData.Id)) {
-                    Log.Warning($"[TimedChallengeProvider] Could not parse challenge at {challengeConfigPath2}");
+                    Log.Warning($"[TimedChallengeProvider] Could not parse challenge at {challengePath}");
                     continue;
                 }
 

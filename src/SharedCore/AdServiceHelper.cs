@@ -55,12 +55,12 @@ namespace SharedCore
         /// Does nothing when no cap info exists. The new count is not saved here, unlike
         /// ResetCapping.
         /// </summary>
-        public static void setWatchCount_OOL(int num)
+        public static void setWatchCount_OOL(int viewCount)
         {
             AdCapInfo capInfo = AdService.Instance.GetCapInfo(AdSource.out_of_lives);
             if (capInfo != null)
             {
-                capInfo.NumberOfViews = num;
+                capInfo.NumberOfViews = viewCount;
             }
         }
 
