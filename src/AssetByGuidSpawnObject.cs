@@ -48,20 +48,20 @@ public class AssetByGuidSpawnObject : MonoBehaviour
 			return null;
 		}
 
-		var obj = GameObject.Instantiate(TempObjectNotGuid);
+		var spawned = GameObject.Instantiate(TempObjectNotGuid);
 
-		if (obj != null)
+		if (spawned != null)
 		{
 			// false keeps the instance's local values relative to the node instead of preserving
 			// its world pose; localPosition is then zeroed onto the node's origin.
-			obj.transform.SetParent(NodeForObject, false);
-			obj.transform.localPosition = Vector3.zero;
+			spawned.transform.SetParent(NodeForObject, false);
+			spawned.transform.localPosition = Vector3.zero;
 			if (setActiveOnSpawn)
 			{
 				// The node is activated too, since an active child under an inactive parent stays
 				// hidden.
 				NodeForObject.gameObject.SetActive(true);
-				obj.SetActive(true);
+				spawned.SetActive(true);
 			}
 		}
 		else
@@ -69,6 +69,6 @@ public class AssetByGuidSpawnObject : MonoBehaviour
 			Debug.Error("SunshineStreakDialog StreakEventFlavorArea failed to load");
 		}
 
-		return obj;
+		return spawned;
 	}
 }

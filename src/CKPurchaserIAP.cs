@@ -255,12 +255,12 @@ public class CKPurchaserIAP : MonoBehaviour,ISerializationCallbackReceiver
                     continue;
                 }
                 
-                var obj = Instantiate(NonGoldItemPrefab);
-                if (obj != null)
+                var nonGoldItem = Instantiate(NonGoldItemPrefab);
+                if (nonGoldItem != null)
                 {
-                    obj.SetActive(true);
+                    nonGoldItem.SetActive(true);
 
-                    var rewardIcon = obj.GetComponent<MiniRewardIcon>();
+                    var rewardIcon = nonGoldItem.GetComponent<MiniRewardIcon>();
                     if (rewardIcon != null)
                     {
                         var itemText = "x" + delta;
@@ -274,9 +274,9 @@ public class CKPurchaserIAP : MonoBehaviour,ISerializationCallbackReceiver
                         rewardIcon.SetItemPlusIcon(rewardType, delta, itemText, icon);
                         // Setting transform.parent keeps the world transform, so local scale and
                         // position are reset afterwards.
-                        obj.transform.parent = NonGoldGridParent;
-                        obj.transform.localScale = Vector3.one;
-                        obj.transform.localPosition = Vector3.zero;
+                        nonGoldItem.transform.parent = NonGoldGridParent;
+                        nonGoldItem.transform.localScale = Vector3.one;
+                        nonGoldItem.transform.localPosition = Vector3.zero;
 
                         if (MonoService<RewardAssistant>.Instance != null)
                         {

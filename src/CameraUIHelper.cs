@@ -35,10 +35,10 @@ public class CameraUIHelper : MonoBehaviour
 		{
 			return _uiMapCamera;
 		}
-		GameObject gameObject = GameObject.FindGameObjectWithTag("UIMapCamera");
-		if (gameObject)
+		GameObject cameraObject = GameObject.FindGameObjectWithTag("UIMapCamera");
+		if (cameraObject)
 		{
-			_uiMapCamera = gameObject.GetComponent<Camera>();
+			_uiMapCamera = cameraObject.GetComponent<Camera>();
 			if (_uiMapCamera == null)
 			{
 				Debug.LogError("can't find UI Map camera");

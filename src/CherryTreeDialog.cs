@@ -241,9 +241,9 @@ public class CherryTreeDialog : MonoBehaviour
         Refresh();
     }
     
-    void SetImagesWhite(GameObject obj)
+    void SetImagesWhite(GameObject root)
     {
-        var imag = obj.GetComponentsInChildren<Image>();
+        var imag = root.GetComponentsInChildren<Image>();
         foreach(var im in imag)
         {
             im.color = Color.white;

@@ -293,20 +293,20 @@ public class ClaudeRenderAssistant : MonoSingleton<ClaudeRenderAssistant>
         {
             for (int i = 2; i > 0; i--) // I dont know why wings are added twice ... might be cloud repair? anyway, disable twice.
             {
-                var obj = CurrentClaudeGo.transform.FindDeep(objToDisableName);
+                var child = CurrentClaudeGo.transform.FindDeep(objToDisableName);
 
-                if (obj)
+                if (child)
                 {
-                    var spriteRenderer = obj.GetComponent<SpriteRenderer>();
+                    var spriteRenderer = child.GetComponent<SpriteRenderer>();
 
                     if (spriteRenderer != null)
                     {
                         spriteRenderer.enabled = false;
                     }
 
-                    obj.name = obj.name + "_off";
+                    child.name = child.name + "_off";
 
-                    obj.gameObject.SetActive(false);
+                    child.gameObject.SetActive(false);
                 }
             }
         }

@@ -258,9 +258,9 @@ public class ClaudeStateController : MonoService<ClaudeStateController>
         return MessageBubblePrefab;
     }
 
-    public void SetCloudClaude(GameObject obj)
+    public void SetCloudClaude(GameObject cloud)
     {
-        ClaudeCloud = obj;
+        ClaudeCloud = cloud;
         // Uses the first Animator found under the cloud. Registering re-evaluates the animation
         // state straight away.
         ClaudeAnim = ClaudeCloud.GetComponentInChildren<Animator>();
@@ -268,9 +268,9 @@ public class ClaudeStateController : MonoService<ClaudeStateController>
         SetClaudeAnimationState();
     }
 
-    public void SetCloudClaudeUI(GameObject obj)
+    public void SetCloudClaudeUI(GameObject cloud)
     {
-        ClaudeCloudUI = obj;
+        ClaudeCloudUI = cloud;
         ClaudeAnimUI = ClaudeCloudUI.GetComponentInChildren<Animator>();
 
         DoAnimIdleInUi();

@@ -199,9 +199,9 @@ public class ContentAssistant : MonoBehaviour
 	/// </summary>
 	public GameObject InstantiateAndParentToRectTransform(GameObject prefab, Transform parent)
 	{
-		GameObject gameObject = Object.Instantiate(prefab, parent);
-		SetRectTransformParent(gameObject, parent);
-		return gameObject;
+		GameObject instance = Object.Instantiate(prefab, parent);
+		SetRectTransformParent(instance, parent);
+		return instance;
 	}
 
 	public void LoadAssetBundleSync(string bundleName, Action failCallback = null)
@@ -246,10 +246,10 @@ public class ContentAssistant : MonoBehaviour
 	/// </summary>
 	public T LoadResource<T>(string bundleName, string assetName, Action failCallback = null) where T : Object
 	{
-		Object obj = LoadResource(bundleName, assetName, typeof(T), failCallback);
-		if ((bool)obj)
+		Object asset = LoadResource(bundleName, assetName, typeof(T), failCallback);
+		if ((bool)asset)
 		{
-			return obj as T;
+			return asset as T;
 		}
 		return null;
 	}
@@ -266,10 +266,10 @@ public class ContentAssistant : MonoBehaviour
 			Log.Error(string.Format("Type mismatch in call to ContentAssistant.LoadResource<T>. Requested type: {0}. Type stored in ref: {1}.", typeof(T), bundleRef.AssetType));
 			return null;
 		}
-		Object obj = LoadResource(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
-		if ((bool)obj)
+		Object asset = LoadResource(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
+		if ((bool)asset)
 		{
-			return obj as T;
+			return asset as T;
 		}
 		return null;
 	}
@@ -331,18 +331,18 @@ public class ContentAssistant : MonoBehaviour
 			Log.Error(string.Format("Type mismatch in call to ContentAssistant.LoadAndInstantiateResource. Requested type: {0}. Type stored in ref: {1}.", typeof(GameObject), bundleRef.AssetType));
 			return null;
 		}
-		Object obj = _bundleManager.LoadAssetSync(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
-		if ((bool)obj)
+		Object asset = _bundleManager.LoadAssetSync(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
+		if ((bool)asset)
 		{
-			GameObject gameObject = obj as GameObject;
-			if ((bool)gameObject)
+			GameObject prefab = asset as GameObject;
+			if ((bool)prefab)
 			{
-				GameObject gameObject2 = Object.Instantiate(gameObject);
+				GameObject instance = Object.Instantiate(prefab);
 				if (successCallback != null)
 				{
-					successCallback(gameObject2);
+					successCallback(instance);
 				}
-				return gameObject2;
+				return instance;
 			}
 		}
         else
@@ -364,18 +364,18 @@ public class ContentAssistant : MonoBehaviour
 			Log.Error(string.Format("Type mismatch in call to ContentAssistant.LoadAndInstantiateResource. Requested type: {0}. Type stored in ref: {1}.", typeof(GameObject), bundleRef.AssetType));
 			return null;
 		}
-		Object obj = _bundleManager.LoadAssetSync(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
-		if ((bool)obj)
+		Object asset = _bundleManager.LoadAssetSync(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
+		if ((bool)asset)
 		{
-			ScriptableObject scriptableObject = obj as ScriptableObject;
+			ScriptableObject scriptableObject = asset as ScriptableObject;
 			if ((bool)scriptableObject)
 			{
-				ScriptableObject scriptableObject2 = Object.Instantiate(scriptableObject);
+				ScriptableObject instance = Object.Instantiate(scriptableObject);
 				if (successCallback != null)
 				{
-					successCallback(scriptableObject2);
+					successCallback(instance);
 				}
-				return scriptableObject2;
+				return instance;
 			}
 		}
         else
@@ -413,18 +413,18 @@ public class ContentAssistant : MonoBehaviour
 	/// </summary>
 	public GameObject LoadFromBundleRectTranformSync(AssetByGuidBundleReference bundleRef, Transform parent = null, Action failCallback = null)
 	{
-		GameObject gameObject = LoadAndInstantiateResource(bundleRef, delegate (GameObject obj)
+		GameObject gameObject = LoadAndInstantiateResource(bundleRef, delegate (GameObject instance)
 		{
-			SetRectTransformParent(obj, parent);
+			SetRectTransformParent(instance, parent);
 		}, failCallback);
 		return gameObject;
 	}
 
 	public GameObject LoadAndInstantiateAndParentResourceWithRectTransformSync(AssetByGuidBundleReference bundleRef, Transform parent = null, Action failCallback = null)
 	{
-		GameObject gameObject = LoadAndInstantiateResource(bundleRef, delegate (GameObject obj)
+		GameObject gameObject = LoadAndInstantiateResource(bundleRef, delegate (GameObject instance)
 		{
-			SetRectTransformParent(obj, parent);
+			SetRectTransformParent(instance, parent);
 		}, failCallback);
 		return gameObject;
 	}
@@ -435,25 +435,25 @@ public class ContentAssistant : MonoBehaviour
 	/// </summary>
 	public void LoadAndInstantiateAndParentResourceWithRectTransformAsync(AssetByGuidBundleReference bundleRef, Transform parent = null, Action<GameObject> successCallback = null, Action failCallback = null)
 	{
-		LoadAndInstantiateResourceAsync(bundleRef, null, Vector3.zero, Quaternion.identity, delegate (GameObject obj)
+		LoadAndInstantiateResourceAsync(bundleRef, null, Vector3.zero, Quaternion.identity, delegate (GameObject instance)
 		{
-			SetRectTransformParent(obj, parent);
+			SetRectTransformParent(instance, parent);
 			if (successCallback != null)
 			{
-				successCallback(obj);
+				successCallback(instance);
 			}
 		}, failCallback);
 	}
 
 	public GameObject LoadAndInstantiateResource(string bundleName, string assetName, Action failCallback = null)
 	{
-		Object obj = _bundleManager.LoadAssetSync(bundleName, assetName, typeof(GameObject), failCallback);
-		if ((bool)obj)
+		Object asset = _bundleManager.LoadAssetSync(bundleName, assetName, typeof(GameObject), failCallback);
+		if ((bool)asset)
 		{
-			GameObject gameObject = obj as GameObject;
-			if ((bool)gameObject)
+			GameObject prefab = asset as GameObject;
+			if ((bool)prefab)
 			{
-				return Object.Instantiate(gameObject);
+				return Object.Instantiate(prefab);
 			}
 		}
 		return null;
@@ -513,10 +513,10 @@ public class ContentAssistant : MonoBehaviour
 		{
 			StartCoroutine(LoadResourceAsyncCoroutine(bundleRef.AssetBundleName, bundleRef.AssetName, delegate (GameObject go)
 			{
-				GameObject obj = Object.Instantiate(go, parent);
+				GameObject instance = Object.Instantiate(go, parent);
 				if (callback != null)
 				{
-					callback(obj);
+					callback(instance);
 				}
 			}, failCallback));
 		}
@@ -536,12 +536,12 @@ public class ContentAssistant : MonoBehaviour
 		{
 			StartCoroutine(LoadResourceAsyncCoroutine(bundleRef.AssetBundleName, bundleRef.AssetName, delegate (GameObject go)
 			{
-				GameObject obj = Object.Instantiate(go, parent);
-				obj.transform.localPosition = localPosition;
-				obj.transform.localRotation = rotation;
+				GameObject instance = Object.Instantiate(go, parent);
+				instance.transform.localPosition = localPosition;
+				instance.transform.localRotation = rotation;
 				if (callback != null)
 				{
-					callback(obj);
+					callback(instance);
 				}
 			}, failCallback));
 		}
@@ -551,12 +551,12 @@ public class ContentAssistant : MonoBehaviour
 	{
 		StartCoroutine(LoadResourceAsyncCoroutine(bundleName, assetName, delegate (GameObject go)
 		{
-			GameObject obj = Object.Instantiate(go, parent);
-			obj.transform.localPosition = localPosition;
-			obj.transform.localRotation = rotation;
+			GameObject instance = Object.Instantiate(go, parent);
+			instance.transform.localPosition = localPosition;
+			instance.transform.localRotation = rotation;
 			if (callback != null)
 			{
-				callback(obj);
+				callback(instance);
 			}
 		}, failCallback));
 	}

@@ -132,26 +132,26 @@ public class DockedEventIcons : MonoBehaviour
 		// A duplicate add is only logged, but the dock is still refreshed below.
 		if (!_eventIcons.ContainsKey(injectableIcon))
 		{
-			Transform transform = null;
+			Transform parent = null;
 			// Any side other than Left or Right leaves the parent null when it is passed to
 			// SpawnVisual.
 			switch (iconsSide)
 			{
 			case DockedIconsSide.Left:
-				transform = IconsLeft;
+				parent = IconsLeft;
 				break;
 			case DockedIconsSide.Right:
-				transform = IconsRight;
+				parent = IconsRight;
 				break;
 			}
-			GameObject gameObject = SpawnIconPrefab(injectableIcon, transform);
-			if (gameObject == null)
+			GameObject icon = SpawnIconPrefab(injectableIcon, parent);
+			if (icon == null)
 			{
 				Debug.LogError("Can't spawn event icon");
 				return;
 			}
 			// Nothing is stored when spawning fails, so a later add for the same icon tries again.
-			_eventIcons[injectableIcon] = gameObject;
+			_eventIcons[injectableIcon] = icon;
 		}
 		else
 		{
@@ -167,9 +167,9 @@ public class DockedEventIcons : MonoBehaviour
 			Debug.LogError("iconScript == null");
 			return null;
 		}
-		GameObject gameObject = injectableIcon.SpawnVisual(root);
-		InitButtonClickEvent(gameObject, injectableIcon.OnButtonClick);
-		return gameObject;
+		GameObject icon = injectableIcon.SpawnVisual(root);
+		InitButtonClickEvent(icon, injectableIcon.OnButtonClick);
+		return icon;
 	}
 
 	private void InitButtonClickEvent(GameObject buttonIcon, Action onClick)

@@ -111,16 +111,16 @@ public class EmbedStreakUi : MonoBehaviour
 
 	void LoadFlavourArea()
 	{
-		GameObject obj = GuidObjectSpawner.LoadAndSpawnObject();
-		if(obj != null)
+		GameObject flavourArea = GuidObjectSpawner.LoadAndSpawnObject();
+		if(flavourArea != null)
 		{
-			sunny = obj.GetComponentInChildren<SunshineWindow>();
+			sunny = flavourArea.GetComponentInChildren<SunshineWindow>();
 			// With transitions off, the window plays idle animations only.
 			if(!AnimateTransitions)
 			{
 				sunny.SetAnimIdlesOnly();
 			}
-			sunnyAnim = obj.GetComponentInChildren<Animator>();
+			sunnyAnim = flavourArea.GetComponentInChildren<Animator>();
 		}
 		else
 		{

@@ -192,14 +192,14 @@ public class GenericRewardDialog : DialogPanel {
 			Debug.LogError("Reward == null.");
 			return;
 		}
-		GameObject gameObject = null;
-		GameObject go2 = null;
+		GameObject icon = null;
+		GameObject prefab = null;
 		if (RewardData.IsGoldenCharm(reward.Type))
 		{
-			gameObject = this.GetGoldenCharmPrefab(reward.Type);
-			if (gameObject != null)
+			icon = this.GetGoldenCharmPrefab(reward.Type);
+			if (icon != null)
 			{
-				gameObject.transform.SetParent(root.transform, false);
+				icon.transform.SetParent(root.transform, false);
 			}
 			else
 			{
@@ -209,21 +209,21 @@ public class GenericRewardDialog : DialogPanel {
 		}
 		else
 		{
-			go2 = this.IconPrefab.gameObject;
-			gameObject = UnityExtension.LoadFromPrefab(root, go2, string.Empty);
-			if (go2 == null)
+			prefab = this.IconPrefab.gameObject;
+			icon = UnityExtension.LoadFromPrefab(root, prefab, string.Empty);
+			if (prefab == null)
 			{
 				Debug.LogError("Prefab == null. Can't load reward icon of type: " + reward.Type);
 				return;
 			}
-			if (gameObject == null)
+			if (icon == null)
 			{
 				Debug.LogError("item == null. Can't load prefab for icon of type: " + reward.Type);
 				return;
 			}
 		}
 		// Every spawned prefab, charm or generic, must carry a GenericRewardItem.
-		GenericRewardItem component = gameObject.GetComponent<GenericRewardItem>();
+		GenericRewardItem component = icon.GetComponent<GenericRewardItem>();
 		component.SetItem(reward.Type, reward.Amount);
 		this._currentIcons.Add(component);
 	}

@@ -54,10 +54,10 @@ using UnityEngine;
 
             if (canv)
             {
-                GameObject gameObject = GameObject.Find("MapUICamera");
-                if (gameObject)
+                GameObject cameraObject = GameObject.Find("MapUICamera");
+                if (cameraObject)
                 {
-                    Camera component = gameObject.GetComponent<Camera>();
+                    Camera component = cameraObject.GetComponent<Camera>();
                     if (component != null)
                     {
                         canv.worldCamera = component;

@@ -657,9 +657,9 @@ namespace ChallengeSystem
             yield return null;
         }
 
-        private void RefreshDarkenerAfterMove(GameObject obj)
+        private void RefreshDarkenerAfterMove(GameObject stepVisual)
         {
-            BackgroundDarkener darkener = obj.GetComponentInChildren<BackgroundDarkener>();
+            BackgroundDarkener darkener = stepVisual.GetComponentInChildren<BackgroundDarkener>();
             if (darkener != null)
             {
 				darkener.UpdateDarkener();
@@ -670,15 +670,15 @@ namespace ChallengeSystem
         /// Returns false if no active object has the given name or the visual has no
         /// BackgroundDarkener. Callers use false to try a fallback target.
         /// </summary>
-        private bool TargetTutorialPosition(GameObject obj, string targetGameObjectName, bool sameSpace = true)
+        private bool TargetTutorialPosition(GameObject stepVisual, string targetGameObjectName, bool sameSpace = true)
         {
             GameObject targetGameObject = GameObject.Find(targetGameObjectName);
-            if (targetGameObject == null || obj == null)
+            if (targetGameObject == null || stepVisual == null)
             {
                 return false;
             }
             
-            BackgroundDarkener darkener = obj.GetComponentInChildren<BackgroundDarkener>();
+            BackgroundDarkener darkener = stepVisual.GetComponentInChildren<BackgroundDarkener>();
             if (darkener == null)
             {
                 return false;
@@ -686,7 +686,7 @@ namespace ChallengeSystem
             
             Transform holeTransform = darkener.holeRectTransform.transform;
             
-            Debug.LogFormat("<color=green> TargetTutorialPosition </color>" + obj.name + "  "  + targetGameObjectName);
+            Debug.LogFormat("<color=green> TargetTutorialPosition </color>" + stepVisual.name + "  "  + targetGameObjectName);
             
             if (sameSpace)
             {

@@ -105,10 +105,10 @@ namespace Match3Editor
             spawnGroup.id = 0;
             spawnGroup.type = "random";
             {
-                foreach (object obj in (List<object>)dict["piece_types"])
+                foreach (object pieceType in (List<object>)dict["piece_types"])
                 {
                     var element = new SpawnGroupElement();
-                    element.name = GetEditorDescByPieceType((int)obj).code;
+                    element.name = GetEditorDescByPieceType((int)pieceType).code;
                     spawnGroup.elements.Add(element);
                 }
             }
