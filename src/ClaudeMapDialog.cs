@@ -151,7 +151,7 @@ public class ClaudeMapDialog : DialogPanel
         GameObject go = MonoService<ClaudeStateController>.Instance.GetCloudPrefab();
         if (go != null)
         {
-            claude = GameObject.Instantiate(go) as GameObject;
+            claude = GameObject.Instantiate(go);
             if (claude != null)
             {
                 claude.transform.SetParent(claudeNode);
@@ -252,7 +252,7 @@ public class ClaudeMapDialog : DialogPanel
             {
                 if (challenge.ChallengeTilePrefab != null)
                 {
-                    GameObject spaceInsert = GameObject.Instantiate(challenge.ChallengeTilePrefab, this.scrollRoot) as GameObject;
+                    GameObject spaceInsert = GameObject.Instantiate(challenge.ChallengeTilePrefab, this.scrollRoot);
                     if (spaceInsert != null)
                     {
                         ClaudeListInsert im = spaceInsert.GetComponent<ClaudeListInsert>();

@@ -413,20 +413,18 @@ public class ContentAssistant : MonoBehaviour
 	/// </summary>
 	public GameObject LoadFromBundleRectTranformSync(AssetByGuidBundleReference bundleRef, Transform parent = null, Action failCallback = null)
 	{
-		GameObject gameObject = LoadAndInstantiateResource(bundleRef, delegate (GameObject instance)
+		return LoadAndInstantiateResource(bundleRef, delegate (GameObject instance)
 		{
 			SetRectTransformParent(instance, parent);
 		}, failCallback);
-		return gameObject;
 	}
 
 	public GameObject LoadAndInstantiateAndParentResourceWithRectTransformSync(AssetByGuidBundleReference bundleRef, Transform parent = null, Action failCallback = null)
 	{
-		GameObject gameObject = LoadAndInstantiateResource(bundleRef, delegate (GameObject instance)
+		return LoadAndInstantiateResource(bundleRef, delegate (GameObject instance)
 		{
 			SetRectTransformParent(instance, parent);
 		}, failCallback);
-		return gameObject;
 	}
 
 	/// <summary>

@@ -274,16 +274,16 @@ public class FlyingObjectOnSceneOperation : MonoBehaviour
 
 			// Every icon gets its own clones of the icon and effects; they start inactive and are
 			// placed before being shown.
-			var cloneIcon = Instantiate(_flyingGo) as GameObject;
+			var cloneIcon = Instantiate(_flyingGo);
 			
 			if(_flyingGoSpawnFx)
 			{
-				cloneSpawn = Instantiate(_flyingGoSpawnFx) as GameObject;
+				cloneSpawn = Instantiate(_flyingGoSpawnFx);
 			}
 
 			if(_flyingGoImpactFX)
 			{
-				cloneImpact = Instantiate(_flyingGoImpactFX) as GameObject;
+				cloneImpact = Instantiate(_flyingGoImpactFX);
 			}
 
 			if(cloneImpact)

@@ -74,7 +74,7 @@ public class LevelUpChallengeEventIcon : MonoBehaviour
     {
         if (_luc == null)
         {
-            Debug.LogError((object)"LevelUpChallenge event is null");
+            Debug.LogError("LevelUpChallenge event is null");
             return;
         }
         // Once the event is completed the icon deactivates itself, and Refresh never turns it back

@@ -544,7 +544,7 @@ namespace ChallengeSystem
                 string tutorialCanvasTag = "UITutorial";
 
                 Debug.LogFormat("<color=green> Challenge Tutorial show step = </color>" + (i+1) + " out of " + tutorial.steps.Count);
-                GameObject stepVisual = (GameObject)GameObject.Instantiate(step.prefab);
+                GameObject stepVisual = GameObject.Instantiate(step.prefab);
                 stepVisual.transform.SetParent(GameObject.FindGameObjectWithTag(tutorialCanvasTag).transform, false);   // position plus scale stay the same as in prefab, no matter where it is placed.
 
                 CanvasGroup canvasGroup = stepVisual.GetComponent<CanvasGroup>();

@@ -51,7 +51,7 @@ namespace Match3Editor
 					continue;
 				}
 
-				GameObject go = (GameObject)GameObject.Instantiate (item.image);
+				GameObject go = GameObject.Instantiate (item.image);
 				go.AddComponent<LayoutElement> ();
 				var layoutElement = go.GetComponent<LayoutElement> ();
 				layoutElement.minHeight = 30;
@@ -102,7 +102,7 @@ namespace Match3Editor
 		private void CreateBlocker()
 		{
 			Transform canvas = GameObject.Find ("Canvas").transform;
-			_blocker = (GameObject)Instantiate (BlockerPrefab, Vector3.zero, Quaternion.identity);
+			_blocker = Instantiate (BlockerPrefab, Vector3.zero, Quaternion.identity);
 			_blocker.transform.SetParent (canvas, false);
 			_blocker.name = "Blocker";
 
