@@ -16,8 +16,8 @@ public class CharmBraceletLevelEndTask : ILevelEndTask
         {
             // This check itself adds the collected charms, so calling it twice per level end would
             // add them twice.
-            bool numberOfCharmsAdded = MonoService<ChallengeEventAssistant>.Instance.AddCharmsToBracelet(SessionAssistant.TemporaryCharmCollectionCount);
-            return numberOfCharmsAdded;
+            bool charmsAdded = MonoService<ChallengeEventAssistant>.Instance.AddCharmsToBracelet(SessionAssistant.TemporaryCharmCollectionCount);
+            return charmsAdded;
         }
 
         return false;
