@@ -327,11 +327,11 @@ public class ClaudeMapDialog : DialogPanel
 
     public void RefreshScollWindowLayout()
     {
-        var tmp = _scrollRect.GetComponent<RectTransform>();
+        var scrollRectTransform = _scrollRect.GetComponent<RectTransform>();
 
         // Rebuilds the scroll rect, its parent and the content root, so sizes from newly added
         // tiles propagate in both directions.
-        LayoutRebuilder.ForceRebuildLayoutImmediate(tmp);
+        LayoutRebuilder.ForceRebuildLayoutImmediate(scrollRectTransform);
         LayoutRebuilder.ForceRebuildLayoutImmediate(_scrollRect.transform.parent.GetComponent<RectTransform>());
         LayoutRebuilder.ForceRebuildLayoutImmediate(scrollRoot.GetComponent<RectTransform>());
     }

@@ -174,17 +174,17 @@ public class DockedEventIcons : MonoBehaviour
 
 	private void InitButtonClickEvent(GameObject buttonIcon, Action onClick)
 	{
-		Button componentInChildren = buttonIcon.GetComponentInChildren<Button>(true);
+		Button button = buttonIcon.GetComponentInChildren<Button>(true);
 		// The search includes inactive children. The button is enabled only when there is a click
 		// handler to attach.
-		if ((bool)componentInChildren && onClick != null)
+		if ((bool)button && onClick != null)
 		{
-			componentInChildren.enabled = true;
+			button.enabled = true;
 			UnityAction call = delegate
 			{
 				onClick();
 			};
-			componentInChildren.onClick.AddListener(call);
+			button.onClick.AddListener(call);
 		}
 	}
 

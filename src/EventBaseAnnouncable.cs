@@ -31,19 +31,19 @@ public abstract class EventBaseAnnouncable : LimitedTimeEventAssistant.EventBase
     protected virtual int DefaultDialogPriority{ get { return (int) GetEventType() + RegionManager.GetFlowPriority(MapFlowPriorityType.EventsAnnouncementsOffset); } }
     public int DialogPriority { 
         get { 
-            int val = DefaultDialogPriority;
+            int priority = DefaultDialogPriority;
             // The default is passed as the fallback, so a configured "dialog_priority" replaces it
             // and a missing key keeps it.
-            GameEvent.TryGetInt("dialog_priority", out val, val);
-            return val;
+            GameEvent.TryGetInt("dialog_priority", out priority, priority);
+            return priority;
         } 
     }
     
     public int EventIconPriority {
         get {
-            int val =RegionManager.GetFlowPriority(MapFlowPriorityType.EventIconUpdate);
-            GameEvent.TryGetInt("icon_priority", out val, val);
-            return val;
+            int priority =RegionManager.GetFlowPriority(MapFlowPriorityType.EventIconUpdate);
+            GameEvent.TryGetInt("icon_priority", out priority, priority);
+            return priority;
         }
     }
     

@@ -144,9 +144,9 @@ namespace Match3Editor
                     }
                     
                     var undoRedoTargets = Match3EditorUtility.DeepCopy(targets);
-                    var val1 = JsonConvert.SerializeObject(backupTargets);
-                    var val2 = JsonConvert.SerializeObject(undoRedoTargets);
-                    if (val1.GetHashCode() != val2.GetHashCode())
+                    var oldJson = JsonConvert.SerializeObject(backupTargets);
+                    var newJson = JsonConvert.SerializeObject(undoRedoTargets);
+                    if (oldJson.GetHashCode() != newJson.GetHashCode())
                     {
                         MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level.boards.IndexOf(board), OperationType.TargetChange, backupTargets, undoRedoTargets);
                     }

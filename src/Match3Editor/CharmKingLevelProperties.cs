@@ -64,11 +64,11 @@ namespace Match3Editor
                         // On text that is not an integer, TryParse writes 0 to the field. Empty or
                         // bad input therefore becomes 0 and is logged as a change.
                         int.TryParse(backgroundId.text, out data.backgroundId);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
                         // Leaving the field without changing the number gives identical JSON and
                         // logs nothing. For example, retyping 50 over 50 records no entry.
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
@@ -81,9 +81,9 @@ namespace Match3Editor
                     moveCount.onEndEdit.AddListener(val => {
                         var backupValue = Match3EditorUtility.DeepCopy(data);
                         int.TryParse(moveCount.text, out data.moveCount);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
@@ -97,9 +97,9 @@ namespace Match3Editor
                     bcMaximumOnBoard.onEndEdit.AddListener(val => {
                         var backupValue = Match3EditorUtility.DeepCopy(data);
                         int.TryParse(bcMaximumOnBoard.text, out data.bubbleConfig.maximumOnBoard);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
@@ -112,9 +112,9 @@ namespace Match3Editor
                     bcMinimumOnBoard.onEndEdit.AddListener(val => {
                         var backupValue = Match3EditorUtility.DeepCopy(data);
                         int.TryParse(bcMinimumOnBoard.text, out data.bubbleConfig.minimumOnBoard);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
@@ -127,9 +127,9 @@ namespace Match3Editor
                     bcMaxTurnsc.onEndEdit.AddListener(val => {
                         var backupValue = Match3EditorUtility.DeepCopy(data);
                         int.TryParse(bcMaxTurnsc.text, out data.bubbleConfig.maxTurns);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
@@ -142,9 +142,9 @@ namespace Match3Editor
                     bcTotal.onEndEdit.AddListener(val => {
                         var backupValue = Match3EditorUtility.DeepCopy(data);
                         int.TryParse(bcTotal.text, out data.bubbleConfig.total);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
@@ -205,9 +205,9 @@ namespace Match3Editor
                     qcDailyChallengeWeight.onEndEdit.AddListener(val => {
                         var backupValue = Match3EditorUtility.DeepCopy(data);
                         int.TryParse(qcDailyChallengeWeight.text, out data.questConfig.dailyChangeWeight);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
@@ -220,9 +220,9 @@ namespace Match3Editor
                     qcDailyChallengeReward.onEndEdit.AddListener(val => {
                         var backupValue = Match3EditorUtility.DeepCopy(data);
                         int.TryParse(qcDailyChallengeReward.text, out data.questConfig.dailyChangeReward);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
@@ -235,9 +235,9 @@ namespace Match3Editor
                     qcMaxProgressionReward.onEndEdit.AddListener(val => {
                         var backupValue = Match3EditorUtility.DeepCopy(data);
                         int.TryParse(qcMaxProgressionReward.text, out data.questConfig.maxProgressionReward);
-                        var val1 = JsonConvert.SerializeObject(backupValue);
-                        var val2 = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
-                        if (val1.GetHashCode() != val2.GetHashCode())
+                        var oldJson = JsonConvert.SerializeObject(backupValue);
+                        var newJson = JsonConvert.SerializeObject(Match3EditorUtility.DeepCopy(data));
+                        if (oldJson.GetHashCode() != newJson.GetHashCode())
                         {
                             MonoSingleton<UndoRedoAssistant>.Instance.CreateUndoRedoLog(level, OperationType.LevelPropertiesChange, backupValue, Match3EditorUtility.DeepCopy(data), this.gameObject);
                         }
