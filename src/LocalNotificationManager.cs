@@ -309,7 +309,7 @@ public static class LocalNotificationManager
         // only the next life, so each further missing life adds 1800. Example: 2 lives with the
         // next in 600 s gives 600 + 1800 * (5 - 2 - 1) = 4200 s. With 4 lives the next refill
         // already fills the set, so nothing is added.
-        nextLifeRefillTime += (1800 * (5 - MonoSingleton<ApiManager>.Instance.Lives - 1));
+        nextLifeRefillTime += (ApiManager.NextLifeInSeconds * (ApiManager.MaxLives - MonoSingleton<ApiManager>.Instance.Lives - 1));
       }
       
       // Get our scheduled time by adding the refill time to the current time.
@@ -415,7 +415,7 @@ public static class LocalNotificationManager
     string text = CkLocalizationManager.GetUnlimitedLivesRefilMessage(aproximatelyHoursLeft);
     // This is the delay until the moment aproximatelyHoursLeft hours remain. Zero or negative
     // means that moment has passed, and nothing is scheduled.
-    int timeLeft = secondsLeft - (aproximatelyHoursLeft * 60 * 60);
+    int timeLeft = secondsLeft - (aproximatelyHoursLeft * OneHourInSecs);
     if (timeLeft > 0)
     {
       // Get our scheduled time by adding the refill time to the current time.
@@ -516,7 +516,7 @@ public static class LocalNotificationManager
     }
     
     // Conditions met, set the config for First Grand Sale notification.
-    int firstGrandSaleOfferDayInSeconds = 60 * 60 * 24 * 7;
+    int firstGrandSaleOfferDayInSeconds = OneDayInSecs * 7;
     // Each call that reaches this point stores now plus 7 days as the offer time and reschedules
     // ids 6 to 8 from now. The first offer lands on the same day as the 7-day reactivation
     // reminder, which is cancelled next.
