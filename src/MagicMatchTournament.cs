@@ -185,9 +185,9 @@ public class MagicMatchTournament : TournamentBaseEvent, IBuffable, IPostLevelFl
     {
         get
         {
-            float val;
-            InstantBuffHandler.TryGetFinalBuffableValue(this.InstantBuffTypeName, out val, CurrentPointsCached);
-            return Mathf.CeilToInt(val);
+            float buffedPoints;
+            InstantBuffHandler.TryGetFinalBuffableValue(this.InstantBuffTypeName, out buffedPoints, CurrentPointsCached);
+            return Mathf.CeilToInt(buffedPoints);
         }
     }
 
@@ -658,8 +658,8 @@ public class MagicMatchTournament : TournamentBaseEvent, IBuffable, IPostLevelFl
     private void SubmitAddedScores(int scores)
     {
         // The leaderboard receives the value IncrementProgressScore returns, not the delta.
-        int val = IncrementProgressScore(scores);
-        UpdateScore(val);
+        int progressScore = IncrementProgressScore(scores);
+        UpdateScore(progressScore);
     }
 
     private void OnNewLevelFinished(bool isMainPath)

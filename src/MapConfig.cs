@@ -230,8 +230,8 @@ public class MapConfig : MonoService<MapConfig>
         }
         // Levels below CurrentLevel count as played. With 30 levels and CurrentLevel 5 this gives
         // 26. A CurrentLevel of 0 gives 30.
-        var val = MonoSingleton<ApiManager>.Instance.CurrentLevel == 0 ? 0 : MonoSingleton<ApiManager>.Instance.CurrentLevel - 1;
-        return LevelsCount() - val;
+        var levelsPlayed = MonoSingleton<ApiManager>.Instance.CurrentLevel == 0 ? 0 : MonoSingleton<ApiManager>.Instance.CurrentLevel - 1;
+        return LevelsCount() - levelsPlayed;
     }
 
     public bool IsRegionUnlocked(int regionId)

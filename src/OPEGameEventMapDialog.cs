@@ -95,9 +95,9 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
             Debug.LogError((object)"MapChallengeAnnoucementPopup Can't get data to show the view for NULL event. Show the default view");
         }
         // This also runs when input is null, using the event from a previous call.
-        bool num = _activeEvent.IsNewThresholdReached();
+        bool thresholdReached = _activeEvent.IsNewThresholdReached();
         SetContentText();
-        SetCloseButtonsVisible(!num);
+        SetCloseButtonsVisible(!thresholdReached);
     }
 
     public virtual void SetTimerRewardText(bool active)

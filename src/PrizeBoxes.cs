@@ -134,37 +134,37 @@ public class PrizeBoxes : DialogPanel
 	/// </summary>
 	private List<RewardData> GetReward(PrizeBox.Type type)
 	{
-		bool flag = true;
+		bool useWeights = true;
 		PrizeBoxData prizeBoxData = MonoSingleton<Config>.Instance.GetPrizeBoxData(type);
 		int count = MonoSingleton<Config>.Instance.GetPrizeBoxData(type).RewardSets.Count;
-		int num = UnityEngine.Random.Range(0, count);
-		if (flag)
+		int setIndex = UnityEngine.Random.Range(0, count);
+		if (useWeights)
 		{
-			float num2 = 0f;
+			float totalWeight = 0f;
 			for (int i = 0; i < count; i++)
 			{
-				num2 += prizeBoxData.RewardSets[i].weight;
+				totalWeight += prizeBoxData.RewardSets[i].weight;
 			}
-			float num3 = UnityEngine.Random.value * num2;
-			int num4 = 0;
-			float num5 = 0f;
-			for (; num4 < count; num4++)
+			float roll = UnityEngine.Random.value * totalWeight;
+			int weightedIndex = 0;
+			float cumulativeWeight = 0f;
+			for (; weightedIndex < count; weightedIndex++)
 			{
-				num5 += prizeBoxData.RewardSets[num4].weight;
-				if (num5 > num3)
+				cumulativeWeight += prizeBoxData.RewardSets[weightedIndex].weight;
+				if (cumulativeWeight > roll)
 				{
 					break;
 				}
 			}
-			num = num4;
+			setIndex = weightedIndex;
 			// Random.value can return exactly 1.0, and all-zero weights never pass the roll. In
 			// both cases the loop ends at count, and the pick falls back to the last set.
-			if (num >= count)
+			if (setIndex >= count)
 			{
-				num = count - 1;
+				setIndex = count - 1;
 			}
-			Debug.LogFormat("<color=green> PrizeBoxes.cs GetReward() using weights, numSets=" + count + "  result=" + num + " </color>", new object[0]);
+			Debug.LogFormat("<color=green> PrizeBoxes.cs GetReward() using weights, numSets=" + count + "  result=" + setIndex + " </color>", new object[0]);
 		}
-		return prizeBoxData.RewardSets[num].Rewards;
+		return prizeBoxData.RewardSets[setIndex].Rewards;
 	}
 }

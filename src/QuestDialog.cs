@@ -186,13 +186,13 @@ public class QuestDialog : MonoBehaviour
 	private void RecycleAllTiles()
 	{
 		List<GameObject> list = new List<GameObject>();
-		foreach (Transform item2 in scrollArea.content)
+		foreach (Transform child in scrollArea.content)
 		{
-			list.Add(item2.gameObject);
+			list.Add(child.gameObject);
 		}
-		for (int num = 0; num < list.Count; num++)
+		for (int i = 0; i < list.Count; i++)
 		{
-			list[num].Recycle();
+			list[i].Recycle();
 		}
 		_tiles.Clear();
 	}
@@ -208,9 +208,9 @@ public class QuestDialog : MonoBehaviour
 			// Example: cached {A,B,C} and now {A,C,D} gives removed {B} and added {D}. Both are
 			// non-empty, so tiles are rebuilt. If both sets are empty, existing tiles are only
 			// refreshed.
-			List<Quest> list = _activeQuestsCached.Except(_activeQuests).ToList();
-			List<Quest> list2 = _activeQuests.Except(_activeQuestsCached).ToList();
-			if (!list.Any() && !list2.Any())
+			List<Quest> removedQuests = _activeQuestsCached.Except(_activeQuests).ToList();
+			List<Quest> addedQuests = _activeQuests.Except(_activeQuestsCached).ToList();
+			if (!removedQuests.Any() && !addedQuests.Any())
 			{
 				foreach (QuestTile tile in _tiles)
 				{
@@ -226,15 +226,15 @@ public class QuestDialog : MonoBehaviour
 			return;
 		}
 		MonoService<ObjectPoolManager>.Instance.InitializePoolWithPrefab(QuestTileTemplate);
-		int num = 0;
+		int tileNumber = 0;
 		foreach (Quest activeQuest in _activeQuests)
 		{
-			GameObject obj = ObjectPoolManagerExtension.Retrieve(QuestTileTemplate.name);
-			obj.transform.SetParent(scrollArea.content, false);
-			QuestTile component = obj.GetComponent<QuestTile>();
+			GameObject tileObject = ObjectPoolManagerExtension.Retrieve(QuestTileTemplate.name);
+			tileObject.transform.SetParent(scrollArea.content, false);
+			QuestTile component = tileObject.GetComponent<QuestTile>();
 			component.quest = activeQuest;
-			num++;
-			obj.name = "QuestTile " + num;
+			tileNumber++;
+			tileObject.name = "QuestTile " + tileNumber;
 			component.Refresh();
 			_tiles.Add(component);
 		}

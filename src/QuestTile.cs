@@ -109,7 +109,7 @@ public class QuestTile : MonoBehaviour
 			text = initialState;
 		}
 		_animator.Play(text);
-		string text2 = string.Empty;
+		string description = string.Empty;
 		QuestCollectionTargetIcon.gameObject.SetActive(value: false);
 		Sprite iconSprite;
 		switch (quest.type)
@@ -117,27 +117,27 @@ public class QuestTile : MonoBehaviour
 		case QuestType.Dummy:
 		{
 			// Dummy describes the level before the current one.
-			int num = MonoSingleton<ApiManager>.Instance.CurrentLevel - 1;
-			text2 = CkLocalizationManager.GetQuestDescriptionPassMaxLevel(num);
+			int previousLevel = MonoSingleton<ApiManager>.Instance.CurrentLevel - 1;
+			description = CkLocalizationManager.GetQuestDescriptionPassMaxLevel(previousLevel);
 			iconSprite = QuestIconMaxLevel;
 			break;
 		}
 		case QuestType.PassMaxLevel:
-			text2 = CkLocalizationManager.GetQuestDescriptionPassMaxLevel(quest.specialData);
+			description = CkLocalizationManager.GetQuestDescriptionPassMaxLevel(quest.specialData);
 			iconSprite = QuestIconMaxLevel;
 			break;
 		case QuestType.DailyHarvest:
-			text2 = CkLocalizationManager.GetQuestDescriptionDailyHarvest(quest.requiredCount);
+			description = CkLocalizationManager.GetQuestDescriptionDailyHarvest(quest.requiredCount);
 			iconSprite = QuestIconHarvest;
 			break;
 		case QuestType.DailyChallenge:
-			text2 = CkLocalizationManager.GetQuestDescriptionDailyChallenge(quest.specialData);
+			description = CkLocalizationManager.GetQuestDescriptionDailyChallenge(quest.specialData);
 			iconSprite = QuestIconChallenges;
 			break;
 		case QuestType.DailyCollection:
 		{
 			int specialData = quest.specialData;
-			text2 = CkLocalizationManager.GetQuestDescriptionDailyCollection(specialData, quest.requiredCount);
+			description = CkLocalizationManager.GetQuestDescriptionDailyCollection(specialData, quest.requiredCount);
 			iconSprite = QuestIconCollection;
 			// specialData indexes pieceTypeSprites and must be in range.
 			QuestCollectionTargetIcon.sprite = pieceTypeSprites[specialData];
@@ -146,18 +146,18 @@ public class QuestTile : MonoBehaviour
 			break;
 		}
 		case QuestType.LoginToFacebook:
-			text2 = "Connect to Facebook!";
+			description = "Connect to Facebook!";
 			iconSprite = QuestIconChallenges;
 			break;
 		case QuestType.SendLives:
-			text2 = CkLocalizationManager.GetQuestDescriptionSendLives(quest.requiredCount);
+			description = CkLocalizationManager.GetQuestDescriptionSendLives(quest.requiredCount);
 			iconSprite = QuestIconSendLives;
 			break;
 		case QuestType.RegionalStarCount:
 		{
 			int first = MonoService<MapConfig>.Instance.FirstRegionLevel(quest.specialData);
 			int last = MonoService<MapConfig>.Instance.LastRegionLevel(quest.specialData);
-			text2 = CkLocalizationManager.GetQuestDescriptionRegionalStarCount(quest.requiredCount, first, last);
+			description = CkLocalizationManager.GetQuestDescriptionRegionalStarCount(quest.requiredCount, first, last);
 			iconSprite = QuestIconRegionalStars;
 			break;
 		}
@@ -169,21 +169,21 @@ public class QuestTile : MonoBehaviour
 		SpawnRewardIcon();
 		// Hidden for single-step quests (requiredCount 1 or less).
 		counterText.enabled = quest.requiredCount > 1;
-		string text3 = $"{quest.currentCount}/{quest.requiredCount}";
+		string counter = $"{quest.currentCount}/{quest.requiredCount}";
 		// Text is assigned only when it changed, avoiding redundant TMP rebuilds on every refresh.
-		if (counterText.text != text3)
+		if (counterText.text != counter)
 		{
-			counterText.text = text3;
+			counterText.text = counter;
 		}
-		if (descriptionText.text != text2)
+		if (descriptionText.text != description)
 		{
-			descriptionText.text = text2;
+			descriptionText.text = description;
 		}
 		// Only the first reward is shown; an empty rewards list throws here.
-		string text4 = $"x{quest.rewards[0].Amount}";
-		if (text4 != rewardAmountText.text)
+		string rewardAmount = $"x{quest.rewards[0].Amount}";
+		if (rewardAmount != rewardAmountText.text)
 		{
-			rewardAmountText.text = text4;
+			rewardAmountText.text = rewardAmount;
 		}
 		if (quest.rewards.Count > 1)
 		{

@@ -31,13 +31,13 @@ public class RewardCollectionDisplay : MonoBehaviour
 	/// </summary>
 	private void CreateRewardItem(RewardData reward)
 	{
-		bool flag = reward.Type == RewardType.gold;
+		bool isGold = reward.Type == RewardType.gold;
 		GameObject original;
-		if (flag && this.GoldRewardDisplayPrefab)
+		if (isGold && this.GoldRewardDisplayPrefab)
 		{
 			original = this.GoldRewardDisplayPrefab;
 		}
-		else if (!flag && this.NonGoldRewardDisplayPrefab)
+		else if (!isGold && this.NonGoldRewardDisplayPrefab)
 		{
 			original = this.NonGoldRewardDisplayPrefab;
 		}
@@ -47,7 +47,7 @@ public class RewardCollectionDisplay : MonoBehaviour
 		}
 		// Gold goes under the gold parent if one is set, non-gold under the non-gold parent if one
 		// is set, and anything else under the generic parent.
-		Transform transform = ((!this.GoldOnlyRewardDisplayParent || !flag) ? ((!this.NonGoldOnlyRewardDisplayParent || flag) ? this.GenericRewardDisplayParent : this.NonGoldOnlyRewardDisplayParent) : this.GoldOnlyRewardDisplayParent).transform;
+		Transform transform = ((!this.GoldOnlyRewardDisplayParent || !isGold) ? ((!this.NonGoldOnlyRewardDisplayParent || isGold) ? this.GenericRewardDisplayParent : this.NonGoldOnlyRewardDisplayParent) : this.GoldOnlyRewardDisplayParent).transform;
 		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(original, transform);
 		GenericRewardItem component = gameObject.GetComponent<GenericRewardItem>();
 		this._currentRewardItems.Add(component);

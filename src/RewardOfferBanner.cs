@@ -618,22 +618,22 @@ public class RewardOfferBanner : BannerBase {
         AnalyticsAssistant.Instance.RegisterEventMonitor<RewardPreviewEventMonitor>(RewardPreviewEventMonitor.RewardPreviewEventMonitorEventArgs.Create(null, RewardPreviewEventMonitor.RewardSource.LevelPassOffer));
     }
 
-    void FlyIcon(GameObject prefab, Transform fromTran, Transform toTran, float duration, int num = 1, GameObject SpawnFX = null, GameObject ImpactFX = null) {
+    void FlyIcon(GameObject prefab, Transform fromTran, Transform toTran, float duration, int count = 1, GameObject SpawnFX = null, GameObject ImpactFX = null) {
         if (UiParent == null)
             UiParent = GameObject.Find("UI");
         if (prefab == null) {
             return;
         }
 
-        StartCoroutine(FlyingIcon(prefab, fromTran, toTran, duration, num, SpawnFX, ImpactFX));
+        StartCoroutine(FlyingIcon(prefab, fromTran, toTran, duration, count, SpawnFX, ImpactFX));
     }
 
-    IEnumerator FlyingIcon(GameObject prefab, Transform fromTran, Transform toTran, float duration, int num, GameObject SpawnFX = null, GameObject ImpactFX = null)
+    IEnumerator FlyingIcon(GameObject prefab, Transform fromTran, Transform toTran, float duration, int count, GameObject SpawnFX = null, GameObject ImpactFX = null)
     {
         if (prefab == null)
             yield break;        
-        // Spawns num icons, one every FlyUpInterval, with no wait after the last one.
-        while (num > 0) {            
+        // Spawns count icons, one every FlyUpInterval, with no wait after the last one.
+        while (count > 0) {            
             float gapTime = FlyUpInterval;
             
             if(!string.IsNullOrEmpty(spawnSound)) {
@@ -659,9 +659,9 @@ public class RewardOfferBanner : BannerBase {
 
             iconToFly.SetActive(true);           
             StartCoroutine(IconMove(iconToFly.transform, iconToFly.transform.position, toTran.position, duration, ImpactFX));
-            num--;
+            count--;
             
-            if(num > 0) { 
+            if(count > 0) { 
                 yield return new WaitForSeconds(gapTime);
             }
         }        

@@ -58,7 +58,7 @@ public class RoyalTournamentStageButton : RoyalTournamentPlayButton
     /// <summary>
     /// The granted amount is ignored. Any grant plays one stage animation.
     /// </summary>
-    private void OnScrollGranted(int num)
+    private void OnScrollGranted(int amount)
     {
         OnRewardAnimationsRequested();
     }

@@ -117,10 +117,10 @@ public class SLTLEMapDialog : DialogPanel
 			return;
 		}
 
-		var obj = input[2] as GameObject;
-		if (obj != null && injected == null)
+		var uiPrefab = input[2] as GameObject;
+		if (uiPrefab != null && injected == null)
 		{
-			InjectUI(obj);
+			InjectUI(uiPrefab);
 		}
 	}
 

@@ -105,30 +105,30 @@ public class ScoreBar : MonoBehaviour
 	{
 		// Piecewise map of score to fill. With stars at 1000/2000/3000 and ratios .4/.3/.3, a
 		// score of 1500 gives .4 + .5 * .3 = .55.
-		float num = 0f;
+		float fill = 0f;
 		float score = (float)SessionAssistant.main.score;
 		if (score >= this.st3)
 		{
-			num = this.thirdSliderRatio;
+			fill = this.thirdSliderRatio;
 		}
 		else if (score >= this.st2)
 		{
-			num = (score - this.st2) / (this.st3 - this.st2) * this.thirdSectionRatio;
-			num += this.secondSliderRatio;
+			fill = (score - this.st2) / (this.st3 - this.st2) * this.thirdSectionRatio;
+			fill += this.secondSliderRatio;
 		}
 		else if (score >= this.st1)
 		{
-			num = (score - this.st1) / (this.st2 - this.st1) * this.secondSectionRatio;
-			num += this.firstSliderRatio;
+			fill = (score - this.st1) / (this.st2 - this.st1) * this.secondSectionRatio;
+			fill += this.firstSliderRatio;
 		}
 		else
 		{
 			// Needs st1 > 0 and st1 < st2 < st3, otherwise these divisions are by zero.
-			num = score / this.st1 * this.firstSliderRatio;
+			fill = score / this.st1 * this.firstSliderRatio;
 		}
 		// Moves at most 0.2 of the bar per second, so a full fill takes 5 s. It uses unscaled
 		// time, so it still runs when timeScale is 0.
-		this.slider.value = Mathf.MoveTowards(this.slider.value, num, Time.unscaledDeltaTime * 0.2f);
+		this.slider.value = Mathf.MoveTowards(this.slider.value, fill, Time.unscaledDeltaTime * 0.2f);
 		this.UpdateFastSliderPercent(this.slider.value);
 		// Stars are awarded from the displayed fill, not the raw score, so each lights as the bar
 		// crosses its point. The "stars < n" checks award each one once.

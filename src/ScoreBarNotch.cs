@@ -23,23 +23,23 @@ public class ScoreBarNotch : MonoBehaviour
 		{
 			return;
 		}
-		float num = 0f;
+		float starFraction = 0f;
 		float thirdStarScore = LevelProfile.Main.thirdStarScore;
 		switch (this.star)
 		{
 		case global::StarType.First:
-			num = LevelProfile.Main.firstStarScore;
+			starFraction = LevelProfile.Main.firstStarScore;
 			break;
 		case global::StarType.Second:
-			num = LevelProfile.Main.secondStarScore;
+			starFraction = LevelProfile.Main.secondStarScore;
 			break;
 		case global::StarType.Third:
-			num = LevelProfile.Main.thirdStarScore;
+			starFraction = LevelProfile.Main.thirdStarScore;
 			break;
 		}
-		num /= thirdStarScore;
+		starFraction /= thirdStarScore;
 		Vector2 anchoredPosition = this.rect.anchoredPosition;
-		anchoredPosition.x = num * this.rect.parent.GetComponent<RectTransform>().rect.width - this.rect.rect.width;
+		anchoredPosition.x = starFraction * this.rect.parent.GetComponent<RectTransform>().rect.width - this.rect.rect.width;
 		this.rect.anchoredPosition = anchoredPosition;
 	}
 }

@@ -45,11 +45,11 @@ public class SkinableSaleBaseDialog : DialogPanel
     }
     else
     {
-      bool flag = false;
+      bool hasTitle = false;
       if (!string.IsNullOrEmpty(this.CurrentSale.HeaderLocalizationKey))
       {
         this._titleText.text = I2.Loc.LocalizationManager.GetTermTranslation(this.CurrentSale.HeaderLocalizationKey);
-        flag = true;
+        hasTitle = true;
       }
       else
       {
@@ -59,15 +59,15 @@ public class SkinableSaleBaseDialog : DialogPanel
         if (this.CurrentSale.CustomLocalizedHeaderText.ContainsKey(languageCode))
         {
           this._titleText.text = this.CurrentSale.CustomLocalizedHeaderText[languageCode];
-          flag = true;
+          hasTitle = true;
         }
         else if (this.CurrentSale.CustomLocalizedHeaderText.ContainsKey("en"))
         {
           this._titleText.text = this.CurrentSale.CustomLocalizedHeaderText["en"];
-          flag = true;
+          hasTitle = true;
         }
       }
-      ((Component) this._titleText).gameObject.SetActive(flag);
+      ((Component) this._titleText).gameObject.SetActive(hasTitle);
     }
   }
 

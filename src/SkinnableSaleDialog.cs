@@ -92,8 +92,8 @@ public class SkinnableSaleDialog : SkinableSaleBaseDialog
 
   public override bool Initialize()
   {
-    bool flag = base.Initialize();
-    if (this.CurrentSale != null && flag)
+    bool initialized = base.Initialize();
+    if (this.CurrentSale != null && initialized)
     {
       try
       {

@@ -80,12 +80,12 @@ public class StartLevelDialog : MonoBehaviour {
 		var streakEvent = MonoService<LimitedTimeEventAssistant>.Instance.GetFirstActiveEvent(LimitedTimeEventAssistant.EventType.SunshineStreak) as SunshineStreakEvent;
 		if (streakEvent != null)
 		{
-			int num = streakEvent.GetCollectedVisual();
+			int collected = streakEvent.GetCollectedVisual();
 			string text = string.Empty;
 			// Zero collected shows the start-a-streak text. Otherwise the count text is used with
 			// numberPattern replaced. A missing translation falls back to the key itself, e.g. 3
 			// gives "i2 Key, Streak Count 3".
-			if (num == 0)
+			if (collected == 0)
 			{
 				text = I2.Loc.LocalizationManager.GetTermTranslation(TextKeyStreakGoOn);
 				if (string.IsNullOrEmpty(text))
@@ -100,7 +100,7 @@ public class StartLevelDialog : MonoBehaviour {
 				{
 					text = TextKeyStreakCount;
 				}
-				text = text?.Replace(numberPattern, num.ToString());
+				text = text?.Replace(numberPattern, collected.ToString());
 			}
 			if (!string.IsNullOrEmpty(text) && StreakDescripText)
 			{

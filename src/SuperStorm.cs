@@ -277,10 +277,10 @@ public class SuperStorm : MonoBehaviour
 
         yield return new WaitForSeconds(ClaudeImpactPostDelay);
 
-        int num = 0;
-        while (num < numThunderFX)
+        int index = 0;
+        while (index < numThunderFX)
         {
-            Slot ThunderSlot = GetThunderPos(num);
+            Slot ThunderSlot = GetThunderPos(index);
 
             if (PrefabThunderVfx != null && ThunderSlot != null)
             {
@@ -292,7 +292,7 @@ public class SuperStorm : MonoBehaviour
             {
                 // The curve is sampled from 0 up to just below 1; with 4 targets the samples are
                 // 0, 0.25, 0.5 and 0.75.
-                float xaxis = (float)num / (float)numThunderFX;
+                float xaxis = (float)index / (float)numThunderFX;
                 xaxis = Mathf.Clamp01(xaxis);
                 wait *= intervalThunderMultiply.Evaluate(xaxis);
             }
@@ -303,15 +303,15 @@ public class SuperStorm : MonoBehaviour
                 StartCoroutine(MonoService<SuperStormAssistant>.Instance.EnchantRoutine(ThunderSlot));
             }
 
-            num++;
+            index++;
         }
 
         yield return new WaitForSeconds(chipZapDelay);
 
-        num = 0;
-        while (num < numChipsToZap)
+        index = 0;
+        while (index < numChipsToZap)
         {
-            Slot ChipSlot = GetChipPos(num);
+            Slot ChipSlot = GetChipPos(index);
 
             if (ChipSlot != null)
             {
@@ -322,13 +322,13 @@ public class SuperStorm : MonoBehaviour
             float wait = chipZapInterval;
             if (intervalLightningMultiply != null)
             {
-                float xaxis = (float)num / (float)numChipsToZap;
+                float xaxis = (float)index / (float)numChipsToZap;
                 xaxis = Mathf.Clamp01(xaxis);
                 wait *= intervalLightningMultiply.Evaluate(xaxis);
             }
 
             yield return new WaitForSeconds(wait);
-            num++;
+            index++;
 
             // The crush runs after the wait so the bolt is visible first, and on the padded pass
             // with no targets it receives null.
@@ -366,11 +366,11 @@ public class SuperStorm : MonoBehaviour
         StartCoroutine(FlashAmbients(2));
     }
 
-    private IEnumerator FlashAmbients(int num = 1)
+    private IEnumerator FlashAmbients(int passes = 1)
     {
         // Each pass flashes sky bright, restores, flashes ground bright, restores, holding each
         // for FlashAmbientTime; at 0.04 s a pass lasts about 0.16 s plus one frame.
-        while (num > 0)
+        while (passes > 0)
         {
             RenderSettings.ambientSkyColor = Color.white;
             RenderSettings.ambientEquatorColor = Color.white;
@@ -396,7 +396,7 @@ public class SuperStorm : MonoBehaviour
 
             yield return null;
 
-            num--;
+            passes--;
         }
     }
 
@@ -444,7 +444,7 @@ public class SuperStorm : MonoBehaviour
 
     public void CallLightning2Dcamera(Vector3 start, Vector3 end)
     {
-        int num = boltCount;
+        int boltsLeft = boltCount;
 
         LightningBoltScript script = base.gameObject.GetComponent<LightningBoltScript>();
 
@@ -457,18 +457,18 @@ public class SuperStorm : MonoBehaviour
 
         // Total duration is split across bolts with a floor of one 30 fps frame; 0.329 over 4
         // bolts gives about 0.082 s each.
-        float dur = Mathf.Max(1.0f / 30.0f, duration / num);
+        float dur = Mathf.Max(1.0f / 30.0f, duration / boltsLeft);
         float lightningDelay = delay;
 
-        while (num-- > 0)
+        while (boltsLeft-- > 0)
         {
             LightningBoltParameters p = new LightningBoltParameters();
             p.Start = start;
             p.End = end;
             p.Generations = generations;
-            // Lifetimes vary between 0.8 and 1.2 times the slice, except the pass where num
+            // Lifetimes vary between 0.8 and 1.2 times the slice, except the pass where boltsLeft
             // reaches 1 after decrement, which keeps the exact slice.
-            p.LifeTime = (num == 1 ? dur : dur * (((float)rand.NextDouble() * 0.4f) + 0.8f));
+            p.LifeTime = (boltsLeft == 1 ? dur : dur * (((float)rand.NextDouble() * 0.4f) + 0.8f));
             p.Delay = lightningDelay;
             p.ChaosFactor = chaosFactor;
             p.TrunkWidth = trunkWidth;

@@ -146,10 +146,10 @@ public class TalesHubBook : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool forceActive = false;
 		if (_taleId == 5)
 		{
-			flag = true;
+			forceActive = true;
 		}
 		if (MonoService<TalesManager>.Instance.IsTaleCompleted(_taleId))
 		{
@@ -157,8 +157,8 @@ public class TalesHubBook : MonoBehaviour
 			{
 				// The completion flow starts only on the change into Completed, and only while
 				// every tale is seen but some are not yet completed.
-				bool flag2 = IsHaveUncompletedSeenTale();
-				if (flag2)
+				bool hasUncompletedSeenTale = IsHaveUncompletedSeenTale();
+				if (hasUncompletedSeenTale)
 				{
 					// These coroutines run on TalesManager, so they keep going if this book's
 					// object is disabled.
@@ -172,7 +172,7 @@ public class TalesHubBook : MonoBehaviour
 			_state = BookState.Downloading;
 			StartCoroutine(ShowBookLoadingAnimation());
 		}
-		else if (MonoService<TalesManager>.Instance.IsTalePartial(_taleId) || flag)
+		else if (MonoService<TalesManager>.Instance.IsTalePartial(_taleId) || forceActive)
 		{
 			_state = TalesHubBook.BookState.Active;
 		}
@@ -182,15 +182,15 @@ public class TalesHubBook : MonoBehaviour
 		}
 		else
 		{
-			bool flag3 = false;
+			bool showUnlockAnimation = false;
 			// The first time an unlockable tale is seen outside the tutorials, it stays Locked and
 			// plays the unlock animation. It is marked seen at once, so later refreshes go
 			// straight to Unlocked.
 			if (!MonoService<TalesManager>.Instance.IsMapTutorialActive() && !MonoSingleton<TalesTutorials>.Instance.IsActive && !MonoService<TalesManager>.Instance.IsTaleSeen(_taleId) && MonoService<TalesManager>.Instance.IsTaleUnlockPreqsMet(_taleId))
 			{
-				flag3 = true;
+				showUnlockAnimation = true;
 			}
-			if (flag3)
+			if (showUnlockAnimation)
 			{
 				_state = TalesHubBook.BookState.Locked;
 				MonoService<TalesManager>.Instance.StartCoroutine(ShowUnlockAnimation());

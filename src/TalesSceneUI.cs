@@ -100,14 +100,14 @@ public class TalesSceneUI : MonoBehaviour
 			if (numWatchableTales > 1 && !PlayerPrefs.HasKey("BackToHubButtonTapped"))
 			{
 				animatingButton = true;
-				ScalePingPong component = this.BackToHubButton.GetComponent<ScalePingPong>();
-				if (component == null)
+				ScalePingPong pingPong = this.BackToHubButton.GetComponent<ScalePingPong>();
+				if (pingPong == null)
 				{
-					component = this.BackToHubButton.gameObject.AddComponent<ScalePingPong>();
+					pingPong = this.BackToHubButton.gameObject.AddComponent<ScalePingPong>();
 				}
-				if ((bool)component)
+				if ((bool)pingPong)
 				{
-					component.enabled = animatingButton;
+					pingPong.enabled = animatingButton;
 				}
 				if ((bool)glow)
 				{
@@ -117,10 +117,10 @@ public class TalesSceneUI : MonoBehaviour
 			else
 			{
 				animatingButton = false;
-				ScalePingPong component2 = this.BackToHubButton.GetComponent<ScalePingPong>();
-				if ((bool)component2)
+				ScalePingPong pingPong = this.BackToHubButton.GetComponent<ScalePingPong>();
+				if ((bool)pingPong)
 				{
-					component2.enabled = animatingButton;
+					pingPong.enabled = animatingButton;
 				}
 				if ((bool)glow)
 				{
@@ -200,7 +200,7 @@ public class TalesSceneUI : MonoBehaviour
 	public void UpdateTaskButtons()
 	{
 		List<TaleChapterData.SequenceData> currentTaskGroup = MonoService<TalesManager>.Instance.GetCurrentTaskGroup();
-		int num = currentTaskGroup.Count<TaleChapterData.SequenceData>();
+		int taskCount = currentTaskGroup.Count<TaleChapterData.SequenceData>();
 		int currentTaskId = MonoService<TalesManager>.Instance.GetCurrentTaskId();
 		this.HideTooltip();
 		// Everything is hidden first, so buttons left over from a larger group stay off.
@@ -209,7 +209,7 @@ public class TalesSceneUI : MonoBehaviour
 		// ignored.
 		for (int i = 0; i < this.TaskButtons.Length; i++)
 		{
-			if (i >= num)
+			if (i >= taskCount)
 			{
 				break;
 			}

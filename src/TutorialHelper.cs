@@ -199,19 +199,19 @@ public class TutorialHelper : MonoBehaviour
 	/// is projected through the region camera to the screen, then into MapUICamera space. The
 	/// method returns true even when MapUICamera is absent and nothing moved.
 	/// </summary>
-	public static bool TargetDarkenerPosition(GameObject obj,string targetGameObjectName, bool sameSpace){
+	public static bool TargetDarkenerPosition(GameObject tutorialObject,string targetGameObjectName, bool sameSpace){
 
-		return TargetTutorialPosition(obj, UnityEngine.GameObject.Find(targetGameObjectName), sameSpace);
+		return TargetTutorialPosition(tutorialObject, UnityEngine.GameObject.Find(targetGameObjectName), sameSpace);
 	}
 
 	/// <summary>
 	/// TargetDarkenerPosition for a target already at hand.
 	/// </summary>
-	public static bool TargetTutorialPosition(GameObject obj, GameObject targetGO, bool sameSpace){
+	public static bool TargetTutorialPosition(GameObject tutorialObject, GameObject targetGO, bool sameSpace){
 
-		if (targetGO == null || obj == null)	{	return false;	}
+		if (targetGO == null || tutorialObject == null)	{	return false;	}
 		
-		BackgroundDarkener darkener = obj.GetComponentInChildren<BackgroundDarkener>();
+		BackgroundDarkener darkener = tutorialObject.GetComponentInChildren<BackgroundDarkener>();
 		if (darkener == null) {return false;}
 		
 		Transform t = darkener.holeRectTransform.transform;
@@ -236,7 +236,7 @@ public class TutorialHelper : MonoBehaviour
 				t.position = v;
 			}
 		}
-		UnityEngine.Debug.LogFormat("<color=cyan> TargetTutorialPosition Done OK </color>" + obj.name + "  " + targetGO.name);
+		UnityEngine.Debug.LogFormat("<color=cyan> TargetTutorialPosition Done OK </color>" + tutorialObject.name + "  " + targetGO.name);
 		return true;	
 
 
@@ -245,9 +245,9 @@ public class TutorialHelper : MonoBehaviour
 	/// <summary>
 	/// Call after moving the hole so the darkener redraws around its new position.
 	/// </summary>
-	public static void RefreshDarkenerAfterMove(GameObject obj){
+	public static void RefreshDarkenerAfterMove(GameObject tutorialObject){
 
-		BackgroundDarkener darkener = obj.GetComponentInChildren<BackgroundDarkener>();
+		BackgroundDarkener darkener = tutorialObject.GetComponentInChildren<BackgroundDarkener>();
         if (darkener != null)
         {
 			darkener.UpdateDarkener();
@@ -258,9 +258,9 @@ public class TutorialHelper : MonoBehaviour
 	/// <summary>
 	/// Lays the darkener out again and moves its hole onto its own target, when it names one.
 	/// </summary>
-	public static void UpdateDynamicDarkener(GameObject obj){
+	public static void UpdateDynamicDarkener(GameObject tutorialObject){
 
-		BackgroundDarkener darkener = obj.GetComponentInChildren<BackgroundDarkener>(true);
+		BackgroundDarkener darkener = tutorialObject.GetComponentInChildren<BackgroundDarkener>(true);
 		if (darkener != null)
 		{
 			darkener.UpdateDarkener();

@@ -1372,12 +1372,12 @@ public class UIAssistant : MonoBehaviour
     /// The name may be a panel name or a dialog name, and nothing is registered if it resolves to
     /// no dialog.
     /// </summary>
-    public void MarkPanelLoaded(string name, GameObject obj)
+    public void MarkPanelLoaded(string name, GameObject panel)
     {
         Dialog dialog = GetDialog(name);
         if (dialog != null)
         {
-            AddDialogPanel(dialog, obj.GetComponent<DialogPanel>());
+            AddDialogPanel(dialog, panel.GetComponent<DialogPanel>());
         }
     }
 
@@ -1387,9 +1387,9 @@ public class UIAssistant : MonoBehaviour
     private void LoadDialogPanelAsync(Dialog dialog, AssetByGuidBundleReference bundleRef)
     {
         _parentCanvas = GameObject.FindWithTag(dialog.UIRootTag);
-        ContentAssistant.main.LoadAndInstantiateAndParentResourceWithRectTransformAsync(bundleRef, _parentCanvas.transform, obj =>
+        ContentAssistant.main.LoadAndInstantiateAndParentResourceWithRectTransformAsync(bundleRef, _parentCanvas.transform, panel =>
         {
-            AddDialogPanel(dialog, obj.GetComponent<DialogPanel>());
+            AddDialogPanel(dialog, panel.GetComponent<DialogPanel>());
         });
     }
 

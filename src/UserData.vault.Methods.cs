@@ -1378,20 +1378,20 @@ public partial class UserData
         {
             JToken token = JToken.Load(reader);
 
-            JObject obj1 = token as JObject;
-            if (obj1 != null)
+            JObject wrapper = token as JObject;
+            if (wrapper != null)
             {
                 JToken innerObj;
-                if (obj1.TryGetValue("$values", out innerObj))
+                if (wrapper.TryGetValue("$values", out innerObj))
                 {
                     token = innerObj;
                 }
             }
 
-            JArray obj = token as JArray;
+            JArray array = token as JArray;
             // An empty array, or one whose first element is an integer, takes the int path. A
             // mixed array is judged by its first element only.
-            if (obj != null && obj.HasValues && obj.First.Type != JTokenType.Integer)
+            if (array != null && array.HasValues && array.First.Type != JTokenType.Integer)
             {
                 return token.ToObject<List<Score>>();
             }
