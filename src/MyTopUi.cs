@@ -24,13 +24,13 @@ public class MyTopUi : MonoBehaviour
             if (!string.IsNullOrEmpty(TargetUiContainerName))
             {
                 GameObject gameObject = GameObject.Find(TargetUiContainerName);
-                if ((bool)gameObject)
+                if (gameObject)
                 {
                     parent = gameObject.transform;
                 }
             }
             created = Object.Instantiate(MyTopUiPrefab);
-            if ((bool)created)
+            if (created)
             {
                 // If the container is not found, parent stays null and the bar sits at the scene
                 // root.
@@ -39,7 +39,7 @@ public class MyTopUi : MonoBehaviour
                 created.transform.localScale = Vector3.one;
                 created.SetActive(true);
                 RectTransform component = created.GetComponent<RectTransform>();
-                if ((bool)component)
+                if (component)
                 {
                     // With stretched anchors, zero offsets make the bar fill its container.
                     component.offsetMax = Vector2.zero;
@@ -58,7 +58,7 @@ public class MyTopUi : MonoBehaviour
     private void OnDisable()
     {
         SharedCore.Messenger.RemoveListener("MessengerEvents.SkinnableEventsHideMapCanvas", DestroyUI);
-        if ((bool)created)
+        if (created)
         {
             Object.Destroy(created);
             created = null;
@@ -70,6 +70,6 @@ public class MyTopUi : MonoBehaviour
         // Destroying this object runs OnDisable, which removes the listener and destroys the
         // spawned bar.
         Object.Destroy(base.gameObject);
-        Debug.LogError((object)"DestroyUI() message received");
+        Debug.LogError("DestroyUI() message received");
     }
 }

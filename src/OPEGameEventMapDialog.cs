@@ -83,7 +83,7 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
             }
             if (_activeEvent == null)
             {
-                Debug.LogError((object)"MapChallengeAnnoucementPopup Can't get data to show the view for NULL event. Show the default view");
+                Debug.LogError("MapChallengeAnnoucementPopup Can't get data to show the view for NULL event. Show the default view");
                 return;
             }
             _currentViewType = _activeEvent.GetEventType();
@@ -92,7 +92,7 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
         }
         else
         {
-            Debug.LogError((object)"MapChallengeAnnoucementPopup Can't get data to show the view for NULL event. Show the default view");
+            Debug.LogError("MapChallengeAnnoucementPopup Can't get data to show the view for NULL event. Show the default view");
         }
         // This also runs when input is null, using the event from a previous call.
         bool thresholdReached = _activeEvent.IsNewThresholdReached();
@@ -102,11 +102,11 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
 
     public virtual void SetTimerRewardText(bool active)
     {
-        if ((bool)TimerEndsInText)
+        if (TimerEndsInText)
         {
             TimerEndsInText.gameObject.SetActive(active);
         }
-        if ((bool)RewardDescriptionText)
+        if (RewardDescriptionText)
         {
             RewardDescriptionText.gameObject.SetActive(active);
         }
@@ -119,7 +119,7 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
         if (IsEventComplete)
         {
             SetTimerRewardText(active: false);
-            Debug.Log((object)"Event is complete");
+            Debug.Log("Event is complete");
             return;
         }
         SetTimerRewardText(active: true);
@@ -134,7 +134,7 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
                     GameObject gameObject = UnityEngine.Object.Instantiate(RewardPrefab, RewardsRoot);
                     if (gameObject == null)
                     {
-                        Debug.LogError((object)"Can't instantiate reward icon prefab");
+                        Debug.LogError("Can't instantiate reward icon prefab");
                         continue;
                     }
                     GenericRewardItem component = gameObject.GetComponent<GenericRewardItem>();
@@ -146,7 +146,7 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
         }
         else
         {
-            Debug.LogError((object)"_currentReward == null");
+            Debug.LogError("_currentReward == null");
         }
     }
 
@@ -154,11 +154,11 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
     {
         // Timer must be assigned.
         Timer.SetEventType(_activeEvent.GetEventType());
-        if ((bool)TimerBlockOn)
+        if (TimerBlockOn)
         {
             TimerBlockOn.SetActive(!IsEventComplete);
         }
-        if ((bool)TimerBlockOff)
+        if (TimerBlockOff)
         {
             TimerBlockOff.SetActive(IsEventComplete);
             // The reward and timer texts are toggled here only when TimerBlockOff is assigned.
@@ -188,7 +188,7 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
     {
         foreach (GenericRewardItem currentRewardIcon in _currentRewardIcons)
         {
-            if ((bool)currentRewardIcon)
+            if (currentRewardIcon)
             {
                 // Destroy takes effect at the end of the frame; clearing the list now keeps new
                 // icons from being tracked alongside old ones.

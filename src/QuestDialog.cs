@@ -173,7 +173,7 @@ public class QuestDialog : MonoBehaviour
 			if (activeQuest.CanHaveSuccessor() && activeQuest.GetState() == Quest.State.CLAIMED && !activeQuest.isSeen)
 			{
 				_successorQuest = MonoSingleton<global::QM>.Instance.GetQuestById(activeQuest.successorId);
-				if ((bool)_successorQuest)
+				if (_successorQuest)
 				{
 					_activeQuests.Remove(_successorQuest);
 					break;
@@ -238,7 +238,7 @@ public class QuestDialog : MonoBehaviour
 			component.Refresh();
 			_tiles.Add(component);
 		}
-		if ((bool)scrollArea.content && scrollArea.content.childCount >= ScrollListToBottomIfChildsMoreThat)
+		if (scrollArea.content && scrollArea.content.childCount >= ScrollListToBottomIfChildsMoreThat)
 		{
 			// In a vertical ScrollRect, y = 1 is the top of the content.
 			scrollArea.normalizedPosition = new Vector2(0f, 1f);
@@ -283,7 +283,7 @@ public class QuestDialog : MonoBehaviour
 	{
 		// Gives the "Completed intro" timeline a head start before tiles shift.
 		yield return new WaitForSeconds(1f);
-		if ((bool)_successorQuest)
+		if (_successorQuest)
 		{
 			foreach (Transform item in scrollArea.content.transform)
 			{
@@ -399,7 +399,7 @@ public class QuestDialog : MonoBehaviour
 		ControlAssistant.main.EnableUIInput(inputEnabled: false);
 		// The interactable claim button is expected as child 0 of btnClaim.
 		Button btnClaimCurrent = tile.btnClaim.transform.GetChild(0).GetComponent<Button>();
-		if ((bool)btnClaimCurrent)
+		if (btnClaimCurrent)
 		{
 			btnClaimCurrent.interactable = false;
 		}
@@ -451,7 +451,7 @@ public class QuestDialog : MonoBehaviour
 		_activeQuests.Remove(quest);
 		scrollArea.content.GetComponent<VerticalLayoutGroup>().enabled = true;
 		scrollArea.content.GetComponent<ContentSizeFitter>().enabled = true;
-		if ((bool)btnClaimCurrent)
+		if (btnClaimCurrent)
 		{
 			btnClaimCurrent.interactable = true;
 		}

@@ -17,7 +17,7 @@ public class QuestTileButton : MonoBehaviour
 		{
 			QuestTile = base.gameObject.GetComponentInParent<QuestTile>();
 		}
-		if ((bool)QuestTile)
+		if (QuestTile)
 		{
 			QuestTile.OnClaim();
 		}
@@ -29,7 +29,7 @@ public class QuestTileButton : MonoBehaviour
 		{
 			QuestTile = base.gameObject.GetComponentInParent<QuestTile>();
 		}
-		if ((bool)QuestTile)
+		if (QuestTile)
 		{
 			QuestTile.OnGo();
 		}

@@ -43,7 +43,7 @@ public class RewardUiNode : MonoBehaviour
 
     public void SetToLockedIdle()
     {
-        if ((bool)MyAnimator)
+        if (MyAnimator)
         {
             int integer = MyAnimator.GetInteger(ChestStateKey);
             if (integer < 0)
@@ -55,7 +55,7 @@ public class RewardUiNode : MonoBehaviour
 
     public void SetToClaim()
     {
-        if ((bool)MyAnimator)
+        if (MyAnimator)
         {
             int integer = MyAnimator.GetInteger(ChestStateKey);
             if (integer < 1)
@@ -67,7 +67,7 @@ public class RewardUiNode : MonoBehaviour
 
     public void SetToClaimedIdle()
     {
-        if ((bool)MyAnimator)
+        if (MyAnimator)
         {
             int integer = MyAnimator.GetInteger(ChestStateKey);
             if (integer < 2)

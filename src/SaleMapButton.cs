@@ -21,7 +21,7 @@ public class SaleMapButton : MonoBehaviour
   private void Awake()
   {
     // Falls back to the first Localize child, inactive ones included.
-    if ((UnityEngine.Object) this.ButtonLabel == (UnityEngine.Object) null)
+    if (this.ButtonLabel == null)
       this.ButtonLabel = this.gameObject.GetComponentInChildren<I2.Loc.Localize>(true).gameObject;
   }
 
@@ -29,7 +29,7 @@ public class SaleMapButton : MonoBehaviour
   {
     if (currentSale == null)
     {
-      UnityEngine.Debug.LogError((object) "currentSale == null");
+      UnityEngine.Debug.LogError("currentSale == null");
     }
     else
     {

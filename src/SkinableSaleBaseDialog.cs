@@ -39,9 +39,9 @@ public class SkinableSaleBaseDialog : DialogPanel
 
   protected virtual void SetTitle()
   {
-    if ((UnityEngine.Object) this._titleText == (UnityEngine.Object) null)
+    if (this._titleText == null)
     {
-      UnityEngine.Debug.LogError((object) "_titleText == null");
+      UnityEngine.Debug.LogError("_titleText == null");
     }
     else
     {
@@ -67,7 +67,7 @@ public class SkinableSaleBaseDialog : DialogPanel
           hasTitle = true;
         }
       }
-      ((Component) this._titleText).gameObject.SetActive(hasTitle);
+      this._titleText.gameObject.SetActive(hasTitle);
     }
   }
 

@@ -152,14 +152,14 @@ public class SkinnableSaleDialog : SkinableSaleBaseDialog
 
   private void LoadAssetBundle(SkinnableSaleAssistant.SkinnableSaleEvent saleEvent)
   {
-    if (!(bool) ((UnityEngine.Object) saleEvent.BundleData) || saleEvent.BundleData.PrefabReference == null)
+    if (!saleEvent.BundleData || saleEvent.BundleData.PrefabReference == null)
     {
       Log.Error("Sale dialog prefab is null for event: " + saleEvent.TgEvent.Id);
     }
     else
     {
       GameObject go = ContentAssistant.main.LoadAndInstantiateResource(saleEvent.BundleData.PrefabReference, (Action<GameObject>) null, (Action) null);
-      if ((UnityEngine.Object) go == (UnityEngine.Object) null)
+      if (go == null)
       {
         Log.Error("LoadAssetBundle() had trouble loading prefab from bundle. Check the bundleInitializer, had the prefab dropped into it, 'after' the prefab has been put into a bundle.");
       }
@@ -193,11 +193,11 @@ public class SkinnableSaleDialog : SkinableSaleBaseDialog
     {
       // Names match without regard to case. Every layout that matches is shown and all others are
       // hidden.
-      if (((UnityEngine.Object) layoutObject).name.ToLower() == layoutCode.ToLower())
+      if (layoutObject.name.ToLower() == layoutCode.ToLower())
       {
         layoutObject.SetActive(true);
         RewardCollectionDisplay component = layoutObject.GetComponent<RewardCollectionDisplay>();
-        if ((bool) ((UnityEngine.Object) component))
+        if (component)
           component.SetRewards(this.CurrentSale.Rewards);
       }
       else

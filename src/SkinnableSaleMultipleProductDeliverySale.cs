@@ -23,10 +23,10 @@ public class SkinnableSaleMultipleProductDeliverySale : SkinnableSaleMultiplePro
     for (int index = 0; index < this.UIComponents.Length; ++index)
     {
       // Null entries are logged and skipped, and the remaining components are still updated.
-      if ((UnityEngine.Object) this.UIComponents[index] != (UnityEngine.Object) null)
+      if (this.UIComponents[index] != null)
         this.UIComponents[index].Set(this.sale);
       else
-        UnityEngine.Debug.LogError((object) ("Found null entry " + this.name));
+        UnityEngine.Debug.LogError("Found null entry " + this.name);
     }
   }
 }

@@ -105,11 +105,11 @@ public class TalesSceneUI : MonoBehaviour
 				{
 					pingPong = this.BackToHubButton.gameObject.AddComponent<ScalePingPong>();
 				}
-				if ((bool)pingPong)
+				if (pingPong)
 				{
 					pingPong.enabled = animatingButton;
 				}
-				if ((bool)glow)
+				if (glow)
 				{
 					this.glow.gameObject.SetActive(animatingButton);
 				}
@@ -118,11 +118,11 @@ public class TalesSceneUI : MonoBehaviour
 			{
 				animatingButton = false;
 				ScalePingPong pingPong = this.BackToHubButton.GetComponent<ScalePingPong>();
-				if ((bool)pingPong)
+				if (pingPong)
 				{
 					pingPong.enabled = animatingButton;
 				}
-				if ((bool)glow)
+				if (glow)
 				{
 					this.glow.gameObject.SetActive(animatingButton);
 				}
@@ -133,7 +133,7 @@ public class TalesSceneUI : MonoBehaviour
 	private void SetCanvasCamera()
 	{
 		// This only fills an empty camera slot, so a camera set elsewhere is kept.
-		if (this._canvas.worldCamera == null && (bool)UIAssistant.Instance && UIAssistant.Instance.UICamera != null)
+		if (this._canvas.worldCamera == null && UIAssistant.Instance && UIAssistant.Instance.UICamera != null)
 		{
 			this._canvas.worldCamera = UIAssistant.Instance.UICamera;
 			this._canvas.planeDistance = 0f;
