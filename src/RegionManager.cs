@@ -1403,8 +1403,7 @@ public class RegionManager : MonoService<RegionManager>
     {
         // Sums per-region counts. A level listed in two regions is counted twice, since duplicates
         // are only removed within one region.
-        var val = _regionDefinitions.Sum(r => r.LevelsCount);
-        return val;
+        return _regionDefinitions.Sum(r => r.LevelsCount);
     }
 
     #endregion util

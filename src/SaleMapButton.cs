@@ -36,8 +36,7 @@ public class SaleMapButton : MonoBehaviour
       this._currentSale = currentSale;
       this.ButtonImage.sprite = currentSale.IconSprite;
       this.ButtonSaleType = currentSale.SaleType;
-      bool flag = currentSale.UseMapIconLabel;
-      this.ButtonLabel.SetActive(flag);
+      this.ButtonLabel.SetActive(currentSale.UseMapIconLabel);
     }
   }
 

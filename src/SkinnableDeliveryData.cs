@@ -23,7 +23,6 @@ public class SkinnableDeliveryData : GameEventBundleInitExt
   public override object GetMyGenericData()
   {
     // Returns the asset itself, so consumers get its prefab and notification references.
-    SkinnableDeliveryData data = this;
-    return data;
+    return this;
   }
 }

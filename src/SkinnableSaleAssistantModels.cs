@@ -581,8 +581,7 @@ public partial class SkinnableSaleAssistant : MonoBehaviour
           RewardData.TryGetRewardsListFromConfig(configPath + "rewards.0", ref configRewards, 999);
           return configRewards;
         }
-        List<RewardData> results = TgEvent.Rewards.FirstOrDefault();
-        return results;
+        return TgEvent.Rewards.FirstOrDefault();
       }
     }
 

@@ -31,7 +31,6 @@ public class SkinnableSaleData : GameEventBundleInitExt
     public override object GetMyGenericData()
     {
         // Returns this object so all its fields reach consumers as one payload.
-        SkinnableSaleData data = this;
-        return data;
+        return this;
     }
 }

@@ -56,8 +56,7 @@ public class SuperStormAssistant : MonoService<SuperStormAssistant>
     {
         get
         {
-            int temp = _recentChargeDelta;
-            return temp;
+            return _recentChargeDelta;
         }
     }
     
