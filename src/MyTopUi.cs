@@ -23,10 +23,10 @@ public class MyTopUi : MonoBehaviour
             Transform parent = null;
             if (!string.IsNullOrEmpty(TargetUiContainerName))
             {
-                GameObject gameObject = GameObject.Find(TargetUiContainerName);
-                if (gameObject)
+                GameObject container = GameObject.Find(TargetUiContainerName);
+                if (container)
                 {
-                    parent = gameObject.transform;
+                    parent = container.transform;
                 }
             }
             created = Object.Instantiate(MyTopUiPrefab);
@@ -38,12 +38,12 @@ public class MyTopUi : MonoBehaviour
                 created.transform.localPosition = Vector3.zero;
                 created.transform.localScale = Vector3.one;
                 created.SetActive(true);
-                RectTransform component = created.GetComponent<RectTransform>();
-                if (component)
+                RectTransform rectTransform = created.GetComponent<RectTransform>();
+                if (rectTransform)
                 {
                     // With stretched anchors, zero offsets make the bar fill its container.
-                    component.offsetMax = Vector2.zero;
-                    component.offsetMin = Vector2.zero;
+                    rectTransform.offsetMax = Vector2.zero;
+                    rectTransform.offsetMin = Vector2.zero;
                 }
                 if (AlsoShowUsualTopBar)
                 {

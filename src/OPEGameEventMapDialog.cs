@@ -131,16 +131,16 @@ public class OPEGameEventMapDialog : SkinnableDialogParams
             {
                 for (int i = 0; i < _currentReward.Value.Count; i++)
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate(RewardPrefab, RewardsRoot);
-                    if (gameObject == null)
+                    GameObject rewardIcon = UnityEngine.Object.Instantiate(RewardPrefab, RewardsRoot);
+                    if (rewardIcon == null)
                     {
                         Debug.LogError("Can't instantiate reward icon prefab");
                         continue;
                     }
-                    GenericRewardItem component = gameObject.GetComponent<GenericRewardItem>();
-                    component.SetItem(_currentReward.Value[i]);
-                    component.gameObject.SetActive(value: true);
-                    _currentRewardIcons.Add(component);
+                    GenericRewardItem rewardItem = rewardIcon.GetComponent<GenericRewardItem>();
+                    rewardItem.SetItem(_currentReward.Value[i]);
+                    rewardItem.gameObject.SetActive(value: true);
+                    _currentRewardIcons.Add(rewardItem);
                 }
             }
         }

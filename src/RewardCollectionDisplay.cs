@@ -47,13 +47,13 @@ public class RewardCollectionDisplay : MonoBehaviour
 		}
 		// Gold goes under the gold parent if one is set, non-gold under the non-gold parent if one
 		// is set, and anything else under the generic parent.
-		Transform transform = ((!this.GoldOnlyRewardDisplayParent || !isGold) ? ((!this.NonGoldOnlyRewardDisplayParent || isGold) ? this.GenericRewardDisplayParent : this.NonGoldOnlyRewardDisplayParent) : this.GoldOnlyRewardDisplayParent).transform;
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(original, transform);
-		GenericRewardItem component = gameObject.GetComponent<GenericRewardItem>();
-		this._currentRewardItems.Add(component);
-		component.SetItem(reward);
+		Transform parent = ((!this.GoldOnlyRewardDisplayParent || !isGold) ? ((!this.NonGoldOnlyRewardDisplayParent || isGold) ? this.GenericRewardDisplayParent : this.NonGoldOnlyRewardDisplayParent) : this.GoldOnlyRewardDisplayParent).transform;
+		GameObject itemObject = UnityEngine.Object.Instantiate<GameObject>(original, parent);
+		GenericRewardItem rewardItem = itemObject.GetComponent<GenericRewardItem>();
+		this._currentRewardItems.Add(rewardItem);
+		rewardItem.SetItem(reward);
 		// Activated explicitly, so the prefab may be kept inactive as a template.
-		gameObject.SetActive(true);
+		itemObject.SetActive(true);
 	}
 
 	/// <summary>

@@ -285,17 +285,17 @@ public class SCCMapUI : SkinnableDialogParams
         SessionAssistant.CurrentCloudyClimbLevel = 0;
         // Map input stays locked until the unlock broadcast at the end of this routine.
         Messenger.Broadcast("MessengerEvents.ControlAssistantLockMapButtonInput");
-        int currentLevel2 = ApiManager.Instance.GetLTLECurrentLevel(CurrentEvent.Id);
-        Debug.LogFormat("<color=green>"+currentLevel2 +"</color>");
+        int currentLevel = ApiManager.Instance.GetLTLECurrentLevel(CurrentEvent.Id);
+        Debug.LogFormat("<color=green>"+currentLevel +"</color>");
         LTLEMapUI.PlayStarEarned = false;
 
         yield return new WaitForSeconds(1.0f);
         AudioAssistant.main.TurnMusicDown();
 
         //play award animation for completed node, if any
-        if (currentLevel2 > 1)
+        if (currentLevel > 1)
         {
-            SCCLevelButton completedLevelButton = GetLevelButton(currentLevel2 - 1);
+            SCCLevelButton completedLevelButton = GetLevelButton(currentLevel - 1);
             completedLevelButton.PlayAwardedAnim();
         }
 
@@ -325,7 +325,7 @@ public class SCCMapUI : SkinnableDialogParams
                 Log.Message("scc_finished, broadcasting message 'ltle_rewards_finished'");
                 Messenger.Broadcast("ltle_rewards_finished");
                 // set received final reward as claimed
-                UpdateNodesToClaimedCheck(currentLevel2);
+                UpdateNodesToClaimedCheck(currentLevel);
             };
 
             if (WaitBeforeGrantFinalPrize > 0)
@@ -344,15 +344,15 @@ public class SCCMapUI : SkinnableDialogParams
         }
         else
         {
-            // currentLevel2 must not exceed the number of holders, or GetLevelButton throws.
-            SCCLevelButton unlockedLevelButton = GetLevelButton(currentLevel2);
+            // currentLevel must not exceed the number of holders, or GetLevelButton throws.
+            SCCLevelButton unlockedLevelButton = GetLevelButton(currentLevel);
             //play Awarding Animation on new node
             unlockedLevelButton.PlayUnlockingAnim();
             yield return new WaitForSeconds(2.0f);
             yield return StartCoroutine(SignalAndWait());
 
             // After the unlock animation, the next level starts without player input.
-            Level.LoadAndStartEventLevel(currentLevel2, LimitedTimeEventAssistant.EventType.SkinnableCloudyClimb);
+            Level.LoadAndStartEventLevel(currentLevel, LimitedTimeEventAssistant.EventType.SkinnableCloudyClimb);
         }
         AudioAssistant.main.TurnMusicUp();
         LTLEMapUI.PlayProgress = false;

@@ -50,17 +50,17 @@ public class TalesCutsceneController : CutsceneController
 			{
 				MonoService<CkFontLoader>.Instance.LoadAuxiliaryLanguageFontAssociations(this.LanguageFontAssociations, true);
 			}
-			Transform transform = base.transform.FindDeep("play");
-			if (transform != null)
+			Transform playRoot = base.transform.FindDeep("play");
+			if (playRoot != null)
 			{
-				ReApplyShaders reApplyShaders = transform.gameObject.GetComponent<ReApplyShaders>();
+				ReApplyShaders reApplyShaders = playRoot.gameObject.GetComponent<ReApplyShaders>();
 				// The component is added only if missing, so the shader and material refresh runs
 				// only on the first pass over this object.
 				if (reApplyShaders == null)
 				{
-					transform.gameObject.AddComponent<ReApplyShaders>();
+					playRoot.gameObject.AddComponent<ReApplyShaders>();
 					Log.Warning("TalesCutsceneController Initialize() adding TMP font hack ReApplyShaders");
-					TMPro.TextMeshProUGUI component = transform.gameObject.GetComponent<TMPro.TextMeshProUGUI>();
+					TMPro.TextMeshProUGUI component = playRoot.gameObject.GetComponent<TMPro.TextMeshProUGUI>();
 					if (component)
 					{
 						component.FixBundleShader();

@@ -217,9 +217,9 @@ public class TalesSceneUI : MonoBehaviour
 			// a "_2" suffix.
 			if (TaskButtons[i] == null)
 			{
-				GameObject gameObject = this.TaskButtonsRoot.LoadFromPrefab(this.TaskObjectPrefab, string.Empty);
-				gameObject.name = gameObject.name + "_" + i;
-				this.TaskButtons[i] = gameObject.GetComponent<TaleTaskButton>();
+				GameObject taskButtonObject = this.TaskButtonsRoot.LoadFromPrefab(this.TaskObjectPrefab, string.Empty);
+				taskButtonObject.name = taskButtonObject.name + "_" + i;
+				this.TaskButtons[i] = taskButtonObject.GetComponent<TaleTaskButton>();
 			}
 			TaleChapterData.SequenceData sequenceData = currentTaskGroup[i];
 			TaleButtonState taleButtonState;

@@ -258,8 +258,8 @@ public class TalesUI : MonoBehaviour
 		case SetTalesText.TalesTextStyle.Narrative:
 		{
 			text = (string.IsNullOrEmpty(text) ? this._cachedNarrationText : text);
-			string termTranslation2 = LocalizationManager.GetTermTranslation(text);
-			text = (string.IsNullOrEmpty(termTranslation2) ? text : termTranslation2);
+			string termTranslation = LocalizationManager.GetTermTranslation(text);
+			text = (string.IsNullOrEmpty(termTranslation) ? text : termTranslation);
 			text = text.Replace("\\n", "\n");
 			this.NarrationText.text = text.Replace("\\n", "\n");
 			break;

@@ -1418,14 +1418,14 @@ public partial class UserData
         {
             if (value.GetType() == typeof(List<Score>))
             {
-                List<Score> lst = (List<Score>)value;
-                List<int> lst2 = new List<int>();
-                for (var i = 0; i < lst.Count; i++)
+                List<Score> scoreList = (List<Score>)value;
+                List<int> scoreValues = new List<int>();
+                for (var i = 0; i < scoreList.Count; i++)
                 {
-                    lst2.Add(lst[i].score);
+                    scoreValues.Add(scoreList[i].score);
                 }
 
-                value = lst2;
+                value = scoreValues;
             }
 
             serializer.Serialize(writer, value);
