@@ -1342,10 +1342,10 @@ public class UIAssistant : MonoBehaviour
         // The parent is looked up by the dialog's UIRootTag on every load, which overwrites
         // _parentCanvas, and ShowGameSuccessBanner also uses that field.
         _parentCanvas = GameObject.FindWithTag(dialog.UIRootTag);
-        GameObject temp = _parentCanvas.LoadFromPrefab(loadRequest.asset as GameObject);
+        GameObject panel = _parentCanvas.LoadFromPrefab(loadRequest.asset as GameObject);
 
-        temp.name = panelDialogName;
-        AddDialogPanel(dialog, temp.GetComponent<DialogPanel>());
+        panel.name = panelDialogName;
+        AddDialogPanel(dialog, panel.GetComponent<DialogPanel>());
     }
 
     private void LoadDialogPanelSync(Dialog dialog, AssetByGuidBundleReference bundleRef)
@@ -1406,10 +1406,10 @@ public class UIAssistant : MonoBehaviour
             }
 
             _parentCanvas = GameObject.FindWithTag(dialog.UIRootTag);
-            GameObject temp = _parentCanvas.LoadFromPrefab(loadedPrefab);
+            GameObject panel = _parentCanvas.LoadFromPrefab(loadedPrefab);
 
-            temp.name = panelName;
-            AddDialogPanel(dialog, temp.GetComponent<DialogPanel>());
+            panel.name = panelName;
+            AddDialogPanel(dialog, panel.GetComponent<DialogPanel>());
         }
         catch (Exception e)
         {
