@@ -59,7 +59,7 @@ public class SalePurchasableComponent : MonoBehaviour
   {
     if (this.product == null)
     {
-      UnityEngine.Debug.LogError((object) "Product == null");
+      UnityEngine.Debug.LogError("Product == null");
       return false;
     }
     this.sale = sale;
@@ -109,7 +109,7 @@ public class SalePurchasableComponent : MonoBehaviour
       // into the catch below.
       decimal d = (decimal) (this.product.IapProduct.Value.LocalizedInfo.LocalizedPriceCents / (1f - percent)) / 100M;
       ((Component) this._originalPriceText).gameObject.SetActive(this.product.PercentBetter > 0);
-      this._originalPriceText.text = d.RoundTo99().ToString("C", (IFormatProvider) CultureInfo.CurrentCulture);
+      this._originalPriceText.text = d.RoundTo99().ToString("C", CultureInfo.CurrentCulture);
       this.product.OldPriceCalloutLocalizationKey = this.oldPriceCalloutLocKey;
       ((Component) this._priceDifferenceText).gameObject.SetActive(true);
       this._priceDifferenceText.text = LocalizationManager.GetTermTranslation(this.product.OldPriceCalloutLocalizationKey).Replace("{0}", this.product.PercentBetter.ToString());
@@ -120,7 +120,7 @@ public class SalePurchasableComponent : MonoBehaviour
     }
     catch (Exception ex)
     {
-      Log.Error("Error setting up Sales UI. Dialog hidden. Error: " + (object) ex);
+      Log.Error("Error setting up Sales UI. Dialog hidden. Error: " + ex);
       return false;
     }
   }

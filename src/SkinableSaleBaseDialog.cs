@@ -81,7 +81,7 @@ public class SkinableSaleBaseDialog : DialogPanel
     this.CurrentSale = (SkinnableSaleAssistant.ISkinnableSale) input[0];
     this.surfacePoint = (InAppPurchaseEventMonitor.SurfacePoint) input[1];
     // Cleared first so a callback from an earlier showing is not reused.
-    this.onClosed = (Action) null;
+    this.onClosed = null;
     if (input.Length <= 2)
       return;
     this.onClosed = (Action) input[2];

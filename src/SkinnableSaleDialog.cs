@@ -104,7 +104,7 @@ public class SkinnableSaleDialog : SkinableSaleBaseDialog
         {
           if (currentSale.UsesAssetBundle && !currentSale.AssetBundleReady)
           {
-            Log.Error("Asset bundle not ready for sale event: " + (object) currentSale.SaleId);
+            Log.Error("Asset bundle not ready for sale event: " + currentSale.SaleId);
             // Returns before lastInitSaleId is updated, so the next Initialize tries again.
             return false;
           }
@@ -134,7 +134,7 @@ public class SkinnableSaleDialog : SkinableSaleBaseDialog
         // RoundTo99.
         decimal d = (decimal) (this.CurrentSale.IapProduct.Value.LocalizedInfo.LocalizedPriceCents / (1f - percent)) / 100M;
         ((Component) this._originalPriceText).gameObject.SetActive(this.CurrentSale.PercentBetter > 0);
-        this._originalPriceText.text = d.RoundTo99().ToString("C", (IFormatProvider) CultureInfo.CurrentCulture);
+        this._originalPriceText.text = d.RoundTo99().ToString("C", CultureInfo.CurrentCulture);
         ((Component) this._priceDifferenceText).gameObject.SetActive(!string.IsNullOrEmpty(this.CurrentSale.OldPriceCalloutLocalizationKey));
         if (!string.IsNullOrEmpty(this.CurrentSale.OldPriceCalloutLocalizationKey))
           this._priceDifferenceText.text = LocalizationManager.GetTermTranslation(this.CurrentSale.OldPriceCalloutLocalizationKey).Replace("{0}", this.CurrentSale.PercentBetter.ToString());
@@ -143,7 +143,7 @@ public class SkinnableSaleDialog : SkinableSaleBaseDialog
       }
       catch (Exception ex)
       {
-        Log.Error("Error setting up Sales UI. Dialog hidden. Error: " + (object) ex);
+        Log.Error("Error setting up Sales UI. Dialog hidden. Error: " + ex);
         return false;
       }
     }
