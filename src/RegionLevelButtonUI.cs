@@ -281,7 +281,7 @@ public class RegionLevelButtonUI : MonoBehaviour
 					onOperationStarted: OnPostLevelFlowStarStartFlying,
 					onSubOperationCompleted: (id) => OnSubOperationCompleted(starId, numStars),
 					onCompleted: node.OnTargetHit,
-					num: 1,
+					amount: 1,
 					operationPriority: RegionManager.GetFlowPriority(StarFlyOperationPriority),
 					operationName: "Map-PostLevelFlow-StarsFlying",
 					coroutineOwner: MonoSingleton<CharmKing>.Instance,
