@@ -1,86 +1,127 @@
-using SharedCore;
 using UnityEngine;
+using SharedCore;
+using System;
 
-public static class ButtonToogleEvents
+/// <summary>
+/// Tab group that hears every toogle click broadcast but reacts only to clicks carrying its own
+/// GroupID. Index i in Buttons is the id each button is given.
+/// </summary>
+public class ButtonToogleGroup : MonoBehaviour
 {
-    public static string OnButtonClicked = "ButtonToogleEvents.OnButtonClicked";
-}
+    public int GroupID;
+    public ButtonToogleMapBase DefaultButton;
+    public ButtonToogleMapBase[] Buttons;
 
-public class ButtonToogle : MonoBehaviour
-{
-    protected int _groupId;
-    public int ToogleID { get; protected set; }
+    public Action<int, int> OnToogleChanged;
 
-    public bool isToogled { get; private set; }
-
-
-
-        /// <summary>
-        /// Only a FrameGatedButton on the same object wires OnClick. Without one, clicks must reach
-        /// OnClick some other way.
-        /// </summary>
-        protected virtual void Awake()
+    protected void Awake()
     {
-        var button = GetComponent<FrameGatedButton>();
-        if (button != null)
+        Messenger.AddListener<int, int>(ButtonToogleEvents.OnButtonClicked, OnToogleButtonClicked);
+        InitButtons();
+    }
+
+    protected void OnDestroy()
+    {
+        Messenger.RemoveListener<int, int>(ButtonToogleEvents.OnButtonClicked, OnToogleButtonClicked);
+    }
+
+    protected void OnEnable()
+    {
+        ShowDefaultView();
+    }
+
+    public virtual void InitButtons()
+    {
+        for (int i = 0; i < Buttons.Length; i++)
         {
-            button.onClick.AddListener(OnClick);
+            Buttons[i].Init();
+            Buttons[i].SetButton(GroupID, i);
         }
     }
 
-    protected virtual void OnDestroy()
+    public int CurrentToogleId()
     {
+        for (int i = 0; i < Buttons.Length; i++)
+        {
+            if (Buttons[i].isToogled)
+            {
+                return i;
+            }
+        }
+
+        // Returns 0 when nothing is toogled, so this cannot tell "first button" from "none".
+        // IsAnySelected tells them apart.
+        return 0;
     }
 
-    protected virtual void OnEnable()
+    public ButtonToogle CurrentToogle()
     {
+        for (int i = 0; i < Buttons.Length; i++)
+        {
+            if (Buttons[i].isToogled)
+            {
+                return Buttons[i];
+            }
+        }
+
+        return null;
     }
 
-    protected virtual void OnDisable()
+    public bool IsAnySelected()
     {
+        for (int i = 0; i < Buttons.Length; i++)
+        {
+            if (Buttons[i].isToogled)
+            {
+                return true;
+            }
+        }
+
+        return false;
     }
 
-    public virtual void Init()
+    public virtual void ShowDefaultView()
     {
+        // On re-enable, a button that is already toogled keeps its place. DefaultButton is used
+        // only when no button is on.
+        ButtonToogle otherToogle = CurrentToogle();
+        if (otherToogle)
+        {
+            EnableDefaultButton(otherToogle);
+        }
+        else
+        {
+            EnableDefaultButton(DefaultButton);
+        }
     }
 
-    /// <summary>
-    /// Must be called before any click. Otherwise the broadcast carries 0 for both ids.
-    /// </summary>
-    public void SetButton(int groupId, int buttonId)
+    protected virtual void EnableDefaultButton(ButtonToogle toogle)
     {
-        _groupId = groupId;
-        ToogleID = buttonId;
+        if (toogle != null)
+        {
+            int oldButton = CurrentToogleId();
+            bool wasToogled = toogle.isToogled;
+            toogle.ToogleOnAsDefaultButton();
+            if (!wasToogled && OnToogleChanged != null)
+            {
+                OnToogleChanged(oldButton, toogle.ToogleID);
+            }
+        }
     }
 
-    public virtual void OnClick()
+    public void OnToogleButtonClicked(int groupId, int buttonId)
     {
-        // The broadcast goes out before ChangeState, so group listeners see the click before this
-        // button changes itself.
-        Messenger.Broadcast(ButtonToogleEvents.OnButtonClicked, _groupId, ToogleID);
-        ChangeState();
-    }
+        int oldButton = CurrentToogleId();
 
-    protected virtual void ChangeState()
-    {
-    }
+        // Clicks from other groups and re-clicks on the current button raise no change event.
+        if (groupId != GroupID || oldButton == buttonId)
+        {
+            return;
+        }
 
-    public virtual void ToogleOnAsDefaultButton()
-    {
-        ToogleOn();
-    }
-
-    /// <summary>
-    /// The base class only records the state. Visual changes belong in overrides.
-    /// </summary>
-    public virtual void ToogleOn()
-    {
-        isToogled = true;
-      
-    }
-
-    public virtual void ToogleOff()
-    {
-        isToogled = false;
+        if (OnToogleChanged != null)
+        {
+            OnToogleChanged(oldButton, buttonId);
+        }
     }
 }
