@@ -17,7 +17,7 @@ namespace SyleRex.TG.Mediator.Analytics
 
         /// <summary>
         /// The numeric form (trait number, column group) of the tables written in TGAnalytics.cs; the
-        /// static constructor in TGAnalytics.3.cs replaces each of those tables with named pairs.
+        /// static constructor in TGAnalytics.TraitTables.cs replaces each of those tables with named pairs.
         /// </summary>
         public AnalyticsEventTraitData(int trait, int columnGroup) : this(columnGroup.ToString(), trait.ToString()) { }
     }
