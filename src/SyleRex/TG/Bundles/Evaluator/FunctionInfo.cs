@@ -3,207 +3,239 @@ using SyleRex.TG.General;
 
 namespace SyleRex.TG.Bundles.Evaluator
 {
-    public class PowFunc : FunctionInfo
+    /// <summary>
+    /// Base for built-ins. Implementations index the arguments directly, so too few arguments
+    /// throws an index error, which is logged as an evaluation error.
+    /// </summary>
+    public abstract class FunctionInfo : BaseOperatorInfo
     {
-        public const string IDENTIFIER = "Pow";
+        public abstract AbstractVariable ComputeResult(AbstractVariable[] arguments);
 
-        public PowFunc() : base(IDENTIFIER) { }
+        protected FunctionInfo(string name) : base(name)
+        {
+        }
+    }
+    
+    /// <summary>
+    /// Keeps the integer type for Int input and returns a double otherwise. Math.Abs of
+    /// long.MinValue throws an overflow error.
+    /// </summary>
+    public class AbsFunc : FunctionInfo
+    {
+        public const string IDENTIFIER = "Abs";
+
+        public AbsFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            // The first argument is read with GetInt64 and the second with GetNumber. The result
-            // is always a Float64Variable, so Pow(2, 10) yields 1024.0 rather than an integer.
-            var exp = ExpressionsHelper.GetInt64(structure[0]);
-            var val = ExpressionsHelper.GetNumber(structure[1]);
-            return new Float64Variable(Math.Pow(exp, val));
+            var arg = structure[0];
+            if (arg.Type == VariableType.Int)
+            {
+                return new Int64Variable(Math.Abs(ExpressionsHelper.GetInt64(arg)));
+            }
+
+            return new Float64Variable(Math.Abs(ExpressionsHelper.GetFloat64(arg)));
         }
     }
 
-    public class PowfFunc : FunctionInfo
+    /// <summary>
+    /// Inputs outside -1 to 1 give NaN rather than an error. The result is in radians.
+    /// </summary>
+    public class AcosFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Powf";
+        public const string IDENTIFIER = "Acos";
 
-        public PowfFunc() : base(IDENTIFIER) { }
+        public AcosFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            // Both arguments are read with GetNumber, so the base may be fractional, e.g.
-            // Powf(2.25, 0.5) gives 1.5.
-            var f = ExpressionsHelper.GetNumber(structure[0]);
-            var val = ExpressionsHelper.GetNumber(structure[1]);
-
-            return new Float64Variable(Math.Pow(f, val));
+            return new Float64Variable(Math.Acos(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class RoundFunc : FunctionInfo
+    /// <summary>
+    /// Inputs outside -1 to 1 give NaN. The result is in radians.
+    /// </summary>
+    public class AsinFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Round";
+        public const string IDENTIFIER = "Asin";
 
-        public RoundFunc() : base(IDENTIFIER) { }
+        public AsinFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            // Math.Round rounds halves to even by default: 2.5 gives 2 and 3.5 gives 4. Converting
-            // NaN or a value outside the long range to long does not throw here, and the result is
-            // unspecified.
-            return new Int64Variable((long)Math.Round(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Asin(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class SinFunc : FunctionInfo
+    public class AtanFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Sin";
+        public const string IDENTIFIER = "Atan";
 
-        public SinFunc() : base(IDENTIFIER) { }
+        public AtanFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Sin(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Atan(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class SinhFunc : FunctionInfo
+    /// <summary>
+    /// Rounds up, then casts to long: 2.1 gives 3 and -2.1 gives -2.
+    /// </summary>
+    public class CeilFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Sinh";
+        public const string IDENTIFIER = "Ceil";
 
-        public SinhFunc() : base(IDENTIFIER) { }
+        public CeilFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Sinh(ExpressionsHelper.GetNumber(structure[0])));
+            return new Int64Variable((long)Math.Ceiling(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class SqrtFunc : FunctionInfo
+    /// <summary>
+    /// The argument is read as radians.
+    /// </summary>
+    public class CosFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Sqrt";
+        public const string IDENTIFIER = "Cos";
 
-        public SqrtFunc() : base(IDENTIFIER) { }
+        public CosFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            // A negative argument yields NaN, not an exception.
-            return new Float64Variable(Math.Sqrt(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Cos(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class TanFunc : FunctionInfo
+    public class CoshFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Tan";
+        public const string IDENTIFIER = "Cosh";
 
-        public TanFunc() : base(IDENTIFIER) { }
+        public CoshFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            // Arguments near an odd multiple of pi/2 give very large results instead of failing.
-            return new Float64Variable(Math.Tan(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Cosh(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class TanhFunc : FunctionInfo
+    /// <summary>
+    /// Large inputs give positive infinity instead of throwing.
+    /// </summary>
+    public class ExpFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Tanh";
+        public const string IDENTIFIER = "Exp";
 
-        public TanhFunc() : base(IDENTIFIER) { }
+        public ExpFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Tanh(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Exp(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class TruncFunc : FunctionInfo
+    /// <summary>
+    /// Always returns a double, even for Int input, unlike Abs.
+    /// </summary>
+    public class FabsFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Trunc";
+        public const string IDENTIFIER = "Fabs";
 
-        public TruncFunc() : base(IDENTIFIER) { }
+        public FabsFunc() : base(IDENTIFIER)
+        {
+        }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            // Truncation goes toward zero, so -2.7 gives -2 and 2.7 gives 2.
-            return new Int64Variable((long)Math.Truncate(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Abs(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class ContainsFunc : FunctionInfo
+    /// <summary>
+    /// Rounds down, then casts to long: -2.1 gives -3.
+    /// </summary>
+    public class FloorFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Contains";
+        public const string IDENTIFIER = "Floor";
 
-        public ContainsFunc() : base(IDENTIFIER) { }
-
-        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
+        public FloorFunc() : base(IDENTIFIER)
         {
-            var original = ExpressionsHelper.GetString(arguments[0]);
-            var compareWith = ExpressionsHelper.GetString(arguments[1]);
+        }
 
-            // string.Contains(string) compares ordinally and is case-sensitive. An empty
-            // compareWith always matches.
-            return new BoolVariable(original.Contains(compareWith));
+        public override AbstractVariable ComputeResult(AbstractVariable[] structure)
+        {
+            return new Int64Variable((long)Math.Floor(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class EndsWithFunc : FunctionInfo
+    /// <summary>
+    /// The sign follows the first argument: Fmod(-7, 3) gives -1. A zero divisor gives NaN.
+    /// </summary>
+    public class FmodFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "EndsWith";
+        public const string IDENTIFIER = "Fmod";
 
-        public EndsWithFunc() : base(IDENTIFIER) { }
-
-        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
+        public FmodFunc() : base(IDENTIFIER)
         {
-            var original = ExpressionsHelper.GetString(arguments[0]);
-            var compareWith = ExpressionsHelper.GetString(arguments[1]);
+        }
 
-            // Ordinal and case-sensitive. An empty suffix returns true.
-            return new BoolVariable(original.EndsWith(compareWith, StringComparison.Ordinal));
+        public override AbstractVariable ComputeResult(AbstractVariable[] structure)
+        {
+            return new Float64Variable(ExpressionsHelper.GetNumber(structure[0]) % ExpressionsHelper.GetNumber(structure[1]));
         }
     }
 
-    public class LowerFunc : FunctionInfo
+    /// <summary>
+    /// Base-10 logarithm registered as "Log": Log(1000) gives 3. Zero gives negative infinity and
+    /// negative input gives NaN.
+    /// </summary>
+    public class Log10Func : FunctionInfo
     {
-        public const string IDENTIFIER = "Lower";
+        public const string IDENTIFIER = "Log";
 
-        public LowerFunc() : base(IDENTIFIER) { }
-
-        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
+        public Log10Func() : base(IDENTIFIER)
         {
-            var original = ExpressionsHelper.GetString(arguments[0]);
-            
-            // ToLower() uses the current culture, so the same input can map differently on devices
-            // with different locales.
-            return new StringVariable(original.ToLower());
+        }
+
+        public override AbstractVariable ComputeResult(AbstractVariable[] structure)
+        {
+            return new Float64Variable(Math.Log10(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class StartsWithFunc : FunctionInfo
+    /// <summary>
+    /// Natural logarithm registered as "Ln". Zero and negative inputs behave as in Log.
+    /// </summary>
+    public class LogFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "StartsWith";
+        public const string IDENTIFIER = "Ln";
 
-        public StartsWithFunc() : base(IDENTIFIER) { }
-
-        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
+        public LogFunc() : base(IDENTIFIER)
         {
-            var original = ExpressionsHelper.GetString(arguments[0]);
-            var compareWith = ExpressionsHelper.GetString(arguments[1]);
-
-            // Ordinal and case-sensitive. An empty prefix returns true.
-            return new BoolVariable(original.StartsWith(compareWith, StringComparison.Ordinal));
         }
-    }
 
-    public class UpperFunc : FunctionInfo
-    {
-        public const string IDENTIFIER = "Upper";
-
-        public UpperFunc() : base(IDENTIFIER) { }
-
-        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
+        public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            var original = ExpressionsHelper.GetString(arguments[0]);
-
-            // ToUpper() uses the current culture, like Lower, so results can vary by device
-            // locale.
-            return new StringVariable(original.ToUpper());
+            return new Float64Variable(Math.Log(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 }

@@ -3,239 +3,207 @@ using SyleRex.TG.General;
 
 namespace SyleRex.TG.Bundles.Evaluator
 {
-    /// <summary>
-    /// Base for built-ins. Implementations index the arguments directly, so too few arguments
-    /// throws an index error, which is logged as an evaluation error.
-    /// </summary>
-    public abstract class FunctionInfo : BaseOperatorInfo
+    public class PowFunc : FunctionInfo
     {
-        public abstract AbstractVariable ComputeResult(AbstractVariable[] arguments);
+        public const string IDENTIFIER = "Pow";
 
-        protected FunctionInfo(string name) : base(name)
-        {
-        }
-    }
-    
-    /// <summary>
-    /// Keeps the integer type for Int input and returns a double otherwise. Math.Abs of
-    /// long.MinValue throws an overflow error.
-    /// </summary>
-    public class AbsFunc : FunctionInfo
-    {
-        public const string IDENTIFIER = "Abs";
-
-        public AbsFunc() : base(IDENTIFIER)
-        {
-        }
+        public PowFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            var arg = structure[0];
-            if (arg.Type == VariableType.Int)
-            {
-                return new Int64Variable(Math.Abs(ExpressionsHelper.GetInt64(arg)));
-            }
-
-            return new Float64Variable(Math.Abs(ExpressionsHelper.GetFloat64(arg)));
+            // The first argument is read with GetInt64 and the second with GetNumber. The result
+            // is always a Float64Variable, so Pow(2, 10) yields 1024.0 rather than an integer.
+            var exp = ExpressionsHelper.GetInt64(structure[0]);
+            var val = ExpressionsHelper.GetNumber(structure[1]);
+            return new Float64Variable(Math.Pow(exp, val));
         }
     }
 
-    /// <summary>
-    /// Inputs outside -1 to 1 give NaN rather than an error. The result is in radians.
-    /// </summary>
-    public class AcosFunc : FunctionInfo
+    public class PowfFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Acos";
+        public const string IDENTIFIER = "Powf";
 
-        public AcosFunc() : base(IDENTIFIER)
-        {
-        }
+        public PowfFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Acos(ExpressionsHelper.GetNumber(structure[0])));
+            // Both arguments are read with GetNumber, so the base may be fractional, e.g.
+            // Powf(2.25, 0.5) gives 1.5.
+            var f = ExpressionsHelper.GetNumber(structure[0]);
+            var val = ExpressionsHelper.GetNumber(structure[1]);
+
+            return new Float64Variable(Math.Pow(f, val));
         }
     }
 
-    /// <summary>
-    /// Inputs outside -1 to 1 give NaN. The result is in radians.
-    /// </summary>
-    public class AsinFunc : FunctionInfo
+    public class RoundFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Asin";
+        public const string IDENTIFIER = "Round";
 
-        public AsinFunc() : base(IDENTIFIER)
-        {
-        }
+        public RoundFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Asin(ExpressionsHelper.GetNumber(structure[0])));
+            // Math.Round rounds halves to even by default: 2.5 gives 2 and 3.5 gives 4. Converting
+            // NaN or a value outside the long range to long does not throw here, and the result is
+            // unspecified.
+            return new Int64Variable((long)Math.Round(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class AtanFunc : FunctionInfo
+    public class SinFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Atan";
+        public const string IDENTIFIER = "Sin";
 
-        public AtanFunc() : base(IDENTIFIER)
-        {
-        }
+        public SinFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Atan(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Sin(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    /// <summary>
-    /// Rounds up, then casts to long: 2.1 gives 3 and -2.1 gives -2.
-    /// </summary>
-    public class CeilFunc : FunctionInfo
+    public class SinhFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Ceil";
+        public const string IDENTIFIER = "Sinh";
 
-        public CeilFunc() : base(IDENTIFIER)
-        {
-        }
+        public SinhFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Int64Variable((long)Math.Ceiling(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Sinh(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    /// <summary>
-    /// The argument is read as radians.
-    /// </summary>
-    public class CosFunc : FunctionInfo
+    public class SqrtFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Cos";
+        public const string IDENTIFIER = "Sqrt";
 
-        public CosFunc() : base(IDENTIFIER)
-        {
-        }
+        public SqrtFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Cos(ExpressionsHelper.GetNumber(structure[0])));
+            // A negative argument yields NaN, not an exception.
+            return new Float64Variable(Math.Sqrt(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    public class CoshFunc : FunctionInfo
+    public class TanFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Cosh";
+        public const string IDENTIFIER = "Tan";
 
-        public CoshFunc() : base(IDENTIFIER)
-        {
-        }
+        public TanFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Cosh(ExpressionsHelper.GetNumber(structure[0])));
+            // Arguments near an odd multiple of pi/2 give very large results instead of failing.
+            return new Float64Variable(Math.Tan(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    /// <summary>
-    /// Large inputs give positive infinity instead of throwing.
-    /// </summary>
-    public class ExpFunc : FunctionInfo
+    public class TanhFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Exp";
+        public const string IDENTIFIER = "Tanh";
 
-        public ExpFunc() : base(IDENTIFIER)
-        {
-        }
+        public TanhFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Exp(ExpressionsHelper.GetNumber(structure[0])));
+            return new Float64Variable(Math.Tanh(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    /// <summary>
-    /// Always returns a double, even for Int input, unlike Abs.
-    /// </summary>
-    public class FabsFunc : FunctionInfo
+    public class TruncFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Fabs";
+        public const string IDENTIFIER = "Trunc";
 
-        public FabsFunc() : base(IDENTIFIER)
-        {
-        }
+        public TruncFunc() : base(IDENTIFIER) { }
 
         public override AbstractVariable ComputeResult(AbstractVariable[] structure)
         {
-            return new Float64Variable(Math.Abs(ExpressionsHelper.GetNumber(structure[0])));
+            // Truncation goes toward zero, so -2.7 gives -2 and 2.7 gives 2.
+            return new Int64Variable((long)Math.Truncate(ExpressionsHelper.GetNumber(structure[0])));
         }
     }
 
-    /// <summary>
-    /// Rounds down, then casts to long: -2.1 gives -3.
-    /// </summary>
-    public class FloorFunc : FunctionInfo
+    public class ContainsFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Floor";
+        public const string IDENTIFIER = "Contains";
 
-        public FloorFunc() : base(IDENTIFIER)
-        {
-        }
+        public ContainsFunc() : base(IDENTIFIER) { }
 
-        public override AbstractVariable ComputeResult(AbstractVariable[] structure)
+        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
         {
-            return new Int64Variable((long)Math.Floor(ExpressionsHelper.GetNumber(structure[0])));
+            var original = ExpressionsHelper.GetString(arguments[0]);
+            var compareWith = ExpressionsHelper.GetString(arguments[1]);
+
+            // string.Contains(string) compares ordinally and is case-sensitive. An empty
+            // compareWith always matches.
+            return new BoolVariable(original.Contains(compareWith));
         }
     }
 
-    /// <summary>
-    /// The sign follows the first argument: Fmod(-7, 3) gives -1. A zero divisor gives NaN.
-    /// </summary>
-    public class FmodFunc : FunctionInfo
+    public class EndsWithFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Fmod";
+        public const string IDENTIFIER = "EndsWith";
 
-        public FmodFunc() : base(IDENTIFIER)
-        {
-        }
+        public EndsWithFunc() : base(IDENTIFIER) { }
 
-        public override AbstractVariable ComputeResult(AbstractVariable[] structure)
+        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
         {
-            return new Float64Variable(ExpressionsHelper.GetNumber(structure[0]) % ExpressionsHelper.GetNumber(structure[1]));
+            var original = ExpressionsHelper.GetString(arguments[0]);
+            var compareWith = ExpressionsHelper.GetString(arguments[1]);
+
+            // Ordinal and case-sensitive. An empty suffix returns true.
+            return new BoolVariable(original.EndsWith(compareWith, StringComparison.Ordinal));
         }
     }
 
-    /// <summary>
-    /// Base-10 logarithm registered as "Log": Log(1000) gives 3. Zero gives negative infinity and
-    /// negative input gives NaN.
-    /// </summary>
-    public class Log10Func : FunctionInfo
+    public class LowerFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Log";
+        public const string IDENTIFIER = "Lower";
 
-        public Log10Func() : base(IDENTIFIER)
-        {
-        }
+        public LowerFunc() : base(IDENTIFIER) { }
 
-        public override AbstractVariable ComputeResult(AbstractVariable[] structure)
+        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
         {
-            return new Float64Variable(Math.Log10(ExpressionsHelper.GetNumber(structure[0])));
+            var original = ExpressionsHelper.GetString(arguments[0]);
+            
+            // ToLower() uses the current culture, so the same input can map differently on devices
+            // with different locales.
+            return new StringVariable(original.ToLower());
         }
     }
 
-    /// <summary>
-    /// Natural logarithm registered as "Ln". Zero and negative inputs behave as in Log.
-    /// </summary>
-    public class LogFunc : FunctionInfo
+    public class StartsWithFunc : FunctionInfo
     {
-        public const string IDENTIFIER = "Ln";
+        public const string IDENTIFIER = "StartsWith";
 
-        public LogFunc() : base(IDENTIFIER)
+        public StartsWithFunc() : base(IDENTIFIER) { }
+
+        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
         {
+            var original = ExpressionsHelper.GetString(arguments[0]);
+            var compareWith = ExpressionsHelper.GetString(arguments[1]);
+
+            // Ordinal and case-sensitive. An empty prefix returns true.
+            return new BoolVariable(original.StartsWith(compareWith, StringComparison.Ordinal));
         }
+    }
 
-        public override AbstractVariable ComputeResult(AbstractVariable[] structure)
+    public class UpperFunc : FunctionInfo
+    {
+        public const string IDENTIFIER = "Upper";
+
+        public UpperFunc() : base(IDENTIFIER) { }
+
+        public override AbstractVariable ComputeResult(AbstractVariable[] arguments)
         {
-            return new Float64Variable(Math.Log(ExpressionsHelper.GetNumber(structure[0])));
+            var original = ExpressionsHelper.GetString(arguments[0]);
+
+            // ToUpper() uses the current culture, like Lower, so results can vary by device
+            // locale.
+            return new StringVariable(original.ToUpper());
         }
     }
 }
