@@ -19,7 +19,7 @@ public class CloudGateControl : MonoBehaviour
 
 	public void CreateGateClearParticles()
 	{
-		if ((bool)GateClearParticlesPrefab)
+		if (GateClearParticlesPrefab)
 		{
 			_clearGateParticles = Object.Instantiate(GateClearParticlesPrefab, base.transform);
 		}
@@ -36,7 +36,7 @@ public class CloudGateControl : MonoBehaviour
 		{
 			yield return null;
 		}
-		if ((bool)_clearGateParticles)
+		if (_clearGateParticles)
 		{
 			Object.Destroy(_clearGateParticles);
 			_clearGateParticles = null;

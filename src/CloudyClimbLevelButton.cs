@@ -56,7 +56,7 @@ public class CloudyClimbLevelButton : MonoBehaviour
 	public void Refresh(int currentLevel)
 	{
 		previousLevelCompleted = currentLevel;
-		if ((bool)animator)
+		if (animator)
 		{
 			// A level is completed once progress has passed it and unlocked once progress reaches
 			// it. With currentLevel 3, level 2 is completed and level 3 is only unlocked.

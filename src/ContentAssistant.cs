@@ -247,7 +247,7 @@ public class ContentAssistant : MonoBehaviour
 	public T LoadResource<T>(string bundleName, string assetName, Action failCallback = null) where T : Object
 	{
 		Object asset = LoadResource(bundleName, assetName, typeof(T), failCallback);
-		if ((bool)asset)
+		if (asset)
 		{
 			return asset as T;
 		}
@@ -267,7 +267,7 @@ public class ContentAssistant : MonoBehaviour
 			return null;
 		}
 		Object asset = LoadResource(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
-		if ((bool)asset)
+		if (asset)
 		{
 			return asset as T;
 		}
@@ -332,10 +332,10 @@ public class ContentAssistant : MonoBehaviour
 			return null;
 		}
 		Object asset = _bundleManager.LoadAssetSync(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
-		if ((bool)asset)
+		if (asset)
 		{
 			GameObject prefab = asset as GameObject;
-			if ((bool)prefab)
+			if (prefab)
 			{
 				GameObject instance = Object.Instantiate(prefab);
 				if (successCallback != null)
@@ -365,10 +365,10 @@ public class ContentAssistant : MonoBehaviour
 			return null;
 		}
 		Object asset = _bundleManager.LoadAssetSync(bundleRef.AssetBundleName, bundleRef.AssetName, bundleRef.AssetType, failCallback);
-		if ((bool)asset)
+		if (asset)
 		{
 			ScriptableObject scriptableObject = asset as ScriptableObject;
-			if ((bool)scriptableObject)
+			if (scriptableObject)
 			{
 				ScriptableObject instance = Object.Instantiate(scriptableObject);
 				if (successCallback != null)
@@ -401,7 +401,7 @@ public class ContentAssistant : MonoBehaviour
 			child.transform.localPosition = Vector3.zero;
 			child.transform.localScale = Vector3.one;
 			RectTransform component = child.GetComponent<RectTransform>();
-			if ((bool)component)
+			if (component)
 			{
 				component.anchoredPosition = new Vector2(0f, 0f);
 			}
@@ -446,10 +446,10 @@ public class ContentAssistant : MonoBehaviour
 	public GameObject LoadAndInstantiateResource(string bundleName, string assetName, Action failCallback = null)
 	{
 		Object asset = _bundleManager.LoadAssetSync(bundleName, assetName, typeof(GameObject), failCallback);
-		if ((bool)asset)
+		if (asset)
 		{
 			GameObject prefab = asset as GameObject;
-			if ((bool)prefab)
+			if (prefab)
 			{
 				return Object.Instantiate(prefab);
 			}
@@ -463,7 +463,7 @@ public class ContentAssistant : MonoBehaviour
 	public Sprite LoadTextureAsSprite(AssetByGuidBundleReference bundleRef, Action failCallback = null)
 	{
 		Texture2D texture2D = LoadResource<Texture2D>(bundleRef, failCallback);
-		if ((bool)texture2D)
+		if (texture2D)
 		{
 			return Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
 		}
@@ -727,7 +727,7 @@ public class ContentAssistant : MonoBehaviour
 	public T GetItem<T>(string key) where T : Component
 	{
 		GameObject item = GetItem(key);
-		if ((bool)item)
+		if (item)
 		{
 			return item.GetComponent<T>();
 		}
@@ -740,7 +740,7 @@ public class ContentAssistant : MonoBehaviour
 	public T GetPrefab<T>(string key) where T : Component
 	{
 		GameObject prefab = GetPrefab(key);
-		if ((bool)prefab)
+		if (prefab)
 		{
 			return prefab.GetComponent<T>();
 		}

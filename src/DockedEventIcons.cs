@@ -78,7 +78,7 @@ public class DockedEventIcons : MonoBehaviour
 	private void ShowDockedEventIcon(InjectableIconBase injectableIcon)
 	{
 		GameObject iconGameObject = GetIconGameObject(injectableIcon);
-		if ((bool)iconGameObject)
+		if (iconGameObject)
 		{
 			iconGameObject.SetActive(true);
 		}
@@ -87,7 +87,7 @@ public class DockedEventIcons : MonoBehaviour
 	private void HideDockedEventIcon(InjectableIconBase injectableIcon)
 	{
 		GameObject iconGameObject = GetIconGameObject(injectableIcon);
-		if ((bool)iconGameObject)
+		if (iconGameObject)
 		{
 			iconGameObject.SetActive(false);
 		}
@@ -177,7 +177,7 @@ public class DockedEventIcons : MonoBehaviour
 		Button button = buttonIcon.GetComponentInChildren<Button>(true);
 		// The search includes inactive children. The button is enabled only when there is a click
 		// handler to attach.
-		if ((bool)button && onClick != null)
+		if (button && onClick != null)
 		{
 			button.enabled = true;
 			UnityAction call = delegate

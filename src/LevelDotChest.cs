@@ -50,7 +50,7 @@ public class LevelDotChest : LevelDotHelper
 
 	public void SendAnimtrigger(string triggerName)
 	{
-		if ((bool)MyAnimator && !string.IsNullOrEmpty(triggerName))
+		if (MyAnimator && !string.IsNullOrEmpty(triggerName))
 		{
 			MyAnimator.SetTrigger(triggerName);
 		}
