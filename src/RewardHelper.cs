@@ -6,7 +6,7 @@ public static class RewardHelper {
 		int sum = 0;
 		foreach (RewardData reward in rewards) {
 			if (reward.Type == rewardType) {
-				sum += 1;
+				sum += reward.Amount;
 			}
 		}
 
