@@ -263,7 +263,7 @@ namespace SyleRex.TG.Bundles.Config
             {
                 return new JObject
                 {
-                    {"Type", "boolean"},
+                    {"Type", "text"},
                     {"segmentations", JToken.FromObject(segments.Segments)}
                 };
             }
