@@ -151,13 +151,14 @@ namespace SyleRex.TG.Mediator
             if (isParentPublic)
             {
                 // Public values are written into publicJobject as both target and current, so the
-                // nesting is rebuilt there and not in root.
+                // nesting is rebuilt there and not in root. A list or dictionary is built whole,
+                // elements included, at its parent's place there.
                 if (type.IsSimple())
                     WriteValue(name, value, publicJobject, globalPath.Clone(), false, jsonSerializer);
                 else if (value != null && type.IsArrayOrList())
-                    WriteArray(name, value, links, publicJobject, current, ignored, publicJobject, globalPath.Clone(), false, true);
+                    WriteArray(name, value, links, publicJobject, (JObject) GetReliableJObject(publicJobject, globalPath), ignored, publicJobject, globalPath.Clone(), false, false);
                 else if (value != null && type.IsDictionary())
-                    WriteDictionary(type, name, value, links, publicJobject, current, ignored, publicJobject, globalPath.Clone(), false, true);
+                    WriteDictionary(type, name, value, links, publicJobject, (JObject) GetReliableJObject(publicJobject, globalPath), ignored, publicJobject, globalPath.Clone(), false, false);
                 else
                     WriteComplexPublicValue(name, globalPath.Clone(), links, value, publicJobject, ignored, publicJobject, false);
             }
