@@ -50,8 +50,6 @@ namespace SyleRex.TG.Mediator.Analytics
 
 		public string GetNetworkType()
 		{
-			Initialize();
-
 			switch (Application.internetReachability)
 			{
 				case NetworkReachability.NotReachable:
@@ -64,6 +62,7 @@ namespace SyleRex.TG.Mediator.Analytics
 					{
 						// A JNI failure, or running off Android, lands in the catch and reports
 						// UNKNOWN.
+						Initialize();
 						networkType = telephonyManager.Call<int>("getNetworkType");
 						if (!androidNetworkTypeMap.TryGetValue(networkType, out strType))
 							strType = networkType.ToString();
