@@ -35,6 +35,7 @@ namespace SyleRex.TG.Monitoring
 		private int currentSegment;
 		private bool currentParticipation;
 		private bool hasSegments;
+		private bool hasVariants;
 		private List<ExperimentVariantInfo> variantList;
 		private List<ExperimentSegmentInfo> segmentList;
 
@@ -44,7 +45,7 @@ namespace SyleRex.TG.Monitoring
 			id.text = currentId.ToString();
 			entryName.text = data.Name;
 			hasSegments = data.Segments != null && data.Segments.Count > 0;
-			bool hasVariants = data.Variants != null && data.Variants.Count > 0;
+			hasVariants = data.Variants != null && data.Variants.Count > 0;
 			variantsDropdown.interactable = hasVariants;
 			segmentsDropdown.interactable = hasSegments;
 
@@ -104,14 +105,14 @@ namespace SyleRex.TG.Monitoring
 
 			if (hasSegments)
 			{
-				// Requires variants: variantList is only set when the experiment has any,
-				// otherwise this indexes null.
-				MonitoringWatcher.ChangeExperimentParticipation(currentId, currentParticipation, variantList[currentVariant].Id, segmentList[currentSegment].Id);
+				// variantList is only set when the experiment has variants; without any, the
+				// watcher's default variant is sent.
+				MonitoringWatcher.ChangeExperimentParticipation(currentId, currentParticipation, hasVariants ? variantList[currentVariant].Id : 0, segmentList[currentSegment].Id);
 			}
 			else
 			{
 				// null means the experiment has no segments to choose.
-				MonitoringWatcher.ChangeExperimentParticipation(currentId, currentParticipation, variantList[currentVariant].Id, null);
+				MonitoringWatcher.ChangeExperimentParticipation(currentId, currentParticipation, hasVariants ? variantList[currentVariant].Id : 0, null);
 			}
 			controlButtons.gameObject.SetActive(false);
 		}

@@ -36,6 +36,8 @@ namespace SyleRex.TG.Mediator.Monitoring
 
 		private bool hasSegments;
 
+		private bool hasVariants;
+
 		private System.Collections.Generic.List<ExperimentsTab.ExperimentVariantInfo> variantList;
 
 		private System.Collections.Generic.List<ExperimentsTab.ExperimentSegmentInfo> segmentList;
@@ -65,7 +67,7 @@ namespace SyleRex.TG.Mediator.Monitoring
 			entryName.text = data.Name;
 
 			this.hasSegments = data.Segments != null && data.Segments.Count > 0;
-			var hasVariants = data.Variants != null && data.Variants.Count > 0;
+			this.hasVariants = data.Variants != null && data.Variants.Count > 0;
 			variantsDropdown.interactable = hasVariants;
 			segmentsDropdown.interactable = hasSegments;
 
@@ -149,14 +151,14 @@ namespace SyleRex.TG.Mediator.Monitoring
 			currentSegment = segmentsDropdown.value;
 			currentVariant = variantsDropdown.value;
 
-			// A segment id is sent only when the experiment has segments. variantList is indexed
-			// in both branches.
+			// A segment id is sent only when the experiment has segments, and a variant id only
+			// when it has variants (else 0).
 			if (hasSegments)
 				MonitoringController.ChangeExperimentParticipation(currentId, currentParticipation,
-					variantList[currentVariant].Id, segmentList[currentSegment].Id);
+					hasVariants ? variantList[currentVariant].Id : 0, segmentList[currentSegment].Id);
 			else
 				MonitoringController.ChangeExperimentParticipation(currentId, currentParticipation,
-					variantList[currentVariant].Id);
+					hasVariants ? variantList[currentVariant].Id : 0);
 
 			controlButtons.gameObject.SetActive(false);
 			participationText.text =
