@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
 
@@ -5,11 +6,11 @@ namespace SyleRex.TG.General.Context
 {
     public enum ContextEntryType
     {
-        [JsonProperty("type")]
+        [EnumMember(Value = "type")]
         Type,
-        [JsonProperty("attribute")]
+        [EnumMember(Value = "attribute")]
         Attribute,
-        [JsonProperty("method")]
+        [EnumMember(Value = "method")]
         Method
     }
 

@@ -1,4 +1,4 @@
-using Newtonsoft.Json;
+using System.Runtime.Serialization;
 using System;
 
 
@@ -6,15 +6,15 @@ namespace SyleRex.TG.General.Context
 {
     public enum ContextValueType
     {
-        [JsonProperty("int")]
+        [EnumMember(Value = "int")]
 		Int,
-        [JsonProperty("double")]
+        [EnumMember(Value = "double")]
 		Double,
-        [JsonProperty("string")]
+        [EnumMember(Value = "string")]
 		String,
-        [JsonProperty("boolean")]
+        [EnumMember(Value = "boolean")]
 		Boolean,
-        [JsonProperty("dateTime")]
+        [EnumMember(Value = "dateTime")]
         DateTime,
         /// <summary>
         /// Unknown comes last and has no JSON name, so default(ContextValueType) is Int, not
