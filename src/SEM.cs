@@ -62,7 +62,7 @@ using UnityEngine;
 
         public bool Is3StarClaimed()
         {
-            return ApiManager.Instance.GetSEClaimState(GetEventId());
+            return ApiManager.Instance.GetSE3StarClaimState(GetEventId());
         }
 
         public bool IsCompleted()
