@@ -111,7 +111,7 @@ public class ContentAssistant : MonoBehaviour
 		return GetRewardIcon(costType);
 	}
 
-	public Sprite GetRewardPrefab(string key)
+	public GameObject GetRewardPrefab(string key)
 	{
 		return _rewardIconMap.MapPrefab.ContainsKey(key) ? _rewardIconMap.MapPrefab[key] : null;
 	}

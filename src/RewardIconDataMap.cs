@@ -39,7 +39,7 @@ public class RewardIconDataMap : ScriptableObject
         }
     }
 
-    public Dictionary<string, Sprite> MapPrefab
+    public Dictionary<string, GameObject> MapPrefab
     {
         get
         {
@@ -54,7 +54,7 @@ public class RewardIconDataMap : ScriptableObject
                 }
             }
 
-            return cachedRewardIconsMap;
+            return cachedRewardPrefabsMap;
         }
     }
 
