@@ -1433,7 +1433,7 @@ namespace GallaRia.AllFeatures {
             Check.TextMeshProEquals ("UI/QuestDialog/CCLabelBMFontv2_1", "90");
             yield return Interact.ObsoleteWaitClickAndDelay ("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Appear/BtnClaim/BtnClaim");
             // The box explosion burst must start within 10 seconds of the claim.
-            Check.AnimatorStateStarted("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Anim/explosion/BoxExplosion","BoxExplosion-Burst",timeout:10);
+            yield return Check.AnimatorStateStarted("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Anim/explosion/BoxExplosion","BoxExplosion-Burst",timeout:10);
             yield return Wait.ObjectEnabled("UI/RewardPopup/PopupContents/LayoutItemsTop/Title",10);
             Check.TextMeshProEquals ("UI/RewardPopup/PopupContents/LayoutItemsTop/Title", "YOU GOT");
             yield return Wait.ObjectEnabled ("UI/RewardPopup/PopupContents/RewardRow0/RewardPopupItem(Clone)/RewardContainer/IconLives");
@@ -1442,7 +1442,7 @@ namespace GallaRia.AllFeatures {
             yield return Interact.ObsoleteWaitClickAndDelay ("UI/BuyFancyBoxDialog/Dialog/btn_buy_box_fancy/Btn_Quests_BuyBox");
             Check.TextMeshProEquals ("UI/QuestDialog/CCLabelBMFontv2_1", "70");
             yield return Interact.ObsoleteWaitClickAndDelay ("UI/PrizeBoxBuyFancyBox/FancyBox_PrizeBox_Appear/BtnClaim/BtnClaim");
-            Check.AnimatorStateStarted("UI/PrizeBoxBuyBittyBox/BittyBox_PrizeBox_Anim/explosion/BoxExplosion","BoxExplosion-Burst",timeout:10);
+            yield return Check.AnimatorStateStarted("UI/PrizeBoxBuyFancyBox/FancyBox_PrizeBox_Anim/explosion/BoxExplosion","BoxExplosion-Burst",timeout:10);
             yield return Wait.ObjectEnabled("UI/RewardPopup/PopupContents/LayoutItemsTop/Title",10);
             Check.TextMeshProEquals ("UI/RewardPopup/PopupContents/LayoutItemsTop/Title", "YOU GOT");
             yield return Wait.ObjectEnabled ("UI/RewardPopup/PopupContents/RewardRow0/RewardPopupItem(Clone)/RewardContainer/IconLives");
