@@ -417,9 +417,8 @@ public class StylesAssistant : MonoService<StylesAssistant>
     {
         if (TGConfig.TryGetString(styleIdPrefix + "cost.cost_type", out string costType))
         {
-            // Enum.Parse throws on an unknown or mis-cased cost type, which stops parsing of this
-            // style and of the remaining styles in this pass.
-            var result = (LevelPassOfferDisplayClient.OfferData.CostType)Enum.Parse(typeof(LevelPassOfferDisplayClient.OfferData.CostType), costType);
+            // An unknown or mis-cased cost type is logged and read as unknown.
+            var result = ParseOfferType(costType);
             style.CostType = result;
         }
 

@@ -66,6 +66,21 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The config prices the cape in "Gold", not "gold": the styles are set up all the same,
+        /// and the cape is on the wardrobe's shelf with the others.
+        /// </summary>
+        [Fact]
+        public void AStyleWhoseCostTypeIsCasedOtherwiseIsOnTheShelfWithTheOthers()
+        {
+            OpenCollections();
+            Assert.True(StylesAssistant.Instance.HasInitialized, "The styles were not set up");
+            Assert.Contains("style_levels_cape", Object.FindObjectsOfType<CollectionsClaudeStyleShelfItem>().Select(item => item.m_Style?.Id));
+
+            game.Press("BarLayoutGroup/BtnMap");
+            game.BackOnMap();
+        }
+
+        /// <summary>
         /// Two more of the wardrobe's styles, rewarded (not the crown, which the other test buys),
         /// make the four owned styles of the second upgrade (the first launch's level-up tutorial
         /// claimed the first): the level-up block shows its level-up
