@@ -202,11 +202,13 @@ public class StylesAssistant : MonoService<StylesAssistant>
                 {
                     _stylesMetadata = ContentAssistant.main.LoadResource<StylesMetadata>(_metadataBundleRef, 
                         () => LogError($"Failed to load {nameof(StylesMetadata)} SCOB from downloaded bundle: {_metadataBundleRef.AssetBundleName}"));
+                    _styles.ForEach(AddLocalizationFromMetadata);
                 },
                 () =>
                 {
                     LogError("Failed to load asset bundle for styles metadata");
                     LoadBuiltinMetadata();
+                    _styles.ForEach(AddLocalizationFromMetadata);
                 });
 
         }
@@ -267,7 +269,7 @@ public class StylesAssistant : MonoService<StylesAssistant>
         ParseUiCateogryAndSorting(styleNodePrefix, style);
         ParseStyleDirectNavigationTarget(styleRootNode, style);
         // Localization keys are copied only if metadata is already loaded; on the first parse this
-        // may run before the download completes.
+        // may run before the download completes, whose callbacks copy them to the parsed styles.
         AddLocalizationFromMetadata(style);
 
         // A style that fails the category check on its first parse is not kept, so a later config
