@@ -19,6 +19,7 @@ public class OperationInputLockWhileCondition : FlowOperationBase
 
     public override bool UpdateOperation(float deltaTime)
     {
-        return _lockAdapter != null && _lockAdapter.UpdateOperation(deltaTime);
+        IsActive = _predicate != null && _predicate();
+        return IsActive;
     }
 }
