@@ -83,7 +83,7 @@ namespace Match3Editor
 					levelDataStr = SerializeLevel (l);
 					l = ReadInternal<CharmKingLevel> (levelDataStr, CharmKingLevel.LATEST_VERSION);
 					l.path = dataPath;
-					l.lastSaveDataStr = levelDataStr;
+					l.lastSaveDataStr = SerializeLevel (l);
 				}
 			} catch (System.Exception e) {
 				l = null;
