@@ -294,6 +294,7 @@ public class BadgeCollectionTournament : TournamentBaseEvent, IBuffable, IPostLe
         Messenger.RemoveListener(SessionAssistantEvents.OnLevelStartedEarlyEvent, ResetBadger);
         Messenger.RemoveListener<SessionAssistant.GameOverState>("SessionAssistantEvents.WinLossDeterminedEvent", WinLossDeterminedEvent);
         InstantBuffHandler.RemoveListener(InstantBuffTypeName, OnInstantBuffApplied);
+        InstantBuffHandler.UnregisterHandler();
         if (_badger != null)
         {
             _badger.UnregisterBadge();

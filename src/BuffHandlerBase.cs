@@ -30,6 +30,16 @@ public class BuffHandlerBase
         Messenger.RemoveListener<BuffDataResponse>("BuffEvents.OnBuffApplied", OnGetBuffDataResponse);
     }
 
+    /// <summary>
+    /// The messenger holds this handler until its owner calls this when it drops it; the
+    /// finalizer cannot run before then.
+    /// </summary>
+    public void UnregisterHandler()
+    {
+        Messenger.RemoveListener("BuffEvents.LocateBuffableClients", RegisterWithBuffAssistant);
+        Messenger.RemoveListener<BuffDataResponse>("BuffEvents.OnBuffApplied", OnGetBuffDataResponse);
+    }
+
     void RegisterWithBuffAssistant()
     {
         // Skipped when no BuffAssistant exists yet. Its OnEnable broadcast triggers registration

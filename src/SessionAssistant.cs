@@ -222,6 +222,7 @@ public class SessionAssistant : MonoBehaviour, IBuffable
 		{
 			InstantBuffHandler.RemoveListener(type, OnInstantBuffApplied);
 		}
+		InstantBuffHandler.UnregisterHandler();
 	}
 
 	public int GetPendingInstantMovesCount()

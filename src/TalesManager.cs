@@ -2508,6 +2508,12 @@ public class TalesManager : MonoService<TalesManager>, IBuffable
         Messenger.RemoveListener<string, Transform>("MessengerEvents.FlyingTargetAddFlyingTarget_string_transform", OnAddFlyingTarget);
     }
 
+    protected override void OnDestroy()
+    {
+        InstantBuffHandler.UnregisterHandler();
+        base.OnDestroy();
+    }
+
     // MonoBehaviour Instance
     public float TaskScrollWaitBeforeDestroy = 0.3f;
 
