@@ -27,10 +27,15 @@ public class MapUIEventButtons : MonoBehaviour
         public Transform Button;
         
         /// <summary>
-        /// Cached on first read. A later change to the event or its EndDate is not picked up. With
-        /// no event, the date is MinValue, so that button sorts first.
+        /// Cached on first read and cleared before each sort, so a later change to the event or
+        /// its EndDate is picked up by the next sort. With no event, the date is MinValue, so that
+        /// button sorts first.
         /// </summary>
         private DateTime? _finishDate;
+        public void ClearFinishDate()
+        {
+            _finishDate = null;
+        }
         public DateTime FinishDate
         {
             get
@@ -146,6 +151,10 @@ public class MapUIEventButtons : MonoBehaviour
 
 	private void SortButtons()
 	{
+		for (int i = 0; i < _typesToButtons.Count; ++i)
+		{
+			_typesToButtons[i].ClearFinishDate();
+		}
 		_typesToButtons.Sort(_buttonComparer);
 
 		for (int i = 0; i < _typesToButtons.Count; ++i)
