@@ -21,8 +21,10 @@ public class DialogOnCloseCallback : DialogPanel
 
     public override void Close()
     {
-        // The callback runs after the base close, on every Close call.
+        // The callback runs after the base close, on every Close call. The base's copy of it is
+        // dropped, so that the panel's deactivation does not run it a second time.
         base.Close();
+        onClosed = null;
         
         if (onClose != null)
         {

@@ -54,6 +54,22 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The hunt's ask before leaving with a dig to take (shown, as the hunt shows it, with what
+        /// to do on its close): Stay closes it and that is done once, not again when it hides.
+        /// </summary>
+        [Fact]
+        public void StayingAtTheHuntsLeaveAskRunsItsCloseOnce()
+        {
+            game.BackOnMap();
+            int closes = 0;
+            UIAssistant.Instance.ShowDialog("TreasureHuntConfirmExit", new System.Action(() => closes++));
+            CherryTreeTests.Tap(game, "TreasureHuntConfirmExit/Btn_Stay");
+            Assert.True(game.RunUntil(() => game.Find("TreasureHuntConfirmExit") == null), "The ask is still shown");
+            Assert.Equal(1, closes);
+            game.BackOnMap();
+        }
+
+        /// <summary>
         /// A player whose save is at the hunt's unlock level (3) without having met it on the map
         /// (a new player's save set to it on the server) meets it at the next launch: with the 20
         /// main-path levels left that its tiles need, the hunt is on and the map shows it (the
