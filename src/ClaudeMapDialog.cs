@@ -170,8 +170,8 @@ public class ClaudeMapDialog : DialogPanel
     }
 
     /// <summary>
-    /// Report back claude's native Animator.HasState state var, from the Animator we
-    /// used to develop claude in 3d world
+    /// Report back claude's lightning charge against the storm threshold, from the
+    /// state controller that drives claude in 3d world
     /// </summary>
     void UpdateProgressText()
     {
@@ -187,11 +187,11 @@ public class ClaudeMapDialog : DialogPanel
             return;
         }
 
-        // Shown as "state/threshold" using the animator state hash value as it stands.
-        int currentState = MonoService<ClaudeStateController>.Instance.CurrentAnimStateHash;
+        // Shown as "charge/threshold".
+        int currentCharge = MonoService<ClaudeStateController>.Instance.StormChargeCurrent;
         int stormReach = MonoService<ClaudeStateController>.Instance.StormThreshold;
 
-        chargeText.text = currentState + "/" + stormReach;
+        chargeText.text = currentCharge + "/" + stormReach;
     }
 
     /// <summary>
