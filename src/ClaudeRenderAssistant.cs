@@ -179,7 +179,7 @@ public class ClaudeRenderAssistant : MonoSingleton<ClaudeRenderAssistant>
             return null;
         }
 
-        if (CurrentClaudeID != currentClaudeId && CurrentRenderObject && !useInstantiated)
+        if (CurrentRenderObject && CurrentRenderObject != newPrefab)
         {
             ClaudeRenderRequester.RequestClaudeDelete(CurrentRenderObject);
 
@@ -197,6 +197,8 @@ public class ClaudeRenderAssistant : MonoSingleton<ClaudeRenderAssistant>
             else
             {
                 CurrentClaudeGo = Instantiate(newPrefab);
+
+                ClaudeRenderRequester.RegisterClaudeRenderer(currentClaudeId, CurrentClaudeGo);
 
                 Debug.Log("[ClaudeRenderAssistant] Instantiate(newPrefab)");
             }
