@@ -838,7 +838,7 @@ public class Map : MonoBehaviour
 	{
 		if(_showOpeningDialogsRoutine != null)
 		{
-			StopCoroutine(_showOpeningDialogsRoutine);
+			MonoSingleton<CharmKing>.Instance.StopCoroutine(_showOpeningDialogsRoutine);
 			_showOpeningDialogsRoutine = null;
 			_interruptRequestedOpeningSequences = false;
 			inOpeningSequences = false;
