@@ -72,6 +72,7 @@ public class Map : MonoBehaviour
 	[Header("Level Dot Animation Events")]
 	public AssetByGuidBundleReference prefabLevelDotCharmPulse;
 	private Coroutine waitBackgroundLoad;
+	private HashSet<MapRegion> failedRegionBackgrounds = new HashSet<MapRegion>();
 	public bool IsWaitingForBackgroundLoad
 	{
 		get { return waitBackgroundLoad != null; }
@@ -418,7 +419,7 @@ public class Map : MonoBehaviour
 				// Input is blocked only when the map state is current and the overlap reaches more
 				// than 6 units inside both region edges. In the example above, 60 > 61 fails, so
 				// the region loads without blocking. Only one blocking wait runs at a time.
-				if (IsCurrentState && cameraRight > (region.leftLimit + 6) && cameraLeft < (region.rightLimit - 6) && region.backgroundSpriteRenderer.sprite == null && waitBackgroundLoad == null)
+				if (IsCurrentState && cameraRight > (region.leftLimit + 6) && cameraLeft < (region.rightLimit - 6) && region.backgroundSpriteRenderer.sprite == null && !failedRegionBackgrounds.Contains(region) && waitBackgroundLoad == null)
 				{
 					// For a region that is only now becoming visible, the wait starts before
 					// ShowRegion starts the load.
@@ -448,19 +449,20 @@ public class Map : MonoBehaviour
 	void HideRegion(MapRegion mapRegion)
 	{
 		mapRegion.gameObject.SetActive(false);
+		failedRegionBackgrounds.Remove(mapRegion);
 		UnloadRegionBackground(mapRegion);
 	}
 
 	/// <summary>
-	/// Panning stays disabled and the OIP stays shown until the region's sprite is assigned. Both
-	/// are restored only after that.
+	/// Panning stays disabled and the OIP stays shown until the region's sprite is assigned or its
+	/// art fails to load. Both are restored only after that.
 	/// </summary>
 	IEnumerator WaitUntilRegionBackgroundLoaded(MapRegion region)
 	{
 		Messenger.Broadcast(MessengerEvents.MapCamera.DisablePan);
 		Messenger.Broadcast(MessengerEvents.MapCamera.ResumeCinematics);
 		Messenger.Broadcast(MessengerEvents.OIP.ShowOIPCommand);
-		while (region.backgroundSpriteRenderer.sprite == null)
+		while (region.backgroundSpriteRenderer.sprite == null && !failedRegionBackgrounds.Contains(region))
 		{
 			yield return null;
 		}
@@ -492,6 +494,13 @@ public class Map : MonoBehaviour
 
 			ContentAssistant.main.LoadResourceAsync<TextAsset>(MapRegionAssetBundle, fileName, (asset) =>
 				{
+					// A bundle without the art, or one that failed, hands back no asset.
+					if (asset == null)
+					{
+						failedRegionBackgrounds.Add(region);
+						return;
+					}
+
 					var texture = ContentAssistant.CreateTextureFromTextAsset(asset);
 					texture.anisoLevel = 1;
 					texture.filterMode = FilterMode.Bilinear;
@@ -505,6 +514,7 @@ public class Map : MonoBehaviour
 				},() =>
 				{
 					Log.Error("Unable to load region background art for region id: " + region.id);
+					failedRegionBackgrounds.Add(region);
 				});
 		}
 	}
