@@ -249,7 +249,10 @@ public class MapCamera : MonoBehaviour
         // camera ends exactly at the local origin.
         ClearLastCameraPos();
 
+        // Removed first, so that each handler is added once however often the camera is set.
+        p2d.PreMoveUpdate -= OnCameraPreMove;
         p2d.PreMoveUpdate += OnCameraPreMove;
+        p2d.PostMoveUpdate -= OnCameraPostMove;
         p2d.PostMoveUpdate += OnCameraPostMove;
 
         p2d.MoveCameraInstantlyToPosition(position);

@@ -13,7 +13,8 @@ namespace Game.Tests
     /// won level, walks the map's path to the next level's dot as the map shows again; a level's
     /// dot opens its level; the region's banner and level button are the player's region's, and the
     /// banner lists the regions; the back key shows the quit dialog; after a won level 10 a player
-    /// not signed in is asked to play with friends on the way back.
+    /// not signed in is asked to play with friends on the way back; the map's camera tells of a
+    /// move once.
     /// </summary>
     [Collection("The game")]
     public class MapTests
@@ -136,6 +137,33 @@ namespace Game.Tests
             game.Press("QuitGameDialog/btn x/Btn_X");
             game.BackOnMap();
             Assert.NotNull(game.Find("MapUI"));
+        }
+
+        /// <summary>
+        /// The map's camera tells of a move once, however often the map has been centred on a
+        /// level: centred on two levels' dots, then moved back to the first, it tells of that
+        /// move once. The map is centred on the current level again after.
+        /// </summary>
+        [Fact]
+        public void TheMapCameraTellsOfAMoveOnceAfterBeingCentredAgain()
+        {
+            game.BackOnMap();
+            int level = ApiManager.Instance.CurrentLevel;
+            SharedCore.Messenger.Broadcast(MessengerEvents.MapCenterMapToLevel, 1);
+            SharedCore.Messenger.Broadcast(MessengerEvents.MapCenterMapToLevel, 2);
+            int told = 0;
+            Action count = () => told++;
+            SharedCore.Messenger.AddListener(MessengerEvents.MapCamera.OnCameraPostMove, count);
+            try
+            {
+                SharedCore.Messenger.Broadcast(MessengerEvents.MapCamera.MoveCameraInstantlyToPosition_Vector3, game.Find("Buttons/1").transform.position);
+            }
+            finally
+            {
+                SharedCore.Messenger.RemoveListener(MessengerEvents.MapCamera.OnCameraPostMove, count);
+                SharedCore.Messenger.Broadcast(MessengerEvents.MapCenterMapToLevel, level);
+            }
+            Assert.Equal(1, told);
         }
 
         /// <summary>The player's avatar stands on the dot of level.</summary>
