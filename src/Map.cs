@@ -494,7 +494,8 @@ public class Map : MonoBehaviour
 
 			ContentAssistant.main.LoadResourceAsync<TextAsset>(MapRegionAssetBundle, fileName, (asset) =>
 				{
-					// A bundle without the art, or one that failed, hands back no asset.
+					// A bundle without the art, or one that failed (after its error callback), hands back no
+					// asset.
 					if (asset == null)
 					{
 						failedRegionBackgrounds.Add(region);
@@ -514,7 +515,6 @@ public class Map : MonoBehaviour
 				},() =>
 				{
 					Log.Error("Unable to load region background art for region id: " + region.id);
-					failedRegionBackgrounds.Add(region);
 				});
 		}
 	}
