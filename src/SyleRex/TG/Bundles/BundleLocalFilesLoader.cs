@@ -51,8 +51,8 @@ namespace SyleRex.TG.Bundles
         /// <summary>
         /// Checks the manifest first, then every required file, and reads config.json only when all
         /// are present. A missing manifest or file gives FilesNotExists; broken JSON gives
-        /// ParsingFailed. manifestFiles is set only on Success, but bundleConfig may be overwritten
-        /// by a failed config read.
+        /// ManifestDeserializationFailed or ConfigDeserializationFailed. manifestFiles is set only
+        /// on Success, but bundleConfig may be overwritten by a failed config read.
         /// </summary>
         public BundleLoadingResult LoadBundle(long id, ref T bundleConfig,
             ref List<ManifestFile> manifestFiles)
