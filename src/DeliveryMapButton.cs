@@ -30,7 +30,7 @@ public class DeliveryMapButton : MonoBehaviour {
 
     BookkeeperDeliveryHelper.DeliveryInfo _delivery;
     /// <summary>
-    /// Reward totals per type across all of this package's deliveries. The table is rebuilt just
+    /// Reward totals per type across this package's deliveries that are due. The table is rebuilt just
     /// before each claim so the reward screen can show the totals.
     /// </summary>
     readonly Dictionary<RewardType, RewardData> _pendingRewards = new Dictionary<RewardType, RewardData>();
@@ -126,6 +126,10 @@ public class DeliveryMapButton : MonoBehaviour {
         List<BookkeeperDeliveryHelper.DeliveryInfo> deliveries = BookkeeperDeliveryHelper.GetDeliveriesForPackage(_delivery.PackageId);
         if (deliveries != null && deliveries.Count > 0) {
             foreach (BookkeeperDeliveryHelper.DeliveryInfo delivery in deliveries) {
+                // Deliveries still to come are not collected by this claim.
+                if (delivery.AvailableAt > DateTime.UtcNow) {
+                    continue;
+                }
                 foreach (RewardData reward in delivery.Rewards) {
                     if (_pendingRewards.ContainsKey(reward.Type)) {
                         _pendingRewards[reward.Type].Amount += reward.Amount;

@@ -250,6 +250,8 @@ namespace Game.Tests
                 Tap("DockedEventIcons/IconsRight/DripMapButton(Clone)");
                 Shown("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
                 Assert.True(game.RunUntil(() => game.Server.Held(GoldItem) == held + 900), "The delivery was not collected");
+                // The reward shows the delivery collected, not tomorrow's too.
+                Assert.Equal("x100", game.Text("RewardPopup/PopupContents/RewardRow0/RewardPopupItem/RewardContainer/Counter"));
                 Tap("RewardPopup/PopupContents/OnLetsGoButton/BtnOnLetsGoButton");
                 game.BackOnMap();
             }
