@@ -171,6 +171,8 @@ public class BundledAssetAutoLoader_PrefabDelayed : BundledAssetAutoLoader_Prefa
 
     protected override void LoadAsset()
     {
+        // An instance kept across the disable is reused rather than joined by a second one.
+        if (!DestroyAssetOnDisable && _instantiatedGameObject) return;
         // The _loadRoutineDelayed check stops a second wait from starting while one is pending.
         if (WaitForContentAssistant && ContentAssistant.main == null && _loadRoutineDelayed == null)
         {
